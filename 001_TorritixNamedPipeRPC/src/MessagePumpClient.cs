@@ -1,0 +1,336 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Diagnostics;
+using System.Security.Cryptography;
+using System.Threading;
+using Microsoft.Win32.SafeHandles;
+
+namespace Torritix.NamedPipeRPC
+{
+    public class MessagePumpClient
+    {
+        private string processName;
+        private Process otherProcess = null;
+        private Queue<MessageRequest> outputQueue = new Queue<MessageRequest>();
+        private Dictionary<int, MessageResponse> pendingResponses = new Dictionary<int, MessageResponse>();
+        private int pendingMessages = 0;
+        private int idleTimeout = 0;
+        private object otherProcessRunning = new object();
+        private int startCounter = 0;
+        private Timer timeoutTimer;
+        private MessagePumpLog log;
+
+        public MessagePumpClient(string processName)
+        {
+            this.processName = processName;
+            log = new MessagePumpLog(processName);
+        }
+
+        public int IdleTimeout
+        {
+            get { return idleTimeout; }
+            set { idleTimeout = value; }
+        }
+
+        internal void EnqueueRequest(MessageRequest request)
+        {
+            lock (otherProcessRunning)
+            {
+                if (otherProcess == null || otherProcess.HasExited)
+                {
+                    string pipeName = string.Format(@"\\.\pipe\quest_{0}-{1}-{2}_{3}",
+                        Process.GetCurrentProcess().Id,
+                        ++startCounter,
+                        CreatePipeToken(),
+                        Path.GetFileNameWithoutExtension(processName)
+                        );
+
+                    SafeFileHandle handle = NamePipeTools.CreatePipe(pipeName, 1);
+                    try
+                    {
+                        otherProcess = Process.Start(CreateProcessStart(processName, pipeName));
+                    }
+                    catch (System.ComponentModel.Win32Exception e)
+                    {
+                        throw new MessagePumpException(e.Message);
+                    }
+
+                    Stream stream = NamePipeTools.AcceptPipe(handle);
+                    StartThread(InputStreamThread, stream);
+                    StartThread(OutputStreamThread, stream);
+                }
+
+                if (timeoutTimer != null)
+                {
+                    timeoutTimer.Dispose();
+                    timeoutTimer = null;
+                }
+            }
+
+            lock (pendingResponses)
+            {
+                pendingMessages++;
+            }
+
+            lock (outputQueue)
+            {
+                outputQueue.Enqueue(request);
+                Monitor.PulseAll(outputQueue);
+            }
+        }
+
+        private static string CreatePipeToken()
+        {
+            byte[] bytes = new byte[16];
+            using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
+            {
+                rng.GetBytes(bytes);
+            }
+            return BitConverter.ToString(bytes).Replace("-", "");
+        }
+
+        protected virtual ProcessStartInfo CreateProcessStart(string executable, string namedPipeName)
+        {
+            return new ProcessStartInfo()
+            {
+                WorkingDirectory = Directory.GetCurrentDirectory(),
+                FileName = executable,
+                Arguments = namedPipeName,
+            };
+        }
+
+        private static void StartThread(ParameterizedThreadStart start, Stream stream)
+        {
+            Thread thread = new Thread(start);
+            thread.IsBackground = true;
+            thread.Start(stream);
+        }
+
+        internal MessageResponse DequeueResponse(MessageRequest request)
+        {
+            MessageResponse response;
+
+            lock (pendingResponses)
+            {
+                while (!pendingResponses.TryGetValue(request.MessageId, out response))
+                {
+                    Monitor.Wait(pendingResponses);
+                }
+                pendingResponses.Remove(request.MessageId);
+            }
+
+            return response;
+        }
+
+        private void OutputStreamThread(object obj)
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+
+            Process myOtherProcess;
+            lock (otherProcessRunning)
+            {
+                myOtherProcess = otherProcess;
+            }
+
+            Stream stream = (Stream)obj;
+            while (true)
+            {
+                MessageRequest message;
+
+                lock (outputQueue)
+                {
+                    if (outputQueue.Count == 0)
+                    {
+                        Monitor.Wait(outputQueue);
+
+                        if (outputQueue.Count == 0)
+                        {
+                            MemoryStream lengthStream = new MemoryStream();
+                            BinaryWriter lengthWriter = new BinaryWriter(lengthStream);
+                            lengthWriter.Write((int)0);
+                            stream.Write(lengthStream.ToArray(), 0, (int)lengthStream.Length);
+                            stream.Flush();
+                        }
+
+                        lock (otherProcessRunning)
+                        {
+                            if (myOtherProcess.HasExited || (object)myOtherProcess != (object)otherProcess)
+                            {
+                                break;
+                            }
+                        }
+                    }
+                    message = outputQueue.Dequeue();
+                }
+
+                try
+                {
+                    MemoryStream memStream = new MemoryStream();
+                    bf.Serialize(memStream, message);
+
+                    MemoryStream lengthStream = new MemoryStream();
+                    BinaryWriter lengthWriter = new BinaryWriter(lengthStream);
+                    lengthWriter.Write((int)memStream.Length);
+
+                    stream.Write(lengthStream.ToArray(), 0, (int)lengthStream.Length);
+                    stream.Write(memStream.ToArray(), 0, (int)memStream.Length);
+                    stream.Flush();
+                }
+                catch (Exception e)
+                {
+                    SaveResponse(new MessageResponse(message, e));
+                }
+            }
+        }
+
+        private void SaveResponse(MessageResponse response)
+        {
+            lock (pendingResponses)
+            {
+                pendingResponses.Add(response.MessageId, response);
+                Monitor.PulseAll(pendingResponses);
+                pendingMessages--;
+                if (pendingMessages == 0)
+                {
+                    lock (otherProcessRunning)
+                    {
+                        if (timeoutTimer != null)
+                        {
+                            timeoutTimer.Dispose();
+                        }
+                        if (idleTimeout > 0)
+                        {
+                            timeoutTimer = new Timer(ShutdownProcess, null, idleTimeout, Timeout.Infinite);
+                        }
+                        else
+                        {
+                            timeoutTimer = null;
+                        }
+                    }
+                }
+            }
+        }
+
+        private void ShutdownProcess(object state)
+        {
+            lock (pendingResponses)
+            {
+                if (pendingMessages != 0)
+                {
+                    return;
+                }
+            }
+
+            lock (otherProcessRunning)
+            {
+                if (timeoutTimer != null)
+                {
+                    timeoutTimer.Dispose();
+                    timeoutTimer = null;
+                }           
+
+                var kill = otherProcess;
+                otherProcess = null;
+                lock (outputQueue)
+                {
+                    Monitor.PulseAll(outputQueue);
+                }
+
+                kill.WaitForExit();
+            }
+        }
+
+        private void InputStreamThread(object obj)
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+
+            Process myOtherProcess;
+            lock (otherProcessRunning)
+            {
+                myOtherProcess = otherProcess;
+            }
+
+            BinaryReader inputStream = new BinaryReader((Stream)obj);
+            while (true)
+            {
+                int size;
+                MemoryStream memStream;
+                try
+                {
+                    size = inputStream.ReadInt32();
+                    memStream = new MemoryStream(inputStream.ReadBytes(size));
+                }
+                catch (IOException)
+                {
+                    break;
+                }
+
+                try
+                {
+                    MessageResponse response = ((MessageResponse)bf.Deserialize(memStream));
+                    SaveResponse(response);
+                }
+                catch (Exception)
+                {
+                }
+
+                lock (otherProcessRunning)
+                {
+                    if ((object)otherProcess != (object)myOtherProcess || myOtherProcess.HasExited)
+                    {
+                        break;
+                    }
+                }
+            }
+        }
+
+        internal MessageResponse TryPeekAtResponse(MessageRequest request)
+        {
+            MessageResponse response;
+
+            lock (pendingResponses)
+            {
+                if (pendingResponses.TryGetValue(request.MessageId, out response))
+                {
+                    return response;
+                }
+            }
+
+            return null;
+        }
+
+        private void BackgroundDequeueResponse(MessageRequest request)
+        {
+            new Thread(DequeResponse).Start(request);
+        }
+
+        private void DequeResponse(object state)
+        {
+            MessageRequest request = (MessageRequest)state;
+            MessageResponse response = DequeueResponse(request);
+            request.AssignResponse(response);
+        }
+
+        public object Invoke(Delegate target, object[] parameters)
+        {
+            MessageRequest request = new MessageRequest(target, parameters);
+            EnqueueRequest(request);
+            MessageResponse response = DequeueResponse(request);
+            if (response.Exception != null)
+            {
+                throw response.Exception;
+            }
+            return response.Response;
+        }
+
+        public IAsyncResult BeginInvoke(Delegate target, object[] parameters)
+        {
+            MessageRequest request = new MessageRequest(target, parameters);
+            EnqueueRequest(request);
+            BackgroundDequeueResponse(request);
+            return request;
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace TelroRia.ModelExtensions
+{
+    public enum InstanceTypeCategory { micro, small, medium, large}
+   
+}

@@ -1,0 +1,64 @@
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Windows.Forms;
+using System.Collections;
+using System.Reflection;
+
+namespace Quest.Compare.General.Sys
+{
+	public class BinarySerializer
+	{
+        #region BinarySerializer()
+        public static void SerializeObjects(string sFullFilename, IEnumerable ienumerable)
+        {
+            if (sFullFilename == null || sFullFilename == string.Empty)
+                sFullFilename = Path.ChangeExtension(Application.StartupPath + '\\', "bin");
+
+            BinaryFormatter binaryformatter = new BinaryFormatter();
+            Stream stream = new FileStream(sFullFilename, FileMode.Create, FileAccess.Write, FileShare.None);
+            binaryformatter.Serialize(stream, ienumerable);
+            stream.Close();
+        }
+
+        public static void SerializeObjects(Assembly assembly, IEnumerable ienumerable)
+        {
+            string sFullPath = string.Empty;
+            if (assembly == null)
+            {
+                sFullPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            }
+            else
+            {
+                sFullPath = Path.GetDirectoryName(assembly.Location);
+            }
+            SerializeObjects(sFullPath, ienumerable);
+        }
+
+        public static IEnumerable DeserializeObjects(string sFullFilename)
+        {
+                if (sFullFilename == null || sFullFilename == string.Empty)
+                sFullFilename = Path.ChangeExtension(Application.StartupPath + '\\', "bin");
+
+            BinaryFormatter binaryformatter = new BinaryFormatter();
+            Stream stream = new FileStream(sFullFilename, FileMode.Open, FileAccess.Read, FileShare.Read);
+            IEnumerable res = binaryformatter.Deserialize(stream) as IEnumerable;
+            stream.Close();
+            return res;
+        }
+
+        public static IEnumerable DeserializeObjects(Assembly assembly)
+        {
+            string sFullPath = string.Empty;
+            if (assembly == null)
+            {
+                sFullPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            }
+            else
+            {
+                sFullPath = Path.GetDirectoryName(assembly.Location);
+            }
+            return DeserializeObjects(sFullPath);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quest.Compare.Schema.Common.PlInterfaces
+{
+  public interface ITreeSyncScript
+  {
+    string Text { get; }
+  }
+}

@@ -1,0 +1,65 @@
+using System;
+
+namespace Quest.DataCompare.PL.Enumerators
+{
+    /// <summary>
+    /// Values are implicit ordinals. Inserting a member renumbers every member after it.
+    /// </summary>
+    public enum ProgressSteps
+    {
+        Standard,
+        Exception,
+        Users,
+        Roles,
+        Rules,
+        Defaults,
+        Datatypes,
+        Procedures,
+        Views,
+        Functions,
+        Tables,
+        Triggers,
+        Statistics,
+        Servers,
+        Databases,
+        Schemas,
+        Tablespaces,
+        RemoteServers,
+        Aliases,
+        Nicknames,
+        Methods,
+        Packages,
+        Clusters,
+        StructuredTypes,
+        Sequences,
+        Jobs,
+        Synonyms,
+        Dimensions,
+        Indexes,
+        Columns,
+        Parameters,
+        KeysPrimary,
+        KeysUnique,
+        KeysForeign,
+        Checks,
+        Constraints,
+        Permissions,
+        Engines,
+        Variables,
+        Charsets,
+        Collations,
+        References,
+        JavaSources,
+        Policies,
+        PolicyGroups,
+        Libraries,
+        MaterializedViews,
+        MaterializedViewLogs,
+        Queues,
+        RefreshGroups,
+        DBLinks,
+        SchedulerJobs,
+        SchedulerPrograms,
+        SchedulerSchedules
+    }
+}

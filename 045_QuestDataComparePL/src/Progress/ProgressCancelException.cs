@@ -1,0 +1,9 @@
+using System;
+
+namespace Quest.DataCompare.PL.Progress
+{
+    public class ProgressCancelException : Exception
+    {
+        public ProgressCancelException() : base() { }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Quest.DBAdmin.Common.Sys
+{
+    /// <summary>
+    ///   Summary description for EmptyObjectDescribingClass.
+    /// </summary>
+    public class EmptyObjectClass
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quest.JobManagement
+{
+    public interface IBackgroundThread
+    {
+        event ProgressEventHandler Progress;
+    }
+}

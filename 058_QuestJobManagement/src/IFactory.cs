@@ -1,0 +1,7 @@
+namespace Quest.JobManagement
+{
+	public interface IFactory
+	{
+		 IServerCol ServerColCreate ();
+	}
+}

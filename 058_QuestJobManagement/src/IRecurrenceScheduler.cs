@@ -1,0 +1,10 @@
+namespace Quest.JobManagement
+{
+	using System.Windows.Forms;
+	public interface IRecurrenceScheduler
+	{
+		string ScheduleDescription {get;}
+		Control Ctrl {get;}		
+	}
+
+}

@@ -1,0 +1,15 @@
+namespace Quest.JobManagement.PL.Jobs.Scheduler.Series
+{
+    /// <summary>
+    /// Keeps no behaviour of its own; the base returns no slot bounds or scale.
+    /// </summary>
+    class DefaultSeries : BaseSeries
+    {
+        private BaseSchedulerDer m_schDer; 
+
+        public DefaultSeries(BaseSchedulerDer sch) : base(sch)
+        {
+            m_schDer = sch; 
+        }      
+    }
+}

@@ -1,0 +1,13 @@
+namespace Quest.Toad.LocalStorage.Dialogs
+{
+    public enum LocalStorageAction
+    {
+        Snapshot,
+        /// <summary>
+        /// The position names the target of the stored data: a snapshot, a table that already
+        /// exists, or a new table.
+        /// </summary>
+        ExistingTable,
+        NewTable
+    }
+}

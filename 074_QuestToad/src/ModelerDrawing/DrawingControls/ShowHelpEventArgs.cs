@@ -1,0 +1,3 @@
+namespace Quest.Toad.ModelerDrawing.DrawingControls
+{
+}

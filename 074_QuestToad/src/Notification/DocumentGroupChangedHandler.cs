@@ -1,0 +1,4 @@
+namespace Quest.Toad.Notification
+{
+    public delegate void DocumentGroupChangedHandler(object sender, DocumentGroupChangedEventArgs args);
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Quest.Toad.Trl
+{
+    /// <summary>
+    /// Exception Handler
+    /// </summary>
+    public delegate void FetchExceptionHandler(object sender, FetchExceptionArgs args);
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using Quest.Toad.Processing;
+using Quest.Toad.Processing.Callbacks;
+using Quest.Toad.Reportal;
+
+namespace Quest.Toad.Trl
+{
+    /// <summary>
+    /// Logs
+    /// </summary>
+    public interface ITrlLogs
+    {
+        /// <summary>
+        /// Gets the ITrl logs.
+        /// </summary>
+        Dictionary<string, string[]> Logs { get; }
+    }
+}

@@ -1,0 +1,54 @@
+using System.Windows.Forms;
+using System.IO;
+using System.Resources;
+using DevExpress.XtraGrid.Design;
+
+using Quest.Toad.Db;
+using Quest.Toad.Settings;
+using Quest.Toad.Gui;
+using Quest.Toad.Logic;
+using Quest.Toad.Palette;
+using Quest.Toad.Services.PersistentStore;
+using Quest.Toad.Settings.Quest;
+using Quest.Toad.Trl;
+using Quest.Toad.Clipboard;
+using Quest.Toad.Gui.Wizards;
+using Quest.Toad.Gui.Quest;
+using Quest.Toad.Gui.Input;
+using Quest.Toad.Settings.Quest.Util.Iterators;
+using Quest.Toad.DatabaseBrowser;
+using Quest.Toad.Filters;
+using Settings = Quest.Toad.Settings.CoordinatedSettings;
+using Quest.Toad.Files;
+using Ionic.Zip;
+using PlatformsInstalled = Quest.Toad.Map.MapValidation.PlatformsInstalled;
+
+namespace Quest.Toad.Util
+{
+	static public class GridStyleSchemeManager
+	{
+		/// <summary>
+		/// Loaded once on first use and shared by every caller afterwards.
+		/// </summary>
+		private static XAppearances gridAppearances;
+		public static XAppearances GridAppearances
+		{
+			get
+			{
+				if( gridAppearances == null )
+				{
+					// The appearances file is read from the styles directory; nothing checks
+					// beforehand that it exists.
+					gridAppearances = new XAppearances( Path.Combine( Global.StylesDirectory, "DevExpress.XtraGrid.Appearances.xml" ) );
+				}
+
+				return gridAppearances;
+			}
+		}
+
+		static public void ApplyStyle( string style, DevExpress.XtraGrid.Views.Base.BaseView baseView )
+		{
+			GridAppearances.LoadScheme(style, baseView);
+		}
+	}
+}

@@ -1,0 +1,251 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Drawing;
+
+using DevExpress.XtraBars;
+
+using Quest.Toad.ActionManagement;
+using Quest.Toad.Controls;
+using Quest.Toad.Trl;
+using Quest.Toad.Util;
+using Quest.Toad.SystemFramework.Win32;
+using Quest.Toad.Editor;
+using Quest.Toad.Scripts;
+using Quest.Toad.DatabaseBrowser;
+using Quest.Toad.Metadata;
+using Quest.Toad.Dov;
+using Quest.Toad.Notification;
+using Quest.Toad.Gui.Confirmations;
+using Quest.Toad.Gui.Dialogs;
+
+using Quest.VersionControl.Common;
+
+namespace Quest.Toad.VersionControl.SqlScript
+{
+	/// <summary>
+	/// Handlers for the SQL script palette actions: create, edit and drop scripts and folders held
+	/// under version control.
+	/// </summary>
+	public static class SqlScriptActions
+	{
+        public static void IdleDelegate(BarItem item)
+        {
+            UIActionEntry uiActionEntry = UIActionEntry.GetUIActionEntry(item);
+            if (uiActionEntry != null)
+            {
+                // Determine the active node.
+                var trls = uiActionEntry.UIInvocationPoint.GetDataTrls();
+                if (trls != null && trls.Length > 0)
+                {
+                    ITrl activeTrl = trls[0];
+                    ObjectPaletteTabType tabType = ObjectPaletteControl.IsExtraTabTrl(typeof(SqlPaletteTab), activeTrl);
+                    bool isVCTab = tabType == ObjectPaletteTabType.VersionControlSchema || tabType == ObjectPaletteTabType.VersionControlServer;
+
+                    // Enabled only for version-controlled nodes; the switch below sets visibility
+                    // alone, so an uncontrolled node still shows the item but greyed.
+                    item.Enabled = VersionControlInstance.IsControlled(activeTrl);
+
+                    switch (uiActionEntry.InvocationPoint.Action.ActionID)
+                    {
+                        case "NewFolder":
+                        case "CreateScript":
+                            // New script and new folder appear on SQL nodes that are not scripts
+                            // themselves, since a script cannot hold children.
+                            item.Visibility = (activeTrl.Parser.Type == "SQL" && !(activeTrl is SqlScriptTrl)) ? BarItemVisibility.Always : BarItemVisibility.Never;
+                            break;
+                        case "EditScript":
+                        case "CopyExisting":
+                            item.Visibility = (activeTrl is SqlScriptTrl) ? BarItemVisibility.Always : BarItemVisibility.Never;
+                            break;
+                        case "DropItem":
+                            // Drop is hidden on the two version control tabs and shown everywhere
+                            // else.
+                            item.Visibility = isVCTab ? BarItemVisibility.Never : BarItemVisibility.Always;
+                            break;
+                    }
+                    return;
+                }
+            }
+            // Reached when there is no action entry or no selected node, so the item is never left
+            // enabled without a target.
+            item.Enabled = false;
+        }
+
+		public static void EditScript (object sender, ITrl[] parentTrls)
+		{
+			foreach (ITrl trl in parentTrls)
+			{
+				SqlScriptTrl scriptTrl = trl as SqlScriptTrl;
+				if (scriptTrl != null && CheckNotRoot(trl))
+				{
+					// With no local copy yet, the modification state is saved first so the editor
+					// has a file to open.
+					if (!File.Exists(scriptTrl.GetLocalFilePath()))
+					{
+						scriptTrl.VCGetManager().SaveScriptModificationState(scriptTrl);
+					}
+					EditorForm.NewEditorForm(trl);
+				}
+			}
+		}
+
+		public static void NewScript(object sender, ITrl[] parentTrls)
+		{
+			// Only a single parent is supported; multiple or empty selections do nothing.
+			if (parentTrls.Length != 1) return;
+			ITrl trl = parentTrls[0];
+
+			string location = DecodeParent(trl);
+			if (location == null) return;
+			// The parent is rebuilt as a folder node at the decoded location, so a script
+			// selection creates its sibling in the same folder.
+			trl = new SqlScriptFolderTrl(location, trl.Connection);
+
+			string name;
+			do
+			{
+                name = LineInputForm.Show(ComposeIcon(62, 290), Global.GetString(typeof(SqlScriptActions), "Create new SQL script"), Global.GetString(typeof(SqlScriptActions), "Enter name of new SQL script:"), Global.GetString(typeof(SqlScriptActions), "Untitled"));
+				if (name == null) return;
+			}
+			while (name.Contains("/") || name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0); // If name contains path indicator or invalid characters
+
+			SqlScriptTrl newTrl = trl.VCGetManager().CreateScriptFile(trl, name);
+
+			EditorForm.NewEditorForm(newTrl);
+		}
+
+		public static void NewFolder(object sender, ITrl[] parentTrls)
+		{
+			if (parentTrls.Length != 1) return;
+			ITrl trl = parentTrls[0];
+
+			string location = DecodeParent(trl);
+			if (location == null) return;
+			trl = new SqlScriptFolderTrl(location, trl.Connection);
+
+			string name;
+			do
+			{
+                name = LineInputForm.Show(ComposeIcon(62, 36), Global.GetString(typeof(SqlScriptActions), "Create new SQL folder"), Global.GetString(typeof(SqlScriptActions), "Enter name of new SQL script folder:"), Global.GetString(typeof(SqlScriptActions), "Untitled"));
+				if (name == null) return;
+			}
+			while (name.Contains("/") || name.IndexOfAny(Path.GetInvalidPathChars()) >= 0); // If name contains path indicator or invalid characters
+
+			RepositoryManager manager = trl.VCGetManager();
+			if (manager != null)
+				manager.CreateScriptFolder(trl, name);
+		}
+
+		public static void DropItem(object sender, ITrl[] trls)
+		{
+			if (ConfirmationForm.Show(
+				ConfirmationButtons.OKCancel,
+				SystemIcons.Question,
+				Global.GetString(typeof(SqlScriptActions), "Confirm"),
+				Global.GetString(typeof(SqlScriptActions), "Are you sure you want to delete this object?"),
+				null, null) != DialogResult.Yes)
+			{
+				return;
+			}
+
+			// Runs only after the user answers Yes to the confirmation.
+			DeleteFilesFolders(sender, trls);
+		}
+
+		internal static void DeleteFilesFolders(object sender, ITrl[] trls)
+		{
+			foreach (ITrl trl in trls)
+			{
+				// Root SQL nodes and uncontrolled nodes are skipped silently.
+				if (VersionControlInstance.IsControlled(trl) && CheckNotRoot(trl))
+				{
+					SqlScriptTrl scriptTrl = trl as SqlScriptTrl;
+					SqlScriptFolderTrl folderTrl = trl as SqlScriptFolderTrl;
+
+					ActionOptions options = new ActionOptions(Global.GetString(typeof(RepositoryManager), "Deleted SQL files"));
+					if (scriptTrl != null)
+					{
+						// The local working copy is removed first, then the repository copy goes
+						// through the manager so the deletion is recorded.
+						if (File.Exists(scriptTrl.GetLocalFilePath()))
+						{
+							File.Delete(scriptTrl.GetLocalFilePath());
+						}
+
+						if (File.Exists(scriptTrl.GetRepositoryFilePath()))
+						{
+							scriptTrl.VCGetManager().Delete(new List<ITrl> { scriptTrl }, options);
+						}
+					}
+					else if (folderTrl != null)
+					{
+						if (Directory.Exists(folderTrl.GetLocalFolderPath()))
+						{
+							// Directory.Delete without recursion throws if the local folder still
+							// has contents.
+							Directory.Delete(folderTrl.GetLocalFolderPath());
+						}
+
+						if (Directory.Exists(folderTrl.GetRepositoryFolderPath()))
+						{
+							folderTrl.VCGetManager().Delete(new List<ITrl> { folderTrl }, options);
+						}
+					}
+
+					// Sent for every processed node, even when neither path existed.
+					NotificationManager.DBObjectAlert(sender, trl, ObjectActivity.Dropped);
+				}
+			}
+		}
+
+		/// <summary>
+		/// False for the global SQL root, the connection-type root and the schema root; these
+		/// locations cannot be edited or deleted.
+		/// </summary>
+		internal static bool CheckNotRoot(ITrl trl)
+		{
+			return trl.Location != "sql:///SQL/"
+				&& (trl.Connection == null
+				|| ((trl.Location != "sql://" + TrlParser.Encode(trl.Connection.TypeTrl) + "/SQL/") &&
+					(trl.Location != "sql://" + TrlParser.Encode(trl.Connection.SchemaTrl + "/" + TrlParser.Encode(trl.Parser.Schema)) + "/SQL/" + TrlParser.Encode(trl.Parser.Schema) + "/")));
+		}
+
+		/// <summary>
+		/// Returns the location new items are created under, or null when no parent can be
+		/// determined.
+		/// </summary>
+		internal static string DecodeParent(ITrl trl)
+		{
+			ObjectPaletteTabType type = ObjectPaletteControl.IsExtraTabTrl(typeof(SqlPaletteTab), trl);
+			switch (type)
+			{
+                case ObjectPaletteTabType.Global:
+                case ObjectPaletteTabType.VersionControlServer:
+                    return SqlPaletteTab.CalculateServerParentLocation(trl.Connection);
+                case ObjectPaletteTabType.Schema:
+                case ObjectPaletteTabType.VersionControlSchema:
+					return SqlPaletteTab.CalculateSchemaParentLocation(trl.Connection, trl.Parser.Schema);
+                case ObjectPaletteTabType.Server:
+					if (trl.Connection == null)
+						return null;
+					else
+						return "sql://" + TrlParser.Encode(trl.Connection.TypeTrl) + "/SQL/";
+				default:
+					if (trl is SqlScriptTrl || trl is SqlScriptFolderTrl) // Perform actions on folders when the dialog is opened on a script or folder (the right-click menu also has these actions)
+						return trl.Location.Substring(0, trl.Location.LastIndexOf('/')+1);
+					else
+						return null;
+			}
+		}
+
+        private static Icon ComposeIcon(int modifierImageIndex, int baseImageIndex)
+        {
+            Image baseImg = Global.ImageList.Images[CompositeImageManager.CompositeImageIndex(modifierImageIndex, baseImageIndex)];
+            Bitmap bmp = new Bitmap(baseImg);
+            Icon ico = System.Drawing.Icon.FromHandle(bmp.GetHicon());
+            return ico;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+namespace Quest.Toad.Gui.Confirmations
+{
+    /// <summary>
+    /// Summary description for ConfirmationButtons.
+    /// </summary>
+    public enum ConfirmationButtons
+    {
+        /// <summary>
+        /// The numbers are explicit so stored values keep their meaning; do not renumber.
+        /// </summary>
+        Ok =
+            0,
+
+        OkCancel =
+            1,
+
+        /// <summary>
+        /// The Only* members offer just the named buttons.
+        /// </summary>
+        OnlyOkCancel =
+            2,
+
+        Cancel =
+            3,
+
+        RetryAbort =
+            4,
+
+        YesNo =
+            5,
+
+        YesNoCancel =
+            6,
+
+        OnlyYesNo =
+            7,
+
+        OnlyYesNoCancel =
+            8
+    }
+}

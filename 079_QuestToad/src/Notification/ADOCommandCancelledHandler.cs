@@ -1,0 +1,7 @@
+namespace Quest.Toad.Notification
+{
+    /// <summary>
+    /// Summary description for ADOCommandCancelledHandler.
+    /// </summary>
+    public delegate void ADOCommandCancelledHandler(object sender, ADOConnectionEventArgs args);
+}

@@ -1,0 +1,7 @@
+namespace Quest.Toad.Notification
+{
+    /// <summary>
+    /// Summary description for ConnectionChangingEventHandler.
+    /// </summary>
+    public delegate void ConnectionChangingEventHandler(object sender, ConnectionChangingEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace Quest.Toad.Notification
+{
+    /// <summary>
+    /// Summary description for ConnectionClosedEventHandler.
+    /// </summary>
+    public delegate void ConnectionClosedEventHandler(object sender, ConnectionEventArgs e);
+}

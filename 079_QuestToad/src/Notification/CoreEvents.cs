@@ -1,0 +1,47 @@
+using System;
+using System.Windows.Forms;
+using Quest.Toad.Plugin;
+using Quest.Toad.Settings;
+using Quest.Toad.Gui;
+using Quest.Toad.Db;
+using Quest.Toad.Processing;
+using Quest.Toad.Loading;
+using Quest.Toad.Db.ExplainPlans;
+using Quest.Toad.Db.SqlFormatter;
+using Quest.Toad.Db.Helper;
+using Quest.Toad.Trl;
+using Quest.Toad.TrlManagement;
+
+namespace Quest.Toad.Notification {
+	/// <summary>
+	/// Represents method handling connection changing.
+	/// </summary>
+	/// <param name="info">Information about connection changing.</param>
+	public delegate void ConnectionChangingEventHandler(ConnectionChangingEventArgs info);
+
+	/// <summary>
+	/// Provides data for connection changing.
+	/// </summary>
+	public sealed class ConnectionChangingEventArgs : EventArgs {
+		/// <summary>
+		/// New connection where we attemt to change actual connection. This connection can be in state
+		/// <see cref="DatabaseConnectionState.Opened"/>.
+		/// </summary>
+		public readonly IConnection Connection;
+
+		/// <summary>
+		/// Set if changing can proceed to end.
+		/// </summary>
+		public bool CanChange;
+
+		/// <summary>
+		/// Create arguments for connection changing event.
+		/// </summary>
+		/// <param name="connection">New connection.</param>
+		public ConnectionChangingEventArgs(IConnection connection) {
+			// Changing is allowed unless a handler sets CanChange to false.
+			Connection = connection;
+			CanChange = true;
+		}
+	}
+}

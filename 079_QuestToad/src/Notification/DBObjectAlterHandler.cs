@@ -1,0 +1,7 @@
+namespace Quest.Toad.Notification
+{
+    /// <summary>
+    /// Summary description for DBObjectAlterHandler.
+    /// </summary>
+    public delegate void DBObjectAlterHandler(object sender, DBObjectEventArgs args);
+}

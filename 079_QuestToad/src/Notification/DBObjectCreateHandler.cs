@@ -1,0 +1,7 @@
+namespace Quest.Toad.Notification
+{
+    /// <summary>
+    /// Summary description for DBObjectCreateHandler.
+    /// </summary>
+    public delegate void DBObjectCreateHandler(object sender, DBObjectEventArgs args);
+}

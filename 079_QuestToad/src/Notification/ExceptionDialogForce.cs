@@ -1,0 +1,12 @@
+namespace Quest.Toad.Notification
+{
+    /// <summary>
+    /// Overrides whether an exception dialog appears; None keeps the usual behaviour.
+    /// </summary>
+    public enum ExceptionDialogForce
+    {
+        None,
+        Show,
+        Suppress
+    }
+}

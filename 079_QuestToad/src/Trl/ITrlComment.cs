@@ -1,0 +1,10 @@
+namespace Quest.Toad.Trl
+{
+    /// <summary>
+    /// Comment stored for the object.
+    /// </summary>
+    public interface ITrlComment
+    {
+        string Comment { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Quest.Toad.Trl
+{
+    /// <summary>
+    /// Child objects of this node.
+    /// </summary>
+    public interface ITrlList
+    {
+        TrlCollection GetTrls();
+    }
+}
