@@ -1,0 +1,6 @@
+namespace Quest.JobManagement
+{
+	public interface ISeparItem : IItem
+	{
+	}
+}
