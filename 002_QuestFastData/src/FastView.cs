@@ -111,7 +111,7 @@ namespace Quest.FastData {
 			/// </summary>
 			/// <param name="table">Table object used by this view to get data</param>
 			/// <param name="selection">Selection rules to get view information set</param>
-			public ViewRowCollection(FastTable table, IFastViewSelection selection) : base(new FastTable.RowCollection(null)) {
+			public ViewRowCollection(FastTable table, IFastViewSelection selection) : base(new FastTable.RowCollection((FastTable)null)) {
 				this.table = table;
 				this.selection = selection;
 				table.RowChanged += new FastRowChangedHandler(table_RowChanged);
