@@ -1,4 +1,5 @@
 using System.Collections;
+using Quest.Compare.General.SysInterfaces;
 
 namespace Quest.DBAdmin.Common.Sys
 {

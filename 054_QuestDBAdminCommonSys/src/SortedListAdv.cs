@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Quest.Compare.General.SysInterfaces;
 
 namespace Quest.DBAdmin.Common.Sys
 { // namespace
