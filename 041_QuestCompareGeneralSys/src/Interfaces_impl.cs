@@ -132,7 +132,7 @@ namespace Quest.Compare.General.Sys
 	#endregion
 	
 	#region EndState
-	public class EndState : ProgressiveState
+	public class EndState : ProgressiveState, IEndState
 	{
 		#region Implementation of EndState
 		
