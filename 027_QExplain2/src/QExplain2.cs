@@ -221,6 +221,63 @@ namespace QExplain2
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Struct)]
         [System.Runtime.InteropServices.DispIdAttribute(520)]
         object JPEGForWholePlan([System.Runtime.InteropServices.InAttribute()] int Width, [System.Runtime.InteropServices.InAttribute()] bool IsGrayScale);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(502)]
+        string IconPath { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(503)]
+        uint ArrowBodyColor { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(504)]
+        uint GraphicDotColor { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(505)]
+        uint ArrowBorderColor { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(506)]
+        int ArrowBodyWidth { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(507)]
+        int ArrowSize { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(508)]
+        string WarningPanelXML { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(509)]
+        int WarningPanelMaxLines { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(510)]
+        bool WarningPanelVisible { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(511)]
+        TxViewShowColumnStyle ShowColumnStyle { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(512)]
+        bool ShowColumnStyleToolbarVisible { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(513)]
+        bool WarningPanelCloseButtonVisible { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(514)]
+        TxFormBorderStyle PropertyEditorFormBorderStyle { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(517)]
+        bool ShowStepDescriptionBar { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(518)]
+        string CustomTextHighlightXML { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(521)]
+        int LongestStepExpectWrapLineCount { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(522)]
+        int LongestStepMinContentWidth { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(523)]
+        int ShowCustomColumnStyle { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(240)]
+        TxBorderStyle Borderstyle { get; set; }
     }
     
     [System.Runtime.InteropServices.GuidAttribute("B83A8239-366E-44F8-B382-013A7600B5BF")]

@@ -621,7 +621,7 @@ namespace AxQExplain2 {
             get {
                 if (((this.ocx != null) 
                             && this.PropsValid())) {
-                    return AxHost.GetFontFromIFont(((stdole.IFontDisp)(this.ocx.Font)));
+                    return AxHost.GetFontFromIFont(((stdole.IFontDisp)(this.ocx.get_Font())));
                 }
                 return base.Font;
             }

@@ -1,0 +1,5 @@
+namespace QExplain2
+{
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public delegate void IExplainPlanDisplayXEvents_OnClickEventHandler();
+}

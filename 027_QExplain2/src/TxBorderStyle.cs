@@ -1,0 +1,8 @@
+namespace QExplain2
+{
+    public enum TxBorderStyle
+    {
+        bsNone,
+        bsSingle
+    }
+}

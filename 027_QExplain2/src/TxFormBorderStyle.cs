@@ -1,0 +1,6 @@
+namespace QExplain2
+{
+    public enum TxFormBorderStyle
+    {
+    }
+}
