@@ -24,7 +24,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.Helper
 
 		/// <summary>
 		/// Returns normally only on a clean success. Warnings also raise JMException, with
-		/// JMResult.Succeeded and the list of missing operators.
+		/// JMResult.Info and the list of missing operators.
 		/// </summary>
 		private static void HandleResult(JobCopyResult res)
 		{
@@ -43,7 +43,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.Helper
 
 				strMissedOperators = string.Format(StringResources.wrnOperators, strMissedOperators);
 
-				throw new JMException(JMResult.Succeeded, strMissedOperators);
+				throw new JMException(JMResult.Info, strMissedOperators);
 			}
 		}
 

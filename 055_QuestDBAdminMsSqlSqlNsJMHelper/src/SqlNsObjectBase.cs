@@ -516,12 +516,12 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.Helper
 			switch(e.Action)
 			{
 				// Drop goes only to SomeActionHappened. Rename is reported as an alter.
-				case (Quest.JobManagement.Events.SQLServerObjectAction.Drop):
+				case (Quest.JobManagement.Events.SQLServerObjectAction.Deleted):
 					break;
-				case Quest.JobManagement.Events.SQLServerObjectAction.Create:
+				case Quest.JobManagement.Events.SQLServerObjectAction.Created:
 					this.OnObjectCreated(e);
 					break;
-				case Quest.JobManagement.Events.SQLServerObjectAction.Alter:
+				case Quest.JobManagement.Events.SQLServerObjectAction.Altered:
 					this.OnObjectAltered(e);
 					break;
 				case Quest.JobManagement.Events.SQLServerObjectAction.Rename:

@@ -22,7 +22,11 @@ namespace Quest.JobManagement
 		/// <summary>
 		/// Indicates all results were unknown.
 		/// </summary>
-		Unknown = 5
+		Unknown = 5,
+		/// <summary>
+		/// Indicates the task's program was not found (exit code 3 of a scheduled task).
+		/// </summary>
+		DoesNotExists = 6
 	}
 
 	/// <summary>
@@ -91,7 +95,27 @@ namespace Quest.JobManagement
 		/// <summary>
 		/// everything is ok
 		/// </summary>
-		Info = 2
+		Info = 2,
+		/// <summary>
+		/// the job id was not found on the server
+		/// </summary>
+		FailureID = 3,
+		/// <summary>
+		/// the job belongs to a maintenance plan
+		/// </summary>
+		ErrorJobInMaintPlan = 4,
+		/// <summary>
+		/// the run falls into a maintenance window
+		/// </summary>
+		MaintainWindow = 5,
+		/// <summary>
+		/// the run overlaps another run
+		/// </summary>
+		Overlaped = 6,
+		/// <summary>
+		/// a job of that name is already being created
+		/// </summary>
+		JobAlreadyExistInprogress = 7
 	}
 
 	/// <summary>
@@ -172,6 +196,10 @@ namespace Quest.JobManagement
 	/// </summary>
 	public enum ScheduleFrequencyRelativeInterval
 	{
+		/// <summary>
+		/// 0: the schedule is not monthly-relative.
+		/// </summary>
+		Unused = 0,
 		/// <summary>
 		/// Values are powers of two, so they can be combined as bits: First | Last is 17.
 		/// </summary>
@@ -313,7 +341,15 @@ namespace Quest.JobManagement
 		/// <summary>
 		/// type job is unknown
 		/// </summary>
-		Unknown = 2
+		Unknown = 2,
+		/// <summary>
+		/// a scheduled task of the local computer
+		/// </summary>
+		Local = 3,
+		/// <summary>
+		/// a job of a remote server
+		/// </summary>
+		Remote = 4
 	}
 	/// <summary>
 	/// You can select one of the following boundaries: More, Less, Between 

@@ -13,9 +13,9 @@ namespace Quest.JobManagement.PL
         List<string> m_MaskNames = new List<string>();
         List<string> m_IDs = new List<string>();
 
-        TrueFalse m_HasSchedule = TrueFalse.doesntmatter;
+        TrueFalse m_HasSchedule = TrueFalse.All;
 
-        TrueFalse m_Enabled = TrueFalse.doesntmatter;
+        TrueFalse m_Enabled = TrueFalse.All;
 
         /// <summary>
         /// Starts with IsUseDateFilter false, so a new filter matches any last or next run date.
@@ -24,7 +24,7 @@ namespace Quest.JobManagement.PL
 
         IDateFilter m_NextRunDate = new DateFilter();
 
-        LastResult m_LastResult = LastResult.doesntmatter;
+        LastResult m_LastResult = LastResult.Unknown;
         bool m_IsUseLastResult = false;
 
         #region IJMFilter Members
@@ -155,7 +155,7 @@ namespace Quest.JobManagement.PL
         protected bool IsMatchBool(bool RealValue, TrueFalse FilterValue)
         {
             var returnValue = true;
-            if (FilterValue == TrueFalse.doesntmatter)
+            if (FilterValue == TrueFalse.All)
                 returnValue = true;
             else
             {
@@ -179,20 +179,20 @@ namespace Quest.JobManagement.PL
 
             switch (FilterValue.MLB)
             {
-                case MoreLessBetween.less:
+                case MoreLessBetween.Less:
                     // The one-sided modes compare against BeginDate alone; EndDate is ignored.
                     returnValue = RealValue < FilterValue.BeginDate;
                     break;
-                case MoreLessBetween.lessorequals:
+                case MoreLessBetween.LessOrEqual:
                     returnValue = RealValue <= FilterValue.BeginDate;
                     break;
-                case MoreLessBetween.more:
+                case MoreLessBetween.More:
                     returnValue = RealValue > FilterValue.BeginDate;
                     break;
-                case MoreLessBetween.morenorequals:
+                case MoreLessBetween.MoreOrEqual:
                     returnValue = RealValue >= FilterValue.BeginDate;
                     break;
-                case MoreLessBetween.between:
+                case MoreLessBetween.Between:
                     // Both ends are inclusive, so a job on BeginDate or EndDate exactly matches.
                     returnValue = RealValue >= FilterValue.BeginDate && RealValue <= FilterValue.EndDate;
                     break;

@@ -50,7 +50,7 @@ namespace Quest.JobManagement.PL
                 }
                 return strRet.Trim();
             }
-            throw new JMException(JMResult.error,
+            throw new JMException(JMResult.Failure,
                 Quest.Windows.UI.Shared.ResourceExtractor.GetStringFromResources("errConnStr", strConnStr));
         }
 

@@ -1,7 +1,6 @@
 using System.Data.SqlClient;
 using Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils;
 using Quest.DBAdmin.Common.Sys;
-using Quest.DBAdmin.Common.MsSql.MsSqlPL.Settings;
 
 namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobCreateAutomatically
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using Quest.DBAdmin.Common.Sys;
 using Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils;
-using Quest.JobManagement.Agent;
 using System.Data.SqlClient;
 using System.Data;
 namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
@@ -982,7 +981,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
                             }
                             catch (Exception ex)
                             {
-                                WriteLog(ex.Message, SeverityLevels.Minor);
+                                WriteLog(ex.Message, SeverityLevels.Warning);
                                 m_DatabaseUsers = supportReadUserNames("master");
                                 m_SpecifiedDatabaseNotFound = true;
                                 DatabaseName = "master";
@@ -1187,7 +1186,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
                     // and reported with the flag that marks it as internal.
                     if (!(ex is PLException))
                     {
-                        WriteLog(ex.Message, SeverityLevels.Minor);
+                        WriteLog(ex.Message, SeverityLevels.Warning);
 
                         WriteLog(Quest.DBAdmin.MsSql.SqlNsJM.PL.Settings.Resource.JobStepLog.GetResString("WritingException"), SeverityLevels.Error);
                         ForUser = false;
@@ -1307,13 +1306,13 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
             }
             catch (Exception ex)
             {
-                WriteLog(ex.Message, SeverityLevels.Minor);
+                WriteLog(ex.Message, SeverityLevels.Warning);
                 ErrorMessage = Settings.Resource.JobStep.GetResString("ScriptControlIsNotInstalled");
                 ErrorMessage = ErrorMessage + Environment.NewLine;
                 ErrorMessage = ErrorMessage + Settings.Resource.JobStep.GetResString("ScriptControlIsNotInstalled2");
                 ErrorMessage = ErrorMessage + Environment.NewLine;
                 ErrorMessage = ErrorMessage + Settings.Resource.JobStep.GetResString("ScriptControlIsNotInstalled");
-                WriteLog(ErrorMessage, SeverityLevels.Minor);
+                WriteLog(ErrorMessage, SeverityLevels.Warning);
                 return ActiveXParseResult.ScriptControlLibraryIsNotInstalled;
             }
             s.UseSafeSubset = true;
@@ -1331,7 +1330,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
             catch
             {
                 string msg = Settings.Resource.JobStep.GetResString("SelectedScriptLanguageIsNotInstalled");
-                WriteLog(msg, SeverityLevels.Minor);
+                WriteLog(msg, SeverityLevels.Warning);
                 ErrorMessage = msg;
                 return ActiveXParseResult.ScriptLanguageIsNotInstalled;
             }
@@ -1384,7 +1383,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
             }
             catch (Exception ex)
             {
-                WriteLog(ex.Message, SeverityLevels.Minor);
+                WriteLog(ex.Message, SeverityLevels.Warning);
                 throw ex;
             }
         }

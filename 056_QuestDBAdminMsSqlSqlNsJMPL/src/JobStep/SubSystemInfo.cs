@@ -95,7 +95,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
 
             // The unknown name is logged at debug-warning level and mapping continues, so callers
             // must handle Unknown.
-            Settings.Logger.Write(Settings.Resource.JobStepLog.GetResString("UnknownJobStepType") + " " + type, SeverityLevels.JobDebugWarning);
+            Settings.Logger.Write(Settings.Resource.JobStepLog.GetResString("UnknownJobStepType") + " " + type, SeverityLevels.Warning);
             return SubSystemType.Unknown;
         }
 
@@ -116,7 +116,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
             
             // Unlike the reverse mapping, no space separates the text from the type name.
             string ErrorMsg = Settings.Resource.JobStepLog.GetResString("UnknownJobStepType") + type.ToString();
-            Settings.Logger.Write(ErrorMsg, SeverityLevels.JobDebugWarning);
+            Settings.Logger.Write(ErrorMsg, SeverityLevels.Warning);
             throw new Exception(ErrorMsg);
         }
 		#endregion

@@ -5,7 +5,6 @@ using Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils;
 using Quest.DBAdmin.MsSql.SqlNsJM.PL.Jobs;
 using Quest.DBAdmin.MsSql.SqlNsJM.PL.JobProperties;
 using System.Data.SqlClient;
-using Quest.DBAdmin.Common.MsSql.MsSqlPL.Settings;
 using Quest.DBAdmin.Common.Sys;
 
 namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Jobs
@@ -160,7 +159,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Jobs
         {
             // Connections are opened here and closed on both the success and the failure path. The
             // flags record which ones were opened, so only those are closed in the catch block.
-            WriteLogResourceMessage("JobCopyStarting", SeverityLevels.Message);
+            WriteLogResourceMessage("JobCopyStarting", SeverityLevels.Information);
             bool targetConnected = false;
             bool sourecConnected = false;
 
@@ -241,7 +240,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Jobs
                 ADOHelper.ExecuteNonQuery(TargetSrv, m_scr);
 
 
-                WriteLogResourceMessage("JobCopyFinishedSuccessfully", SeverityLevels.Message);
+                WriteLogResourceMessage("JobCopyFinishedSuccessfully", SeverityLevels.Information);
                 ADOHelper.Disconnect(SourceSrv);
                 ADOHelper.Disconnect(TargetSrv);
                 

@@ -468,11 +468,11 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
                 {                   //if this operator isn't new  - read its properties from SQL Server
                     if (LoadOperatorByName)
                     {
-                        WriteLog(GetMessage("ReadingOperatorProperties") + " " + OperatorName, SeverityLevels.Info);
+                        WriteLog(GetMessage("ReadingOperatorProperties") + " " + OperatorName, SeverityLevels.Information);
                     }
                     else
                     {
-                        WriteLog(GetMessage("ReadingOperatorPropertiesByID") + " " + OperatorID.ToString(), SeverityLevels.Info);
+                        WriteLog(GetMessage("ReadingOperatorPropertiesByID") + " " + OperatorID.ToString(), SeverityLevels.Information);
                     }
                     // sp_help_operator and sp_help_notification are called without a database
                     // prefix, so the connection must be switched to msdb first.
@@ -587,7 +587,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
                 }
                 else
                 {                   //if New Operator - set initial properties
-                    WriteLog(GetMessage("SetInitialOperatorData"), Common.Sys.SeverityLevels.Info);
+                    WriteLog(GetMessage("SetInitialOperatorData"), Common.Sys.SeverityLevels.Information);
                     // New operators default to 08:00 to 18:00 on all days, taking today's date
                     // only as a carrier for the time of day.
                     m_WeekdayPagerStartTime = new DateTime(DateTime.Now.Year,
@@ -617,7 +617,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
                 }
 
 
-                WriteLog(GetMessage("ReadingAlertsJobs"), SeverityLevels.Info);
+                WriteLog(GetMessage("ReadingAlertsJobs"), SeverityLevels.Information);
 
                 /////read jobs notifies
                 UpdateProgress(60);
@@ -651,7 +651,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
             }
             catch (Exception exc)
             {
-                WriteLog(exc.Message, SeverityLevels.Exception);
+                WriteLog(exc.Message, SeverityLevels.Error);
                 DisconnectFromServer();
                 // The reader is not closed here, and rethrowing with "throw exc" resets the stack
                 // trace.
@@ -773,7 +773,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
         /// <param name="NameOfOperator"></param>
         public void ReloadOperator(string NameOfOperator)
         {
-            WriteLog(GetMessage("RefreshingData"), SeverityLevels.Info);
+            WriteLog(GetMessage("RefreshingData"), SeverityLevels.Information);
             m_changes.Clear();
             string tmp = NameOfOperator;
             // When no name is given, an existing operator is reloaded by its ID so that a pending
@@ -798,7 +798,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
 
         public void ReloadOperator(int OperatorID)
         {
-            WriteLog(GetMessage("RefreshingData"), SeverityLevels.Info);
+            WriteLog(GetMessage("RefreshingData"), SeverityLevels.Information);
             m_changes.Clear();
             LoadInitData(false, null, OperatorID);
         }
@@ -808,7 +808,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
         /// </summary>
         public void ApplyingChanges()
         {
-            WriteLog(GetMessage("ApplyingChangesToOperator"), SeverityLevels.Info);
+            WriteLog(GetMessage("ApplyingChangesToOperator"), SeverityLevels.Information);
             SqlTransaction tr = null;
             // With no changes, nothing is sent to the server, but OnApplySuccessful is still
             // raised.
@@ -823,7 +823,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
 
                     foreach (string key in m_changes.Keys)
                     {
-                        WriteLog(GetMessage("ParameterWasChanged") + "  '" + key + "' ", SeverityLevels.Info);
+                        WriteLog(GetMessage("ParameterWasChanged") + "  '" + key + "' ", SeverityLevels.Information);
                     }
 
                     // The duplicate check applies only to renames of existing operators. A new
@@ -867,7 +867,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
                 }
                 catch (ThreadAbortException Exc)
                 {
-                    WriteLog(Exc.Message, SeverityLevels.Info);
+                    WriteLog(Exc.Message, SeverityLevels.Information);
                     if (tr != null) tr.Rollback();
                     if (isAtConnection)
                     {
@@ -900,7 +900,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
 					if (!(exc is PLException)) // log all exceptions except PLException
 					{
 						WriteLog(exc.Message, SeverityLevels.Warning);
-						WriteLog(Settings.Resource.OperatorProperties.GetResString("WritingOperatorException"), SeverityLevels.Exception);
+						WriteLog(Settings.Resource.OperatorProperties.GetResString("WritingOperatorException"), SeverityLevels.Error);
 					}
 
                     if (OnApplyError != null)
@@ -919,7 +919,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
             }
             else
             {
-                WriteLog(GetMessage("NoChanges"), SeverityLevels.Info);
+                WriteLog(GetMessage("NoChanges"), SeverityLevels.Information);
             }
 
             if (OnApplySuccessful != null)
@@ -950,7 +950,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
             }
             catch (ThreadAbortException Exc)
             {
-                WriteLog(Exc.Message, SeverityLevels.Info);
+                WriteLog(Exc.Message, SeverityLevels.Information);
                 if (isAtConnection)
                 {
                     DisconnectFromServer();

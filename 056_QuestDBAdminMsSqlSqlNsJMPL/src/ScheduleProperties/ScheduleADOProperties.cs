@@ -211,7 +211,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties
 								// Only minute and hour repeats need a non-zero interval; for Once
 								// the interval may stay zero.
 								if ( FrequencySubDayInterval == 0
-									&& ( FrequencySubDay == ScheduleFrequencySubDay.Minutes || FrequencySubDay == ScheduleFrequencySubDay.Hours ) )
+									&& ( FrequencySubDay == ScheduleFrequencySubDay.Minute || FrequencySubDay == ScheduleFrequencySubDay.Hour ) )
 									FrequencySubDayInterval = 1;
 
 								break;
@@ -234,7 +234,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties
 				// Only one of the one-time or recurring start pairs comes from the server; the
 				// other gets a default so switching type in the UI shows a usable value, e.g.
 				// one-time start one hour from now.
-				if (FrequencyType != ScheduleFrequencyType.Once) 
+				if (FrequencyType != ScheduleFrequencyType.OneTime) 
 				{
 					m_OneTimeStartDate = DateTime.Now;
 					m_OneTimeStartTime = DateTime.Now.AddHours(1);

@@ -154,7 +154,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties
             // time, with interval and relative values set to 1 or First.
             FrequencyType = ScheduleFrequencyType.Weekly;
 
-            FrequencySubDay = ScheduleFrequencySubDay.Time;
+            FrequencySubDay = ScheduleFrequencySubDay.Once;
             FrequencySubDayInterval = 1;
 
             FrequencyRelativeInterval = (int)ScheduleFrequencyRelativeInterval.First;
@@ -176,11 +176,11 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties
             string res = ProjectStrings.Occurs;
             switch (FrequencyType)
             {
-                case ScheduleFrequencyType.AUTO_START:
+                case ScheduleFrequencyType.Autostart:
                     return GetFromResource("Auto");
-                case ScheduleFrequencyType.ON_IDLE:
+                case ScheduleFrequencyType.OnIdle:
                     return GetFromResource("Idle");
-                case ScheduleFrequencyType.Once:
+                case ScheduleFrequencyType.OneTime:
                     res = res + ProjectStrings.don + DateTimeFormat.DateTimeToString(ActiveStartDate, DateFormat.DateShort) + GetFromResource("dat") + DateTimeFormat.DateTimeToString(ActiveStartTimeOfDay, DateFormat.Time);
                     return res;
                 case ScheduleFrequencyType.Monthly:
@@ -195,31 +195,31 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties
                     // FrequencyInterval is a day bitmask here, and each set bit adds one day name
                     // in Sunday-to-Saturday order. For example, with the masks listed on
                     // FrequencyInterval, 0x05 yields Sunday and Tuesday.
-                    if ((FrequencyInterval & (int)ScheduleFrequencyDay.Sunday) == (int)ScheduleFrequencyDay.Sunday)
+                    if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Sunday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Sunday)
                     {
                         array.Add(GetFromResource("dSunday"));
                     }
-                    if ((FrequencyInterval & (int)ScheduleFrequencyDay.Monday) == (int)ScheduleFrequencyDay.Monday)
+                    if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Monday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Monday)
                     {
                         array.Add(GetFromResource("dMonday"));
                     }
-                    if ((FrequencyInterval & (int)ScheduleFrequencyDay.Tuesday) == (int)ScheduleFrequencyDay.Tuesday)
+                    if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Tuesday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Tuesday)
                     {
                         array.Add(GetFromResource("dTuesday"));
                     }
-                    if ((FrequencyInterval & (int)ScheduleFrequencyDay.Wednesday) == (int)ScheduleFrequencyDay.Wednesday)
+                    if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Wednesday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Wednesday)
                     {
                         array.Add(GetFromResource("dWednesday"));
                     }
-                    if ((FrequencyInterval & (int)ScheduleFrequencyDay.Thursday) == (int)ScheduleFrequencyDay.Thursday)
+                    if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Thursday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Thursday)
                     {
                         array.Add(GetFromResource("dThursday"));
                     }
-                    if ((FrequencyInterval & (int)ScheduleFrequencyDay.Friday) == (int)ScheduleFrequencyDay.Friday)
+                    if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Friday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Friday)
                     {
                         array.Add(GetFromResource("dFriday"));
                     }
-                    if ((FrequencyInterval & (int)ScheduleFrequencyDay.Saturday) == (int)ScheduleFrequencyDay.Saturday)
+                    if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Saturday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Saturday)
                     {
                         array.Add(GetFromResource("dSaturday"));
                     }
@@ -309,16 +309,16 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties
             }
             switch (FrequencySubDay)
             {
-                case ScheduleFrequencySubDay.Time:
+                case ScheduleFrequencySubDay.Once:
                     res = res + GetFromResource("d,at") + DateTimeFormat.DateTimeToString(ActiveStartTimeOfDay, DateFormat.Time);
                     break;
-                case ScheduleFrequencySubDay.Minutes:
+                case ScheduleFrequencySubDay.Minute:
                     res = res + GetFromResource("d,every") + " "
                     
                         + FrequencySubDayInterval + GetFromResource("dminutes") + GetFromResource("dbetween") + DateTimeFormat.DateTimeToString(ActiveStartTimeOfDay, DateFormat.Time) + GetFromResource("dand")
                         + DateTimeFormat.DateTimeToString(ActiveEndTimeOfDay, DateFormat.Time);
                     break;
-                case ScheduleFrequencySubDay.Hours:
+                case ScheduleFrequencySubDay.Hour:
                     res = res + GetFromResource("d,every") + " "
                         + FrequencySubDayInterval + GetFromResource("dhours")+GetFromResource("dbetween")+ DateTimeFormat.DateTimeToString(ActiveStartTimeOfDay, DateFormat.Time) + GetFromResource("dand")
                         + DateTimeFormat.DateTimeToString(ActiveEndTimeOfDay, DateFormat.Time);
@@ -395,8 +395,8 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties
 
             // AUTO_START and ON_IDLE schedules take no start date or time. Those parameters are
             // left out for them.
-            if (FrequencyType != ScheduleFrequencyType.AUTO_START &&
-                FrequencyType != ScheduleFrequencyType.ON_IDLE)
+            if (FrequencyType != ScheduleFrequencyType.Autostart &&
+                FrequencyType != ScheduleFrequencyType.OnIdle)
             {
                 SQLCommand += ", \r\n@active_start_date = " + m_ActiveStartDate;
                 SQLCommand += ", \r\n@active_start_time = " + m_ActiveStartTimeOfDay;
@@ -404,9 +404,9 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties
 
             // Once needs only the start date and time. Interval, sub-day, recurrence and end
             // values are sent only for the recurring types.
-            if (FrequencyType != ScheduleFrequencyType.AUTO_START &&
-                FrequencyType != ScheduleFrequencyType.Once &&
-                FrequencyType != ScheduleFrequencyType.ON_IDLE)
+            if (FrequencyType != ScheduleFrequencyType.Autostart &&
+                FrequencyType != ScheduleFrequencyType.OneTime &&
+                FrequencyType != ScheduleFrequencyType.OnIdle)
             {
                 SQLCommand += ", \r\n@freq_interval = " + FrequencyInterval;
                 SQLCommand += ", \r\n@freq_subday_type = " + (int)FrequencySubDay;

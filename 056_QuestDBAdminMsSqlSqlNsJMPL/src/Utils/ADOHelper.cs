@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils.Resources;
 using Quest.DBAdmin.Common.Sys;
-using Quest.JobManagement.SqlServer;
 
 namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
 {
@@ -60,20 +59,20 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
 					{
 						//ADO connection is not closed, only DM connection created
 						if(m_connections.Contains(Connection))
-							Settings.Logger.Write(Settings.Resource.UtilsLog.GetResString("logConnectionAlreadyOpened"), SeverityLevels.Operational);
+							Settings.Logger.Write(Settings.Resource.UtilsLog.GetResString("logConnectionAlreadyOpened"), SeverityLevels.Information);
 					}
 					else
 					{
 						Connection.Open();
 					}
-					Settings.Logger.Write(ProjectStringsLog.logConnectADO + " " + GetServerNameFromConnectionString(Connection.ConnectionString), SeverityLevels.Operational, Settings.ADOHelperUnitName);
+					Settings.Logger.Write(ProjectStringsLog.logConnectADO + " " + GetServerNameFromConnectionString(Connection.ConnectionString), SeverityLevels.Information, Settings.ADOHelperUnitName);
 					// The entry is registered only after Open succeeds and after the server name
 					// is logged; a failure below the Open still leaves the count at 0.
 					if(!m_connections.Contains(Connection))
 						m_connections.Add(Connection, 1);
 					else
 						m_connections[Connection] = 1;
-					Settings.Logger.Write(ProjectStringsLog.logConnectedADO + " " + ShareProperties.ServerVersion(Connection), SeverityLevels.Operational, Settings.ADOHelperUnitName);
+					Settings.Logger.Write(ProjectStringsLog.logConnectedADO + " " + ShareProperties.ServerVersion(Connection), SeverityLevels.Information, Settings.ADOHelperUnitName);
 				}
 				catch (Exception e)
 				{
@@ -101,7 +100,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
 				int count=0;
 				if (m_connections.Contains(Connection))
 					count = (int)m_connections[Connection];
-				Settings.Logger.Write(" >> ADO connection count: " + count.ToString() + " to server: "+GetServerNameFromConnectionString(Connection.ConnectionString), SeverityLevels.Operational);
+				Settings.Logger.Write(" >> ADO connection count: " + count.ToString() + " to server: "+GetServerNameFromConnectionString(Connection.ConnectionString), SeverityLevels.Information);
 			}
 			catch
 			{
@@ -129,7 +128,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
 					m_connections[Connection] = (int)m_connections[Connection] - 1;
 					if((int)m_connections[Connection] == 0)
 					{
-						Settings.Logger.Write(Settings.Resource.UtilsLog.GetResString("logDisconnect") + " " + GetServerNameFromConnectionString(Connection.ConnectionString), SeverityLevels.Operational, Settings.ADOHelperUnitName);
+						Settings.Logger.Write(Settings.Resource.UtilsLog.GetResString("logDisconnect") + " " + GetServerNameFromConnectionString(Connection.ConnectionString), SeverityLevels.Information, Settings.ADOHelperUnitName);
 						//No more need to hold this connection
 						try{Connection.Close();}
 						catch(Exception exc){Settings.Logger.Write(exc.Message,SeverityLevels.Warning,Settings.ADOHelperUnitName);}

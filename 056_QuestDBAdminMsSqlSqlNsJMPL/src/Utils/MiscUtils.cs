@@ -31,7 +31,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
             {
                 // Any value other than PARCE_OUT_OWNER returns the object part, e.g.
                 // "[dbo].[Orders]" gives "Orders".
-                if (parce == Parse.PARCE_OUT_OWNER) return strTemp[0];
+                if (parce == Parse.Owner) return strTemp[0];
                 return strTemp[1];
             }
             else throw new ApplicationException(Settings.Resource.Utils.GetResString("ErrorParce"));

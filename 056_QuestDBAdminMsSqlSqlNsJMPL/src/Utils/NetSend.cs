@@ -63,7 +63,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
         /// </summary>
         public void SendTestNetSend()
         {
-            Settings.Logger.Write(Settings.Resource.UtilsLog.GetResString("TestingNetSend"), Quest.DBAdmin.Common.Sys.SeverityLevels.info, Settings.NetSendUnitName);
+            Settings.Logger.Write(Settings.Resource.UtilsLog.GetResString("TestingNetSend"), Quest.DBAdmin.Common.Sys.SeverityLevels.Information, Settings.NetSendUnitName);
             string sText = Settings.Resource.Utils.GetResString("TestMessage2");
 
             NET_API_STATUS status;

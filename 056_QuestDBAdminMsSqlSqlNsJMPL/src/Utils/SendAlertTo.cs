@@ -192,15 +192,15 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
             OperatorNotifyType Res = OperatorNotifyType.Never;
             if ((NotifyType & NOTIFY_TYPE.Email) == NOTIFY_TYPE.Email)
             {
-                Res |= OperatorNotifyType.NotifyEmail;
+                Res |= OperatorNotifyType.ByEmail;
             }
             if ((NotifyType & NOTIFY_TYPE.Pager) == NOTIFY_TYPE.Pager)
             {
-                Res |= OperatorNotifyType.NotifyPager;
+                Res |= OperatorNotifyType.ByPager;
             }
             if ((NotifyType & NOTIFY_TYPE.NetSend) == NOTIFY_TYPE.NetSend)
             {
-                Res |= OperatorNotifyType.NotifyNetSend;
+                Res |= OperatorNotifyType.ByNet;
             }
             return Res;
         }
@@ -208,15 +208,15 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
         public static NOTIFY_TYPE OperatorWasNotifiedToSQLDMONotifyType(OperatorNotifyType NotifyType)
         {
             NOTIFY_TYPE Res = NOTIFY_TYPE.None;
-            if ((NotifyType & OperatorNotifyType.NotifyEmail) == OperatorNotifyType.NotifyEmail)
+            if ((NotifyType & OperatorNotifyType.ByEmail) == OperatorNotifyType.ByEmail)
             {
                 Res |= NOTIFY_TYPE.Email;
             }
-            if ((NotifyType & OperatorNotifyType.NotifyPager) == OperatorNotifyType.NotifyPager)
+            if ((NotifyType & OperatorNotifyType.ByPager) == OperatorNotifyType.ByPager)
             {
                 Res |= NOTIFY_TYPE.Pager;
             }
-            if ((NotifyType & OperatorNotifyType.NotifyNetSend) == OperatorNotifyType.NotifyNetSend)
+            if ((NotifyType & OperatorNotifyType.ByNet) == OperatorNotifyType.ByNet)
             {
                 Res |= NOTIFY_TYPE.NetSend;
             }

@@ -62,13 +62,13 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
             // The version queries below need an open connection, so Connect has to run before them
             // and Disconnect after the last one.
             ADOHelper.Connect(con);
-            Settings.Logger.Write(ProjectStringsLog.LogLoad + " SQL Server version.", SeverityLevels.Info, Settings.SharePropertiesUnitName);
+            Settings.Logger.Write(ProjectStringsLog.LogLoad + " SQL Server version.", SeverityLevels.Information, Settings.SharePropertiesUnitName);
 
             // On failure this is an empty string, not an exception, so the major version and
             // server name are still read afterwards.
             m_productVersion = ServerVersion(con);
 
-            Settings.Logger.Write(Settings.Resource.OperatorPropertiesLog.GetResString("ReadingMajorVersionProperty"), SeverityLevels.Info, Settings.SharePropertiesUnitName);
+            Settings.Logger.Write(Settings.Resource.OperatorPropertiesLog.GetResString("ReadingMajorVersionProperty"), SeverityLevels.Information, Settings.SharePropertiesUnitName);
             m_majorVersion = ADOHelper.ServerMajorVersion(con);
             serverName = ADOHelper.GetServerName(con);
             // If an ADOHelper call above throws, this line is skipped and the connection is left

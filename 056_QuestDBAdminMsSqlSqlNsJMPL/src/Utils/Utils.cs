@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Drawing.Design;
 using Microsoft.Win32;
 
-using Quest.DBAdmin.Common.Sys.UiEditors;
 using Hashtable = System.Collections.Hashtable;
 
 

@@ -41,7 +41,7 @@ namespace Quest.JobManagement.PL.Jobs
 			m_sName = sName;
 			m_sID = sID;
 		    // Nothing is the default until SetDeleteLevel or UpdateProperties sets a level.
-		    this.DeleteLevel = DeleteLevel.Nothing;
+		    this.DeleteLevel = DeleteLevel.Never;
             Logger.Instance.Write("End constructor JMJob");
         }
 
@@ -1061,7 +1061,7 @@ namespace Quest.JobManagement.PL.Jobs
 			}
 			else
 			{
-				return ScheduleFrequencyType.Once;
+				return ScheduleFrequencyType.OneTime;
 			}
 		}
 

@@ -37,7 +37,7 @@ namespace Quest.JobManagement.PL.Jobs
 		#region Private data members
 
 		private string						m_sName;				//название расписания
-		private ScheduleFrequencyType		m_FrequencyType = ScheduleFrequencyType.Once;
+		private ScheduleFrequencyType		m_FrequencyType = ScheduleFrequencyType.OneTime;
 		private ScheduleFrequencySubDay		m_FrequencySubDay = ScheduleFrequencySubDay.Once;
 		private ScheduleFrequencyRelativeInterval m_FrequencyRelativeInterval = ScheduleFrequencyRelativeInterval.First;
 		private DateTime					m_ActiveStartDateTime;
@@ -116,11 +116,11 @@ namespace Quest.JobManagement.PL.Jobs
 			ArrayList arrDays;
 			switch (m_FrequencyType)
 			{
-				case ScheduleFrequencyType.AutoStart:
+				case ScheduleFrequencyType.Autostart:
 					return GetFromResource("Auto");
 				case ScheduleFrequencyType.OnIdle:
 					return GetFromResource("Idle");
-				case ScheduleFrequencyType.Once:
+				case ScheduleFrequencyType.OneTime:
 				{
 					// A one-time schedule returns here, so the sub-day part and date range are not
 					// added.
@@ -198,7 +198,7 @@ namespace Quest.JobManagement.PL.Jobs
                     strDescription += GetFromResource("devery") + m_FrequencyInterval + GetFromResource("ddays");
 					break;
 				}
-				case ScheduleFrequencyType.MonthlyAbsolute:
+				case ScheduleFrequencyType.Monthly:
 				{
                     strDescription += GetFromResource("devery") + m_FrequencyRecurrenceFactor + GetFromResource("dmonths");
                     strDescription += GetFromResource("don_the");

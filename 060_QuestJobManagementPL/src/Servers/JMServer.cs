@@ -76,7 +76,7 @@ namespace Quest.JobManagement.PL.Servers
 
         private string m_strEdition = string.Empty;
 
-        private SQLVer m_SQLVer = SQLVer.SQLUnknown;
+        private SQLVer m_SQLVer = SQLVer.Unknown;
 
         private readonly object refreshStatusLock = new object();
 
@@ -206,12 +206,12 @@ namespace Quest.JobManagement.PL.Servers
             {
                 Logger.Instance.Write("Start get property JMServer.SQLVer");
                 // Version and edition are looked up only once; later reads reuse the cached value.
-                if (m_SQLVer == SQLVer.SQLUnknown)
+                if (m_SQLVer == SQLVer.Unknown)
                 {
                     m_SQLVer = m_cn.GetSQLVer();
                     // Edition is queried only on 2005 or later; older servers get an empty
                     // edition, so IsExpress is false for them.
-                    if (m_SQLVer >= SQLVer.SQL2005)
+                    if (m_SQLVer >= SQLVer.Yukon)
                     {
                         object obj = m_cn.ExecuteScalarQuery("select SERVERPROPERTY('edition') as Edition");
                         m_strEdition = obj.ToString();
@@ -434,7 +434,7 @@ namespace Quest.JobManagement.PL.Servers
                 string planId = dtMaintplan.Rows[0]["plan_id"].ToString();
                 string planname = (string)dtMaintplan.Rows[0]["plan_name"];
                 string sMsg = string.Format(Resource.errDelJob, job.Name, planname);
-                throw new MaintaintPlanExc(new JobEventArgs(job), planId, JMResult.JMResult_Error, sMsg);
+                throw new MaintaintPlanExc(new JobEventArgs(job), planId, JMResult.Failure, sMsg);
             }
             Logger.Instance.Write("End method JMServer.MaintainPlanException(IJob job)");
         }

@@ -19,7 +19,7 @@ namespace Quest.JobManagement.PL.Servers
         public  static JMServer Instance(Connection cn)
         {
             Logger.Instance.Write("Start method JMServer2000.JMServer Instance(Connection cn)", MiscUtils.IsNull(cn));
-            if ((int)cn.GetSQLVer() < (int)Connection.SQLVer.SQL2005)
+            if ((int)cn.GetSQLVer() < (int)SQLVer.Yukon)
             {
                 return new JMServer2000(cn);
             }

@@ -28,7 +28,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
         private Task m_task = null;
 		private TaskScheduler m_TaskScheduler = null;
 
-        private LastResult m_LastResult = LastResult.Success;
+        private LastResult m_LastResult = LastResult.Succeeded;
         private LSTypeJob m_TypeJob = LSTypeJob.Local;
 		/// <summary>
 		/// Constructor.
@@ -420,11 +420,11 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
 			{
 				// Exit codes map 0 to Success, 1 to Failed and 3 to DoesNotExists. Any other code
 				// maps to None.
-				LastResult stLastResult = LastResult.None;
+				LastResult stLastResult = LastResult.Unknown;
 		        switch(m_task.ExitCode)
 		        {
                     case 0:
-		                stLastResult = LastResult.Success;
+		                stLastResult = LastResult.Succeeded;
 		                break;
                     case 1:
                         stLastResult = LastResult.Failed;
@@ -433,7 +433,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
                         stLastResult = LastResult.DoesNotExists;
                         break;
                     default:
-		                stLastResult = LastResult.None;
+		                stLastResult = LastResult.Unknown;
 		                break;
 		        }
 				return stLastResult;
@@ -972,13 +972,13 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
 			switch(FT)
 			{
 				case TriggerTypes.AtLogon:
-					rt = ScheduleFrequencyType.AtLogon;
+					rt = ScheduleFrequencyType.EventAtLogon;
 					break;
 				case TriggerTypes.AtSystemStart:
-					rt = ScheduleFrequencyType.AtSystemStart;
+					rt = ScheduleFrequencyType.Autostart;
 					break;
 			    case TriggerTypes.WhenIdle:
-					rt = ScheduleFrequencyType.WhenIdle;
+					rt = ScheduleFrequencyType.OnIdle;
 					break;
 			    case TriggerTypes.OnceADay:
 					rt = ScheduleFrequencyType.Daily;
@@ -990,7 +990,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
 					rt = ScheduleFrequencyType.MonthlyRelative;
 					break;
 			    case TriggerTypes.OnTimeOnly:
-					rt = ScheduleFrequencyType.Once;
+					rt = ScheduleFrequencyType.OneTime;
 					break;
 			    case TriggerTypes.OnceAWeek:
 					rt = ScheduleFrequencyType.Weekly;

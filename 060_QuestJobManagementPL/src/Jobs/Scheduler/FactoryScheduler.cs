@@ -46,7 +46,7 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler
 
             switch (m_sch.FrequencyType)
             {
-                case ScheduleFrequencyType.Once:
+                case ScheduleFrequencyType.OneTime:
                     sch = new OneTimeScheduler(m_sch);
                     break;
                 case ScheduleFrequencyType.Daily:
@@ -146,7 +146,7 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler
         {
             bool retVal = false;
             // One-time schedules and once-a-day runs are never grouped, whatever the scale.
-            if ((m_sch.FrequencyType == ScheduleFrequencyType.Once) || (m_sch.FrequencySubDay == ScheduleFrequencySubDay.Once))
+            if ((m_sch.FrequencyType == ScheduleFrequencyType.OneTime) || (m_sch.FrequencySubDay == ScheduleFrequencySubDay.Once))
                 retVal = false;
             else
                 retVal = CreateFreqSubDayBase().GetDurationBetweenRun() <= timeScale;
