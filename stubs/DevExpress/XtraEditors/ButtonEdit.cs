@@ -1,0 +1,78 @@
+// Stand-in for DevExpress: a text editor with buttons beside the text; a button raises ButtonPressed
+// and ButtonClick with itself.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraEditors
+{
+    public class ButtonEdit : TextEdit
+    {
+        readonly List<Button> buttonControls = new List<Button>();
+
+        public ButtonEdit() { CreateButtons(); }
+
+        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemButtonEdit();
+        public new RepositoryItemButtonEdit Properties => (RepositoryItemButtonEdit)base.Properties;
+
+        public event ButtonPressedEventHandler ButtonClick { add => Properties.ButtonClick += value; remove => Properties.ButtonClick -= value; }
+        public event ButtonPressedEventHandler ButtonPressed { add => Properties.ButtonPressed += value; remove => Properties.ButtonPressed -= value; }
+
+        protected override void ApplyProperties()
+        {
+            base.ApplyProperties();
+            if (TextBox == null) return;
+            var style = Properties.TextEditStyle;
+            TextBox.Visible = style != TextEditStyles.HideTextEditor;
+            TextBox.ReadOnly = Properties.ReadOnly || style == TextEditStyles.DisableTextEditor;
+            CreateButtons();
+        }
+
+        /// <summary>One WinForms button per visible editor button, at the right (or left) edge.</summary>
+        void CreateButtons()
+        {
+            if (TextBox == null) return;
+            foreach (var b in buttonControls) { Controls.Remove(b); b.Dispose(); }
+            buttonControls.Clear();
+            foreach (var eb in Properties.Buttons)
+            {
+                if (!eb.Visible) continue;
+                var b = new Button
+                {
+                    Text = eb.DisplayText, Image = eb.Image, Tag = eb, TabStop = false, FlatStyle = FlatStyle.System,
+                    Enabled = eb.Enabled && !Properties.ReadOnly, Dock = eb.IsLeft ? DockStyle.Left : DockStyle.Right,
+                    Width = eb.Width > 0 ? eb.Width : Math.Max(18, TextRenderer.MeasureText(eb.DisplayText, Font).Width + 8),
+                };
+                if (!string.IsNullOrEmpty(eb.ToolTip)) ActiveToolTipController.SetToolTip(b, eb.ToolTip);
+                var button = eb;
+                b.MouseDown += (s, e) => { if (e.Button == MouseButtons.Left) OnButtonPressed(button); };
+                b.Click += (s, e) => PerformClick(button);
+                buttonControls.Add(b);
+                Controls.Add(b);
+            }
+        }
+
+        protected virtual void OnButtonPressed(EditorButton button) =>
+            Properties.Raise(nameof(ButtonPressed), this, new ButtonPressedEventArgs(button));
+
+        protected virtual void OnClickButton(EditorButton button) =>
+            Properties.Raise(nameof(ButtonClick), this, new ButtonPressedEventArgs(button));
+
+        public void PerformClick(EditorButton button)
+        {
+            if (button == null || !button.Enabled) return;
+            OnClickButton(button);
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.Handled) return;
+            foreach (var b in Properties.Buttons)
+                if (b.Shortcut.IsExist && b.Shortcut.Key == e.KeyData) { e.Handled = true; OnButtonPressed(b); PerformClick(b); return; }
+        }
+    }
+}

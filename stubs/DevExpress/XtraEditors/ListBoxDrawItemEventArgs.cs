@@ -1,0 +1,29 @@
+// Stand-in for DevExpress: owner drawing of a list box item.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+
+namespace DevExpress.XtraEditors
+{
+    public class ListBoxDrawItemEventArgs : EventArgs
+    {
+        public ListBoxDrawItemEventArgs(Graphics graphics, AppearanceObject appearance, Rectangle bounds, object item, int index, DrawItemState state)
+        {
+            Graphics = graphics; Appearance = appearance; Bounds = bounds; Item = item; Index = index; State = state;
+            Cache = new GraphicsCache(graphics);
+        }
+
+        public Graphics Graphics { get; }
+        public GraphicsCache Cache { get; }
+        public AppearanceObject Appearance { get; }
+        public Rectangle Bounds { get; }
+        public object Item { get; }
+        public int Index { get; }
+        public DrawItemState State { get; }
+        public bool Handled { get; set; }
+    }
+
+    public delegate void ListBoxDrawItemEventHandler(object sender, ListBoxDrawItemEventArgs e);
+}

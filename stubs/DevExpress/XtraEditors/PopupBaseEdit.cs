@@ -1,0 +1,102 @@
+// Stand-in for DevExpress: a button editor whose combo button (or Alt+Down, F4) drops down a window that
+// the kind of editor fills; closing it with a choice sets the value (QueryPopUp, Popup, CloseUp, Closed).
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraEditors
+{
+    public class PopupBaseEdit : ButtonEdit
+    {
+        ToolStripDropDown dropDown;
+        Control popupControl;
+        bool accepting;
+
+        public PopupBaseEdit()
+        {
+            TextBox.Click += (s, e) => { if (Properties.TextEditStyle != TextEditStyles.Standard || Properties.ShowDropDown == ShowDropDown.SingleClick && TextBox.ReadOnly) ShowPopup(); };
+        }
+
+        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemPopupBase();
+        public new RepositoryItemPopupBase Properties => (RepositoryItemPopupBase)base.Properties;
+
+        public bool IsPopupOpen => dropDown != null && dropDown.Visible;
+
+        public event CancelEventHandler QueryPopUp { add => Properties.QueryPopUp += value; remove => Properties.QueryPopUp -= value; }
+        public event EventHandler Popup { add => Properties.Popup += value; remove => Properties.Popup -= value; }
+        public event CancelEventHandler QueryCloseUp { add => Properties.QueryCloseUp += value; remove => Properties.QueryCloseUp -= value; }
+        public event CloseUpEventHandler CloseUp { add => Properties.CloseUp += value; remove => Properties.CloseUp -= value; }
+        public event ClosedEventHandler Closed { add => Properties.Closed += value; remove => Properties.Closed -= value; }
+
+        /// <summary>The control the drop-down shows; null when the editor has none.</summary>
+        protected virtual Control CreatePopupControl() => null;
+        /// <summary>Puts the current value into the drop-down before it shows.</summary>
+        protected virtual void OnPopupShowing(Control popup) { }
+        /// <summary>The value chosen in the drop-down.</summary>
+        protected virtual object GetPopupValue(Control popup) => EditValue;
+
+        protected override void OnClickButton(EditorButton button)
+        {
+            base.OnClickButton(button);
+            if (button.Kind == ButtonPredefines.Combo || button.Kind == ButtonPredefines.DropDown || button.Index == Properties.ActionButtonIndex && button.Kind != ButtonPredefines.Glyph && button.Kind != ButtonPredefines.Ellipsis)
+            {
+                if (IsPopupOpen) ClosePopup(); else ShowPopup();
+            }
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if ((e.KeyCode == Keys.F4 || e.Alt && e.KeyCode == Keys.Down) && !IsPopupOpen) { e.Handled = true; ShowPopup(); return; }
+            if (IsPopupOpen && e.KeyCode == Keys.Escape) { e.Handled = true; CancelPopup(); return; }
+            base.OnKeyDown(e);
+        }
+
+        public virtual void ShowPopup()
+        {
+            if (Properties.ReadOnly || !Enabled || IsPopupOpen) return;
+            var q = new CancelEventArgs();
+            Properties.Raise(nameof(QueryPopUp), this, q);
+            if (q.Cancel) return;
+            if (popupControl == null || popupControl.IsDisposed) popupControl = CreatePopupControl();
+            if (popupControl == null) return;
+            OnPopupShowing(popupControl);
+            if (dropDown == null)
+            {
+                dropDown = new ToolStripDropDown { AutoClose = true, Padding = Padding.Empty };
+                dropDown.Closed += (s, e) => OnDropDownClosed(e.CloseReason);
+            }
+            dropDown.Items.Clear();
+            var size = Properties.PopupFormSize.IsEmpty ? new Size(Math.Max(Width, popupControl.Width), popupControl.Height) : Properties.PopupFormSize;
+            popupControl.Size = size;
+            dropDown.Items.Add(new ToolStripControlHost(popupControl) { AutoSize = false, Size = size, Margin = Padding.Empty, Padding = Padding.Empty });
+            dropDown.Show(this, new Point(0, Height));
+            popupControl.Focus();
+            Properties.Raise(nameof(Popup), this, EventArgs.Empty);
+        }
+
+        /// <summary>Closes the drop-down taking its value.</summary>
+        public void ClosePopup() { accepting = true; dropDown?.Close(ToolStripDropDownCloseReason.CloseCalled); }
+        /// <summary>Closes the drop-down leaving the value as it was.</summary>
+        public void CancelPopup() { accepting = false; dropDown?.Close(ToolStripDropDownCloseReason.CloseCalled); }
+
+        void OnDropDownClosed(ToolStripDropDownCloseReason reason)
+        {
+            bool accept = accepting;
+            accepting = false;
+            var e = new CloseUpEventArgs(GetPopupValue(popupControl), accept) { CloseMode = accept ? PopupCloseMode.Normal : PopupCloseMode.Cancel };
+            Properties.Raise(nameof(CloseUp), this, e);
+            if (e.AcceptValue) SetEditValueFromUser(e.Value);
+            Properties.Raise(nameof(Closed), this, new ClosedEventArgs(e.CloseMode));
+            if (CanFocus) Focus();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) { dropDown?.Dispose(); popupControl?.Dispose(); }
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for DevExpress: the settings of a text editor with buttons.
+using System;
+using DevExpress.XtraEditors.Controls;
+
+namespace DevExpress.XtraEditors.Repository
+{
+    public class RepositoryItemButtonEdit : RepositoryItemTextEdit
+    {
+        TextEditStyles textEditStyle;
+
+        public RepositoryItemButtonEdit()
+        {
+            Buttons.CollectionChanged += (s, e) => OnPropertiesChanged();
+            Buttons.Add(CreateDefaultButton());
+        }
+
+        protected virtual EditorButton CreateDefaultButton() => new EditorButton(ButtonPredefines.Ellipsis);
+
+        public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
+        public TextEditStyles TextEditStyle { get => textEditStyle; set { textEditStyle = value; OnPropertiesChanged(); } }
+        public BorderStyles ButtonsStyle { get; set; } = BorderStyles.Default;
+
+        public event ButtonPressedEventHandler ButtonClick { add => Add(nameof(ButtonClick), value); remove => Remove(nameof(ButtonClick), value); }
+        public event ButtonPressedEventHandler ButtonPressed { add => Add(nameof(ButtonPressed), value); remove => Remove(nameof(ButtonPressed), value); }
+    }
+}
