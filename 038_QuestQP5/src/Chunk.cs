@@ -149,7 +149,7 @@ namespace Quest.QP5 {
             void* v;
             // The formatter is passed as an int handle in the same slot where FormattedText()
             // passes 0 and OldFormattedText passes 1.
-            int @as = formatter.Handle;
+            int @as = (int)formatter.Handle;
             v = (void*)m_chunk;
             s = Module1.QP5Proc16(5314, v, @as, 0);
             if (!((nint)s != -1))
@@ -520,7 +520,7 @@ namespace Quest.QP5 {
             s = Module1.QP5Proc16(5395, @as, t, (int)flags);
             Marshal.FreeHGlobal(v);
             if (s != 0) {
-                return new SqlMatchingSnippetList(new Snippet(s));
+                return new SqlMatchingSnippetList(new Snippet((QP5S_SNIPPET*)s));
             }
             return null;
         }

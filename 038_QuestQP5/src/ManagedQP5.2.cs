@@ -222,7 +222,7 @@ namespace Quest.QP5
                 );
             // The engine's integer id is wrapped in a Formatter; this code keeps no native handle
             // for it.
-            return new Formatter( formatId );
+            return new Formatter( (QP5S_FORMATTER*)formatId );
         }
 
         /// <summary>
@@ -876,7 +876,7 @@ namespace Quest.QP5
                 return null;
             }
 
-            return new ChunkList(chunkCount);
+            return new ChunkList((QP5S_CHUNKLIST*)chunkCount);
         }
 
         /// <summary>
@@ -923,7 +923,7 @@ namespace Quest.QP5
                 , null
             );
 
-            return new ChunkList(chunkCount);
+            return new ChunkList((QP5S_CHUNKLIST*)chunkCount);
         }
 
         /// <summary>
@@ -959,7 +959,7 @@ namespace Quest.QP5
                 , null
             );
 
-            return new ChunkList(chunkCount);
+            return new ChunkList((QP5S_CHUNKLIST*)chunkCount);
         }
 
         /// <summary>
@@ -988,7 +988,7 @@ namespace Quest.QP5
                 return null;
             }
 
-            return new ChunkList(chunkCount);
+            return new ChunkList((QP5S_CHUNKLIST*)chunkCount);
         }
 
         /// <summary>
@@ -1586,7 +1586,7 @@ namespace Quest.QP5
 
                     if (nxt != 0)
                     { 
-                        m_currentPiece = new Piece(nxt, this); 
+                        m_currentPiece = new Piece((QP5S_PIECE*)nxt, this); 
 
                         return true; 
                     }

@@ -36,7 +36,7 @@ namespace Quest.QP5
 		    get {
 			void* intPtr = m_message;
 			// The returned int is widened to a pointer, so the text address must fit in 32 bits.
-			IntPtr textPtr = new IntPtr(NativeMethods.QP5Proc16(5402, intPtr, 0, 0));
+			IntPtr textPtr = new IntPtr((void*)NativeMethods.QP5Proc16(5402, intPtr, 0, 0));
 			// The native side returns -1 when there is no text, so that case maps to an empty
 			// string rather than reading from an invalid pointer.
 			if( !(textPtr != new IntPtr(-1)) )
@@ -51,7 +51,7 @@ namespace Quest.QP5
 		unsafe public string TextOneLine {
 		    get {
 			void* intPtr = m_message;
-			IntPtr textPtr = new IntPtr(NativeMethods.QP5Proc16(5412, intPtr, 0, 0));
+			IntPtr textPtr = new IntPtr((void*)NativeMethods.QP5Proc16(5412, intPtr, 0, 0));
 			if( !(textPtr != new IntPtr(-1)) )
 			{
 				return "";
@@ -118,7 +118,7 @@ namespace Quest.QP5
 		unsafe public string Token {
 		    get {
 			void* intPtr = m_message;
-			IntPtr textPtr = new IntPtr(NativeMethods.QP5Proc16(5416, intPtr, 0, 0));
+			IntPtr textPtr = new IntPtr((void*)NativeMethods.QP5Proc16(5416, intPtr, 0, 0));
 			if( !(textPtr != new IntPtr(-1)) )
 			{
 				return "";
@@ -130,7 +130,7 @@ namespace Quest.QP5
 		unsafe public string ExpectedTokens {
 		    get {
 			void* intPtr = m_message;
-			IntPtr textPtr = new IntPtr(NativeMethods.QP5Proc16(5413, intPtr, 0, 0));
+			IntPtr textPtr = new IntPtr((void*)NativeMethods.QP5Proc16(5413, intPtr, 0, 0));
 			if( !(textPtr != new IntPtr(-1)) )
 			{
 				return "";
@@ -142,7 +142,7 @@ namespace Quest.QP5
 		unsafe public XmlDocument ExpectedTokensXml()
 		{
 			void* intPtr = m_message;
-			IntPtr textPtr = new IntPtr(NativeMethods.QP5Proc16(5414, intPtr, 0, 0));
+			IntPtr textPtr = new IntPtr((void*)NativeMethods.QP5Proc16(5414, intPtr, 0, 0));
 			// An empty or missing XML string yields an empty document instead of a parse error.
 			string tokensXmlString = (textPtr == new IntPtr(-1) ? "" : Marshal.PtrToStringUni(textPtr));
 			XmlDocument xdoc = new System.Xml.XmlDocument();
@@ -156,7 +156,7 @@ namespace Quest.QP5
 		unsafe public string ExpectedTokensXmlAsString()
 		{
 			void* intPtr = m_message;
-			IntPtr textPtr = new IntPtr(NativeMethods.QP5Proc16(5414, intPtr, 0, 0));
+			IntPtr textPtr = new IntPtr((void*)NativeMethods.QP5Proc16(5414, intPtr, 0, 0));
 			if( !(textPtr != new IntPtr(-1)) )
 			{
 				return "";

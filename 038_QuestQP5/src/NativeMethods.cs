@@ -7,7 +7,7 @@ internal class NativeMethods
 	/// Every native operation goes through this one entry point; the first argument picks the
 	/// operation and the second is the object handle it acts on.
 	/// </summary>
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("qp5.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int QP5Proc16(int p0, void* p1, int p2, int p3);
+	public static extern unsafe QP5Value QP5Proc16(int p0, QP5Value p1, QP5Value p2, QP5Value p3);
 }

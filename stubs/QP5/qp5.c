@@ -1,0 +1,201 @@
+/* Stand-in for the native QP5 SQL parser and formatter (qp5.dll), behind its one entry point
+ * QP5Proc16. It splits SQL text into statements (chunks) at ';' outside quotes and comments and
+ * each statement into tokens (pieces); formatting gives the text back as it is; parse trees,
+ * messages, XPath and the options dialog are not there (no messages, no items, no text).
+ * Handles and returned text stay below 2 GB, since the managed wrapper keeps them in 32-bit ints. */
+#include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <sys/mman.h>
+#include "qp5ops.h"
+
+typedef uint16_t wch;
+/* ChunkTypes values shared with 038_QuestQP5/src/ChunkTypes.cs */
+enum { T_UNKNOWN, T_BLANK, T_COMMENT, T_STATEMENT, T_IDENTIFIER, T_STRING, T_INTEGER, T_OPERATOR, T_DELIMITER };
+enum { K_SHELL = 1, K_LIST, K_CHUNK, K_PIECE, K_FORMATTER };
+
+typedef struct { int kind, type, owner, next, first, count, line, col, off, size, lang; wch *text; int len; } obj;
+static obj *objs; static int nobjs, cap;
+
+/* Handles are small numbers (index + 1, times 8): nothing outside here reads through them. */
+static intptr_t handle(int i) { return i < 0 ? 0 : (intptr_t)(i + 1) * 8; }
+static obj *get(void *h) { intptr_t i = (intptr_t)h / 8 - 1; return (i >= 0 && i < nobjs) ? &objs[i] : NULL; }
+static int newobj(int kind) {
+    int i;
+    for (i = 0; i < nobjs; i++) if (!objs[i].kind) break;
+    if (i == nobjs) { if (nobjs == cap) { cap = cap ? cap * 2 : 256; objs = realloc(objs, cap * sizeof(obj)); } nobjs++; }
+    memset(&objs[i], 0, sizeof(obj)); objs[i].kind = kind; objs[i].first = objs[i].next = -1;
+    return i;
+}
+
+/* Text handed back lives in low memory, in a few slots reused in turn. */
+static wch *slot[16]; static size_t slotsize[16]; static int nextslot;
+static void *lowalloc(size_t n) {
+    for (uintptr_t hint = 0x10000000; hint < 0x70000000; hint += 0x4000000) {
+        int fl = MAP_PRIVATE | MAP_ANONYMOUS;
+#ifdef MAP_32BIT
+        fl |= MAP_32BIT;
+#endif
+        void *p = mmap((void *)hint, n, PROT_READ | PROT_WRITE, fl, -1, 0);
+        if (p == MAP_FAILED) continue;
+        if ((uintptr_t)p + n < 0x7fffffff) return p;
+        munmap(p, n);
+    }
+    return NULL;
+}
+static intptr_t retext(const wch *s, int len) {
+    int k = nextslot++ % 16; size_t need = (len + 1) * sizeof(wch);
+    if (slotsize[k] < need) {
+        if (slot[k]) munmap(slot[k], slotsize[k]);
+        slotsize[k] = (need + 0xffff) & ~(size_t)0xffff; slot[k] = lowalloc(slotsize[k]);
+        if (!slot[k]) { slotsize[k] = 0; return -1; }
+    }
+    memcpy(slot[k], s, len * sizeof(wch)); slot[k][len] = 0;
+    return (intptr_t)slot[k];
+}
+
+static int wlen(const wch *s) { int n = 0; while (s && s[n]) n++; return n; }
+static int isspc(wch c) { return c == ' ' || c == '\t' || c == '\r' || c == '\n'; }
+static int isword(wch c) { return c == '_' || c == '$' || c == '@' || (c >= '0' && c <= '9') || (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || c > 127; }
+
+/* Length of the comment or quoted text at s[i], or 0. */
+static int skipquoted(const wch *s, int i, int n, int *type) {
+    int j = i;
+    if (s[i] == '#' || (s[i] == '-' && i + 1 < n && s[i + 1] == '-')) { while (j < n && s[j] != '\n') j++; *type = T_COMMENT; return j - i; }
+    if (s[i] == '/' && i + 1 < n && s[i + 1] == '*') { j += 2; while (j + 1 < n && !(s[j] == '*' && s[j + 1] == '/')) j++; j = j + 2 > n ? n : j + 2; *type = T_COMMENT; return j - i; }
+    if (s[i] == '\'' || s[i] == '"' || s[i] == '`') {
+        wch q = s[i]; j++;
+        while (j < n) { if (s[j] == '\\' && q != '`') j += 2; else if (s[j] == q) { if (j + 1 < n && s[j + 1] == q) j += 2; else { j++; break; } } else j++; }
+        if (j > n) j = n;
+        *type = q == '`' ? T_IDENTIFIER : T_STRING; return j - i;
+    }
+    return 0;
+}
+
+static void position(const wch *s, int off, int *line, int *col) {
+    *line = 1; *col = 1;
+    for (int i = 0; i < off; i++) { if (s[i] == '\n') { (*line)++; *col = 1; } else (*col)++; }
+}
+
+static int addpiece(int chunk, int prev, int type, int off, int size) {
+    int p = newobj(K_PIECE); obj *c = &objs[chunk], *o = &objs[p];
+    o->type = type; o->owner = chunk; o->text = c->text + off; o->len = size; o->off = c->off + off; o->size = size;
+    position(objs[c->owner].text, o->off, &o->line, &o->col);
+    if (prev < 0) objs[chunk].first = p; else objs[prev].next = p;
+    objs[chunk].count++;
+    return p;
+}
+
+static void tokenize(int chunk) {
+    const wch *s = objs[chunk].text; int n = objs[chunk].len, prev = -1, i = 0, t, q;
+    while (i < n) {
+        if (isspc(s[i])) { i++; continue; }
+        if ((q = skipquoted(s, i, n, &t))) { prev = addpiece(chunk, prev, t, i, q); i += q; continue; }
+        int j = i;
+        if (s[i] >= '0' && s[i] <= '9') { while (j < n && (isword(s[j]) || s[j] == '.')) j++; t = T_INTEGER; }
+        else if (isword(s[i])) { while (j < n && isword(s[j])) j++; t = T_IDENTIFIER; }
+        else { j++; if (j < n && strchr("<>!:=|&", s[i]) && strchr("=>|&", s[j])) j++; t = s[i] == ';' ? T_DELIMITER : T_OPERATOR; }
+        prev = addpiece(chunk, prev, t, i, j - i); i = j;
+    }
+}
+
+static intptr_t tochunks(int lang, const wch *text, int n) {
+    int list = newobj(K_LIST), prev = -1, i = 0, t, q;
+    wch *copy = malloc((n + 1) * sizeof(wch)); memcpy(copy, text, n * sizeof(wch)); copy[n] = 0;
+    objs[list].text = copy; objs[list].len = n; objs[list].lang = lang;
+    while (i < n) {
+        while (i < n && isspc(text[i])) i++;
+        if (i >= n) break;
+        int start = i, code = 0, end;
+        while (i < n && text[i] != ';') {
+            if ((q = skipquoted(text, i, n, &t))) { if (t != T_COMMENT) code = 1; i += q; }
+            else { if (!isspc(text[i])) code = 1; i++; }
+        }
+        end = i;
+        while (end > start && isspc(text[end - 1])) end--;
+        int c = newobj(K_CHUNK); obj *o = &objs[c];
+        o->owner = list; o->type = code ? T_STATEMENT : T_COMMENT; o->lang = lang;
+        o->text = copy + start; o->len = o->size = end - start; o->off = start;
+        position(copy, start, &o->line, &o->col);
+        tokenize(c);
+        if (prev < 0) objs[list].first = c; else objs[prev].next = c;
+        objs[list].count++; prev = c;
+        if (i < n) i++;
+    }
+    if (!objs[list].count) { free(copy); objs[list].kind = 0; return 0; }
+    return handle(list);
+}
+
+static void freelist(int list) {
+    for (int c = objs[list].first; c >= 0; ) {
+        int nc = objs[c].next;
+        for (int p = objs[c].first; p >= 0; ) { int np = objs[p].next; objs[p].kind = 0; p = np; }
+        objs[c].kind = 0; c = nc;
+    }
+    free(objs[list].text); objs[list].kind = 0;
+}
+
+static wch *readfile(const wch *name, int *n) {
+    char path[4096]; int i;
+    for (i = 0; name[i] && i < 4095; i++) path[i] = (char)(name[i] == '\\' ? '/' : name[i]);
+    path[i] = 0;
+    FILE *f = fopen(path, "rb"); if (!f) return NULL;
+    fseek(f, 0, SEEK_END); long sz = ftell(f); fseek(f, 0, SEEK_SET);
+    unsigned char *b = malloc(sz + 1); sz = fread(b, 1, sz, f); fclose(f);
+    wch *w = malloc((sz + 1) * sizeof(wch)); int k = 0;
+    for (long j = 0; j < sz; ) { /* UTF-8 to UTF-16, BMP only */
+        unsigned c = b[j];
+        if (c < 0x80) { w[k++] = c; j++; }
+        else if ((c & 0xe0) == 0xc0 && j + 1 < sz) { w[k++] = ((c & 0x1f) << 6) | (b[j + 1] & 0x3f); j += 2; }
+        else if ((c & 0xf0) == 0xe0 && j + 2 < sz) { w[k++] = ((c & 0x0f) << 12) | ((b[j + 1] & 0x3f) << 6) | (b[j + 2] & 0x3f); j += 3; }
+        else { w[k++] = '?'; j++; while (j < sz && (b[j] & 0xc0) == 0x80) j++; }
+    }
+    free(b); *n = k; return w;
+}
+
+static const wch semicolon[] = { ';', 0 };
+
+intptr_t QP5Proc16(int op, void *a, void *b, void *c)
+{
+    obj *o = get(a); int n;
+    (void)c;
+    switch (op) {
+    case QP5_SHELLP_CREATE: { int s = newobj(K_SHELL); objs[s].lang = (int)(intptr_t)b; return handle(s); }
+    case QP5_SHELLP_DELETE: if (o && o->kind == K_SHELL) o->kind = 0; return 0;
+    case QP5_SHELLP_GET_LANGUAGE: return o ? o->lang : 0;
+    case QP5_SHELLP_GET_TERMINATOR: return retext(semicolon, 1);
+    case QP5_SHELLP_STRING_TO_CHUNKS: return o && b ? tochunks(o->lang, b, wlen(b)) : 0;
+    case QP5_SHELLP_FILE_TO_CHUNKS: {
+        wch *w = o && b ? readfile(b, &n) : NULL; if (!w) return 0;
+        intptr_t r = tochunks(o->lang, w, n); free(w); return r;
+    }
+    case QP5_GET_BUILTIN_FORMATTER: { static int f = -1; if (f < 0) f = newobj(K_FORMATTER); return handle(f); }
+    /* chunk lists */
+    case 5201: return o && o->kind == K_LIST ? handle(o->first) : 0;
+    case 5202: if (o && o->kind == K_LIST) freelist((int)(o - objs)); return 0;
+    case 5233: return o ? o->lang : 0;
+    case 5234: return o && o->kind == K_LIST ? o->count : 0;
+    /* chunks */
+    case 5301: return o && o->kind == K_CHUNK ? handle(o->next) : 0;
+    case 5314: case 5321: return o && o->kind == K_CHUNK ? retext(o->text, o->len) : -1;
+    case 5332: return o && o->kind == K_CHUNK && o->off + o->len < objs[o->owner].len ? retext(semicolon, 1) : -1;
+    case 5315: case 5326: return o ? o->type : 0;
+    case 5324: return o ? o->lang : 0;
+    case 5336: case 5397: return o && o->kind == K_CHUNK;
+    case 5331: return o && o->kind == K_CHUNK ? o->count : 0;
+    case 5330: return o && o->kind == K_CHUNK ? handle(o->first) : 0;
+    case 5341: case 5741: return o ? o->line : 0;
+    case 5342: case 5742: return o ? o->col : 0;
+    case 5343: case 5743: return o ? o->off : 0;
+    case 5344: case 5744: return o ? o->size : 0;
+    /* pieces */
+    case 5701: return o && o->kind == K_PIECE ? handle(o->next) : 0;
+    case 5721: return o && o->kind == K_PIECE ? retext(o->text, o->len) : -1;
+    case 5703: case 5707: return o ? o->type : 0;
+    /* formatter: offsets map one to one, since the text is given back unchanged */
+    case 5238: case 5239: return (intptr_t)b;
+    }
+    for (n = 0; n < (int)(sizeof(text_ops) / sizeof(text_ops[0])); n++) if (text_ops[n] == op) return -1;
+    return 0;
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using System.Linq;
+using Quest.QP5;
+using Xunit;
+
+public class ShellTests
+{
+    [Fact]
+    public void ScriptSplitsIntoStatementsAndTokens()
+    {
+        var shell = new Shell(Language.MySQL);
+        ChunkList chunks = shell.Chunks("select 'a;b' from t;\n-- note\ninsert into t values (1)", ParseInfoVersion.v33, ParseInfoFlag.Nil);
+        var list = chunks.Cast<Chunk>().ToList();
+
+        Assert.Equal(new[] { "select 'a;b' from t", "-- note\ninsert into t values (1)" }, list.Select(c => c.Text));
+        Assert.Equal(ChunkTypes.Statement, list[1].ChunkType);
+        Assert.Equal(2, list[1].Line);
+        Assert.Equal(";", list[0].Terminator);
+        var pieces = new List<string>();
+        foreach (Piece p in list[0].Pieces) pieces.Add(p.Text);
+        Assert.Equal(new[] { "select", "'a;b'", "from", "t" }, pieces);
+        Assert.Equal(list[0].Text, list[0].FormattedText(Shell.GetBuiltinFormatter()));
+    }
+}
