@@ -1,0 +1,17 @@
+// Stand-in for DevExpress: one dock panel's options.
+namespace DevExpress.XtraBars.Docking
+{
+    public class DockPanelOptions
+    {
+        public bool ShowCloseButton { get; set; } = true;
+        public bool ShowAutoHideButton { get; set; } = true;
+        public bool ShowMaximizeButton { get; set; } = true;
+        public bool AllowFloating { get; set; } = true;
+        public bool FloatOnDblClick { get; set; } = true;
+        public bool AllowDockTop { get; set; } = true;
+        public bool AllowDockBottom { get; set; } = true;
+        public bool AllowDockLeft { get; set; } = true;
+        public bool AllowDockRight { get; set; } = true;
+        public bool AllowDockFill { get; set; } = true;
+    }
+}
