@@ -8,7 +8,8 @@ namespace Quest.Compare.General.SysInterfaces
         Trace = 0,
         Info = 1,
         Warning = 2,
-        Error = 3
+        Error = 3,
+        liWhenRequested = Trace, Debug3 = Trace
     }
 
     /// <summary>

@@ -169,6 +169,22 @@ namespace Quest.Compare.Schema.Common.Pl
                         this.m_icnscmdersmngrSecond = null;
                     }
                     break;
+                // The last (second) manager takes the place of the first, which is closed.
+                case CNSCmdManagersAction.SwitchToLast:
+                case CNSCmdManagersAction.SwitchToLastWCR:
+                    if (this.m_icnscmdersmngrSecond != null)
+                    {
+                        if (this.m_icnscmdersmngrFirst != null)
+                        {
+                            this.m_icnscmdersmngrFirst.Close();
+                        }
+                        this.m_icnscmdersmngrFirst = this.m_icnscmdersmngrSecond;
+                        this.m_icnscmdersmngrSecond = null;
+                    }
+                    break;
+                case CNSCmdManagersAction.FreeAll:
+                    this.Clear(true);
+                    break;
 
             }
 

@@ -18,7 +18,7 @@ namespace Quest.Compare.Schema.Common.Pl
 
         /// <param name="objParam"></param>
         public CNSCmdRMUniversal(Object objParam):
-            base (new Object[]{objParam})
+            base (new Object[]{objParam, null})
         {
         }
 

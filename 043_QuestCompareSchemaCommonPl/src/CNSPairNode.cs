@@ -74,7 +74,7 @@ namespace Quest.Compare.Schema.Common.Pl
             }
             get
             {
-                return m_Source.Node;
+                return (ICNSNode)m_Source.Node;
             }
         }
 
@@ -102,7 +102,7 @@ namespace Quest.Compare.Schema.Common.Pl
             }
             get
             {
-                return m_Target.Node;
+                return (ICNSNode)m_Target.Node;
             }
         }
         public ICNSNode GetTarget(bool Direction)

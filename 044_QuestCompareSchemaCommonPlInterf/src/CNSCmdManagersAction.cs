@@ -14,6 +14,10 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
         GetSecond = 5,
         ClearSecond = 6,
         ClearSecondWithGC = 7,
-        Exchange = 8
+        Exchange = 8,
+        // The newest (last) manager is the second one; the first holds the current comparison.
+        CreateLast = CreateSecond, GetCurrent = GetSecond, GetLastToFirst = GetFirst,
+        SwitchFirstSecond = 9, RemoveFirst = 10, ReleaseFirst = 11, RemoveSecond = 12, ReleaseSecond = 13,
+        SwitchToLast = 14, SwitchToLastWCR = 15, FreeAll = 16
     }
 }

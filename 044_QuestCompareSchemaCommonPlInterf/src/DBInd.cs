@@ -13,6 +13,10 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
         MySQL       = 3,
         DB2         = 4,
         Interbase   = 5,
-        Cybase      = 6
+        Cybase      = 6,
+        NONE = Unknown, MYSQL = MySQL, MySql = MySQL, ORACLE = Oracle, SYBASE = Cybase, Sybase = Cybase,
+        POSTGRES = 7, PgSQL = POSTGRES, INFORMIX = 8,
+        // Option groups of the settings log: source side, target side, product specific.
+        csSourceDBInd = 9, csTargetDBInd = 10, Target = csTargetDBInd, PlSpecific = 11
     }
 }

@@ -6,7 +6,7 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
     /// Interface defines specific CNS tree collection with items sorted alphabetically.
     /// Uses ICNSCollection base interface
     /// </summary>
-    public interface ICNSPairTreeCollection : ICNSCollection
+    public interface ICNSPairTreeCollection : ICNSCollection, System.IDisposable
     {
         /// <summary>
         /// Type shared by every item in the collection.

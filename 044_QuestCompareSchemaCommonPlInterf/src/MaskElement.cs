@@ -11,6 +11,7 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
     /// </summary>
     Mask,
     Source,
-    Target
+    Target,
+    Full = Mask
   }
 }

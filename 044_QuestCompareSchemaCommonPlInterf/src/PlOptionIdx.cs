@@ -231,7 +231,39 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
     /// Включить расположение файлов
     /// </summary>
     IncludeTablespace = 21,
-
-
+    // Other spellings of the same options, as the MySQL model and the UI name them.
+    IgnoreWhitespaces = IgnoreWhiteSpaces, IgnoreColumnPos = IgnoreColumnOrder,
+    IgnoreConstraints = IgnoreForeignKeys, WithoutForeignKeys = IgnoreForeignKeys,
+    ConstraintsIgnoreNames = IgnoreConstraintNames, IndexesIgnoreNames = IgnoreConstraintNames,
+    IgnoreAutoIncrements = IgnoreAutoIncrement, HasAutoIncrement = IgnoreAutoIncrement,
+    WithoutHeaders = IgnoreDescriptiveHeaders, SuppressComments = IgnoreDescriptiveHeaders,
+    WithoutCompatibilityNotes = IgnoreWarningMessages, NoObjectsDependencies = IgnoreDependentObjects,
+    // Table options left as the server has them (not compared, not scripted).
+    KeepSrvSettings_AIncrements = IgnoreAutoIncrementValue, KeepSrvSettings_Engine = IgnoreTableEngine,
+    KeepSrvSettings_Charsets = IgnoreCollation, KeepSrvSettings_MinMaxRows = IgnoreMinMaxRows,
+    KeepSrvSettings_AvgRowLen = IgnoreAverageRowLength, KeepSrvSettings_RowFormat = IgnoreRowFormat,
+    KeepSrvSettings_PackKeys = IgnorePackKeys, KeepSrvSettings_Checksum = IgnoreChecksum,
+    KeepSrvSettings_DelayKeyWrite = IgnoreDelayKeyWrite, KeepSrvSettings_Comment = IgnoreRemarks,
+    piIgnoreMySQLIndexes = IgnoreIndexes, piIgnoreMySQLTriggers = IgnoreTriggers, piIgnoreMySQLForeignKeys = IgnoreForeignKeys,
+    piIgnoreMySQLPermissions = IgnorePermissions, piIgnoreMySQLTableConstrNames = IgnoreConstraintNames,
+    piIgnoreMySQLTableColumnOrder = IgnoreColumnOrder, piIgnoreMySQLRemarks = IgnoreRemarks,
+    piIgnoreMySQLAutoIncrement = IgnoreAutoIncrement, piIgnoreMySQLAutoIncrValue = IgnoreAutoIncrementValue,
+    piIgnoreMySQLTableEngine = IgnoreTableEngine, piIgnoreMySQLCollation = IgnoreCollation,
+    piIgnoreMySQLTableMinMaxRows = IgnoreMinMaxRows, piIgnoreMySQLAvrRowLength = IgnoreAverageRowLength,
+    piIgnoreMySQLRowFormat = IgnoreRowFormat, piIgnoreMySQLPackKeys = IgnorePackKeys, piIgnoreMySQLChecksum = IgnoreChecksum,
+    piIgnoreMySQLDelayKeyWrite = IgnoreDelayKeyWrite, piIgnoreMySQLFKeysDataIntgr = IgnoreFKeysDataIntegrity,
+    invalidOptionIndex = None,
+    // MySQL options no name above holds.
+    IgnoreBrackets = 46, IgnoreDefaultValues = 47, IgnoreFullText = 48, PermissionsIgnoreID = 49, SkipPrimariKeys = 50,
+    UseForeignKeyChecks = 51, AddPermission = 52, ExcludeDB = 53,
+    // Options of the replication engine the settings log also lists.
+    csPlOptionIdxColSepar = 100, csPlOptionIdxStTrSepar, csPlOptionExcludeTables, csPlOptionSkipUndefined,
+    csPlOptionSkipNotWritable, csPlOptionCreateIfNotExists, csPlOptionBindVariable, csPlOptionMsgrBufferCount,
+    csPlOptionEscapeCHAR, csPlOptionSupplementalLogging, csPlOptionJournalOrders, csPlOptionIntegritySuspended,
+    csPlOptionTruncateTimestamp, csPlOptionTrigDisable, csPlOptionTypeMapping, csPlOptionSkipBadRecords,
+    csPlOptionMaxErrors, csPlOptionContinueOnFinalCommitErrors, csPlOptionInitialCommitSCN,
+    csPlOptionIgnoreTargetSecurity, csPlOptionSomeActiveDestinations, csPlOptionDDCapture, csPlOptionDDLCondCapture,
+    csPlOptionCapApply, csPlOptionTruncCapable, csPlOptionSPRepCapable, csPlOptionRepWithoutCapture,
+    csPlOptionConsistDataCheck, csPlOptionInstantiation, csPlOptionOnlyDML
   }
 }

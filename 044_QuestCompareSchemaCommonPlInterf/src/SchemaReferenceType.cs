@@ -21,6 +21,7 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
     /// <summary>
     /// From other to this
     /// </summary>
-    OtherToThis = 2
+    OtherToThis = 2,
+    SCH_REF_HARD = 3
   }
 }

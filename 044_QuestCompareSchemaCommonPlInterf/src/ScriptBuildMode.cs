@@ -19,7 +19,10 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
     /// <summary>
     /// Построение скрипта непрерывным способом.
     /// </summary>
-    Continuous = 1    //All Command Groups will be merged into the one string 
-                  //in right order when IScriptBuilder.BuildScript() executed  
+    Continuous = 1,    //All Command Groups will be merged into the one string 
+                  //in right order when IScriptBuilder.BuildScript() executed
+                  // Appends to the text built so far instead of starting anew.
+                  ImmutableMode = 2, AfterSync = ImmutableMode, Alter = ImmutableMode, scbtName = ImmutableMode,
+                  Normal = Default, Complete = Default, scbtAll = Default
   }
 }

@@ -26,6 +26,11 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
     /// <summary>
     /// Script covering the whole tree sync.
     /// </summary>
-    TreeSync = 3      //Script for the whole Tree Sync
+    TreeSync = 3,      //Script for the whole Tree Sync
+    // DDL of each side as it stands (the compare view): names refer to the side's own schema.
+    ReplaceDirection = 4, ScriptBlocks = ReplaceDirection, Sync = ReplaceDirection, AfterSync = ReplaceDirection,
+    BulkCopy = ReplaceDirection, scgmAlter = ReplaceDirection,
+    OnlyCreateTable = 5,
+    WithDependent = 6
   }
 }

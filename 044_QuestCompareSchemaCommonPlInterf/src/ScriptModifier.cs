@@ -34,6 +34,9 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
     /// <summary>
     /// Flag for SQL Server.
     /// </summary>
-    UddtsAltered = 7                 // Sql Server
+    UddtsAltered = 7,                 // Sql Server
+    NoAlter = IndexInTableDefinition, Mode_NoAlter = IndexInTableDefinition,
+    Show_CommaSeparators = CommaAfterScript, Declare = CommaAfterScript,
+    SmartAlter = 8
   }
 }

@@ -10,6 +10,7 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
   {
     Attention,
     Warning,
-    Error
+    Error,
+    Info
   }
 }
