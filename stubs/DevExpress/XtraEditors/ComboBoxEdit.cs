@@ -34,16 +34,19 @@ namespace DevExpress.XtraEditors
         public int SelectedIndex
         {
             get => IndexOfValue(EditValue);
-            set => EditValue = value >= 0 && value < ListItems.Count ? ListItems[value] : null;
+            set => EditValue = value >= 0 && value < ListItems.Count ? ItemToValue(ListItems[value]) : null;
         }
 
         public object SelectedItem
         {
             get { int i = SelectedIndex; return i >= 0 ? ListItems[i] : null; }
-            set => EditValue = value;
+            set => EditValue = ItemToValue(value);
         }
 
-        protected int IndexOfValue(object value)
+        /// <summary>The edit value an item stands for.</summary>
+        protected virtual object ItemToValue(object item) => item;
+
+        protected virtual int IndexOfValue(object value)
         {
             var items = ListItems;
             if (value == null) return -1;
@@ -87,7 +90,7 @@ namespace DevExpress.XtraEditors
         protected override object GetPopupValue(Control popup)
         {
             var list = (ListBox)popup;
-            return list.SelectedIndex >= 0 ? ListItems[list.SelectedIndex] : EditValue;
+            return list.SelectedIndex >= 0 ? ItemToValue(ListItems[list.SelectedIndex]) : EditValue;
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -95,7 +98,7 @@ namespace DevExpress.XtraEditors
             if (!IsPopupOpen && !e.Alt && (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down) && !Properties.ReadOnly && ListItems.Count > 0)
             {
                 int i = SelectedIndex + (e.KeyCode == Keys.Down ? 1 : -1);
-                if (i >= 0 && i < ListItems.Count) SetEditValueFromUser(ListItems[i]);
+                if (i >= 0 && i < ListItems.Count) SetEditValueFromUser(ItemToValue(ListItems[i]));
                 e.Handled = true;
                 return;
             }
@@ -105,7 +108,7 @@ namespace DevExpress.XtraEditors
         protected override object ParseText(string text)
         {
             int i = IndexOfValue(text);
-            return i >= 0 ? ListItems[i] : base.ParseText(text);
+            return i >= 0 ? ItemToValue(ListItems[i]) : base.ParseText(text);
         }
     }
 }

@@ -100,3 +100,14 @@ namespace DevExpress.XtraEditors.Controls
     }
     public delegate void QueryResultValueEventHandler(object sender, QueryResultValueEventArgs e);
 }
+
+namespace DevExpress.XtraEditors.Controls
+{
+    public class QueryDisplayTextEventArgs : System.EventArgs
+    {
+        public QueryDisplayTextEventArgs(object editValue, string displayText) { EditValue = editValue; DisplayText = displayText; }
+        public object EditValue { get; }
+        public string DisplayText { get; set; }
+    }
+    public delegate void QueryDisplayTextEventHandler(object sender, QueryDisplayTextEventArgs e);
+}

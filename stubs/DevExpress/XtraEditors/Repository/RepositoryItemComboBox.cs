@@ -6,9 +6,15 @@ namespace DevExpress.XtraEditors.Repository
 {
     public class RepositoryItemComboBox : RepositoryItemPopupBase
     {
-        public RepositoryItemComboBox() { Items.CollectionChanged += (s, e) => OnPropertiesChanged(); }
+        public RepositoryItemComboBox()
+        {
+            Items = CreateItemCollection();
+            Items.CollectionChanged += (s, e) => OnPropertiesChanged();
+        }
 
-        public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
+        protected virtual ComboBoxItemCollection CreateItemCollection() => new ComboBoxItemCollection();
+
+        public ComboBoxItemCollection Items { get; }
         public bool Sorted { get; set; }
         public bool CaseSensitiveSearch { get; set; }
         public bool AutoComplete { get; set; } = true;

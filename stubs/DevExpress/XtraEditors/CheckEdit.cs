@@ -1,0 +1,95 @@
+// Stand-in for DevExpress: a check box (or radio button, by check style or radio group index) over a
+// WinForms CheckBox; its edit value is the checked, unchecked or grayed value.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraEditors
+{
+    public class CheckEdit : BaseEdit
+    {
+        readonly CheckBox box;
+        CheckState lastState;
+
+        public CheckEdit()
+        {
+            box = new CheckBox { AutoCheck = false, UseVisualStyleBackColor = true };
+            AddInnerControl(box);
+            box.Click += (s, e) => Toggle();
+            box.KeyDown += (s, e) => { if (e.KeyCode == Keys.Space) { e.Handled = true; } };
+            box.KeyUp += (s, e) => { if (e.KeyCode == Keys.Space) Toggle(); };
+            base.EditValue = false;
+            ApplyProperties();
+            RefreshDisplay();
+        }
+
+        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemCheckEdit();
+        public new RepositoryItemCheckEdit Properties => (RepositoryItemCheckEdit)base.Properties;
+
+        public CheckState CheckState
+        {
+            get => Properties.GetCheckState(EditValue);
+            set => EditValue = Properties.GetValue(value);
+        }
+
+        public bool Checked
+        {
+            get => CheckState == CheckState.Checked;
+            set => CheckState = value ? CheckState.Checked : CheckState.Unchecked;
+        }
+
+        public override string Text { get => Properties.Caption; set => Properties.Caption = value; }
+
+        public event EventHandler CheckedChanged { add => Properties.CheckedChanged += value; remove => Properties.CheckedChanged -= value; }
+        public event EventHandler CheckStateChanged { add => Properties.CheckStateChanged += value; remove => Properties.CheckStateChanged -= value; }
+
+        bool IsRadio => Properties.CheckStyle == CheckStyles.Radio || Properties.RadioGroupIndex >= 0;
+
+        /// <summary>The user's click: a radio button only turns on; a check box goes round its states.</summary>
+        void Toggle()
+        {
+            if (Properties.ReadOnly || !Enabled) return;
+            if (!box.Focused && box.CanFocus) box.Focus();
+            CheckState next;
+            if (IsRadio) { if (Checked) return; next = CheckState.Checked; }
+            else if (CheckState == CheckState.Checked) next = Properties.AllowGrayed ? CheckState.Indeterminate : CheckState.Unchecked;
+            else next = CheckState == CheckState.Indeterminate ? CheckState.Unchecked : CheckState.Checked;
+            SetEditValueFromUser(Properties.GetValue(next));
+        }
+
+        protected override void OnEditValueChanged()
+        {
+            base.OnEditValueChanged();
+            var state = CheckState;
+            if (state == CheckState.Checked && Properties.RadioGroupIndex >= 0 && Parent != null)
+                foreach (Control c in Parent.Controls)
+                    if (c != this && c is CheckEdit other && other.Properties.RadioGroupIndex == Properties.RadioGroupIndex && other.Checked)
+                        other.Checked = false;
+            if (state == lastState) return;
+            bool checkedChanged = (state == CheckState.Checked) != (lastState == CheckState.Checked);
+            lastState = state;
+            if (checkedChanged) Properties.Raise(nameof(CheckedChanged), this, EventArgs.Empty);
+            Properties.Raise(nameof(CheckStateChanged), this, EventArgs.Empty);
+        }
+
+        protected override void UpdateDisplay()
+        {
+            if (box == null) return;
+            box.CheckState = CheckState;
+        }
+
+        protected override void ApplyProperties()
+        {
+            base.ApplyProperties();
+            if (box == null) return;
+            box.Text = Properties.Caption;
+            box.ThreeState = Properties.AllowGrayed;
+            var a = Properties.GlyphAlignment;
+            box.CheckAlign = a == Utils.HorzAlignment.Far ? ContentAlignment.MiddleRight : a == Utils.HorzAlignment.Center ? ContentAlignment.MiddleCenter : ContentAlignment.MiddleLeft;
+            box.TextAlign = box.CheckAlign == ContentAlignment.MiddleRight ? ContentAlignment.MiddleRight : ContentAlignment.MiddleLeft;
+            if (Properties.AutoWidth) Width = box.PreferredSize.Width;
+        }
+    }
+}

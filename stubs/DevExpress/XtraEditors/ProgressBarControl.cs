@@ -1,0 +1,66 @@
+// Stand-in for DevExpress: progress bars over a WinForms ProgressBar: a positioned bar and a marquee bar.
+using System;
+using System.Windows.Forms;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraEditors
+{
+    public class ProgressBarBaseControl : BaseEdit
+    {
+        protected readonly ProgressBar Bar = new ProgressBar();
+
+        public ProgressBarBaseControl()
+        {
+            AddInnerControl(Bar);
+            Height = 18;
+        }
+    }
+
+    public class ProgressBarControl : ProgressBarBaseControl
+    {
+        public ProgressBarControl() { base.EditValue = 0; ApplyProperties(); }
+
+        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemProgressBar();
+        public new RepositoryItemProgressBar Properties => (RepositoryItemProgressBar)base.Properties;
+
+        public int Position
+        {
+            get => EditValue == null || EditValue is DBNull ? 0 : Convert.ToInt32(EditValue);
+            set => EditValue = Math.Max(Properties.Minimum, Math.Min(Properties.Maximum, value));
+        }
+
+        public void Increment(int value) => Position += value;
+        public void PerformStep() => Position += Properties.Step;
+
+        protected override void UpdateDisplay()
+        {
+            Bar.Value = Math.Max(Bar.Minimum, Math.Min(Bar.Maximum, Position));
+        }
+
+        protected override void ApplyProperties()
+        {
+            base.ApplyProperties();
+            if (Bar == null) return;
+            Bar.Minimum = Math.Min(Properties.Minimum, Properties.Maximum);
+            Bar.Maximum = Properties.Maximum;
+            Bar.Step = Properties.Step;
+        }
+    }
+
+    public class MarqueeProgressBarControl : ProgressBarBaseControl
+    {
+        public MarqueeProgressBarControl() { ApplyProperties(); }
+
+        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemMarqueeProgressBar();
+        public new RepositoryItemMarqueeProgressBar Properties => (RepositoryItemMarqueeProgressBar)base.Properties;
+
+        protected override void ApplyProperties()
+        {
+            base.ApplyProperties();
+            if (Bar == null) return;
+            Bar.Style = Properties.Stopped ? ProgressBarStyle.Continuous : ProgressBarStyle.Marquee;
+            Bar.MarqueeAnimationSpeed = Properties.Stopped ? 0 : Math.Max(1, Properties.MarqueeAnimationSpeed);
+            Bar.Value = 0;
+        }
+    }
+}

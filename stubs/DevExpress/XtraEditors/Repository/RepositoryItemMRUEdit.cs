@@ -1,0 +1,9 @@
+// Stand-in for DevExpress: the settings of a most-recently-used list editor.
+namespace DevExpress.XtraEditors.Repository
+{
+    public class RepositoryItemMRUEdit : RepositoryItemComboBox
+    {
+        public int MaxItemCount { get; set; } = 10;
+        public bool AllowRemoveMRUItems { get; set; } = true;
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for DevExpress: the settings of a picture editor.
+using System.Drawing;
+using DevExpress.XtraEditors.Controls;
+
+namespace DevExpress.XtraEditors.Repository
+{
+    public class RepositoryItemPictureEdit : RepositoryItem
+    {
+        PictureSizeMode sizeMode;
+
+        public PictureSizeMode SizeMode { get => sizeMode; set { sizeMode = value; OnPropertiesChanged(); } }
+        public ContentAlignment PictureAlignment { get; set; } = ContentAlignment.MiddleCenter;
+        public bool ShowMenu { get; set; } = true;
+        public bool ShowZoomSubMenu { get; set; }
+        public int PictureStoreMode { get; set; }
+    }
+
+    public class RepositoryItemImageEdit : RepositoryItemPopupBase
+    {
+        public PictureSizeMode SizeMode { get; set; }
+        public bool ShowMenu { get; set; } = true;
+    }
+}
