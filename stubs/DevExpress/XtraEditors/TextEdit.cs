@@ -86,7 +86,7 @@ namespace DevExpress.XtraEditors
             TextBox.MaxLength = p.MaxLength > 0 ? p.MaxLength : 32767;
             TextBox.CharacterCasing = p.CharacterCasing;
             TextBox.HideSelection = p.HideSelection;
-            TextBox.BorderStyle = p.BorderStyle == Controls.BorderStyles.NoBorder ? BorderStyle.None : BorderStyle.Fixed3D;
+            TextBox.BorderStyle = p.BorderStyle == DevExpress.XtraEditors.Controls.BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.Fixed3D;
             if (p.Appearance.Options.UseTextOptions)
                 TextBox.TextAlign = p.Appearance.TextOptions.HAlignment == Utils.HorzAlignment.Far ? HorizontalAlignment.Right
                     : p.Appearance.TextOptions.HAlignment == Utils.HorzAlignment.Center ? HorizontalAlignment.Center : HorizontalAlignment.Left;
