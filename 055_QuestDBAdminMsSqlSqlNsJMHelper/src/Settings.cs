@@ -97,7 +97,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.Helper
                     s_logger = new Logger("SqlNs");
                     s_logger.LogFileName = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\LorleFen\\SQL-NS\\SqlNsJM.log";
                     // Only warnings and more severe entries reach the log file.
-                    s_logger.LoggingLevel = LoggingLevel.Warning;
+                    s_logger.LoggingLevel = LoggingLevels.Warnings;
                 }
                 return s_logger;
             }

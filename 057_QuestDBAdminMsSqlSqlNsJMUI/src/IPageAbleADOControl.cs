@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using DevExpress.XtraEditors;
 
 namespace Quest.DBAdmin.MsSql.SqlNsJM.UI
 {

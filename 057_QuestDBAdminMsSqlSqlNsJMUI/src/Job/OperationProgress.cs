@@ -1,0 +1,4 @@
+namespace Quest.DBAdmin.MsSql.SqlNsJM.UI.Job
+{
+    public delegate void OperationProgress(OperationProgressArgs e);
+}

@@ -1,0 +1,4 @@
+namespace Quest.DBAdmin.MsSql.SqlNsJM.UI
+{
+    public delegate void SelectPageEventHandler(object sender, PropertiesControlPage page);
+}

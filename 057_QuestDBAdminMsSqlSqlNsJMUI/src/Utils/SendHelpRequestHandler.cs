@@ -1,0 +1,4 @@
+namespace Quest.DBAdmin.MsSql.SqlNsJM.UI.Utils
+{
+    public delegate void SendHelpRequestHandler(object sender, HelpTopics topic);
+}
