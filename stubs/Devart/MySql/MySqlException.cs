@@ -1,0 +1,41 @@
+// Stand-in for Devart dotConnect for MySQL: the server's error with its code; the driver's
+// errors are handed on as this type.
+using System;
+using System.Data.Common;
+using M = MySql.Data.MySqlClient;
+
+namespace Devart.Data.MySql
+{
+    public class MySqlException : DbException
+    {
+        private readonly int m_nCode;
+
+        public MySqlException(string message, int code, Exception innerException)
+            : base(message, innerException)
+        {
+            m_nCode = code;
+        }
+
+        /// <summary>
+        /// The server's error number.
+        /// </summary>
+        public int Code { get { return m_nCode; } }
+
+        public override int ErrorCode { get { return m_nCode; } }
+
+        /// <summary>
+        /// Runs a driver call, handing its MySqlException on as this type.
+        /// </summary>
+        internal static object Run(Func<object> call)
+        {
+            try
+            {
+                return call();
+            }
+            catch (M.MySqlException e)
+            {
+                throw new MySqlException(e.Message, e.Number, e);
+            }
+        }
+    }
+}
