@@ -83,6 +83,8 @@ namespace DevExpress.XtraTab
         public event EventHandler CloseButtonClick;
         public event PageEventHandler TabMiddleClick;
         public event EventHandler HeaderButtonClick;
+        public new event TabPageCancelEventHandler Selecting;
+        public new event TabPageCancelEventHandler Deselecting;
 
         /// <summary>Puts the visible pages, in order, into the WinForms tab strip.</summary>
         internal void UpdateVisiblePages()
@@ -123,9 +125,21 @@ namespace DevExpress.XtraTab
             if (updating || e.Cancel) return;
             var page = e.TabPage as XtraTabPage;
             if (page != null && !page.PageEnabled) { e.Cancel = true; return; }
+            var c = new TabPageCancelEventArgs(page, false) { Action = TabPageChangeAction.Selecting };
+            Selecting?.Invoke(this, c);
+            if (c.Cancel) { e.Cancel = true; return; }
             var a = new TabPageChangingEventArgs(lastPage, page);
             SelectedPageChanging?.Invoke(this, a);
             e.Cancel = a.Cancel;
+        }
+
+        protected override void OnDeselecting(TabControlCancelEventArgs e)
+        {
+            base.OnDeselecting(e);
+            if (updating || e.Cancel || Deselecting == null) return;
+            var c = new TabPageCancelEventArgs(e.TabPage as XtraTabPage, false) { Action = TabPageChangeAction.Deselecting };
+            Deselecting(this, c);
+            e.Cancel = c.Cancel;
         }
 
         protected override void OnSelected(TabControlEventArgs e)
