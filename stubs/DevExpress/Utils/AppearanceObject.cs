@@ -29,6 +29,11 @@ namespace DevExpress.Utils
         public Font Font { get => font ?? ParentAppearance?.Font ?? DefaultFont; set { font = value; Options.UseFont = value != null; OnChanged(); } }
         public Image Image { get => image; set { image = value; Options.UseImage = value != null; OnChanged(); } }
         public LinearGradientMode GradientMode { get; set; }
+        public ContentAlignment ImageAlign { get; set; } = ContentAlignment.MiddleCenter;
+        public System.Windows.Forms.ImageList ImageList { get; set; }
+        public int ImageIndex { get; set; } = -1;
+        /// <summary>Image, else the image of ImageList at ImageIndex.</summary>
+        public Image GetImage() => image ?? (ImageList != null && ImageIndex >= 0 && ImageIndex < ImageList.Images.Count ? ImageList.Images[ImageIndex] : null);
         public int FontHeight => Font.Height;
 
         protected void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);

@@ -28,6 +28,7 @@ namespace DevExpress.Utils
         public ToolTipIconType IconType { get; set; }
         public bool ShowBeak { get; set; }
         public bool Rounded { get; set; }
+        public bool ShowShadow { get; set; }
         public bool AllowHtmlText { get; set; }
         public bool CloseOnClick { get; set; }
         public bool KeepWhileHovered { get; set; }

@@ -32,6 +32,8 @@ namespace DevExpress.XtraEditors
         }
         protected ToolTipController ActiveToolTipController => toolTipController ?? ToolTipController.DefaultController;
         public bool IsLoading { get; private set; }
+        public DefaultBoolean ShowToolTips { get; set; } = DefaultBoolean.Default;
+        public bool UseDisabledStatePainter { get; set; } = true;
 
         public virtual void BeginInit() { IsLoading = true; }
         public virtual void EndInit() { IsLoading = false; }

@@ -46,6 +46,27 @@ namespace DevExpress.XtraEditors
         public object OldEditValue { get; private set; }
         public bool EnterMoveNextControl { get; set; }
         public bool InplaceType { get; set; }
+        public DevExpress.Utils.Menu.IDXMenuManager MenuManager { get; set; }
+        /// <summary>Whether the editor (its inner control) has the focus.</summary>
+        public bool IsEditorActive => ContainsFocus;
+        public bool EditorContainsFocus => ContainsFocus;
+
+        /// <summary>Takes the controller's border and appearances.</summary>
+        public StyleController StyleController
+        {
+            get => styleController;
+            set
+            {
+                styleController = value;
+                if (value == null) return;
+                Properties.BorderStyle = value.BorderStyle;
+                if (value.Appearance.Options.UseBackColor || value.Appearance.Options.UseForeColor || value.Appearance.Options.UseFont) Properties.Appearance.Assign(value.Appearance);
+                Properties.AppearanceDisabled.Assign(value.AppearanceDisabled);
+                Properties.AppearanceFocused.Assign(value.AppearanceFocused);
+                Properties.LookAndFeel.Assign(value.LookAndFeel);
+            }
+        }
+        StyleController styleController;
 
         public virtual object EditValue
         {

@@ -120,6 +120,7 @@ namespace DevExpress.XtraEditors
         public void SetSelected(int index, bool value) => List.SetSelected(index, value);
         public bool GetSelected(int index) => List.GetSelected(index);
         public void ClearSelected() => List.ClearSelected();
+        public void SelectAll() { if (SelectionMode == SelectionMode.One || SelectionMode == SelectionMode.None) return; for (int i = 0; i < ItemCount; i++) List.SetSelected(i, true); }
         public void BeginUpdate() { Items.BeginUpdate(); List.BeginUpdate(); }
         public void EndUpdate() { Items.EndUpdate(); List.EndUpdate(); }
         public override void Refresh() { List.Refresh(); base.Refresh(); }

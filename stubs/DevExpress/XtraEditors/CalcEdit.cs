@@ -16,6 +16,10 @@ namespace DevExpress.XtraEditors
             set => EditValue = value;
         }
 
+        public event EventHandler ValueChanged;
+
+        protected override void OnEditValueChanged() { base.OnEditValueChanged(); ValueChanged?.Invoke(this, EventArgs.Empty); }
+
         protected override object ParseText(string text)
         {
             var v = Properties.ParseValue(text, out bool handled);

@@ -56,6 +56,8 @@ namespace DevExpress.XtraEditors
             if (DataSource == null && index < Items.Count) Items[index].CheckState = state;
             if (index < Box.Items.Count) Box.SetItemCheckState(index, state);
         }
+        public int CheckedItemsCount => CheckedIndices.Count;
+        public void InvertCheckState() { for (int i = 0; i < ItemCount; i++) SetItemChecked(i, !GetItemChecked(i)); }
         public void CheckAll() { for (int i = 0; i < ItemCount; i++) SetItemChecked(i, true); }
         public void UnCheckAll() { for (int i = 0; i < ItemCount; i++) SetItemChecked(i, false); }
 

@@ -16,6 +16,10 @@ namespace DevExpress.XtraEditors
             set => EditValue = value;
         }
 
+        public event EventHandler DateTimeChanged;
+
+        protected override void OnEditValueChanged() { base.OnEditValueChanged(); DateTimeChanged?.Invoke(this, EventArgs.Empty); }
+
         protected override object ParseText(string text)
         {
             var v = Properties.ParseValue(text, out bool handled);

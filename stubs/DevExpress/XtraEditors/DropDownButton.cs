@@ -21,6 +21,7 @@ namespace DevExpress.XtraEditors
         public bool ActAsDropDown { get; set; }
         public bool ShowArrowButton { get => arrow.Visible; set => arrow.Visible = value; }
         public bool IsOpened { get; private set; }
+        public IDXMenuManager MenuManager { get; set; }
 
         public event EventHandler ArrowButtonClick;
         public event EventHandler ShowDropDownControl;

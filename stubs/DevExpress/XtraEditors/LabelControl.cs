@@ -30,6 +30,7 @@ namespace DevExpress.XtraEditors
         public ImageAlignToText ImageAlignToText { get; set; }
         public bool AllowHtmlString { get; set; }
         public bool UseMnemonic { get; set; } = true;
+        public bool AutoEllipsis { get; set; }
 
         protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); AdjustSize(); Invalidate(); }
         protected override void OnFontChanged(EventArgs e) { base.OnFontChanged(e); AdjustSize(); }
@@ -60,7 +61,7 @@ namespace DevExpress.XtraEditors
             else if (o.HAlignment == HorzAlignment.Far) f |= TextFormatFlags.Right;
             if (o.VAlignment == VertAlignment.Center) f |= TextFormatFlags.VerticalCenter;
             else if (o.VAlignment == VertAlignment.Bottom) f |= TextFormatFlags.Bottom;
-            if (o.Trimming == Trimming.EllipsisCharacter || o.Trimming == Trimming.EllipsisWord) f |= TextFormatFlags.EndEllipsis;
+            if (o.Trimming == Trimming.EllipsisCharacter || o.Trimming == Trimming.EllipsisWord || AutoEllipsis) f |= TextFormatFlags.EndEllipsis;
             if (!UseMnemonic) f |= TextFormatFlags.NoPrefix;
             return f;
         }
@@ -69,7 +70,7 @@ namespace DevExpress.XtraEditors
         {
             base.OnPaint(e);
             var r = new Rectangle(Padding.Left, Padding.Top, Width - Padding.Horizontal, Height - Padding.Vertical);
-            var img = Image ?? (ImageList != null && ImageIndex >= 0 && ImageIndex < ImageList.Images.Count ? ImageList.Images[ImageIndex] : null);
+            var img = Appearance.GetImage() ?? (ImageList != null && ImageIndex >= 0 && ImageIndex < ImageList.Images.Count ? ImageList.Images[ImageIndex] : null);
             if (img != null)
             {
                 e.Graphics.DrawImage(img, r.X, r.Y + (r.Height - img.Height) / 2, img.Width, img.Height);

@@ -32,6 +32,7 @@ namespace DevExpress.XtraEditors
         public Image ContentImage { get => BackgroundImage; set => BackgroundImage = value; }
         public ContentAlignment ContentImageAlignment { get; set; }
         public bool AllowTouchScroll { get; set; }
+        public bool UseDisabledStatePainter { get; set; } = true;
 
         protected virtual int BorderWidth => borderStyle == BorderStyles.NoBorder ? 0 : 1;
 

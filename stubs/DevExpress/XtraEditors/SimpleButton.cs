@@ -6,7 +6,7 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors
 {
-    public class SimpleButton : BaseStyleControl, IButtonControl
+    public class SimpleButton : BaseButton, IButtonControl
     {
         protected readonly Button Button;
         ImageLocation imageLocation;
@@ -51,6 +51,13 @@ namespace DevExpress.XtraEditors
         {
             if (DialogResult != DialogResult.None && FindForm() is Form f) f.DialogResult = DialogResult;
             OnClick(EventArgs.Empty);
+        }
+
+        /// <summary>The size that fits the caption and image.</summary>
+        public Size CalcBestFit(Graphics g)
+        {
+            var s = Button.GetPreferredSize(Size.Empty);
+            return new Size(Math.Max(s.Width, 20), Math.Max(s.Height, Height));
         }
 
         public void PerformClick() { if (Enabled && Visible) OnButtonClick(); }

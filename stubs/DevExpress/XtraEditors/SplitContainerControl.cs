@@ -33,6 +33,7 @@ namespace DevExpress.XtraEditors
         public bool IsSplitterFixed { get; set; }
         public bool ShowCaption { get; set; }
         public Rectangle SplitterBounds { get; private set; }
+        public DevExpress.Utils.AppearanceObject Appearance { get; } = new DevExpress.Utils.AppearanceObject();
 
         public bool Collapsed
         {

@@ -40,6 +40,7 @@ namespace DevExpress.XtraTab
         public CustomHeaderButtonCollection CustomHeaderButtons { get; } = new CustomHeaderButtonCollection();
         public object Images { get => ImageList; set => ImageList = value as ImageList ?? (value as ImageCollection)?.ImageList; }
         public int TabPageWidth { get; set; }
+        public new DefaultBoolean MultiLine { get => base.Multiline ? DefaultBoolean.True : DefaultBoolean.False; set => base.Multiline = value == DefaultBoolean.True; }
 
         public TabHeaderLocation HeaderLocation
         {

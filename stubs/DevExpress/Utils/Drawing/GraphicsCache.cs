@@ -15,6 +15,8 @@ namespace DevExpress.Utils.Drawing
         public GraphicsCache(PaintEventArgs e) : this(e.Graphics) { PaintArgs = e; }
 
         public Graphics Graphics { get; set; }
+        /// <summary>The drawing helper the cache draws through.</summary>
+        public XPaint Paint { get; } = new XPaint();
         public PaintEventArgs PaintArgs { get; }
 
         public SolidBrush GetSolidBrush(Color c)
