@@ -75,6 +75,8 @@ namespace Quest.DataCompare.PL
             switch (dataType)
             {
                 case Enumerators.CommonDatatype.BLOB:
+                case Enumerators.CommonDatatype.RowVersion:
+                case Enumerators.CommonDatatype.Binary | Enumerators.CommonDatatype.Raw:
                     result = typeof(Byte[]);
                     break;
                 case Enumerators.CommonDatatype.Bool:
@@ -135,6 +137,7 @@ namespace Quest.DataCompare.PL
                     result = typeof(String);
                     break;
                 case Enumerators.CommonDatatype.Unsupported:
+                case Enumerators.CommonDatatype.Other:
                     // Unsupported types fall back to Object so values can still be stored, though
                     // not typed.
                     result = typeof(Object);

@@ -8,7 +8,6 @@ using Quest.DataCompare.PL.DataCompareOptions;
 using System.Threading;
 using System.Windows.Forms;
 using Quest.DataCompare.PL.Progress;
-using Quest.DataCompare.PL.Forms;
 
 namespace Quest.DataCompare.PL
 {

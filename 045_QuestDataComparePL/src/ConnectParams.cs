@@ -45,8 +45,9 @@ namespace Quest.DataCompare.PL
         [NonSerialized]
         private SortedList<string, string> m_TNSList = new SortedList<string, string>();
 
+        // DES needs an 8-byte key; the original key was withheld, so this one was chosen: passwords kept by older project files no longer decrypt.
         [NonSerialized]
-        private static readonly string m_Key = "ENCRYPTION_KEY_PLACEHOLDER";
+        private static readonly string m_Key = "dcSync48";
 
         private static string Encrypt(string password)
         {

@@ -668,7 +668,7 @@ namespace Quest.DataCompare.PL
          try
          {
             Assembly execAssembly = Assembly.GetExecutingAssembly();
-            n_assembly = execAssembly.Location.LastIndexOf('\\');
+            n_assembly = execAssembly.Location.LastIndexOfAny(new[] { '\\', '/' });
             string sLocation = execAssembly.Location.Substring(0, n_assembly);
             Assembly classAssembly = Assembly.LoadFrom(sLocation + assembly);
             object classInstance = classAssembly.CreateInstance(classname);

@@ -4,12 +4,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Threading;
-using Quest.DataCompare.PL.CodeDom;
-using Quest.DataCompare.PL.CodeDom.Database;
-using Quest.DataCompare.PL.Config;
 using Quest.DataCompare.PL.DataCompareOptions;
 using Quest.DataCompare.PL.Enumerators;
-using Quest.DataCompare.PL.Extensions;
 using Quest.DataCompare.PL.Helpers;
 using Quest.DataCompare.PL.Progress;
 

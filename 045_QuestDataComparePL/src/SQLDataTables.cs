@@ -29,5 +29,12 @@ namespace Quest.DataCompare.PL
         Checks = 21,
         PrimaryKeys = 22,
         ForeignKeys = 23,
+
+        // The names the providers use for the members above.
+        ColsIndxsCnstrs = Columns, ColIndxsCnstrsIndexes = Indexes, CreateTable = TableScripts, Engines = ServerEngines,
+        DB_Parameters = ServerParameters, DB_Users = ServerUsers, DB_Schemas = Schemas, DB_Tables = Tables, DB_Views = Views,
+        DB_Columns = Columns, DB_Indexes = Indexes, DB_ForeignKeys = ForeignKeys, DB_Triggers = Triggers, DB_DDLTriggers = DDLTriggers,
+        SYBASE_TABLES = Tables, SYBASE_VIEWS = Views, SYBASE_COLUMNS = Columns, SYBASE_INDEXES = Indexes,
+        SYBASE_FOREIGNKEYS = ForeignKeys, SYBASE_TRIGGERS = Triggers, SYBASE_USERS = ServerUsers,
     }
 }

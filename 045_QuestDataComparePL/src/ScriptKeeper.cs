@@ -126,8 +126,8 @@ namespace Quest.DataCompare.PL
 			this.m_scriptFilename = filename;
 			m_scriptPositionsFilename = tempFolderPath + @"\script_pos.tmp";
 			ENCODING = System.Text.Encoding.UTF8;
-			// The filename must contain a backslash, otherwise Substring gets -1 and throws.
-			string path = filename.Substring(0, filename.LastIndexOf('\\'));
+			// The filename must contain a path separator, otherwise Substring gets -1 and throws.
+			string path = filename.Substring(0, filename.LastIndexOfAny(new[] { '\\', '/' }));
 			if (!Directory.Exists(path))
 				Directory.CreateDirectory(path);
 

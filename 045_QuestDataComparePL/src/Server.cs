@@ -8,8 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 using System.Text;
 using System.Windows.Forms;
-using Quest.DataCompare.PL.CodeDom;
-using Quest.DataCompare.PL.CodeDom.Database;
 using Quest.DataCompare.PL.DataCompareOptions;
 using Quest.DataCompare.PL.Enumerators;
 using Quest.DataCompare.PL.Helpers;

@@ -1,6 +1,6 @@
 using System;
 
-using Quest.DataCompare.PL.Factory;
+using static Quest.DataCompare.PL.Factory;
 
 namespace Quest.DataCompare.PL
 {

@@ -29,7 +29,7 @@ namespace Quest.DataCompare.PLSybaseIQ
             get
             {
                 return m_ConnectionOptions != null
-                    && m_ConnectionOptions.ServerType == Quest.DataCompare.PL.Enumerators.ServerType.SQLAnywhere;
+                    && m_ConnectionOptions.ServerType == Quest.DataCompare.PL.Enumerators.ServerType.SybaseAnywhere;
             }
         }
 

@@ -9,6 +9,8 @@ namespace Quest.DataCompare.PL.DataCompareOptions
         PercentsFromTop,
         RecordsFromTop,
         EachNRecord,
-        RecordsPerTable
+        RecordsPerTable,
+        NoRestriction = Default,
+        Count = RecordsPerTable
     }
 }

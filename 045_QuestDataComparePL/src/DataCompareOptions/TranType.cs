@@ -27,6 +27,8 @@ namespace Quest.DataCompare.PL.DataCompareOptions
         /// <summary>
         /// EachNOperationsInTransaction
         /// </summary>
-        EachNOperationsInTransaction = 1 << 4
+        EachNOperationsInTransaction = 1 << 4,
+        SingleTransaction = WholeScriptInTransaction,
+        Statements = EachNOperationsInTransaction
     }
 }

@@ -39,5 +39,24 @@ namespace Quest.DataCompare.PL.Enumerators
         PeriodTimeZone = 29,
         PeriodTimestamp = 30,
         PeriodTimestampZone = 31,
+        RowVersion = 32,
+        Raw = 64,
+        Other = 128,
+
+        // The names the providers use for the members above.
+        INT = Integer, Int = Integer, IntData = Integer, IntLike = Integer, Integral = Integer,
+        STRING = String, Char = String, CharData = String, VarChar = String,
+        FLOAT = Float, FloatNumbers = Float, Real = Float,
+        BOOLEAN = Bool, Boolean = Bool,
+        BYTES = BLOB, Binary = BLOB, BinaryData = BLOB, Blob = BLOB,
+        DATETIME = DateTime, DateTimeDateTime = DateTime,
+        Xml = XML,
+        DateTimeStamp = Timestamp,
+        UUID = GUID, Guid = GUID,
+        TIME = TimeSpan, Time = TimeSpan, TimeIntervalDS = TimeSpan,
+        DateOnly = Date, DateTimeDate = Date,
+        DECIMAL = Decimal, DecimalNumbers = Decimal, Numeric = Decimal, Money = Decimal,
+        DATETIMETZ = DateTimeWithZone, DatetimeWithTZ = DateTimeWithZone,
+        Unknown = Unsupported, None = Unsupported,
     }
 }

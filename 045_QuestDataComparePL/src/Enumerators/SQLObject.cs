@@ -409,5 +409,22 @@ namespace Quest.DataCompare.PL.Enumerators
         /// Object is references.
         /// </summary>        
         References,
+
+        // The names the providers use for the members above.
+        FastDataTable = Table, ExcelSheet = Table, TABLE = Table, TREEITEM_TABLES = Tables,
+        VIEW = View, TREEITEM_VIEWS = Views,
+        Constraint = Constraints, ConstraintCheck = Check, TREEITEM_ORACLECONSTRAINT_C = Check,
+        PrimaryKey = KeyPrimary, TREEITEM_ORACLECONSTRAINT_PK = KeyPrimary,
+        UniqueKey = KeyUnique, TREEITEM_ORACLECONSTRAINT_U = KeyUnique,
+        ForeignKey = KeyForeign, CT_CF = KeyForeign, mssqlfKey = KeyForeign, SQLServerForeignKey = KeyForeign,
+        SybaseIQForeignKey = KeyForeign, TREEITEM_ORACLECONSTRAINT_RI = KeyForeign,
+        DB2_Index = Index, DB2_Trigger = Trigger, mssqlDDLTrigger = DDLTrigger, TREEITEM_TRIGGERS = Triggers,
+        ServerUser = User, SYBASE_SERVERUSER = User, DatabaseUsers = Users, TREEITEM_SERVERUSERS = Users,
+        SYBASE_SCHEMA = Schema, TREEITEM_SCHEMAS = Schemas,
+        ServerCharsets = Charsets, TREEITEM_SERVERCHARSETS = Charsets,
+        ServerCollations = Collations, TREEITEM_SERVERCOLLATIONS = Collations,
+        ServerEngines = Engines, TREEITEM_SERVERENGINES = Engines,
+        ServerVariables = Variables, TREEITEM_SERVERVARIABLES = Variables,
+        TREEITEM_FUNCTIONS = Functions, TREEITEM_PROCEDURES = Procedures,
     }
 }

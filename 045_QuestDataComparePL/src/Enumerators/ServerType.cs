@@ -1,5 +1,4 @@
-using Quest.DataCompare.PL.Enumerators.Categories;
-using Quest.DataCompare.PL.Factory;
+using static Quest.DataCompare.PL.Factory;
 
 namespace Quest.DataCompare.PL.Enumerators
 {
