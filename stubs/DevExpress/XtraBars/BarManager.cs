@@ -11,7 +11,7 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraBars
 {
-    public class BarManager : Component, ISupportInitialize
+    public class BarManager : Component, ISupportInitialize, DevExpress.Utils.Menu.IDXMenuManager
     {
         static readonly List<BarManager> managers = new List<BarManager>();
         static readonly List<ToolStripItem> disposeQueue = new List<ToolStripItem>();

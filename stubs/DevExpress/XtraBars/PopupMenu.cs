@@ -9,7 +9,7 @@ using DevExpress.Utils;
 namespace DevExpress.XtraBars
 {
     [ToolboxItem(false)]
-    public class PopupMenu : Component, BarLinksHolder
+    public class PopupMenu : Component, BarLinksHolder, DevExpress.Utils.Menu.IDXDropDownControl
     {
         ContextMenuStrip strip;
 
@@ -66,6 +66,11 @@ namespace DevExpress.XtraBars
         }
 
         public void HidePopup() => strip?.Close();
+
+        /// <summary>Shows the menu at a point of a control (a drop-down button shows its menu so).</summary>
+        public void Show(DevExpress.Utils.Menu.IDXMenuManager manager, Control control, Point pos) =>
+            ShowPopup(manager as BarManager, control == null ? pos : control.PointToScreen(pos));
+        public void Hide() => HidePopup();
 
         internal void OnCloseUp() => CloseUp?.Invoke(this, EventArgs.Empty);
 
