@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Pipes;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Diagnostics;
@@ -47,7 +48,7 @@ namespace Torritix.NamedPipeRPC
                         Path.GetFileNameWithoutExtension(processName)
                         );
 
-                    SafeFileHandle handle = NamePipeTools.CreatePipe(pipeName, 1);
+                    NamedPipeServerStream handle = NamePipeTools.CreatePipe(pipeName, 1);
                     try
                     {
                         otherProcess = Process.Start(CreateProcessStart(processName, pipeName));
@@ -97,7 +98,7 @@ namespace Torritix.NamedPipeRPC
             {
                 WorkingDirectory = Directory.GetCurrentDirectory(),
                 FileName = executable,
-                Arguments = namedPipeName,
+                Arguments = "\"" + namedPipeName + "\"", // quoted: Mono parses backslashes in bare arguments as escapes
             };
         }
 

@@ -119,8 +119,8 @@ namespace Torritix.NamedPipeRPC
                 lock (queue)
                 {
                     Monitor.PulseAll(queue);
-                    Environment.Exit(0);
                 }
+                Environment.Exit(0); // outside the lock, as below: Mono's exit waits for the output thread, which needs the lock
             }
             catch (Exception e)
             {

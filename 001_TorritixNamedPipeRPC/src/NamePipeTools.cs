@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Pipes;
 using System.Runtime.InteropServices;
 using Microsoft.Win32.SafeHandles;
 
@@ -41,55 +42,29 @@ namespace Torritix.NamedPipeRPC
             uint dwFlagsAndAttributes,
             IntPtr hTemplate);
 
-        public static SafeFileHandle CreatePipe(string name, uint maxClients)
+        // kernel32's named pipes exist only on Windows; the managed pipe streams do the same on every platform.
+        private static string ShortName(string name)
         {
-            SafeFileHandle handle = CreateNamedPipe(name,
-                DUPLEX | FILE_FLAG_OVERLAPPED | FILE_FLAG_FIRST_PIPE_INSTANCE,
-                0,
-                maxClients,
-                BUFFER_SIZE,
-                BUFFER_SIZE,
-                0,
-                IntPtr.Zero);
-            if (handle.IsInvalid)
-            {
-                throw new IOException(
-                    String.Format("Couldn't open pipe: {0}",
-                      Marshal.GetLastWin32Error()));
-            }
-            return handle;
+            return name.Substring(name.LastIndexOf('\\') + 1);
         }
 
-        public static Stream AcceptPipe(SafeFileHandle handle)
+        public static NamedPipeServerStream CreatePipe(string name, uint maxClients)
         {
-            int err = ConnectNamedPipe(handle, IntPtr.Zero);
-            if (err != 1)
-            {
-                throw new IOException(String.Format(
-                  "Couldn't accept named pipe connection: {0}",
-                  Marshal.GetLastWin32Error()));
-            }
+            return new NamedPipeServerStream(ShortName(name), PipeDirection.InOut, (int)maxClients,
+                PipeTransmissionMode.Byte, PipeOptions.Asynchronous, BUFFER_SIZE, BUFFER_SIZE);
+        }
 
-            return new FileStream(handle, FileAccess.ReadWrite, BUFFER_SIZE, true);
+        public static Stream AcceptPipe(NamedPipeServerStream pipe)
+        {
+            pipe.WaitForConnection();
+            return pipe;
         }
 
         public static Stream ConnectPipe(string name)
         {
-            SafeFileHandle handle = CreateFile(name,
-                GENERIC_READ | GENERIC_WRITE,
-                0,
-                IntPtr.Zero,
-                OPEN_EXISTING,
-                FILE_FLAG_OVERLAPPED,
-                IntPtr.Zero);
-
-            if (handle.IsInvalid)
-            {
-                throw new IOException(String.Format("Couldn't connect to pipe: {0}",
-                    Marshal.GetLastWin32Error()));
-            }
-
-            return new FileStream(handle, FileAccess.ReadWrite, BUFFER_SIZE, true);
+            NamedPipeClientStream pipe = new NamedPipeClientStream(".", ShortName(name), PipeDirection.InOut, PipeOptions.Asynchronous);
+            pipe.Connect();
+            return pipe;
         }
     }
 }
