@@ -3,7 +3,7 @@ using System;
 
 namespace DevExpress.LookAndFeel
 {
-    public class UserLookAndFeel : IDisposable
+    public class UserLookAndFeel : IDisposable, DevExpress.Skins.ISkinProvider
     {
         static UserLookAndFeel defaultLookAndFeel;
         LookAndFeelStyle style = LookAndFeelStyle.Skin;

@@ -3,9 +3,9 @@ namespace DevExpress.XtraEditors
 {
     public class BaseButton : BaseStyleControl
     {
-        StyleController styleController;
+        IStyleController styleController;
 
-        public StyleController StyleController
+        public IStyleController StyleController
         {
             get => styleController;
             set { styleController = value; if (value != null) Appearance.Assign(value.Appearance); }

@@ -52,7 +52,7 @@ namespace DevExpress.XtraEditors
         public bool EditorContainsFocus => ContainsFocus;
 
         /// <summary>Takes the controller's border and appearances.</summary>
-        public StyleController StyleController
+        public IStyleController StyleController
         {
             get => styleController;
             set
@@ -66,7 +66,7 @@ namespace DevExpress.XtraEditors
                 Properties.LookAndFeel.Assign(value.LookAndFeel);
             }
         }
-        StyleController styleController;
+        IStyleController styleController;
 
         public virtual object EditValue
         {

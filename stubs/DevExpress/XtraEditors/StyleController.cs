@@ -7,7 +7,7 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors
 {
-    public class StyleController : Component
+    public class StyleController : Component, IStyleController
     {
         public StyleController() { LookAndFeel = new UserLookAndFeel(this); }
         public StyleController(IContainer container) : this() { container?.Add(this); }
