@@ -12,6 +12,8 @@ using Quest.Compare.General.SysInterfaces;
 
 using System.Text.RegularExpressions;
 
+using DataSerializer = Quest.Compare.Schema.Common.Pl.DataSerializer;
+
 namespace Quest.Compare.Schema.MySQL.DBModel
 {
 	/// <summary>

@@ -70,10 +70,10 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 
             // The enum name is written with underscores turned into spaces, for example SET_NULL
             // becomes "SET NULL".
-            if (targetConstraint.OnDelete != RefActionType.dbConstrActionNone)
+            if (targetConstraint.OnDelete != MySQLFKeyAction.dbConstrActionNone)
                 scriptBuilder.BlockAppend(" ON DELETE " + targetConstraint.OnDelete.ToString().Replace('_', ' '));
 
-            if (targetConstraint.OnUpdate != RefActionType.dbConstrActionNone)
+            if (targetConstraint.OnUpdate != MySQLFKeyAction.dbConstrActionNone)
                 scriptBuilder.BlockAppend(" ON UPDATE " + targetConstraint.OnUpdate.ToString().Replace('_', ' '));
 
 

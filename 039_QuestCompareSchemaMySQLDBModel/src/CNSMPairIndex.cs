@@ -35,7 +35,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 
       string sTargetColumns = string.Empty;
       // In BulkCopy mode the database is taken from the opposite direction.
-      string sTargetUseDB = ((CNSPair)Parent.Parent).GetSource(scriptBuilder.GenerationMode != ScriptGenerationMode.BulkCopy ? scriptBuilder.Direction : !scriptBuilder.Direction).NameQuoted;
+      string sTargetUseDB = ((CNSPairNode)Parent.Parent).GetSource(scriptBuilder.GenerationMode != ScriptGenerationMode.BulkCopy ? scriptBuilder.Direction : !scriptBuilder.Direction).NameQuoted;
 
       // Scripting
       if (scriptBuilder.GenerationMode != ScriptGenerationMode.BulkCopy // for equal/DCBulk scripts it is not parts of 'alter table ... modify' statement
@@ -119,7 +119,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
       if (idxSource == null || (bool)RootManager.PlSettings.GetBoolean(PlOptionIdx.IgnoreFullText) == true) return string.Empty;
       else
       {
-        string targetUseDB = ((CNSPair)Parent.Parent).GetSource(scriptBuilder.Direction).NameQuoted;
+        string targetUseDB = ((CNSPairNode)Parent.Parent).GetSource(scriptBuilder.Direction).NameQuoted;
 
         scriptBuilder.BlockAppend(string.Format("ALTER TABLE {0}.{1} DROP ", targetUseDB, idxSource.Parent.NameQuoted));
 

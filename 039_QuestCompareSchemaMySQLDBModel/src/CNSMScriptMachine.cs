@@ -206,7 +206,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 				PairWithFlag pairF = (PairWithFlag)m_arSteps[(int)Steps.Tables].GetByIndex(i);
 				if(!pairF.Flag) 
 				{
-					if(	!m_iRootManager.PlSettings.GetBoolean((int)PlOptionIdx.WithoutForeignKeys))
+					if(	!m_iRootManager.PlSettings.GetBoolean(PlOptionIdx.WithoutForeignKeys))
 					{
 						// A table pulls in every non-identical table its foreign keys reference on
 						// the target side, unless the key is being removed or foreign keys are
@@ -339,7 +339,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 
 		private string PrintWarnings(ICNSPairNode iPairNode)
 		{
-			if(m_iRootManager.PlSettings.GetBoolean((int)PlOptionIdx.WithoutCompatibilityNotes))
+			if(m_iRootManager.PlSettings.GetBoolean(PlOptionIdx.WithoutCompatibilityNotes))
 				return String.Empty;
 
 			string sWarnings = string.Empty;
@@ -355,7 +355,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 
 		private string PrintHeader(ICNSPairNode iPairNode)
 		{
-			if(iPairNode == null || iPairNode.Name == null || m_iRootManager.PlSettings.GetBoolean((int)PlOptionIdx.WithoutHeaders))
+			if(iPairNode == null || iPairNode.Name == null || m_iRootManager.PlSettings.GetBoolean(PlOptionIdx.WithoutHeaders))
 				return String.Empty;
 
 			return string.Format(Settings.GetResString("PrintSQL_Header_Line"), iPairNode.Name, DateTime.Now.ToString ());
@@ -648,7 +648,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 				string sFooter = string.Empty;
 				// With this option the whole script runs with FOREIGN_KEY_CHECKS = 0, and the
 				// footer block turns the checks back on.
-				if(m_iRootManager.PlSettings.GetBoolean((int)PlOptionIdx.UseForeignKeyChecks))
+				if(m_iRootManager.PlSettings.GetBoolean(PlOptionIdx.UseForeignKeyChecks))
 				{
 					sDropDBHeader += Settings.s_sCrLf + (string.Concat("SET FOREIGN_KEY_CHECKS = 0", Settings.s_sBlockEnd));
 					sFooter += Settings.s_sCrLf + (string.Concat("SET FOREIGN_KEY_CHECKS = 1", Settings.s_sBlockEnd));

@@ -285,6 +285,11 @@ namespace Quest.Compare.Schema.MySQL.DBModel
     #region Constants
     // this code is to support batch processing in sync scripts (WI 192)
     public static readonly string s_sBlockEnd = ";\r\n\r\n";
+    public static readonly string s_sCrLf = "\r\n";
+    /// <summary>
+    /// The direction (of ScriptGenerate/ScriptExecute) in which the source database is the one changed.
+    /// </summary>
+    public const bool SOURCE_TO_TARGET = true;
     
 
 #region Pairs tree

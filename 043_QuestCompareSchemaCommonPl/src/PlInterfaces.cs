@@ -10,6 +10,8 @@ namespace Quest.Compare.Schema.Common.Pl
     {
 	    SchemaCompare									= 0,
 	    DataCompare,
+	    // The data compare reads tables only.
+	    DATABASE										= DataCompare,
     }
 
     public enum StorageType
