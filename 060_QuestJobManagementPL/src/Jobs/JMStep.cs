@@ -17,8 +17,8 @@ namespace Quest.JobManagement.PL.Jobs
 		/// A new step goes on to the next step on success and quits with failure reported on
 		/// failure.
 		/// </summary>
-		private Action		m_SuccessAction = Action.GotoNextStep;
-		private Action		m_FailureAction = Action.QuitJobReportFailure;
+		private Action		m_SuccessAction = Action.GoToTheNextStep;
+		private Action		m_FailureAction = Action.QuitTheJobReportingFailure;
 		private string		m_Command = "";
 		#endregion
 

@@ -10,6 +10,9 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
 	using Quest.JobManagement.ScheduledTasks.PL.Servers;
 	using Quest.JobManagement.ScheduledTasks.PL.DORMEVANWrap;
 	using Quest.Windows.DORMEVAN;
+	using Task = Quest.JobManagement.ScheduledTasks.PL.DORMEVANWrap.Task;
+	using TaskScheduler = Quest.JobManagement.ScheduledTasks.PL.DORMEVANWrap.TaskScheduler;
+	using TaskCollection = Quest.JobManagement.ScheduledTasks.PL.DORMEVANWrap.TaskCollection;
 
 	public class STJob: ISTJob
 	{
@@ -517,6 +520,24 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
             Logger.Instance.Write("End method STJob.OnJobChanged(JobEventArgs args)");
         }
 
+		/// <summary>
+		/// A task's triggers are edited together in its dialog, which saves them on OK.
+		/// </summary>
+		public void EditSchedule(ISchedule schedule)
+		{
+			CallChangeSheduleForm(schedule.ID);
+		}
+
+		public string ScheduleDescription(ISchedule schedule)
+		{
+			return schedule.Description;
+		}
+
+		public void Save()
+		{
+			m_task.Save();
+		}
+
 		public bool CallChangeSheduleForm(int iSheduleID)
 		{
 			Logger.Instance.Write("Start method STJob.CallChangeSheduleForm(int iSheduleID)", iSheduleID.ToString());
@@ -842,7 +863,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
 				DateTime tmEndDate;
 				// When there is no end date, the end is set to the last representable day at
 				// 23:59:59, so the schedule is never filtered out as expired.
-				if((trigger.Flags & TriggerFlags.HasEndDate) != 0)
+				if((trigger.Flags & (uint)TaskTriggerFlags.TASK_TRIGGER_FLAG_HAS_END_DATE) != 0)
 				{
 					tmEndDate = MiscUtils.GetDateTimeFromTwoInts(trigger.EndYear, trigger.EndMonth, 
 						trigger.EndDay, 23, 59, 59);
@@ -906,7 +927,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
 			Logger.Instance.Write("Start method STJob.SetFI(Trigger trigger, JMSchedule jmSchedule)", MiscUtils.IsNull(trigger), MiscUtils.IsNull(jmSchedule));
 			switch(trigger.TriggerType)
 			{
-			   case TriggerTypes.OnceADay:
+			   case TriggerTypes.Daily:
 				{
 					Daily daily = trigger.InvokeInfo as Daily;
 					if (daily != null)
@@ -915,7 +936,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
 					}
 				   break;
 				}
-			   case TriggerTypes.OnceAWeek:
+			   case TriggerTypes.Weekly:
 				{
 					Weekly weekly = trigger.InvokeInfo as Weekly;
 					if (weekly != null)
@@ -951,7 +972,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
 					double log = Math.Log((double)monthlyDow.DaysOfWeek, 2);
 					jmSchedule.FrequencyInterval = (int)log + 1;
 					jmSchedule.FrequencyRecurrenceFactor = (int)monthlyDow.Months;
-					jmSchedule.FrequencyRelativeInterval = monthlyDow.WhichWeek;
+					jmSchedule.FrequencyRelativeInterval = (ScheduleFrequencyRelativeInterval)(1 << ((int)monthlyDow.WhichWeek - 1));
 					}
 				   break;
 				}
@@ -971,16 +992,16 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
 			ScheduleFrequencyType rt;
 			switch(FT)
 			{
-				case TriggerTypes.AtLogon:
+				case TriggerTypes.At_Logon:
 					rt = ScheduleFrequencyType.EventAtLogon;
 					break;
-				case TriggerTypes.AtSystemStart:
+				case TriggerTypes.At_SystemStart:
 					rt = ScheduleFrequencyType.Autostart;
 					break;
-			    case TriggerTypes.WhenIdle:
+			    case TriggerTypes.When_IdleTime:
 					rt = ScheduleFrequencyType.OnIdle;
 					break;
-			    case TriggerTypes.OnceADay:
+			    case TriggerTypes.Daily:
 					rt = ScheduleFrequencyType.Daily;
 					break;
 			    case TriggerTypes.MonthlyDate:
@@ -989,10 +1010,10 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
 			    case TriggerTypes.MonthlyDow:
 					rt = ScheduleFrequencyType.MonthlyRelative;
 					break;
-			    case TriggerTypes.OnTimeOnly:
+			    case TriggerTypes.Once:
 					rt = ScheduleFrequencyType.OneTime;
 					break;
-			    case TriggerTypes.OnceAWeek:
+			    case TriggerTypes.Weekly:
 					rt = ScheduleFrequencyType.Weekly;
 					break;
 				default:

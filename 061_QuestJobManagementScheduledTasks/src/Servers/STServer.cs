@@ -9,6 +9,9 @@ using Quest.Windows.DORMEVAN.RecSchedEditor;
 using Quest.JobManagement;
 using Quest.JobManagement.ScheduledTasks.PL.Jobs;
 using Quest.JobManagement.ScheduledTasks.PL.DORMEVANWrap;
+using Task = Quest.JobManagement.ScheduledTasks.PL.DORMEVANWrap.Task;
+using TaskScheduler = Quest.JobManagement.ScheduledTasks.PL.DORMEVANWrap.TaskScheduler;
+using TaskCollection = Quest.JobManagement.ScheduledTasks.PL.DORMEVANWrap.TaskCollection;
 using Quest.JobManagement.PL;
 using Quest.JobManagement.PL.Jobs;
 using Quest.Windows.UI.Shared;
@@ -598,7 +601,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Servers
 
       Task t = AddTask(jobName);
 
-      // Uses a one-time (TriggerTypes.Time) trigger at the given start date, hour and minute.
+      // Uses a one-time (TriggerTypes.Once) trigger at the given start date, hour and minute.
       // Seconds are dropped.
       CreateTrigger(t, dtSchedule);
 
@@ -634,8 +637,8 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Servers
 
       task.Save();
 
-      // Unlike the overload without a command, this one uses a TimeDayMonitor trigger.
-      CreateTrigger(task, dtSchedule, TriggerTypes.TimeDayMonitor);
+      // Unlike the overload without a command, this one uses a daily trigger.
+      CreateTrigger(task, dtSchedule, TriggerTypes.Daily);
 
       Logger.Instance.Write("Start method STServer.CallCreateJobForm(string taskName, string strCmd, string parameters, string workDir, DateTime dtSchedule)");
       return CallCreateJobForm(task);
@@ -916,7 +919,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Servers
     {
       Logger.Instance.Write("Start method STServer.CreateTrigger(Task task, DateTime dt)", MiscUtils.IsNull(task), dt.ToShortTimeString());
 
-      CreateTrigger(task, dt, TriggerTypes.Time);
+      CreateTrigger(task, dt, TriggerTypes.Once);
 
       Logger.Instance.Write("End method STServer.CreateTrigger(Task task, DateTime dt)");
     }

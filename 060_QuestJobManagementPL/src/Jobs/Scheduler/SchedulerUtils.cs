@@ -1,4 +1,6 @@
 using System;
+using Quest.Windows.DORMEVAN;
+using Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties;
 using System.Runtime.CompilerServices;
 
 namespace Quest.JobManagement.PL.Jobs.Scheduler
@@ -11,24 +13,24 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler
         /// <summary>
         /// Weekday to week-day flag; an out-of-range value throws.
         /// </summary>
-        public static ScheduleWeekDays Convert(DayOfWeek day)
+        public static SQLDMO_WEEKDAY_TYPE Convert(DayOfWeek day)
         {
             switch (day)
             {
                 case DayOfWeek.Sunday :
-                    return ScheduleWeekDays.Sunday;
+                    return SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Sunday;
                 case DayOfWeek.Monday :
-                    return ScheduleWeekDays.Monday;
+                    return SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Monday;
                 case DayOfWeek.Tuesday :
-                    return ScheduleWeekDays.Tuesday;
+                    return SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Tuesday;
                 case DayOfWeek.Wednesday :
-                    return ScheduleWeekDays.Wednesday;
+                    return SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Wednesday;
                 case DayOfWeek.Thursday :
-                    return ScheduleWeekDays.Thursday;
+                    return SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Thursday;
                 case DayOfWeek.Friday :
-                    return ScheduleWeekDays.Friday;
+                    return SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Friday;
                 case DayOfWeek.Saturday :
-                    return ScheduleWeekDays.Saturday;
+                    return SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Saturday;
             }
             throw new SchedulerException("Exception in BaseScheduler.ScheduleWeekDays Convert(DayOfWeek day)"); 
         }
@@ -71,24 +73,24 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler
         /// <summary>
         /// Weekday to single weekday value, which MRDayOfWeek relies on by casting.
         /// </summary>
-        public static ScheduleOneWeekDay Convert2(DayOfWeek day)
+        public static SQLDMO_MONTHDAY_TYPE Convert2(DayOfWeek day)
         {
             switch (day)
             {
                 case DayOfWeek.Sunday :
-                    return ScheduleOneWeekDay.Sunday;
+                    return SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Sunday;
                 case DayOfWeek.Monday :
-                    return ScheduleOneWeekDay.Monday;
+                    return SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Monday;
                 case DayOfWeek.Tuesday :
-                    return ScheduleOneWeekDay.Tuesday;
+                    return SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Tuesday;
                 case DayOfWeek.Wednesday :
-                    return ScheduleOneWeekDay.Wednesday;
+                    return SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Wednesday;
                 case DayOfWeek.Thursday :
-                    return ScheduleOneWeekDay.Thursday;
+                    return SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Thursday;
                 case DayOfWeek.Friday :
-                    return ScheduleOneWeekDay.Friday;
+                    return SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Friday;
                 case DayOfWeek.Saturday :
-                    return ScheduleOneWeekDay.Saturday;
+                    return SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Saturday;
             }
             throw new SchedulerException("Exception in MonthlyRelativeHelperBase.ScheduleOneWeekDay Convert(DayOfWeek day)"); 
         }
@@ -96,23 +98,23 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler
         /// <summary>
         /// Inverse of Convert2; any value other than the seven days throws.
         /// </summary>
-        public static System.DayOfWeek GetDayOfWeek(ScheduleOneWeekDay day)
+        public static System.DayOfWeek GetDayOfWeek(SQLDMO_MONTHDAY_TYPE day)
         {
             switch (day)
             {
-                case ScheduleOneWeekDay.Sunday :
+                case SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Sunday :
                     return DayOfWeek.Sunday;
-                case ScheduleOneWeekDay.Monday :
+                case SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Monday :
                     return DayOfWeek.Monday;
-                case ScheduleOneWeekDay.Tuesday :
+                case SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Tuesday :
                     return DayOfWeek.Tuesday;
-                case ScheduleOneWeekDay.Wednesday :
+                case SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Wednesday :
                     return DayOfWeek.Wednesday;
-                case ScheduleOneWeekDay.Thursday :
+                case SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Thursday :
                     return DayOfWeek.Thursday;
-                case ScheduleOneWeekDay.Friday :
+                case SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Friday :
                     return DayOfWeek.Friday;
-                case ScheduleOneWeekDay.Saturday :
+                case SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Saturday :
                     return DayOfWeek.Saturday;
             }
             throw new SchedulerException("Exception in MonthlyRelativeHelperBase.GetDayOfWeek(ScheduleOneWeekDay day)"); 

@@ -1,4 +1,5 @@
 using System;
+using Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties;
 using Quest.JobManagement.PL.Jobs.Scheduler.Day;
 namespace Quest.JobManagement.PL.Jobs.Scheduler
 {
@@ -13,15 +14,15 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler
         /// Bits run from sunday (lowest) to saturday (highest), so scanning down finds the latest
         /// chosen weekday. With none chosen, saturday is returned.
         /// </summary>
-        protected ScheduleWeekDays GetLastRunDayWeek()
+        protected SQLDMO_WEEKDAY_TYPE GetLastRunDayWeek()
         {
-            ScheduleWeekDays retVal = ScheduleWeekDays.saturday;
-            int val = (int)ScheduleWeekDays.saturday;
-            for (; val >= (int)ScheduleWeekDays.sunday; val >>= 1)
+            SQLDMO_WEEKDAY_TYPE retVal = SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Saturday;
+            int val = (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Saturday;
+            for (; val >= (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Sunday; val >>= 1)
             {
                 if (BitUtils.CheckFlag(m_sch.FrequencyInterval, val))
                 {
-                    retVal = (ScheduleWeekDays)val;
+                    retVal = (SQLDMO_WEEKDAY_TYPE)val;
                     break;
                 }
             }
@@ -42,7 +43,7 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler
 
         protected bool IsExistAppoinmentAtDayOfWeek(DateTime date)
         {
-            ScheduleWeekDays dayOfWeek = SchedulerUtils.Convert(date.DayOfWeek);
+            SQLDMO_WEEKDAY_TYPE dayOfWeek = SchedulerUtils.Convert(date.DayOfWeek);
             return BitUtils.CheckFlag(m_sch.FrequencyInterval, (int)dayOfWeek);
         }
 

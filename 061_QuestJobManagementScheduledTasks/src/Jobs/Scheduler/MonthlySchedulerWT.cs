@@ -1,4 +1,5 @@
 using System;
+using Quest.Windows.DORMEVAN;
 using System.Text;
 using Quest.JobManagement;
 using Quest.JobManagement.PL;

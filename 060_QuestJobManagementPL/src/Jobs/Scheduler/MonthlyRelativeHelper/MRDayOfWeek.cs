@@ -1,4 +1,5 @@
 using System;
+using Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties;
 
 namespace Quest.JobManagement.PL.Jobs.Scheduler.MonthlyRelativeHelper
 {
@@ -17,7 +18,7 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler.MonthlyRelativeHelper
             int retVal = 1;
             // The frequency interval, known to be 1 to 7 here, is cast straight to the weekday
             // enum.
-            DayOfWeek day = SchedulerUtils.GetDayOfWeek((ScheduleOneWeekDay)m_sch.FrequencyInterval);
+            DayOfWeek day = SchedulerUtils.GetDayOfWeek((SQLDMO_MONTHDAY_TYPE)m_sch.FrequencyInterval);
             switch (m_sch.FrequencyRelativeInterval)
             {
                 case ScheduleFrequencyRelativeInterval.First :
