@@ -152,7 +152,7 @@ namespace Quest.Spotlight.LinqDelegate
                 // Find the file so we know what the parent path is
                 DirectoryInfo di = new DirectoryInfo(assemblyFile);
                 DirectoryInfo root = di.Parent.Parent.Parent;
-                string adPrivateBinPath = di.FullName.Remove(0, root.FullName.Length + 1);
+                string adPrivateBinPath = di.FullName.Remove(0, root.FullName.TrimEnd(Path.DirectorySeparatorChar).Length + 1); // a filesystem root ends in a separator
 
                 //
                 // create static class code
