@@ -1,0 +1,8 @@
+// Stand-in for TweetSharp: the author of a status.
+namespace TweetSharp.Model
+{
+    public class TwitterUser
+    {
+        public string ScreenName { get; set; }
+    }
+}
