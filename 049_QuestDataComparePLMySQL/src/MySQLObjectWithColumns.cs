@@ -4,6 +4,7 @@ using System.Linq;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.Helpers;
 using Quest.DataCompare.PL.Enumerators;
+using DataCompareOptions = Quest.DataCompare.PL.DataCompareOptions;
 
 namespace Quest.DataCompare.PLMySQL
 {

@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.DataCompareOptions;
 using Quest.DataCompare.PL.Progress;
 
 namespace Quest.DataCompare.Tests
 {
-    /// <summary>What the plug-in's compare step does for a pair (UIController.DoCompare).</summary>
+    /// <summary>The steps the plug-in takes with a project's PLFasade (DataCompareEngine: Refresh,
+    /// GenerateSyncScript, ExecuteSyncScript), the compare step being its UIController.DoCompare.</summary>
     static class Harness
     {
         public static readonly string Temp = Path.Combine(Path.GetTempPath(), "dc_tests");
@@ -15,6 +18,42 @@ namespace Quest.DataCompare.Tests
         {
             Directory.CreateDirectory(Temp);
             pair.DoCompare(new CompareTypesOptions(), new ComparisionOptions(), Path.Combine(Temp, Guid.NewGuid().ToString()), Guid.NewGuid(), new CommandProgress(), null, null, false, -1);
+        }
+
+        public static List<RowCounts> CompareAll(PLFasade fasade)
+        {
+            fasade.RefreshServers(new CommandProgress(), null);
+            fasade.CreateObjectPairs();
+            fasade.AutoMapAll();
+            var counts = new List<RowCounts>();
+            foreach (var pair in fasade.ObjectPairsList)
+            {
+                Compare(pair);
+                counts.Add(pair.DataDiff.RCounts);
+            }
+            return counts;
+        }
+
+        public static string Synchronize(PLFasade fasade, out string script, SynchOptions options = null)
+        {
+            var pairs = new List<ObjectWithColumnsPair>();
+            foreach (var pair in fasade.ObjectPairsList)
+            {
+                pair.DataDiff.ComparisonKeeper.CheckAllCurrentRowsForSync(true);
+                pairs.Add(pair);
+            }
+            options = options ?? new SynchOptions();
+            var stream = new MemoryStream();
+            var keeper = fasade.GenerateScript(stream, Encoding.UTF8, Temp, true, pairs, RowsLimitType.Default, 0, options, new CommandProgress());
+            script = Encoding.UTF8.GetString(stream.ToArray());
+            try
+            {
+                return fasade.ExecuteScript(true, keeper, options, true, new CommandProgress());
+            }
+            finally
+            {
+                keeper.DeleteScriptFile(true, true);
+            }
         }
     }
 }

@@ -1,0 +1,65 @@
+using System;
+using MySql.Data.MySqlClient;
+using Quest.DataCompare.PL;
+using Quest.DataCompare.PL.Enumerators;
+using Xunit;
+
+namespace Quest.DataCompare.Tests
+{
+    /// <summary>Two databases on the MariaDB of .ci/servers, made and dropped by the test.</summary>
+    public sealed class MySqlDatabases : IDisposable
+    {
+        public const string Source = "dc_src", Target = "dc_tgt";
+        public const string Table = "CREATE TABLE {0}.t (id INT PRIMARY KEY, name VARCHAR(40), amount DECIMAL(10,2), created DATETIME, notes TEXT)";
+
+        public MySqlDatabases()
+        {
+            Exec("DROP DATABASE IF EXISTS dc_src", "DROP DATABASE IF EXISTS dc_tgt", "CREATE DATABASE dc_src", "CREATE DATABASE dc_tgt",
+                string.Format(Table, Source), string.Format(Table, Target),
+                "INSERT INTO dc_src.t VALUES (1, 'same', 1.50, '2024-01-02 03:04:05', NULL), (2, 'it''s \\\\ old', 2.00, NULL, 'x'), (3, 'source only', 3.25, NULL, NULL)",
+                "INSERT INTO dc_tgt.t VALUES (1, 'same', 1.50, '2024-01-02 03:04:05', NULL), (2, 'new', 2.00, NULL, 'y'), (4, 'target only', 4.00, NULL, NULL)");
+        }
+
+        public static void Exec(params string[] sql)
+        {
+            using (var c = new MySqlConnection("Server=127.0.0.1;Port=3306;User ID=toad;Password=toad"))
+            {
+                c.Open();
+                foreach (var s in sql)
+                    new MySqlCommand(s, c).ExecuteNonQuery();
+            }
+        }
+
+        public void Dispose()
+        {
+            Exec("DROP DATABASE IF EXISTS dc_src", "DROP DATABASE IF EXISTS dc_tgt");
+        }
+    }
+
+    public class MySqlCompareTests : IClassFixture<MySqlDatabases>
+    {
+        public static Server Connect(ServerType type, string database)
+        {
+            Server server = Factory.CreateServer(type);
+            server.Connection.SetConnectionOptions(new ConnectParams
+            {
+                ServerType = type, DataSource = "127.0.0.1", Port = "3306", Login = "toad", Password = "toad", CurrentDB = database
+            });
+            return server;
+        }
+
+        [Fact]
+        public void ComparesAndSynchronizesTwoTables()
+        {
+            var fasade = new PLFasade(Connect(ServerType.MySQL, MySqlDatabases.Source), Connect(ServerType.MySQL, MySqlDatabases.Target));
+            Assert.Equal(new RowCounts(1, 1, 1, 1), Harness.CompareAll(fasade)[0]);
+
+            string script;
+            Assert.Equal("", Harness.Synchronize(fasade, out script));
+            Assert.Contains("DELETE FROM `dc_tgt`.`t` WHERE `id` = 4;", script);
+            Assert.Contains("'it''s \\\\ old'", script);
+
+            Assert.Equal(new RowCounts(3, 0, 0, 0), Harness.CompareAll(fasade)[0]);
+        }
+    }
+}
