@@ -35,6 +35,9 @@ namespace DevExpress.XtraEditors
         public DefaultBoolean ShowToolTips { get; set; } = DefaultBoolean.Default;
         public bool UseDisabledStatePainter { get; set; } = true;
 
+        /// <summary>The painter custom editors replace; the controls here paint through WinForms.</summary>
+        protected virtual Drawing.BaseControlPainter Painter => null;
+
         public virtual void BeginInit() { IsLoading = true; }
         public virtual void EndInit() { IsLoading = false; }
     }

@@ -11,7 +11,7 @@ using DevExpress.XtraTab.Buttons;
 
 namespace DevExpress.XtraTab
 {
-    public class XtraTabControl : TabControl, ISupportLookAndFeel, ISupportInitialize
+    public class XtraTabControl : TabControl, ISupportLookAndFeel, ISupportInitialize, IXtraTab
     {
         XtraTabPage lastPage;
         TabHeaderLocation headerLocation;
@@ -78,6 +78,11 @@ namespace DevExpress.XtraTab
             get => SelectedTabPage == null ? -1 : TabPages.IndexOf(SelectedTabPage);
             set { if (value >= 0 && value < TabPages.Count) SelectedTabPage = TabPages[value]; }
         }
+
+        /// <summary>Where the header and pages lie.</summary>
+        protected internal ViewInfo.BaseTabControlViewInfo ViewInfo => new ViewInfo.BaseTabControlViewInfo(this);
+        int IXtraTab.PageCount => TabPages.Count;
+        XtraTabPage IXtraTab.GetTabPage(int index) => TabPages[index];
 
         public event TabPageChangedEventHandler SelectedPageChanged;
         public event TabPageChangingEventHandler SelectedPageChanging;

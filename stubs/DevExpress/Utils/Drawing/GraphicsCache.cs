@@ -16,7 +16,7 @@ namespace DevExpress.Utils.Drawing
 
         public Graphics Graphics { get; set; }
         /// <summary>The drawing helper the cache draws through.</summary>
-        public XPaint Paint { get; } = new XPaint();
+        public DevExpress.Utils.Paint.XPaint Paint { get; } = new DevExpress.Utils.Paint.XPaint();
         public PaintEventArgs PaintArgs { get; }
 
         public SolidBrush GetSolidBrush(Color c)

@@ -81,7 +81,8 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>Makes an editor of this item's kind that shows these settings and raises these events.</summary>
         public virtual BaseEdit CreateEditor()
         {
-            var type = typeof(BaseEdit).Assembly.GetType("DevExpress.XtraEditors." + EditorTypeName) ?? typeof(TextEdit);
+            var type = Registrator.EditorRegistrationInfo.Default.Editors[EditorTypeName]?.EditorType
+                ?? typeof(BaseEdit).Assembly.GetType("DevExpress.XtraEditors." + EditorTypeName) ?? typeof(TextEdit);
             var edit = (BaseEdit)Activator.CreateInstance(type);
             edit.SetProperties(this);
             return edit;

@@ -9,7 +9,7 @@ namespace DevExpress.XtraEditors.Repository
     {
         protected override ComboBoxItemCollection CreateItemCollection() => new ImageComboBoxItemCollection();
 
-        public new ImageComboBoxItemCollection Items => (ImageComboBoxItemCollection)base.Items;
+        public new virtual ImageComboBoxItemCollection Items => (ImageComboBoxItemCollection)base.Items;
         public object SmallImages { get; set; }
         public object LargeImages { get; set; }
         public HorzAlignment GlyphAlignment { get; set; }
