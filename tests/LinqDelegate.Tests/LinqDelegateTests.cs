@@ -7,8 +7,7 @@ namespace LinqDelegate.Tests
 {
     public class LinqDelegateTests : IDisposable
     {
-        static readonly string Scripts = Path.Combine(Path.GetDirectoryName(typeof(LinqDelegateTests).Assembly.Location),
-                                                      "Quest.Spotlight.LinqDelegate.Oracle.dll");
+        static readonly string Scripts = Script("Oracle");
         static readonly string[] References = { "System.dll", "System.Core.dll", "System.Windows.Forms.dll" };
 
         // System events as the host passes them: flat, row-major, 5 columns
@@ -20,6 +19,12 @@ namespace LinqDelegate.Tests
             "db file scattered read", "User I/O", "2", 1.5, 0,
             "SQL*Net message from client", "Idle - Idle", 99, 99, 99,
         };
+
+        static string Script(string product)
+        {
+            return Path.Combine(Path.GetDirectoryName(typeof(LinqDelegateTests).Assembly.Location),
+                                "Quest.Spotlight.LinqDelegate." + product + ".dll");
+        }
 
         readonly ILinqDelegateDatasetProcessor processor = new LinqDelegateFactory().CreateLinqDelegateProcessor();
 
@@ -99,6 +104,25 @@ namespace LinqDelegate.Tests
                 () => processor.DynamicLinq2D(Events, new[] { "Event" }, "result = nosuchname;", References, out columns));
             Assert.Contains("Unable to compile dynamic C#", e.Message);
             Assert.Contains("result = nosuchname;", e.Message);
+        }
+
+        [Fact]
+        public void EachProductsScriptAssemblyIsRunFromItsOwnFile()
+        {
+            object[] rows =
+            {
+                "cell1", "Cluster wait", 2, 3, 0, 0, "poweredOn", "esx1", 4.5, 9, 10,
+                "cell2", "Cluster wait", 5, 1, 0, 0, "poweredOff", "esx2", 1, 0, 0,
+            };
+            int columns;
+
+            Assert.Equal(new object[] { "Cluster wait", 7.0 },
+                processor.StaticLinq2D(Script("Exadata"), "ExaCellAggregatedMetricCurrent", rows, 11, out columns));
+            Assert.Equal(new object[] { "cell1", 2.0, 3.0, 10.0, 9.0, "cell2", 5.0, 1.0, 0.0, 0.0 },
+                processor.StaticLinq2D(Script("OracleRac"), "RACClusterEventAgg", rows, 11, out columns));
+            Assert.Equal(new object[] { "cell1", "2", "3", "0", "poweredOn", "esx1", 4.5 },
+                processor.StaticLinq2DWithParameters(Script("VMware"), "LinqVirtualMachinesByPowerState", rows, 11, out columns,
+                    new[] { "powerState" }, new object[] { "POWEREDON" }));
         }
     }
 }
