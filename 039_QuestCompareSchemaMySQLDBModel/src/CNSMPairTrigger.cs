@@ -45,7 +45,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 				switch(trigger.ActionOrientation)
 				{
 					case "ROW":
-						scriptBuilder.BlockAppend("  FOR EACH ROW");
+						scriptBuilder.BlockAppend("  FOR EACH ROW\r\n");
 						break;
 				}
 			// The stored trigger text is a format string with the table name as {0}, so literal

@@ -40,6 +40,18 @@ namespace Quest.Compare.Schema.Common.Pl
             get { return m_ItemType; }
         }
 
+        /// <summary>
+        /// The position of a node, given as the node or as its ID.
+        /// </summary>
+        public new int IndexOf(object value)
+        {
+            if (value is int)
+                for (int i = 0; i < Count; i++)
+                    if (((ICNSNamedItem)GetByIndex(i)).GetID() == (int)value)
+                        return i;
+            return base.IndexOf(value);
+        }
+
         public virtual void Dispose()
         {
             Clear();

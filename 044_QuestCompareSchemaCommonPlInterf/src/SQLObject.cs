@@ -536,22 +536,24 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
     References, //View references
     // Other spellings of the same kinds, as the MySQL model and the UI name them.
     None = Unknown, Unspecified = Unknown,
-    DATABASE = Database, DataBase = Database, DB = Database, SO_DATABASE = Database, otDatabase = Database,
+    DB = Database,
         SERVER_USER = User, DBUser = User, otUser = User,
     ENGINE = Engine, VARIABLE = Variable, CHARSET = Charset, dbCharacterset = Charset, COLLATION = Collation,
     TABLE = Table, otTable = Table, VIEW = View, otView = View,
     TRIGGER = Trigger, otTrigger = Trigger, SO_TRIGGERS = Triggers,
     INDEX = Index, otIndex = Index,
-    PROCEDURE = Procedure, SO_PROCEDURE = Procedure, otSP = Procedure,
-    FUNCTION = Function, SO_FUNCTION = Function, otFunction = Function, otUDF = Function,
+    PROCEDURE = Procedure, SO_PROCEDURE = Procedure, otSP = Procedure, dbRoutine = Procedure,
+    FUNCTION = Function, SO_FUNCTION = Function, otFunction = Function,
     PACKAGE = Package, CLUSTER = Cluster, DATATYPE_DISTINCT = Datatype, DATATYPE_STRUCTURED = StructuredType,
     DATATYPE_COLLECTION = CollectionType, SEQUENCE = Sequence, JOB = Job, DIMENSION = Dimension,
     PrimaryKey = KeyPrimary, dbPrimaryKey = KeyPrimary, UniqueConstraint = KeyUnique,
     ForeignKey = KeyForeign, FKEY = KeyForeign, FK = KeyForeign, Key_Foreign = KeyForeign, otForeignKey = KeyForeign,
     CheckConstraint = Check, KeyCheck = Check,
     dbPermission = Permission, TablePermissions = Permissions, ReferenceLink = Reference,
-    // Kinds no enum above names.
-    BindRuleConstraint, CSchema, Synonym, SYNONYM = Synonym, Catalog, TriggerRef, dbRoutine, otRoutine = dbRoutine,
+    // A MySQL database is the schema of its objects.
+DATABASE = Schema, DataBase = Schema, SO_DATABASE = Schema, otDatabase = Schema,
+// Kinds no enum above names.
+    BindRuleConstraint, CSchema, Synonym, SYNONYM = Synonym, Catalog, TriggerRef, otRoutine, otUDF,
     otEvent, otPartition, otSQLScript, SO_PACKAGE_BODY, ViewConstraint, ReferencedView, ReferencedViewConstraint,
     ReferencedSequence, ReferencedSynonym, ReferencedMaterializedViewLog
 	}

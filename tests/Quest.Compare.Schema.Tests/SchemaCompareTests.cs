@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Quest.Compare.General.SysInterfaces;
+using Quest.Compare.Schema.Common.Pl;
+using Quest.Compare.Schema.Common.PlInterfaces;
+using Quest.Compare.Schema.MySQL.DBModel;
+using Xunit;
+
+namespace Quest.Compare.Schema.Tests
+{
+    /// <summary>
+    /// The MySQL schema compare engine, driven as the UI drives it: a command manager of the
+    /// instance's factory (root manager CNSMRootManager) runs the commands on its queue thread.
+    /// Each test makes its own databases cmp_src and cmp_tgt on the local MariaDB.
+    /// </summary>
+    public class SchemaCompareTests : IDisposable
+    {
+        private static readonly string[] Source =
+        {
+            "CREATE TABLE t_common (id INT NOT NULL PRIMARY KEY, name VARCHAR(20), extra INT)",
+            "CREATE INDEX ix_name ON t_common (name)",
+            "CREATE TABLE t_src_only (id INT NOT NULL PRIMARY KEY)",
+            "CREATE VIEW v_common AS SELECT id, name FROM t_common",
+            "CREATE PROCEDURE p_common() BEGIN SELECT 1; END",
+            "CREATE TRIGGER tr_common BEFORE INSERT ON t_common FOR EACH ROW SET NEW.name = UPPER(NEW.name)",
+        };
+        private static readonly string[] Target =
+        {
+            "CREATE TABLE t_common (id INT NOT NULL PRIMARY KEY, name VARCHAR(20))",
+            "CREATE TABLE t_tgt_only (id INT NOT NULL PRIMARY KEY)",
+            "CREATE VIEW v_common AS SELECT id FROM t_common",
+            "CREATE PROCEDURE p_common() BEGIN SELECT 2; END",
+            "CREATE TRIGGER tr_common BEFORE INSERT ON t_common FOR EACH ROW SET NEW.name = LOWER(NEW.name)",
+        };
+
+        private readonly List<ICNSCommandManager> m_managers = new List<ICNSCommandManager>();
+        private readonly string m_sDir = Path.Combine(Path.GetTempPath(), "cmp_" + Guid.NewGuid().ToString("N"));
+
+        public SchemaCompareTests()
+        {
+            Directory.CreateDirectory(m_sDir);
+            Sql(null, "DROP DATABASE IF EXISTS cmp_src", "DROP DATABASE IF EXISTS cmp_tgt", "CREATE DATABASE cmp_src", "CREATE DATABASE cmp_tgt");
+            Sql("cmp_src", Source);
+            Sql("cmp_tgt", Target);
+        }
+
+        public void Dispose()
+        {
+            foreach (ICNSCommandManager manager in m_managers)
+                manager.Close();
+            Sql(null, "DROP DATABASE IF EXISTS cmp_src", "DROP DATABASE IF EXISTS cmp_tgt");
+            Directory.Delete(m_sDir, true);
+        }
+
+        [Fact]
+        public void ComparesSynchronisesAndRecomparesEqual()
+        {
+            ICNSCommandManager manager = Connect(Options("cmp_src"), Options("cmp_tgt"));
+            ICNSPairNode root = (ICNSPairNode)Run(manager.GetRootPair)[0];
+
+            Assert.Equal(new Dictionary<string, CompareStatus>
+            {
+                { "Tables/t_common", CompareStatus.Different }, { "Tables/t_src_only", CompareStatus.TargetMissing },
+                { "Tables/t_tgt_only", CompareStatus.SourceMissing }, { "Views/v_common", CompareStatus.Different },
+                { "Procedures/p_common", CompareStatus.Different }, { "Triggers/tr_common", CompareStatus.Different },
+            }, Statuses(root));
+            ICNSPairNode table = Pair(root, "Tables", "t_common");
+            Assert.Equal(CompareStatus.TargetMissing, Pair(table, PairsName("Columns"), "extra").GetCompareStatus());
+            Assert.Equal(CompareStatus.TargetMissing, Pair(table, PairsName("Indexes"), "ix_name").GetCompareStatus());
+
+            CheckAll(root);
+            ITreeSyncScript script = (ITreeSyncScript)Run((stop, args) => manager.GetTreeSyncScript(false, stop, args))[1];
+            Assert.Contains("t_src_only", script.Text);
+            Assert.Equal(string.Empty, Run((stop, args) => manager.ExecuteScript(false, script, stop, args))[2]);
+
+            ICNSPairNode again = (ICNSPairNode)Run(Connect(Options("cmp_src"), Options("cmp_tgt")).GetRootPair)[0];
+            Assert.Empty(Statuses(again));
+        }
+
+        [Fact]
+        public void SnapshotAndProjectGiveTheSameComparison()
+        {
+            Dictionary<string, CompareStatus> live = Statuses((ICNSPairNode)Run(Connect(Options("cmp_src"), Options("cmp_tgt")).GetRootPair)[0]);
+            string sSnapshot = Path.Combine(m_sDir, "cmp_src.snp");
+            ICNSCommandManager snapshotter = Connect(Options("cmp_src"), Options("cmp_tgt"));
+            Run((stop, args) => snapshotter.CreateSnapshot(sSnapshot, Options("cmp_src"), stop, args));
+            Sql(null, "DROP DATABASE cmp_src");
+
+            ConnectionOptions snapshot = Options("cmp_src");
+            snapshot.IsFake = true;
+            snapshot.Path = sSnapshot;
+            ICNSCommandManager manager = Connect(snapshot, Options("cmp_tgt"));
+            Assert.Equal(live, Statuses((ICNSPairNode)Run(manager.GetRootPair)[0]));
+
+            string sProject = Path.Combine(m_sDir, "cmp.prj");
+            Run((stop, args) => manager.SaveProject(sProject, new CNSProjectOptions(), stop, args));
+            ICNSCommandManager loader = Connect(null, null);
+            Run((stop, args) => loader.LoadProject(sProject, stop, args));
+            Assert.Equal(live, Statuses((ICNSPairNode)Run(loader.GetRootPair)[0]));
+        }
+
+        // ---- the program's way of running commands ----
+
+        /// <summary>
+        /// A new command manager over CNSMRootManager, connected to both sides (none if null).
+        /// </summary>
+        private ICNSCommandManager Connect(ConnectionOptions? source, ConnectionOptions? target)
+        {
+            CNSInstance instance = new CNSInstance(null, typeof(CNSMRootManager));
+            ICNSCommandManager manager = instance.GetCmdManagersFactory().GetCommandManager(CNSCmdManagersAction.CreateFirst, null, "SchemaCompareTests");
+            m_managers.Add(manager);
+            manager.StartCommandQueue();
+            if (source == null)
+                return manager;
+            Run((stop, args) => manager.SetConnectParams(source.Value, true, stop, args));
+            Run((stop, args) => manager.SetConnectParams(target.Value, false, stop, args));
+            Run((stop, args) => manager.Connect(true, stop, args));
+            Run((stop, args) => manager.Connect(false, stop, args));
+            return manager;
+        }
+
+        /// <summary>
+        /// Queues a command and waits for its Stop event; returns the command's data (its results).
+        /// </summary>
+        private static object[] Run(Action<CommandStopEventHandler, LogicalCommandArgs> enqueue)
+        {
+            ManualResetEvent done = new ManualResetEvent(false);
+            CommandStopEventArgs stopped = null;
+            object[] data = null;
+            enqueue(delegate(object sender, CommandStopEventArgs e)
+            {
+                stopped = e;
+                data = ((ILogicalCommand)sender).GetCommandData();
+                done.Set();
+            }, LogicalCommandArgs.Empty);
+            Assert.True(done.WaitOne(TimeSpan.FromMinutes(2)), "command did not stop");
+            Assert.True(stopped.ErrorException == null, stopped.ErrorException == null ? null : stopped.ErrorException.ToString());
+            Assert.Equal((int)ExecuteResult.Success, stopped.ExecutionResult);
+            return data;
+        }
+
+        private static ConnectionOptions Options(string sDatabase)
+        {
+            ConnectionOptions options = new ConnectionOptions();
+            options.DataSource = "127.0.0.1";
+            options.Port = "3306";
+            options.Login = "toad";
+            options.Password = "toad";
+            options.CurrentDB = sDatabase;
+            options.CurrentSchema = sDatabase;
+            options.Security = string.Empty;
+            return options;
+        }
+
+        private static string PairsName(string sCollection)
+        {
+            return Settings.GetResString("PairsTree_" + sCollection + "Collection_Name");
+        }
+
+        private static ICNSPairNode Pair(ICNSPairNode parent, string sCollection, string sName)
+        {
+            foreach (ICNSPairTreeCollection collection in parent.GetItems())
+                if (collection.Name == sCollection)
+                    return (ICNSPairNode)collection[sName];
+            return null;
+        }
+
+        /// <summary>
+        /// "Collection/object" of every pair under the root that is not identical.
+        /// </summary>
+        private static Dictionary<string, CompareStatus> Statuses(ICNSPairNode root)
+        {
+            Dictionary<string, CompareStatus> statuses = new Dictionary<string, CompareStatus>();
+            foreach (ICNSPairTreeCollection collection in root.GetItems())
+                foreach (ICNSPairNode pair in collection)
+                    if (pair.GetCompareStatus() != CompareStatus.Identical)
+                        statuses.Add(collection.Name + "/" + pair.Name, pair.GetCompareStatus());
+            return statuses;
+        }
+
+        /// <summary>
+        /// Ticks every pair of the root's branches, as the tree's check boxes do.
+        /// </summary>
+        private static void CheckAll(ICNSPairNode root)
+        {
+            foreach (ICNSPairTreeCollection collection in root.GetItems())
+                foreach (ICNSPairNode pair in collection)
+                    pair.SetCheckStatus(CheckStatus.chStandard);
+        }
+
+        private static void Sql(string sDatabase, params string[] statements)
+        {
+            using (Devart.Data.MySql.MySqlConnection connection = new Devart.Data.MySql.MySqlConnection(
+                "Server=127.0.0.1;Port=3306;User=toad;Password=toad;Pooling=false" + (sDatabase == null ? "" : ";Database=" + sDatabase)))
+            {
+                connection.Open();
+                foreach (string statement in statements)
+                    new Devart.Data.MySql.MySqlCommand(statement, connection).ExecuteNonQuery();
+            }
+        }
+    }
+}
