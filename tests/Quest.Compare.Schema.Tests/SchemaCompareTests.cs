@@ -101,6 +101,82 @@ namespace Quest.Compare.Schema.Tests
             Assert.Equal(live, Statuses((ICNSPairNode)Run(loader.GetRootPair)[0]));
         }
 
+        [Fact]
+        public void FailuresReachTheStopEventAndTheQueueGoesOn()
+        {
+            ConnectionOptions wrong = Options("cmp_src");
+            wrong.Password = "wrong";
+            ICNSCommandManager manager = Connect(null, null);
+            Run((stop, args) => manager.SetConnectParams(wrong, true, stop, args));
+            Devart.Data.MySql.MySqlException denied = Assert.IsType<Devart.Data.MySql.MySqlException>(Error((stop, args) => manager.Connect(true, stop, args)));
+            Assert.Equal(1045, denied.Code);
+
+            Assert.IsType<FileNotFoundException>(Error((stop, args) => manager.LoadProject(Path.Combine(m_sDir, "none.prj"), stop, args)));
+            string sGarbage = Path.Combine(m_sDir, "garbage");
+            File.WriteAllText(sGarbage, "not a project");
+            Assert.IsType<FileLoadException>(Error((stop, args) => manager.LoadProject(sGarbage, stop, args)));
+
+            ConnectionOptions snapshot = Options("cmp_src");
+            snapshot.IsFake = true;
+            snapshot.Path = sGarbage;
+            ICNSCommandManager fake = Connect(snapshot, Options("cmp_tgt"));
+            Assert.IsType<FileLoadException>(Error(fake.GetRootPair));
+        }
+
+        /// <summary>
+        /// A statement the server refuses is reported with its text and the rest of the script
+        /// still runs.
+        /// </summary>
+        [Fact]
+        public void ExecutionReportsServerErrorsAndRunsTheRest()
+        {
+            ICNSCommandManager manager = Connect(Options("cmp_src"), Options("cmp_tgt"));
+            CheckAll((ICNSPairNode)Run(manager.GetRootPair)[0]);
+            ITreeSyncScript script = (ITreeSyncScript)Run((stop, args) => manager.GetTreeSyncScript(false, stop, args))[1];
+            Sql("cmp_tgt", "DROP TABLE t_tgt_only");
+
+            string sErrors = (string)Run((stop, args) => manager.ExecuteScript(false, script, stop, args))[2];
+            Assert.Contains("DROP TABLE `cmp_tgt`.`t_tgt_only`", sErrors);
+            Assert.Empty(Statuses((ICNSPairNode)Run(Connect(Options("cmp_src"), Options("cmp_tgt")).GetRootPair)[0]));
+        }
+
+        [Fact]
+        public void ServerVersionsCompareAsNumbers()
+        {
+            CNSVersion mariaDb = new CNSVersion();
+            mariaDb.Value = "10.11.19-MariaDB-0+deb12u1";
+            Assert.Equal(new[] { 10, 11, 19 }, new[] { mariaDb.Major, mariaDb.Minor, mariaDb.BuildNumber });
+            Assert.True(mariaDb.CompareTo("5.0.3") > 0);
+            Assert.True(mariaDb.CompareTo("4.1") > 0);
+
+            CNSVersion old = new CNSVersion();
+            old.Value = "4.1";
+            Assert.True(old.CompareTo("4.1.2") < 0);
+            Assert.True(old.CompareTo("4.1.0") == 0);
+            Assert.True(old.CompareTo(mariaDb) < 0);
+        }
+
+        /// <summary>
+        /// A refresh builds the new comparison on the last manager and then makes it the first,
+        /// closing the old one (the sync wizard then asks the first manager for the script).
+        /// </summary>
+        [Fact]
+        public void TheLastManagerTakesThePlaceOfTheFirst()
+        {
+            ICNSCmdManagersFactory factory = new CNSInstance(null, typeof(CNSMRootManager)).GetCmdManagersFactory();
+            ICNSCommandManager first = factory.GetCommandManager(CNSCmdManagersAction.CreateFirst, null, "first");
+            first.StartCommandQueue();
+            ICNSCommandManager last = factory.GetCommandManager(CNSCmdManagersAction.CreateLast, null, "last");
+            Assert.Same(last, factory.GetCommandManager(CNSCmdManagersAction.GetCurrent, null, null));
+
+            factory.Modify(CNSCmdManagersAction.SwitchToLast);
+            factory.Modify(CNSCmdManagersAction.SwitchToLastWCR);
+            Assert.Same(last, factory.GetCommandManager(CNSCmdManagersAction.GetLastToFirst, null, null));
+            Assert.Null(factory.GetCommandManager(CNSCmdManagersAction.GetCurrent, null, null));
+            Assert.Null(first.CommandThread);
+            factory.Modify(CNSCmdManagersAction.FreeAll);
+        }
+
         // ---- the program's way of running commands ----
 
         /// <summary>
@@ -122,23 +198,40 @@ namespace Quest.Compare.Schema.Tests
         }
 
         /// <summary>
-        /// Queues a command and waits for its Stop event; returns the command's data (its results).
+        /// Queues a command, waits for its Stop event and checks that it succeeded; returns the
+        /// command's data (its results).
         /// </summary>
         private static object[] Run(Action<CommandStopEventHandler, LogicalCommandArgs> enqueue)
         {
-            ManualResetEvent done = new ManualResetEvent(false);
-            CommandStopEventArgs stopped = null;
-            object[] data = null;
-            enqueue(delegate(object sender, CommandStopEventArgs e)
-            {
-                stopped = e;
-                data = ((ILogicalCommand)sender).GetCommandData();
-                done.Set();
-            }, LogicalCommandArgs.Empty);
-            Assert.True(done.WaitOne(TimeSpan.FromMinutes(2)), "command did not stop");
+            object[] data;
+            CommandStopEventArgs stopped = Stop(enqueue, out data);
             Assert.True(stopped.ErrorException == null, stopped.ErrorException == null ? null : stopped.ErrorException.ToString());
             Assert.Equal((int)ExecuteResult.Success, stopped.ExecutionResult);
             return data;
+        }
+
+        private static CommandStopEventArgs Stop(Action<CommandStopEventHandler, LogicalCommandArgs> enqueue, out object[] data)
+        {
+            ManualResetEvent done = new ManualResetEvent(false);
+            CommandStopEventArgs stopped = null;
+            object[] result = null;
+            enqueue(delegate(object sender, CommandStopEventArgs e)
+            {
+                stopped = e;
+                result = ((ILogicalCommand)sender).GetCommandData();
+                done.Set();
+            }, LogicalCommandArgs.Empty);
+            Assert.True(done.WaitOne(TimeSpan.FromMinutes(2)), "command did not stop");
+            data = result;
+            return stopped;
+        }
+
+        private static Exception Error(Action<CommandStopEventHandler, LogicalCommandArgs> enqueue)
+        {
+            object[] data;
+            CommandStopEventArgs stopped = Stop(enqueue, out data);
+            Assert.NotEqual((int)ExecuteResult.Success, stopped.ExecutionResult);
+            return stopped.ErrorException;
         }
 
         private static ConnectionOptions Options(string sDatabase)

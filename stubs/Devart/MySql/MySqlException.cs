@@ -34,7 +34,11 @@ namespace Devart.Data.MySql
             }
             catch (M.MySqlException e)
             {
-                throw new MySqlException(e.Message, e.Number, e);
+                // The driver wraps some server errors (a refused login) in an error of its own.
+                int code = e.Number;
+                for (Exception inner = e.InnerException; code == 0 && inner is M.MySqlException; inner = inner.InnerException)
+                    code = ((M.MySqlException)inner).Number;
+                throw new MySqlException(e.Message, code, e);
             }
         }
     }
