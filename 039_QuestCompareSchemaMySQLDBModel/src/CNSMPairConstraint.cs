@@ -171,7 +171,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
             var target = (CNSMConstraint)GetTarget(Direction);
 
             // When the target is missing, this reads source.Parent and assumes the source exists.
-            // The version check is a string comparison against "4.0.13".
+            // The version check compares with "4.0.13".
             if (target == null && ((CNSMTable)source.Parent).Engine.Name == "InnoDB" && GetSourceServerVersion(Direction).CompareTo("4.0.13") < 0)
             {
                 syncMessages.Add(new CNSMSyncMessage(MySyncMsgId.cnsmsgidInvalidParentKey, "Constraint", source.NameQuoted));

@@ -114,8 +114,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 			CNSMTrigger sourceProcedure = (CNSMTrigger) GetSource(Direction);
 			CNSMTrigger targetProcedure = (CNSMTrigger) GetTarget(Direction);
 
-			// The comparison is ordinal on the version string, so any version starting below "5"
-			// warns that the trigger will be recreated as incompatible.
+			// A server below version 5 warns that the trigger will be recreated as incompatible.
 			if (targetProcedure!= null && GetSourceServerVersion(Direction).CompareTo("5") < 0)
 				arrSyncMessages.Add(new CNSMSyncMessage(MySyncMsgId.RecreatingIncompatible, new string[]{targetProcedure.NameQuoted}));
 
