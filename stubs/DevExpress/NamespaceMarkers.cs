@@ -11,8 +11,6 @@ namespace DevExpress.XtraEditors.Design { internal static class NamespaceMarker 
 namespace DevExpress.XtraEditors.Container { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraEditors.Popup { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraEditors.DXErrorProvider { internal static class NamespaceMarker { } }
-namespace DevExpress.XtraEditors.Filtering { internal static class NamespaceMarker { } }
-namespace DevExpress.XtraFilterEditor { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraLayout.Customization { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraLayout.Registrator { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraTabbedMdi { internal static class NamespaceMarker { } }
@@ -21,5 +19,4 @@ namespace DevExpress.XtraWaitForm { internal static class NamespaceMarker { } }
 namespace DevExpress.Utils.Text { internal static class NamespaceMarker { } }
 namespace DevExpress.Utils.Mdi { internal static class NamespaceMarker { } }
 namespace DevExpress.Data.Browsing { internal static class NamespaceMarker { } }
-namespace DevExpress.Data.Filtering { internal static class NamespaceMarker { } }
 namespace DevExpress.Charts.Native { internal static class NamespaceMarker { } }
