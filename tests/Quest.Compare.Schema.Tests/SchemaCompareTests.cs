@@ -71,6 +71,7 @@ namespace Quest.Compare.Schema.Tests
             Assert.Equal(CompareStatus.TargetMissing, Pair(table, PairsName("Indexes"), "ix_name").GetCompareStatus());
 
             CheckAll(root);
+            Assert.Equal(6, ((System.Collections.ArrayList)Run((stop, args) => manager.GetDependentObjectList(false, stop, args))[1]).Count);
             ITreeSyncScript script = (ITreeSyncScript)Run((stop, args) => manager.GetTreeSyncScript(false, stop, args))[1];
             Assert.Contains("t_src_only", script.Text);
             Assert.Equal(string.Empty, Run((stop, args) => manager.ExecuteScript(false, script, stop, args))[2]);
