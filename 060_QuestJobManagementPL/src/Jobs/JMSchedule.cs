@@ -127,7 +127,7 @@ namespace Quest.JobManagement.PL.Jobs
 					strDescription += GetFromResource("don") + DateTimeFormat.DateTimeToString(ActiveStartDateTime, DateFormat.DateShort) + GetFromResource("dat") + DateTimeFormat.DateTimeToString(ActiveStartDateTime, DateFormat.Time);
 					return strDescription;
 				}
-				case ScheduleFrequencyType.MonthlyRelative:
+				case ScheduleFrequencyType.Monthly:
 				{
                     // The day number of the month is taken from FrequencyInterval.
                     strDescription += GetFromResource("devery") + m_FrequencyRecurrenceFactor + GetFromResource("dmonths");
@@ -198,7 +198,7 @@ namespace Quest.JobManagement.PL.Jobs
                     strDescription += GetFromResource("devery") + m_FrequencyInterval + GetFromResource("ddays");
 					break;
 				}
-				case ScheduleFrequencyType.Monthly:
+				case ScheduleFrequencyType.MonthlyRelative:
 				{
                     strDescription += GetFromResource("devery") + m_FrequencyRecurrenceFactor + GetFromResource("dmonths");
                     strDescription += GetFromResource("don_the");

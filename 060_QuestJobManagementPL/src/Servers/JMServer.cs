@@ -843,7 +843,7 @@ namespace Quest.JobManagement.PL.Servers
                 MiscUtils.DoubleQuota(jobname),
                 MiscUtils.DoubleQuota(stepname),
                 movetonext ? "\r\n@on_success_action = 3, \r\n@on_fail_action = 3, " : string.Empty,
-                command,
+                MiscUtils.DoubleQuota(command),
                 IsShowGo ? "\r\nGO" : ""
             });
         }
