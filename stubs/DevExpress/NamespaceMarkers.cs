@@ -7,16 +7,11 @@ namespace DevExpress.Utils.Serializing { internal static class NamespaceMarker {
 namespace DevExpress.Utils.Commands { internal static class NamespaceMarker { } }
 namespace DevExpress.Data.WizardFramework { internal static class NamespaceMarker { } }
 namespace DevExpress.Printing { internal static class NamespaceMarker { } }
-namespace DevExpress.XtraEditors.Design { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraEditors.Container { internal static class NamespaceMarker { } }
-namespace DevExpress.XtraEditors.Popup { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraEditors.DXErrorProvider { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraLayout.Customization { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraLayout.Registrator { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraTabbedMdi { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraWizard { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraWaitForm { internal static class NamespaceMarker { } }
-namespace DevExpress.Utils.Text { internal static class NamespaceMarker { } }
-namespace DevExpress.Utils.Mdi { internal static class NamespaceMarker { } }
-namespace DevExpress.Data.Browsing { internal static class NamespaceMarker { } }
 namespace DevExpress.Charts.Native { internal static class NamespaceMarker { } }

@@ -13,12 +13,14 @@ namespace DevExpress.Utils
         Font font;
         Image image;
 
-        public AppearanceObject() { }
-        public AppearanceObject(AppearanceObject parent) { ParentAppearance = parent; }
+        public AppearanceObject() { Options = CreateOptions(); }
+        public AppearanceObject(AppearanceObject parent) : this() { ParentAppearance = parent; }
+
+        protected virtual AppearanceOptions CreateOptions() => new AppearanceOptions();
 
         public static Font DefaultFont { get => defaultFont; set => defaultFont = value ?? SystemFonts.DefaultFont; }
         public AppearanceObject ParentAppearance { get; set; }
-        public AppearanceOptions Options { get; } = new AppearanceOptions();
+        public AppearanceOptions Options { get; }
         public TextOptions TextOptions { get; } = new TextOptions();
         public event EventHandler Changed;
 

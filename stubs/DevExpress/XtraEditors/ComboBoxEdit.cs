@@ -71,7 +71,7 @@ namespace DevExpress.XtraEditors
 
         protected override Control CreatePopupControl()
         {
-            var list = new ListBox { IntegralHeight = false, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle };
+            var list = new Popup.PopupListBox();
             list.Click += (s, e) => { if (list.SelectedIndex >= 0) ClosePopup(); };
             list.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) ClosePopup(); else if (e.KeyCode == Keys.Escape) CancelPopup(); };
             return list;

@@ -46,13 +46,5 @@ namespace DevExpress.XtraEditors
             try { CriteriaOperator.Parse(box.Text, out OperandValue[] _); error.Text = ""; }
             catch (CriteriaParserException ex) { error.Text = ex.Message; }
         }
-
-        /// <summary>Asks BeforeShowValueEditor which editor a value of the property takes.</summary>
-        protected internal Repository.RepositoryItem GetValueEditor(string propertyName)
-        {
-            var e = new ShowValueEditorEventArgs(new ClauseNode(new OperandProperty(propertyName)), null);
-            BeforeShowValueEditor?.Invoke(this, e);
-            return e.CustomRepositoryItem ?? e.RepositoryItem;
-        }
     }
 }

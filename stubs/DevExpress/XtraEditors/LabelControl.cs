@@ -32,6 +32,9 @@ namespace DevExpress.XtraEditors
         public bool UseMnemonic { get; set; } = true;
         public bool AutoEllipsis { get; set; }
 
+        /// <summary>Where the text lies.</summary>
+        protected ViewInfo.LabelControlViewInfo ViewInfo => new ViewInfo.LabelControlViewInfo(this);
+
         protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); AdjustSize(); Invalidate(); }
         protected override void OnFontChanged(EventArgs e) { base.OnFontChanged(e); AdjustSize(); }
         protected override void OnAppearanceChanged() { base.OnAppearanceChanged(); AdjustSize(); }

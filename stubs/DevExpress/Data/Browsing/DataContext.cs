@@ -1,0 +1,20 @@
+// Stand-in for DevExpress: gives the browser of a data source's list (or of a list under it).
+using System.Windows.Forms;
+
+namespace DevExpress.Data.Browsing
+{
+    public class DataContext
+    {
+        public DataBrowser this[object dataSource] => this[dataSource, ""];
+
+        public DataBrowser this[object dataSource, string dataMember]
+        {
+            get
+            {
+                if (dataSource == null) return null;
+                try { return new DataBrowser(ListBindingHelper.GetListItemProperties(dataSource, dataMember ?? "", null)); }
+                catch (System.ArgumentException) { return null; }
+            }
+        }
+    }
+}
