@@ -877,7 +877,7 @@ namespace Quest.DataCompare.PLODBC
 									string colName = (string)dt.Rows[row]["FKCOLUMN_NAME"];
 									if (!string.IsNullOrEmpty(colName))
 									{
-										((OdbcColumn)tblvw.Columns[colName]).IsInPrimaryKey = true;
+										((OdbcColumn)tblvw.Columns[colName]).IsInForeignKey = true;
 										idx.Columns.Add(tblvw.Columns[colName]);
 									}
 								}

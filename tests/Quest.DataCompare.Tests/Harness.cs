@@ -44,7 +44,8 @@ namespace Quest.DataCompare.Tests
             }
             options = options ?? new SynchOptions();
             var stream = new MemoryStream();
-            var keeper = fasade.GenerateScript(stream, Encoding.UTF8, Temp, true, pairs, RowsLimitType.Default, 0, options, new CommandProgress());
+            var folder = Directory.CreateDirectory(Path.Combine(Temp, Guid.NewGuid().ToString())).FullName;
+            var keeper = fasade.GenerateScript(stream, Encoding.UTF8, folder, true, pairs, RowsLimitType.Default, 0, options, new CommandProgress());
             script = Encoding.UTF8.GetString(stream.ToArray());
             try
             {
@@ -53,6 +54,7 @@ namespace Quest.DataCompare.Tests
             finally
             {
                 keeper.DeleteScriptFile(true, true);
+                Directory.Delete(folder, true);
             }
         }
     }

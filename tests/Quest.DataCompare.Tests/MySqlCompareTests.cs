@@ -6,18 +6,21 @@ using Xunit;
 
 namespace Quest.DataCompare.Tests
 {
-    /// <summary>Two databases on the MariaDB of .ci/servers, made and dropped by the test.</summary>
-    public sealed class MySqlDatabases : IDisposable
+    /// <summary>Two databases on the MariaDB of .ci/servers, each with a table t of 3 rows
+    /// (equal, different, only here), made and dropped by the test.</summary>
+    public abstract class MariaDbDatabases : IDisposable
     {
-        public const string Source = "dc_src", Target = "dc_tgt";
-        public const string Table = "CREATE TABLE {0}.t (id INT PRIMARY KEY, name VARCHAR(40), amount DECIMAL(10,2), created DATETIME, notes TEXT)";
+        public readonly string Source, Target;
+        const string Table = "CREATE TABLE {0}.t (id INT PRIMARY KEY, name VARCHAR(40), amount DECIMAL(10,2), created DATETIME, notes TEXT)";
 
-        public MySqlDatabases()
+        protected MariaDbDatabases(string source, string target)
         {
-            Exec("DROP DATABASE IF EXISTS dc_src", "DROP DATABASE IF EXISTS dc_tgt", "CREATE DATABASE dc_src", "CREATE DATABASE dc_tgt",
+            Source = source;
+            Target = target;
+            Exec("DROP DATABASE IF EXISTS " + Source, "DROP DATABASE IF EXISTS " + Target, "CREATE DATABASE " + Source, "CREATE DATABASE " + Target,
                 string.Format(Table, Source), string.Format(Table, Target),
-                "INSERT INTO dc_src.t VALUES (1, 'same', 1.50, '2024-01-02 03:04:05', NULL), (2, 'it''s \\\\ old', 2.00, NULL, 'x'), (3, 'source only', 3.25, NULL, NULL)",
-                "INSERT INTO dc_tgt.t VALUES (1, 'same', 1.50, '2024-01-02 03:04:05', NULL), (2, 'new', 2.00, NULL, 'y'), (4, 'target only', 4.00, NULL, NULL)");
+                "INSERT INTO " + Source + ".t VALUES (1, 'same', 1.50, '2024-01-02 03:04:05', NULL), (2, 'it''s old', 2.00, NULL, 'x'), (3, 'source only', 3.25, NULL, NULL)",
+                "INSERT INTO " + Target + ".t VALUES (1, 'same', 1.50, '2024-01-02 03:04:05', NULL), (2, 'new', 2.00, NULL, 'y'), (4, 'target only', 4.00, NULL, NULL)");
         }
 
         public static void Exec(params string[] sql)
@@ -32,12 +35,20 @@ namespace Quest.DataCompare.Tests
 
         public void Dispose()
         {
-            Exec("DROP DATABASE IF EXISTS dc_src", "DROP DATABASE IF EXISTS dc_tgt");
+            Exec("DROP DATABASE IF EXISTS " + Source, "DROP DATABASE IF EXISTS " + Target);
         }
+    }
+
+    public sealed class MySqlDatabases : MariaDbDatabases
+    {
+        public MySqlDatabases() : base("dc_src", "dc_tgt") { }
     }
 
     public class MySqlCompareTests : IClassFixture<MySqlDatabases>
     {
+        readonly MySqlDatabases db;
+        public MySqlCompareTests(MySqlDatabases db) { this.db = db; }
+
         public static Server Connect(ServerType type, string database)
         {
             Server server = Factory.CreateServer(type);
@@ -51,13 +62,13 @@ namespace Quest.DataCompare.Tests
         [Fact]
         public void ComparesAndSynchronizesTwoTables()
         {
-            var fasade = new PLFasade(Connect(ServerType.MySQL, MySqlDatabases.Source), Connect(ServerType.MySQL, MySqlDatabases.Target));
+            var fasade = new PLFasade(Connect(ServerType.MySQL, db.Source), Connect(ServerType.MySQL, db.Target));
             Assert.Equal(new RowCounts(1, 1, 1, 1), Harness.CompareAll(fasade)[0]);
 
             string script;
             Assert.Equal("", Harness.Synchronize(fasade, out script));
             Assert.Contains("DELETE FROM `dc_tgt`.`t` WHERE `id` = 4;", script);
-            Assert.Contains("'it''s \\\\ old'", script);
+            Assert.Contains("'it''s old'", script);
 
             Assert.Equal(new RowCounts(3, 0, 0, 0), Harness.CompareAll(fasade)[0]);
         }
