@@ -14,4 +14,3 @@ namespace DevExpress.XtraLayout.Registrator { internal static class NamespaceMar
 namespace DevExpress.XtraTabbedMdi { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraWizard { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraWaitForm { internal static class NamespaceMarker { } }
-namespace DevExpress.Charts.Native { internal static class NamespaceMarker { } }

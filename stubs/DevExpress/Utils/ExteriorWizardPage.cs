@@ -1,10 +1,11 @@
-// Stand-in for DevExpress: a wizard's first or last page: a title and a watermark picture.
+// Stand-in for DevExpress: a wizard's first or last page: a title and a watermark picture; the wizard
+// asks it before it shows and before it finishes.
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public class ExteriorWizardPage : WizardPage
+    public class ExteriorWizardPage : UserControl
     {
         protected Label titleLabel;
         protected PictureBox watermarkPicture;
@@ -16,5 +17,8 @@ namespace DevExpress.Utils
             Controls.Add(titleLabel);
             Controls.Add(watermarkPicture);
         }
+
+        protected internal virtual bool OnSetActive() => true;
+        protected internal virtual bool OnWizardFinish() => true;
     }
 }

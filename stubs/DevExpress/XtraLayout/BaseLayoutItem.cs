@@ -32,6 +32,7 @@ namespace DevExpress.XtraLayout
         public LayoutControl Owner => Parent?.Owner ?? (this as LayoutControlGroup)?.OwnerControl;
         public Rectangle Bounds => new Rectangle(Location, Size);
         public bool AllowHotTrack { get; set; }
+        public bool TrimClientAreaToControl { get; set; } = true;
 
         public LayoutVisibility Visibility
         {

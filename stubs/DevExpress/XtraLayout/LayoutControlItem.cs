@@ -16,8 +16,6 @@ namespace DevExpress.XtraLayout
             set { control = value; Owner?.Relayout(); }
         }
 
-        public bool TrimClientAreaToControl { get; set; } = true;
-
         protected override void OnVisibilityChanged() { if (control != null) control.Visible = Visible; }
     }
 }

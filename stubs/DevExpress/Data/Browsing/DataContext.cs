@@ -5,6 +5,9 @@ namespace DevExpress.Data.Browsing
 {
     public class DataContext
     {
+        /// <summary>Drops what the context holds; it holds nothing between calls.</summary>
+        public void Clear() { }
+
         public DataBrowser this[object dataSource] => this[dataSource, ""];
 
         public DataBrowser this[object dataSource, string dataMember]
