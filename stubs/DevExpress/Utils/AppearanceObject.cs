@@ -62,6 +62,7 @@ namespace DevExpress.Utils
         public StringFormat GetStringFormat() => TextOptions.GetStringFormat();
         public StringFormat GetStringFormat(TextOptions options) => (options ?? TextOptions).GetStringFormat();
         public Brush GetForeBrush(GraphicsCache cache) => cache != null ? cache.GetSolidBrush(GetForeColor()) : new SolidBrush(GetForeColor());
+        public Pen GetForePen(GraphicsCache cache) => cache != null ? cache.GetPen(GetForeColor()) : new Pen(GetForeColor());
         public Brush GetBackBrush(GraphicsCache cache) => cache != null ? cache.GetSolidBrush(GetBackColor()) : new SolidBrush(GetBackColor());
         public Brush GetBackBrush(GraphicsCache cache, Rectangle r) =>
             backColor2.IsEmpty || r.Width <= 0 || r.Height <= 0 ? GetBackBrush(cache) : new LinearGradientBrush(r, GetBackColor(), backColor2, GradientMode);

@@ -18,7 +18,7 @@ namespace DevExpress.Utils
             Controls.Add(watermarkPicture);
         }
 
-        protected internal virtual bool OnSetActive() => true;
-        protected internal virtual bool OnWizardFinish() => true;
+        protected virtual bool OnSetActive() => true;
+        protected virtual bool OnWizardFinish() => true;
     }
 }

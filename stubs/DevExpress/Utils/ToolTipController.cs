@@ -30,7 +30,7 @@ namespace DevExpress.Utils
         public bool Rounded { get; set; }
         public bool ShowShadow { get; set; }
         public bool AllowHtmlText { get; set; }
-        public bool CloseOnClick { get; set; }
+        public DefaultBoolean CloseOnClick { get; set; }
         public bool KeepWhileHovered { get; set; }
         public int InitialDelay { get => tip.InitialDelay; set => tip.InitialDelay = value; }
         public int ReshowDelay { get => tip.ReshowDelay; set => tip.ReshowDelay = value; }
@@ -86,6 +86,7 @@ namespace DevExpress.Utils
             if (control == null || string.IsNullOrEmpty(text)) return;
             Show(control, text, null, null, control.PointToClient(new Point(screenPoint.X + 12, screenPoint.Y + 18)));
         }
+        public void ShowHint(string text, ToolTipLocation location, Point screenPoint) { ToolTipLocation = location; ShowHint(text, screenPoint); }
         public void ShowHint(string text, string title, Control control)
         {
             ActiveControl = control;

@@ -32,7 +32,7 @@ namespace DevExpress.XtraEditors
         }
         protected ToolTipController ActiveToolTipController => toolTipController ?? ToolTipController.DefaultController;
         public bool IsLoading { get; private set; }
-        public DefaultBoolean ShowToolTips { get; set; } = DefaultBoolean.Default;
+        public bool ShowToolTips { get; set; } = true;
         public bool UseDisabledStatePainter { get; set; } = true;
 
         /// <summary>The painter custom editors replace; the controls here paint through WinForms.</summary>

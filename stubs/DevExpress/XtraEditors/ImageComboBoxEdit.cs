@@ -11,12 +11,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemImageComboBox();
         public new RepositoryItemImageComboBox Properties => (RepositoryItemImageComboBox)base.Properties;
 
-        public new ImageComboBoxItem SelectedItem
-        {
-            get => Properties.Items.GetItem(EditValue);
-            set => EditValue = value?.Value;
-        }
-
         protected override object ItemToValue(object item) => item is ImageComboBoxItem i ? i.Value : item;
 
         protected override int IndexOfValue(object value)

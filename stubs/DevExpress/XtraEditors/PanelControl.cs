@@ -34,7 +34,9 @@ namespace DevExpress.XtraEditors
         public bool AllowTouchScroll { get; set; }
         public bool UseDisabledStatePainter { get; set; } = true;
 
-        protected virtual int BorderWidth => borderStyle == BorderStyles.NoBorder ? 0 : 1;
+        /// <summary>Whether the panel draws no border.</summary>
+        protected virtual bool IsDrawNoBorder => borderStyle == BorderStyles.NoBorder;
+        protected virtual int BorderWidth => IsDrawNoBorder ? 0 : 1;
 
         public override Rectangle DisplayRectangle
         {

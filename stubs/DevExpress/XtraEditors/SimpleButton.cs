@@ -29,7 +29,9 @@ namespace DevExpress.XtraEditors
         public override string Text { get => base.Text; set { base.Text = value; if (Button != null) Button.Text = value; } }
         public DialogResult DialogResult { get; set; }
         public Image Image { get => Button.Image; set => Button.Image = value; }
-        public ImageList ImageList { get => Button.ImageList; set => Button.ImageList = value; }
+        /// <summary>An ImageList or an ImageCollection.</summary>
+        public object ImageList { get => imageList; set { imageList = value; Button.ImageList = value as ImageList ?? (value as DevExpress.Utils.ImageCollection)?.ImageList; } }
+        object imageList;
         public int ImageIndex { get => Button.ImageIndex; set => Button.ImageIndex = value; }
         public ImageLocation ImageLocation
         {

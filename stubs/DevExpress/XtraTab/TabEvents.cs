@@ -14,6 +14,11 @@ namespace DevExpress.XtraTab
     public class TabPageCancelEventArgs : System.ComponentModel.CancelEventArgs
     {
         public TabPageCancelEventArgs(XtraTabPage page, bool cancel) : base(cancel) { Page = page; }
+        public TabPageCancelEventArgs(XtraTabPage page, int pageIndex, bool cancel, System.Windows.Forms.TabControlAction action) : base(cancel)
+        {
+            Page = page; PageIndex = pageIndex; Action = (TabPageChangeAction)(int)action;
+        }
+        public int PageIndex { get; }
         public XtraTabPage Page { get; }
         public TabPageChangeAction Action { get; set; }
     }

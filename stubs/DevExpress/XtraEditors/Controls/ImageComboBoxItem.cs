@@ -3,7 +3,7 @@ using System.Collections;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public class ImageComboBoxItem
+    public class ImageComboBoxItem : ComboBoxItem
     {
         public ImageComboBoxItem() : this("", null, -1) { }
         public ImageComboBoxItem(string description) : this(description, description, -1) { }
@@ -13,7 +13,6 @@ namespace DevExpress.XtraEditors.Controls
         public ImageComboBoxItem(string description, object value, int imageIndex) { Description = description; Value = value; ImageIndex = imageIndex; }
 
         public string Description { get; set; }
-        public object Value { get; set; }
         public int ImageIndex { get; set; }
         public override string ToString() => Description ?? "";
     }
