@@ -13,17 +13,4 @@ namespace DevExpress.Skins
         /// <summary>The colour the skin paints for a system colour.</summary>
         public Color TranslateColor(Color color) => color;
     }
-
-    public class SkinColors
-    {
-        /// <summary>The skin colour of the given name: the system colour of that name, else empty.</summary>
-        public Color this[string name]
-        {
-            get
-            {
-                var p = typeof(SystemColors).GetProperty(name);
-                return p != null ? (Color)p.GetValue(null, null) : Color.Empty;
-            }
-        }
-    }
 }

@@ -1,16 +1,10 @@
-// Stand-in for DevExpress: the list of skins the application knows (the default one and those registered).
+// Stand-in for DevExpress: the list of skins the application knows (the default one and those registered), and how to choose them.
 using System.Collections.Generic;
 using System.Drawing;
 
 namespace DevExpress.Skins
 {
     public enum SkinIconsSize { Small, Large }
-
-    public class SkinContainer
-    {
-        public SkinContainer(string skinName) { SkinName = skinName; }
-        public string SkinName { get; }
-    }
 
     public class SkinManager
     {
@@ -29,22 +23,6 @@ namespace DevExpress.Skins
         {
             foreach (var n in names)
                 if (!Skins.Exists(s => s.SkinName == n)) Skins.Add(new SkinContainer(n));
-        }
-    }
-
-    public static class SkinCollectionHelper
-    {
-        /// <summary>A small swatch standing for the skin.</summary>
-        public static Image GetSkinIcon(string skinName, SkinIconsSize size)
-        {
-            int n = size == SkinIconsSize.Small ? 16 : 32;
-            var b = new Bitmap(n, n);
-            using (var g = Graphics.FromImage(b))
-            {
-                g.Clear(SystemColors.Control);
-                g.DrawRectangle(SystemPens.ControlDark, 0, 0, n - 1, n - 1);
-            }
-            return b;
         }
     }
 }

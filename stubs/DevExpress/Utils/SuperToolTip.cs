@@ -20,19 +20,4 @@ namespace DevExpress.Utils
         public override string ToString() => string.Join(Environment.NewLine, Items.ConvertAll(i => i.Text));
         public void Dispose() { }
     }
-
-    public class ToolTipItem
-    {
-        public string Text { get; set; }
-        public System.Drawing.Image Image { get; set; }
-    }
-
-    public class ToolTipTitleItem : ToolTipItem { }
-
-    public class SuperToolTipSetupArgs
-    {
-        public ToolTipItem Title { get; } = new ToolTipTitleItem();
-        public ToolTipItem Contents { get; } = new ToolTipItem();
-        public ToolTipItem Footer { get; } = new ToolTipItem();
-    }
 }

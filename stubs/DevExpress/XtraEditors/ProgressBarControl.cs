@@ -1,21 +1,10 @@
-// Stand-in for DevExpress: progress bars over a WinForms ProgressBar: a positioned bar and a marquee bar.
+// Stand-in for DevExpress: a progress bar at a position within its range.
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors
 {
-    public class ProgressBarBaseControl : BaseEdit
-    {
-        protected readonly ProgressBar Bar = new ProgressBar();
-
-        public ProgressBarBaseControl()
-        {
-            AddInnerControl(Bar);
-            Height = 18;
-        }
-    }
-
     public class ProgressBarControl : ProgressBarBaseControl
     {
         public ProgressBarControl() { base.EditValue = 0; ApplyProperties(); }
@@ -44,23 +33,6 @@ namespace DevExpress.XtraEditors
             Bar.Minimum = Math.Min(Properties.Minimum, Properties.Maximum);
             Bar.Maximum = Properties.Maximum;
             Bar.Step = Properties.Step;
-        }
-    }
-
-    public class MarqueeProgressBarControl : ProgressBarBaseControl
-    {
-        public MarqueeProgressBarControl() { ApplyProperties(); }
-
-        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemMarqueeProgressBar();
-        public new RepositoryItemMarqueeProgressBar Properties => (RepositoryItemMarqueeProgressBar)base.Properties;
-
-        protected override void ApplyProperties()
-        {
-            base.ApplyProperties();
-            if (Bar == null) return;
-            Bar.Style = Properties.Stopped ? ProgressBarStyle.Continuous : ProgressBarStyle.Marquee;
-            Bar.MarqueeAnimationSpeed = Properties.Stopped ? 0 : Math.Max(1, Properties.MarqueeAnimationSpeed);
-            Bar.Value = 0;
         }
     }
 }

@@ -5,11 +5,6 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils.Menu
 {
-    public class DXMenuItemCollection : Collection<DXMenuItem>
-    {
-        public void AddRange(DXMenuItem[] items) { foreach (var i in items) Add(i); }
-    }
-
     public class DXSubMenuItem : DXMenuItem
     {
         public DXSubMenuItem() { }

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils.Menu
 {
-    public interface IDXMenuManager { }
-
     public interface IDXDropDownControl
     {
         void Show(IDXMenuManager manager, Control control, Point pos);

@@ -1,18 +1,10 @@
-// Stand-in for DevExpress: the items of a combo box's list; tells the owner when they change.
+// Stand-in for DevExpress: the items of a combo box; tells the owner when they change.
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public class ComboBoxItem
-    {
-        public ComboBoxItem() { }
-        public ComboBoxItem(object value) { Value = value; }
-        public object Value { get; set; }
-        public override string ToString() => Value?.ToString() ?? "";
-    }
-
     public class ComboBoxItemCollection : Collection<object>
     {
         int lockUpdate;

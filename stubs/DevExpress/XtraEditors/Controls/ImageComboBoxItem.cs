@@ -16,24 +16,4 @@ namespace DevExpress.XtraEditors.Controls
         public int ImageIndex { get; set; }
         public override string ToString() => Description ?? "";
     }
-
-    public class ImageComboBoxItemCollection : ComboBoxItemCollection
-    {
-        public new ImageComboBoxItem this[int index] { get => (ImageComboBoxItem)base[index]; set => base[index] = value; }
-
-        public void Add(string description, object value, int imageIndex) => Add(new ImageComboBoxItem(description, value, imageIndex));
-
-        /// <summary>The item whose value equals the given one, or null.</summary>
-        public ImageComboBoxItem GetItem(object value)
-        {
-            foreach (ImageComboBoxItem i in this)
-                if (Equals(i.Value, value) || i.Value != null && value != null && i.Value.ToString() == value.ToString() && !(value is string) == !(i.Value is string)) return i;
-            return null;
-        }
-
-        public void AddEnum(System.Type enumType)
-        {
-            foreach (var v in System.Enum.GetValues(enumType)) Add(new ImageComboBoxItem(v.ToString(), v));
-        }
-    }
 }

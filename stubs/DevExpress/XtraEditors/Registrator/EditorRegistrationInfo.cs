@@ -9,9 +9,4 @@ namespace DevExpress.XtraEditors.Registrator
 
         public EditorClassInfoCollection Editors { get; } = new EditorClassInfoCollection();
     }
-
-    public class EditorClassInfoCollection : Collection<EditorClassInfo>
-    {
-        public EditorClassInfo this[string name] { get { foreach (var i in this) if (i.Name == name) return i; return null; } }
-    }
 }

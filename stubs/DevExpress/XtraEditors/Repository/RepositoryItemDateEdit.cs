@@ -17,8 +17,4 @@ namespace DevExpress.XtraEditors.Repository
         public DateTime NullDate { get; set; } = DateTime.MinValue;
         public Controls.DateEditCalendarViewType VistaCalendarViewStyle { get; set; }
     }
-
-    public class RepositoryItemTimeEdit : RepositoryItemButtonEdit
-    {
-    }
 }

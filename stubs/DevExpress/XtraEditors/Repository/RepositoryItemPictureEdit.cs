@@ -14,10 +14,4 @@ namespace DevExpress.XtraEditors.Repository
         public bool ShowZoomSubMenu { get; set; }
         public int PictureStoreMode { get; set; }
     }
-
-    public class RepositoryItemImageEdit : RepositoryItemPopupBase
-    {
-        public PictureSizeMode SizeMode { get; set; }
-        public bool ShowMenu { get; set; } = true;
-    }
 }

@@ -13,9 +13,4 @@ namespace DevExpress.XtraTab.Buttons
             Image image, DevExpress.Utils.AppearanceObject appearance, string toolTip, object tag, DevExpress.Utils.SuperToolTip superTip, bool enableImageTransparency)
             : base(kind, caption, width, enabled, visible, false, imageLocation, image, DevExpress.Utils.KeyShortcut.Empty, appearance, toolTip, tag, superTip, enableImageTransparency) { }
     }
-
-    public class CustomHeaderButtonCollection : Collection<CustomHeaderButton>
-    {
-        public void AddRange(CustomHeaderButton[] buttons) { foreach (var b in buttons) Add(b); }
-    }
 }
