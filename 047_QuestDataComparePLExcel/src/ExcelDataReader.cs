@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using Quest.DataCompare.PL;
+using Quest.DataCompare.PL.Enumerators;
 using System.Collections;
 using System.Data.Common;
 

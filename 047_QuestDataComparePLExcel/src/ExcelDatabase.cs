@@ -7,8 +7,6 @@ using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.Enumerators;
 using Quest.DataCompare.PL.Helpers;
 using Quest.DataCompare.PL.Progress;
-using Quest.DataCompare.PL.Settings;
-using Quest.DataCompare.PL.Structs;
 
 
 namespace Quest.DataCompare.PLExcel

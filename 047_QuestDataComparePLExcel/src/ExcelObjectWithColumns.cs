@@ -1,4 +1,5 @@
 using Quest.DataCompare.PL;
+using DataCompareOptions = Quest.DataCompare.PL.DataCompareOptions;
 
 namespace Quest.DataCompare.PLExcel
 {

@@ -37,8 +37,7 @@ namespace Quest.DataCompare.Tests
             fasade.AutoMapObject(pair);
             Harness.Compare(pair);
 
-            var counts = pair.DataDiff.RCounts;
-            Assert.Equal(new RowCounts(1, 1, 1, 1), counts);
+            Assert.Equal("equal 1, source only 1, target only 1, different 1", Harness.Counts(pair.DataDiff.RCounts));
         }
     }
 }

@@ -20,18 +20,20 @@ namespace Quest.DataCompare.Tests
             pair.DoCompare(new CompareTypesOptions(), new ComparisionOptions(), Path.Combine(Temp, Guid.NewGuid().ToString()), Guid.NewGuid(), new CommandProgress(), null, null, false, -1);
         }
 
-        public static List<RowCounts> CompareAll(PLFasade fasade)
+        /// <summary>Refreshes, pairs, maps and compares; the first pair's counts.</summary>
+        public static string CompareAll(PLFasade fasade)
         {
             fasade.RefreshServers(new CommandProgress(), null);
             fasade.CreateObjectPairs();
             fasade.AutoMapAll();
-            var counts = new List<RowCounts>();
             foreach (var pair in fasade.ObjectPairsList)
-            {
                 Compare(pair);
-                counts.Add(pair.DataDiff.RCounts);
-            }
-            return counts;
+            return Counts(fasade.ObjectPairsList[0].DataDiff.RCounts);
+        }
+
+        public static string Counts(RowCounts c)
+        {
+            return string.Format("equal {0}, source only {1}, target only {2}, different {3}", c.Equal, c.SourceOnly, c.TargetOnly, c.Different);
         }
 
         public static string Synchronize(PLFasade fasade, out string script, SynchOptions options = null)

@@ -32,13 +32,13 @@ namespace Quest.DataCompare.Tests
         public void ComparesAndSynchronizesTwoTables()
         {
             var fasade = new PLFasade(Connect(db.Source), Connect(db.Target));
-            Assert.Equal(new RowCounts(1, 1, 1, 1), Harness.CompareAll(fasade)[0]);
+            Assert.Equal("equal 1, source only 1, target only 1, different 1", Harness.CompareAll(fasade));
 
             string script;
             Assert.Equal("", Harness.Synchronize(fasade, out script));
             Assert.Contains("DELETE FROM `dc_odbc_tgt`.`t` WHERE `id` = 4", script);
 
-            Assert.Equal(new RowCounts(3, 0, 0, 0), Harness.CompareAll(fasade)[0]);
+            Assert.Equal("equal 3, source only 0, target only 0, different 0", Harness.CompareAll(fasade));
         }
     }
 }

@@ -114,6 +114,14 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
 		System.Text.RegularExpressions.Match m_match;
         System.Text.RegularExpressions.Regex m_regexFormat;
 
+		/// <summary>
+		/// The whole sheet, as GetData(DataSheet) reads it.
+		/// </summary>
+		public override DataTable GetData()
+		{
+			return GetData(new DataSheet()).Data;
+		}
+
 		public override DataSheet GetData(DataSheet currentSheet)
 		{
             DataTable xTable = new DataTable();
