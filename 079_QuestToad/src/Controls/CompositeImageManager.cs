@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using Quest.Toad.Plugin;
-using Quest.Toad.Preferences;
 
 namespace Quest.Toad.Controls
 {

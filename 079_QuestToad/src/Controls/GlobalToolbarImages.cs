@@ -5,6 +5,24 @@ namespace Quest.Toad.Controls {
     
     internal partial class GlobalToolbarImages {
         
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    resourceMan = new global::System.Resources.ResourceManager("Quest.Toad.Controls.GlobalToolbarImages", typeof(GlobalToolbarImages).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+        
+        internal static global::System.Globalization.CultureInfo Culture {
+            get { return resourceCulture; }
+            set { resourceCulture = value; }
+        }
+        
         /// <summary>
         /// Each property in this class follows the same pattern: it looks up the resource whose
         /// name is exactly the property name and casts the result to Bitmap. The string passed to

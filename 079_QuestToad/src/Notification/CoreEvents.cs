@@ -6,19 +6,9 @@ using Quest.Toad.Gui;
 using Quest.Toad.Db;
 using Quest.Toad.Processing;
 using Quest.Toad.Loading;
-using Quest.Toad.Db.ExplainPlans;
-using Quest.Toad.Db.SqlFormatter;
-using Quest.Toad.Db.Helper;
 using Quest.Toad.Trl;
-using Quest.Toad.TrlManagement;
 
 namespace Quest.Toad.Notification {
-	/// <summary>
-	/// Represents method handling connection changing.
-	/// </summary>
-	/// <param name="info">Information about connection changing.</param>
-	public delegate void ConnectionChangingEventHandler(ConnectionChangingEventArgs info);
-
 	/// <summary>
 	/// Provides data for connection changing.
 	/// </summary>

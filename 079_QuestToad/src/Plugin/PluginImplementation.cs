@@ -8,11 +8,8 @@ using Quest.Toad.Gui.Confirmations;
 using System.Windows.Forms;
 using System.Reflection;
 using Quest.Toad.Settings;
-using Quest.Toad.Db.ExplainPlans;
-using Quest.Toad.Db.SqlFormatter;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Trl;
-using Quest.Toad.Db.Helper;
 
 namespace Quest.Toad.Plugin {
 	/// <summary>
@@ -27,7 +24,7 @@ namespace Quest.Toad.Plugin {
 		/// GetString.
 		/// </summary>
 		public delegate DialogResult ConfirmationShowInvoker(string text, params ConfParam[] parameters);
-		public delegate Object FetchObjectHandler(Object[] pars);
+		public delegate Object FetchObjectHandler(params Object[] pars);
 
 		public static FetchObjectHandler MainFormFetch;
 		public static FetchObjectHandler GetStringFetch;

@@ -1,0 +1,42 @@
+using System;
+using Quest.FastData;
+
+namespace Quest.Toad.Db
+{
+	/// <summary>
+	/// Result of executing one statement: what ran, where, when, how long, and either its result
+	/// (a table, a list of tables or a message) or the exception it raised.
+	/// </summary>
+	public class CommandResult : ICloneable
+	{
+		public IConnection Connection;
+		public IFastDataAdapter Adapter;
+		/// <summary>The statement text as shown to the user.</summary>
+		public string Command;
+		public object Result;
+		public Exception Exception;
+		public string DefaultSchema;
+		public string FileName;
+		public int Line;
+		public Guid ScriptGuid;
+		/// <summary>When execution started; set when the result is created.</summary>
+		public DateTime ExecutionTime = DateTime.Now;
+		public TimeSpan ExecutionDuration;
+
+		public CommandResult()
+		{
+		}
+
+		public CommandResult(IConnection connection, IFastDataAdapter adapter, object result)
+		{
+			Connection = connection;
+			Adapter = adapter;
+			Result = result;
+		}
+
+		public object Clone()
+		{
+			return MemberwiseClone();
+		}
+	}
+}

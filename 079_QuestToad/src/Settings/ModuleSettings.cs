@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Serialization;
+using Quest.Toad.Plugin;
+
+namespace Quest.Toad.Settings
+{
+	/// <summary>
+	/// Base of the settings objects of the modules. The host keeps one instance per type and
+	/// stores each in its own file; the values are written field by field, so a stored file that
+	/// lacks a newer field, or holds one that was removed, still loads.
+	/// </summary>
+	[Serializable]
+	public abstract class ModuleSettings : ISerializable
+	{
+		protected ModuleSettings()
+		{
+		}
+
+		/// <summary>
+		/// Deserialization constructor: restores the stored fields; the others keep their
+		/// initial values.
+		/// </summary>
+		protected ModuleSettings(SerializationInfo sinfo, StreamingContext context)
+		{
+			CustomDeserializer(this, sinfo, context);
+		}
+
+		public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			CustomSerializer(this, info, context);
+		}
+
+		/// <summary>
+		/// The shared settings object of the given type, from the host (created with its
+		/// defaults on first use).
+		/// </summary>
+		public static ModuleSettings GetInstance(Type type)
+		{
+			return (ModuleSettings)PluginImplementation.ModuleSettingsFetch(type);
+		}
+
+		/// <summary>
+		/// Value of the named property of the settings object of the given type; a null type
+		/// means the application settings.
+		/// </summary>
+		public static object GetSetting(Type type, string name)
+		{
+			object settings = PluginImplementation.ModuleSettingsFetch(type);
+			PropertyInfo pi = settings.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
+			return pi.GetValue(settings, null);
+		}
+
+		/// <summary>
+		/// Writes every serializable field of obj (its own and its base classes') under the
+		/// field's name.
+		/// </summary>
+		public static void CustomSerializer(object obj, SerializationInfo sinfo, StreamingContext context)
+		{
+			foreach (FieldInfo fi in SerializableFields(obj.GetType()).Values)
+			{
+				object value = fi.GetValue(obj);
+				if (value == null || value.GetType().IsSerializable)
+					sinfo.AddValue(fi.Name, value, fi.FieldType);
+			}
+		}
+
+		/// <summary>
+		/// Restores the fields that sinfo holds; fields it lacks keep their values.
+		/// </summary>
+		public static void CustomDeserializer(object obj, SerializationInfo sinfo, StreamingContext context)
+		{
+			Dictionary<string, FieldInfo> fields = SerializableFields(obj.GetType());
+			foreach (SerializationEntry entry in sinfo)
+			{
+				FieldInfo fi;
+				if (!fields.TryGetValue(entry.Name, out fi))
+					continue;
+				try
+				{
+					fi.SetValue(obj, sinfo.GetValue(entry.Name, fi.FieldType));
+				}
+				catch (InvalidCastException)
+				{
+				}
+				catch (FormatException)
+				{
+				}
+			}
+		}
+
+		private static Dictionary<string, FieldInfo> SerializableFields(Type type)
+		{
+			Dictionary<string, FieldInfo> fields = new Dictionary<string, FieldInfo>();
+			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (fi.IsNotSerialized || typeof(Delegate).IsAssignableFrom(fi.FieldType) || fields.ContainsKey(fi.Name))
+						continue;
+					fields.Add(fi.Name, fi);
+				}
+			}
+			return fields;
+		}
+	}
+}
