@@ -13,7 +13,7 @@ using DevExpress.XtraGrid.Views.Grid;
 
 namespace DevExpress.XtraGrid
 {
-    public class GridControl : UserControl, ISupportInitialize
+    public class GridControl : UserControl, ISupportInitialize, XtraPrinting.IPrintable
     {
         public const int InvalidRowHandle = int.MinValue;
         public const int NewItemRowHandle = int.MinValue + 1;

@@ -129,7 +129,7 @@ namespace DevExpress.XtraGrid.Views.Base
                     Grid.Columns.Clear();
                     foreach (GridColumn c in Columns.Visible.ToList()) Grid.Columns.Add(CreateGridColumn(c));
                     ApplyOptions();
-                    Grid.RowCount = RowCount;
+                    if (Grid.Columns.Count > 0 && RowCount > 0) Grid.RowCount = RowCount;
                 }
                 finally { syncing = false; }
                 MoveGridCurrentCell();
@@ -206,7 +206,8 @@ namespace DevExpress.XtraGrid.Views.Base
                 {
                     RemoveHostedEditor();
                     if (Grid.IsCurrentCellInEditMode) Grid.CancelEdit();
-                    if (Grid.RowCount != count) { if (count == 0) Grid.Rows.Clear(); Grid.RowCount = count; }
+                    if (Grid.Columns.Count == 0) count = 0;
+                    if (Grid.RowCount != count) { if (count == 0) Grid.Rows.Clear(); else Grid.RowCount = count; }
                 }
                 finally { syncing = false; }
                 Grid.Invalidate();

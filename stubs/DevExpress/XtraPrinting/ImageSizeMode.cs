@@ -1,0 +1,8 @@
+// Stand-in for DevExpress: enum ImageSizeMode (printing and export).
+namespace DevExpress.XtraPrinting
+{
+    public enum ImageSizeMode
+    {
+        Normal, StretchImage, AutoSize, CenterImage, ZoomImage
+    }
+}

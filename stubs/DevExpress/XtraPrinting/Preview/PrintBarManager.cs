@@ -1,0 +1,13 @@
+// Stand-in for DevExpress: the bar manager of a print preview (its menu and toolbar over a print control).
+using DevExpress.XtraBars;
+using DevExpress.XtraPrinting.Control;
+
+namespace DevExpress.XtraPrinting.Preview
+{
+    public class PrintBarManager : BarManager
+    {
+        public PrintControl PrintControl { get; private set; }
+
+        public void Initialize(PrintControl printControl) { PrintControl = printControl; }
+    }
+}
