@@ -1,0 +1,307 @@
+// Stand-in for Actipro UIStudio Dock: a plain docking manager. Tool windows and document windows
+// are panels placed in the host control (docked to a side or filling it); auto-hide, floating,
+// layouts and the renderers' colours are kept as settings.
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using ActiproSoftware.Drawing;
+
+namespace ActiproSoftware.UIStudio.Dock
+{
+    public enum DockHintStyle { Office, VisualStudio, VisualStudio2002, Office2007, Modern, GuidelinesAndHighlight }
+    public enum DockOperationType { MainFill, MarginFill, FloatWhenDragging, LeftOuter, RightOuter, TopOuter, BottomOuter }
+    public enum DocumentMdiStyle { None, TabbedMdi, HostTabbed }
+    public enum ToolWindowState { Docked, AutoHide, Floating, TabbedDocument }
+
+    public class TabbedMdiWindowEventArgs : EventArgs
+    {
+        public TabbedMdiWindowEventArgs(TabbedMdiWindow window)
+        {
+            TabbedMdiWindow = window;
+        }
+
+        public TabbedMdiWindow TabbedMdiWindow { get; private set; }
+    }
+
+    public delegate void TabbedMdiWindowEventHandler(object sender, TabbedMdiWindowEventArgs e);
+
+    public class VisualStudio2005DockRenderer
+    {
+        public BackgroundFill DockContainerTitleBarButtonHotBackgroundFill { get; set; }
+        public BackgroundFill DockContainerTitleBarButtonHotPressedBackgroundFill { get; set; }
+    }
+
+    public class DockManager : Component
+    {
+        private Control host;
+
+        public DockManager()
+        {
+            ToolWindows = new ArrayList();
+            DocumentWindows = new ArrayList();
+            ToolWindowsCanFloat = true;
+            ToolWindowsCanClose = true;
+        }
+
+        public DockManager(IContainer container) : this()
+        {
+            container.Add(this);
+        }
+
+        public ArrayList ToolWindows { get; private set; }
+        public ArrayList DocumentWindows { get; private set; }
+        public TabbedMdiWindow SelectedDocument { get; private set; }
+        public int AutoHideCloseDelay { get; set; }
+        public int AutoHideHideSteps { get; set; }
+        public int AutoHideShowSteps { get; set; }
+        public bool AutoHideShowOnMouseHover { get; set; }
+        public DockHintStyle DockHintStyle { get; set; }
+        public object DockRenderer { get; set; }
+        public DocumentMdiStyle DocumentMdiStyle { get; set; }
+        public bool KeyboardNavigationEnabled { get; set; }
+        public bool NextWindowNavigationEnabled { get; set; }
+        public bool ToolWindowsCanFloat { get; set; }
+        public bool ToolWindowsCanClose { get; set; }
+        public object TabbedMdiContainerTabStripRenderer { get; set; }
+        public object ToolWindowContainerTabStripRenderer { get; set; }
+
+        /// <summary>The control the windows are placed in.</summary>
+        public Control HostContainerControl
+        {
+            get { return host; }
+            set { host = value; }
+        }
+
+        public event TabbedMdiWindowEventHandler WindowActivated;
+        public event TabbedMdiWindowEventHandler WindowClosed;
+        public event TabbedMdiWindowEventHandler WindowFocused;
+        public event TabbedMdiWindowEventHandler AutoHideToolWindowDisplaying;
+
+        internal void Activated(TabbedMdiWindow window)
+        {
+            if (window is DocumentWindow) SelectedDocument = window;
+            WindowActivated?.Invoke(this, new TabbedMdiWindowEventArgs(window));
+            WindowFocused?.Invoke(this, new TabbedMdiWindowEventArgs(window));
+        }
+
+        internal void Closed(TabbedMdiWindow window)
+        {
+            ToolWindows.Remove(window);
+            DocumentWindows.Remove(window);
+            if (SelectedDocument == window) SelectedDocument = DocumentWindows.Count > 0 ? (TabbedMdiWindow)DocumentWindows[DocumentWindows.Count - 1] : null;
+            WindowClosed?.Invoke(this, new TabbedMdiWindowEventArgs(window));
+        }
+
+        internal void Place(Control window, DockStyle dock)
+        {
+            if (host == null) return;
+            window.Dock = dock;
+            if (window.Parent != host) host.Controls.Add(window);
+            if (dock == DockStyle.Fill) window.BringToFront(); else window.SendToBack();
+        }
+
+        /// <summary>Writes the tool windows' keys, states and sizes.</summary>
+        public void SaveToolWindowLayoutToFile(string path)
+        {
+            using (var w = System.Xml.XmlWriter.Create(path))
+            {
+                w.WriteStartElement("ToolWindowLayout");
+                foreach (ToolWindow t in ToolWindows)
+                {
+                    w.WriteStartElement("ToolWindow");
+                    w.WriteAttributeString("Key", t.Key ?? "");
+                    w.WriteAttributeString("State", t.State.ToString());
+                    w.WriteAttributeString("Visible", t.Visible.ToString());
+                    w.WriteAttributeString("DockedSize", t.DockedSize.Width + "," + t.DockedSize.Height);
+                    w.WriteEndElement();
+                }
+                w.WriteEndElement();
+            }
+        }
+
+        public void LoadToolWindowLayoutFromFile(string path)
+        {
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(path);
+            foreach (System.Xml.XmlElement e in doc.GetElementsByTagName("ToolWindow"))
+                foreach (ToolWindow t in ToolWindows)
+                    if (t.Key == e.GetAttribute("Key"))
+                    {
+                        t.State = (ToolWindowState)Enum.Parse(typeof(ToolWindowState), e.GetAttribute("State"));
+                        t.Visible = bool.Parse(e.GetAttribute("Visible"));
+                        string[] size = e.GetAttribute("DockedSize").Split(',');
+                        t.DockedSize = new Size(int.Parse(size[0]), int.Parse(size[1]));
+                    }
+        }
+    }
+
+    /// <summary>A window the manager holds: a panel with a title.</summary>
+    public class TabbedMdiWindow : Panel
+    {
+        private DockManager dockManager;
+
+        public DockManager DockManager
+        {
+            get { return dockManager; }
+            set { dockManager = value; }
+        }
+
+        public string Key { get; set; }
+        public string Title { get { return Text; } set { Text = value; } }
+        public int ImageIndex { get; set; }
+        public bool Active { get { return ContainsFocus || (dockManager != null && dockManager.SelectedDocument == this); } }
+        public bool CanClose { get; set; }
+
+        public void Activate()
+        {
+            Visible = true;
+            BringToFront();
+            Focus();
+            dockManager?.Activated(this);
+        }
+
+        public void Activate(bool focus)
+        {
+            Activate();
+        }
+
+        public void Close()
+        {
+            Visible = false;
+            Parent?.Controls.Remove(this);
+            dockManager?.Closed(this);
+        }
+    }
+
+    public class DocumentWindow : TabbedMdiWindow
+    {
+        public DocumentWindow()
+        {
+            CanClose = true;
+        }
+
+        public DocumentWindow(DockManager dockManager, string key, string title, Image image, Control child) : this()
+        {
+            DockManager = dockManager;
+            Key = key;
+            Text = title;
+            if (child != null)
+            {
+                child.Dock = DockStyle.Fill;
+                Controls.Add(child);
+            }
+            dockManager.DocumentWindows.Add(this);
+            dockManager.Place(this, DockStyle.Fill);
+            Activate();
+        }
+    }
+
+    public class ToolWindow : TabbedMdiWindow
+    {
+        private ToolWindowState state;
+
+        public ToolWindow()
+        {
+            CanClose = true;
+            CanAutoHide = true;
+            CanFloat = true;
+            CanDockHostLeft = CanDockHostRight = CanDockHostTop = CanDockHostBottom = true;
+            HasTitleBar = true;
+            DockedSize = new Size(200, 200);
+        }
+
+        public ToolWindow(DockManager dockManager, string key, string title, int imageIndex, Control child) : this()
+        {
+            DockManager = dockManager;
+            Key = key;
+            Text = title;
+            ImageIndex = imageIndex;
+            if (child != null)
+            {
+                child.Dock = DockStyle.Fill;
+                Controls.Add(child);
+            }
+            dockManager.ToolWindows.Add(this);
+        }
+
+        public bool CanAutoHide { get; set; }
+        public bool CanBecomeDocument { get; set; }
+        public bool CanFloat { get; set; }
+        public bool CanDockHostLeft { get; set; }
+        public bool CanDockHostRight { get; set; }
+        public bool CanDockHostTop { get; set; }
+        public bool CanDockHostBottom { get; set; }
+        public bool HasOptions { get; set; }
+        public bool HasTitleBar { get; set; }
+        public Size DockedSize { get; set; }
+        public Size AutoHideSize { get; set; }
+        public AutoHideContainer AutoHideContainer { get { return Parent as AutoHideContainer; } }
+        public ToolWindowContainer ToolWindowContainer { get { return Parent as ToolWindowContainer; } }
+
+        public bool AutoHide
+        {
+            get { return state == ToolWindowState.AutoHide; }
+            set { State = value ? ToolWindowState.AutoHide : ToolWindowState.Docked; }
+        }
+
+        /// <summary>Auto-hidden windows are hidden until activated.</summary>
+        public ToolWindowState State
+        {
+            get { return state; }
+            set { state = value; if (value == ToolWindowState.AutoHide) Visible = false; }
+        }
+
+        public void DockTo(DockManager manager, DockOperationType operation)
+        {
+            DockManager = manager;
+            if (!manager.ToolWindows.Contains(this)) manager.ToolWindows.Add(this);
+            DockStyle side = operation == DockOperationType.LeftOuter ? DockStyle.Left : operation == DockOperationType.RightOuter ? DockStyle.Right : operation == DockOperationType.TopOuter ? DockStyle.Top : operation == DockOperationType.BottomOuter ? DockStyle.Bottom : DockStyle.Fill;
+            if (side == DockStyle.Left || side == DockStyle.Right) Width = DockedSize.Width;
+            if (side == DockStyle.Top || side == DockStyle.Bottom) Height = DockedSize.Height;
+            manager.Place(this, side);
+        }
+
+        /// <summary>Docks below (MarginFill) or in place of (MainFill) another tool window.</summary>
+        public void DockTo(ToolWindow target, DockOperationType operation)
+        {
+            DockManager = target.DockManager;
+            if (DockManager != null && !DockManager.ToolWindows.Contains(this)) DockManager.ToolWindows.Add(this);
+            Control parent = target.Parent;
+            if (parent == null) return;
+            Dock = operation == DockOperationType.MainFill ? DockStyle.Fill : DockStyle.Bottom;
+            if (Dock == DockStyle.Bottom) Height = DockedSize.Height;
+            parent.Controls.Add(this);
+            if (Dock == DockStyle.Fill) BringToFront(); else SendToBack();
+        }
+    }
+
+    public class ToolWindowContainer : Panel
+    {
+        public DockManager DockManager { get; set; }
+    }
+
+    public class DockContainerContainer : Panel
+    {
+        public DockManager DockManager { get; set; }
+        public Orientation Orientation { get; set; }
+        public ToolWindow SelectedToolWindow { get; set; }
+    }
+
+    public class AutoHideContainer : Panel
+    {
+        public DockManager DockManager { get; set; }
+        public AutoHideTabStripPanel AutoHideTabStripPanel { get; set; }
+    }
+
+    public class AutoHideTabStripPanel : Panel
+    {
+        public DockManager DockManager { get; set; }
+    }
+
+    public class TabbedMdiContainer : Panel
+    {
+        public DockManager DockManager { get; set; }
+    }
+}
