@@ -3,9 +3,7 @@ using System.Data;
 using System.Data.Common;
 using IBM.Data.DB2;
 using Quest.DataCompare.PL;
-using Quest.DataCompare.PL.Editors;
 using Quest.DataCompare.PL.Helpers;
-using Quest.DataCompare.PL.Interfaces;
 
 namespace Quest.DataCompare.PLDB2
 {

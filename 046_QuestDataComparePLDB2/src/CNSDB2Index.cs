@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Quest.DataCompare.PL;
+using Enumerators = Quest.DataCompare.PL.Enumerators;
 
 namespace Quest.DataCompare.PLDB2
 {

@@ -6,6 +6,7 @@ using System.Globalization;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.Helpers;
 using Quest.DataCompare.PL.DataCompareOptions;
+using Enumerators = Quest.DataCompare.PL.Enumerators;
 
 namespace Quest.DataCompare.PLDB2
 {

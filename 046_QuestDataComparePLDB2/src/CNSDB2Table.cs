@@ -1,5 +1,4 @@
 using Quest.DataCompare.PL;
-using Quest.DataCompare.PL.Attributes;
 using Quest.DataCompare.PL.Enumerators;
 using System;
 using System.Collections.Generic;
@@ -217,7 +216,7 @@ namespace Quest.DataCompare.PLDB2
                     if (((CNSDB2Connection)Connection).ServerOSType != ServerOS.zOS)
                     {
                         script.Append("ON UPDATE ");
-                        if (item.fkOnUpdate == ForeignKeyOnDelete.NoAction)
+                        if (item.fkOnUpdate == ForeignKeyOnUpdate.NoAction)
                             script.Append("NO ACTION ");
                         else
                             script.Append("RESTRICT ");

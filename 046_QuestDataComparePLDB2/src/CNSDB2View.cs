@@ -1,4 +1,5 @@
 using Quest.DataCompare.PL;
+using Enumerators = Quest.DataCompare.PL.Enumerators;
  
 namespace Quest.DataCompare.PLDB2
 {

@@ -90,13 +90,4 @@ namespace Quest.DataCompare.PLDB2
         UniqueIndex,
         UniqueWhereNotNull
     }
-
-    /// <summary>
-    /// Selects the catalog family: zOS uses sysibm tables, and LUW uses syscat views.
-    /// </summary>
-    public enum ServerOS
-    {
-        LUW,
-        zOS
-    }
 }
