@@ -81,8 +81,10 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>Makes an editor of this item's kind that shows these settings and raises these events.</summary>
         public virtual BaseEdit CreateEditor()
         {
-            var type = Registrator.EditorRegistrationInfo.Default.Editors[EditorTypeName]?.EditorType
-                ?? typeof(BaseEdit).Assembly.GetType("DevExpress.XtraEditors." + EditorTypeName) ?? typeof(TextEdit);
+            var type = Registrator.EditorRegistrationInfo.Default.Editors[EditorTypeName]?.EditorType;
+            foreach (var suffix in new[] { "", "Edit", "Control" })
+                type = type ?? typeof(BaseEdit).Assembly.GetType("DevExpress.XtraEditors." + EditorTypeName + suffix);
+            if (type == null || !typeof(BaseEdit).IsAssignableFrom(type)) type = typeof(TextEdit);
             var edit = (BaseEdit)Activator.CreateInstance(type);
             edit.SetProperties(this);
             return edit;
