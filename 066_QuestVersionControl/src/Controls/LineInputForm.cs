@@ -73,8 +73,8 @@ namespace Quest.VersionControl.Controls
             // 
             // buttonPanelControl1
             // 
-            this.buttonPanelControl1.ButtonDistance = 8D;
-            this.buttonPanelControl1.ButtonMargin = 4D;
+            this.buttonPanelControl1.ButtonDistance = 8;
+            this.buttonPanelControl1.ButtonMargin = 4;
             this.buttonPanelControl1.ButtonOkExtendedSizeOn = false;
             this.buttonPanelControl1.ButtonType = ButtonPanelType.OkCancel;
             this.buttonPanelControl1.DefaultResult = DialogResult.OK;
