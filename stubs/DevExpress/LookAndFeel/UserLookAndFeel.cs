@@ -37,8 +37,6 @@ namespace DevExpress.LookAndFeel
         {
             this.style = style; this.useWindowsXPTheme = useWindowsXPTheme; useDefault = useDefaultLookAndFeel; OnChanged();
         }
-        public void SetSkinStyle(string skinName) { this.skinName = skinName; style = LookAndFeelStyle.Skin; useDefault = false; OnChanged(); }
-        public void SetDefaultStyle() { useDefault = true; OnChanged(); }
         public void Assign(UserLookAndFeel source)
         {
             style = source.style; skinName = source.skinName; useWindowsXPTheme = source.useWindowsXPTheme; useDefault = source.useDefault; OnChanged();

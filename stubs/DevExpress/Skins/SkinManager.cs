@@ -16,13 +16,6 @@ namespace DevExpress.Skins
         public List<SkinContainer> Skins { get; } = new List<SkinContainer> { new SkinContainer(DefaultSkinName) };
 
         public static void EnableFormSkins() => AllowFormSkins = true;
-        public static void DisableFormSkins() => AllowFormSkins = false;
 
-        /// <summary>Adds skins by name (the bonus and user skin sets call this).</summary>
-        public void RegisterSkins(params string[] names)
-        {
-            foreach (var n in names)
-                if (!Skins.Exists(s => s.SkinName == n)) Skins.Add(new SkinContainer(n));
-        }
     }
 }

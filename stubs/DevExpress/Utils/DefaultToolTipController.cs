@@ -18,6 +18,5 @@ namespace DevExpress.Utils
         public void SetTitle(Control control, string title) { }
         public void SetSuperTip(Control control, SuperToolTip tip) => DefaultController.SetSuperTip(control, tip);
         public void SetAllowHtmlText(Control control, DefaultBoolean value) { }
-        public void SetToolTipIconType(Control control, ToolTipIconType value) { }
     }
 }

@@ -31,12 +31,10 @@ namespace DevExpress.Utils
         public bool ShowShadow { get; set; }
         public bool AllowHtmlText { get; set; }
         public DefaultBoolean CloseOnClick { get; set; }
-        public bool KeepWhileHovered { get; set; }
         public int InitialDelay { get => tip.InitialDelay; set => tip.InitialDelay = value; }
         public int ReshowDelay { get => tip.ReshowDelay; set => tip.ReshowDelay = value; }
         public int AutoPopDelay { get => tip.AutoPopDelay; set => tip.AutoPopDelay = value; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceTitle { get; } = new AppearanceObject();
         protected Control ActiveControl { get; private set; }
 
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
@@ -55,7 +53,6 @@ namespace DevExpress.Utils
             control.MouseLeave += (s, e) => HideHint();
         }
 
-        public void RemoveClientControl(Control control) { clients.Remove(control); }
 
         void OnClientMouseMove(Control control, Point p)
         {

@@ -45,7 +45,6 @@ namespace DevExpress.XtraEditors
         public bool IsModified { get; set; }
         public object OldEditValue { get; private set; }
         public bool EnterMoveNextControl { get; set; }
-        public bool InplaceType { get; set; }
         public DevExpress.Utils.Menu.IDXMenuManager MenuManager { get; set; }
         /// <summary>Whether the editor (its inner control) has the focus.</summary>
         public bool IsEditorActive => ContainsFocus;
@@ -213,6 +212,5 @@ namespace DevExpress.XtraEditors
 
         public virtual void SelectAll() { }
         public virtual void Reset() { EditValue = null; IsModified = false; }
-        public void SendKey(Keys key) { }
     }
 }

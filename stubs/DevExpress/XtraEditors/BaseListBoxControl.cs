@@ -112,8 +112,6 @@ namespace DevExpress.XtraEditors
 
         public object GetItem(int index) => index >= 0 && index < List.Items.Count ? List.Items[index] : null;
         public string GetItemText(int index) => List.GetItemText(GetItem(index));
-        public object GetItemValue(int index) => List.DataSource != null && !string.IsNullOrEmpty(ValueMember) ? FilterItem(GetItem(index)) : GetItem(index);
-        object FilterItem(object item) => item == null ? null : System.ComponentModel.TypeDescriptor.GetProperties(item)[ValueMember]?.GetValue(item);
         public int IndexFromPoint(Point p) => List.IndexFromPoint(p);
         public Rectangle GetItemRectangle(int index) => List.GetItemRectangle(index);
         public int FindString(string s) => List.FindString(s);

@@ -21,7 +21,6 @@ namespace DevExpress.XtraEditors
         protected override ListBoxItemCollection CreateItems() => new CheckedListBoxItemCollection();
         public new CheckedListBoxItemCollection Items => (CheckedListBoxItemCollection)base.Items;
         public bool CheckOnClick { get => Box.CheckOnClick; set => Box.CheckOnClick = value; }
-        public string CheckMember { get; set; }
 
         public event Controls.ItemCheckEventHandler ItemCheck;
         public event ItemCheckingEventHandler ItemChecking;

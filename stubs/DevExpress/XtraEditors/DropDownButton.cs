@@ -19,7 +19,6 @@ namespace DevExpress.XtraEditors
 
         public IDXDropDownControl DropDownControl { get; set; }
         public bool ActAsDropDown { get; set; }
-        public bool ShowArrowButton { get => arrow.Visible; set => arrow.Visible = value; }
         public bool IsOpened { get; private set; }
         public IDXMenuManager MenuManager { get; set; }
 

@@ -18,9 +18,6 @@ namespace DevExpress.XtraEditors
         public bool ShowCaption { get => showCaption; set { showCaption = value; PerformLayout(); Invalidate(); } }
         public Locations CaptionLocation { get; set; }
         public Image CaptionImage { get; set; }
-        public HorzAlignment CaptionImageLocation { get; set; }
-        public ImageList CaptionImageList { get; set; }
-        public int CaptionImageIndex { get; set; } = -1;
 
         [System.ComponentModel.Browsable(true)]
         public override string Text { get => base.Text; set { base.Text = value; Invalidate(); } }

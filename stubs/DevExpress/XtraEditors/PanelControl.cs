@@ -30,8 +30,6 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public new BorderStyles BorderStyle { get => borderStyle; set { borderStyle = value; Invalidate(); } }
         public Image ContentImage { get => BackgroundImage; set => BackgroundImage = value; }
-        public ContentAlignment ContentImageAlignment { get; set; }
-        public bool AllowTouchScroll { get; set; }
         public bool UseDisabledStatePainter { get; set; } = true;
 
         /// <summary>Whether the panel draws no border.</summary>

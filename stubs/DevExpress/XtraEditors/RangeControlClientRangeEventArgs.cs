@@ -8,7 +8,6 @@ namespace DevExpress.XtraEditors
         public RangeControlClientRangeEventArgs(RangeControlRange range) { Range = range; }
 
         public RangeControlRange Range { get; set; }
-        public bool InvalidateContent { get; set; }
     }
 
     public delegate void ClientRangeChangedEventHandler(object sender, RangeControlClientRangeEventArgs e);

@@ -45,8 +45,6 @@ namespace DevExpress.XtraEditors
         }
         public BorderStyles ButtonStyle { get; set; }
         public bool AllowFocus { get => Button.TabStop; set => Button.TabStop = value; }
-        public bool AllowHtmlDraw { get; set; }
-        public bool AutoWidthInLayoutControl { get; set; }
 
         /// <summary>Runs Click, and sets the form's result when the button has one.</summary>
         protected virtual void OnButtonClick()

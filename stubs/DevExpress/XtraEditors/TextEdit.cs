@@ -25,7 +25,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemTextEdit();
         public new RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)base.Properties;
 
-        public TextBox MaskBox => TextBox;
         public int SelectionStart { get => TextBox.SelectionStart; set => TextBox.SelectionStart = value; }
         public int SelectionLength { get => TextBox.SelectionLength; set => TextBox.SelectionLength = value; }
         public string SelectedText { get => TextBox.SelectedText; set => TextBox.SelectedText = value; }

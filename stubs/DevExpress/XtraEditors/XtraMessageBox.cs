@@ -5,7 +5,6 @@ namespace DevExpress.XtraEditors
 {
     public static class XtraMessageBox
     {
-        public static bool AllowCustomLookAndFeel { get; set; }
 
         public static DialogResult Show(string text) => MessageBox.Show(text);
         public static DialogResult Show(string text, string caption) => MessageBox.Show(text, caption);

@@ -15,7 +15,6 @@ namespace DevExpress.XtraLayout
         public string Name { get; set; }
         public object Tag { get; set; }
         public string Text { get => text; set { text = value ?? ""; Owner?.Relayout(); } }
-        public string CustomizationFormText { get; set; }
         public bool TextVisible { get; set; } = true;
         public Locations TextLocation { get; set; }
         public Size TextSize { get; set; }

@@ -29,7 +29,6 @@ namespace DevExpress.XtraNavBar
         public NavBarItemLink SelectedLink { get; set; }
         public int SelectedLinkIndex => SelectedLink == null ? -1 : ItemLinks.IndexOf(SelectedLink);
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceBackground { get; } = new AppearanceObject();
         public NavBarControl NavBar { get; internal set; }
 
         public NavBarItemLink AddItem() { var i = NavBar != null ? NavBar.Items.Add() : new NavBarItem(); return ItemLinks.Add(i); }

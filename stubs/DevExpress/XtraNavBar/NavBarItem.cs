@@ -14,7 +14,6 @@ namespace DevExpress.XtraNavBar
         public Image SmallImage { get; set; }
         public Image LargeImage { get; set; }
         public int SmallImageIndex { get; set; } = -1;
-        public int LargeImageIndex { get; set; } = -1;
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
         public object Tag { get; set; }

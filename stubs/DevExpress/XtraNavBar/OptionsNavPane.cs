@@ -5,8 +5,5 @@ namespace DevExpress.XtraNavBar
     {
         public int ExpandedWidth { get; set; }
         public bool ShowExpandButton { get; set; } = true;
-        public bool ShowOverflowPanel { get; set; } = true;
-        public bool ShowGroupImageInHeader { get; set; }
-        public bool ShowOverflowButton { get; set; } = true;
     }
 }

@@ -3,9 +3,7 @@ namespace DevExpress.XtraTab
 {
     public enum TabHeaderLocation { Top, Bottom, Left, Right }
     public enum TabOrientation { Default, Horizontal, Vertical }
-    public enum TabButtonShowMode { Default, Always, Never, WhenNeeded }
     public enum ClosePageButtonShowMode { Default, InAllTabPageHeaders, InActiveTabPageHeader, InTabControlHeader, InAllTabPagesAndTabControlHeader, InActiveTabPageAndTabControlHeader, InActiveTabPageHeaderAndOnMouseHover }
     public enum TabMiddleClickFiringMode { Default, MouseDown, MouseUp, None }
-    public enum TabPageImagePosition { Near, Far, Center }
     public enum TabPageChangeAction { Selecting, Selected, Deselecting, Deselected }
 }

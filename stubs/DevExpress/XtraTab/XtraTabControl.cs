@@ -34,9 +34,7 @@ namespace DevExpress.XtraTab
         public BorderStyles BorderStyle { get; set; }
         public BorderStyles BorderStylePage { get; set; }
         public TabOrientation HeaderOrientation { get; set; }
-        public TabButtonShowMode HeaderButtonsShowMode { get; set; }
         public TabMiddleClickFiringMode TabMiddleClickFiringMode { get; set; }
-        public TabPageImagePosition PageImagePosition { get; set; }
         public CustomHeaderButtonCollection CustomHeaderButtons { get; } = new CustomHeaderButtonCollection();
         public object Images { get => ImageList; set => ImageList = value as ImageList ?? (value as ImageCollection)?.ImageList; }
         public int TabPageWidth { get; set; }
@@ -88,7 +86,6 @@ namespace DevExpress.XtraTab
         public event TabPageChangingEventHandler SelectedPageChanging;
         public event EventHandler CloseButtonClick;
         public event PageEventHandler TabMiddleClick;
-        public event EventHandler HeaderButtonClick;
         public new event TabPageCancelEventHandler Selecting;
         public new event TabPageCancelEventHandler Deselecting;
 

@@ -26,8 +26,6 @@ namespace DevExpress.Utils.Menu
 
         public event EventHandler Click;
 
-        /// <summary>Raises Click as choosing the item does.</summary>
-        public virtual void GenerateClickEvent() => OnClick();
         protected virtual void OnClick() => Click?.Invoke(this, EventArgs.Empty);
 
         /// <summary>The WinForms menu item that shows this item and runs its Click.</summary>

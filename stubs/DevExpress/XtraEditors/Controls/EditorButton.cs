@@ -38,7 +38,6 @@ namespace DevExpress.XtraEditors.Controls
         public bool Visible { get => visible; set { visible = value; OnChanged(); } }
         public int Width { get; set; } = -1;
         public bool IsLeft { get; set; }
-        public bool IsDefaultButton { get; set; }
         public ImageLocation ImageLocation { get; set; }
         public Image Image { get; set; }
         public KeyShortcut Shortcut { get; set; } = KeyShortcut.Empty;

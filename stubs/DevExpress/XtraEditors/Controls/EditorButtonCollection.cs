@@ -9,11 +9,6 @@ namespace DevExpress.XtraEditors.Controls
         public event EventHandler CollectionChanged;
 
         public void AddRange(EditorButton[] buttons) { foreach (var b in buttons) Add(b); }
-        public EditorButton VisibleButton(int index)
-        {
-            foreach (var b in this) if (b.Visible && index-- == 0) return b;
-            return null;
-        }
         public int VisibleCount { get { int n = 0; foreach (var b in this) if (b.Visible) n++; return n; } }
         public void Assign(EditorButtonCollection source) { Clear(); foreach (var b in source) Add(b); }
 

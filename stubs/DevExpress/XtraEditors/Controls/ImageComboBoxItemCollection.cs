@@ -17,9 +17,5 @@ namespace DevExpress.XtraEditors.Controls
             return null;
         }
 
-        public void AddEnum(System.Type enumType)
-        {
-            foreach (var v in System.Enum.GetValues(enumType)) Add(new ImageComboBoxItem(v.ToString(), v));
-        }
     }
 }

@@ -7,7 +7,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         public bool ShowTitle { get; set; }
         public ProgressViewStyle ProgressViewStyle { get; set; }
-        public System.Windows.Forms.Orientation ProgressKind { get; set; }
         public System.Drawing.Color StartColor { get; set; }
         public System.Drawing.Color EndColor { get; set; }
     }

@@ -18,7 +18,6 @@ namespace DevExpress.XtraEditors.Repository
 
         public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
         public TextEditStyles TextEditStyle { get => textEditStyle; set { textEditStyle = value; OnPropertiesChanged(); } }
-        public BorderStyles ButtonsStyle { get; set; } = BorderStyles.Default;
 
         public event ButtonPressedEventHandler ButtonClick { add => Add(nameof(ButtonClick), value); remove => Remove(nameof(ButtonClick), value); }
         public event ButtonPressedEventHandler ButtonPressed { add => Add(nameof(ButtonPressed), value); remove => Remove(nameof(ButtonPressed), value); }

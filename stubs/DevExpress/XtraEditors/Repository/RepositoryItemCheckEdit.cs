@@ -21,15 +21,9 @@ namespace DevExpress.XtraEditors.Repository
         public object ValueGrayed { get; set; }
         public StyleIndeterminate NullStyle { get; set; }
         public HorzAlignment GlyphAlignment { get; set; }
-        public HorzAlignment GlyphVAlignment { get; set; }
         public bool AutoWidth { get; set; }
-        public bool FullFocusRect { get; set; }
         public Image PictureChecked { get; set; }
-        public Image PictureUnchecked { get; set; }
-        public Image PictureGrayed { get; set; }
         public ImageCollection Images { get; set; }
-        public int ImageIndexChecked { get; set; } = -1;
-        public int ImageIndexUnchecked { get; set; } = -1;
 
         public event EventHandler CheckedChanged { add => Add(nameof(CheckedChanged), value); remove => Remove(nameof(CheckedChanged), value); }
         public event EventHandler CheckStateChanged { add => Add(nameof(CheckStateChanged), value); remove => Remove(nameof(CheckStateChanged), value); }

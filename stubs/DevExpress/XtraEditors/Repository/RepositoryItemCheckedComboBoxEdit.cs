@@ -9,6 +9,5 @@ namespace DevExpress.XtraEditors.Repository
 
         public CheckedListBoxItemCollection Items { get; } = new CheckedListBoxItemCollection();
         public char SeparatorChar { get; set; } = ',';
-        public bool SelectAllItemVisible { get; set; } = true;
     }
 }

@@ -21,8 +21,6 @@ namespace DevExpress.XtraEditors.Repository
         public int DropDownRows { get; set; } = 7;
         public int DropDownItemHeight { get; set; }
         public bool HotTrackItems { get; set; } = true;
-        public bool UseCtrlScroll { get; set; }
-        public bool CycleOnDblClick { get; set; } = true;
 
         public event EventHandler SelectedIndexChanged { add => Add(nameof(SelectedIndexChanged), value); remove => Remove(nameof(SelectedIndexChanged), value); }
         public event EventHandler SelectedValueChanged { add => Add(nameof(SelectedValueChanged), value); remove => Remove(nameof(SelectedValueChanged), value); }

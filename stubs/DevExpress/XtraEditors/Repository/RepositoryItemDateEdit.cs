@@ -12,9 +12,7 @@ namespace DevExpress.XtraEditors.Repository
         public DefaultBoolean VistaEditTime { get; set; }
         public RepositoryItemTimeEdit VistaTimeProperties { get; } = new RepositoryItemTimeEdit();
         public bool ShowToday { get; set; } = true;
-        public bool ShowClear { get; set; } = true;
         public bool ShowWeekNumbers { get; set; }
         public DateTime NullDate { get; set; } = DateTime.MinValue;
-        public Controls.DateEditCalendarViewType VistaCalendarViewStyle { get; set; }
     }
 }

@@ -12,7 +12,6 @@ namespace DevExpress.XtraEditors.Repository
         public Color LinkColor { get; set; } = Color.Blue;
         public bool SingleClick { get; set; } = true;
         public string StartKey { get; set; }
-        public string StartLinkOnClickingEmptySpace { get; set; }
         public Image Image { get; set; }
         public ImageAlignToText ImageAlignment { get; set; }
 

@@ -4,6 +4,5 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemMRUEdit : RepositoryItemComboBox
     {
         public int MaxItemCount { get; set; } = 10;
-        public bool AllowRemoveMRUItems { get; set; } = true;
     }
 }

@@ -11,7 +11,5 @@ namespace DevExpress.XtraEditors.Repository
         public PictureSizeMode SizeMode { get => sizeMode; set { sizeMode = value; OnPropertiesChanged(); } }
         public ContentAlignment PictureAlignment { get; set; } = ContentAlignment.MiddleCenter;
         public bool ShowMenu { get; set; } = true;
-        public bool ShowZoomSubMenu { get; set; }
-        public int PictureStoreMode { get; set; }
     }
 }

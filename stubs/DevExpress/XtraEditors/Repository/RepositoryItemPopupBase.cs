@@ -19,7 +19,6 @@ namespace DevExpress.XtraEditors.Repository
         public ShowDropDown ShowDropDown { get; set; }
         public PopupBorderStyles PopupBorderStyle { get; set; }
         public Size PopupFormSize { get; set; }
-        public Size PopupFormMinSize { get; set; }
         public int ActionButtonIndex { get; set; }
         public KeyShortcut CloseUpKey { get; set; } = KeyShortcut.Empty;
 

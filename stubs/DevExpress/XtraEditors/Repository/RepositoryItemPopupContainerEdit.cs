@@ -6,7 +6,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemPopupContainerEdit : RepositoryItemPopupBase
     {
         public PopupContainerControl PopupControl { get; set; }
-        public bool CloseOnLostFocusContainer { get; set; } = true;
 
         public event QueryResultValueEventHandler QueryResultValue { add => Add(nameof(QueryResultValue), value); remove => Remove(nameof(QueryResultValue), value); }
         public event QueryDisplayTextEventHandler QueryDisplayText { add => Add(nameof(QueryDisplayText), value); remove => Remove(nameof(QueryDisplayText), value); }

@@ -10,7 +10,6 @@ namespace DevExpress.XtraEditors.ViewInfo
 
         public ButtonEditViewInfo(RepositoryItem item) : base(item) { }
 
-        public Rectangle MaskBoxRect => fMaskBoxRect;
 
         protected virtual Size CalcClientSize(Graphics g) => Size.Round(g.MeasureString(DisplayText ?? "", PaintAppearance.Font));
         protected virtual void CalcContentRect(Rectangle bounds) { fMaskBoxRect = bounds; ClientRect = bounds; }

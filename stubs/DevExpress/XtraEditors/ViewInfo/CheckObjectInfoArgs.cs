@@ -6,7 +6,6 @@ namespace DevExpress.XtraEditors.ViewInfo
     public class CheckObjectInfoArgs : DevExpress.Utils.Drawing.ObjectInfoArgs
     {
         public Rectangle GlyphRect { get; set; }
-        public Rectangle CaptionRect { get; set; }
         public System.Windows.Forms.CheckState CheckState { get; set; }
     }
 }
