@@ -8,6 +8,7 @@ using System.Threading;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.Helpers;
 using Quest.DataCompare.PL.Progress;
+using Enumerators = Quest.DataCompare.PL.Enumerators;
 
 namespace Quest.DataCompare.PLSybase
 {
