@@ -16,6 +16,7 @@ namespace DevExpress.XtraEditors
         bool updating;
         string errorText;
         static ErrorProvider errors;
+        bool disabledByProperties;
 
         public BaseEdit()
         {
@@ -152,7 +153,8 @@ namespace DevExpress.XtraEditors
             if (a.Options.UseFont) Font = a.Font;
             if (a.Options.UseBackColor) target.BackColor = a.BackColor;
             if (a.Options.UseForeColor) target.ForeColor = a.ForeColor;
-            base.Enabled = Properties.Enabled && base.Enabled;
+            if (!Properties.Enabled) { disabledByProperties |= base.Enabled; base.Enabled = false; }
+            else if (disabledByProperties) { disabledByProperties = false; base.Enabled = true; }
         }
 
         /// <summary>Adds the inner control that fills the editor and forwards its input events.</summary>
