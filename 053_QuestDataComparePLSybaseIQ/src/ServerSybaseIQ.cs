@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using iAnywhere.Data.Common;
 using iAnywhere.Data.SQLAnywhere;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.Enumerators;

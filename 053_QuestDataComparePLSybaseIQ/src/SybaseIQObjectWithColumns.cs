@@ -1,5 +1,6 @@
 using System;
 using Quest.DataCompare.PL;
+using DataCompareOptions = Quest.DataCompare.PL.DataCompareOptions;
 using Quest.DataCompare.PL.Enumerators;
 using System.Globalization;
 using System.Data.Common;
