@@ -2,16 +2,10 @@ using System;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Quest.Toad.Db;
-using Quest.Toad.Dlgs;
-using Quest.Toad.Forms;
 using Quest.Toad.Gui;
-using Quest.Toad.Gui.Cst;
 using Quest.Toad.Notification;
-using Quest.Toad.Pln;
 using Quest.Toad.Util;
-using Quest.Toad.Util.ActionBuilders;
 using Quest.Toad.Util.Internal;
-using ToadPlugin;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Controls;
 

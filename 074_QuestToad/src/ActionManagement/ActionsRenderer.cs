@@ -10,7 +10,6 @@ using Quest.Toad.Db;
 using Quest.Toad.Gui;
 using Quest.Toad.Notification;
 using Quest.Toad.Util;
-using Quest.Toad.Util.UI;
 
 namespace Quest.Toad.ActionManagement
 {

@@ -15,22 +15,18 @@ using DevExpress.XtraTreeList.Nodes;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Db;
-using Quest.Toad.Db.SchemaData;
 using Quest.Toad.DecisionPointIntegration;
 using Quest.Toad.Editor;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.Gui.CustomControls;
 using Quest.Toad.ImportExport;
 using Quest.Toad.Map;
-using Quest.Toad.Services;
 using Quest.Toad.Settings;
 using Quest.Toad.QueryBuilder;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.VersionControl;
 using Quest.Toad.WebBrowser;
-using Quest.Toad.Diagramming;
 
 #endregion
 

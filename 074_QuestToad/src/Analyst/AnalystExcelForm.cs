@@ -4,7 +4,6 @@ namespace Quest.Toad.Analyst
    using System.IO;
    using System.Web.Mail;
    using System.Windows.Forms;
-   using Quest.Toad.Analyst.ProjectManager;
    using Quest.Toad.Db;
    using Quest.Toad.Gui.Confirmations;
    using Quest.Toad.Gui.Dialogs;
@@ -12,7 +11,6 @@ namespace Quest.Toad.Analyst
    using Quest.Toad.ProjectManager;
    using Quest.Toad.Settings;
    using Quest.Toad.SupportBundle;
-   using Quest.Toad.FTP;
    using Quest.Toad.Gui;
    using Quest.Toad.Util;
    using WebBrowser;

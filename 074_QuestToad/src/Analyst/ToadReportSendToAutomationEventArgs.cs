@@ -1,15 +1,11 @@
 using System;
 
-using Quest.Lib.Serialization;
 using Quest.Toad;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.ImportExport.Writers;
 using Microsoft.Win32;
 using System.Runtime.Serialization.Formatters.Soap;
-using Quest.Toad.Newi;
-using Quest.Toad.Analyst.Generator;
 using Quest.Toad.Db;
-using Quest.Toad.Analyst.Processor;
 using System.Windows.Forms;
 using Quest.Toad.ProjectLucy;
 using Quest.Toad.Gui;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Quest.Toad.EventArg;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Notification;
 using Quest.Toad.Trl;

@@ -1,5 +1,4 @@
 using System;
-using Quest.Toad.FileFormat;
 using Quest.Toad.Trl;
 
 namespace Quest.Toad.Cache

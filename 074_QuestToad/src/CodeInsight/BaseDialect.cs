@@ -6,16 +6,13 @@ using System.Text;
 using Quest.Toad.CodeInsight;
 using Quest.Toad.Db;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Options;
 using Quest.Toad.Parser;
 using Quest.Toad.Trl;
 using Quest.Toad.Util.Iterators;
 using Quest.QP5;
 using Quest.Toad.Notification;
 using Quest.Toad.Plugin;
-using Quest.Toad.CodeInsight.Oracle;
 using System.Threading;
-using Quest.Toad.CodeInsight.SQLServer;
 using System.Xml;
 
 namespace Quest.Toad.CodeInsight {

@@ -25,8 +25,6 @@ using Quest.Toad.Notification;
 using Quest.Toad.Printing;
 using Quest.Toad.TreeList;
 using Quest.Toad.Util;
-using Quest.Toad.Util.Migration;
-using Quest.Toad.Util.Presentation;
 using Quest.Toad.WebBrowser;
 
 namespace Quest.Toad.CodeSnippets {

@@ -11,7 +11,6 @@ using System.Security.Principal;
 using Quest.Toad.Db;
 using Quest.Toad.Settings;
 using Quest.Toad.Notification;
-using Quest.Toad.Notification.OutputEventArgs;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.ConnectionManager

@@ -22,7 +22,6 @@ namespace Quest.Toad.ConnectionManager
     using Quest.Toad.Notification;
     using Quest.Toad.Printing;
     using Quest.Toad.Processing;
-    using Quest.Toad.Properties;
     using Quest.Toad.ServiceManager;
     using Quest.Toad.TreeList;
     using Quest.Toad.Trl;
@@ -41,7 +40,6 @@ namespace Quest.Toad.ConnectionManager
     using System.Windows.Forms;
     using System.Xml;
 
-    using Quest.Toad.Util.Extensions;
 
     public class ConnectionControl : BaseUserImageListControl, IConnectionEventSink, IEditControl, IEditControlOpen, IActionExtensible, IActionConnection, IConnectionControl, IUIInvocationPoint, IConnectionHierarchyEventSink
     {

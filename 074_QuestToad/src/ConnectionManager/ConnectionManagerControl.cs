@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Quest.Toad.Gui;
 using Quest.Toad.Util;
 using Quest.Toad.Settings;
-using Quest.Toad.Templates;
 using DevExpress.XtraBars;
 using System.Drawing;
 

@@ -19,36 +19,22 @@ using DevExpress.XtraTreeList.Nodes;
 using NJFLib;
 
 using Quest.Toad.ActionManagement;
-using Quest.Toad.ActionManagement.ToadActions;
 using Quest.Toad.Db;
-using Quest.Toad.DelayActions;
-using Quest.Toad.DelayActions.Interfaces;
 using Quest.Toad.Editor;
-using Quest.Toad.Editor.Sql;
 using Quest.Toad.Gui;
-using Quest.Toad.Gui.Objectspace;
 using Quest.Toad.Help;
-using Quest.Toad.Licensing;
 using Quest.Toad.Notification;
 using Quest.Toad.ObjectDetails;
 using Quest.Toad.Trl;
-using Quest.Toad.Trl.Server;
 using Quest.Toad.TreeList;
 using Quest.Toad.Util;
-using Quest.Toad.UtilityWindow;
 using Quest.Toad.WebBrowser;
-using Quest.Toad.Db.PackageObj;
 using Quest.Toad.Grid;
 using DevExpress.XtraCharts;
 using Quest.Toad.Settings;
-using Quest.Toad.Properties;
-using Quest.Toad.ToadXml;
 using System.Xml.Linq;
-using Quest.Toad.CommonTasks;
-using Quest.Toad.Gui.ViewData;
 using Quest.Toad.VersionControl;
 using System.Data.Common;
-using Quest.Toad.Version;
 
 namespace Quest.Toad.DatabaseBrowser
 {

@@ -29,18 +29,11 @@ using Quest.Toad.Trl;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Db;
-using Quest.Toad.Threading;
-using Quest.Toad.OraQuery;
 using Quest.Toad.Dov;
 using Quest.Toad.Notification;
-using Quest.Toad.Diagraming.General.General;
 
-using Quest.Toad.Dmp.Export;
 using DevExpress.XtraBars;
-using Quest.Toad.Consultant;
 using ActiproSoftware.UIStudio.Dock;
-using Quest.Toad.QueryBuilder.Export;
-using Quest.Toad.Scripting.Output;
 using Quest.Toad.Analyst;
 
 namespace Quest.Toad.DatabaseBrowser

@@ -14,16 +14,9 @@ using Quest.Toad.Db;
 using Quest.Toad.Editor;
 using System.Windows.Forms.VisualStyles;
 using System.Windows.Input;
-using Quest.Toad.Gui.BonusSkins;
 using Quest.Toad.Controls;
-using Quest.Toad.Encoder;
-using Quest.Data.DataProviders;
-using Quest.Toad.Gui.Dialog;
 using Quest.Toad.VersionControl;
-using Quest.Toad.Gui.ExpandingGrid;
-using Quest.Toad.Procedure;
 using Quest.PersistentCache;
-using Quest.Toad.Db.ParseTreeNodes;
 
 namespace Quest.Toad.DatabaseBrowser
 {

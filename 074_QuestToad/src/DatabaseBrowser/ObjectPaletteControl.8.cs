@@ -27,21 +27,15 @@ using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
 using Quest.Toad.Gui;
 using Quest.Toad.Grid;
-using Quest.Toad.Drilldown;
-using Quest.Toad.Common;
 using Quest.Toad.ObjectDetails;
 using Quest.Toad.WebBrowser;
 using Quest.Toad.Processing;
-using Quest.Toad.ApplicationDock;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Preferences;
 using Quest.Toad.Cache;
-using Quest.Toad.Explain;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Presentation;
 using Quest.Toad.Dov;
 using Quest.Toad.Db;
-using Quest.Toad.Debugging;
 using System.Reflection;
 
 namespace Quest.Toad.DatabaseBrowser

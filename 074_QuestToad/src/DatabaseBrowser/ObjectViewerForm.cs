@@ -12,8 +12,6 @@ using Quest.Toad.Db;
 using Quest.Toad.Trl;
 using Quest.Toad.Dov;
 using Quest.Toad.Util;
-using Quest.Toad.Online;
-using Quest.Toad.DbObjectEditor;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Notification;
 

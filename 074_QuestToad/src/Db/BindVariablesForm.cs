@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Quest.Toad.Controls;
 using Quest.Toad.Help;
 using Quest.Toad.Notification;
-using Quest.Toad.Properties;
 using Quest.Toad.Util.Iterators;
 using Quest.Toad.Util;
 using Quest.Toad.Plugin;

@@ -10,7 +10,6 @@ namespace Quest.Toad.Db {
 	using Quest.Toad.ExplainPlan;
 	using Quest.Toad.Exceptions;
 	using Quest.Toad.Grid;
-	using Quest.Toad.Grid.DefineAdapterForm;
 	using Quest.Toad.Gui.Confirmations;
 	using Quest.Toad.Notification;
 	using Quest.Toad.ObjectSearch;

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using System;
-using Quest.Toad.Gui.FacilityMenus;
 
 namespace Quest.Toad.Db {
 

@@ -6,7 +6,6 @@ using Quest.Toad.ActionManagement;
 using Quest.Toad.Editor;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Notification;
-using Quest.Toad.Notification.OutputEventArgs;
 using Quest.Toad.ScriptResults;
 using Quest.Toad.Util;
 using DevExpress.XtraBars;

@@ -22,7 +22,6 @@ using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.ImportExport;
 using Quest.Toad.Notification;
-using Quest.Toad.Parsing;
 using Quest.Toad.Plugin;
 using Quest.Toad.Processing;
 using Quest.Toad.Settings;

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.DatabaseBrowser;
-using Quest.Toad.Diagramming;
 using Quest.Toad.Editor;
 using Quest.Toad.Notification;
 using Quest.Toad.QueryBuilder;
 using Quest.Toad.Util;
-using Quest.Toad.Util.Extensions;
 using Quest.Toad.Util.Iterators;
 using DevExpress.XtraBars.Docking;
 

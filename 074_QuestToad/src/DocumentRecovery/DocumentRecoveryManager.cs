@@ -4,11 +4,9 @@ using System.IO;
 using System.Drawing;
 using System.Collections.Generic;
 
-using Quest.Toad.Connection;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Notification;
-using Quest.Toad.Diagramming;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.DocumentRecovery {

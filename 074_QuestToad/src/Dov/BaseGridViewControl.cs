@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Quest.Toad.Db;
 using Quest.Toad.Exceptions;
-using Quest.Toad.FormPreferences;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Grid;
@@ -18,7 +17,6 @@ using DevExpress.XtraPrintingLinks;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using Quest.Toad.FormPreferences.Dov;
 using Quest.FastData;
 using Quest.Toad.Dov;
 

@@ -2,7 +2,6 @@ using System;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Util;
 using DevExpress.XtraBars;
-using Quest.Toad.Quest.Toad.Settings;
 using Quest.Toad.Settings;
 using Quest.Toad.Notification;
 using System.Collections.Generic;

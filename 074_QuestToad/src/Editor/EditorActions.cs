@@ -10,24 +10,15 @@ using DevExpress.XtraBars;
 using ActiproSoftware.SyntaxEditor;
 
 using Quest.Toad.ActionManagement;
-using Quest.Toad.Editor.SqlParsing;
-using Quest.Toad.Editor.SyntaxAnalysis;
-using Quest.Toad.Editor.Dialog;
 using Quest.Toad.Db;
 using Quest.Toad.Cache;
 using Quest.Toad.Trl;
-using Quest.Toad.Forms;
 using Quest.Toad;
 using Quest.Toad.Gui;
 using Quest.Toad.Util;
-using Quest.Toad.Icons;
-using Quest.Toad.Queries;
 using Quest.Toad.Notification;
-using Quest.Toad.UIController;
 
 using Quest.Toad.Controls;
-using Quest.Toad.Controls.Filters;
-using Quest.TrackrMate.GUIWindow.UControl;
 using Syncfusion.XlsIO.Parser.Biff_Records;
 using Syncfusion.XlsIO;
 

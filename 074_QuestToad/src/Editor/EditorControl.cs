@@ -13,8 +13,6 @@ namespace Quest.Toad.Editor
     using Quest.Toad.CodeSnippets;
     using Quest.Toad.Controls;
     using Quest.Toad.Db;
-    using Quest.Toad.DetailsPage;
-    using Quest.Toad.Editor.Areas;
     using Quest.Toad.Editor.Commands;
     using Quest.Toad.Editor.Indicators;
     using Quest.Toad.Editor.Parsers;
@@ -23,7 +21,6 @@ namespace Quest.Toad.Editor
     using Quest.Toad.Gui.Confirmations;
     using Quest.Toad.Gui.Dialogs;
     using Quest.Toad.GlobalizedProperties;
-    using Quest.Toad.HistoryPanels;
     using Quest.Toad.ObjectDetails;
     using Quest.Toad.Parser;
     using Quest.Toad.Plugin;
@@ -41,17 +38,13 @@ namespace Quest.Toad.Editor
     using System.Linq;
     using System.Threading;
     using System.Windows.Forms;
-    using Quest.Toad.ClipboardRing;
     using Quest.Toad.Cache;
     using Quest.Toad.Notification;
-    using Quest.Toad.Utilities;
     using Quest.Toad.Map;
     using System.Diagnostics;
     using Quest.Toad.VirtualViews;
     using Quest.Toad.VirtualViews.ToadView;
-    using Quest.Toad.Util.Extensions;
     using Quest.Toad.Presentation;
-    using Quest.Toad.Options.Connections;
     using Quest.Toad.DatabaseBrowser;
     using Quest.Toad.Util;
 

@@ -13,9 +13,7 @@ using ActiproSoftware.UIStudio.Dock;
 
 using DevExpress.XtraBars;
 
-using Quest.Toad.Actions;
 using Quest.Toad.ActionManagement;
-using Quest.Toad.ClipboardRing;
 using Quest.Toad.Debugger;
 using Quest.Toad.Debugger.Trace;
 using Quest.Toad.Db;
@@ -26,9 +24,7 @@ using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Gui.DocumentGroup;
 using Quest.Toad.Notification;
-using Quest.Toad.Options;
 using Quest.Toad.Parser;
-using Quest.Toad.Properties;
 using Quest.Toad.QueryBuilder;
 using Quest.Toad.ScriptResults;
 using Quest.Toad.Trl;
@@ -36,7 +32,6 @@ using Quest.Toad.Util;
 using Quest.Toad.VersionControl.SqlScript;
 using Quest.Toad.WebBrowser;
 
-using QuestElevation;
 
 using Debug=System.Diagnostics.Debug;
 

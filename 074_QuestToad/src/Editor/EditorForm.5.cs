@@ -24,10 +24,7 @@ namespace Quest.Toad.Editor
     using Quest.Toad.Exceptions;
     using Quest.Toad.Parser;
     using Quest.Toad.Settings;
-    using Quest.Toad.SnippetEditor;
     using Quest.Toad.ActionManagement;
-    using Quest.Toad.Data;
-    using Quest.Toad.Docks;
     using Quest.Toad.Util;
     using Quest.Toad.Analyst;
     using Quest.Toad.Debugger;

@@ -3,7 +3,6 @@ using DevExpress.XtraBars;
 using Newtonsoft.Json;
 using Quest.Toad.Parser;
 using Quest.Toad.ScriptResults;
-using Quest.Toad.Serialization;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using System;

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ActiproSoftware.SyntaxEditor;
 using Quest.Toad.Util;
-using Quest.Toad.Data.Factories;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.ScriptResults;
 using Quest.Toad.Notification;

@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using Quest.Toad.Controls;
 using Quest.Toad.Db;
-using Quest.Toad.Sys;
 using Quest.Toad.Editor.Indicators;
 using Quest.Toad.Util;
 using ActiproSoftware.SyntaxEditor;
@@ -19,7 +18,6 @@ using QP5 = Quest.QP5;
 using Quest.Toad.Map;
 using Quest.Toad.Shortcuts;
 using Quest.Toad.Trl;
-using Quest.Toad.Properties;
 
 namespace Quest.Toad.Editor
 {

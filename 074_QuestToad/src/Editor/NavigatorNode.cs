@@ -3,7 +3,6 @@ using System.ComponentModel;
 
 using Quest.QP5;
 using Quest.Toad.Editor.Indicators;
-using Quest.Toad.Editor.Navigator;
 using Quest.Toad.Controls;
 using Quest.Toad.Parser;
 using Quest.Toad.Trl;

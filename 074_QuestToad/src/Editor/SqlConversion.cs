@@ -7,20 +7,11 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using Quest.Toad.Data;
-using Quest.Toad.PL.AST;
-using Quest.Toad.Elevation;
 using Quest.Toad.Exceptions;
-using Quest.Toad.ExceptionHandlers;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.Macros;
 using Quest.Toad.Notification;
-using Quest.Toad.Product;
 using Quest.Toad.Settings;
-using Quest.Toad.SyntaxHighlighting;
-using Quest.Toad.UserControls;
 using Quest.Toad.Util;
-using Quest.Toad.Parsing;
 
 namespace Quest.Toad.Editor {
     public static class SqlConversion {

@@ -9,9 +9,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using AxQExplain2;
 using DevExpress.XtraBars;
-using Quest.PerfAdvisor;
 using Quest.QP5;
 using Quest.Toad.Controls;
 using Quest.Toad.ConnectionManager;
@@ -30,7 +28,6 @@ using Quest.Toad.QueryBuilder;
 using Quest.Toad.SupportBundle;
 using Quest.Toad.Util;
 using Quest.Toad.WebBrowser;
-using Quest.Toad.Util.Extensions;
 
 namespace Quest.Toad.ExplainPlan
 {

@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Text.RegularExpressions;
 using Quest.Toad.DatabaseBrowser;
-using Quest.Toad.Doe.Widgets;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Util;
 using Quest.Toad.GlobalizedProperties;

@@ -948,88 +948,9 @@ namespace Quest.Toad.Grid
 
 		#region Components
 
-	    private ToadGridView gridView;
-        private GridControl gridControl;
-        private BarManager barManager;
-        private BarDockControl barDockControlTop;
-        private BarDockControl barDockControlBottom;
-        private BarDockControl barDockControlLeft;
-        private BarDockControl barDockControlRight;
 
 		#endregion
 
-	    private BarButtonItem bbiGridView;
-	    private BarButtonItem bbiCardView;
-        private BarSubItem bsiExport;
-        private BarButtonItem bbiOpenInTableBrowser;
-        private BarButtonItem bbiExportWizard;
-        private BarButtonItem bbiPrint;
-        private BarButtonItem bbiRowCount;
-        private BarButtonItem readAllItem;
-        private BarButtonItem bbiCopy;
-        private BarButtonItem bbiOpenInReportDesigner;
-        private BarButtonItem bbiCopyCell;
-        private BarButtonItem bbiOpenInPivotGrid;
-        private BarButtonItem bbiOpenAsChart;
-        private BarSubItem barSendTo;
-        private BarButtonItem bbiSaveToMicrosoftQuery;
-        private BarButtonItem bbiDefineFilter;
-        private BarCheckItem bciReadOnly;
-        private BarButtonItem bbiPreviewLine;
-        private BarSubItem showSubItem;
-        private BarButtonItem bbiLineNumbers;
-        private BarButtonItem bbiRowState;
-        private BarButtonItem bbiGroupPanel;
-        private BarButtonItem bbiSummaryFooterPanel;
-        private BarButtonItem bbiNavigatorPanel;
-        private BarButtonItem bbiNotNullIndicator;
-        private BarButtonItem bbiApplyToAllGrids;
-        private BarCheckItem bbiMultilineAsOneLine;
-        private BarSubItem bsiExportQuick;
-        private BarSubItem bsiExportFile;
-        private BarButtonItem bbiExportExcelFile;
-        private BarButtonItem bbiExportCsvFile;
-        private BarButtonItem bbiExportHtmlFile;
-        private BarSubItem bsiExportInstance;
-        private BarButtonItem bbiExportExcelInstance;
-        private BarButtonItem bbiExportExcelActiveCell;
-        private BarButtonItem bbiExportInstanceNew;
-        private BarSubItem bsiExportPivot;
-        private BarButtonItem bbiExportExcelPivot;
-        private BarButtonItem bbiExportExcelPivotActiveCell;
-        private BarSubItem bsiExportLink;
-        private BarButtonItem bbiExportExcelLink;
-        private BarButtonItem bbiExportExcelLinkActiveCell;
-        private BarButtonItem bbiExportExcelLinkPivot;
-        private BarButtonItem bbiExportExcelLinkActivePivotActiveCell;
-        private BarSubItem bsiExcelChart;
-        private BarButtonItem bbiExcelColumnChart;
-        private BarButtonItem bbiExcelPieChart;
-        private BarButtonItem bbiReadLobs;
-        private BarSubItem compareSubItem;
-        private BarButtonItem saveHistoryItem;
-        private BarButtonItem recallCompareItem;
-        private BarButtonItem bbiLocalStorage;
-        private BarButtonItem bbiHistogramDialog;
-        private PopupMenu editMenu;
-        private PopupMenu popupMenu;
-        private DevExpress.XtraEditors.PanelControl pnlNavigator;
-        private DevExpress.XtraEditors.DataNavigator dataNavigator;
-        private Quest.Toad.Controls.ToadLabel lblRecordCount;
-        private DevExpress.XtraEditors.PanelControl pnlRecordCount;
-        private DevExpress.XtraEditors.Repository.PersistentRepository persistentRepository;
-        private DevExpress.XtraEditors.DropDownButton editButton;
-        private DevExpress.XtraEditors.PanelControl pnlBatch;
-        private DevExpress.XtraEditors.SimpleButton btnReject;
-        private DevExpress.XtraEditors.SimpleButton btnSubmit;
-        private System.Windows.Forms.ImageList imageListIndicators;
-        private System.Windows.Forms.Timer commandUpdateTimer;
-        private BarButtonItem bbiProjectManager;
-        private BarButtonItem btnStoreData;
-        private BarButtonItem btnPublishData;
-        private BarButtonItem bbiVisualize;
-        private BarButtonItem bbiDecisionPoint;
-        private BarButtonItem bbiDataCleansing;
    
     }
 }

@@ -29,11 +29,9 @@ using DevExpress.XtraEditors.Mask;
 using Quest.Toad.Gui;
 using Quest.Toad.Util;
 using Quest.Toad.Controls;
-using Quest.Toad.Data.Providers;
 using Quest.Toad.Db;
 using Quest.Toad.Notification;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Data.Repositories;
 using Quest.FastData;
 using System.Data.SqlClient;
 

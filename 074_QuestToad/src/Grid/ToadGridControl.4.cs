@@ -28,12 +28,10 @@ using Quest.Toad.Gui.Dialogs;
 using Quest.Toad.Notification;
 using Quest.Toad.Settings;
 using Quest.Toad.ScriptResults;
-using Quest.Toad.Structured.MsSql;
 using Quest.Toad.Shortcuts;
 using Quest.Toad.Controls;
 using Quest.Toad.Util;
 using Quest.Toad.Trl;
-using Quest.Toad.Scripting;
 
 namespace Quest.Toad.Grid
 {

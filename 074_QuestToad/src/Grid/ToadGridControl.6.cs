@@ -20,7 +20,6 @@ using DevExpress.XtraGrid.Views.Grid.Drawing;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using Quest.FastData;
 using Quest.Toad.ActionManagement;
-using Quest.Toad.Configuration;
 using Quest.Toad.Controls;
 using Quest.Toad.Db;
 using Quest.Toad.Editor;
@@ -33,7 +32,6 @@ using Quest.Toad.ScriptResults;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
-using Quest.Toad.Util.Serialization;
 using DevExpress.LookAndFeel;
 
 namespace Quest.Toad.Grid

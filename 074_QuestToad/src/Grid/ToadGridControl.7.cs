@@ -27,7 +27,6 @@ using DevExpress.XtraGrid.Views.Layout;
 using Quest.FastData;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Controls;
-using Quest.Toad.Data;
 using Quest.Toad.Db;
 using Quest.Toad.Grid.Histogram;
 using Quest.Toad.Notification;

@@ -20,12 +20,9 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraPrinting;
 
 using Quest.Toad.Db;
-using Quest.Toad.Grid.Excel;
 using Quest.Toad.Controls;
 using Quest.Toad.Shortcuts;
-using Quest.Toad.Options;
 using Quest.Toad.Notification;
-using Quest.Toad.ExceptionHandling;
 using Quest.Toad.Util;
 
 using Quest.FastData;

@@ -11,14 +11,10 @@ namespace Quest.Toad.Grid {
 	using DevExpress.XtraGrid.Columns;
 	using ActiproSoftware.UIStudio.Dock;
 	using Quest.Toad.Controls;
-	using Quest.Toad.Plugin.Event;
-	using Quest.Toad.Plugin.Message;
-    using Quest.Toad.Sql;
     using Quest.Toad.Db;
     using Quest.Toad.Map;
     using Quest.Toad.Security;
     using Quest.Toad.Util;
-    using Quest.Toad.Dialog.Certification;
     using Quest.FastData;
 
 	public partial class ToadGridControl : BaseUserImageListControl, Notification.ISettingsEventSink, Notification.IConnectionEventSink, IDataSourceControl, IRepositoryHolder, Gui.IEditable {

@@ -415,7 +415,6 @@ namespace Quest.Toad.Grid
             get { return repositoryGenerator; }
         }
 
-        private bool confirmationRowDeletion = true;
         public bool ConfirmationRowDeletion
         {
             get { return confirmationRowDeletion; }

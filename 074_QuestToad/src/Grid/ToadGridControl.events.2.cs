@@ -20,34 +20,27 @@ using Quest.Toad.Controls;
 using Quest.Toad.Db;
 using Quest.Toad.Shortcuts;
 using Quest.Toad.Util;
-using Quest.Toad.Logging;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Gui.Dialogs;
-using Quest.Toad.Options.Data.Grid;
 using Debug=System.Diagnostics.Debug;
 using Font=System.Drawing.Font;
 using Rectangle=System.Drawing.Rectangle;
 using Size = System.Drawing.Size;
 using System.Threading;
 using Quest.FastData;
-using Quest.Toad.Db.Drivers;
 using Quest.Toad.Trl;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.MasterDetail;
 using Quest.Toad.ImportExport;
 using DevExpress.XtraGrid.Editors;
 using ActiproSoftware.UIStudio.Dock;
-using Quest.Toad.Gui.Menus;
 using Quest.Toad.Dov;
-using Quest.Toad.StructureEdit;
-using Quest.Toad.BlendServer;
 
 namespace Quest.Toad.Grid
 {
 	partial class ToadGridControl
 	{
-        private ActiproSoftware.UIStudio.Dock.DockManager dockManager;
 
         /// <summary>
         /// Appends the first key binding of the matching navigator shortcut to the button's

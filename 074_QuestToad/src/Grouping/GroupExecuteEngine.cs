@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Quest.FastData;
 using Quest.Toad.Db;
-using Quest.Toad.Db.Provider;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Util;
 using System.Threading;

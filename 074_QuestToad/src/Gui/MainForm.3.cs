@@ -5,23 +5,16 @@ using System.Drawing;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Db;
 using Quest.Toad.Util;
-using Quest.Toad.Shared;
 using Quest.Toad.Notification;
-using Quest.Toad.MenuStructure;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Settings;
 using PersistentCache = Quest.PersistentCache.PersistentCache;
 using DevExpress.XtraBars;
-using Quest.Toad.WindowGroups;
-using Quest.Toad.WinFormApp;
 using Quest.Toad.Map;
 using Quest.Toad.Gui.DocumentGroup;
 using System.Diagnostics;
-using Quest.Toad.Options;
-using Quest.Toad.Db.Command;
 using Quest.Toad.Analyst;
 using Quest.Toad.Plugin;
-using Quest.Toad.Activities;
 using Quest.Toad.Processing;
 using DevExpress.XtraBars.Docking2010.Views.Tabbed;
 using DevExpress.XtraBars.Docking2010.Views;
@@ -34,8 +27,6 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraEditors;
 using Quest.Toad.Editor;
 using Quest.Toad.WebBrowser;
-using Quest.Toad.ToolbarButtons;
-using Quest.Toad.Settings.Gui;
 
 namespace Quest.Toad.Gui
 {

@@ -12,35 +12,20 @@ using DevExpress.Utils.Menu;
 using DevExpress.XtraTab.Buttons;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Analyst;
-using Quest.Toad.AutoUpdate;
 using Quest.Toad.CodeSnippets;
-using Quest.Toad.Collab;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.DatabaseBrowser;
 using Quest.Toad.Db;
-using Quest.Toad.DocumentOutline;
 using Quest.Toad.Editor;
-using Quest.Toad.Export;
-using Quest.Toad.ExportImportData;
-using Quest.Toad.Favorites;
-using Quest.Toad.ForceDL;
-using Quest.Toad.Gui.Explorer;
 using Quest.Toad.Map;
 using Quest.Toad.Notification;
-using Quest.Toad.Notification.OutputEventArgs;
-using Quest.Toad.Options.Items;
 using Quest.Toad.Plugin;
-using Quest.Toad.Properties;
-using Quest.Toad.Rdbms;
-using Quest.Toad.SearchService;
 using Quest.Toad.SQLRecall;
 using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
-using Quest.Toad.Versioning;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraBars.Docking2010.Views;
-using Quest.Toad.Wiki;
 
 
 namespace Quest.Toad.Gui

@@ -14,26 +14,12 @@ using DevExpress.Utils.Menu;
 
 using Quest.Toad.Util;
 using Quest.Toad.Gui;
-using Quest.Toad.Gui.Props;
-using Quest.Toad.Gui.KeyFactory;
-using Quest.Toad.Gui.Doc;
-using Quest.Toad.Gui.Dialog;
-using Quest.Toad.Gui.Account;
-using Quest.Toad.Gui.Navigation;
 
-using CoreLicensing;
 using Quest.Toad.ActionManagement;
-using Quest.Toad.Gui.Analysis;
-using Quest.Toad.Gui.Doc.Injection;
-using Quest.Toad.Gui.Util;
 using Quest.Toad.Notification;
 
 using Quest.Toad.Db;
-using Quest.Toad.Db.Props;
-using Quest.Toad.Db.Sql;
-using Quest.Toad.Db.Env;
 
-using Quest.Toad.Gui.Snapshot;
 
 namespace Quest.Toad.Gui
 {

@@ -7,10 +7,8 @@ using Quest.Toad.Controls;
 using Quest.Toad.Gui;
 using Quest.Toad.Shortcuts;
 using Quest.Toad.Util;
-using Quest.Toad.Script;
 using Quest.Toad.Grid;
 using Quest.Toad.Settings;
-using Quest.Toad.MDIWindow;
 
 namespace Quest.Toad.Help
 {

@@ -1,7 +1,5 @@
 using System;
 using Quest.Toad.Db;
-using Quest.Toad.Db.Meta;
-using Quest.Toad.Db.Sql;
 
 namespace Quest.Toad.ImportExport
 {

@@ -15,7 +15,6 @@ using Quest.Toad.Controls;
 using Quest.Toad.Controls.Wizard;
 using Quest.Toad.Db;
 using Quest.Toad.Gui;
-using Quest.Toad.Net;
 using Quest.Toad.QueryBuilder;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;

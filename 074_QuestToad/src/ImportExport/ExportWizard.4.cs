@@ -14,8 +14,6 @@ using Quest.Toad.Db;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Filter;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.ImportExport.SqlLdr;
-using Quest.Toad.ImportExport.Test;
 using Quest.Toad.Notification;
 using Quest.Toad.Processing;
 using Quest.Toad.QueryBuilder;

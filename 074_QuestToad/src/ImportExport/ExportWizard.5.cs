@@ -7,22 +7,17 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using Toad;
 using IO = System.IO;
 using Xml = System.Xml;
 using Quest.Toad.Controls.Wizard;
 using Quest.Toad.Db;
-using Quest.Toad.Framework;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.ImportExport;
 using Quest.Toad.ImportExport.Writers;
 using Quest.Toad.Map;
-using Quest.Toad.ObjectOutline;
-using Quest.Toad.PersistenceUI;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using Quest.Toad.Export;
 
 namespace Quest.Toad.ImportExport
 {

@@ -13,7 +13,6 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.Controls;
 using Quest.Toad.Trl;
 using Quest.Toad.Controls.Wizard;
-using Quest.Toad.SharePoint;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.ImportExport

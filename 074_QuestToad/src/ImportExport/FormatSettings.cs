@@ -5,8 +5,6 @@ using System.Runtime.Serialization;
 using Quest.Toad.Db;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
-using Quest.Toad.AppObjects;
-using Quest.Toad.AppObjects.QueryResultsGrid;
 
 namespace Quest.Toad.ImportExport
 {

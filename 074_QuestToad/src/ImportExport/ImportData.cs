@@ -14,17 +14,14 @@ using System.Xml.Linq;
 using System.Threading;
 
 using Quest.Toad.Db;
-using Quest.Toad.Docking;
 using Quest.Toad.Editor;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Gui.Windows;
 using Quest.Toad.ImportExport.Readers;
 using Quest.Toad.ImportExport.Writers;
 using Quest.Toad.Trl;
 using Quest.Toad.Processing;
 using Quest.Toad.Util;
 using Quest.FastData;
-using Quest.Toad.Pipes;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Notification;
 using System.ComponentModel;

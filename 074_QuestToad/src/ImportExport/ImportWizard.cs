@@ -60,7 +60,6 @@ namespace Quest.Toad.ImportExport
         private XmlDocument _controlDoc;
         private readonly ITrl _targetTrl;
         private FormatSettings _formatSettings;
-        private string _automationOutputFile;
         private Encoding _encodingFromTemplate;
         private bool initialLoadFixedWidthPreview;
         private CreateNewTableControl newTableCtrl;

@@ -12,7 +12,6 @@ using Quest.Toad.Db;
 using Quest.Toad.Grouping;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Trl;
-using Quest.Toad.UiFramework;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Util;
 using Quest.Toad.Map;

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 
-using Quest.Toad.LocalStorage.Grouping;
 
 namespace Quest.Toad.LocalStorage
 {

@@ -7,7 +7,6 @@ using DevExpress.XtraBars;
 using Quest.Toad.Plugin;
 using Quest.Toad.Db;
 using Quest.Toad.ActionManagement;
-using Quest.Toad.Options;
 using Quest.Toad.Trl;
 using Quest.Toad.Notification;
 using Quest.Toad.Exceptions;

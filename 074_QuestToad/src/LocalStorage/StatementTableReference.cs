@@ -6,7 +6,6 @@ using System.Xml;
 using System.Configuration;
 using System.Text.RegularExpressions;
 using Quest.Toad.Db;
-using Quest.Toad.ExceptionHandling;
 using Quest.Toad.QueryBuilder;
 
 namespace Quest.Toad.LocalStorage

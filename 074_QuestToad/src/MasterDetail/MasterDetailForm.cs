@@ -26,9 +26,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid;
 using Quest.Toad.Db;
 using PresentationServices = Quest.Toad.Printing.PrintServices;
-using Quest.Toad.Trl.TargetType;
-using Quest.Toad.Notification.Events;
-using Quest.Toad.Trl.Diagram;
 using QuestFastData = Quest.FastData;
 
 namespace Quest.Toad.MasterDetail

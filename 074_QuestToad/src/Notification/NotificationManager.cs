@@ -12,13 +12,10 @@ using System.Xml;          // XmlElement
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Debugger;
 using Quest.Toad.Exceptions.Unhandled;
-using Quest.Toad.Mdi;
 using Quest.Toad.Processing;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.Gui;
-using Quest.Toad.Loader;
-using Quest.Toad.Gui.Documents;
 using Quest.Toad.Exceptions;
 
 namespace Quest.Toad.Notification {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Quest.Toad.ConnectionMonitorService;
-using Quest.Toad.GuiManagers;
-using Quest.Toad.Utilities;
 using Quest.Toad.Db;
 using System.Linq;
 using System.ComponentModel;

@@ -2,8 +2,6 @@ using System;
 
 using Quest.Toad.Grouping;
 using Quest.Toad.Util;
-using Quest.Toad.Platforms;
-using Quest.Toad.Properties;
 
 namespace Quest.Toad.ProjectLucy
 {

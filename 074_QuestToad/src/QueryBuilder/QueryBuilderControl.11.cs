@@ -8,18 +8,12 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Quest.Toad.Util;
-using Quest.Toad.Data;
-using DrawingWrapper;
-using DrawingControl;
 using Quest.Toad.Controls;
-using Quest.Toad.Properties;
-using Quest.Toad.QueryBuilder.DifferenceHighlighter;
 
 using ActiproSoftware.SyntaxEditor;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTreeList.Nodes;
 using Quest.Toad.Printing;
-using Quest.Toad.ToadQuery;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.Utils.Drawing;

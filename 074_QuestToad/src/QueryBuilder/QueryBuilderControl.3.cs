@@ -14,7 +14,6 @@ using System.Windows.Forms;
 using System.Xml;
 
 using Quest.FastData;
-using Quest.Toad.Diagramming;
 using Quest.Toad.ModelerDrawing;
 using Quest.Toad.ModelerDrawing.DrawingControls;
 using Quest.Toad.ModelerDrawing.Controls;

@@ -23,35 +23,21 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 
-using Quest.Toad.ApplicationLog;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Controls;
-using Quest.Toad.Data;
-using Quest.Toad.Data.Schema;
-using Quest.Toad.Data.Parsing.Entity;
 using Quest.Toad.Editor;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Gui;
-using Quest.Toad.Gui.Actions;
 using Quest.Toad.Help;
 using Quest.Toad.ModelerDrawing.DrawingControls;
 using Quest.Toad.Notification;
 using Quest.Toad.ObjectDetails;
-using Quest.Toad.Profiler;
 using Quest.Toad.Trl;
-using Quest.Toad.Trl.Referenced;
 using Quest.Toad.Util;
-using Quest.Toad.Vcs;
-using Quest.Toad.Cartridge;
 using Quest.Toad.Gui.Confirmations;
 
 using DevExpress.XtraCharts.Native;
-using Quest.Toad.ParsingEngine;
 using Quest.Toad.DatabaseBrowser;
-using Quest.Toad.Gui.OutputGrid;
-using Quest.Toad.ConnectionProvider;
-using Quest.Toad.QueryBuilder.Controls;
-using Quest.Toad.Storing;
 
 namespace Quest.Toad.QueryBuilder {
 #region QueryBuilderControl

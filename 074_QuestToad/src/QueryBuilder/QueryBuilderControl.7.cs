@@ -19,21 +19,18 @@ using Quest.Toad;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Controls;
 using Quest.Toad.Db;
-using Quest.Toad.Edit;
 using Quest.Toad.Editor;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.ModelerDrawing.DrawingControls;
 using Quest.Toad.Notification;
-using Quest.Toad.OporDll;
 using Quest.Toad.Parser;
 using Quest.Toad.Plugin;
 using Quest.Toad.QueryBuilder;
 using Quest.Toad.Settings;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using Quest.Toad.Windows;
 using Quest.Toad.Util.Iterators;
 namespace Quest.Toad.QueryBuilder
 {

@@ -11,20 +11,16 @@ using Quest.QP5;
 using Quest.Toad.Controls;
 using Quest.Toad.DatabaseBrowser;
 using Quest.Toad.Trl;
-using Quest.Toad.QueryBuilder.Utils;
 using Quest.Toad.Db;
 using Quest.Toad.Parser;
 using Quest.Toad.ModelerDrawing.DrawingControls;
 using Quest.Toad.Editor;
 using Quest.Toad.Util;
-using Quest.Toad.ErrorHandling;
-using Quest.Toad.Editor.Actipro;
 using Quest.Toad.Notification;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
-using Quest.Toad.QueryBuilder.Scripts;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraGrid.Views.Grid;
 
@@ -67,7 +63,6 @@ namespace Quest.Toad.QueryBuilder
 
         #region Schema
 
-        private string selectedDatabase;
 
         ///<summary>
         ///Which of the possible catalogs to the connection to get the tables from.
@@ -152,7 +147,6 @@ namespace Quest.Toad.QueryBuilder
 
         #region ParentColumn
 
-        private ColumnObject parentColumn;
 
         ///<summary>
         ///When the control is used in the Predicate submodel
@@ -190,7 +184,6 @@ namespace Quest.Toad.QueryBuilder
         [Browsable(false)]
         public TableObject ParentTable { get; set; }
 
-        private string parentColumnName;
 
         ///<summary>
         ///When the control is used as a submodel to another control
@@ -210,7 +203,6 @@ namespace Quest.Toad.QueryBuilder
             get { return parentColumnName; }
         }
 
-        private QueryBuilderControl parentModel;
 
         ///<summary>
         ///When the control is used as a submodel to another control
@@ -242,7 +234,6 @@ namespace Quest.Toad.QueryBuilder
             return SqlBuilder.GetEngine(connection);
         }
 
-        private SubqueryType subQueryType;
 
         ///<summary>
         ///Tells if the model is a subquery model.
@@ -273,7 +264,6 @@ namespace Quest.Toad.QueryBuilder
             get { return diagramControl; }
         }
 
-        private String subQueryCondition;
 
         ///<summary>
         ///The condition operand used in the Predicate.
@@ -497,7 +487,6 @@ namespace Quest.Toad.QueryBuilder
             }
         }
 
-        private bool ansiJoins;
 
         /// <summary>
         /// Indicates which style needs to be used when creating the SQL statement.

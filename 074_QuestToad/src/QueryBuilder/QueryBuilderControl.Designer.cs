@@ -1,5 +1,4 @@
 using System;
-using Quest.Toad.Util.Query;
 namespace Quest.Toad.QueryBuilder
 {
     partial class QueryBuilderControl
@@ -7,126 +6,10 @@ namespace Quest.Toad.QueryBuilder
         /// <summary>
         /// Required designer variable.
         /// </summary>
-        private System.ComponentModel.IContainer components;
 
-        private GridControlCriteria gridControlCriteria;
-        private System.Data.DataTable dataTableCriteria;
-        private System.Data.DataColumn dataColumnCriteria;
-        private DevExpress.XtraBars.BarManager barManager;
-        private DevExpress.XtraBars.BarDockControl barDockControlTop;
-        private DevExpress.XtraBars.BarDockControl barDockControlBottom;
-        private DevExpress.XtraBars.BarDockControl barDockControlLeft;
-        private DevExpress.XtraBars.BarDockControl barDockControlRight;
-        private DevExpress.XtraEditors.Repository.PersistentRepository persistentRepository;
-        private DevExpress.XtraEditors.Repository.RepositoryItemTextEdit repositoryItemTextEdit;
-        private DevExpress.XtraEditors.Repository.RepositoryItemComboBox repositoryItemAggregateFunction;
-        private DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit repositoryItemButtonEditWhereCondition;
-        private DevExpress.XtraEditors.Repository.RepositoryItemRadioGroup repositoryItemSort;
-        private DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit repositoryItemGroup;
-        private DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit repositoryItemVisible;
-        private DevExpress.XtraEditors.Repository.RepositoryItemTextEdit repositoryItemTextEditTableAlias;
-        private DevExpress.XtraEditors.Repository.RepositoryItemTextEdit repositoryItemTextEditReadOnly;
-        private DevExpress.XtraEditors.Repository.RepositoryItemPopupContainerEdit repositoryItemButtonEditWhereConditionReadOnly;
-        private DevExpress.XtraEditors.Repository.RepositoryItemComboBox repositoryItemAggregateFunctionReadOnly;
-        private DevExpress.XtraEditors.Repository.RepositoryItemRadioGroup repositoryItemSortReadOnly;
-        private DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit repositoryItemGroupReadOnly;
-        private DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit repositoryItemVisibleReadOnly;
-        private DevExpress.XtraEditors.Repository.RepositoryItemTextEdit repositoryItemTextEditReadOnlyDisabled;
-        private DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit repositoryItemButtonEditGlobalClause;
-        private DevExpress.XtraEditors.Repository.RepositoryItem repositoryItemHidden;
-        private DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit repositoryItemButtonEditGlobalWhereClause;
-        private DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit repositoryItemButtonEditGlobalHavingClause;
-        private DevExpress.XtraEditors.Repository.RepositoryItemComboBox repositoryItemComboBoxSort;
-        private DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit repositoryItemButtonEditFieldColumnDisabled;
-        private DevExpress.XtraBars.BarButtonItem menuItemExecute;
-        private DevExpress.XtraBars.BarButtonItem menuItemAddSubquery;
-        private DevExpress.XtraGrid.Views.Grid.GridView gridViewCriteria;
-        private DevExpress.XtraGrid.Columns.GridColumn gridColumnField;
-        private Quest.Toad.ModelerDrawing.DrawingControls.DiagramControl diagramControl;
-        private DevExpress.XtraBars.BarButtonItem menuItemEditor;
-        private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
-        private DevExpress.XtraEditors.CheckEdit cbxDistinct;
-        private System.Windows.Forms.FlowLayoutPanel pnlTOPKeyword;
-        private Quest.Toad.Controls.ToadLabel lblTOPKeyword;
-        private Quest.Toad.Controls.ToadSpinEdit spinEditTOPKeyword;
-        private DevExpress.XtraBars.BarButtonItem menuItemArrange;
-        private DevExpress.XtraBars.BarButtonItem menuItemCalculateFields;
-        private System.Data.DataSet dataSetCriteria;
-        private System.Data.DataTable dataTableTrl;
-        private System.Data.DataColumn dataColumnID;
-        private System.Data.DataColumn dataColumnTrl;
-        private System.Data.DataColumn dataColumnSubquery;
-        private System.Data.DataTable dataTableVisibleIndex;
-        private System.Data.DataColumn dataColumnColumnName;
-        private System.Data.DataColumn dataColumnVisibleIndex;
-        private System.Data.DataColumn dataColumnWidth;
-        private DevExpress.XtraEditors.CheckEdit cbxPercent;
-        private System.Data.DataTable dataTableNotes;
-        private System.Data.DataColumn dataColumnNotesId;
-        private System.Data.DataColumn dataColumnNotesNotes;
-        private DevExpress.XtraBars.BarButtonItem menuItemDiagramNotes;
-        private System.Data.DataTable dataTableConnections;
-        private System.Data.DataColumn dataColumnConnection;
-        private DevExpress.XtraBars.BarButtonItem menuItemOptions;
-        private System.Data.DataColumn dataColumnXml;
-        private DevExpress.XtraBars.BarButtonItem menuItemDiagramRemoveNotes;
-        private DevExpress.XtraBars.BarButtonItem barButtonItemGlobalWhereClause;
-        private DevExpress.XtraBars.BarButtonItem barButtonItemGlobalHavingClause;
-        private System.Windows.Forms.ContextMenu contextMenuColumnObject;
-        private System.Windows.Forms.MenuItem menuItemAddToOutput;
-        private System.Windows.Forms.MenuItem menuItemWhereCondition;
-        private System.Windows.Forms.MenuItem menuItemGroupBy;
-        private System.Windows.Forms.MenuItem menuItemHavingCondition;
-        private DevExpress.XtraEditors.Repository.RepositoryItemPopupContainerEdit repositoryItemWhereCondition;
-        private System.Windows.Forms.Timer timerAddTrls;
-        private System.Windows.Forms.ContextMenu contextMenuSubQueryObject;
-        private System.Windows.Forms.MenuItem menuItemSubQueryExecute;
-        private System.Windows.Forms.MenuItem menuItemSubQueryOpenInEditor;
-        private System.Windows.Forms.MenuItem menuItemSubQueryArrangeTables;
-        private System.Windows.Forms.MenuItem menuItemSubQueryCalculatedFields;
-        private System.Windows.Forms.MenuItem menuItemDeleteSubQuery;
-        private DevExpress.XtraBars.PopupMenu contextMenuDiagramControl;
-        private DevExpress.XtraBars.BarButtonItem barButtonItem1;
-        private System.Windows.Forms.MenuItem menuItemOrCondition;
-        private DevExpress.XtraBars.BarButtonItem barButtonItemRefreshObjects;
-        private System.Windows.Forms.MenuItem menuItemVisible;
-        private System.Windows.Forms.MenuItem menuItemRefreshObject;
-        private System.Windows.Forms.MenuItem mnDeleteFromOutput;
-        private DevExpress.XtraBars.BarButtonItem barButtonItemAddGroupBy;
-        private System.Windows.Forms.ContextMenu contextMenuRelation;
-        private System.Windows.Forms.MenuItem menuItemRelationNotes;
-        private System.Windows.Forms.MenuItem menuItemRelationRemoveNotes;
-        private System.Windows.Forms.MenuItem menuItemFindLookup;
 
-        private ActiproSoftware.UIStudio.Dock.DockManager dockManager;
 
-        private System.Windows.Forms.MenuItem menuItemFindLookupRemove;
-        private ActiproSoftware.UIStudio.Dock.ToolWindow toolWindowDiagram;
-        private ActiproSoftware.UIStudio.Dock.ToolWindowContainer toolWindowContainer2;
-        private ActiproSoftware.UIStudio.Dock.ToolWindow toolWindowGeneratedQuery;
-        private ActiproSoftware.UIStudio.Dock.ToolWindow toolWindowResults;
-        private DevExpress.XtraBars.BarButtonItem CancelQueryButton;
-        private DevExpress.XtraBars.BarButtonItem ANSIJoinToggle;
-        private DevExpress.XtraBars.BarButtonItem ExplainButton;
-        private DevExpress.XtraEditors.PanelControl panelMode;
-        private DevExpress.XtraBars.BarButtonItem AutoSizeButton;
 
-        private NJFLib.Controls.CollapsibleSplitter collapsibleSplitter1;
-        private System.Windows.Forms.Panel panelCriteria;
-        private System.Windows.Forms.MenuItem menuItem1;
-        private DevExpress.XtraBars.BarButtonItem bbiAddVirtualView;
-        private System.Windows.Forms.ContextMenu contextMenuGlobalWhereClause;
-        private System.Windows.Forms.MenuItem menuItemEditWhereClause;
-        private System.Windows.Forms.MenuItem menuItem5;
-        private DevExpress.XtraEditors.PanelControl pnlDifferenceHighlighting;
-        private DevExpress.XtraEditors.PanelControl pnlCharLegend;
-        private DevExpress.XtraEditors.PanelControl pnlModLegend;
-        private DevExpress.XtraEditors.PanelControl pnlInsLegend;
-        private System.Data.DataColumn dataColumnOrderColumnName;
-        private System.Data.DataColumn dataColumnOrderName;
-        private System.Data.DataTable dataTableOrderBy;
-        private System.Data.DataColumn dataColumnOrder;
-        private System.Windows.Forms.Timer execution_timer;
 
         private void InitializeComponent()
 

@@ -26,7 +26,6 @@ using Quest.Toad.Map;
 using Quest.Toad.Printing;
 using Quest.Toad.Grid;
 using Quest.Toad.Db;
-using Quest.Toad.ClipboardRing;
 using Quest.Toad.VirtualViews;
 
 namespace Quest.Toad.SQLRecall

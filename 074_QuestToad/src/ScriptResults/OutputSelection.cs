@@ -1,5 +1,3 @@
-using Quest.Toad.Dialogs;
-using Quest.Toad.Forms;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.ScriptResults

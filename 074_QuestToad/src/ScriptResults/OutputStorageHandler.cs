@@ -9,7 +9,6 @@ using System.Threading;
 using System.Web;
 
 using Quest.FastData;
-using Quest.Toad.Scripting;
 using Quest.Toad.Util;
 using Quest.Toad.Db;
 using Quest.Toad.Notification;

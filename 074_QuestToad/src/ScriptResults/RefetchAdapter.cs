@@ -8,7 +8,6 @@ using Quest.Toad.Db;
 using Quest.Toad.Grid;
 using Quest.Toad.Editor;
 using Quest.Toad.Parser;
-using Quest.Toad.Scripting;
 using Quest.Toad.Util;
 using Quest.Toad.Gui.Confirmations;
 

@@ -1,5 +1,4 @@
 using Quest.Toad.Db;
-using Quest.Toad.Security.CellSecurityObjects;
 
 namespace Quest.Toad.Security
 {

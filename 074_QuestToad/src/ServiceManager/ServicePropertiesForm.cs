@@ -7,7 +7,6 @@ using System.Xml;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 using NJFLib.Controls;
-using Quest.Toad.Connection;
 using Quest.Toad.Controls;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Grouping;

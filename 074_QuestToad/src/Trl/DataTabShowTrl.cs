@@ -8,7 +8,6 @@ using Quest.Toad.Cache;
 using Quest.Toad.Db;
 using Quest.Toad.Dov;
 using Quest.Toad.Filter;
-using Quest.Toad.Parsing;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.Trl

@@ -8,16 +8,12 @@ using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Cache;
-using Quest.Toad.CommandLine;
 using Quest.Toad.Db;
 using Quest.Toad.DatabaseBrowser;
 using Quest.Toad.Dov;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Plugins;
-using Quest.Toad.Scripting;
 using Quest.Toad.Settings;
 using Quest.Toad.Trl;
-using Quest.Toad.Trl.Deploy;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.Trl {

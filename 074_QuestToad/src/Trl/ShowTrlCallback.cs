@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using Quest.Toad.Services;
-using Quest.Toad.Forms;
 
 namespace Quest.Toad.Trl
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Quest.Toad.Trl.Notification;
 using Quest.Toad.Db;
 using Quest.FastData;
 

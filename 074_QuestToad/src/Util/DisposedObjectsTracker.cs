@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using Quest.Toad.Menus;
 using System.Data.OleDb;
 
 namespace Quest.Toad.Util

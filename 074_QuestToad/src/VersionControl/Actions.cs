@@ -14,7 +14,6 @@ using Quest.Toad.Db;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.Gui.Lists;
 using Quest.Toad.Processing;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;

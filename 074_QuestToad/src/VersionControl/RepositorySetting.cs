@@ -11,7 +11,6 @@ using Quest.Toad.Notification;
 using Quest.Toad.Processing;
 using Quest.Toad.Settings;
 using Quest.Toad.Trl;
-using Quest.Toad.Trl.Notification;
 using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
 using Quest.VersionControl.Common;

@@ -1,7 +1,6 @@
 using System;
 using Quest.Toad.Trl;
 using Quest.VersionControl.Common;
-using Quest.Toad.Repository;
 
 namespace Quest.Toad.VersionControl
 {

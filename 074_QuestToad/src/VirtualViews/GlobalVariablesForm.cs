@@ -7,7 +7,6 @@ using Quest.Toad.Controls;
 using Quest.Toad.Db;
 using Quest.Toad.Gui;
 using Quest.Toad.Help;
-using Quest.Toad.Properties;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.VirtualViews

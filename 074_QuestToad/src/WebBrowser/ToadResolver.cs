@@ -21,7 +21,6 @@ using Quest.Toad.Plugin;
 using Quest.Toad.Settings;
 using Quest.Toad.SupportBundle;
 using Quest.Toad.Util;
-using Quest.Toad.WindowsManagement;
 using Quest.Toad.WebBrowser;
 
 using System.Web;

@@ -3,9 +3,6 @@ using System.IO;
 using Quest.Toad.Db;
 using Quest.Toad.Dov;
 using Quest.Toad.Gui;
-using Quest.Toad.Intl;
-using Quest.Toad.Reporting;
-using Quest.Toad.Stats;
 using Quest.Toad.Trl;
 using Quest.Toad.VersionControl;
 

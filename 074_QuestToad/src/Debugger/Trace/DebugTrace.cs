@@ -12,11 +12,8 @@ using Quest.Toad.Gui;
 using Quest.Toad.Processing;
 using Quest.Toad.Trl;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Parsing;
 using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
-using Quest.Toad.Util.PlSql;
-using Quest.Toad.Debugger.Code;
 
 namespace Quest.Toad.Debugger.Trace
 {

@@ -7,7 +7,6 @@ using DevExpress.XtraBars;
 using Quest.Toad.DatabaseBrowser;
 using Quest.Toad.Notification;
 using System.ComponentModel.Design;
-using Quest.Toad.Formatting;
 
 namespace Quest.Toad.Doe.Base
 {

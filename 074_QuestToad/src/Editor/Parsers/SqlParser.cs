@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using Quest.QP5;
-using Quest.Toad.Extension;
 using Quest.Toad.Parser;
 using Quest.Toad.Editor;
 using Quest.Toad.Notification;

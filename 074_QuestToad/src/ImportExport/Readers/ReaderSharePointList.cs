@@ -2,7 +2,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.IO;
 using Microsoft.SharePoint.Client;
-using Quest.Lib.DataProvider.SharePoint;
 using Quest.Toad.Db;
 using Quest.Toad.Util;
 using Quest.FastData;

@@ -14,7 +14,6 @@ using System.IO;
 using System.Threading;
 using Quest.Toad.Trl;
 using Quest.FastData;
-using Toad;
 
 namespace Quest.Toad.ImportExport.Writers
 {

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Threading;
 using Quest.FastData;
 using Quest.Toad.Db;
-using Quest.Toad.Extensions;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
@@ -14,7 +13,6 @@ using Quest.Toad.Processing;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Util;
 using Quest.Toad.Trl;
-using Quest.Toad.Extensions.LinqEx;
 
 namespace Quest.Toad.ImportExport.Writers
 {

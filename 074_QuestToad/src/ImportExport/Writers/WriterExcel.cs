@@ -14,8 +14,6 @@ using Quest.FastData;
 using Quest.Toad.Db;
 using Quest.Toad.Grid;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.Grid.Settings;
-using Quest.Toad.ImportExport.Forms;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Syncfusion.XlsIO;

@@ -10,10 +10,7 @@ using DevExpress.XtraEditors;
 
 using Microsoft.SharePoint.Client;
 
-using Quest.Toad.FileViews;
 using Quest.Toad.Trl;
-using Quest.Toad.Runtime;
-using Quest.Toad.SharePoint;
 using Quest.Toad.Util;
 
 using ToadCoreResources = Quest.Toad.Properties.Resources;

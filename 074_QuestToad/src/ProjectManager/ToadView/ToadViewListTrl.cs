@@ -1,10 +1,6 @@
-using Quest.Toad.Data;
 using Quest.Toad.Db;
-using Quest.Toad.Shared;
 using Quest.Toad.Trl;
-using Quest.Toad.ObjectManager;
 using Quest.Toad.Controls;
-using Quest.Toad.Data.Schema;
 
 namespace Quest.Toad.ProjectManager.ToadView
 {

@@ -1,6 +1,5 @@
 using System;
 using Quest.Toad.Db;
-using Quest.Toad.Projects.PersistentObjects;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 

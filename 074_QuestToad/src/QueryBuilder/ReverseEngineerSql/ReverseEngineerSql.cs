@@ -19,7 +19,6 @@ using Quest.Toad.Editor.Indicators;
 using Quest.Toad.Parser;
 using Quest.Toad.Editor.Parsers;
 using Quest.Toad.ConnectionManager;
-using Quest.Toad.Sql;
 using Quest.QP5;
 using Quest.Toad.Grouping;
 using Quest.PersistentCache;

@@ -4,12 +4,10 @@ namespace Quest.Toad.Tests.CodeCompletion
     using System.Collections.Generic;
     using System.Windows.Forms;
     using ActiproSoftware.SyntaxEditor;
-    using Quest.Toad.Ccs;
     using Quest.Toad.CodeInsight;
     using Quest.Toad.ConnectionManager;
     using DevExpress.XtraBars;
     using Quest.Toad.Util;
-    using Quest.Toad.Language;
 
     /// <summary>
     /// Assist in running CodeCompletionTest

@@ -17,9 +17,6 @@ using Quest.Toad.Trl;
 using DevExpress.XtraEditors.Controls;
 using Quest.VersionControl.Common;
 using Quest.Toad.Util;
-using Quest.Toad.VersionControl.ConfigurationControl;
-using Quest.Toad.VersionControl.AdvancedOptions;
-using Quest.Toad.VersionControl.AddToVC;
 using Quest.Toad.Util.Iterators;
 
 namespace Quest.Toad.VersionControl.SetupWizard

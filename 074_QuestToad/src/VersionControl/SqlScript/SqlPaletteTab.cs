@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using Quest.Toad.ActionTrl;
 using Quest.Toad.DatabaseBrowser;
 using Quest.Toad.TreeList;
 using Quest.Toad.Trl;

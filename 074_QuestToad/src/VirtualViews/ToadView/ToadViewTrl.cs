@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using Quest.Toad.Trl;
 using Quest.Toad.Db;
-using Quest.Toad.Properties;
 using Quest.Toad.Util;
 using Quest.Toad.Controls;
 
