@@ -125,18 +125,6 @@ namespace ActiproSoftware.UIStudio.Docking
     {
     }
 }
-namespace ActiproSoftware.WinUICore.Commands
-{
-    internal class NamespaceHolder
-    {
-    }
-}
-namespace ActiproSoftware.WinUICore.Input
-{
-    internal class NamespaceHolder
-    {
-    }
-}
 namespace ActiproSoftware.Windows
 {
     internal class NamespaceHolder

@@ -5,12 +5,6 @@ using System.Windows.Forms;
 
 namespace ActiproSoftware.WinUICore
 {
-    public enum ScrollBarType
-    {
-        Default,
-        Flat
-    }
-
     /// <summary>A scroll bar of either orientation over the WinForms scroll bars.</summary>
     public class ScrollBar : Control
     {
@@ -53,15 +47,5 @@ namespace ActiproSoftware.WinUICore
         public int LargeChange { get { return bar.LargeChange; } set { bar.LargeChange = value; } }
         public int Value { get { return bar.Value; } set { bar.Value = Math.Max(bar.Minimum, Math.Min(bar.Maximum, value)); } }
         public event EventHandler ValueChanged;
-    }
-
-    public class CommandLink
-    {
-        public Keys Keys { get; set; }
-        public object Command { get; set; }
-    }
-
-    public class CommandLinkCollection : List<CommandLink>
-    {
     }
 }

@@ -10,6 +10,10 @@ namespace ActiproSoftware.SyntaxEditor.Commands
             View = view;
         }
 
+        public EditCommandContext(Selection selection, bool inMacro) : this(selection.View)
+        {
+        }
+
         public EditorView View { get; private set; }
         public SyntaxEditor SyntaxEditor { get { return View.SyntaxEditor; } }
         public Selection Selection { get { return View.Selection; } }

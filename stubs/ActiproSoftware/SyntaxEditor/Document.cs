@@ -121,6 +121,31 @@ namespace ActiproSoftware.SyntaxEditor
             return true;
         }
 
+        public UndoRedo UndoRedo { get { return new UndoRedo(this); } }
+        public int TabSize { get; set; } = 4;
+        public bool AutoConvertTabsToSpaces { get; set; }
+
+        public void AppendText(string value)
+        {
+            InsertText(DocumentModificationType.Normal, text.Length, value);
+        }
+
+        public string GetTokenText(IToken token)
+        {
+            return GetSubstring(token.StartOffset, token.Length);
+        }
+
+        /// <summary>The range of the word (identifier or number token) at the offset.</summary>
+        public TextRange GetWordTextRange(int offset)
+        {
+            IToken t = Tokens.GetTokenAtOffset(Math.Max(0, offset));
+            return t.TextRange;
+        }
+
+        public void Dispose()
+        {
+        }
+
         public string GetSubstring(int offset, int length)
         {
             offset = Math.Max(0, Math.Min(offset, text.Length));
@@ -186,6 +211,29 @@ namespace ActiproSoftware.SyntaxEditor
         }
     }
 
+    public class UndoRedo
+    {
+        private readonly Document document;
+
+        internal UndoRedo(Document document)
+        {
+            this.document = document;
+        }
+
+        public bool CanUndo { get { return document.UndoStack.Count > 0; } }
+        public bool CanRedo { get { return document.RedoStack.Count > 0; } }
+
+        public void Undo()
+        {
+            document.Undo();
+        }
+
+        public void Redo()
+        {
+            document.Redo();
+        }
+    }
+
     public struct DocumentPosition
     {
         public DocumentPosition(int line, int character)
@@ -222,6 +270,26 @@ namespace ActiproSoftware.SyntaxEditor
         public bool Contains(int offset)
         {
             return offset >= FirstOffset && offset < LastOffset;
+        }
+
+        public static bool operator ==(TextRange a, TextRange b)
+        {
+            return a.StartOffset == b.StartOffset && a.EndOffset == b.EndOffset;
+        }
+
+        public static bool operator !=(TextRange a, TextRange b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is TextRange && this == (TextRange)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return StartOffset * 31 + EndOffset;
         }
 
         public bool OverlapsWith(TextRange range)
@@ -265,9 +333,11 @@ namespace ActiproSoftware.SyntaxEditor
     public class DocumentLineCollection : IEnumerable
     {
         private readonly List<DocumentLine> lines = new List<DocumentLine>();
+        private readonly Document document;
 
         internal DocumentLineCollection(Document document)
         {
+            this.document = document;
             string t = document.Text;
             int start = 0;
             for (int i = 0; i <= t.Length; i++)
@@ -289,6 +359,15 @@ namespace ActiproSoftware.SyntaxEditor
 
         public int Count { get { return lines.Count; } }
         public DocumentLine this[int index] { get { return lines[index]; } }
+
+        /// <summary>Deletes the line with its line end.</summary>
+        public void RemoveAt(int index)
+        {
+            DocumentLine line = lines[index];
+            int end = index + 1 < lines.Count ? lines[index + 1].StartOffset : line.EndOffset;
+            int start = index + 1 < lines.Count || index == 0 ? line.StartOffset : lines[index - 1].EndOffset;
+            document.DeleteText(DocumentModificationType.Normal, start, end - start);
+        }
 
         /// <summary>The index of the line holding the offset.</summary>
         public int IndexOf(int offset)

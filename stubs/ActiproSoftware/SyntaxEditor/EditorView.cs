@@ -70,6 +70,14 @@ namespace ActiproSoftware.SyntaxEditor
             ScrollToCaret();
         }
 
+        public void EnsureVisible(int offset)
+        {
+            int keep = Box.SelectionStart, length = Box.SelectionLength;
+            Box.Select(offset, 0);
+            Box.ScrollToCaret();
+            Box.Select(keep, length);
+        }
+
         public void ScrollToCaret()
         {
             Box.ScrollToCaret();
@@ -187,6 +195,7 @@ namespace ActiproSoftware.SyntaxEditor
         }
 
         private TextBoxBase Box { get { return view.Box; } }
+        public EditorView View { get { return view; } }
         public int StartOffset { get { return Box.SelectionStart; } }
         public int EndOffset { get { return Box.SelectionStart + Box.SelectionLength; } }
         public int FirstOffset { get { return StartOffset; } }
@@ -279,6 +288,7 @@ namespace ActiproSoftware.SyntaxEditor
         public int DocumentLineIndex { get; private set; }
         public int StartOffset { get; private set; }
         public int EndOffset { get; private set; }
+        public int Length { get { return EndOffset - StartOffset; } }
     }
 
     public class DisplayLineCollection : IEnumerable

@@ -94,6 +94,7 @@ namespace ActiproSoftware.SyntaxEditor
         public EditorView View { get; private set; }
         public int Offset { get; private set; }
         public DocumentLine DocumentLine { get; private set; }
+        public int DisplayLineIndex { get { return DocumentLine.Index; } }
         public IToken Token { get { return View.SyntaxEditor.Document.Tokens.GetTokenAtOffset(Offset); } }
     }
 
@@ -189,7 +190,8 @@ namespace ActiproSoftware.SyntaxEditor
     public enum PasteDragDropSource
     {
         PasteComplete,
-        DragDrop
+        DragDropTest,
+        DragDropOperation
     }
 
     public enum DocumentModificationType
@@ -198,6 +200,7 @@ namespace ActiproSoftware.SyntaxEditor
         Typing,
         Undoable,
         Ignore,
+        Insert,
         Formatting,
         DragDrop
     }
@@ -223,6 +226,14 @@ namespace ActiproSoftware.SyntaxEditor
         CarriageReturnNewline,
         Newline,
         CarriageReturn
+    }
+
+    public enum ScrollBarType
+    {
+        None,
+        Horizontal,
+        Vertical,
+        Both
     }
 
     public enum LocationToPositionAlgorithm
@@ -282,7 +293,8 @@ namespace ActiproSoftware.SyntaxEditor
 
     public enum MacroRecordingState
     {
-        Stopped,
+        Inactive,
+        Stopped = Inactive,
         Recording,
         Paused
     }

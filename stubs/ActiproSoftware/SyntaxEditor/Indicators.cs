@@ -29,6 +29,10 @@ namespace ActiproSoftware.SyntaxEditor
 
     public class SpanIndicator : Indicator
     {
+        protected SpanIndicator() : this(null, 0)
+        {
+        }
+
         public SpanIndicator(string name) : this(name, 0)
         {
         }
@@ -63,7 +67,11 @@ namespace ActiproSoftware.SyntaxEditor
 
     public class BreakpointSpanIndicator : HighlightingStyleSpanIndicator
     {
-        public BreakpointSpanIndicator() : base("Breakpoint", 100, new HighlightingStyle("Breakpoint", "Breakpoint", Color.White, Color.FromArgb(150, 58, 70)))
+        public BreakpointSpanIndicator() : this("Breakpoint", Color.White, Color.FromArgb(150, 58, 70))
+        {
+        }
+
+        public BreakpointSpanIndicator(string name, Color foreColor, Color backColor) : base(name, 100, new HighlightingStyle(name, name, foreColor, backColor))
         {
         }
 
@@ -73,10 +81,6 @@ namespace ActiproSoftware.SyntaxEditor
         {
             e.Graphics.FillEllipse(Brushes.Firebrick, bounds.X + 2, bounds.Y + 2, bounds.Height - 4, bounds.Height - 4);
         }
-    }
-
-    public class BreakpointIndicator : BreakpointSpanIndicator
-    {
     }
 
     public class CompilerErrorSpanIndicator : SpanIndicator

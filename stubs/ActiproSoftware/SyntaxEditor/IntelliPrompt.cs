@@ -31,6 +31,17 @@ namespace ActiproSoftware.SyntaxEditor
             ImageIndex = imageIndex;
         }
 
+        public IntelliPromptMemberListItem(string text, int imageIndex, string description, string autoCompletePreText, string autoCompletePostText, object tag) : this(text, imageIndex)
+        {
+            Description = description;
+            AutoCompletePreText = autoCompletePreText;
+            AutoCompletePostText = autoCompletePostText;
+            Tag = tag;
+        }
+
+        public string Description { get; set; }
+        public string AutoCompletePostText { get; set; }
+
         public string Text { get; set; }
         public int ImageIndex { get; set; }
         public string AutoCompletePreText { get; set; }
@@ -332,13 +343,13 @@ namespace ActiproSoftware.SyntaxEditor
 
         public void Stop()
         {
-            State = MacroRecordingState.Stopped;
+            State = MacroRecordingState.Inactive;
             LastMacroCommand = new List<Keys>(Keys);
         }
 
         public void Cancel()
         {
-            State = MacroRecordingState.Stopped;
+            State = MacroRecordingState.Inactive;
             Keys.Clear();
         }
     }
@@ -382,5 +393,6 @@ namespace ActiproSoftware.SyntaxEditor
         public ActiproSoftware.Drawing.BackgroundFill LineNumberMarginBackgroundFill { get; set; }
         public ActiproSoftware.Drawing.BackgroundFill SelectionMarginBackgroundFill { get; set; }
         public ActiproSoftware.Drawing.BackgroundFill TextAreaBackgroundFill { get; set; }
+        public ActiproSoftware.Drawing.BackgroundFill TextAreaDisabledBackgroundFill { get; set; }
     }
 }

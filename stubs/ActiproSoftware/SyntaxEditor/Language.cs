@@ -22,9 +22,9 @@ namespace ActiproSoftware.SyntaxEditor
         TextRange TextRange { get; }
     }
 
-    internal class Token : IToken
+    internal class LexedToken : IToken
     {
-        public Token(int start, int end, string key)
+        public LexedToken(int start, int end, string key)
         {
             StartOffset = start;
             EndOffset = end;
@@ -79,6 +79,14 @@ namespace ActiproSoftware.SyntaxEditor
 
     public class HighlightingStyle
     {
+        public HighlightingStyle(string key, string name, Color foreColor, Color backColor, ActiproSoftware.ComponentModel.DefaultableBoolean bold, ActiproSoftware.ComponentModel.DefaultableBoolean italic, HighlightingStyleLineStyle underlineStyle)
+            : this(key, name, foreColor, backColor)
+        {
+            Bold = bold;
+            Italic = italic;
+            UnderlineStyle = underlineStyle;
+        }
+
         public HighlightingStyle(string key, string name, Color foreColor, Color backColor)
         {
             Key = key;
@@ -115,6 +123,11 @@ namespace ActiproSoftware.SyntaxEditor
         public Dictionary<string, HighlightingStyle> HighlightingStyles { get; private set; }
 
         /// <summary>Gives the words of the language the token key they take.</summary>
+        /// <summary>Gives a collapsed outlining node its text (nodes are not collapsed here).</summary>
+        public virtual void SetOutliningNodeCollapsedText(OutliningNode node)
+        {
+        }
+
         protected void AddWords(string tokenKey, IEnumerable<string> list)
         {
             foreach (string w in list) words[w] = tokenKey;
@@ -151,9 +164,9 @@ namespace ActiproSoftware.SyntaxEditor
                 }
                 else if (c == ';') { i++; key = "StatementDelimiterToken"; }
                 else { i++; key = "OperatorToken"; }
-                list.Add(new Token(start, i, key));
+                list.Add(new LexedToken(start, i, key));
             }
-            list.Add(new Token(n, n, "DocumentEndToken"));
+            list.Add(new LexedToken(n, n, "DocumentEndToken"));
             return list;
         }
     }

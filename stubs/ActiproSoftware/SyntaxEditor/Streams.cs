@@ -99,7 +99,7 @@ namespace ActiproSoftware.SyntaxEditor
     }
 
     /// <summary>A collapsible region; the editor shows all text, so collapsing only records the state.</summary>
-    public class OutliningNode
+    public class OutliningNode : System.Collections.IEnumerable
     {
         private readonly Document document;
 
@@ -114,6 +114,12 @@ namespace ActiproSoftware.SyntaxEditor
         public bool Expanded { get; set; }
         public string CollapsedText { get; set; }
         public object ParseData { get; set; }
+
+        /// <summary>Child regions (none: the stand-in keeps the whole document as one region).</summary>
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            return new List<OutliningNode>().GetEnumerator();
+        }
 
         public void ExpandDescendants()
         {
@@ -139,8 +145,8 @@ namespace ActiproSoftware.SyntaxEditor
 
         internal Regex ToRegex()
         {
-            string pattern = SearchType == FindReplaceSearchType.RegularExpression ? FindText : Regex.Escape(FindText ?? "");
-            if (SearchType == FindReplaceSearchType.Wildcard) pattern = pattern.Replace("\\*", ".*").Replace("\\?", ".");
+            string pattern = SearchType == FindReplaceSearchType.RegularExpressions ? FindText : Regex.Escape(FindText ?? "");
+            if (SearchType == FindReplaceSearchType.Wildcards) pattern = pattern.Replace("\\*", ".*").Replace("\\?", ".");
             if (MatchWholeWord) pattern = "\\b" + pattern + "\\b";
             return new Regex(pattern, MatchCase ? RegexOptions.None : RegexOptions.IgnoreCase);
         }
@@ -157,6 +163,11 @@ namespace ActiproSoftware.SyntaxEditor
 
     public class FindReplaceResult
     {
+        public FindReplaceResult(int startOffset, int length, FindReplaceGroupCollection groups) : this(startOffset, length)
+        {
+            Groups = groups;
+        }
+
         internal FindReplaceResult(int startOffset, int length)
         {
             StartOffset = startOffset;
@@ -166,6 +177,7 @@ namespace ActiproSoftware.SyntaxEditor
         public int StartOffset { get; private set; }
         public int Length { get; private set; }
         public int EndOffset { get { return StartOffset + Length; } }
+        public FindReplaceGroupCollection Groups { get; private set; }
         public TextRange TextRange { get { return new TextRange(StartOffset, EndOffset); } }
     }
 
@@ -177,8 +189,15 @@ namespace ActiproSoftware.SyntaxEditor
 
     public enum FindReplaceSearchType
     {
-        Normal,
-        RegularExpression,
-        Wildcard
+        Simple,
+        RegularExpressions,
+        Wildcards,
+        Normal = Simple,
+        RegularExpression = RegularExpressions,
+        Wildcard = Wildcards
+    }
+
+    public class FindReplaceGroupCollection : List<string>
+    {
     }
 }

@@ -28,7 +28,7 @@ namespace ActiproSoftware.SyntaxEditor
             IntelliPrompt = new IntelliPrompt(this);
             MacroRecording = new MacroRecording();
             PrintSettings = new PrintSettings(this);
-            CommandLinks = new ActiproSoftware.WinUICore.CommandLinkCollection();
+            CommandLinks = new ActiproSoftware.WinUICore.Commands.CommandLinkCollection();
             LineNumberMarginVisible = true;
             IndicatorMarginVisible = true;
             Document = new Document();
@@ -73,7 +73,7 @@ namespace ActiproSoftware.SyntaxEditor
         public IntelliPrompt IntelliPrompt { get; private set; }
         public MacroRecording MacroRecording { get; private set; }
         public PrintSettings PrintSettings { get; private set; }
-        public ActiproSoftware.WinUICore.CommandLinkCollection CommandLinks { get; private set; }
+        public ActiproSoftware.WinUICore.Commands.CommandLinkCollection CommandLinks { get; private set; }
         public object Renderer { get; set; }
         public object RendererResolved { get { return Renderer ?? (Renderer = new VisualStudio2005SyntaxEditorRenderer()); } }
 
@@ -121,7 +121,7 @@ namespace ActiproSoftware.SyntaxEditor
         public int MinimumDisplayLineHeight { get; set; }
         public int SelectionMarginWidth { get; set; }
         public SyntaxEditorSplitType SplitType { get; set; }
-        public ActiproSoftware.WinUICore.ScrollBarType ScrollBarType { get; set; }
+        public ScrollBarType ScrollBarType { get; set; }
         public Font LineNumberMarginFont { get { return Box.Font; } set { } }
 
         public WordWrapType WordWrap
@@ -372,7 +372,7 @@ namespace ActiproSoftware.SyntaxEditor
         {
             base.OnDragDrop(e);
             if (!e.Data.GetDataPresent(DataFormats.Text)) return;
-            var args = new PasteDragDropEventArgs(PasteDragDropSource.DragDrop, e.Data, e, (string)e.Data.GetData(DataFormats.Text));
+            var args = new PasteDragDropEventArgs(PasteDragDropSource.DragDropOperation, e.Data, e, (string)e.Data.GetData(DataFormats.Text));
             PasteDragDrop?.Invoke(this, args);
             if (args.Text != null) SelectedView.ReplaceSelectedText(DocumentModificationType.DragDrop, args.Text);
         }

@@ -74,6 +74,19 @@ namespace ActiproSoftware.UIStudio.Dock
             set { host = value; }
         }
 
+        public bool DocumentWindowsCanClose { get; set; }
+        public event EventHandler ToolWindowDragged;
+
+        /// <summary>The tool window holding the focus.</summary>
+        public ToolWindow FocusedToolWindow
+        {
+            get
+            {
+                foreach (ToolWindow t in ToolWindows) if (t.ContainsFocus) return t;
+                return null;
+            }
+        }
+
         public event TabbedMdiWindowEventHandler WindowActivated;
         public event TabbedMdiWindowEventHandler WindowClosed;
         public event TabbedMdiWindowEventHandler WindowFocused;
@@ -165,6 +178,17 @@ namespace ActiproSoftware.UIStudio.Dock
         public void Activate(bool focus)
         {
             Activate();
+        }
+
+        /// <summary>Docks the window at the bottom of the host, beside the documents.</summary>
+        public void MoveToNewHorizontalTabbedMdiContainer()
+        {
+            dockManager?.Place(this, DockStyle.Bottom);
+        }
+
+        public void MoveToNewVerticalTabbedMdiContainer()
+        {
+            dockManager?.Place(this, DockStyle.Right);
         }
 
         public void Close()
@@ -280,6 +304,16 @@ namespace ActiproSoftware.UIStudio.Dock
     public class ToolWindowContainer : Panel
     {
         public DockManager DockManager { get; set; }
+
+        public ToolWindow[] ToolWindows
+        {
+            get
+            {
+                var list = new System.Collections.Generic.List<ToolWindow>();
+                foreach (Control c in Controls) if (c is ToolWindow t) list.Add(t);
+                return list.ToArray();
+            }
+        }
     }
 
     public class DockContainerContainer : Panel

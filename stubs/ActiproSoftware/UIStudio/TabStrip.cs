@@ -53,6 +53,7 @@ namespace ActiproSoftware.UIStudio.TabStrip
         }
 
         public TabStripTabAlignment TabAlignment { get; set; }
+        public Orientation Orientation { get { return TabAlignment == TabStripTabAlignment.Left || TabAlignment == TabStripTabAlignment.Right ? Orientation.Vertical : Orientation.Horizontal; } }
         public bool ForceUnselectedFont { get; set; }
         public TabStripRenderer Renderer { get; set; }
         public event EventHandler SelectedPageChanged;
@@ -133,6 +134,9 @@ namespace ActiproSoftware.UIStudio.TabStrip
         }
 
         public int TabStripTabImageMargin { get; set; }
+        public int TabStripTabIndent { get; set; }
+        public BackgroundFill TabStripBackgroundFill { get; set; }
+        public BackgroundFill TabStripTabContainerBackgroundFill { get; set; }
         public int TabStripTabTextMargin { get; set; }
         public int TabStripTabOverlap { get; set; }
         public StringTrimming TabStripTabTextStringTrimming { get; set; }
@@ -155,7 +159,8 @@ namespace ActiproSoftware.UIStudio.TabStrip
 
         public virtual void DrawTabStripBackground(PaintEventArgs e, Rectangle bounds, TabStrip tabStrip)
         {
-            e.Graphics.FillRectangle(SystemBrushes.Control, bounds);
+            if (TabStripBackgroundFill != null) TabStripBackgroundFill.Draw(e.Graphics, bounds);
+            else e.Graphics.FillRectangle(SystemBrushes.Control, bounds);
         }
 
         public virtual void DrawTabStripTab(PaintEventArgs e, Rectangle bounds, TabStripTab tabStripTab)
