@@ -193,12 +193,18 @@ namespace ActiproSoftware.SyntaxEditor
         {
             var doc = new XmlDocument();
             doc.Load(path);
+            CodeSnippet[] snippets = LoadFromXml(doc, false);
+            foreach (CodeSnippet s in snippets) s.SourceFile = path;
+            return snippets;
+        }
+
+        public static CodeSnippet[] LoadFromXml(XmlDocument doc, bool validate)
+        {
             var list = new List<CodeSnippet>();
             foreach (XmlElement e in doc.GetElementsByTagName("CodeSnippet"))
             {
                 XmlElement header = e["Header"], code = e["Snippet"]?["Code"];
                 var s = new CodeSnippet(header?["Title"]?.InnerText ?? "", code?.GetAttribute("Language") ?? "", code?.InnerText ?? "");
-                s.SourceFile = path;
                 s.Description = header?["Description"]?.InnerText;
                 s.Shortcut = header?["Shortcut"]?.InnerText;
                 s.HelpUrl = header?["HelpUrl"]?.InnerText;
