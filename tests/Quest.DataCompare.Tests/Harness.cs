@@ -36,7 +36,9 @@ namespace Quest.DataCompare.Tests
             return string.Format("equal {0}, source only {1}, target only {2}, different {3}", c.Equal, c.SourceOnly, c.TargetOnly, c.Different);
         }
 
-        public static string Synchronize(PLFasade fasade, out string script, SynchOptions options = null)
+        /// <summary>Every compared row checked for sync, the script written (DataCompareEngine.GenerateSyncScript).</summary>
+        public static ScriptKeeper Script(PLFasade fasade, MemoryStream stream, SynchOptions options,
+            RowsLimitType limitType = RowsLimitType.Default, int limit = 0)
         {
             var pairs = new List<ObjectWithColumnsPair>();
             foreach (var pair in fasade.ObjectPairsList)
@@ -44,19 +46,24 @@ namespace Quest.DataCompare.Tests
                 pair.DataDiff.ComparisonKeeper.CheckAllCurrentRowsForSync(true);
                 pairs.Add(pair);
             }
+            var folder = Directory.CreateDirectory(Path.Combine(Temp, Guid.NewGuid().ToString())).FullName;
+            return fasade.GenerateScript(stream, Encoding.UTF8, folder, true, pairs, limitType, limit, options, new CommandProgress());
+        }
+
+        /// <summary>The script written and run on the target (DataCompareEngine.ExecuteSyncScript).</summary>
+        public static string Synchronize(PLFasade fasade, out string script, SynchOptions options = null, bool abortOnError = true)
+        {
             options = options ?? new SynchOptions();
             var stream = new MemoryStream();
-            var folder = Directory.CreateDirectory(Path.Combine(Temp, Guid.NewGuid().ToString())).FullName;
-            var keeper = fasade.GenerateScript(stream, Encoding.UTF8, folder, true, pairs, RowsLimitType.Default, 0, options, new CommandProgress());
+            var keeper = Script(fasade, stream, options);
             script = Encoding.UTF8.GetString(stream.ToArray());
             try
             {
-                return fasade.ExecuteScript(true, keeper, options, true, new CommandProgress());
+                return fasade.ExecuteScript(true, keeper, options, abortOnError, new CommandProgress());
             }
             finally
             {
                 keeper.DeleteScriptFile(true, true);
-                Directory.Delete(folder, true);
             }
         }
     }

@@ -7,7 +7,7 @@ using Xunit;
 namespace Quest.DataCompare.Tests
 {
     /// <summary>Two databases on the MariaDB of .ci/servers, each with a table t of 3 rows
-    /// (equal, different, only here), made and dropped by the test.</summary>
+    /// (equal, different, only here), the source also a table of its own; made and dropped by the test.</summary>
     public abstract class MariaDbDatabases : IDisposable
     {
         public readonly string Source, Target;
@@ -18,7 +18,7 @@ namespace Quest.DataCompare.Tests
             Source = source;
             Target = target;
             Exec("DROP DATABASE IF EXISTS " + Source, "DROP DATABASE IF EXISTS " + Target, "CREATE DATABASE " + Source, "CREATE DATABASE " + Target,
-                string.Format(Table, Source), string.Format(Table, Target),
+                string.Format(Table, Source), string.Format(Table, Target), "CREATE TABLE " + Source + ".only_here (x INT)",
                 "INSERT INTO " + Source + ".t VALUES (1, 'same', 1.50, '2024-01-02 03:04:05', NULL), (2, 'it''s old', 2.00, NULL, 'x'), (3, 'source only', 3.25, NULL, NULL)",
                 "INSERT INTO " + Target + ".t VALUES (1, 'same', 1.50, '2024-01-02 03:04:05', NULL), (2, 'new', 2.00, NULL, 'y'), (4, 'target only', 4.00, NULL, NULL)");
         }
@@ -62,13 +62,15 @@ namespace Quest.DataCompare.Tests
         [Fact]
         public void ComparesAndSynchronizesTwoTables()
         {
+            // MySQL string literals escape backslashes.
+            MariaDbDatabases.Exec("UPDATE " + db.Source + ".t SET name = 'back\\\\slash ''quoted''' WHERE id = 2");
             var fasade = new PLFasade(Connect(ServerType.MySQL, db.Source), Connect(ServerType.MySQL, db.Target));
             Assert.Equal("equal 1, source only 1, target only 1, different 1", Harness.CompareAll(fasade));
+            Assert.Single(fasade.ObjectPairsList);
 
             string script;
             Assert.Equal("", Harness.Synchronize(fasade, out script));
             Assert.Contains("DELETE FROM `dc_tgt`.`t` WHERE `id` = 4;", script);
-            Assert.Contains("'it''s old'", script);
 
             Assert.Equal("equal 3, source only 0, target only 0, different 0", Harness.CompareAll(fasade));
         }
