@@ -4,7 +4,12 @@ namespace Quest.QP5 {
     /// </summary>
     public enum Severity {
         Info = 3,
+        Information = 3,
+        Informational = 3,
+        SEVERITY_INFO = 3,
         Warning = 2,
-        Error = 1
+        SEVERITY_WARN = 2,
+        Error = 1,
+        SEVERITY_ERROR = 1
     }
 }
