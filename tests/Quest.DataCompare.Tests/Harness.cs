@@ -6,13 +6,16 @@ using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.DataCompareOptions;
 using Quest.DataCompare.PL.Progress;
 
+// The comparison keepers share one process-wide page cache of rows, so comparisons run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Quest.DataCompare.Tests
 {
     /// <summary>The steps the plug-in takes with a project's PLFasade (DataCompareEngine: Refresh,
     /// GenerateSyncScript, ExecuteSyncScript), the compare step being its UIController.DoCompare.</summary>
     static class Harness
     {
-        public static readonly string Temp = Path.Combine(Path.GetTempPath(), "dc_tests");
+        public static readonly string Temp = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "dc_tests");
 
         public static void Compare(ObjectWithColumnsPair pair)
         {
