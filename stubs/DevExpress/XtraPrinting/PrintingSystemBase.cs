@@ -31,6 +31,8 @@ namespace DevExpress.XtraPrinting
         public string LoadedFileName { get; private set; }
 
         public void ClearContent() { Document.Clear(); }
+        /// <summary>Called before each print, preview or export; a report fills the document here.</summary>
+        protected internal virtual void OnBeforeOutput() { }
         public void SetCommandVisibility(PrintingSystemCommand command, CommandVisibility visibility) { commands[command] = visibility; }
         public void SetCommandVisibility(PrintingSystemCommand[] commands, CommandVisibility visibility) { foreach (var c in commands) SetCommandVisibility(c, visibility); }
         public CommandVisibility GetCommandVisibility(PrintingSystemCommand command) { CommandVisibility v; return commands.TryGetValue(command, out v) ? v : CommandVisibility.All; }
@@ -45,7 +47,7 @@ namespace DevExpress.XtraPrinting
         }
 
         #region exports
-        IEnumerable<string> Lines(string separator) => Document.Rows.Select(r => string.Join(separator, r));
+        IEnumerable<string> Lines(string separator) { OnBeforeOutput(); return Document.Rows.Select(r => string.Join(separator, r)).ToList(); }
 
         public void ExportToText(string fileName) => ExportToText(fileName, new TextExportOptions());
         public void ExportToText(string fileName, TextExportOptions options) => File.WriteAllLines(fileName, Lines(options.Separator), options.Encoding);
@@ -78,6 +80,7 @@ namespace DevExpress.XtraPrinting
 
         string Html(HtmlExportOptions options)
         {
+            OnBeforeOutput();
             var sb = new StringBuilder("<html><head><meta charset=\"" + options.CharacterSet + "\"><title>" + WebUtility.HtmlEncode(options.Title) + "</title></head><body>");
             if (Document.Rows.Count > 0)
             {
@@ -118,6 +121,7 @@ namespace DevExpress.XtraPrinting
         /// <summary>A print document that lays the rows out in even columns, page by page, then the images.</summary>
         internal PrintDocument CreatePrintDocument()
         {
+            OnBeforeOutput();
             var pd = new PrintDocument { DocumentName = Document.Name };
             pd.DefaultPageSettings.Landscape = Landscape;
             int row = 0, image = 0;
