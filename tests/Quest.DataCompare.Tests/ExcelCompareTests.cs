@@ -27,7 +27,7 @@ namespace Quest.DataCompare.Tests
                 object[][] rows = { new object[] { "id", "name" }, new object[] { 1, "same" }, new object[] { 2, "new" }, new object[] { 4, "target only" } };
                 for (int r = 0; r < rows.Length; r++)
                     for (int c = 0; c < rows[r].Length; c++)
-                        sheet.Cell(r + 1, c + 1).Value = rows[r][c];
+                        sheet.Cell(r + 1, c + 1).Value = XLCellValue.FromObject(rows[r][c]);
                 book.SaveAs(file);
             }
             return file;

@@ -114,30 +114,36 @@ namespace FlexCel.XlsAdapter
             return GetCellValue(row, col, ref xf);
         }
 
-        /// <summary>null, double, string, bool or TFormula; xf is given the cell's style id.</summary>
+        /// <summary>null, double, string, bool or TFormula; xf is given the cell's number format id.</summary>
         public object GetCellValue(int row, int col, ref int xf)
         {
             IXLCell cell = Sheet.Cell(row, col);
             xf = cell.Style.NumberFormat.NumberFormatId;
             if (cell.HasFormula)
                 return new TFormula("=" + cell.FormulaA1, ToFlexCelValue(cell.CachedValue));
-            return cell.IsEmpty() ? null : ToFlexCelValue(cell.Value);
+            return ToFlexCelValue(cell.Value);
         }
 
-        private static object ToFlexCelValue(object value)
+        private static object ToFlexCelValue(XLCellValue value)
         {
-            if (value is DateTime)
-                return ((DateTime)value).ToOADate();
-            if (value is TimeSpan)
-                return ((TimeSpan)value).TotalDays;
-            if (value is string || value is bool || value == null)
-                return value;
-            return Convert.ToDouble(value);
+            switch (value.Type)
+            {
+                case XLDataType.Blank:
+                    return null;
+                case XLDataType.Boolean:
+                    return value.GetBoolean();
+                case XLDataType.Text:
+                    return value.GetText();
+                case XLDataType.Error:
+                    return value.ToString();
+            }
+            // Numbers, dates and times alike, as serial numbers.
+            return value.GetUnifiedNumber();
         }
 
         public void SetCellValue(int row, int col, object value)
         {
-            Sheet.Cell(row, col).Value = value;
+            Sheet.Cell(row, col).Value = XLCellValue.FromObject(value);
         }
 
         public TFlxFormat GetCellVisibleFormatDef(int row, int col)
