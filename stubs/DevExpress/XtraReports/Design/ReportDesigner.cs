@@ -6,17 +6,18 @@ using DevExpress.XtraReports.UserDesigner;
 
 namespace DevExpress.XtraReports.Design
 {
-    public class ReportDesigner : ComponentDesigner
+    public class ReportDesigner : IDisposable
     {
-        readonly DesignerVerbCollection verbs = new DesignerVerbCollection();
-
         public ReportDesigner()
         {
-            verbs.Add(new XRDesignerVerb("Wizard...", (s, e) => WizardRunner.Run(RootReport), ReportCommand.VerbReportWizard));
+            Verbs.Add(new XRDesignerVerb("Wizard...", (s, e) => WizardRunner.Run(RootReport), ReportCommand.VerbReportWizard));
         }
 
-        public override DesignerVerbCollection Verbs => verbs;
+        public System.ComponentModel.IComponent Component { get; private set; }
+        public virtual void Initialize(System.ComponentModel.IComponent component) { Component = component; }
+        public virtual DesignerVerbCollection Verbs { get; } = new DesignerVerbCollection();
         public XtraReport RootReport => Component as XtraReport;
+        public void Dispose() { }
     }
 
     public class XRDesignerVerb : DesignerVerb

@@ -21,13 +21,12 @@ namespace DevExpress.XtraReports.UserDesigner
         readonly PrintControl preview = new PrintControl { Dock = DockStyle.Fill };
         readonly ServiceContainer services = new ServiceContainer();
         readonly List<ICommandHandler> handlers = new List<ICommandHandler>();
-        readonly MenuCommandService menus;
+        readonly Dictionary<CommandID, MenuCommand> menus = new Dictionary<CommandID, MenuCommand>();
         XtraReport report;
         ReportState reportState;
 
         public XRDesignPanel()
         {
-            menus = new MenuCommandService(services);
             tabs.AddPage(tree, "Designer");
             tabs.AddPage(preview, "Preview");
             tabs.SelectedIndexChanged += (s, e) => { if (tabs.SelectedIndex == 1) ShowPreview(); SelectedTabIndexChanged?.Invoke(this, EventArgs.Empty); };
@@ -63,7 +62,8 @@ namespace DevExpress.XtraReports.UserDesigner
         public new object GetService(Type type) => services.GetService(type);
         public void AddCommandHandler(ICommandHandler handler) { if (!handlers.Contains(handler)) handlers.Add(handler); }
         public void RemoveCommandHandler(ICommandHandler handler) { handlers.Remove(handler); }
-        public MenuCommand FindMenuCommand(CommandID id) => menus.FindCommand(id);
+        public MenuCommand FindMenuCommand(CommandID id) { MenuCommand c; return menus.TryGetValue(id, out c) ? c : null; }
+        public void AddMenuCommand(MenuCommand command) { menus[command.CommandID] = command; }
 
         /// <summary>Adds a control to the selected band (or the first band) and tells the handlers.</summary>
         public void AddControl(XRControl control)
