@@ -210,7 +210,7 @@ namespace Quest.VersionControl.Common {
 		/// <param name="parentForm">Parent for the dialog</param>
 		/// <param name="settings">The object containing the provider information.</param>
 		/// <param name="forceDialog">Indicates if a dialog should appear regardless of if selection is needed.</param>
-		void SetupProperties(Form parentForm, IProviderSetting settings, bool forceDialog, bool readOnlyCriticalProperties);
+		void SetupProperties(Form parentForm, IProviderSetting settings, bool forceDialog, bool readOnlyCriticalProperties = false);
 		/// <summary>
 		/// Validates the working directory, preparing it for use.
 		/// </summary>
@@ -229,7 +229,7 @@ namespace Quest.VersionControl.Common {
 		/// <summary>
 		/// Gets the Id for the specified subtypes.
 		/// </summary>
-		List<string> GetSubtypeIds(bool allowInternet);
+		string[] GetSubtypeIds(bool allowInternet);
 		/// <summary>
 		/// Gets a displayable name of a subtypes data for display.
 		/// </summary>

@@ -48,5 +48,33 @@ namespace Quest.VersionControl.Common {
 		/// File has been checked in and no longer managed by the vcs.
 		/// </summary>
 		Removed = 10,
+		/// <summary>
+		/// Revision that created the item; it has no earlier content.
+		/// </summary>
+		New = 11,
+		/// <summary>
+		/// Item was already checked out to the current user when a check out was asked for.
+		/// </summary>
+		CheckedOutByMeAlready = 12,
+		/// <summary>
+		/// Item is locked (checked out) by another user.
+		/// </summary>
+		LockedByAnotherUser = 13,
+		/// <summary>
+		/// Local copy is the same as the server's latest revision.
+		/// </summary>
+		UpToDate = 14,
+		/// <summary>
+		/// Item is deleted in the repository.
+		/// </summary>
+		DeletedToRepository = 15,
+		/// <summary>
+		/// An earlier revision than the server's latest was retrieved.
+		/// </summary>
+		OldServerRevision = 16,
+		/// <summary>
+		/// The repository holds no history for the item.
+		/// </summary>
+		NoHistory = 17,
 	}
 }

@@ -250,7 +250,7 @@ namespace Quest.VersionControl.Providers {
 			get { return false; }
 		}
 
-		public List<string> GetSubtypeIds(bool allowInternet) {
+		public string[] GetSubtypeIds(bool allowInternet) {
 			throw new NotImplementedException();
 		}
 		
