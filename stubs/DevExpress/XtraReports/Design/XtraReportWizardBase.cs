@@ -26,6 +26,7 @@ namespace DevExpress.XtraReports.Design
         }
         public void ClearFields() { Fields.Clear(); }
         public void ClearBands() { Report.Bands.Clear(); }
+        protected Band GetBandByType(System.Type type) => Report.Bands.GetBandByType(type);
         public virtual void BuildReport() { }
         public virtual void Cancel() { }
     }

@@ -34,6 +34,7 @@ namespace DevExpress.XtraReports.UI
         public XRControlStyles Styles { get; } = new XRControlStyles();
         public XRBindingCollection DataBindings { get; } = new XRBindingCollection();
         public XRControlScripts Scripts { get; } = new XRControlScripts();
+        public XtraReport Report { get { XRControl c = this; while (c != null && !(c is XtraReport)) c = c.Parent; return c as XtraReport; } }
         public XtraReport RootReport { get { XRControl c = this; while (c.Parent != null) c = c.Parent; return c as XtraReport; } }
 
         public Point Location { get => bounds.Location; set => bounds.Location = value; }

@@ -36,6 +36,5 @@ namespace DevExpress.XtraReports.UI
     public class XRSubreport : XRControl
     {
         public XtraReport ReportSource { get; set; }
-        public XtraReport Report => RootReport;
     }
 }

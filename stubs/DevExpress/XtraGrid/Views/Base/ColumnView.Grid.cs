@@ -198,6 +198,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         void OnDataRefreshed()
         {
+            if (Grid != null && Grid.IsHandleCreated && Grid.InvokeRequired) { Grid.BeginInvoke(new Action(OnDataRefreshed)); return; }
             int count = RowCount;
             if (Grid != null && !IsLockUpdate)
             {

@@ -26,6 +26,9 @@ namespace DevExpress.XtraGrid.Views.Card
 
         public event EventHandler TopLeftCardChanged;
 
+        /// <summary>The layout of the cards shown: one card a displayed row.</summary>
+        public ViewInfo.CardViewInfo ViewInfo => new ViewInfo.CardViewInfo(this);
+
         protected override void OnScroll(ScrollEventArgs e) { if (e.ScrollOrientation == ScrollOrientation.VerticalScroll) TopLeftCardChanged?.Invoke(this, EventArgs.Empty); }
 
         protected override object CalcHitInfoCore(Point pt) => CalcHitInfo(pt);
