@@ -12,7 +12,7 @@ namespace MSTask
 		public int StartHour, StartMinute, MinutesDuration, MinutesInterval, RandomMinutesInterval;
 		public uint Flags;
 		public int TriggerType;
-		public int DaysInterval, WeeksInterval, DaysOfTheWeek, Months, WhichWeek;
+		public int DaysInterval = 1, WeeksInterval = 1, DaysOfTheWeek, Months, WhichWeek;
 		public uint Days;
 
 		private DateTime Begin { get { return new DateTime(Math.Max(1, BeginYear), Math.Max(1, BeginMonth), Math.Max(1, BeginDay)); } }

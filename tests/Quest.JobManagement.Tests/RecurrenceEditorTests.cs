@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Quest.JobManagement;
+using Quest.JobManagement.Factory;
+using Xunit;
+
+namespace Quest.JobManagement.Tests
+{
+    /// <summary>
+    /// The recurrence editor (068) as a task's schedule dialog: it opens on the task's triggers and
+    /// OK writes the edited schedule back into the task.
+    /// </summary>
+    public class RecurrenceEditorTests : IDisposable
+    {
+        private readonly string m_folder = Path.Combine(Path.GetTempPath(), "jm-editor-" + Guid.NewGuid().ToString("N"));
+
+        public RecurrenceEditorTests()
+        {
+            Directory.CreateDirectory(m_folder);
+            Environment.SetEnvironmentVariable("MSTASK_FOLDER", m_folder);
+        }
+
+        public void Dispose()
+        {
+            foreach (string job in Directory.GetFiles(m_folder, "*.job"))
+                File.Delete(job);
+            MSTask.CTaskScheduler.SyncCron(m_folder);
+            Directory.Delete(m_folder, true);
+        }
+
+        private static T Get<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        private static ISchedule Schedule(IServer server)
+        {
+            server.FillFromServer();
+            return server.Jobs.Cast<IJob>().Single().Schedules.Cast<ISchedule>().Single();
+        }
+
+        [Fact]
+        public void EditorOpensOnTheTaskScheduleAndWritesBackTheChange()
+        {
+            ISTServer server = JMFactory.Factory.STServerCreate(Environment.MachineName);
+            server.TestConnection();
+            DialogDriver.OnNextDialog(form =>
+            {
+                Get<ComboBox>(form, "cmbTask").SelectedIndex = 1;
+                Get<NumericUpDown>(form, "m_numUDWeek").Value = 2;
+                Get<CheckBox>(form, "m_chkMon").Checked = true;
+                Get<CheckBox>(form, "m_chkFri").Checked = true;
+                form.AcceptButton.PerformClick();
+            });
+            Assert.True(server.CallCreateJobForm("jm report", "true", "", m_folder, new DateTime(2030, 1, 1, 7, 45, 0)));
+            ISchedule weekly = Schedule(server);
+            Assert.Equal(ScheduleFrequencyType.Weekly, weekly.FrequencyType);
+            Assert.Equal(2 | 32, weekly.FrequencyInterval);
+            Assert.Equal(2, weekly.FrequencyRecurrenceFactor);
+
+            bool shownMonday = false, shownTuesday = true;
+            decimal shownWeeks = 0;
+            DialogDriver.OnNextDialog(form =>
+            {
+                shownMonday = Get<CheckBox>(form, "m_chkMon").Checked;
+                shownTuesday = Get<CheckBox>(form, "m_chkTue").Checked;
+                shownWeeks = Get<NumericUpDown>(form, "m_numUDWeek").Value;
+                Get<ComboBox>(form, "cmbTask").SelectedIndex = 2;
+                Get<RadioButton>(form, "m_optDay").Checked = true;
+                Get<NumericUpDown>(form, "m_numUDDays").Value = 15;
+                form.AcceptButton.PerformClick();
+            });
+            server.Jobs.Cast<IJob>().Single().CallChangeJobForm();
+
+            Assert.True(shownMonday);
+            Assert.False(shownTuesday);
+            Assert.Equal(2, shownWeeks);
+            ISchedule monthly = Schedule(server);
+            Assert.Equal(ScheduleFrequencyType.Monthly, monthly.FrequencyType);
+            Assert.Equal(15, monthly.FrequencyInterval);
+            Assert.Equal(new DateTime(2030, 1, 1, 7, 45, 0), monthly.ActiveStartDateTime);
+        }
+    }
+}
