@@ -697,9 +697,7 @@ namespace Quest.VersionControl.VSS
 				if (activeSetting != settings)
 				{
 					objectDatabase = new Quest.Toad.Interop.SSAPI.VSSDatabaseClass();
-					// The password is passed here as stored, without the Decrypt call that Login
-					// uses.
-					objectDatabase.Open(settings.Server, settings.Username, settings.Password);
+					objectDatabase.Open(settings.Server, settings.Username, Util.Decrypt(settings.Password));
 				}
 				else
 				{
@@ -791,7 +789,7 @@ namespace Quest.VersionControl.VSS
 				if (activeSetting != settings)
 				{
 					objectDatabase = new Quest.Toad.Interop.SSAPI.VSSDatabaseClass();
-					objectDatabase.Open(settings.Server, settings.Username, settings.Password);
+					objectDatabase.Open(settings.Server, settings.Username, Util.Decrypt(settings.Password));
 				}
 				else
 				{
@@ -1585,7 +1583,7 @@ namespace Quest.VersionControl.VSS
 				if (activeSetting != settings)
 				{
 					objectDatabase = new Quest.Toad.Interop.SSAPI.VSSDatabaseClass();
-					objectDatabase.Open(settings.Server, settings.Username, settings.Password);
+					objectDatabase.Open(settings.Server, settings.Username, Util.Decrypt(settings.Password));
 				}
 				else
 				{
@@ -1940,7 +1938,7 @@ namespace Quest.VersionControl.VSS
 			get { return false; }
 		}
 
-		public void SetupProperties(Form parentForm, IProviderSetting settings, bool forceDialog)
+		public void SetupProperties(Form parentForm, IProviderSetting settings, bool forceDialog, bool readOnlyCriticalProperties)
 		{
 		}
 		#endregion custom form per provider
@@ -2004,7 +2002,7 @@ namespace Quest.VersionControl.VSS
 			get { return false; }
 		}
 
-		public List<string> GetSubtypeIds(bool allowInternet)
+		public string[] GetSubtypeIds(bool allowInternet)
 		{
 			return null;
 		}
@@ -2021,6 +2019,75 @@ namespace Quest.VersionControl.VSS
 
 		#endregion Functions
 
+
+		#region Submit, status and prompts
+
+		/// <summary>
+		/// Results are returned in order: added, then checked in, then deleted.
+		/// </summary>
+		public List<IRevisionInfo> SubmitChanges(string folder, List<string> addedFiles, List<string> modifiedFiles, List<string> deletedFiles, IActionOptions options)
+		{
+			List<IRevisionInfo> revisions = new List<IRevisionInfo>();
+			revisions.AddRange(Add(folder, addedFiles, options));
+			revisions.AddRange(CheckIn(folder, modifiedFiles, options));
+			revisions.AddRange(Delete(folder, deletedFiles, options));
+			return revisions;
+		}
+
+		public void ClearCache(string folder, List<string> files)
+		{
+			Update(folder, files);
+		}
+
+		/// <summary>
+		/// Gets the latest version of the folder's files; SourceSafe numbers versions per file, so
+		/// the revision is not used.
+		/// </summary>
+		public void UpdateFolder(string folder, string revision)
+		{
+			ClearCache(folder, null);
+			UpdateFiles(folder, null);
+		}
+
+		/// <summary>
+		/// The files of the folder and its sub-projects, named by their working file.
+		/// </summary>
+		public IList<IRevisionInfo> GetStatus(string folder)
+		{
+			List<IRevisionInfo> infos = new List<IRevisionInfo>();
+			foreach (Quest.Toad.Interop.SSAPI.IVSSItem item in GetFolderItem(folder, database).get_Items(false))
+			{
+				if (item.Type == (int)Quest.Toad.Interop.SSAPI.VSSItemType.VSSITEM_PROJECT)
+				{
+					infos.AddRange(GetStatus(item.Spec));
+					continue;
+				}
+				RevisionInfo info = new RevisionInfo();
+				info.Folder = folder;
+				ProcessItem(item, info, true);
+				infos.Add(info);
+			}
+			return infos;
+		}
+
+		public IList<IRevisionInfo> GetRevisionItems(string pathDir, string revision)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// One comment for all items, asked for with the check-in dialog.
+		/// </summary>
+		public IActionOptions CommitPrompt(string caption, ICollection<ICommitItemInfo> items)
+		{
+			return CheckInPrompt(caption, null, null, false, false, false);
+		}
+
+		public IActionOptions GetLatestPrompt(string caption, ICollection<ICommitItemInfo> items)
+		{
+			return Quest.VersionControl.Controls.GetLatestDialog.ShowDialog(caption, items);
+		}
+		#endregion Submit, status and prompts
 
 		#endregion IVersionControlProvider Members
 
