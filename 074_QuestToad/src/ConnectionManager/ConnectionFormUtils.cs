@@ -106,7 +106,7 @@ namespace Quest.Toad.ConnectionManager
             return null;
         }
 
-        public static void BuildTreeBranch(TreeList treeList, IFastTable ifastTable, 
+        public static void BuildTreeBranch(DevExpress.XtraTreeList.TreeList treeList, IFastTable ifastTable, 
             int nIdIndex, int nParentIdIndex, int nBranchRootIdValue, int nRootIdValue, int nNodeIdIndex)
         {            
             // An empty table leaves the tree untouched, with no BeginUpdate or EndUpdate pair.

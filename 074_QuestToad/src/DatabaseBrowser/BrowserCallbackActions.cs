@@ -19,7 +19,6 @@ using Quest.Toad.ProjectManager;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.VirtualViews.ToadView;
-using Settings = Quest.Toad.Editor.Settings;
 using DevExpress.XtraBars;
 
 namespace Quest.Toad.DatabaseBrowser

@@ -26,7 +26,7 @@ using Quest.Toad;
 
 namespace Quest.Toad.Db
 {
-	public sealed class ScriptEngine : IScriptExecuteEngine, IBackgroundTaskExtended
+	public sealed class ScriptEngine : IScriptExecuteEngine, IBackgroundTaskExtended, IHasConnection
 	{
 		public int ScriptStartingLine {
 			get {

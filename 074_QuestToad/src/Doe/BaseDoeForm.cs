@@ -23,6 +23,7 @@ using Quest.Toad.Notification;
 using Quest.Toad.Processing;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
+using ButtonPanelType = Quest.VersionControl.Controls.ButtonPanelType;
 
 namespace Quest.Toad.Doe
 {

@@ -6,6 +6,7 @@ using ActiproSoftware.WinUICore.Input;
 using Quest.Toad.Editor.Commands;
 using Quest.Toad.Shortcuts;
 using Quest.Toad.Util;
+using Shortcut = Quest.Toad.Shortcuts.Shortcut;
 
 namespace Quest.Toad.Editor
 {

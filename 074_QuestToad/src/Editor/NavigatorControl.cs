@@ -18,6 +18,7 @@ using QP5 = Quest.QP5;
 using Quest.Toad.Map;
 using Quest.Toad.Shortcuts;
 using Quest.Toad.Trl;
+using Shortcut = Quest.Toad.Shortcuts.Shortcut;
 
 namespace Quest.Toad.Editor
 {

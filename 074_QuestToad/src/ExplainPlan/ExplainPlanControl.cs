@@ -28,6 +28,7 @@ using Quest.Toad.QueryBuilder;
 using Quest.Toad.SupportBundle;
 using Quest.Toad.Util;
 using Quest.Toad.WebBrowser;
+using AxQExplain2;
 
 namespace Quest.Toad.ExplainPlan
 {

@@ -28,6 +28,7 @@ using Quest.Toad.Util;
 using Quest.FastData;
 
 using Shortcut = Quest.Toad.Shortcuts.Shortcut;
+using Quest.Toad.Gui;
 
 namespace Quest.Toad.Grid
 {

@@ -10,6 +10,8 @@ using Quest.Toad.Db;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Util;
 using System.Threading;
+using BackgroundConnector = Quest.Toad.Db.Provider.BackgroundConnector;
+using ConnectionCreatedArgs = Quest.Toad.Db.Provider.ConnectionCreatedArgs;
 
 namespace Quest.Toad.Grouping
 {

@@ -31,6 +31,7 @@ using Quest.Toad.ProjectManager;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.QueryBuilder;
+using CellValueChangedEventArgs = DevExpress.XtraGrid.Views.Base.CellValueChangedEventArgs;
 
 namespace Quest.Toad.ImportExport {
     /// <summary>

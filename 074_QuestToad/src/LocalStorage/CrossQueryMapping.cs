@@ -12,6 +12,7 @@ using Quest.Toad.QueryBuilder;
 using Quest.Toad.SupportBundle;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
+using Quest.Toad.QueryBuilder.ReverseEngineerSql;
 
 namespace Quest.Toad.LocalStorage
 {

@@ -14,6 +14,7 @@ using Quest.Toad.QueryBuilder;
 using Quest.Toad.QueryBuilder.ReverseEngineerSql;
 using QP5 = Quest.QP5;
 using Quest.Toad.Grouping;
+using TablesAndColumns = Quest.Toad.QueryBuilder.ReverseEngineerSql.ReverseEngineerSql.TablesAndColumns;
 
 namespace Quest.Toad.LocalStorage
 {

@@ -25,8 +25,9 @@ using System.ComponentModel;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid;
 using Quest.Toad.Db;
-using PresentationServices = Quest.Toad.Printing.PrintServices;
+using PresentationServices = Quest.Toad.Plugin.PrintServices;
 using QuestFastData = Quest.FastData;
+using Quest.Toad.DataReport;
 
 namespace Quest.Toad.MasterDetail
 {

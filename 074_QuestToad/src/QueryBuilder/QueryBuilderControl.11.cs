@@ -21,7 +21,6 @@ using DevExpress.Utils.Drawing;
 
 
 using ModelerDC = Quest.Toad.ModelerDrawing.DrawingControls;
-using DQ = Quest.Toad.Data.Query;
 
 
 namespace Quest.Toad.QueryBuilder {

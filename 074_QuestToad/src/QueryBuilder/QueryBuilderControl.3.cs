@@ -34,6 +34,7 @@ using Quest.Toad.VirtualViews.ToadView;
 using ActiproSoftware.SyntaxEditor;
 using ActiproSoftware.UIStudio;
 using ActiproSoftware.UIStudio.Dock;
+using ItemClickEventArgs = DevExpress.XtraBars.ItemClickEventArgs;
 
 
 namespace Quest.Toad.QueryBuilder

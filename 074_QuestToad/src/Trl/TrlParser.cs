@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
+using Quest.Toad.Db;
 
 namespace Quest.Toad.Trl
 {

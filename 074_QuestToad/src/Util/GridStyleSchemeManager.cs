@@ -10,7 +10,6 @@ using Quest.Toad.Trl;
 using Quest.Toad.DatabaseBrowser;
 using Settings = Quest.Toad.Settings.CoordinatedSettings;
 using Ionic.Zip;
-using PlatformsInstalled = Quest.Toad.Map.MapValidation.PlatformsInstalled;
 
 namespace Quest.Toad.Util
 {

@@ -22,7 +22,6 @@ using Quest.Toad.Map;
 using System.Linq;
 using Quest.Toad.ProjectManager;
 using Settings = Quest.Toad.Settings.CoordinatedSettings;
-using PlatformsInstalled = Quest.Toad.Map.MapValidation.PlatformsInstalled;
 
 namespace Quest.Toad.WebBrowser
 {

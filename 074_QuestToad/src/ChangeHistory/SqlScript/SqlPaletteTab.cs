@@ -562,7 +562,7 @@ namespace Quest.Toad.ChangeHistory.SqlScript {
 			UpdateLocation(args.Trl);
 		}
 
-		public string[] GetListenPaths() {
+		public object[] GetListenPaths() {
 			List<string> paths = new List<string>();
 			string location = SchemaParentLocation;
 			if (location != null)

@@ -13,7 +13,6 @@ using Microsoft.SharePoint.Client;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 
-using ToadCoreResources = Quest.Toad.Properties.Resources;
 
 namespace Quest.Toad.ImportExport.Writers
 {
@@ -166,6 +165,17 @@ namespace Quest.Toad.ImportExport.Writers
                     databaseType = arrDbType[0];
                 }
             }
+        }
+
+        /// <summary>
+        /// Connects to the site, creates the list with a field per column and maps the columns
+        /// to the list's internal field names.
+        /// </summary>
+        public override void WriteHeader(object tableObject)
+        {
+            clientContext = SharePointUtil.GetClientContext(Site);
+            CreateSPList(tableObject);
+            LoadInternalSPColumnNames(tableObject);
         }
 
         protected override bool WriteRow(object row)

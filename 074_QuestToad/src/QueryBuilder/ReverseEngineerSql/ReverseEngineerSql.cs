@@ -22,6 +22,7 @@ using Quest.Toad.ConnectionManager;
 using Quest.QP5;
 using Quest.Toad.Grouping;
 using Quest.PersistentCache;
+using CalculatedColumn = Quest.Toad.QueryBuilder.CalculatedFieldsForm.CalculatedColumn;
 
 namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
 {
@@ -3356,6 +3357,13 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The tables and columns a statement reads.
+        /// </summary>
+        public sealed class TablesAndColumns
+        {
         }
     }
 }

@@ -34,6 +34,7 @@ using Quest.Toad.Notification;
 using Quest.Toad.Exceptions;
 using System.Globalization;
 using Quest.Toad.Map;
+using PageEventArgs = Quest.Toad.Controls.Wizard.PageEventArgs;
 
 namespace Quest.Toad.VersionControl.UI
 {

@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.CodeInsight
+{
+	public class KeywordInsight
+	{
+	}
+}

@@ -1,0 +1,12 @@
+namespace Quest.Toad.CodeInsight
+{
+	/// <summary>
+	/// Kind of snippet an insight item inserts.
+	/// </summary>
+	public enum SnippetTypeEnum
+	{
+		None,
+		PlainSnippet,
+		SelectFromSnippet
+	}
+}

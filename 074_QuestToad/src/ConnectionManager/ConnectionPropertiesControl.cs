@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.ConnectionManager
+{
+	public class ConnectionPropertiesControl : Quest.Toad.Controls.BaseUserControl
+	{
+	}
+}

@@ -1,0 +1,33 @@
+using System.ComponentModel;
+using DevExpress.XtraEditors;
+
+namespace Quest.Toad.Controls
+{
+	/// <summary>
+	/// Base of the application's user controls: skinned, with the help topic and shared image
+	/// list providers.
+	/// </summary>
+	public class BaseUserControl : XtraUserControl
+	{
+		private IContainer baseComponents;
+		protected HelpTopicProvider helpTopicProvider;
+		protected GlobalImageListManager globalImageListManager;
+
+		public BaseUserControl()
+		{
+			this.baseComponents = new Container();
+			this.helpTopicProvider = new HelpTopicProvider(this.baseComponents);
+			this.globalImageListManager = new GlobalImageListManager(this.baseComponents);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && baseComponents != null)
+			{
+				baseComponents.Dispose();
+				baseComponents = null;
+			}
+			base.Dispose(disposing);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Controls
+{
+	public class ToadListBoxControl : DevExpress.XtraEditors.ImageListBoxControl
+	{
+	}
+}

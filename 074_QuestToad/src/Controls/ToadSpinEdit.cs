@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Controls
+{
+	public class ToadSpinEdit : DevExpress.XtraEditors.SpinEdit
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Controls.Wizard
+{
+	public class PageEventArgs : EventArgs
+	{
+	}
+}

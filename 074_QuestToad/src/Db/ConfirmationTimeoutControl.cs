@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Db
+{
+	public class ConfirmationTimeoutControl : Quest.Toad.Controls.BaseUserControl
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Db
+{
+	public interface IUpdatableColumnsSql
+	{
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace Quest.Toad.Db
+{
+	public class Provider
+	{
+		public class BackgroundConnector
+		{
+		}
+
+		public class ConnectionCreatedArgs : EventArgs
+		{
+		}
+	}
+}

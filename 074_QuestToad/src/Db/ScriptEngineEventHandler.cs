@@ -1,0 +1,6 @@
+using System;
+
+namespace Quest.Toad.Db
+{
+	public delegate void ScriptEngineEventHandler(object sender, ScriptEngineEventArgs e);
+}

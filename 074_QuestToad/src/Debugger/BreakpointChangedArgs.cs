@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Debugger
+{
+	public class BreakpointChangedArgs : EventArgs
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.DocumentRecovery
+{
+	public class RecoveryManifest
+	{
+	}
+}

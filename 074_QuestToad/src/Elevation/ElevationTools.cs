@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Elevation
+{
+	public static class ElevationTools
+	{
+	}
+}

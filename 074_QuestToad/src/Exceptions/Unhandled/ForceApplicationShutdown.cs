@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Exceptions.Unhandled
+{
+	public static class ForceApplicationShutdown
+	{
+	}
+}

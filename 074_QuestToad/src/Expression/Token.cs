@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Expression
+{
+	public sealed class Token
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Gui
+{
+	public class BarButtonItemAdv : DevExpress.XtraBars.BarButtonItem
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Gui
+{
+	public class BarMessageItem : DevExpress.XtraBars.BarStaticItem
+	{
+	}
+}

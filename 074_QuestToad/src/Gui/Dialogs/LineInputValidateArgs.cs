@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Gui.Dialogs
+{
+	public class LineInputValidateArgs : EventArgs
+	{
+	}
+}

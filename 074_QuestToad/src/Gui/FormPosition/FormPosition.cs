@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Gui.FormPosition
+{
+	public class FormPosition : System.ComponentModel.Component
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Gui
+{
+	public class LaunchPageForm : Quest.Toad.Gui.BaseForm
+	{
+	}
+}

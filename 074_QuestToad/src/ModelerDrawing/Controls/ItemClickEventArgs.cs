@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.ModelerDrawing.Controls
+{
+	public class ItemClickEventArgs : EventArgs
+	{
+	}
+}

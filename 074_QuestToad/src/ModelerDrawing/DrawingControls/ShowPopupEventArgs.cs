@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.ModelerDrawing.DrawingControls
+{
+	public class ShowPopupEventArgs : EventArgs
+	{
+	}
+}

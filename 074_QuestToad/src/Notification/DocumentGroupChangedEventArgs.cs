@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Notification
+{
+	public class DocumentGroupChangedEventArgs : EventArgs
+	{
+	}
+}

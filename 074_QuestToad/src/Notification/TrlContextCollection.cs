@@ -1,0 +1,11 @@
+using System;
+
+namespace Quest.Toad.Notification
+{
+	public class TrlContextCollection
+	{
+		public class TrlContextChangedArgs : EventArgs
+		{
+		}
+	}
+}

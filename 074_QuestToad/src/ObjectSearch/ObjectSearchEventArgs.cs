@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.ObjectSearch
+{
+	public class ObjectSearchEventArgs : EventArgs
+	{
+	}
+}

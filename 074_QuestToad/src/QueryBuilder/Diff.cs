@@ -1,0 +1,11 @@
+using System;
+
+namespace Quest.Toad.QueryBuilder
+{
+	public class Diff
+	{
+		public struct Item
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
+{
+	public class WhereClauseRelation
+	{
+	}
+}

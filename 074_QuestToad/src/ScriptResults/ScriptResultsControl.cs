@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.ScriptResults
+{
+	public class ScriptResultsControl : Quest.Toad.Controls.BaseUserControl
+	{
+	}
+}

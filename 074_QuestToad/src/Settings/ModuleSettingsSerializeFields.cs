@@ -1,0 +1,9 @@
+using System;
+
+namespace Quest.Toad.Settings
+{
+	[AttributeUsage(AttributeTargets.All)]
+	public sealed class ModuleSettingsSerializeFieldsAttribute : Attribute
+	{
+	}
+}

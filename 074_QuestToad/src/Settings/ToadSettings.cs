@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Settings
+{
+	public sealed class ToadSettings : ModuleSettings
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Tests.ExplorerDoe
+{
+	public class AutoTesterSettings
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Quest.Toad.Util.InterprocessDataCopy
+{
+	public sealed class InterprocessDataCopy
+	{
+	}
+}
