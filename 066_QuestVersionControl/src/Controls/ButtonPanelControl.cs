@@ -1186,6 +1186,16 @@ namespace Quest.VersionControl.Controls
         }
 
         /// <summary>
+        /// Lays the buttons out again at the new size; not every runtime raises a layout with a
+        /// cause when a docked panel is resized.
+        /// </summary>
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            this.UpdateButtons();
+        }
+
+        /// <summary>
         /// Updates the buttons positions when any properties get updated
         /// </summary>
         private void UpdateButtons()
