@@ -12,6 +12,7 @@ namespace Quest.JobManagement.Tests
     /// The recurrence editor (068) as a task's schedule dialog: it opens on the task's triggers and
     /// OK writes the edited schedule back into the task.
     /// </summary>
+    [Collection("Task Scheduler")]
     public class RecurrenceEditorTests : IDisposable
     {
         private readonly string m_folder = Path.Combine(Path.GetTempPath(), "jm-editor-" + Guid.NewGuid().ToString("N"));

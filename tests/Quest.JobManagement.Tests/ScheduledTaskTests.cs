@@ -15,6 +15,7 @@ namespace Quest.JobManagement.Tests
     /// computer over Quest.Windows.DORMEVAN and the Task Scheduler stand-in (tasks in a folder the
     /// test makes, started by cron).
     /// </summary>
+    [Collection("Task Scheduler")]
     public class ScheduledTaskTests : IDisposable
     {
         private readonly string m_folder = Path.Combine(Path.GetTempPath(), "jm-tasks-" + Guid.NewGuid().ToString("N"));
