@@ -52,7 +52,7 @@ namespace TelroRia.ModelExtensions
                         request.Attribute = "kernel";
                         break;
                     case InstanceAttributeType.RamDisk:
-                        request.Attribute = "ramDisk";
+                        request.Attribute = "ramdisk";
                         break;
                     case InstanceAttributeType.UserData:
                         request.Attribute = "userData";
@@ -61,7 +61,7 @@ namespace TelroRia.ModelExtensions
                         request.Attribute = "disableApiTermination";
                         break;
                     case InstanceAttributeType.InstanceInitiatedShutdownBehaviour:
-                        request.Attribute = "instanceInitiatedShutdownBehaviour";
+                        request.Attribute = "instanceInitiatedShutdownBehavior";
                         break;
                     case InstanceAttributeType.RootDeviceName:
                         request.Attribute = "rootDeviceName";
