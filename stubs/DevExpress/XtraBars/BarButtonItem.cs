@@ -28,6 +28,8 @@ namespace DevExpress.XtraBars
         public PopupMenu DropDownControl { get; set; }
         public bool DropDownEnabled { get; set; } = true;
         public BarAppearances ItemAppearance { get; } = new BarAppearances();
+        /// <summary>Fixed width of the button on a bar; 0 sizes it to its content.</summary>
+        public int Width { get; set; }
 
         public bool Down
         {
@@ -73,6 +75,7 @@ namespace DevExpress.XtraBars
         internal override void UpdateView(ToolStripItem view, BarItemLink link, bool inMenu)
         {
             base.UpdateView(view, link, inMenu);
+            if (Width > 0 && !inMenu && link.Width <= 0) { view.AutoSize = false; view.Width = Width; }
             if (view is ToolStripButton b) b.Checked = Down;
             else if (view is ToolStripMenuItem m && ButtonStyle == BarButtonStyle.Check) m.Checked = Down;
         }

@@ -64,7 +64,9 @@ namespace DevExpress.XtraTreeList
         public Rectangle Bounds { get; }
         public AppearanceObject Appearance { get; }
         public bool Handled { get; set; }
-        public ObjectInfoArgs ObjectArgs => new ObjectInfoArgs(Cache, Bounds, ObjectState.Normal);
+        /// <summary>Paints the default look of the part when a handler draws its own over it.</summary>
+        public ObjectPainter Painter { get; } = new ObjectPainter();
+        public ObjectInfoArgs ObjectArgs => new StyleObjectInfoArgs(Cache, Bounds, Appearance);
     }
 
     public class CustomDrawNodeCellEventArgs : CustomDrawEventArgs
@@ -76,6 +78,8 @@ namespace DevExpress.XtraTreeList
         public string CellText { get; set; }
         public object CellValue => Node.GetValue(Column);
         public bool Focused { get; }
+        public DevExpress.XtraEditors.ViewInfo.BaseEditViewInfo EditViewInfo =>
+            new DevExpress.XtraEditors.ViewInfo.BaseEditViewInfo(Column.ColumnEdit ?? new RepositoryItemTextEdit()) { EditValue = CellValue, Bounds = Bounds };
     }
 
     public class CustomDrawNodeIndentEventArgs : CustomDrawEventArgs

@@ -20,7 +20,12 @@ namespace DevExpress.XtraTreeList.Columns
 
         public TreeList TreeList { get; internal set; }
         public string Name { get; set; } = "";
-        public int AbsoluteIndex => TreeList?.Columns.IndexOf(this) ?? -1;
+        /// <summary>The position in the tree list's columns; setting it moves the column there.</summary>
+        public int AbsoluteIndex
+        {
+            get => TreeList?.Columns.IndexOf(this) ?? -1;
+            set { if (TreeList != null) TreeList.Columns.Move(this, value); }
+        }
         public string FieldName { get => fieldName; set => fieldName = value ?? ""; }
         public string Caption { get => caption ?? fieldName; set { caption = value; TreeList?.Invalidate(); } }
         public string CustomizationCaption { get; set; }

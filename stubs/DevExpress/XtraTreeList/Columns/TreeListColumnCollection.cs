@@ -37,6 +37,16 @@ namespace DevExpress.XtraTreeList.Columns
             return c;
         }
 
+        /// <summary>Moves a column to another position; node values follow their columns.</summary>
+        internal void Move(TreeListColumn column, int index)
+        {
+            int old = IndexOf(column);
+            if (old < 0 || index < 0 || index >= Count || old == index) return;
+            Items.RemoveAt(old);
+            Items.Insert(index, column);
+            treeList.OnColumnMoved(old, index);
+        }
+
         public void AddRange(TreeListColumn[] columns)
         {
             foreach (var c in columns) Add(c);

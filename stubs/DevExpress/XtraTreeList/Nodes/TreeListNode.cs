@@ -157,6 +157,15 @@ namespace DevExpress.XtraTreeList.Nodes
             else if (data != null) values.Add(data);
         }
 
+        internal void MoveValue(int from, int to)
+        {
+            int n = Math.Max(from, to) + 1;
+            while (values.Count < n) values.Add(null);
+            var v = values[from];
+            values.RemoveAt(from);
+            values.Insert(to, v);
+        }
+
         internal void SetTreeList(TreeList treeList)
         {
             Nodes.TreeList = treeList;
