@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -22,7 +24,11 @@ namespace TelroRia.ModelExtensions.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
 
-            process = Process.Start(new ProcessStartInfo("moto_server", "-H 127.0.0.1 -p " + port) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            // moto_server from PATH, else from pyenv's shims (where this machine has it).
+            string command = "moto_server";
+            if (!Environment.GetEnvironmentVariable("PATH").Split(':').Any(d => File.Exists(Path.Combine(d, command))))
+                command = Path.Combine(Environment.GetEnvironmentVariable("HOME"), ".pyenv/shims/moto_server");
+            process = Process.Start(new ProcessStartInfo(command, "-H 127.0.0.1 -p " + port) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             process.OutputDataReceived += delegate { };
             process.ErrorDataReceived += delegate { };
             process.BeginOutputReadLine();
