@@ -9,7 +9,6 @@ using Quest.Toad.Notification;
 using Quest.Toad.Plugin;
 using Quest.Toad.Util;
 using System.Threading;
-using Quest.Toad.Util.IO;
 using System.Text;
 using Quest.Toad.Gui;
 using System.Drawing;

@@ -12,6 +12,8 @@ namespace Quest.Toad.Map
         Commercial,
         Freeware,
         Beta,
-        Trial
+        Trial,
+        Agile,
+        Analyst_Pro_PostgreSQL
     }
 }

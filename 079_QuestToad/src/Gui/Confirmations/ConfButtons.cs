@@ -145,6 +145,38 @@ namespace Quest.Toad.Gui.Confirmations {
 					buttons = new string[] { ConfirmationResources.Yes, ConfirmationResources.No, ConfirmationResources.Cancel };
                     dialogResults = new DialogResult[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel };
 					break;
+				case ConfirmationButtons.Yes:
+					buttons = new string[] { ConfirmationResources.Yes };
+					dialogResults = new DialogResult[] { DialogResult.Yes };
+					break;
+				case ConfirmationButtons.No:
+					buttons = new string[] { ConfirmationResources.No };
+					dialogResults = new DialogResult[] { DialogResult.No };
+					break;
+				case ConfirmationButtons.None:
+					buttons = new string[] { ConfirmationResources.OK };
+					dialogResults = new DialogResult[] { DialogResult.OK };
+					break;
+				case ConfirmationButtons.NoYes:
+				case ConfirmationButtons.NoYesRemember:
+				case ConfirmationButtons.NoDontAskYes:
+				case ConfirmationButtons.NoWithYes:
+					buttons = new string[] { ConfirmationResources.No, ConfirmationResources.Yes };
+					dialogResults = new DialogResult[] { DialogResult.No, DialogResult.Yes };
+					break;
+				case ConfirmationButtons.CancelOk:
+					buttons = new string[] { ConfirmationResources.Cancel, ConfirmationResources.OK };
+					dialogResults = new DialogResult[] { DialogResult.Cancel, DialogResult.OK };
+					break;
+				case ConfirmationButtons.YesNo_Question:
+					buttons = new string[] { ConfirmationResources.Yes, ConfirmationResources.No };
+					dialogResults = new DialogResult[] { DialogResult.Yes, DialogResult.No };
+					break;
+				case ConfirmationButtons.YesNoButtonsDefaultNo:
+					buttons = new string[] { ConfirmationResources.Yes, ConfirmationResources.No };
+					dialogResults = new DialogResult[] { DialogResult.Yes, DialogResult.No };
+					defaultButton = 1;
+					break;
 				case ConfirmationButtons.RetryAbort:
 					buttons = new string[] { ConfirmationResources.Retry, ConfirmationResources.Abort };
                     dialogResults = new DialogResult[] { DialogResult.Retry, DialogResult.Abort };
@@ -169,6 +201,16 @@ namespace Quest.Toad.Gui.Confirmations {
         /// </summary>
         /// <param name="defaultButton"> Sets the default button. </param>
         /// <param name="buttonEnum">Buttons to be displayed in the confirmation dialog</param>
+        /// <summary>
+        /// The buttons of several single-button values, in order (Yes, No...).
+        /// </summary>
+        public ConfButtons(ConfirmationButtons first, ConfirmationButtons second)
+        {
+            ConfButtons a = new ConfButtons(first), b = new ConfButtons(second);
+            buttons = new string[] { a.buttons[0], b.buttons[0] };
+            dialogResults = new DialogResult[] { a.dialogResults[0], b.dialogResults[0] };
+        }
+
         public ConfButtons(DialogResult defaultButton, ConfirmationButtons buttonEnum) : this(buttonEnum)
         {
             // If the result is not among the buttons, the default index becomes -1.

@@ -36,6 +36,22 @@ namespace Quest.Toad.Gui.Confirmations
             7,
 
         OnlyYesNoCancel =
-            8
+            8,
+
+        /// <summary>Single buttons, for ConfButtons built from several of them.</summary>
+        Yes = 9,
+        No = 10,
+        NoYes = 11,
+        CancelOk = 12,
+        NoYesRemember = 13,
+        NoDontAskYes = 14,
+        YesNo_Question = 15,
+        NoWithYes = 16,
+        YesNoButtonsDefaultNo = 17,
+        /// <summary>A message without a choice: OK only.</summary>
+        None = 18,
+        Null = None,
+        OK = Ok,
+        OKCancel = OkCancel
     }
 }
