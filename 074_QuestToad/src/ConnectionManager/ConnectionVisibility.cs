@@ -1,8 +1,11 @@
-using System;
-
 namespace Quest.Toad.ConnectionManager
 {
-	public class ConnectionVisibility
+	/// <summary>
+	/// Which connections an action takes: all, or only those shown to the user.
+	/// </summary>
+	public enum ConnectionVisibility
 	{
+		All,
+		Visible
 	}
 }
