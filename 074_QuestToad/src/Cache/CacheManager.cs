@@ -60,7 +60,7 @@ namespace Quest.Toad.Cache
 		/// </summary>
 		public void CacheObject(ITrl trl, LiveCache cache)
 		{
-			TrlReadOnlyParser key = trl.Parser.AsReadOnly();
+			TrlReadOnlyParser key = new TrlReadOnlyParser(trl.Location);
 			List<LiveCache> drop = new List<LiveCache>();
 			lock (memory)
 			{
@@ -86,7 +86,7 @@ namespace Quest.Toad.Cache
 		/// <summary>Disposes the kept cache of the trl, if any.</summary>
 		public void InvalidateCacheEntry(ITrl trl)
 		{
-			TrlReadOnlyParser key = trl.Parser.AsReadOnly();
+			TrlReadOnlyParser key = new TrlReadOnlyParser(trl.Location);
 			LiveCache found = null;
 			lock (memory)
 			{

@@ -1,8 +1,24 @@
-using System;
+using Quest.Toad.Notification;
 
 namespace Quest.Toad.Cache
 {
-	public class PersistentCacheEventSink
+	/// <summary>
+	/// Keeps the shared annotation database in step: an annotation created or changed here is
+	/// refreshed from the share, so other users' edits of the same object are seen.
+	/// </summary>
+	public sealed class PersistentCacheEventSink : IPersistentCacheEventSink
 	{
+		public PersistentCacheEventSink()
+		{
+			NotificationManager.AddSubscriber(this);
+		}
+
+		public void PersistentCacheChange(object sender, PersistentCacheArgs args)
+		{
+			if (string.IsNullOrEmpty(CacheSettings.Instance.PersistentCacheShare))
+				return;
+			if (args.operation == PersistentCacheArgs.Operation.Create || args.operation == PersistentCacheArgs.Operation.Update)
+				Quest.PersistentCache.PersistentCache.RefreshSharedValue(args.cacheId, args.cacheType);
+		}
 	}
 }

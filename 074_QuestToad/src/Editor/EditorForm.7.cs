@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Quest.Toad.Db;
 using Quest.Toad.Notification;
+using Quest.Toad.Util;
 
 namespace Quest.Toad.Editor
 {
@@ -48,6 +49,43 @@ namespace Quest.Toad.Editor
     public string ConnectionHint(IConnection connection)
     {
       return string.Empty;
+    }
+
+    /// <summary>
+    /// Auto commit of the editor's statements; Connection follows the connection's setting.
+    /// </summary>
+    public DocumentAutoCommitEnum AutoCommit
+    {
+      get { return autoCommit; }
+      set { autoCommit = value; }
+    }
+
+    public bool AutoCommitSupported
+    {
+      get { return Connection != null; }
+    }
+
+    public void Commit()
+    {
+      if (Connection != null)
+        Connection.Commit();
+    }
+
+    public void Rollback()
+    {
+      if (Connection != null)
+        Connection.Rollback();
+    }
+
+    /// <summary>
+    /// Gives the engine the editor's auto commit, or the connection's when it follows it.
+    /// </summary>
+    private void SetupScriptEngineAutoCommit(ScriptEngine engine)
+    {
+      if (autoCommit == DocumentAutoCommitEnum.On)
+        engine.AutoCommit = Global.Settings.AutoCommitEachStatement ? AutoCommitEnum.EveryStatement : AutoCommitEnum.On;
+      else if (autoCommit == DocumentAutoCommitEnum.Off)
+        engine.AutoCommit = AutoCommitEnum.Off;
     }
 
     public void ApplicationActivated(object sender, EventArgs args)

@@ -18,12 +18,14 @@ namespace Quest.Toad.Gui
 		private IContainer components;
 		protected HelpTopicProvider helpTopicProvider;
 		protected GlobalImageListManager globalImageListManager;
+		protected DevExpress.Utils.ToolTipController toolTip;
 
 		public BaseForm()
 		{
 			this.components = new Container();
 			this.helpTopicProvider = new HelpTopicProvider(this.components);
 			this.globalImageListManager = new GlobalImageListManager(this.components);
+			this.toolTip = new DevExpress.Utils.ToolTipController(this.components);
 		}
 
 		/// <summary>

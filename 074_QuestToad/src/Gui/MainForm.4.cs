@@ -37,6 +37,8 @@ using System.Web;
 using Quest.Toad.Map;
 using Quest.Toad.Exceptions;
 using Quest.Toad.ActionManagement;
+using Quest.Toad.Editor;
+using AutoCommitStatusEnum = Quest.Toad.Editor.DocumentAutoCommitEnum;
 
 namespace Quest.Toad.Gui
 {

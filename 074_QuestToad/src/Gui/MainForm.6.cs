@@ -1,7 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
+using DevExpress.XtraBars;
 using Quest.Toad.ActionManagement;
+using Quest.Toad.Editor;
+using Quest.Toad.Gui.Confirmations;
+using Quest.Toad.Gui.Session;
+using Quest.Toad.Help;
+using Quest.Toad.Map;
+using Quest.Toad.Settings;
+using Quest.Toad.Shortcuts;
+using Quest.Toad.Util.InterprocessDataCopy;
+using Shortcut = Quest.Toad.Shortcuts.Shortcut;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Db;
 using Quest.Toad.Notification;
@@ -228,6 +240,449 @@ namespace Quest.Toad.Gui
 		public void ConnectionModifiedHandler(object sender, ConnectHierarchyEventArgs e)
 		{
 			UpdateCurrentConnectionItem(ActiveDocument);
+		}
+
+		#endregion
+
+		#region Bars, status, shortcuts
+
+		private static readonly Shortcut helpShortcut = new Shortcut("Help.Contents", "Help", new BarShortcut(Keys.F1));
+
+		/// <summary>The key of the context help.</summary>
+		public Shortcut HelpShortcut
+		{
+			get { return helpShortcut; }
+		}
+
+		/// <summary>Shows a message in the status bar (from any thread).</summary>
+		public static void ShowStatusMessage(string message)
+		{
+			if (Global.MainForm != null)
+				Global.MainForm.DisplayStatusMessage(null, message);
+		}
+
+		public void HideToolTips()
+		{
+			toolTip.HideHint();
+		}
+
+		/// <summary>The tasks running in the background.</summary>
+		public List<IBackgroundTask> GetBackgroundTasks()
+		{
+			List<IBackgroundTask> tasks = new List<IBackgroundTask>();
+			lock (backgroundTasks)
+			{
+				foreach (BackgroundProcess process in backgroundTasks)
+					tasks.Add(process.Task);
+			}
+			return tasks;
+		}
+
+		/// <summary>
+		/// Shows the active document's caption in the title bar.
+		/// </summary>
+		private void UpdateCurrentCaption(DocumentForm doc)
+		{
+			if (originalCaption == null)
+				originalCaption = Global.ApplicationTitle;
+			Text = doc == null ? originalCaption : doc.DocumentCaption() + " - " + originalCaption;
+		}
+
+		private void UpdateAllDocumentFormsCaptions()
+		{
+			foreach (DocumentForm doc in new List<DocumentForm>(documents))
+				UpdateEditControlCaption(doc);
+		}
+
+		/// <summary>Applies the look and feel again (after it was changed in the options).</summary>
+		private void UpdateRenderer()
+		{
+			if (Global.Settings != null)
+				Global.Settings.ApplyLookAndFeel();
+			Invalidate(true);
+		}
+
+		/// <summary>
+		/// Commit and rollback are enabled for a document with its own transaction.
+		/// </summary>
+		private void UpdateCommitRollBackActions()
+		{
+			IDocumentAutoCommit doc = ActiveDocument as IDocumentAutoCommit;
+			bool enabled = doc != null && doc.AutoCommitSupported;
+			bbiCommit.Enabled = enabled;
+			bbiRollback.Enabled = enabled;
+		}
+
+		/// <summary>
+		/// Makes the control (and the edit control it belongs to: the given one, or the first
+		/// one among its parents) current, and tells the subscribers.
+		/// </summary>
+		private void EditControlChanged(Control control, IEditControl editControl)
+		{
+			if (editControl == null)
+			{
+				for (Control c = control; c != null && editControl == null; c = c.Parent)
+					editControl = c as IEditControl;
+			}
+			currentControl = control;
+			currentEditControl = editControl;
+			bool has = editControl != null;
+			undoButton.Enabled = has && editControl.CanUndo;
+			redoButton.Enabled = has && editControl.CanRedo;
+			cutButton.Enabled = has && editControl.CanCut;
+			copyButton.Enabled = has && editControl.CanCopy;
+			pasteButton.Enabled = has && editControl.CanPaste;
+			deleteButton.Enabled = has && editControl.CanDelete;
+			selectAllButton.Enabled = has && editControl.CanSelectAll;
+			findButton.Enabled = has && editControl.CanFind;
+			findNextButton.Enabled = has && editControl.CanFind;
+			saveFileButton.Enabled = has && editControl.CanSaveFile;
+			saveFileAsButton.Enabled = has && editControl.CanSaveFileAs;
+			printButton.Enabled = has && editControl.CanPrint;
+			NotificationManager.CurrentControlChanged(this, control, editControl);
+		}
+
+		#endregion
+
+		#region Files
+
+		/// <summary>
+		/// Saves the document (asking for a name when it has none); false when it was not saved.
+		/// </summary>
+		public bool SaveFile(DocumentForm form)
+		{
+			if (form == null)
+				return false;
+			if (string.IsNullOrEmpty(form.FileName))
+				return SaveFileAs(form);
+			form.DoFileSave(form.FileName);
+			return true;
+		}
+
+		public bool SaveFileAs(DocumentForm form)
+		{
+			if (form == null)
+				return false;
+			IEditControlEx ex = form as IEditControlEx;
+			string filter = null;
+			if (ex != null && !string.IsNullOrEmpty(ex.PreferredExtension))
+				filter = string.Format("*.{0}|*.{0}|*.*|*.*", ex.PreferredExtension);
+			string file = GetSaveFileAsFileName(filter, string.IsNullOrEmpty(form.FileName) && ex != null ? ex.SuggestedFileName : form.FileName);
+			if (file == null)
+				return false;
+			form.DoFileSaveAs(file);
+			if (!Global.Settings.RecentFiles.Contains(file))
+				Global.Settings.RecentFiles.Insert(0, file);
+			UpdateEditControlCaption(form);
+			return true;
+		}
+
+		/// <summary>The file name chosen in the save dialog; null when it is cancelled.</summary>
+		public string GetSaveFileAsFileName(string filter, string fileName)
+		{
+			saveFileDialog.Filter = filter ?? FileAssociations.DialogFilter;
+			saveFileDialog.FileName = fileName == null ? string.Empty : Path.GetFileName(fileName);
+			if (!string.IsNullOrEmpty(Global.Settings.FileOpenDirectory))
+				saveFileDialog.InitialDirectory = Global.Settings.FileOpenDirectory;
+			if (saveFileDialog.ShowDialog(this) != DialogResult.OK)
+				return null;
+			Global.Settings.FileOpenDirectory = Path.GetDirectoryName(saveFileDialog.FileName);
+			return saveFileDialog.FileName;
+		}
+
+		/// <summary>
+		/// Asks to save every modified document; false when the user cancels.
+		/// </summary>
+		private bool ConfirmAndSaveAllDocuments()
+		{
+			return ConfirmAndSaveAllDocumentsExcept(null);
+		}
+
+		private bool ConfirmAndSaveAllDocumentsExcept(DocumentForm except)
+		{
+			foreach (DocumentForm doc in new List<DocumentForm>(documents))
+			{
+				if (!ReferenceEquals(doc, except) && doc.IsModified && !doc.CanClose)
+					return false;
+			}
+			return true;
+		}
+
+		/// <summary>Restores the documents of a saved session.</summary>
+		public void LoadSession(SessionSettings session)
+		{
+			if (session == null || string.IsNullOrEmpty(session.FileName) || !File.Exists(session.FileName))
+				return;
+			foreach (string line in File.ReadAllLines(session.FileName))
+			{
+				if (File.Exists(line))
+					OpenFile(line);
+			}
+		}
+
+		#endregion
+
+		#region Start, idle, other instances
+
+		private void MainForm_Load(object sender, EventArgs e)
+		{
+			originalCaption = Global.ApplicationTitle;
+			UpdateCurrentCaption(null);
+			ActionManager.UpdateToolbarVisibility();
+			UpdateCommitRollBackActions();
+		}
+
+		private void MainForm_Shown(object sender, EventArgs e)
+		{
+			if (Global.BatchMode || Global.PreStart)
+				return;
+			Opacity = 1;
+			if (Global.Settings.StartupState != FormWindowState.Minimized)
+				WindowState = Global.Settings.StartupState;
+			nonBatchStartup();
+			if (Global.Settings.StartupAction == ToadSettings.StartupEnum.Editor)
+			{
+				ActionEntry editor = ActionManager.GetActionByName("Editor.NewEditor");
+				if (editor != null)
+					editor.Invoker.Invoke(editor);
+			}
+			ProductIdentity.Instance.MainFormShownAtStartup();
+		}
+
+		private void MainForm_Activated(object sender, EventArgs e)
+		{
+			NotificationManager.ApplicationActivated(this);
+		}
+
+		private void MainForm_Deactivate(object sender, EventArgs e)
+		{
+			NotificationManager.ApplicationDeactivated(this);
+		}
+
+		/// <summary>Passes the idle time on, at most once per idle span.</summary>
+		private void Application_Idle(object sender, EventArgs e)
+		{
+			DateTime now = DateTime.Now;
+			if (now - lastIdleCall < minimumIdleSpan)
+				return;
+			lastIdleCall = now;
+			NotificationManager.LazyIdle(this);
+		}
+
+		/// <summary>What runs once on the first start of this version.</summary>
+		private void runFirstEverExecution()
+		{
+			if (Global.FirstRunOnNewVersion)
+				ProductIdentity.Instance.FirstRun();
+		}
+
+		/// <summary>
+		/// Another instance handed over its command line files: they are opened here and the
+		/// window comes to the front.
+		/// </summary>
+		private void interprocDataCopy_DataReceived(object sender, DataReceivedEventArgs e)
+		{
+			if (Global.PreStart)
+			{
+				Global.PreStart = false;
+				Visible = true;
+				ShowInTaskbar = true;
+				Opacity = 1;
+			}
+			string[] files = e.Data as string[];
+			if (files != null)
+			{
+				foreach (string file in files)
+					OpenFile(file);
+			}
+			if (WindowState == FormWindowState.Minimized)
+				WindowState = FormWindowState.Normal;
+			Activate();
+		}
+
+		#endregion
+
+		#region Menu handlers
+
+		private void exitButton_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			Close();
+		}
+
+		private void openFileButton_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			openFileDialog.Filter = FileAssociations.DialogFilter;
+			if (!string.IsNullOrEmpty(Global.Settings.FileOpenDirectory))
+				openFileDialog.InitialDirectory = Global.Settings.FileOpenDirectory;
+			if (openFileDialog.ShowDialog(this) != DialogResult.OK)
+				return;
+			Global.Settings.FileOpenDirectory = Path.GetDirectoryName(openFileDialog.FileName);
+			OpenFile(openFileDialog.FileName);
+		}
+
+		private void saveFileButton_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			SaveFile(ActiveDocument);
+		}
+
+		private void saveFileAsButton_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			SaveFileAs(ActiveDocument);
+		}
+
+		private void printButton_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			if (currentEditControl != null && currentEditControl.CanPrint)
+				currentEditControl.DoPrint(true);
+		}
+
+		private void undoButton_ItemClick(object sender, ItemClickEventArgs e) { if (currentEditControl != null) currentEditControl.DoUndo(); }
+		private void redoButton_ItemClick(object sender, ItemClickEventArgs e) { if (currentEditControl != null) currentEditControl.DoRedo(); }
+		private void cutButton_ItemClick(object sender, ItemClickEventArgs e) { if (currentEditControl != null) currentEditControl.DoCut(); }
+		private void copyButton_ItemClick(object sender, ItemClickEventArgs e) { if (currentEditControl != null) currentEditControl.DoCopy(); }
+		private void pasteButton_ItemClick(object sender, ItemClickEventArgs e) { if (currentEditControl != null) currentEditControl.DoPaste(); }
+		private void deleteButton_ItemClick(object sender, ItemClickEventArgs e) { if (currentEditControl != null) currentEditControl.DoDelete(); }
+		private void selectAllButton_ItemClick(object sender, ItemClickEventArgs e) { if (currentEditControl != null) currentEditControl.DoSelectAll(); }
+		private void findButton_ItemClick(object sender, ItemClickEventArgs e) { if (currentEditControl != null) currentEditControl.DoFind(); }
+		private void findNextButton_ItemClick(object sender, ItemClickEventArgs e) { if (currentEditControl != null) currentEditControl.DoFindNext(); }
+
+		private void recentFilesButton_GetItemData(object sender, EventArgs e)
+		{
+			recentFilesButton.ClearLinks();
+			foreach (string file in Global.Settings.RecentFiles)
+			{
+				BarButtonItem item = new BarButtonItem(barManager, file);
+				item.Tag = file;
+				item.ItemClick += delegate(object s, ItemClickEventArgs args) { OpenFile((string)args.Item.Tag); };
+				recentFilesButton.AddItem(item);
+			}
+		}
+
+		private void closeConnectionButton_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			Connection connection = Global.CurrentConnection;
+			if (connection != null)
+				connection.Dispose();
+		}
+
+		private void disconnectAllButton_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			foreach (Connection connection in Global.Connections.ToArray())
+				connection.Dispose();
+		}
+
+		/// <summary>Makes the chosen connection the active document's (or the current one).</summary>
+		private void connection_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			Connection connection = e.Item.Tag as Connection;
+			if (connection == null)
+				return;
+			DocumentForm doc = ActiveDocument;
+			if (doc != null)
+				doc.Connection = connection;
+			else
+				Global.CurrentConnection = connection;
+		}
+
+		private void aboutButton_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			ConfirmationForm.Show(SystemIcons.Information, Global.ApplicationTitle,
+				string.Format("{0}\n{1}", MapValidation.ApplicationLongName, Application.ProductVersion));
+		}
+
+		private void bbiToadStudioHelp_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			HelpSystem.ShowTopic(string.Empty);
+		}
+
+		/// <summary>Shows the size and dates of the active document's file.</summary>
+		private void bbiFileProperties_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			DocumentForm doc = ActiveDocument;
+			if (doc == null || string.IsNullOrEmpty(doc.FileName) || !File.Exists(doc.FileName))
+				return;
+			FileInfo info = new FileInfo(doc.FileName);
+			ConfirmationForm.Show(SystemIcons.Information, info.Name, string.Format(
+				Global.GetString(typeof(MainForm), "{0}\nSize: {1} bytes\nCreated: {2}\nModified: {3}"),
+				info.FullName, info.Length, info.CreationTime, info.LastWriteTime));
+		}
+
+		private void progressItem_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			List<string> lines = new List<string>();
+			foreach (IBackgroundTask task in GetBackgroundTasks())
+				lines.Add(task.Description);
+			if (lines.Count > 0)
+				ConfirmationForm.Show(Global.ApplicationTitle, string.Join("\n", lines.ToArray()));
+		}
+
+		private void barManager_ShowToolbarsContextMenu(object sender, ShowToolbarsContextMenuEventArgs e)
+		{
+		}
+
+		private void barManager_CreateCustomizationForm(object sender, CreateCustomizationFormEventArgs e)
+		{
+		}
+
+		#endregion
+
+		#region Window menu
+
+		private BarButtonItemAdv[] WindowButtons
+		{
+			get { return new BarButtonItemAdv[] { windowButton1, windowButton2, windowButton3, windowButton4, windowButton5, windowButton6, windowButton7, windowButton8, windowButton9 }; }
+		}
+
+		/// <summary>Lists the first nine documents in the Window menu.</summary>
+		private void windowMenu_Popup(object sender, EventArgs e)
+		{
+			BarButtonItemAdv[] buttons = WindowButtons;
+			for (int i = 0; i < buttons.Length; i++)
+			{
+				bool used = i < documents.Count;
+				buttons[i].Visibility = used ? BarItemVisibility.Always : BarItemVisibility.Never;
+				if (used)
+					buttons[i].Caption = string.Format("&{0} {1}", i + 1, documents[i].DocumentCaption());
+			}
+			windowButton.Visibility = documents.Count > buttons.Length ? BarItemVisibility.Always : BarItemVisibility.Never;
+		}
+
+		private void windowMenu_CloseUp(object sender, EventArgs e)
+		{
+		}
+
+		private void SelectWindow(int index)
+		{
+			if (index < documents.Count)
+				ActiveDocument = documents[index];
+		}
+
+		private void windowButton1_ItemClick(object sender, ItemClickEventArgs e) { SelectWindow(0); }
+		private void windowButton2_ItemClick(object sender, ItemClickEventArgs e) { SelectWindow(1); }
+		private void windowButton3_ItemClick(object sender, ItemClickEventArgs e) { SelectWindow(2); }
+		private void windowButton4_ItemClick(object sender, ItemClickEventArgs e) { SelectWindow(3); }
+		private void windowButton5_ItemClick(object sender, ItemClickEventArgs e) { SelectWindow(4); }
+		private void windowButton6_ItemClick(object sender, ItemClickEventArgs e) { SelectWindow(5); }
+		private void windowButton7_ItemClick(object sender, ItemClickEventArgs e) { SelectWindow(6); }
+		private void windowButton8_ItemClick(object sender, ItemClickEventArgs e) { SelectWindow(7); }
+		private void windowButton9_ItemClick(object sender, ItemClickEventArgs e) { SelectWindow(8); }
+
+		/// <summary>The documents beyond the ninth: the next one after the active one.</summary>
+		private void windowButton_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			if (documents.Count == 0)
+				return;
+			int index = documents.IndexOf(ActiveDocument);
+			SelectWindow((index + 1) % documents.Count);
+		}
+
+		// Tab groups: the tabbed view of the DevExpress stand-in keeps all documents in one group.
+		private void bbiNewHorizontalGroup_ItemClick(object sender, ItemClickEventArgs e)
+		{
+		}
+
+		private void bbiNewVerticalGroup_ItemClick(object sender, ItemClickEventArgs e)
+		{
 		}
 
 		#endregion

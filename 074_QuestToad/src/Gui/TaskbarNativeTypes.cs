@@ -12,7 +12,7 @@ namespace Quest.Toad.Gui
         STPF_USEAPPPEEKWHENACTIVE = 0x8
     }
 
-    internal enum TBPFLAG
+    public enum TBPFLAG
     {
         TBPF_NOPROGRESS = 0,
         TBPF_INDETERMINATE = 0x1,

@@ -68,7 +68,7 @@ namespace Quest.Toad.Gui
 		/// </summary>
 		void SetProgressState(
 			System.IntPtr hwnd,
-			TaskbarProgressBarStatusEnum tbpFlags);
+			TBPFLAG tbpFlags);
 
 		/// <summary>
 		/// A tab window must be registered against its MDI owner before SetTabOrder, SetTabActive

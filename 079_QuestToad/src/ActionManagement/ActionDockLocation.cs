@@ -10,5 +10,10 @@ namespace Quest.Toad.ActionManagement
         Top,
         Bottom,
         Document,
+        Floating,
+        None,
+        FromTop = Top,
+        FromBottom = Bottom,
+        FromRight = Right,
     }
 }
