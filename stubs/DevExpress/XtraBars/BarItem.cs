@@ -134,8 +134,10 @@ namespace DevExpress.XtraBars
             view.ToolTipText = string.IsNullOrEmpty(Hint) ? null : Hint;
             view.Alignment = Alignment == BarItemLinkAlignment.Right ? ToolStripItemAlignment.Right : ToolStripItemAlignment.Left;
             if (Appearance.Font != null) view.Font = Appearance.Font;
-            var image = GetImage();
-            view.Image = image;
+            // ImageList hands out a new bitmap on each read, so the image is read again only when its source changes.
+            var source = (glyph, manager?.Images, Enabled || imageIndexDisabled < 0 ? imageIndex : imageIndexDisabled);
+            if (!Equals(view.Tag, source)) { view.Image = GetImage(); view.Tag = source; }
+            var image = view.Image;
             var style = link.UserPaintStyle;
             if (inMenu || image == null) view.DisplayStyle = image == null ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.ImageAndText;
             else if (style == BarItemPaintStyle.Caption) view.DisplayStyle = ToolStripItemDisplayStyle.Text;

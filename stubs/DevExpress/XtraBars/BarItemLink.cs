@@ -77,7 +77,11 @@ namespace DevExpress.XtraBars
         internal void UpdateView()
         {
             if (view == null) return;
+            var oldText = view.Text;
+            var oldImage = view.Image;
             Item.UpdateView(view, this, viewInMenu);
+            // A bar's strip has a fixed size in its dock control, which arranges it again when its content changes size.
+            if (!viewInMenu && (view.Text != oldText || (view.Image == null) != (oldImage == null))) view.Owner?.Parent?.PerformLayout();
         }
 
         /// <summary>Brings the view up to date; a link that appears or disappears rebuilds its holder.</summary>
