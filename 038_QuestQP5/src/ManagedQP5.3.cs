@@ -77,6 +77,7 @@ namespace Quest.QP5
 
 		Rman = 11,
 		Oranames = 12,
+		LANG_SQL = 0,
 	}
 
 	/// Defines the language extensions for those languages that currently support them.
@@ -89,7 +90,11 @@ namespace Quest.QP5
 		Db2OracleCompatibility = 8,	// Db2 LUW SQL PL Procedure mode
 		HeterogeneousQuery = 64,	// T-SQL mode
 		Odbc = 1,					// SQL Server mode
-		SybaseClusteredEnvironment = 32 // Sybase T-SQL mode
+		SybaseClusteredEnvironment = 32, // Sybase T-SQL mode
+		DIAGNOSTICS = 128,
+		AddFunc = 256,
+		LEXTO_XQUERY_SQL = 512,
+		QP5EX_SPECIAL_GRAMMAR = 1024
 	}
 
     /// Used to iterate a list of messages collected in the Analyzer if desired.
@@ -128,7 +133,8 @@ namespace Quest.QP5
 		Syntax = 1,
 		VersionDependency = 2,
 		Formatter = 3,
-		CannotBeParsed = 4
+		CannotBeParsed = 4,
+		Continuing = 5
 	}
 
     /// Options for newlines used when rendering the parse tree to a string.
@@ -177,6 +183,16 @@ namespace Quest.QP5
 		WithoutNodes			= 1 <<  5,
 		WithoutTokenLocations	= 1 <<  6,
 		WithUndelimitedValues	= 1 <<  7,
+		LookupTokens			= 1 <<  8,
+		SQLChunk				= 1 <<  9,
+		ParseErrors				= 1 << 10,
+		UserMode				= 1 << 11,
+		FLOW_CONTROL			= 1 << 12,
+		NESTED_ATTRIBUTES		= 1 << 13,
+		PI_FLATTEN_QUERY		= 1 << 14,
+		CreateNavigateableDocument = 1 << 15,
+		NONE					= 0,
+		Default					= 0,
 		/// <summary>
 		/// Zero means no optional properties are requested.
 		/// </summary>

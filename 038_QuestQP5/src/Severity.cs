@@ -10,6 +10,7 @@ namespace Quest.QP5 {
         Warning = 2,
         SEVERITY_WARN = 2,
         Error = 1,
-        SEVERITY_ERROR = 1
+        SEVERITY_ERROR = 1,
+        SEVERITY_FATAL = 4
     }
 }

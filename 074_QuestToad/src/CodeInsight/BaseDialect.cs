@@ -306,7 +306,7 @@ namespace Quest.Toad.CodeInsight {
                 end = lastToken;
             }
 
-            IncludeInsight activeKeyWord = null;
+            KeywordInsight activeKeyWord = null;
             Insight ret = null;
             var objects = new List<DatabaseObject>();
             // startObject is -1 whenever no object definition is open. When an object insight is

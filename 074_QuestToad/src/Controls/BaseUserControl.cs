@@ -20,6 +20,17 @@ namespace Quest.Toad.Controls
 			this.globalImageListManager = new GlobalImageListManager(this.baseComponents);
 		}
 
+		/// <summary>The help topic the control's provider holds for the control itself.</summary>
+		public string HelpContext()
+		{
+			return helpTopicProvider.GetHelpTopic(this) ?? string.Empty;
+		}
+
+		public string HelpFile()
+		{
+			return helpTopicProvider.GetHelpFile(this) ?? string.Empty;
+		}
+
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && baseComponents != null)

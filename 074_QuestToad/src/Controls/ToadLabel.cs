@@ -1,8 +1,11 @@
-using System;
+using System.Windows.Forms;
 
 namespace Quest.Toad.Controls
 {
-	public class ToadLabel : DevExpress.XtraEditors.LabelControl
+	/// <summary>
+	/// The application's label.
+	/// </summary>
+	public class ToadLabel : Label
 	{
 	}
 }
