@@ -108,12 +108,12 @@ namespace Quest.DBAdmin.Common.Sys
 						flag = 0x01;
 						break;
 					case DataRowState.Modified :
-						iBeginVer = 1;
+						iBeginVer = 0;
 						iEndVer = 1;
 						flag = 0x02;
 						break;
 					case DataRowState.Added :
-						iBeginVer = 0;
+						iBeginVer = 1;
 						iEndVer = 1;
 						flag = 0x03;
 						break;
@@ -276,12 +276,12 @@ namespace Quest.DBAdmin.Common.Sys
 						drState = DataRowState.Deleted;
 						break;
 					case 2 : // modified
-						begVer = endVer = 1;
+						begVer = 0;
+						endVer = 1;
 						drState = DataRowState.Modified;
 						break;
 					case 3 : // added
-						begVer = 0;
-						endVer = 1;
+						begVer = endVer = 1;
 						drState = DataRowState.Added;
 						break;
 					default :
