@@ -38,7 +38,9 @@ namespace DevExpress.XtraBars.Docking
             get => form;
             set
             {
+                if (form != null) form.ControlAdded -= OnFormControlAdded;
                 form = value;
+                if (form != null) form.ControlAdded += OnFormControlAdded;
                 foreach (var p in RootPanels) Attach(p, null);
             }
         }
@@ -66,6 +68,21 @@ namespace DevExpress.XtraBars.Docking
             base.Dispose(disposing);
         }
 
+        void OnFormControlAdded(object sender, ControlEventArgs e) => FixSplitters();
+
+        /// <summary>Keeps each panel's splitter just after the panel in layout order (one index below it).</summary>
+        void FixSplitters()
+        {
+            var controls = form.Controls;
+            foreach (var p in Panels)
+            {
+                if (p.Parent != form || p.Splitter?.Parent != form) continue;
+                int pi = controls.GetChildIndex(p), si = controls.GetChildIndex(p.Splitter);
+                if (si == pi - 1) continue;
+                controls.SetChildIndex(p.Splitter, si > pi ? pi : pi - 1);
+            }
+        }
+
         internal void OnClosedPanel(DockPanel panel) => ClosedPanel?.Invoke(this, new DockPanelEventArgs(panel));
 
         /// <summary>
@@ -86,7 +103,6 @@ namespace DevExpress.XtraBars.Docking
                 panel.Disposed += (s, e) => panel.Splitter?.Dispose();
                 panel.Dock = panel.Dock;
             }
-            if (panel.Splitter.Parent != form) controls.Add(panel.Splitter);
             panel.Splitter.Visible = panel.Visible;
 
             // Layout runs from the last control to the first: the panel goes just before the target panel
@@ -95,7 +111,8 @@ namespace DevExpress.XtraBars.Docking
             int index = nextTo != null && nextTo.Parent == form ? controls.GetChildIndex(nextTo.Splitter ?? (Control)nextTo)
                 : controls.Cast<Control>().Where(c => c is BarDockControl && !(c is StandaloneBarDockControl)).Select(c => controls.GetChildIndex(c)).DefaultIfEmpty(controls.Count - 1).Min();
             controls.SetChildIndex(panel, index);
-            controls.SetChildIndex(panel.Splitter, controls.GetChildIndex(panel));
+            if (panel.Splitter.Parent != form) controls.Add(panel.Splitter);
+            FixSplitters();
             foreach (var fill in controls.Cast<Control>().Where(c => c.Dock == DockStyle.Fill || c is MdiClient).ToArray()) controls.SetChildIndex(fill, 0);
         }
     }
