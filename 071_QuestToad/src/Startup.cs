@@ -509,7 +509,7 @@ namespace Quest.Toad
             if (name.StartsWith(Global.ApplicationDirectory))
             {
                 string s = name.Substring(1 + Global.ApplicationDirectory.Length);
-                if (s.IndexOf('\\') >= 0)
+                if (s.IndexOf(Path.DirectorySeparatorChar) >= 0)
                     return true;
                 return
                    0 == String.Compare(s, "ToadPlugin.dll", true) ||

@@ -229,9 +229,12 @@ namespace Quest.Toad.Map
 			return !licensed;
 		}
 
+		/// <summary>
+		/// Unlicensed actions are shown, marked "(Not Licensed)", rather than hidden.
+		/// </summary>
 		public static bool HideActions
 		{
-			get { return !licensed; }
+			get { return false; }
 		}
 
 		public static bool AnalyticsLicensed

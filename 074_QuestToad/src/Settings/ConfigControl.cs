@@ -11,7 +11,7 @@ namespace Quest.Toad.Settings
 	public class ConfigControl : BaseUserControl, IConfigControl
 	{
 		private string caption = string.Empty;
-		private ToolTip toolTip = new ToolTip();
+		protected DevExpress.Utils.ToolTipController toolTip = new DevExpress.Utils.ToolTipController();
 
 		[Localizable(true)]
 		public virtual string Caption
@@ -24,9 +24,10 @@ namespace Quest.Toad.Settings
 		{
 		}
 
+		/// <summary>The help text of a control of the page (its accessible description).</summary>
 		public virtual string GetToolTip(Control control)
 		{
-			return toolTip.GetToolTip(control);
+			return control.AccessibleDescription;
 		}
 	}
 }

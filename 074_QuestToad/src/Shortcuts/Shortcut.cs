@@ -34,14 +34,20 @@ namespace Quest.Toad.Shortcuts
 		private readonly string description;
 		private readonly bool acceptsTwoKeys;
 		private readonly bool onlyOneBinding;
-		private readonly BarShortcut defaultShortcut;
+		private readonly ArrayList defaults = new ArrayList();
 		private ArrayList bindings = new ArrayList();
 
 		public Shortcut(string name, string description, BarShortcut defaultShortcut)
 			: this(name, description, false, false)
 		{
-			this.defaultShortcut = defaultShortcut;
+			if (defaultShortcut != null && defaultShortcut.IsExist)
+				defaults.Add(new Binding(Scope.Global, defaultShortcut));
 			ResetDefaults();
+		}
+
+		/// <summary>An unnamed, unregistered shortcut (a facility's entry point).</summary>
+		protected Shortcut()
+		{
 		}
 
 		public Shortcut(string name, string description, bool acceptsTwoKeys, bool onlyOneBinding)
@@ -64,7 +70,7 @@ namespace Quest.Toad.Shortcuts
 			description = source.description;
 			acceptsTwoKeys = source.acceptsTwoKeys;
 			onlyOneBinding = source.onlyOneBinding;
-			defaultShortcut = source.defaultShortcut;
+			defaults = source.defaults;
 			bindings = new ArrayList(source.bindings);
 		}
 
@@ -118,9 +124,27 @@ namespace Quest.Toad.Shortcuts
 
 		public void ResetDefaults()
 		{
-			bindings.Clear();
-			if (defaultShortcut != null && defaultShortcut.IsExist)
-				bindings.Add(new Binding(Scope.Global, defaultShortcut));
+			bindings = new ArrayList(defaults);
+		}
+
+		/// <summary>Adds a default key in the scope (and binds it until the defaults are reset).</summary>
+		public void SetDefault(Scope scope, Keys keys)
+		{
+			Binding b = new Binding(scope, new BarShortcut(keys));
+			defaults.Add(b);
+			bindings.Add(b);
+		}
+
+		/// <summary>The keys bound in the scope or globally.</summary>
+		public Keys[] GetKey(Scope scope)
+		{
+			List<Keys> keys = new List<Keys>();
+			foreach (Binding b in bindings)
+			{
+				if ((b.Scope == scope || b.Scope == Scope.Global) && b.Shortcut != null && b.Shortcut.IsExist)
+					keys.Add(b.Shortcut.Key);
+			}
+			return keys.ToArray();
 		}
 
 		#region Text forms

@@ -9,6 +9,7 @@ using Quest.Toad.Db;
 using Quest.Toad.Editor;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
+using Quest.Toad.Grouping;
 using Quest.Toad.Help;
 using Quest.Toad.Loading;
 using Quest.Toad.Notification;
@@ -157,7 +158,7 @@ namespace Quest.Toad.Util
 				return thread;
 			};
 			PluginImplementation.Invoke = pars => Global.Invoke((Delegate)pars[0], (object[])Arg(pars, 1));
-			PluginImplementation.ConfirmationShow = (text, parameters) => ConfirmationForm.Show(text, parameters);
+			PluginImplementation.ConfirmationShow = (text, parameters) => Gui.Confirmations.ConfirmationForm.Show(text, parameters);
 		}
 	}
 }

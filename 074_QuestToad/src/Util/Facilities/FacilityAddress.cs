@@ -2,7 +2,51 @@ using System;
 
 namespace Quest.Toad.Util.Facilities
 {
-	public class FacilityAddress
-	{
-	}
+    /// <summary>
+    /// Type and name of a facility or facility group, "Type:Name" in a facility path.
+    /// </summary>
+    public sealed class FacilityAddress : IComparable
+    {
+        private readonly string type;
+        private readonly string name;
+
+        public FacilityAddress(string type, string name)
+        {
+            this.type = type ?? string.Empty;
+            this.name = name ?? string.Empty;
+        }
+
+        public string Type
+        {
+            get { return type; }
+        }
+
+        public string Name
+        {
+            get { return name; }
+        }
+
+        public int CompareTo(object obj)
+        {
+            FacilityAddress other = (FacilityAddress)obj;
+            int result = string.Compare(type, other.type, StringComparison.OrdinalIgnoreCase);
+            return result != 0 ? result : string.Compare(name, other.name, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public override bool Equals(object obj)
+        {
+            FacilityAddress other = obj as FacilityAddress;
+            return other != null && CompareTo(other) == 0;
+        }
+
+        public override int GetHashCode()
+        {
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(type) ^ StringComparer.OrdinalIgnoreCase.GetHashCode(name);
+        }
+
+        public override string ToString()
+        {
+            return type + ":" + name;
+        }
+    }
 }
