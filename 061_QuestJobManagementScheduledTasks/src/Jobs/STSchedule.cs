@@ -37,10 +37,10 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs
 			set{m_Duration = value;}
 		}
 
-        protected override BaseScheduler CreateTypeScheduler(bool IsSeries)
+        protected override BaseScheduler CreateTypeScheduler(System.TimeSpan timeScale)
         {
-            // IsSeries is passed through unchanged to the factory.
-            FactorySchedulerWT f = new FactorySchedulerWT(this, IsSeries);
+            // The calendar's time scale is passed through unchanged to the factory.
+            FactorySchedulerWT f = new FactorySchedulerWT(this, timeScale);
             return f.CreateTypeScheduler();
         }
     }

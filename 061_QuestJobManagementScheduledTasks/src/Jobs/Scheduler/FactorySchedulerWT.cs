@@ -14,6 +14,9 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs.Scheduler {
                                 public FactorySchedulerWT(ISTSchedule stSch, bool IsSeries) : base(stSch, IsSeries) {
                                         m_stSch = stSch ;
                                 }
+                                public FactorySchedulerWT(ISTSchedule stSch, System.TimeSpan timeScale) : base(stSch, timeScale) {
+                                        m_stSch = stSch ;
+                                }
                                 public override BaseSchedulerDer CreateNotSeries() {
                                         // The day activity is built first through the overridable
                                         // CreateFreqSubDayBase. A monthly schedule therefore gets
@@ -21,6 +24,9 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs.Scheduler {
                                         FreqSubDayBase d = CreateFreqSubDayBase();
                                         if (m_sch.FrequencyType == ScheduleFrequencyType.Monthly) {
                                                 return new MonthlySchedulerWT(m_stSch, d);
+                                        }
+                                        if (m_sch.FrequencyType == ScheduleFrequencyType.MonthlyRelative) {
+                                                return new MonthlyRelativeSchedulerWT(m_stSch, d);
                                         }
                                         // Non-monthly frequencies keep the base behaviour
                                         // unchanged.

@@ -2,7 +2,7 @@ using System;
 
 namespace Quest.JobManagement.PL.Jobs.Scheduler.MonthlyRelativeHelper
 {
-    class MonthlyRelativeScheduler : MonthlyScheduler
+    public class MonthlyRelativeScheduler : MonthlyScheduler
     {
         private MonthlyRelativeHelperBase m_mrhelper; 
         public MonthlyRelativeScheduler(ISchedule sch, Jobs.Scheduler.Day.FreqSubDayBase dayActivity)
