@@ -1,6 +1,9 @@
 using System;
 using System.Windows.Forms;
 
+// Windows Forms under Mono wants one thread at a time: the tests that open forms do not run in parallel.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Quest.JobManagement.Tests
 {
     /// <summary>

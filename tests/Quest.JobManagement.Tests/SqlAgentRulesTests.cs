@@ -68,6 +68,7 @@ namespace Quest.JobManagement.Tests
 
             IScheduleProperties reopened = JMFactory.Factory.EditSchedule(((Quest.DBAdmin.MsSql.SqlNsJM.Helper.ScheduleProperties)schedule).SchedulerXml());
             Assert.Equal(ScheduleFrequencyType.OneTime, reopened.FrequencyType);
+            Assert.StartsWith("Occurs on ", reopened.Description);
         }
     }
 }
