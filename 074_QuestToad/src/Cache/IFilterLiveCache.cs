@@ -7,6 +7,6 @@ namespace Quest.Toad.Cache
 	{
 		object SyncRoot { get; }
 		object FilteredData { get; }
-		ProcessingEnum FilteredProcessing { get; }
+		ProcessingEnum FilteredProcessing { get; set; }
 	}
 }

@@ -11,8 +11,8 @@ namespace Quest.Toad.Cache
 	{
 		ITrl Trl { get; }
 		object Data { get; }
-		bool Invalidating { get; }
-		ProcessingEnum Processing { get; }
+		bool Invalidating { get; set; }
+		ProcessingEnum Processing { get; set; }
 		event EventHandler Updated;
 		bool TryLock();
 		void Lock();

@@ -756,7 +756,7 @@ namespace Quest.Toad.ConnectionManager
                     passwordEncrypted = null;
                     savePassword = false;
                     NotificationManager.PreProcessException(e);
-                    OutputCategory cat = new OutputCategory("ConnectMediator");
+                    OutputEventArgs.OutputCategory cat = new OutputEventArgs.OutputCategory("ConnectMediator");
                     NotificationManager.SendOutput(this, OutputMessageDataType.Error, cat, Global.GetString(typeof(ConnectMediator), "{0}: Unable to decrypt password for {1}, setting it to null.", e.Message, Name));
                 }
             }

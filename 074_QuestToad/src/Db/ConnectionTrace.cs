@@ -30,7 +30,7 @@ namespace Quest.Toad.Db
 			{
 				if (Global.Settings.EnabledExecutionTraceOutput)
 				{
-					OutputCategory cat = new OutputCategory(Global.GetString(typeof(ConnectionTrace), "Execution trace"), connection, dbConnection);
+					OutputEventArgs.OutputCategory cat = new OutputEventArgs.OutputCategory(Global.GetString(typeof(ConnectionTrace), "Execution trace"), connection, dbConnection);
 					if (!string.IsNullOrEmpty(sql))
 					{
 						// The statement comes first, then the entry text.

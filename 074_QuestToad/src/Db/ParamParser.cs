@@ -87,7 +87,7 @@ namespace Quest.Toad.Db
             procName = connection.Scheme.Unquote(connection, procName, true);
           }
 
-          IDTTrl theTable = trlScheme.ImplementTrl("TABLE", schemaName, tableName, "", packageName, connection);
+          ITrl theTable = trlScheme.ImplementTrl("TABLE", schemaName, tableName, "", packageName, connection);
           TrlCollection theColList;
           try
           {

@@ -26,7 +26,7 @@ using Quest.Toad;
 
 namespace Quest.Toad.Db
 {
-	public sealed class ScriptEngine : IScriptExecuteEngine, IBackgroundTaskExtended, IHasConnection
+	public sealed class ScriptEngine : IScriptExecuteEngine, IBackgroundTaskExtended, IHasConnection, IDisposable
 	{
 		public int ScriptStartingLine {
 			get {

@@ -6,17 +6,12 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.Common;
 
-using Quest.Toad.ExceptionHandlers;
 using Quest.Toad.GlobalizedProperties;
 using Quest.Toad.Grid;
-using Quest.Toad.Psn.DatabaseConversion;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Trl;
-using Quest.Toad.Product;
-using Quest.Toad.Data;
-using Quest.Toad.Interop;
 
 namespace Quest.Toad.Filter {
     /// <summary>

@@ -527,7 +527,7 @@ namespace Quest.Toad.Filter {
             : this(nameCriteria, false, BrowserSettings.Instance.DefaultFilterType) {
         }
 
-        public SimpleFilterInfo(): this(null) {
+        public SimpleFilterInfo(): this((string)null) {
         }
 
         /// <summary>

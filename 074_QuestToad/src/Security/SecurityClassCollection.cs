@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 
 namespace Quest.Toad.Security
 {
-	public class SecurityClassCollection
+	/// <summary>
+	/// The security classes a provider offers.
+	/// </summary>
+	public class SecurityClassCollection : List<SecurityClass>
 	{
 	}
 }

@@ -1,6 +1,9 @@
 using System;
+using System.ComponentModel;
 using Quest.Toad.Cache;
 using Quest.Toad.Db;
+using Quest.Toad.Filter;
+using Quest.Toad.Util;
 
 namespace Quest.Toad.Trl
 {
@@ -9,10 +12,11 @@ namespace Quest.Toad.Trl
 	/// first user creates the cache entry (EncapsulateData over GenerateData), later ones reuse
 	/// it, and the entry tells its subscribers when the data was refreshed.
 	/// </summary>
-	public abstract class CachedTrl : BaseTrl, IDisposable
+	public abstract class CachedTrl : BaseTrl, ITrlCache, IDisposable
 	{
 		private ILiveCache liveCache;
 		private bool disposed;
+		private readonly EventHandlerList events = new EventHandlerList();
 
 		protected CachedTrl(string trl) : base(trl) { }
 		protected CachedTrl(string trl, IConnection conn) : base(trl, conn) { }
@@ -69,6 +73,47 @@ namespace Quest.Toad.Trl
 		public virtual void InvalidateCache()
 		{
 			GetLiveCache().InvalidateCache(true);
+		}
+
+		/// <summary>
+		/// Keeps the cached data only in memory, never in the saved cache.
+		/// </summary>
+		public bool OnlyMemory { get; protected set; }
+
+		/// <summary>The handlers of the trl's events, by key.</summary>
+		protected EventHandlerList Events
+		{
+			get { return events; }
+		}
+
+		/// <summary>
+		/// Puts new data in this location's cache entry and tells its subscribers.
+		/// </summary>
+		protected void CacheData(object data)
+		{
+			ILiveCache entry = GetLiveCache();
+			LiveCache cache = entry as LiveCache;
+			if (cache != null)
+			{
+				if (!ReferenceEquals(data, cache))
+					cache.Data = data;
+				cache.DontSaveUnpinned = cache.DontSaveUnpinned || OnlyMemory;
+				cache.DoUpdated(true);
+			}
+		}
+
+		/// <summary>
+		/// Puts filtered data in the entry when it was read with the location's current filter;
+		/// true when the entry keeps it.
+		/// </summary>
+		protected bool CacheFilteredData(object data, FilterInfo filterInfo)
+		{
+			FilterLiveCache cache = GetLiveCache() as FilterLiveCache;
+			if (cache == null || CacheSettings.Instance.DisableCaching || filterInfo != Global.Settings.FilterContext[this])
+				return false;
+			cache.FilteredData = data;
+			cache.DoUpdated(true);
+			return true;
 		}
 
 		public event EventHandler Updated;

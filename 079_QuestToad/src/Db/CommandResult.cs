@@ -22,6 +22,8 @@ namespace Quest.Toad.Db
 		/// <summary>When execution started; set when the result is created.</summary>
 		public DateTime ExecutionTime = DateTime.Now;
 		public TimeSpan ExecutionDuration;
+		/// <summary>The output parameters of a procedure call, else null.</summary>
+		public System.Data.IDataParameter[] OutputParameters;
 
 		public CommandResult()
 		{
@@ -32,6 +34,22 @@ namespace Quest.Toad.Db
 			Connection = connection;
 			Adapter = adapter;
 			Result = result;
+		}
+
+		public CommandResult(IConnection connection)
+		{
+			Connection = connection;
+		}
+
+		public CommandResult(IConnection connection, IFastDataAdapter adapter, object result, DateTime executionTime, TimeSpan executionDuration, Exception exception, string fileName, int line, string defaultSchema)
+			: this(connection, adapter, result)
+		{
+			ExecutionTime = executionTime;
+			ExecutionDuration = executionDuration;
+			Exception = exception;
+			FileName = fileName;
+			Line = line;
+			DefaultSchema = defaultSchema;
 		}
 
 		public object Clone()

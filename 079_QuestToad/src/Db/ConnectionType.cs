@@ -30,6 +30,34 @@ namespace Quest.Toad.Db
 		/// SqlDebugConnection = 5
 		/// </summary>
 		SqlDebugConnection,
+		// The names the core uses for the same connections: the user's work runs on the
+		// foreground connection, work done aside on the background one, reads and adapters that
+		// may run beside other work on a pooled long connection.
+		ForeGround = Foreground,
+		BackGround = Background,
+		LongOperation = Long,
+		CrossDatabase = NewConnection,
+		HostDebug = SqlDebugConnection,
+		Debugging = SqlDebugConnection,
+		Default = Foreground,
+		Normal = Foreground,
+		Application = Foreground,
+		AppMain = Foreground,
+		Toad = Foreground,
+		Script = Foreground,
+		Base = Foreground,
+		CurrentSchema = Foreground,
+		Local = Foreground,
+		AppBackground = Background,
+		Both = Background,
+		Query = Long,
+		Read = Long,
+		Executing = Long,
+		Data = Long,
+		Evaluate = Long,
+		AdapterSpecial = Long,
+		MasterDetail = Long,
+		Odbc = Long,
 	}
 	#endregion
 }

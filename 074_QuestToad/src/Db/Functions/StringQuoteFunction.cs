@@ -27,7 +27,7 @@ namespace Quest.Toad.Db.Functions
 
     public override string DescribeCall(string function)
     {
-      return Util.GetString(typeof(StringQuoteFunction), "Insert the value as a string constant.", new object[0]);
+      return Quest.Toad.Util.Global.GetString(typeof(StringQuoteFunction), "Insert the value as a string constant.", new object[0]);
     }
 
 

@@ -3,7 +3,7 @@ using Quest.Toad.Db;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 
-namespace Quest.Toad.ProjectManager.ToadView
+namespace Quest.Toad.VirtualViews.ToadView
 {
 	/// <summary>
 	/// Scheme for saved query views kept in projects. It resolves them without a connection and
@@ -35,7 +35,7 @@ namespace Quest.Toad.ProjectManager.ToadView
 					ToadViewTrl view=FindView(res.DatabaseObject,res.Schema);
 					if (view!=null && conn!=null)
 					{
-						return new ToadViewTrl(view.Parser,view.Statement,view.DefaultSchema,conn);
+						return new ToadViewTrl(view.Parser,view.Statement,view.DefaultSchema,view.OriginalConnectionName,conn);
 					}
 					if (view!=null)
 						return view;
@@ -95,17 +95,17 @@ namespace Quest.Toad.ProjectManager.ToadView
 			parser.DatabaseObject=label;
 			if (sqlText.EndsWith(";"))
 				sqlText=sqlText.Substring(0,sqlText.Length-1);
-			return new ToadViewTrl(parser,sqlText,defaultSchema,null);
+			return new ToadViewTrl(parser,sqlText,defaultSchema,conn,null);
 		}
 
-		public static ToadViewTrl CreateView(string label, string sqlText, string defaultSchema, IConnection conn)
+		public static ToadViewTrl CreateView(string label, string sqlText, string defaultSchema, string originalConnectionName, IConnection conn)
 		{
 			TrlParser parser = new TrlParser("view:///VIEW");
 			parser.Schema = conn != null ? conn.TypeTrlPath : "";
 			parser.DatabaseObject = label;
 			if (sqlText.EndsWith(";"))
 				sqlText = sqlText.Substring(0, sqlText.Length - 1);
-			return new ToadViewTrl(parser, sqlText, defaultSchema, conn);
+			return new ToadViewTrl(parser, sqlText, defaultSchema, originalConnectionName, conn);
 		}
 
 		#endregion
@@ -118,7 +118,7 @@ namespace Quest.Toad.ProjectManager.ToadView
 		/// </summary>
 		private static ToadViewTrl FindView(string label,string conn)
 		{
-			ToadViewTrl view = ProjectContents.FindToadView(label);
+			ToadViewTrl view = VirtualViewsContents.FindToadView(label);
 			if (view == null || conn == null || conn == view.Parser.Schema)
 				return view;
 			return null;
@@ -129,12 +129,12 @@ namespace Quest.Toad.ProjectManager.ToadView
 		/// </summary>
 		public static ToadViewTrl FindView(string label,IConnection conn)
 		{
-			ToadViewTrl view=FindView(label,null);
+			ToadViewTrl view=FindView(label,(string)null);
 			if (view!=null) 
 			{
 				if (conn!=null) 
 				{
-					return new ToadViewTrl(view.Parser,view.Statement,view.DefaultSchema,conn);
+					return new ToadViewTrl(view.Parser,view.Statement,view.DefaultSchema,view.OriginalConnectionName,conn);
 				}
 				return view;
 			}
