@@ -130,7 +130,23 @@ namespace Quest.JobManagement
 		/// <summary>
 		/// jobs and maintainence plans are filetred using list QDT_Jobs.list_of_plans
 		/// </summary>
-		MaintainPlan = 1
+		MaintainPlan = 1,
+		/// <summary>
+		/// jobs are matched by their names
+		/// </summary>
+		ByNameJobs = 2,
+		/// <summary>
+		/// the name contains the filter
+		/// </summary>
+		Contains = 3,
+		/// <summary>
+		/// the filter is a simple pattern
+		/// </summary>
+		Simple = 4,
+		/// <summary>
+		/// the name equals the filter
+		/// </summary>
+		Strict = 5
 	}
 
 	/// <summary>
@@ -238,7 +254,27 @@ namespace Quest.JobManagement
 		/// <summary>
 		/// server not found
 		/// </summary>
-		Unknown = 2
+		Unknown = 2,
+		/// <summary>
+		/// loading the server was stopped
+		/// </summary>
+		Abort = 3,
+		/// <summary>
+		/// jobs of the server are running
+		/// </summary>
+		RunningJobs = 4,
+		/// <summary>
+		/// no job of the server is running
+		/// </summary>
+		StoppedJobs = 5,
+		/// <summary>
+		/// the server is in use
+		/// </summary>
+		Enabled = 6,
+		/// <summary>
+		/// the server is being reloaded
+		/// </summary>
+		Refresh = 7
 	}
 
 	/// <summary>

@@ -19,7 +19,8 @@ namespace Quest.JobManagement
 		Enable = 5,
 		Disable = 6,
 		Copy = 7,
-		Move = 8
+		Move = 8,
+		View = 9
 	}
 	/// <summary>
 	/// Values start at 0 and increase by one in the order listed.
