@@ -4,12 +4,31 @@ using System.Windows.Forms;
 
 namespace ActiproSoftware.WinUICore.Input
 {
+    public enum ModifierKeys
+    {
+        None,
+        Control,
+        Shift,
+        ControlShift,
+        Alt,
+        AltShift,
+        ControlAlt,
+        ControlAltShift
+    }
+
     public class KeyBinding
     {
         public KeyBinding(Keys modifiers, Keys key)
         {
             Modifiers = modifiers;
             Key = key;
+        }
+
+        public KeyBinding(ModifierKeys modifiers, Keys key)
+            : this((modifiers == ModifierKeys.Control || modifiers == ModifierKeys.ControlShift || modifiers == ModifierKeys.ControlAlt || modifiers == ModifierKeys.ControlAltShift ? Keys.Control : Keys.None)
+                | (modifiers == ModifierKeys.Shift || modifiers == ModifierKeys.ControlShift || modifiers == ModifierKeys.AltShift || modifiers == ModifierKeys.ControlAltShift ? Keys.Shift : Keys.None)
+                | (modifiers == ModifierKeys.Alt || modifiers == ModifierKeys.AltShift || modifiers == ModifierKeys.ControlAlt || modifiers == ModifierKeys.ControlAltShift ? Keys.Alt : Keys.None), key)
+        {
         }
 
         public Keys Modifiers { get; private set; }

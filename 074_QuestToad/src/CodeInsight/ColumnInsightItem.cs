@@ -158,7 +158,7 @@ namespace Quest.Toad.CodeInsight
                 {
                     if (objectTrl != null)
                     {
-                        LanguageDialect trlLanguage = objectTrl.Connection.Scheme.CodeInsight(objectTrl.Connection);
+                        LanguageDialect trlLanguage = ((TrlScheme)objectTrl.Connection.Scheme).CodeInsight(objectTrl.Connection);
                         ITrl columnTrl = GetColumnTrl(objectTrl.GetColumnTrls());
                         if (columnTrl != null)
                             request.AddItems(trlLanguage.GenerateColumnData(objectTrl, columnTrl));

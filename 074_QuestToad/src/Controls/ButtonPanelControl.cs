@@ -4,7 +4,6 @@ namespace Quest.Toad.Controls {
     using System.ComponentModel;
     using System.Windows.Forms;
     using DevExpress.XtraEditors;
-    using ButtonPanelType = Quest.VersionControl.Controls.ButtonPanelType;
     /// <summary>
     /// Panel that lays out a standard set of dialog buttons.
     /// </summary>

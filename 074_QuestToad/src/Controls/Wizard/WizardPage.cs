@@ -11,6 +11,7 @@ namespace Quest.Toad.Controls.Wizard
 	using System.Runtime.Remoting.Lifetime;
 	using DevExpress.XtraEditors.Controls;
 	using Microsoft.Win32;
+	using Quest.Toad.Properties;
 	
 	[Designer(typeof(ScrollableControlDesigner))]
 	public sealed class WizardPage : BaseUserControl

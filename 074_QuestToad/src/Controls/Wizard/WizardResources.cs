@@ -1,0 +1,9 @@
+namespace Quest.Toad.Controls.Wizard
+{
+	/// <summary>
+	/// The wizard's texts (WizardResources.resx).
+	/// </summary>
+	internal class WizardResources
+	{
+	}
+}
