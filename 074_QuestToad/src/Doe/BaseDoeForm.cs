@@ -23,7 +23,6 @@ using Quest.Toad.Notification;
 using Quest.Toad.Processing;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using ButtonPanelType = Quest.VersionControl.Controls.ButtonPanelType;
 
 namespace Quest.Toad.Doe
 {
@@ -1806,6 +1805,43 @@ namespace Quest.Toad.Doe
 				labelShortText.Parent = tmpPanel;
 			}
 			return tmpPanel;
+		}
+
+		private bool useDefaultIcon = true;
+		private int redrawSuspended;
+
+		/// <summary>
+		/// True to give the form the create or alter icon when it loads; false keeps its own.
+		/// </summary>
+		public bool UseDefaultIcon
+		{
+			get { return this.useDefaultIcon; }
+			set { this.useDefaultIcon = value; }
+		}
+
+		/// <summary>Stops laying out the form until the matching ResumeRedraw.</summary>
+		protected void SuspendRedraw()
+		{
+			if (this.redrawSuspended++ == 0)
+				this.SuspendLayout();
+		}
+
+		protected void ResumeRedraw()
+		{
+			if (this.redrawSuspended > 0 && --this.redrawSuspended == 0)
+			{
+				this.ResumeLayout(true);
+				this.Invalidate(true);
+			}
+		}
+
+		/// <summary>A progress bar along the bottom of an information panel.</summary>
+		private T AddProgressBarOnInfoControl<T>(Control infoControl) where T : DevExpress.XtraEditors.ProgressBarBaseControl, new()
+		{
+			T progressBar = new T();
+			progressBar.Dock = DockStyle.Bottom;
+			progressBar.Parent = infoControl;
+			return progressBar;
 		}
 
 		private void AddToTheBottomOf(Control parentObject, Control controlToAdd)

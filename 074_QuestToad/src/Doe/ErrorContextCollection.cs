@@ -1,8 +1,11 @@
-using System;
+using System.Collections.Generic;
 
 namespace Quest.Toad.Doe
 {
-	public class ErrorContextCollection
+	/// <summary>
+	/// The places (page, control, property) an error points at.
+	/// </summary>
+	public class ErrorContextCollection : List<ErrorContext>
 	{
 	}
 }

@@ -1,8 +1,11 @@
-using System;
+using System.Collections.Generic;
 
 namespace Quest.Toad.Doe
 {
-	public class NotificationInfoCollection
+	/// <summary>
+	/// The statements of a script, one per object change to announce once it ran.
+	/// </summary>
+	public class NotificationInfoCollection : List<NotificationInfo>
 	{
 	}
 }

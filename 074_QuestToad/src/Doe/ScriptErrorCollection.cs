@@ -1,8 +1,11 @@
-using System;
+using System.Collections.Generic;
 
 namespace Quest.Toad.Doe
 {
-	public class ScriptErrorCollection
+	/// <summary>
+	/// The errors that keep a script from being run.
+	/// </summary>
+	public class ScriptErrorCollection : List<ScriptError>
 	{
 	}
 }

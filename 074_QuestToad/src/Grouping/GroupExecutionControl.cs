@@ -1761,6 +1761,13 @@ namespace Quest.Toad.Grouping
 		/// <param name="nodes">The tree of connections</param>
 		/// <param name="targetCount">how many targets total</param>
 		/// <returns>target list</returns>
+		/// <summary>The checked connections (and their databases) a script would run on.</summary>
+		internal List<GroupExecuteConnection> GetSelectedTargets()
+		{
+			int count;
+			return GetTargetList(connTree.Nodes, out count);
+		}
+
 		private List<GroupExecuteConnection> GetTargetList(TreeListNodes nodes, out int targetCount)
 		{
             if (this.barCheckItemShowDatabases.Checked)
