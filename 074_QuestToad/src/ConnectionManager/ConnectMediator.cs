@@ -757,7 +757,7 @@ namespace Quest.Toad.ConnectionManager
                     savePassword = false;
                     NotificationManager.PreProcessException(e);
                     OutputEventArgs.OutputCategory cat = new OutputEventArgs.OutputCategory("ConnectMediator");
-                    NotificationManager.SendOutput(this, OutputMessageDataType.Error, cat, Global.GetString(typeof(ConnectMediator), "{0}: Unable to decrypt password for {1}, setting it to null.", e.Message, Name));
+                    NotificationManager.SendOutput(this, cat, Global.GetString(typeof(ConnectMediator), "{0}: Unable to decrypt password for {1}, setting it to null.", e.Message, Name));
                 }
             }
         }

@@ -1386,6 +1386,10 @@ namespace Quest.Toad.Notification {
                 commandCancelledNotification(sender, new ADOConnectionEventArgs(connection, command.Connection, command));
         }
 
+        public static void DBObjectAlert(object sender, ITrl trl, ObjectActivity activity) {
+            DBObjectAlert(sender, trl, activity, (XmlElement)null);
+        }
+
         /// <summary>
         /// Notifications listeners when an object has changed.  This is used when an object has been
         /// created, altered, or dropped.
