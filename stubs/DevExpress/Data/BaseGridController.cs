@@ -12,7 +12,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.Data
 {
-    public abstract class BaseGridController : IDisposable
+    public abstract class BaseGridController : DataControllerBase, IDisposable
     {
         object dataSource;
         string dataMember = "";

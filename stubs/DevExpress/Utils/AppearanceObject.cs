@@ -68,6 +68,7 @@ namespace DevExpress.Utils
             backColor2.IsEmpty || r.Width <= 0 || r.Height <= 0 ? GetBackBrush(cache) : new LinearGradientBrush(r, GetBackColor(), backColor2, GradientMode);
 
         public void DrawBackground(GraphicsCache cache, Rectangle r) => cache.Graphics.FillRectangle(GetBackBrush(cache, r), r);
+        public void DrawBackground(Graphics graphics, GraphicsCache cache, Rectangle r) => graphics.FillRectangle(GetBackBrush(cache, r), r);
         public void DrawString(GraphicsCache cache, string s, Rectangle r) => DrawString(cache, s, r, GetForeBrush(cache));
         public void DrawString(GraphicsCache cache, string s, Rectangle r, Brush brush) =>
             cache.Graphics.DrawString(s, Font, brush, r, GetStringFormat());

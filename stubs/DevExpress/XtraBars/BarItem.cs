@@ -2,7 +2,6 @@
 // through its links; its settings reach every link's WinForms view at once.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -26,7 +25,7 @@ namespace DevExpress.XtraBars
         BarManagerCategory category;
         readonly List<BarItemLink> links = new List<BarItemLink>();
 
-        public BarItem() { Links = new ReadOnlyCollection<BarItemLink>(links); }
+        public BarItem() { Links = new BarItemLinkReadOnlyCollection(links); }
 
         public BarManager Manager
         {
@@ -49,7 +48,7 @@ namespace DevExpress.XtraBars
         public string Description { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public ReadOnlyCollection<BarItemLink> Links { get; }
+        public BarItemLinkReadOnlyCollection Links { get; }
 
         public string Caption { get => caption; set { caption = value ?? ""; Changed(); } }
         public virtual string Hint { get => hint; set { hint = value ?? ""; Changed(); } }
@@ -80,6 +79,7 @@ namespace DevExpress.XtraBars
         public event ItemClickEventHandler ItemClick;
 
         public void PerformClick() => OnClick(null);
+        public void PerformClick(BarItemLink link) => OnClick(link);
 
         public void BeginUpdate() => updateCount++;
 

@@ -9,8 +9,10 @@ using DevExpress.Utils;
 namespace DevExpress.XtraBars
 {
     [ToolboxItem(false)]
-    public class PopupMenu : Component, BarLinksHolder, DevExpress.Utils.Menu.IDXDropDownControl
+    public class PopupMenu : Component, BarLinksHolder, DevExpress.Utils.Menu.IDXDropDownControl, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         ContextMenuStrip strip;
 
         public PopupMenu()

@@ -9,11 +9,12 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
 using DevExpress.XtraPrinting;
 
 namespace DevExpress.XtraCharts
 {
-    public class ChartControl : Control, ISupportInitialize, IPrintable, IChartContainer
+    public class ChartControl : Control, ISupportInitialize, IPrintable, IChartContainer, IRangeControlClient
     {
         static readonly Color[] palette = { Color.SteelBlue, Color.IndianRed, Color.SeaGreen, Color.Goldenrod, Color.MediumPurple, Color.Chocolate, Color.CadetBlue, Color.OliveDrab };
         readonly List<KeyValuePair<RectangleF, KeyValuePair<Series, SeriesPoint>>> hitAreas = new List<KeyValuePair<RectangleF, KeyValuePair<Series, SeriesPoint>>>();
@@ -36,6 +37,7 @@ namespace DevExpress.XtraCharts
         public bool IsPrintingAvailable => true;
 
         public event HotTrackEventHandler ObjectHotTracked;
+        public event ClientRangeChangedEventHandler RangeChanged;
         public event HotTrackEventHandler ObjectSelected;
         public event QueryCursorEventHandler QueryCursor;
         public event ChartScrollEventHandler Scroll;

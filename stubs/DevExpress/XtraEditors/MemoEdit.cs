@@ -6,7 +6,12 @@ namespace DevExpress.XtraEditors
 {
     public class MemoEdit : TextEdit
     {
-        public MemoEdit() { Size = new System.Drawing.Size(100, 96); }
+        public MemoEdit()
+        {
+            Size = new System.Drawing.Size(100, 96);
+            // Mono sets a new multi-line text box back to one line when its window is made: lay it out again.
+            TextBox.HandleCreated += (s, e) => BeginInvoke(new System.Action(PerformLayout));
+        }
 
         protected override TextBox CreateTextBox() => new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, AcceptsReturn = true };
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemMemoEdit();

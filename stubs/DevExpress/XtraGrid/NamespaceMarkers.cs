@@ -3,7 +3,6 @@
 namespace DevExpress.XtraGrid.Repository { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Registrator { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Editors { internal static class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Design { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Views.Printing { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Views.Base.ViewStyles { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Views.Base.ViewInfo { internal static class NamespaceMarker { } }

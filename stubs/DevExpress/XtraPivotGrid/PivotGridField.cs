@@ -86,7 +86,7 @@ namespace DevExpress.XtraPivotGrid
         public DevExpress.XtraGrid.FormatConditionEnum Condition { get; set; }
         public object Value1 { get; set; }
         public object Value2 { get; set; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public AppearanceObjectEx Appearance { get; } = new AppearanceObjectEx();
         public bool ApplyToCell { get; set; } = true;
         public bool ApplyToTotalCell { get; set; } = true;
         public bool ApplyToGrandTotalCell { get; set; } = true;

@@ -174,8 +174,10 @@ namespace DevExpress.XtraPrinting
         #endregion
     }
 
-    public class PrintingSystem : PrintingSystemBase
+    public class PrintingSystem : PrintingSystemBase, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public PrintingSystem() { }
         public PrintingSystem(IContainer container) : base(container) { }
     }

@@ -8,8 +8,10 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraScheduler
 {
-    public class DateNavigator : MonthCalendar
+    public class DateNavigator : MonthCalendar, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public DateNavigator()
         {
             MaxSelectionCount = 1;

@@ -7,8 +7,10 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraScheduler
 {
-    public class SchedulerControl : Control
+    public class SchedulerControl : Control, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         SchedulerStorage storage;
         SchedulerViewType activeViewType = SchedulerViewType.Day;
         DateTime start = DateTime.Today;

@@ -4,8 +4,10 @@ using System.ComponentModel;
 
 namespace DevExpress.XtraScheduler
 {
-    public class SchedulerStorage : Component
+    public class SchedulerStorage : Component, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         int updating;
 
         public SchedulerStorage() { Appointments = new AppointmentStorage(this); }

@@ -1,6 +1,8 @@
 // Stand-in for DevExpress: a column of a grid view: the data member it shows, its caption, place,
 // width, sort, filter, editor and appearance.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Drawing;
 using DevExpress.Data;
@@ -10,7 +12,7 @@ using DevExpress.XtraGrid.Views.Base;
 
 namespace DevExpress.XtraGrid.Columns
 {
-    public class GridColumn : Component
+    public class GridColumn : Component, IDataColumnInfoProvider, IDataColumnInfo
     {
         string fieldName = "", caption;
         int visibleIndex = -1, width = 75, groupIndex = -1, sortIndex = -1;
@@ -129,6 +131,12 @@ namespace DevExpress.XtraGrid.Columns
         }
 
         void Changed() { Collection?.View.OnColumnChanged(this); }
+
+        IDataColumnInfo IDataColumnInfoProvider.GetInfo(object arguments) => this;
+        List<IDataColumnInfo> IDataColumnInfo.Columns => View == null ? new List<IDataColumnInfo>() : View.Columns.Cast<IDataColumnInfo>().Where(c => c != this).ToList();
+        DataControllerBase IDataColumnInfo.Controller => View?.DataController;
+        Type IDataColumnInfo.FieldType => ColumnType;
+        string IDataColumnInfo.UnboundExpression => "";
 
         public override string ToString() => Caption;
     }

@@ -14,8 +14,10 @@ using DevExpress.XtraReports.UI;
 
 namespace DevExpress.XtraReports.UserDesigner
 {
-    public class XRDesignPanel : UserControl
+    public class XRDesignPanel : UserControl, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         readonly ReportTabControl tabs = new ReportTabControl { Dock = DockStyle.Fill };
         readonly TreeView tree = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
         readonly PrintControl preview = new PrintControl { Dock = DockStyle.Fill };
