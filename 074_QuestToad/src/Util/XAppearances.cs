@@ -1,8 +1,0 @@
-using System;
-
-namespace Quest.Toad.Util
-{
-	public class XAppearances
-	{
-	}
-}
