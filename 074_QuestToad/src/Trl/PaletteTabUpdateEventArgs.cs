@@ -1,8 +1,0 @@
-using System;
-
-namespace Quest.Toad.Trl
-{
-	public class PaletteTabUpdateEventArgs : EventArgs
-	{
-	}
-}
