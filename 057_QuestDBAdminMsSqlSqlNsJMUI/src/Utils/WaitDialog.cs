@@ -32,7 +32,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.UI.Utils
         public static void ShowWaitDialog()
         {
             // The texts come from the Settings resource helper, looked up by key name.
-            wdf = new WaitDialogForm(PL.Settings.Resource.Utils.GetResString("msgPleaseWait"), Settings.Resource.Utils.GetResString("msgLoadingData"));
+            wdf = new WaitDialogForm(PL.Settings.Resource.Utils.GetResString("msgPleaseWait"), PL.Settings.Resource.Utils.GetResString("msgLoadingData"));
            
         }
 
