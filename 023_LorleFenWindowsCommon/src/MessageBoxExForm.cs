@@ -192,10 +192,9 @@ namespace LorleFen.Windows.Common
 			// OnPaint. That is why space is reserved even when mbIcon is None.
 			Icon smallIcon = SYVETOResources.CopyToClipboard;
 
-			ImageConverter converter =
-			  new ImageConverter();
-			this.btnCopyToClipboard.Image =
-			  (Image)converter.ConvertFrom( smallIcon);
+			// ImageConverter turns an Icon into its bitmap on .NET only (Mono's cannot), so the
+			// bitmap is taken from the icon itself.
+			this.btnCopyToClipboard.Image = smallIcon.ToBitmap();
 
 
 			switch( mbIcon )

@@ -1,0 +1,11 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace LorleFen.Ppcm.WinControls
+{
+    [ComVisible(true), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public interface IPpcmDashboardBarHeaderRenderer
+    {
+        double FontSize { get; set; }
+    }
+}
