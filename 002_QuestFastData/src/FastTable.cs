@@ -1435,7 +1435,7 @@ namespace Quest.FastData
         /// </summary>
         /// <param name="data"></param>
         /// <returns></returns>
-        public int AddRowAccepted(object[] data)
+        public int AddRowAccepted(params object[] data)
         {
             lock (currentRows)
             {

@@ -297,7 +297,7 @@ namespace Quest.FastData {
 		/// <param name="table">Table object that is used by the view. This object will be used as selecting data source.</param>
 		/// <param name="columns">Array of column identifiers used in the view.</param>
 		/// <param name="values">Array of column values that define view.</param>
-		public FastView(FastTable table, int[] columns, object[] values) : this(table, new SimpleRowFilter(columns, values)) {
+		public FastView(FastTable table, int[] columns, params object[] values) : this(table, new SimpleRowFilter(columns, values)) {
 		}
 
 		#endregion

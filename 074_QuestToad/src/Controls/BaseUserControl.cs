@@ -5,19 +5,21 @@ namespace Quest.Toad.Controls
 {
 	/// <summary>
 	/// Base of the application's user controls: skinned, with the help topic and shared image
-	/// list providers.
+	/// list providers and a tool tip controller.
 	/// </summary>
 	public class BaseUserControl : XtraUserControl
 	{
 		private IContainer baseComponents;
 		protected HelpTopicProvider helpTopicProvider;
 		protected GlobalImageListManager globalImageListManager;
+		protected DevExpress.Utils.ToolTipController toolTip;
 
 		public BaseUserControl()
 		{
 			this.baseComponents = new Container();
 			this.helpTopicProvider = new HelpTopicProvider(this.baseComponents);
 			this.globalImageListManager = new GlobalImageListManager(this.baseComponents);
+			this.toolTip = new DevExpress.Utils.ToolTipController(this.baseComponents);
 		}
 
 		/// <summary>The help topic the control's provider holds for the control itself.</summary>

@@ -28,6 +28,7 @@ using Quest.Toad.Settings;
 using Quest.Toad.SupportBundle;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.DecisionPointIntegration
 {

@@ -40,6 +40,7 @@ namespace Quest.Toad.Editor
     using System.Windows.Forms;
     using Quest.Toad.Cache;
     using Quest.Toad.Notification;
+    using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
     using Quest.Toad.Map;
     using System.Diagnostics;
     using Quest.Toad.VirtualViews;

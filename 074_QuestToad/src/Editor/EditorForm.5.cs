@@ -39,6 +39,7 @@ namespace Quest.Toad.Editor
     using Quest.Toad.Plugin;
     using Quest.Toad.DocumentRecovery;
     using Quest.Toad.Map;
+    using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
     
     public sealed partial class EditorForm : ActionDocument, ISqlDocument, IBarPublisher, IDocumentRecovery, ISettingsEventSink, IFocusEventSink, IConnectionHintExtender, IEditControlEx
                                    , IEditControlExecute, IDocumentAutoCommit

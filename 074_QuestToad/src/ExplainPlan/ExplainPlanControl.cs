@@ -29,6 +29,7 @@ using Quest.Toad.SupportBundle;
 using Quest.Toad.Util;
 using Quest.Toad.WebBrowser;
 using AxQExplain2;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.ExplainPlan
 {

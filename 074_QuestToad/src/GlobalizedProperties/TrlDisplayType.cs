@@ -8,6 +8,10 @@ namespace Quest.Toad.GlobalizedProperties
         Name,
         NameComment,
         ObjectName,
-        Description
+        Description,
+        Normal,
+        UnqualifiedName,
+        Database,
+        List
     }
 }

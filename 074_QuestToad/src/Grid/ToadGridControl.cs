@@ -45,6 +45,7 @@ using System.ComponentModel.Design;
 using Syncfusion.XlsIO.Native;
 using Syncfusion.XlsIO;
 using Newtonsoft.Json;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.Grid
 {

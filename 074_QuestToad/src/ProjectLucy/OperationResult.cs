@@ -14,5 +14,7 @@ namespace Quest.Toad.ProjectLucy
         Error = 0x2,
         Warning = 0x4,
         Succeeded = 0x8,
+        Unknown = Undefined,
+        Success = Succeeded,
     }
 }

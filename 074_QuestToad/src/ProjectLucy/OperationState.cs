@@ -15,5 +15,6 @@ namespace Quest.Toad.ProjectLucy
         Error,
         Warning,
         Succeeded,
+        Waiting,
     }
 }

@@ -32,6 +32,7 @@ using Quest.Toad.Settings;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 namespace Quest.Toad.QueryBuilder
 {
 	/// <summary>

@@ -52,6 +52,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Design;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraPrintingLinks;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 #endregion
 

@@ -24,6 +24,7 @@ using Quest.Toad.Util;
 using Quest.Toad.WebBrowser;
 
 using System.Web;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.WebBrowser {
     public static class ToadResolver {

@@ -371,12 +371,16 @@ namespace ActiproSoftware.SyntaxEditor
         }
 
         public string DocumentTitle { get; set; }
+        public PageSettings PageSettings { get; set; }
+        public PrinterSettings PrinterSettings { get; set; }
 
         public PrintDocument PrintDocument
         {
             get
             {
                 var p = new PrintDocument { DocumentName = DocumentTitle ?? "" };
+                if (PrinterSettings != null) p.PrinterSettings = PrinterSettings;
+                if (PageSettings != null) p.DefaultPageSettings = PageSettings;
                 int line = 0;
                 p.BeginPrint += (s, e) => line = 0;
                 p.PrintPage += (s, e) =>

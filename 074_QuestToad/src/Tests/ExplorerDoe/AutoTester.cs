@@ -18,6 +18,7 @@ using DevExpress.XtraTreeList.Nodes;
 using Quest.Toad.DatabaseBrowser;
 using Quest.Toad.Trl;
 using TreeListNode = DevExpress.XtraTreeList.Nodes.TreeListNode;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.Tests.ExplorerDoe {
     /// <summary>

@@ -99,6 +99,14 @@ namespace Quest.Toad.Tests.ExplorerDoe
 			return objectNode;
 		}
 
+		/// <summary>Reads the schemas again: the node is collapsed and its children read anew.</summary>
+		private void RefreshSchemasNode()
+		{
+			TreeListNode schemasNode = treeList.Nodes[0];
+			AutoTester.InvokeAction(() => schemasNode.Expanded = false);
+			schemasNode.ReadChildrenAndExpand();
+		}
+
 		private string GetCollectionName(string trlType)
 		{
 			switch (trlType)
