@@ -2,9 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.IO;
 
-using Shared = LorleFen.Spotlight.Oracle.Shared;
-using SpotlightCommon = LorleFen.Spotlight.Common;
-using DorreNoTrace = QuestShared.Trace;
 
 namespace LorleFen.Spotlight
 {

@@ -1,8 +1,6 @@
 using System;
 using System.ServiceModel;
 
-using Shared = LorleFen.Spotlight.Oracle.Shared;
-using DorreNoTrace = QuestShared.Trace;
 
 namespace LorleFen.Spotlight
 {
@@ -56,7 +54,7 @@ namespace LorleFen.Spotlight
 
         public Shared.IDorreNoValueResult GetTNSFileName()
         {
-            return client.GetServiceDetails(Shared.DorreNoServiceValue.TNSFilename);
+            return client.GetServiceDetails(Shared.DorreNoServiceValue.TNSFileName);
         }
 
         public Shared.IDorreNoValueResult SetTraceFileProperties(string traceFilePath, bool enabled)
@@ -71,12 +69,12 @@ namespace LorleFen.Spotlight
 
         public Shared.IDorreNoValueResult GetCurrentOracleHomeInUse()
         {
-            return client.GetServiceDetails(Shared.DorreNoServiceValue.OracleHomeInUse);
+            return client.GetServiceDetails(Shared.DorreNoServiceValue.CurrentOracleHomeInUse);
         }
 
         public Shared.IDorreNoValueResult GetServerVersion(Guid sessionID)
         {
-            return client.GetSessionDetails(sessionID,Shared.DorreNoSessionValue.Version);
+            return client.GetSessionDetails(sessionID,Shared.DorreNoSessionValue.ServerVersion);
         }
 
         public Shared.IDorreNoValueResult GetSupportBundleInformation()

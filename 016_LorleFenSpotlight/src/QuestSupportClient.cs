@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.ServiceModel;
-using Shared = LorleFen.Spotlight.Oracle.Shared;
-using DorreNoTrace = QuestShared.Trace;
 
 namespace LorleFen.Spotlight
 {
@@ -62,8 +60,8 @@ namespace LorleFen.Spotlight
             results.AppendLine(string.Format("Client process information:\n{0}", Shared.QuestUtilities.GetProcessInformation()));
             results.AppendLine(string.Format("Client module information:\n{0}", Shared.QuestUtilities.GetModuleInformation()));
             
-            // Starts as Failure and only becomes Success when the completion callback runs.
-            this.results.ErrorType = Shared.DorreNoErrorType.Failure;
+            // Starts as a client error and only becomes None (no error) when the completion callback runs.
+            this.results.ErrorType = Shared.DorreNoErrorType.Client;
             if (BuildSupportBundleWithExceptionHandling())
             {
                 // Pumps the message loop until the completion callback clears the flag; there is
@@ -122,7 +120,7 @@ namespace LorleFen.Spotlight
 
         public void BuildSupportBundleComplete()
         {
-            this.results.ErrorType = Shared.DorreNoErrorType.Success;
+            this.results.ErrorType = Shared.DorreNoErrorType.None;
             pendingResponse = false;
         }
 

@@ -56,7 +56,7 @@ namespace Shared
         /// </summary>
         void callBack_ScriptInProgressEvent(object sender, DorreNoScriptEvent e)
         {
-            if (scriptCallback != null && e.Result.Timing == DorreNoScriptInProgressTiming.Before)
+            if (scriptCallback != null && e.Result.Timing == DorreNoScriptTiming.PreStatement)
             {
                 scriptCallback.BeforeExecute(e.Result.CurrentSQLStatement);
             }
