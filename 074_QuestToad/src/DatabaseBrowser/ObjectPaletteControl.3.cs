@@ -698,7 +698,7 @@ namespace Quest.Toad.DatabaseBrowser
             {
                 ITrlType trlSchemaType = focusedNode.Nodes[0].Tag as ITrlType;
                 if (trlSchemaType != null && trlSchemaType.InSchema && currentSchema != "*")
-                    currentSchema = trlSchemaType.Parser.Schema;
+                    currentSchema = ((ITrl)trlSchemaType).Parser.Schema;
             }
 
             // "EXCEPTION" is never made the current type. With "*" the shown schema stays "*", but

@@ -260,7 +260,7 @@ namespace Quest.Toad.DatabaseBrowser {
 		private List<string> AvailableFilterNames(Quest.Toad.Trl.ITrl trl) {
 			ITrlFilter trlFilter = trl as ITrlFilter;
 			if (trlFilter != null) {
-				return Global.Settings.NamedFilters.AvailableNames(trlFilter.FilterInfoType);
+				return new List<string>(Global.Settings.NamedFilters.AvailableNames(trlFilter.FilterInfoType));
 			}
 			return null;
 		}
@@ -610,7 +610,7 @@ namespace Quest.Toad.DatabaseBrowser {
 						if (hitInfo.Node != null && ObjectFromNode(hitInfo.Node) != null) {
 							ITrl trl = hitInfo.Node.Tag as ITrl;
 							if (trl != null)
-								this.OpenExternalDov(this, new ITrl[] { trl });
+								OpenExternalDov(this, new ITrl[] { trl });
 						}
 					}
 					return true;

@@ -75,6 +75,12 @@ namespace Quest.Toad.DatabaseBrowser
 
 		private string lastLocation;
 		private LeftListControl leftList;
+
+		/// <summary>The object list on the left.</summary>
+		internal LeftListControl LeftList
+		{
+			get { return leftList; }
+		}
 		private bool nonStandardSchema;
 		private BrowserSettings.LeftPaneType paneType = BrowserSettings.LeftPaneType.Default;
 		private bool prefilledRecreating;

@@ -161,7 +161,7 @@ namespace Quest.Toad.DatabaseBrowser
 			}
 		}
 
-		public bool SetCanHandleConnection(bool? bnCanHandle)
+		public bool SetCanHandleConnection(bool? bnCanHandle = null)
 		{
 			bool bnPrevCanHandle = canHandle;
 			// Null restores the default (true); the previous value is returned so the caller can

@@ -45,6 +45,18 @@ namespace Quest.Toad.Dov
 		{
 		}
 
+		private Db.IConnection connection;
+
+		/// <summary>The connection of the view; the trl's own connection unless one is set.</summary>
+		public Db.IConnection Connection
+		{
+			get { return connection ?? (trl == null ? null : trl.Connection); }
+			set { connection = value; }
+		}
+
+		/// <summary>The name of the action invocation point the view's actions extend.</summary>
+		public string InvocationPoint { get; set; }
+
 		public virtual Control MainControl
 		{
 			get { return this; }

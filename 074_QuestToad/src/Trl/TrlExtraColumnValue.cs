@@ -21,6 +21,11 @@ namespace Quest.Toad.Trl
 			get { return extraColumn; }
 		}
 
+		public bool ShowInBrowser
+		{
+			get { return extraColumn.ShowInBrowser; }
+		}
+
 		public string Caption
 		{
 			get { return extraColumn.Caption; }
