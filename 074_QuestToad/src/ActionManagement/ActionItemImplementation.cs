@@ -24,8 +24,8 @@ namespace Quest.Toad.ActionManagement
                     break;
                 case ActionItemTypeEnum.Edit:
                 case ActionItemTypeEnum.Check:
-                case ActionItemTypeEnum.Combo:
-                case ActionItemTypeEnum.ComboEdit:
+                case ActionItemTypeEnum.ComboBox:
+                case ActionItemTypeEnum.ComboBoxEdit:
                     barItem = new ActionEditItem(item, entry);
                     break;
                 case ActionItemTypeEnum.Toggle:
@@ -67,7 +67,7 @@ namespace Quest.Toad.ActionManagement
 
         public static BarItem CreateItemCombo(UIActionEntry entry, BarManager manager)
         {
-            ActionItem item = new ActionItem(ActionItemTypeEnum.Combo, entry.InvocationPoint.Action.ImageIndex, entry.InvocationPoint.Action.Caption);
+            ActionItem item = new ActionItem(ActionItemTypeEnum.ComboBox, entry.InvocationPoint.Action.ImageIndex, entry.InvocationPoint.Action.Caption);
             if (entry.InvocationPoint.Width > 0)
                 item.Width = entry.InvocationPoint.Width;
             return Implement(item, entry, manager);
@@ -75,7 +75,7 @@ namespace Quest.Toad.ActionManagement
 
         public static BarItem CreateItemComboEdit(UIActionEntry entry, BarManager manager)
         {
-            ActionItem item = new ActionItem(ActionItemTypeEnum.ComboEdit, entry.InvocationPoint.Action.ImageIndex, entry.InvocationPoint.Action.Caption);
+            ActionItem item = new ActionItem(ActionItemTypeEnum.ComboBoxEdit, entry.InvocationPoint.Action.ImageIndex, entry.InvocationPoint.Action.Caption);
             if (entry.InvocationPoint.Width > 0)
                 item.Width = entry.InvocationPoint.Width;
             return Implement(item, entry, manager);

@@ -10,6 +10,7 @@ using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Map;
 using Quest.Toad.Notification;
 using Quest.Toad.Plugin;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 using Quest.Toad.Processing;
 using Quest.Toad.Security;
 using Quest.Toad.Shortcuts;

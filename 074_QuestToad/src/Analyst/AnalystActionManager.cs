@@ -39,22 +39,22 @@ namespace Quest.Toad.Analyst
 
         public static void UnderstandDocumentGroup()
         {
-            Global.MainForm.CurrentDocumentGroup = DocumentGroup.DocumentGroupEnum.Understand;
+            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.Understand;
         }
 
         public static void QueryDocumentGroup()
         {
-            Global.MainForm.CurrentDocumentGroup = DocumentGroup.DocumentGroupEnum.Query;
+            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.Query;
         }
 
         public static void ReportDocumentGroup()
         {
-            Global.MainForm.CurrentDocumentGroup = DocumentGroup.DocumentGroupEnum.Report;
+            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.Report;
         }
 
         public static void AutomateDocumentGroup()
         {
-            Global.MainForm.CurrentDocumentGroup = DocumentGroup.DocumentGroupEnum.Automate;
+            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.Automate;
         }
 
         #endregion

@@ -836,7 +836,7 @@ namespace Quest.Toad.Analyst
       public AnalystExcelForm()
       {
          InitializeComponent();
-         DocumentGroup = DocumentGroup.DocumentGroupEnum.ApplicationDocument;
+         DocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.ApplicationDocument;
          Caption = Global.GetString(typeof(AnalystExcelForm), "Spreadsheet");
 
          // Save As stays disabled until a file name has passed through the FileName setter.

@@ -248,7 +248,7 @@ namespace Quest.Toad.DocumentRecovery
 
         public void FillControl(RecoveryManifest manifest)
         {
-            string titleUntitled = Global.GetString(typeof(RecoveryForm), "Untitled");
+            string titleUntitled = Global.GetString(typeof(RecoveryControl), "Untitled");
             List<GridData> data = new List<GridData>();
             GridData gridData;
             string docExtension;
@@ -259,7 +259,7 @@ namespace Quest.Toad.DocumentRecovery
                 gridData.RecoveryInfo = o;
                 // An empty or null file name is shown under the localized "Untitled" caption.
                 gridData.DocumentFileName = string.IsNullOrEmpty(o.DocumentFileName) ? titleUntitled : o.DocumentFileName;
-                gridData.LastSaveTime = Global.GetString(typeof(RecoveryForm), "Last time saved: ") + o.LastSaveTime;
+                gridData.LastSaveTime = Global.GetString(typeof(RecoveryControl), "Last time saved: ") + o.LastSaveTime;
                 docExtension = System.IO.Path.GetExtension(o.RecoveryFileName);
                 // Extensions are compared case-insensitively, so ".SQL" and ".sql" map to the same
                 // kind.

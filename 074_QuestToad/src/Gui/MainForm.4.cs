@@ -729,7 +729,7 @@ namespace Quest.Toad.Gui
 
 		IStickerWindowController IMainForm.GenerateStickerWindowController(Control control)
 		{
-			return new SliderWindowController(control);
+			return new StickerWindowController(control);
 		}
 
 		IProcessControl IMainForm.GenerateProcessControl()

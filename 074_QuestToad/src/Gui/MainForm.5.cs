@@ -295,7 +295,7 @@ namespace Quest.Toad.Gui
                 if (bar != null)
                     bar.Visible = false;
                 else
-                    NotificationManager.SendOutput(this, new OutputCategory(Global.GetString(typeof(MainForm), "Startup problem", new object[0])), Global.GetString(typeof(MainForm), "Can't find one click export bar manager", new object[0]));
+                    NotificationManager.SendOutput(this, new OutputEventArgs.OutputCategory(Global.GetString(typeof(MainForm), "Startup problem", new object[0])), Global.GetString(typeof(MainForm), "Can't find one click export bar manager", new object[0]));
             }
             base.SuspendLayout();
             try
@@ -345,7 +345,7 @@ namespace Quest.Toad.Gui
                 Control wctrl = Global.MainForm.GetToolWin(toolWinType, true);
 
                 if (wctrl == null)
-                    NotificationManager.SendOutput(this, new OutputCategory(Global.GetString(typeof(MainForm), "Startup problem", new object[0])), Global.GetString(typeof(MainForm), "Can't find tool window: " + toolWinType.Name, new object[0]));
+                    NotificationManager.SendOutput(this, new OutputEventArgs.OutputCategory(Global.GetString(typeof(MainForm), "Startup problem", new object[0])), Global.GetString(typeof(MainForm), "Can't find tool window: " + toolWinType.Name, new object[0]));
                 else
                     return wctrl.Parent.Parent as DevExpress.XtraBars.Docking.DockPanel; ;
             }

@@ -349,7 +349,7 @@ namespace Quest.Toad.Gui
 		/// <summary>
 		/// Saves the document (asking for a name when it has none); false when it was not saved.
 		/// </summary>
-		public bool SaveFile(DocumentForm form)
+		public bool SaveFile(IEditControl form)
 		{
 			if (form == null)
 				return false;
@@ -359,7 +359,7 @@ namespace Quest.Toad.Gui
 			return true;
 		}
 
-		public bool SaveFileAs(DocumentForm form)
+		public bool SaveFileAs(IEditControl form)
 		{
 			if (form == null)
 				return false;
@@ -373,7 +373,8 @@ namespace Quest.Toad.Gui
 			form.DoFileSaveAs(file);
 			if (!Global.Settings.RecentFiles.Contains(file))
 				Global.Settings.RecentFiles.Insert(0, file);
-			UpdateEditControlCaption(form);
+			if (form is DocumentForm)
+				UpdateEditControlCaption((DocumentForm)form);
 			return true;
 		}
 

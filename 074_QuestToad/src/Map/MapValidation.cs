@@ -442,7 +442,7 @@ namespace Quest.Toad.Map
 		}
 
 		/// <summary>File version of the provider plug-in of the platform (of the core when empty).</summary>
-		public static string GetFileVersion(string platform)
+		public static FileVersionInfo GetFileVersion(string platform)
 		{
 			string file = typeof(MapValidation).Assembly.Location;
 			foreach (string f in Directory.GetFiles(Global.ApplicationDirectory, "*" + platform + "*.dll"))
@@ -453,7 +453,7 @@ namespace Quest.Toad.Map
 					break;
 				}
 			}
-			return FileVersionInfo.GetVersionInfo(file).FileVersion;
+			return FileVersionInfo.GetVersionInfo(file);
 		}
 
 		/// <summary>The 64-bit DB2 client, when one is installed; none can be here.</summary>

@@ -673,7 +673,7 @@ namespace Quest.Toad.SupportBundle
 				Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
 				// Assemblies are sorted case-insensitively by full name, so two reports can be
 				// compared line by line.
-				foreach (Assembly assembly in new Iterators.IterSort(assemblies, new AssemblyCompare()))
+				foreach (Assembly assembly in new Util.Iterators.IterSort(assemblies, new AssemblyCompare()))
 				{
 					AddText(string.Format("  {0} {1}", assembly.FullName, assembly.Location));
 				}

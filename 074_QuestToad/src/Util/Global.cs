@@ -24,6 +24,7 @@ using System.Collections.Generic;
 using Quest.Toad.Controls;
 using Quest.QP5;
 using Quest.Toad.Plugin;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Settings;
 using Quest.Toad.Db;

@@ -412,10 +412,10 @@ namespace Quest.Toad.Util
 		private static bool MigrateSettingsDirectory( MigrationCandidate candidate )
 		{
 			bool result = false;
-			progressDlg = new Toad.Animation.WinProgressDialog( Toad.Global.MainForm.Handle );
+			progressDlg = new Toad.Animation.WinProgressDialog( Global.MainForm.Handle );
 			try
 			{
-				migrationItems = getMigrationItems( candidate.SettingsDirectory, Toad.Global.ApplicationDataDirectory, candidate );
+				migrationItems = getMigrationItems( candidate.SettingsDirectory, Global.ApplicationDataDirectory, candidate );
 				total = migrationItems.Count;
 
 				progressDlg.Title = Global.GetString( typeof( Migration ), "Migrating Settings..." );
@@ -475,7 +475,7 @@ namespace Quest.Toad.Util
 
 			foreach( string file in fileList )
 			{
-				ExecuteShortcutRename( Path.Combine( sourceDir, @"Keyboard\" + file ), Path.Combine( Toad.Global.ApplicationDataDirectory, @"Keyboard\" + file ), orgName, newName );
+				ExecuteShortcutRename( Path.Combine( sourceDir, @"Keyboard\" + file ), Path.Combine( Global.ApplicationDataDirectory, @"Keyboard\" + file ), orgName, newName );
 			}
 		}
 
@@ -912,7 +912,7 @@ namespace Quest.Toad.Util
 		/// </summary>
 		private static Boolean ConnectionsContainsDb2()
 		{
-			foreach( Grouping.ConnListNode connectionGroup in ConnectionManager.ConnectionHierarchy.Instance.Root )
+			foreach( ConnectionManager.ConnListNode connectionGroup in ConnectionManager.ConnectionHierarchy.Instance.Root )
 			{
 				if( connectionGroup.Name == "DB2" && connectionGroup.ChildCount > 0 )
 				{ //db2 connection found
@@ -1192,7 +1192,7 @@ namespace Quest.Toad.Util
 				if( strBuilder.Length > 0 )
 				{
 					strBuilder.Insert( 0, Global.GetString( typeof( Migration ), "The following scheduled tasks are using older versions of {0}. \r\nTo run these tasks with this version of {0} please edit the application path using the Job Manager or Windows Task Scheduler:\r\n\r\n", MapValidation.ApplicationShortName ) );
-					ConfirmationForm.Show( ConfirmationButtons.OK, System.Drawing.SystemIcons.Information, Toad.Global.GetString( typeof( Migration ), "Automation Scripts" ), strBuilder.ToString() );
+					ConfirmationForm.Show( ConfirmationButtons.OK, System.Drawing.SystemIcons.Information, Global.GetString( typeof( Migration ), "Automation Scripts" ), strBuilder.ToString() );
 				}
 			}
 			catch

@@ -1248,14 +1248,14 @@ namespace Quest.Toad.Gui
             AnimationOpen = new AnimationConfig
             {
                 LocationEffect = AnimationLocationEffect.LineMove,
-                SizeEffect = AnimationSizeEffect.SlideFromLeftTopCorner,
+                SizeEffect = AnimationSizeEffect.LeftTopToRightBottom,
                 Point = AnimationPoint.MouseLocation
             },
 
             AnimationClose = new AnimationConfig
             {
                 LocationEffect = AnimationLocationEffect.LineMove,
-                SizeEffect = AnimationSizeEffect.SlideFromRightBottomCorner,
+                SizeEffect = AnimationSizeEffect.RightBottomToLeftTop,
                 Point = AnimationPoint.ParentBottomRightCorner
             },
 

@@ -314,6 +314,7 @@ namespace Quest.Toad.ActionManagement
         private MethodInfo instanceMethodInfo;
         private MethodInfo actionMethodInfo;
         private MethodInfo emptyMethodInfo;
+        private MethodInfo senderMethodInfo;
         private MethodInfo clickMethodInfo;
         private Type actionType;
         private static Assembly toadCoreAssembly;
@@ -519,6 +520,26 @@ namespace Quest.Toad.ActionManagement
                     return Invoke( this.action );
                 }
                 return UserInvoke( this.instanceMethodInfo, new object[] { instance, trls } );
+            }
+        }
+
+        /// <summary>
+        /// Calls the action's method that takes the window the action was invoked from; an action
+        /// without one is invoked with its entry.
+        /// </summary>
+        public object Invoke( object instance )
+        {
+            using( new Busy() )
+            {
+                if( this.senderMethodInfo == null )
+                {
+                    this.senderMethodInfo = GetInokeMethod( new Type[] { typeof( object ) } );
+                }
+                if( this.senderMethodInfo == null )
+                {
+                    return Invoke( this.action );
+                }
+                return UserInvoke( this.senderMethodInfo, new object[] { instance } );
             }
         }
 

@@ -115,8 +115,8 @@ namespace ActiproSoftware.UIStudio.Dock
             if (dock == DockStyle.Fill) window.BringToFront(); else window.SendToBack();
         }
 
-        /// <summary>Writes the tool windows' keys, states and sizes.</summary>
-        public void SaveToolWindowLayoutToFile(string path)
+        /// <summary>Writes the tool windows' keys, states and sizes (document windows are not part of a layout).</summary>
+        public void SaveToolWindowLayoutToFile(string path, bool documentWindows)
         {
             using (var w = System.Xml.XmlWriter.Create(path))
             {

@@ -79,7 +79,7 @@ namespace Quest.Toad.ActionManagement.Item
             this.Down = (bool)this.item.EditValue;
 
 
-            this.ButtonStyle = this.item.ItemType == ActionItemTypeEnum.Simple ? BarButtonStyle.Default : BarButtonStyle.Check;
+            this.ButtonStyle = this.item.ItemType == ActionItemTypeEnum.Button ? BarButtonStyle.Default : BarButtonStyle.Check;
 
             this.DownChanged -= this.ActionToggleItem_DownChanged;
             if (this.ButtonStyle == BarButtonStyle.Check)
@@ -92,29 +92,29 @@ namespace Quest.Toad.ActionManagement.Item
                 case ActionItemVisibilityEnum.Always:
                     this.Visibility = DevExpress.XtraBars.BarItemVisibility.Always;
                     break;
-                case ActionItemVisibilityEnum.OnlyInMenu:
+                case ActionItemVisibilityEnum.Never:
                     this.Visibility = DevExpress.XtraBars.BarItemVisibility.Never;
                     break;
-                case ActionItemVisibilityEnum.OnlyInToolbox:
+                case ActionItemVisibilityEnum.OnlyInCustomizing:
                     this.Visibility = DevExpress.XtraBars.BarItemVisibility.OnlyInCustomizing;
                     break;
-                case ActionItemVisibilityEnum.OnlyInPopup:
+                case ActionItemVisibilityEnum.OnlyInRuntime:
                     this.Visibility = DevExpress.XtraBars.BarItemVisibility.OnlyInRuntime;
                     break;
             }
 
             switch (this.item.Display)
             {
-                case ActionItemDisplayEnum.Default:
+                case ActionItemDisplayEnum.Caption:
                     this.PaintStyle = BarItemPaintStyle.Caption;
                     break;
-                case ActionItemDisplayEnum.JustLabel:
+                case ActionItemDisplayEnum.CaptionGlyph:
                     this.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
                     break;
-                case ActionItemDisplayEnum.JustImage:
+                case ActionItemDisplayEnum.CaptionInMenu:
                     this.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionInMenu;
                     break;
-                case ActionItemDisplayEnum.Hidden:
+                case ActionItemDisplayEnum.Standard:
                     this.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.Standard;
                     break;
             }

@@ -46,7 +46,7 @@ namespace Quest.Toad.ActionManagement.Item {
 			}
 
 			switch (item.ItemType) {
-				case ActionItemTypeEnum.ComboDropDown:
+				case ActionItemTypeEnum.ComboBox:
                     RepositoryItemComboBox comboDropDown = new RepositoryItemComboBox {
                         TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor
                     };
@@ -55,7 +55,7 @@ namespace Quest.Toad.ActionManagement.Item {
 					ResetItems();
 					break;
 
-				case ActionItemTypeEnum.ComboEditable:
+				case ActionItemTypeEnum.ComboBoxEdit:
                     RepositoryItemComboBox comboEditable = new RepositoryItemComboBox {
                         TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.Standard
                     };
@@ -64,11 +64,11 @@ namespace Quest.Toad.ActionManagement.Item {
 					ResetItems();
 					break;
 
-				case ActionItemTypeEnum.EditText:
+				case ActionItemTypeEnum.Edit:
                     repository = new RepositoryItemTextEdit();
 					break;
 
-				case ActionItemTypeEnum.CheckBox:
+				case ActionItemTypeEnum.Check:
                     RepositoryItemCheckEdit check = new RepositoryItemCheckEdit {
                         ValueChecked = true,
                         ValueUnchecked = null
@@ -189,31 +189,29 @@ namespace Quest.Toad.ActionManagement.Item {
 					Visibility = BarItemVisibility.Never;
 					break;
 
-				// The names are crossed: ViewNotInCustomizing maps to OnlyInCustomizing and
-				// ViewInCustomizing to OnlyInRuntime.
-				case ActionItemVisibilityEnum.ViewNotInCustomizing:
+				case ActionItemVisibilityEnum.OnlyInCustomizing:
 					Visibility = BarItemVisibility.OnlyInCustomizing;
 					break;
 
-				case ActionItemVisibilityEnum.ViewInCustomizing:
+				case ActionItemVisibilityEnum.OnlyInRuntime:
 					Visibility = BarItemVisibility.OnlyInRuntime;
 					break;
 			}
 
 			switch (item.Display) {
-				case ActionItemDisplayEnum.Text:
+				case ActionItemDisplayEnum.Caption:
 					PaintStyle = BarItemPaintStyle.Caption;
 					break;
 
-				case ActionItemDisplayEnum.Image:
+				case ActionItemDisplayEnum.CaptionGlyph:
 					PaintStyle = BarItemPaintStyle.CaptionGlyph;
 					break;
 
-				case ActionItemDisplayEnum.Both:
+				case ActionItemDisplayEnum.CaptionInMenu:
 					PaintStyle = BarItemPaintStyle.CaptionInMenu;
 					break;
 
-				case ActionItemDisplayEnum.Settings:
+				case ActionItemDisplayEnum.Standard:
 					PaintStyle = BarItemPaintStyle.Standard;
 					break;
 			}

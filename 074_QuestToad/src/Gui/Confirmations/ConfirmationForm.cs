@@ -325,6 +325,16 @@ namespace Quest.Toad.Gui.Confirmations
 			return Show(text, new ConfButtons(defaultButton, buttons), new ConfIcon(icon), new ConfCaption(caption), new ConfOwner(owner as Control));
 		}
 
+		public static DialogResult Show(IWin32Window owner, ConfirmationButtons buttons, DialogResult defaultButton, Icon icon, string caption, string text, string helpTopic)
+		{
+			return Show(text, new ConfButtons(defaultButton, buttons), new ConfIcon(icon), new ConfCaption(caption), new ConfOwner(owner as Control), new ConfHelp(helpTopic));
+		}
+
+		public static DialogResult Show(ConfirmationButtons buttons, Icon icon, string caption, string text, string helpTopic, Control extraControl)
+		{
+			return Plugin.ConfirmationForm.Show(null, buttons, icon, caption, text, helpTopic, extraControl);
+		}
+
 		public static DialogResult Show(string caption, string text)
 		{
 			return Plugin.ConfirmationForm.Show(caption, text);

@@ -194,7 +194,7 @@ namespace Quest.Toad.Gui.Dialogs
 			this.buttonPanelControl.ButtonOkExtendedSizeOn = false;
 			this.buttonPanelControl.Buttons.Add(this.sbtnBackground);
 			this.buttonPanelControl.Buttons.Add(this.sbtnCancel);
-			this.buttonPanelControl.ButtonType = Controls.ButtonPanelType.Custom;
+			this.buttonPanelControl.ButtonType = Quest.Toad.Controls.ButtonPanelType.Custom;
 			this.buttonPanelControl.Controls.Add(this.sbtnBackground);
 			this.buttonPanelControl.Controls.Add(this.sbtnCancel);
 			this.buttonPanelControl.DefaultResult = DialogResult.None;

@@ -73,7 +73,7 @@ namespace Quest.Toad.Gui.StickerWindow
         /// <summary>
         /// Current running animation.
         /// </summary>
-        private Animation m_currentAnimation;
+        private Animations.Animation m_currentAnimation;
 
         /// <summary>
         /// Forect closing after end of the current animation.
@@ -194,8 +194,8 @@ namespace Quest.Toad.Gui.StickerWindow
                 m_suspendedClose = false;
                 Point position = m_context.Control.Location;
                 Size size = m_context.Control.Size;
-                AnimationConfig config = Config.RealAnimationOpen;
-                Point startPoint = getStartPoint( config.Point, position );
+                AnimationConfig animationConfig = Config.RealAnimationOpen;
+                Point startPoint = getStartPoint( animationConfig.Point, position );
                 m_currentAnimation = m_animationOpenController.GetAnimation( m_context.Control.Control,
                                                                          new AnimationState( startPoint, new Size( 0, 0 ) ),
                                                                          new AnimationState( position, size ) );
@@ -443,19 +443,19 @@ namespace Quest.Toad.Gui.StickerWindow
         {
             switch ( point )
             {
-                case AnimationPoint.Target:
+                case AnimationPoint.None:
                     return calculatedPoint;
-                case AnimationPoint.Mouse:
+                case AnimationPoint.MouseLocation:
                     // Cursor.Position is in screen coordinates, so it is converted into the
                     // parent's client space.
                     return m_parentControl.PointToClient( Cursor.Position );
-                case AnimationPoint.LeftTop:
+                case AnimationPoint.ParentTopLeftCorner:
                     return new Point( 0, 0 );
-                case AnimationPoint.RightTop:
+                case AnimationPoint.ParentTopRightCorner:
                     return new Point( m_parentControl.Width, 0 );
-                case AnimationPoint.LeftBottom:
+                case AnimationPoint.ParentBottomLeftCorner:
                     return new Point( 0, m_parentControl.Height );
-                case AnimationPoint.RightBottom:
+                case AnimationPoint.ParentBottomRightCorner:
                     return new Point( m_parentControl.Width, m_parentControl.Height );
                 default:
                     // Reached only for an enum value not listed above.
@@ -542,8 +542,8 @@ namespace Quest.Toad.Gui.StickerWindow
                 // controller stops re-aligning it.
                 m_currentLocation = position;
                 StickerWindowConfig config = Config;
-                config.HAlign = HAlignment.None;
-                config.VAlign = VAlignment.None;
+                config.HAlign = HAlignment.Point;
+                config.VAlign = VAlignment.Point;
                 // Assigning Config back runs changeConfig and reapplies placement with the new
                 // anchor.
                 Config = config;

@@ -25,7 +25,7 @@ namespace Quest.Toad.Gui.StickerWindow {
 			AnimationOpen = new AnimationConfig() {
 				ShowAnimation = DefaultBoolean.False,
 				LocationEffect = AnimationLocationEffect.LineMove,
-				SizeEffect = AnimationSizeEffect.SlideFromLeftTopCorner,
+				SizeEffect = AnimationSizeEffect.LeftTopToRightBottom,
 				Point = AnimationPoint.ParentTopLeftCorner,
 				StepFactor = 8,
 				StepPeriod = 10
@@ -33,7 +33,7 @@ namespace Quest.Toad.Gui.StickerWindow {
 			AnimationClose = new AnimationConfig() {
 				ShowAnimation = DefaultBoolean.False,
 				LocationEffect = AnimationLocationEffect.LineMove,
-				SizeEffect = AnimationSizeEffect.SlideFromRightBottomCorner,
+				SizeEffect = AnimationSizeEffect.RightBottomToLeftTop,
 				Point = AnimationPoint.ParentBottomRightCorner,
 				StepFactor = 8,
 				StepPeriod = 10

@@ -1,24 +1,23 @@
 namespace Quest.Toad.Gui.StickerWindow.Animations
 {
-    /// <summary>
-    /// Default leaves the choice to the application, Custom uses the effect class, None disables
-    /// it.
-    /// </summary>
     public enum AnimationSizeEffect
     {
         /// <summary>
-        /// The Slide members name the direction the window grows from.
+        /// Explicit values are not in declaration order; the four members without a value follow
+        /// Custom and take 11 to 14.
         /// </summary>
-        Default,        // Defined by application
-        Custom,         // Effect contained in animation effect class
-        None,           // No custom effect
-        SlideUp,
-        SlideDown,
-        SlideLeft,
-        SlideRight,
-        SlideFromLeftTopCorner,
-        SlideFromLeftBottomCorner,
-        SlideFromRightTopCorner,
-        SlideFromRightBottomCorner
+        None = 2,
+        RightToLeft = 9,
+        LeftToRight = 3,
+        TopToBottom = 4,
+        BottomToTop = 5,
+        CenterHorizontal = 8,
+        CenterVertical = 6,
+        CenterToFinish = 7,
+        Custom = 10,
+        LeftTopToRightBottom,
+        LeftBottomToRightTop,
+        RightTopToLeftBottom,
+        RightBottomToLeftTop
     }
 }

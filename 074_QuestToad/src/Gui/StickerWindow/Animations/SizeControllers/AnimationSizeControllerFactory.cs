@@ -20,14 +20,14 @@ namespace Quest.Toad.Gui.StickerWindow.Animations.SizeControllers
             {
                 case AnimationSizeEffect.None:
                     return new AnimationSizeNoneController();
-                case AnimationSizeEffect.SlideLeftBottom:
-                case AnimationSizeEffect.SlideLeftMiddle:
-                case AnimationSizeEffect.SlideLeftTop:
-                case AnimationSizeEffect.SlideMiddleBottom:
-                case AnimationSizeEffect.SlideMiddleTop:
-                case AnimationSizeEffect.SlideRightBottom:
-                case AnimationSizeEffect.SlideRightMiddle:
-                case AnimationSizeEffect.SlideRightTop:
+                case AnimationSizeEffect.LeftBottomToRightTop:
+                case AnimationSizeEffect.LeftToRight:
+                case AnimationSizeEffect.LeftTopToRightBottom:
+                case AnimationSizeEffect.BottomToTop:
+                case AnimationSizeEffect.TopToBottom:
+                case AnimationSizeEffect.RightBottomToLeftTop:
+                case AnimationSizeEffect.RightToLeft:
+                case AnimationSizeEffect.RightTopToLeftBottom:
                     // All eight slide directions share one controller class, which receives the
                     // effect to pick the anchor side.
                     return new AnimationSizeSlideController( effect );

@@ -1,0 +1,21 @@
+using DevExpress.XtraBars;
+
+namespace Quest.Toad.ActionManagement {
+	/// <summary>
+	/// The button rendered for an action that names no item factory: a click invokes the action
+	/// of its entry.
+	/// </summary>
+	public class ActionControlItem : BarButtonItem, IActionControl {
+		private readonly UIActionEntry entry;
+
+		public ActionControlItem(UIActionEntry entry, BarManager manager) {
+			this.entry = entry;
+			Manager = manager;
+			ItemClick += UIActionEntry.Invoke;
+		}
+
+		public UIActionEntry GetUIActionEntry() {
+			return entry;
+		}
+	}
+}
