@@ -20,6 +20,7 @@ using Quest.Toad.Util;
 using Quest.Toad.VersionControl.SqlScript;
 using Quest.Toad.VersionControl.UI;
 using Quest.VersionControl.Common;
+using SqlScriptFolderTrl = Quest.Toad.ChangeHistory.SqlScript.SqlScriptFolderTrl;
 
 namespace Quest.Toad.VersionControl
 {

@@ -14,6 +14,7 @@ using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
 using Quest.VersionControl.Common;
+using SqlScriptFolderTrl = Quest.Toad.ChangeHistory.SqlScript.SqlScriptFolderTrl;
 
 namespace Quest.Toad.VersionControl
 {

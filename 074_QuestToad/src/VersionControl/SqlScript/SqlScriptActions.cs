@@ -18,6 +18,7 @@ using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Gui.Dialogs;
 
 using Quest.VersionControl.Common;
+using SqlScriptFolderTrl = Quest.Toad.ChangeHistory.SqlScript.SqlScriptFolderTrl;
 
 namespace Quest.Toad.VersionControl.SqlScript
 {
