@@ -1,0 +1,14 @@
+using System;
+
+namespace Quest.Windows.UI
+{
+	public enum WizardButtonType
+	{
+		OK,
+		Back,
+		Next,
+		Finish,
+		Cancel,
+		Help
+	}
+}
