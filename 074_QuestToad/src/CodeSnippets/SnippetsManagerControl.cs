@@ -26,6 +26,8 @@ using Quest.Toad.Printing;
 using Quest.Toad.TreeList;
 using Quest.Toad.Util;
 using Quest.Toad.WebBrowser;
+using MigrationItem = Quest.Toad.Util.Migration.MigrationItem;
+using CompositeImageManager = Quest.Toad.Controls.CompositeImageManager;
 
 namespace Quest.Toad.CodeSnippets {
    /// <summary>

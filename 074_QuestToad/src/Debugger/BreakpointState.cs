@@ -8,6 +8,7 @@ namespace Quest.Toad.Debugger
     Unset,
     Enabled,
     Disabled,
-    Invalid
+    Invalid,
+    Unknown
   }
 }

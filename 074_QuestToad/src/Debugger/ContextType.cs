@@ -8,6 +8,7 @@ namespace Quest.Toad.Debugger
     Global,
     Local,
     Parameter,
-    Automatic
+    Automatic,
+    Watch
   }
 }

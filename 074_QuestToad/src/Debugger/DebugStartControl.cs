@@ -34,7 +34,7 @@ namespace Quest.Toad.Debugger {
 		private static bool isDebug = true;
 		#region Nested type: DebugForm
 
-		private sealed class DebugForm : BaseDialogForm {
+		private sealed class DebugForm : BaseModalForm {
 			private CheckEdit enableTrace;
 			
 			private DebugStartControl _debugControl;

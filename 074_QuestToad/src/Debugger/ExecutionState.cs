@@ -15,6 +15,9 @@ namespace Quest.Toad.Debugger
     Exception,
     StepOverBack,
     StepIntoBack,
-    StepOutOfBack
+    StepOutOfBack,
+    Error,
+    StepOut = StepOutOf,
+    StepOutBack = StepOutOfBack
   }
 }

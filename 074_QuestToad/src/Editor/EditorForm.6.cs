@@ -802,7 +802,7 @@ namespace Quest.Toad.Editor {
         public void DebugStop(object sender, DebugExecutionArgs args) {
             removeTemporaryBreakpoint();
             // A finished run has no current location to show, so the caret stays where it is.
-            if (args.State != DebugState.Finished) {
+            if (args.State != ExecutionState.Done) {
                 focusCodeLocation(args.Location);
             }
         }

@@ -35,7 +35,7 @@ namespace Quest.Toad.Controls
 		/// Sets each named ImageList property of target to the shared image list; null names none.
 		/// </summary>
 		[Editor(typeof(GlobalImageListEditor), typeof(System.Drawing.Design.UITypeEditor))]
-		public void SetGlobalImages(object target, string[] properties)
+		public void SetGlobalImages(object target, params string[] properties)
 		{
 			if (target == null || properties == null)
 				return;

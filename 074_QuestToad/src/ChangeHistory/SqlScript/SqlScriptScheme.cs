@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using Quest.Toad.Db;
 using Quest.Toad.Trl;
+using Quest.Toad.Util;
 
 namespace Quest.Toad.ChangeHistory.SqlScript
 {

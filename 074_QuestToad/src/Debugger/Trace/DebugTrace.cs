@@ -854,11 +854,11 @@ namespace Quest.Toad.Debugger.Trace
 						{
 							Dictionary<String, String> current = watches[watches.Count - 1];
 							HashSet<String> toRemove = new HashSet<String>(current.Keys);
-							foreach (var watch in provider.GetAllWatches(Code.ContextType.Local, callstackStart + callstack.Count - 1))
+							foreach (var watch in provider.GetAllWatches(ContextType.Local, callstackStart + callstack.Count - 1))
 							{
 								UpdateWatch(args, current, watch, toRemove, writer);
 							}
-							foreach (var watch in provider.GetAllWatches(Code.ContextType.Parameter, callstackStart + callstack.Count - 1))
+							foreach (var watch in provider.GetAllWatches(ContextType.Parameter, callstackStart + callstack.Count - 1))
 							{
 								UpdateWatch(args, current, watch, toRemove, writer);
 							}
@@ -886,7 +886,7 @@ namespace Quest.Toad.Debugger.Trace
 			MemoryStream memoryStream = new MemoryStream();
 			using (BinaryWriter writer = new BinaryWriter(memoryStream, Encoding.UTF8))
 			{
-				foreach (var watch in provider.GetAllWatches(Code.ContextType.Global, -1))
+				foreach (var watch in provider.GetAllWatches(ContextType.Global, -1))
 				{
 					UpdateWatch(args, globalWatches, watch, toRemove, writer);
 				}

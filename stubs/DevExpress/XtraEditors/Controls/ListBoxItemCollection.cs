@@ -12,6 +12,8 @@ namespace DevExpress.XtraEditors.Controls
 
         public event EventHandler CollectionChanged;
 
+        /// <summary>Adds the item; returns its index.</summary>
+        public new int Add(object item) { base.Add(item); return Count - 1; }
         public void AddRange(object[] items) { BeginUpdate(); foreach (var i in items) Add(i); EndUpdate(); }
         public void AddRange(ICollection items) { BeginUpdate(); foreach (var i in items) Add(i); EndUpdate(); }
         public void BeginUpdate() => lockUpdate++;
