@@ -41,6 +41,7 @@ namespace Quest.Toad.Editor
     using Quest.Toad.Cache;
     using Quest.Toad.Notification;
     using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
+    using Quest.Toad.ClipboardRing;
     using Quest.Toad.Map;
     using System.Diagnostics;
     using Quest.Toad.VirtualViews;

@@ -28,6 +28,7 @@ using ActiproSoftware.SyntaxEditor;
 using Quest.Toad.Processing;
 using DevExpress.XtraPrinting;
 using Quest.Toad.Trl;
+using Quest.Toad.Formatting;
 
 namespace Quest.Toad.QueryBuilder
 {

@@ -53,6 +53,7 @@ using DevExpress.XtraGrid.Design;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraPrintingLinks;
 using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
+using Quest.Toad.Formatting;
 
 #endregion
 

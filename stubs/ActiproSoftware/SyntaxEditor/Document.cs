@@ -191,9 +191,29 @@ namespace ActiproSoftware.SyntaxEditor
             return new TokenStream(this, tokenIndex);
         }
 
-        public FindReplaceResultSet FindReplace(FindReplaceOptions options)
+
+        private DocumentFindReplace findReplace;
+
+        public DocumentFindReplace FindReplace { get { return findReplace ?? (findReplace = new DocumentFindReplace(this)); } }
+
+        public void LoadFile(string path, System.Text.Encoding encoding)
         {
-            return FindReplaceOptions.FindAll(this, options, 0, text.Length);
+            Filename = path;
+            Text = System.IO.File.ReadAllText(path, encoding);
+            Modified = false;
+        }
+
+        public void SaveFile(string path, System.Text.Encoding encoding, LineTerminator terminator)
+        {
+            System.IO.File.WriteAllText(path, GetText(terminator), encoding);
+            Filename = path;
+            Modified = false;
+        }
+
+        public void SaveFile(System.IO.Stream stream, System.Text.Encoding encoding, LineTerminator terminator)
+        {
+            byte[] bytes = encoding.GetBytes(GetText(terminator));
+            stream.Write(bytes, 0, bytes.Length);
         }
 
         public void LoadFile(string path)
@@ -266,6 +286,11 @@ namespace ActiproSoftware.SyntaxEditor
         public int AbsoluteLength { get { return Math.Abs(Length); } }
         public bool IsZeroLength { get { return StartOffset == EndOffset; } }
         public TextRange NormalizedTextRange { get { return new TextRange(FirstOffset, LastOffset); } }
+
+        public bool IntersectsWith(int offset)
+        {
+            return offset >= FirstOffset && offset <= LastOffset;
+        }
 
         public bool Contains(int offset)
         {

@@ -70,6 +70,11 @@ namespace ActiproSoftware.SyntaxEditor
             ScrollToCaret();
         }
 
+        public void EnsureVisible(int offset, bool centerVertically)
+        {
+            EnsureVisible(offset);
+        }
+
         public void EnsureVisible(int offset)
         {
             int keep = Box.SelectionStart, length = Box.SelectionLength;
@@ -152,7 +157,11 @@ namespace ActiproSoftware.SyntaxEditor
 
         public void UncommentLines()
         {
-            string c = SyntaxEditor.Document.Language.LineCommentDelimiter;
+            UncommentLines(SyntaxEditor.Document.Language.LineCommentDelimiter);
+        }
+
+        public void UncommentLines(string c)
+        {
             EachSelectedLine(line =>
             {
                 string t = line.Text;
@@ -196,13 +205,13 @@ namespace ActiproSoftware.SyntaxEditor
 
         private TextBoxBase Box { get { return view.Box; } }
         public EditorView View { get { return view; } }
-        public int StartOffset { get { return Box.SelectionStart; } }
-        public int EndOffset { get { return Box.SelectionStart + Box.SelectionLength; } }
+        public int StartOffset { get { return Box.SelectionStart; } set { SelectRange(value, EndOffset - value); } }
+        public int EndOffset { get { return Box.SelectionStart + Box.SelectionLength; } set { SelectRange(StartOffset, value - StartOffset); } }
         public int FirstOffset { get { return StartOffset; } }
         public int LastOffset { get { return EndOffset; } }
         public int Length { get { return Box.SelectionLength; } }
         public bool IsZeroLength { get { return Length == 0; } }
-        public TextRange TextRange { get { return new TextRange(StartOffset, EndOffset); } }
+        public TextRange TextRange { get { return new TextRange(StartOffset, EndOffset); } set { SelectRange(value.StartOffset, value.EndOffset - value.StartOffset); } }
         public DocumentPosition StartDocumentPosition { get { return view.SyntaxEditor.Document.OffsetToPosition(StartOffset); } }
         public DocumentPosition EndDocumentPosition { get { return view.SyntaxEditor.Document.OffsetToPosition(EndOffset); } }
         public DocumentPosition FirstDocumentPosition { get { return StartDocumentPosition; } }

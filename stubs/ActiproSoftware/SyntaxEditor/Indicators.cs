@@ -108,9 +108,10 @@ namespace ActiproSoftware.SyntaxEditor
         public SpanIndicator this[int index] { get { return indicators[index]; } }
         internal Document Document { get; set; }
 
-        public void Add(SpanIndicator indicator, int offset, int length)
+        public SpanIndicator Add(SpanIndicator indicator, int offset, int length)
         {
             Add(indicator, new TextRange(offset, offset + length));
+            return indicator;
         }
 
         public void Add(SpanIndicator indicator, TextRange range)

@@ -121,6 +121,13 @@ namespace ActiproSoftware.SyntaxEditor
         public CodeSnippet ActiveCodeSnippet { get; private set; }
 
         /// <summary>Inserts the snippet's code at the caret (around the selection for surround snippets).</summary>
+        /// <summary>Replaces the word typed (offset, length) with the snippet.</summary>
+        public void Activate(CodeSnippet snippet, int offset, int length)
+        {
+            editor.SelectedView.Selection.SelectRange(offset, length);
+            Activate(snippet);
+        }
+
         public void Activate(CodeSnippet snippet)
         {
             var args = new CodeSnippetEventArgs(snippet, snippet.CodeText);
@@ -404,5 +411,10 @@ namespace ActiproSoftware.SyntaxEditor
         public ActiproSoftware.Drawing.BackgroundFill SelectionMarginBackgroundFill { get; set; }
         public ActiproSoftware.Drawing.BackgroundFill TextAreaBackgroundFill { get; set; }
         public ActiproSoftware.Drawing.BackgroundFill TextAreaDisabledBackgroundFill { get; set; }
+        public System.Drawing.Color LineModificationMarkingUnsavedColor { get; set; }
+        public System.Drawing.Color IndentationGuideColor { get; set; }
+        public bool CurrentLineHighlightExtendsToMargins { get; set; }
+        public System.Drawing.Color CurrentLineHighlightBackColor { get; set; }
+        public System.Drawing.Color CurrentLineHighlightBorderColor { get; set; }
     }
 }

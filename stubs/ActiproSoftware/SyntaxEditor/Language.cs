@@ -113,14 +113,14 @@ namespace ActiproSoftware.SyntaxEditor
         public SyntaxLanguage(string key)
         {
             Key = key;
-            HighlightingStyles = new Dictionary<string, HighlightingStyle>();
+            HighlightingStyles = new HighlightingStyleCollection();
             LineCommentDelimiter = "--";
         }
 
         public string Key { get; set; }
         public object Tag { get; set; }
         public string LineCommentDelimiter { get; set; }
-        public Dictionary<string, HighlightingStyle> HighlightingStyles { get; private set; }
+        public HighlightingStyleCollection HighlightingStyles { get; private set; }
 
         /// <summary>Gives the words of the language the token key they take.</summary>
         /// <summary>Gives a collapsed outlining node its text (nodes are not collapsed here).</summary>
@@ -169,6 +169,12 @@ namespace ActiproSoftware.SyntaxEditor
             list.Add(new LexedToken(n, n, "DocumentEndToken"));
             return list;
         }
+    }
+
+    /// <summary>The highlighting styles of a language, by key.</summary>
+    public class HighlightingStyleCollection : Dictionary<string, HighlightingStyle>
+    {
+        public void Add(HighlightingStyle style) { this[style.Key] = style; }
     }
 
     public class SyntaxLanguageCollection : List<SyntaxLanguage>

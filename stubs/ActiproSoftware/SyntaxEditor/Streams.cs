@@ -113,7 +113,7 @@ namespace ActiproSoftware.SyntaxEditor
         public int EndOffset { get { return document.Length; } }
         public bool Expanded { get; set; }
         public string CollapsedText { get; set; }
-        public object ParseData { get; set; }
+        public OutliningNodeParseData ParseData { get; set; }
 
         /// <summary>Child regions (none: the stand-in keeps the whole document as one region).</summary>
         public System.Collections.IEnumerator GetEnumerator()
@@ -199,5 +199,38 @@ namespace ActiproSoftware.SyntaxEditor
 
     public class FindReplaceGroupCollection : List<string>
     {
+    }
+
+    /// <summary>What an outlining node stands for (its key, e.g. "Region").</summary>
+    public class OutliningNodeParseData
+    {
+        public OutliningNodeParseData(string key) { Key = key; }
+        public string Key { get; private set; }
+    }
+
+    /// <summary>Find/replace over a whole document.</summary>
+    public class DocumentFindReplace
+    {
+        private readonly Document document;
+
+        internal DocumentFindReplace(Document document) { this.document = document; }
+
+        public FindReplaceResultSet ReplaceAll(FindReplaceOptions options)
+        {
+            FindReplaceResultSet set = FindReplaceOptions.FindAll(document, options, 0, document.Length);
+            for (int i = set.Count - 1; i >= 0; i--) document.ReplaceText(DocumentModificationType.Typing, set[i].StartOffset, set[i].Length, options.ReplaceText ?? "");
+            return set;
+        }
+
+        /// <summary>Marks every match with a span indicator of the given type, in a layer of its own.</summary>
+        public FindReplaceResultSet MarkAll(FindReplaceOptions options, System.Type indicatorType)
+        {
+            FindReplaceResultSet set = FindReplaceOptions.FindAll(document, options, 0, document.Length);
+            SpanIndicatorLayer layer = document.SpanIndicatorLayers["FindMarkAll"];
+            if (layer == null) document.SpanIndicatorLayers.Add(layer = new SpanIndicatorLayer("FindMarkAll", 500));
+            layer.Clear();
+            foreach (FindReplaceResult r in set) layer.Add((SpanIndicator)System.Activator.CreateInstance(indicatorType), r.TextRange);
+            return set;
+        }
     }
 }

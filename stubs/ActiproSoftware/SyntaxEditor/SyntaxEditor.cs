@@ -75,7 +75,7 @@ namespace ActiproSoftware.SyntaxEditor
         public PrintSettings PrintSettings { get; private set; }
         public ActiproSoftware.WinUICore.Commands.CommandLinkCollection CommandLinks { get; private set; }
         public object Renderer { get; set; }
-        public object RendererResolved { get { return Renderer ?? (Renderer = new VisualStudio2005SyntaxEditorRenderer()); } }
+        public VisualStudio2005SyntaxEditorRenderer RendererResolved { get { return Renderer as VisualStudio2005SyntaxEditorRenderer ?? (VisualStudio2005SyntaxEditorRenderer)(Renderer = new VisualStudio2005SyntaxEditorRenderer()); } }
 
         public override string Text
         {

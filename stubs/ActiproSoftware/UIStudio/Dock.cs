@@ -165,7 +165,7 @@ namespace ActiproSoftware.UIStudio.Dock
         public string Title { get { return Text; } set { Text = value; } }
         public int ImageIndex { get; set; }
         public bool Active { get { return ContainsFocus || (dockManager != null && dockManager.SelectedDocument == this); } }
-        public bool CanClose { get; set; }
+        public ActiproSoftware.ComponentModel.DefaultableBoolean CanClose { get; set; }
 
         public void Activate()
         {
@@ -203,7 +203,7 @@ namespace ActiproSoftware.UIStudio.Dock
     {
         public DocumentWindow()
         {
-            CanClose = true;
+            CanClose = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
         }
 
         public DocumentWindow(DockManager dockManager, string key, string title, Image image, Control child) : this()
@@ -228,11 +228,11 @@ namespace ActiproSoftware.UIStudio.Dock
 
         public ToolWindow()
         {
-            CanClose = true;
+            CanClose = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
             CanAutoHide = true;
-            CanFloat = true;
+            CanFloat = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
             CanDockHostLeft = CanDockHostRight = CanDockHostTop = CanDockHostBottom = true;
-            HasTitleBar = true;
+            HasTitleBar = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
             DockedSize = new Size(200, 200);
         }
 
@@ -252,13 +252,13 @@ namespace ActiproSoftware.UIStudio.Dock
 
         public bool CanAutoHide { get; set; }
         public bool CanBecomeDocument { get; set; }
-        public bool CanFloat { get; set; }
+        public ActiproSoftware.ComponentModel.DefaultableBoolean CanFloat { get; set; }
         public bool CanDockHostLeft { get; set; }
         public bool CanDockHostRight { get; set; }
         public bool CanDockHostTop { get; set; }
         public bool CanDockHostBottom { get; set; }
         public bool HasOptions { get; set; }
-        public bool HasTitleBar { get; set; }
+        public ActiproSoftware.ComponentModel.DefaultableBoolean HasTitleBar { get; set; }
         public Size DockedSize { get; set; }
         public Size AutoHideSize { get; set; }
         public AutoHideContainer AutoHideContainer { get { return Parent as AutoHideContainer; } }
