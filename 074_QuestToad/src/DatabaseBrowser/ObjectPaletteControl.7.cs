@@ -22,7 +22,6 @@ using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
 using Quest.Toad.VersionControl.SqlScript;
 using Quest.Toad.WebBrowser;
-using SqlScriptFolderTrl = Quest.Toad.ChangeHistory.SqlScript.SqlScriptFolderTrl;
 
 namespace Quest.Toad.DatabaseBrowser
 {

@@ -46,7 +46,6 @@ using Syncfusion.XlsIO.Parser.Biff_Records;
 
 using ActiproSoftware.UI.WinForms.Tabs;
 using DevExpress.XtraEditors.Repository;
-using SqlScriptFolderTrl = Quest.Toad.ChangeHistory.SqlScript.SqlScriptFolderTrl;
 
 namespace Quest.Toad.DatabaseBrowser {
 	// ===============================================================================

@@ -1,8 +1,86 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Quest.Toad.Db;
 
 namespace Quest.Toad.VersionControl
 {
-	public class ProjectSetting
+	/// <summary>
+	/// The part of a repository setting shared by everyone working on the repository: the
+	/// folder of each object type, the script file name format and the objects included.
+	/// </summary>
+	[Serializable]
+	public sealed class ProjectSetting
 	{
+		private List<FolderSetting> _typeLocations = new List<FolderSetting>();
+		private string _fileFormatCreate = "{Schema}.{Object Name}";
+		private List<string> _includedTrls = new List<string>();
+
+		/// <summary>One entry per object type and subtype.</summary>
+		public List<FolderSetting> TypeLocations
+		{
+			get { return _typeLocations; }
+			set { _typeLocations = value; }
+		}
+
+		/// <summary>File name of an object's script without extension, from the tokens
+		/// {Database}, {Schema} and {Object Name}.</summary>
+		public string FileFormatCreate
+		{
+			get { return _fileFormatCreate; }
+			set { _fileFormatCreate = value; }
+		}
+
+		/// <summary>Locations of the trls put under version control; IncludeExcludeList keeps it.</summary>
+		public List<string> IncludedTrls
+		{
+			get { return _includedTrls; }
+			set { _includedTrls = value; }
+		}
+
+		/// <summary>
+		/// The user's default project setting with the connection's object types; without a
+		/// connection the types stay those of the default.
+		/// </summary>
+		public static ProjectSetting GetDefault(Connection connection)
+		{
+			VersionControlSettings settings = VersionControlSettings.Instance;
+			ProjectSetting result = settings != null && settings.DefaultProjectSetting != null ? settings.DefaultProjectSetting.Clone() : new ProjectSetting();
+			if (connection != null)
+				result.TypeLocations = connection.GetVersionControlExtension().GetVCTypes().Cast<FolderSetting>().ToList();
+			return result;
+		}
+
+		public void Update(ProjectSetting other)
+		{
+			if (other == null)
+				return;
+			ProjectSetting copy = other.Clone();
+			_typeLocations = copy._typeLocations;
+			_fileFormatCreate = copy._fileFormatCreate;
+			_includedTrls = copy._includedTrls;
+		}
+
+		public ProjectSetting Clone()
+		{
+			ProjectSetting result = new ProjectSetting();
+			result._fileFormatCreate = _fileFormatCreate;
+			result._includedTrls = new List<string>(_includedTrls);
+			result._typeLocations = _typeLocations.Select(folder => (FolderSetting)folder.Clone()).ToList();
+			return result;
+		}
+
+		public override bool Equals(object obj)
+		{
+			ProjectSetting other = obj as ProjectSetting;
+			return other != null && other._fileFormatCreate == _fileFormatCreate
+				&& other._typeLocations.SequenceEqual(_typeLocations)
+				&& other._includedTrls.SequenceEqual(_includedTrls);
+		}
+
+		public override int GetHashCode()
+		{
+			return (_fileFormatCreate ?? string.Empty).GetHashCode() ^ _typeLocations.Count;
+		}
 	}
 }

@@ -9,7 +9,6 @@ using Quest.Toad.VersionControl.SqlScript;
 using Quest.VersionControl.Common;
 using Quest.Toad.Notification;
 using Quest.Toad.Util;
-using SqlScriptFolderTrl = Quest.Toad.ChangeHistory.SqlScript.SqlScriptFolderTrl;
 
 namespace Quest.Toad.VersionControl
 {
@@ -369,7 +368,7 @@ namespace Quest.Toad.VersionControl
                 string[] folders = _manager.GetFolderList(folder);
                 foreach (string folderName in folders)
                 {
-                    ITrl folderTrl = new SqlScriptFolderTrl(parentTrl.Location + Quest.Toad.Trl.TrlParser.Encode(folderName) + "/", parentTrl.Connection);
+                    ITrl folderTrl = new Quest.Toad.VersionControl.SqlScript.SqlScriptFolderTrl(parentTrl.Location + Quest.Toad.Trl.TrlParser.Encode(folderName) + "/", parentTrl.Connection);
                     result.Add(folderTrl);
                 }
                 string[] files = _manager.GetFileList(folder);
@@ -395,7 +394,7 @@ namespace Quest.Toad.VersionControl
             {
                 foreach (string folderPath in Directory.GetDirectories(pathToFolder))
                 {
-                    ITrl folderTrl = new SqlScriptFolderTrl(parentTrl.Location + Quest.Toad.Trl.TrlParser.Encode(Path.GetFileName(folderPath)) + "/", parentTrl.Connection);
+                    ITrl folderTrl = new Quest.Toad.VersionControl.SqlScript.SqlScriptFolderTrl(parentTrl.Location + Quest.Toad.Trl.TrlParser.Encode(Path.GetFileName(folderPath)) + "/", parentTrl.Connection);
                     if (result.Contains(folderTrl) == false)
                         result.Add(folderTrl);
                 }

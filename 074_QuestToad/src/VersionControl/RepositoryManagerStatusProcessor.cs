@@ -838,10 +838,11 @@ namespace Quest.Toad.VersionControl
 				try
 				{
 					_trlStatusesInitializationInProgress = true;
-					using( var objectStatesInitializingTask = new BackgroundProcess( new SimpleBackgroundTask( Global.GetString( typeof( RepositoryManager ), "Refreshing VC object states" ), -1 )
+					var objectStatesInitializingTask = new SimpleBackgroundTask( Global.GetString( typeof( RepositoryManager ), "Refreshing VC object states" ), -1 )
 					{
 						CanCancel = false
-					} ) )
+					};
+					using( new BackgroundProcess( objectStatesInitializingTask ) )
 					{
 						Func<TrlReadOnlyParser, ITrl> getTrlByKey = null;
 						Func<UpToDateState, ITrl> getTrlByState = null;

@@ -14,7 +14,6 @@ using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
 using Quest.VersionControl.Common;
-using SqlScriptFolderTrl = Quest.Toad.ChangeHistory.SqlScript.SqlScriptFolderTrl;
 
 namespace Quest.Toad.VersionControl
 {
@@ -989,7 +988,7 @@ namespace Quest.Toad.VersionControl
         /// </summary>
         internal static bool IsControlledFast(ITrl trl)
         {
-            Connection conn = trl != null ? trl.Connection : null;
+            IConnection conn = trl != null ? trl.Connection : null;
             if (conn != null)
             {
                 string connectionId = GetConnectionId(trl);

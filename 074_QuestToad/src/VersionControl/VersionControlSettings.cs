@@ -47,7 +47,7 @@ namespace Quest.Toad.VersionControl
                         setting.ProviderSetting.Password = null;
                         NotificationManager.PreProcessException(x);
                         OutputEventArgs.OutputCategory category = new OutputEventArgs.OutputCategory(SettingId);
-                        NotificationManager.SendOutput(sender, (int)Quest.Toad.Util.Constants.OutputMessageLevel.TraceAlways, category, Global.GetString(typeof(VersionControlSettings), "{0}: Unable to decrypt password for {1}, setting it to null.", x.Message, key));
+                        NotificationManager.SendOutput(sender, category, Global.GetString(typeof(VersionControlSettings), "{0}: Unable to decrypt password for {1}, setting it to null.", x.Message, key));
                     }
             }
         }

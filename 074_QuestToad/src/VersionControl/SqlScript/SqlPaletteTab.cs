@@ -9,7 +9,6 @@ using Quest.Toad.TreeList;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.VersionControl.SqlScript;
-using SqlScriptFolderTrl = Quest.Toad.ChangeHistory.SqlScript.SqlScriptFolderTrl;
 
 namespace Quest.Toad.VersionControl.SqlScript
 {

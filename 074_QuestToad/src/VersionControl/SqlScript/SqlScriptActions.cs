@@ -18,7 +18,6 @@ using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Gui.Dialogs;
 
 using Quest.VersionControl.Common;
-using SqlScriptFolderTrl = Quest.Toad.ChangeHistory.SqlScript.SqlScriptFolderTrl;
 
 namespace Quest.Toad.VersionControl.SqlScript
 {
@@ -199,6 +198,50 @@ namespace Quest.Toad.VersionControl.SqlScript
 		}
 
 		/// <summary>
+		/// Moves a script or script folder to the new trl's place: its local copy moves there,
+		/// a committed one is copied there and deleted from the repository, so the next commit
+		/// adds it at the new place.
+		/// </summary>
+		internal static void RenameItem(ITrl originalTrl, ITrl newTrl)
+		{
+			SqlScriptTrl scriptTrl = originalTrl as SqlScriptTrl;
+			SqlScriptFolderTrl folderTrl = originalTrl as SqlScriptFolderTrl;
+			bool committed;
+			if (scriptTrl != null)
+			{
+				string target = ((SqlScriptTrl)newTrl).GetLocalFilePath();
+				Directory.CreateDirectory(Path.GetDirectoryName(target));
+				committed = File.Exists(scriptTrl.GetRepositoryFilePath());
+				if (File.Exists(scriptTrl.GetLocalFilePath()))
+					File.Move(scriptTrl.GetLocalFilePath(), target);
+				else if (committed)
+					File.Copy(scriptTrl.GetRepositoryFilePath(), target);
+			}
+			else
+			{
+				string target = ((SqlScriptFolderTrl)newTrl).GetLocalFolderPath();
+				committed = Directory.Exists(folderTrl.GetRepositoryFolderPath());
+				if (Directory.Exists(folderTrl.GetLocalFolderPath()))
+					Directory.Move(folderTrl.GetLocalFolderPath(), target);
+				else if (committed)
+					CopyFolder(folderTrl.GetRepositoryFolderPath(), target);
+			}
+			if (committed)
+				originalTrl.VCGetManager().Delete(new List<ITrl> { originalTrl }, new ActionOptions(Global.GetString(typeof(SqlScriptActions), "Moved to {0}", SqlScriptScheme.GetPath(newTrl))));
+			NotificationManager.DBObjectAlert(null, originalTrl, ObjectActivity.Dropped);
+			NotificationManager.DBObjectAlert(null, newTrl, ObjectActivity.Create, null, null, null);
+		}
+
+		private static void CopyFolder(string source, string target)
+		{
+			Directory.CreateDirectory(target);
+			foreach (string file in Directory.GetFiles(source))
+				File.Copy(file, Path.Combine(target, Path.GetFileName(file)));
+			foreach (string folder in Directory.GetDirectories(source))
+				CopyFolder(folder, Path.Combine(target, Path.GetFileName(folder)));
+		}
+
+		/// <summary>
 		/// False for the global SQL root, the connection-type root and the schema root; these
 		/// locations cannot be edited or deleted.
 		/// </summary>
@@ -238,12 +281,9 @@ namespace Quest.Toad.VersionControl.SqlScript
 			}
 		}
 
-        private static Icon ComposeIcon(int modifierImageIndex, int baseImageIndex)
+        private static Image ComposeIcon(int modifierImageIndex, int baseImageIndex)
         {
-            Image baseImg = Global.ImageList.Images[CompositeImageManager.CompositeImageIndex(modifierImageIndex, baseImageIndex)];
-            Bitmap bmp = new Bitmap(baseImg);
-            Icon ico = System.Drawing.Icon.FromHandle(bmp.GetHicon());
-            return ico;
+            return Global.ImageList.Images[CompositeImageManager.CompositeImageIndex(modifierImageIndex, baseImageIndex)];
         }
     }
 }

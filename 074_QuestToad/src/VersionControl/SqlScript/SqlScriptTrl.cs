@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using Quest.Toad.Trl;
-using SqlScriptScheme = Quest.Toad.ChangeHistory.SqlScript.SqlScriptScheme;
 
 namespace Quest.Toad.VersionControl.SqlScript
 {

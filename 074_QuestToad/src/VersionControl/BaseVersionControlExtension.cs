@@ -1,0 +1,121 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using Quest.Toad.Db;
+using Quest.Toad.Trl;
+using Quest.Toad.VersionControl.SqlScript;
+
+namespace Quest.Toad.VersionControl
+{
+	/// <summary>
+	/// Version control support every connection has: SQL scripts, object scripts from their
+	/// recreate source, and file names from the project's name format. A database adds its
+	/// object types by overriding GetVCTypes and GetVCSupported.
+	/// </summary>
+	public class BaseVersionControlExtension : IVersionControlExtension
+	{
+		private readonly Connection _connection;
+
+		public BaseVersionControlExtension(Connection connection)
+		{
+			_connection = connection;
+		}
+
+		protected Connection Connection
+		{
+			get { return _connection; }
+		}
+
+		public virtual IDictionary<ITrl, string> GetScripts(IList<ITrl> trls)
+		{
+			Dictionary<ITrl, string> result = new Dictionary<ITrl, string>();
+			foreach (ITrl trl in trls)
+			{
+				ITrlSource source = trl as ITrlSource;
+				string script = source != null ? source.RecreateSource : null;
+				if (script != null)
+					result[trl] = script;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The base knows no modification times, so it gives none; a database that can read
+		/// them from its catalog overrides this.
+		/// </summary>
+		public virtual IDictionary<ITrl, DateTime?> GetLastModificationStamps(ITrl scopeTrl)
+		{
+			return new Dictionary<ITrl, DateTime?>();
+		}
+
+		public virtual VersionControlSyncScript GenerateSyncScript(IDictionary<ITrl, string> modifiedObjects)
+		{
+			return new VersionControlSyncScript { Script = string.Join(Environment.NewLine, modifiedObjects.Values.ToArray()) };
+		}
+
+		/// <summary>The SQL scripts folder; overrides append their object types after it.</summary>
+		public virtual ArrayList GetVCTypes()
+		{
+			ArrayList list = new ArrayList();
+			list.Add(new FolderSetting("SQL", "Create", true, "SQL Scripts", "SQL Scripts", "sql"));
+			return list;
+		}
+
+		/// <summary>The tokens a file name format may hold.</summary>
+		public virtual XmlDocument GetVCFileFormatXml()
+		{
+			XmlDocument doc = new XmlDocument();
+			XmlElement root = doc.CreateElement("FileFormat");
+			doc.AppendChild(root);
+			foreach (string token in new[] { "{Database}", "{Schema}", "{Object Name}" })
+			{
+				XmlElement element = doc.CreateElement("Token");
+				element.InnerText = token;
+				root.AppendChild(element);
+			}
+			return doc;
+		}
+
+		public virtual bool GetVCSupported(ITrl trl)
+		{
+			return trl is SqlScriptTrl || trl is SqlScriptFolderTrl;
+		}
+
+		/// <summary>
+		/// The format with its tokens filled from the trl, without extension; a null trl gives
+		/// the format itself. A server-level object is named by the trl's name.
+		/// </summary>
+		public virtual string GetVCFileName(ITrl trl, string fileFormat, bool server)
+		{
+			if (trl == null)
+				return fileFormat;
+			string name = server || trl.Parser.DatabaseObject == null ? trl.Name : trl.Parser.DatabaseObject;
+			string result = fileFormat.Replace("{Database}", server ? trl.Name : string.Empty)
+				.Replace("{Schema}", server ? string.Empty : trl.Parser.Schema ?? string.Empty)
+				.Replace("{Object Name}", name);
+			return RepositorySetting.NormalizeFileName(result.Trim('.'));
+		}
+
+		/// <summary>Adds a create and a change script folder for the type.</summary>
+		protected void AppendChangeAndCreateItems(string type, ArrayList list)
+		{
+			AppendSingleItem(type, list);
+			string name = _connection.Scheme.ResolveDisplayName(_connection, type);
+			list.Add(new FolderSetting(type, "Change", IsServerType(type), name + " (Change)", name, "sql"));
+		}
+
+		/// <summary>Adds a create script folder for the type, named after its display name.</summary>
+		protected void AppendSingleItem(string type, ArrayList list)
+		{
+			string name = _connection.Scheme.ResolveDisplayName(_connection, type);
+			list.Add(new FolderSetting(type, "Create", IsServerType(type), name, name, "sql"));
+		}
+
+		private bool IsServerType(string type)
+		{
+			return _connection.SchemaTrl != null && _connection.SchemaTrl.Parser.Type == type;
+		}
+	}
+}
