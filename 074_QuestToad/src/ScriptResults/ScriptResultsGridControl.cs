@@ -587,7 +587,7 @@ namespace Quest.Toad.ScriptResults
                 FastTable table = result as FastTable;
                 Quest.FastData.IFastDataAdapter adapter = cmd.Adapter;
 
-                DevExpress.XtraGrid.Views.Grid.GridViewAppearances appearance = this.toadGridControl.GridView.Appearance;
+                DevExpress.XtraGrid.Views.Grid.GridViewAppearances appearance = ((DevExpress.XtraGrid.Views.Grid.GridView)this.toadGridControl.GridView).Appearance;
                 Font f = appearance.Row.Font;
                 if (table != null && table.ExtendedProperties.ContainsKey("Monospace"))
                     f = new Font(FontFamily.GenericMonospace, f.Size, f.Style);
