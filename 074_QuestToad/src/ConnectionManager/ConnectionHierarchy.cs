@@ -22,6 +22,7 @@ using Quest.Toad.ServiceManager;
 using Quest.Toad.Util.Iterators;
 using Quest.Toad.Grouping;
 using Quest.Toad.Util;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.ConnectionManager {
 	public sealed class ConnectionHierarchy: ISettingsEventSink {

@@ -184,7 +184,7 @@ namespace Quest.Toad.DatabaseBrowser
         /// </summary>
         public void DoPrint(bool prompt)
         {
-            PrintServices.PrintDevExPrintable(leftList.List);
+            Printing.PrintServices.PrintDevExPrintable(leftList.List);
         }
 
         public void DoPrintPreview()
@@ -292,7 +292,7 @@ namespace Quest.Toad.DatabaseBrowser
 
             // The currently focused node is captured so the worker can tell later whether the user
             // has moved on in the meantime.
-            Plugin.CreateThread(FocusFuzzyTrl).Start(new FocusTrlData { ConnectionTypeTrl = ConnectionTypeTrl, NewFocusTrl = trl, CurrentFocus = leftList.List.FocusedNode });
+            Plugin.Plugin.CreateThread(FocusFuzzyTrl).Start(new FocusTrlData { ConnectionTypeTrl = ConnectionTypeTrl, NewFocusTrl = trl, CurrentFocus = leftList.List.FocusedNode });
         }
 
         /// <summary>

@@ -157,17 +157,13 @@ namespace Quest.Toad.DatabaseBrowser
 				{
 					extraTabTrl.Tab.CreateNodes(treeListNode, extraTabTrl.TabType, PaneType, parser.DatabaseObject);
 					SubscribeToTrlUpdate(extraTabTrl);
-					using (IEnumerator enumerator = ((treeListNode == null) ? leftList.List.Nodes : treeListNode.Nodes).GetEnumerator())
+					foreach (TreeListNode treeListNode2 in (treeListNode == null) ? leftList.List.Nodes : treeListNode.Nodes)
 					{
-						while (enumerator.MoveNext())
+						// The root lines are shown once any top-level tab node has children;
+						// they are never hidden here.
+						if (treeListNode2.HasChildren)
 						{
-							TreeListNode treeListNode2 = (TreeListNode)enumerator.Current;
-							// The root lines are shown once any top-level tab node has children;
-							// they are never hidden here.
-							if (treeListNode2.HasChildren)
-							{
-								leftList.List.OptionsView.ShowRoot = true;
-							}
+							leftList.List.OptionsView.ShowRoot = true;
 						}
 					}
 				}
@@ -719,13 +715,9 @@ namespace Quest.Toad.DatabaseBrowser
 		{
 			// The links are iterated over an isolated copy because disposing an item changes
 			// ItemLinks during the enumeration.
-			using (IEnumerator enumerator = new IterIsolate(this.leftList.ExtraColumnItem.ItemLinks).GetEnumerator())
+			foreach (BarItemLink barItemLink in new IterIsolate(this.leftList.ExtraColumnItem.ItemLinks))
 			{
-				while (enumerator.MoveNext())
-				{
-					BarItemLink barItemLink = (BarItemLink)enumerator.Current;
-					barItemLink.Item.Dispose();
-				}
+				barItemLink.Item.Dispose();
 			}
 			this.leftList.ExtraColumnItem.ItemLinks.Clear();
 		}

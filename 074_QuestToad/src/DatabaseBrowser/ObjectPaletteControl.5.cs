@@ -92,7 +92,7 @@ namespace Quest.Toad.DatabaseBrowser
             // The selection is iterated through an isolating iterator, presumably a snapshot,
             // because it was just modified above; adding while enumerating the live collection
             // could invalidate the enumeration.
-            foreach (DevExpress.XtraTreeList.Nodes.TreeListNode node in new Iterators.IterIsolate(leftList.List.Selection))
+            foreach (DevExpress.XtraTreeList.Nodes.TreeListNode node in new Util.Iterators.IterIsolate(leftList.List.Selection))
             {
                 ITrl trl = node.Tag as Quest.Toad.Trl.ITrl;
                 if (trl != null)

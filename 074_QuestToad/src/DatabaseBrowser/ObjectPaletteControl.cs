@@ -150,7 +150,7 @@ namespace Quest.Toad.DatabaseBrowser
 			// or notifications.
 			if (!Global.InDesignMode)
 			{
-				PersistentCache.Connect(CacheSettings.Instance.PersistentCacheDirectory,
+				Quest.PersistentCache.PersistentCache.Connect(CacheSettings.Instance.PersistentCacheDirectory,
 				                        CacheSettings.Instance.PersistentCacheShare,
 				                        CacheSettings.Instance.PersistentCacheShareHiddenColumns);
 				btnDBFilterDropDown.MenuManager = leftList.BarManager;
@@ -430,7 +430,7 @@ namespace Quest.Toad.DatabaseBrowser
 			{
 				// A schema list per type applies only outside the tree views. In that case the
 				// current type is put into the schema TRL's Schema part.
-				if (!Connection.Capabilities.TypeSpecificSchemaList || this.PaneType == Quest.Toad.Settings.BrowserSettings.LeftPaneType.Treeview || this.PaneType == BrowserSettings.LeftPaneType.ConnectionTreeview)
+				if (!Connection.Capabilities.TypeSpecificSchemaList || this.PaneType == BrowserSettings.LeftPaneType.Treeview || this.PaneType == BrowserSettings.LeftPaneType.ConnectionTreeview)
 				{
 					return Connection.SchemaTrl;
 				}

@@ -28,6 +28,7 @@ namespace Quest.Toad.Db {
 	using System.Data.Common;
 	using System.Data.SqlTypes;
 	using DBCommand = System.Data.IDbCommand;
+	using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 	using System.Drawing;
 	using System.Globalization;
 	using System.IO;

@@ -18,6 +18,7 @@ using Quest.Toad.ImportExport;
 using System.Xml.Linq;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.VirtualViews;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.Db
 {

@@ -37,7 +37,7 @@ namespace Quest.Toad.Grouping
 		}
 
 		/// <summary>The files, as full paths.</summary>
-		public List<string> Files
+		public IList<string> Files
 		{
 			get
 			{

@@ -28,7 +28,7 @@ namespace Quest.Toad.Grouping
 		}
 
 		/// <summary>The folder chosen; null for none.</summary>
-		public ConnGroupNode CurrentGroup
+		public Node CurrentGroup
 		{
 			get
 			{
@@ -46,7 +46,7 @@ namespace Quest.Toad.Grouping
 
 		private void FillGroups()
 		{
-			ConnGroupNode current = CurrentGroup;
+			Node current = CurrentGroup;
 			Properties.Items.Clear();
 			AddGroups(Global.ConnHierarchy.Root);
 			foreach (GroupItem item in Properties.Items)

@@ -21,6 +21,7 @@ using System.Drawing;
 using Quest.Toad.Help;
 using System.Text.RegularExpressions;
 using Quest.Toad.WebBrowser;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.ImportExport
 {

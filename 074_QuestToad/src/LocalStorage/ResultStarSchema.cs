@@ -8,6 +8,7 @@ using Quest.Toad.Util;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Plugin;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.LocalStorage
 {

@@ -366,7 +366,7 @@ namespace Quest.Toad.ProjectManager
                 doc.AppendChild(root);
                 SaveItems(root, rootItem.ChildItems);
                 XmlTextWriter writer = new XmlTextWriter(filename, null);  // Don't assume the encoding from project to project
-                writer.Formatting = Formatting.Indented;
+                writer.Formatting = System.Xml.Formatting.Indented;
                 doc.Save(writer);
                 // The writer is only closed on success. If doc.Save throws, the file handle stays
                 // open until the writer is finalized.

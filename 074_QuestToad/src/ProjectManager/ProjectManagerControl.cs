@@ -1036,7 +1036,7 @@ namespace Quest.Toad.ProjectManager
             if (fileType.IndexOf(".") == 0)
               fileType = fileType.Substring(1);
 
-            foreach (var fa in FileAssociations.Instance)
+            foreach (FileAssociation fa in FileAssociations.Instance)
             {
               if (fa.Extension.Equals(fileType, StringComparison.CurrentCultureIgnoreCase))
               {

@@ -53,6 +53,13 @@ namespace Quest.Toad.ProjectManager
 			return ProjectContents.AddItem(trl, Item);
 		}
 
+		/// <summary>Adds an object to a sub-folder of this folder, adding the sub-folder first when missing.</summary>
+		public ProjectItem AddTrl(ITrl trl, ITrl folderTrl)
+		{
+			ProjectItem folder = ProjectContents.ProjectLookup(folderTrl.Location) ?? ProjectContents.AddItem(folderTrl, Item);
+			return ProjectContents.AddItem(trl, folder);
+		}
+
 		public void RemoveItem(ProjectItem item)
 		{
 			ProjectContents.RemoveItem(this, item);
