@@ -1014,6 +1014,14 @@ namespace Quest.QP5
         }
 
         /// <summary>
+        /// Same as Init(int), with the quiet flags as the argument.
+        /// </summary>
+        public static void Init(ParseInfoQuietFlag flags)
+        {
+            Init((int)flags);
+        }
+
+        /// <summary>
         /// Same as Init(int) but sends no license argument.
         /// </summary>
         public static unsafe void Init()

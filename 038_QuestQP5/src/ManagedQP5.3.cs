@@ -33,7 +33,7 @@ namespace Quest.QP5
 		int Size { get; }
 
 		/// Render the Text into an XmlNode.
-		System.Xml.XmlDocument ParseInfo(ParseInfoFlag flags);
+		System.Xml.XmlDocument ParseInfo(ParseInfoFlag flags = ParseInfoFlag.Default);
 
 		String /* !void */ ParseInfoAsString(ParseInfoFlag flags);
 

@@ -89,6 +89,28 @@ namespace Quest.Toad.DecisionPointIntegration
                 }
             }
         }
+        /// <summary>
+        /// The workbooks the running server has open: file name, path.
+        /// </summary>
+        private Dictionary<string, string> FindExistingFiles(string serverPort)
+        {
+            string requestUrl = string.Format("http://localhost:{0}/GetOpenWorkBooks.d", serverPort);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(requestUrl);
+            request.Method = "POST";
+            request.ContentType = "application/x-www-form-urlencoded";
+
+            Dictionary<string, string> files = new Dictionary<string, string>();
+            using (HttpWebResponse webResponse = (HttpWebResponse)request.GetResponse())
+            {
+                using (StreamReader reader = new System.IO.StreamReader(webResponse.GetResponseStream()))
+                {
+                    JObject result = JObject.Parse(reader.ReadToEnd());
+                    foreach (JToken file in JArray.Parse(result["ActionResult"].ToString()))
+                        files[Path.GetFileName(file.ToString())] = file.ToString();
+                }
+            }
+            return files;
+        }
         private string CreateNewDefaultView(string serverPort, string savePath)
         {
             JObject result = null;

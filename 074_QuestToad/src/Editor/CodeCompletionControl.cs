@@ -2236,7 +2236,7 @@ namespace Quest.Toad.Editor
             try
             {
                 xmlWriter = new XmlTextWriter(fileName, Encoding.Unicode);
-                xmlWriter.Formatting = Formatting.Indented;
+                xmlWriter.Formatting = System.Xml.Formatting.Indented;
                 xmlWriter.WriteStartDocument();
 
                 xmlWriter.WriteStartElement("root");

@@ -167,11 +167,11 @@ namespace Quest.Toad.Grid {
 					if(result == null) {
 						// With no custom format for the native type, the connection builds its own
 						// editor for the column.
-						result = target.Connection.GetRepositoryItem(dataColumn, target.Repositories);
+						result = ((Connection)target.Connection).GetRepositoryItem(dataColumn, target.Repositories);
 					} else {
 						// A format-based editor still passes through the connection so it can
 						// apply its own adjustments.
-						target.Connection.CustomRepositoryItem(result);
+						((Connection)target.Connection).CustomRepositoryItem(result);
 					}
 				}
 				if(result != null) {
@@ -251,9 +251,9 @@ namespace Quest.Toad.Grid {
 				if (result == null && !bUseExclude && null != sNativeTypeName) {
 					result = GetEditorForNativeType(sNativeTypeName, target.Repositories, null, columnType, bIsSpecialServerType);
 					if (result == null) {
-						result = target.Connection.GetRepositoryItem(columnType, target.Repositories, bIsSpecialServerType);
+						result = ((Connection)target.Connection).GetRepositoryItem(columnType, target.Repositories, bIsSpecialServerType);
 					} else {
-						target.Connection.CustomRepositoryItem(result);
+						((Connection)target.Connection).CustomRepositoryItem(result);
 					}
 				} 
 			}
@@ -992,9 +992,9 @@ namespace Quest.Toad.Grid {
 						if(result == null) {
 							if(target.Connection != null) {
 								if(column == null) {
-									result = target.Connection.GetRepositoryItem(columnType, persistentRepository, isSpecialServerType);
+									result = ((Connection)target.Connection).GetRepositoryItem(columnType, persistentRepository, isSpecialServerType);
 								} else {
-									result = target.Connection.GetRepositoryItem(column, persistentRepository);
+									result = ((Connection)target.Connection).GetRepositoryItem(column, persistentRepository);
 								}
 							} else {
 								// Without a connection a plain text editor carries the format.

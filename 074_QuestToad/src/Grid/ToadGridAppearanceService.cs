@@ -6,6 +6,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Base;
 using Quest.Toad.Notification;
 using Quest.Toad.Util;
+using Quest.Toad.Util.Extensions;
 
 
 namespace Quest.Toad.Grid

@@ -571,7 +571,7 @@ namespace Quest.Toad.Grid
 					FastRow row = CurrentView.GetRow(focusedRowHandle) as FastRow;
                     if (disposed && row == null) return true;
                     if (row == null) return true;
-                    if (row.RowState == FastRowState.Unchanged) return true;
+                    if (row.RowState == FastRowState.Current) return true;
                     if (row.RowState == FastRowState.Deleted)
                     {
                         // A row in Deleted state whose values are all null (or empty strings,

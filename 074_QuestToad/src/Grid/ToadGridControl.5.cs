@@ -170,7 +170,7 @@ namespace Quest.Toad.Grid
 				{
 					DataTable selectedRowsTable = dataTable.Clone();
 					int[] selectedRows = gridView.GetSelectedRows();
-					foreach (int rowIndex in new Iterators.IterSort(selectedRows))
+					foreach (int rowIndex in new Util.Iterators.IterSort(selectedRows))
 					{
 						selectedRowsTable.Rows.Add(dataTable.Rows[rowIndex].ItemArray);
 					}

@@ -642,7 +642,7 @@ namespace Quest.Toad.Grid
             if (gridControl.DefaultView != gridView)
                 return;
 
-            if (AutoBestFit == SettingOverride.Yes ||
+            if (AutoBestFit == SettingOverride.True ||
                 AutoBestFit == SettingOverride.UserDefined && GridSettings.Instance.AutoBestFit)
             {
                 // autoBestFitLastRows records how many rows the last fit covered, so a fit reruns
@@ -901,7 +901,7 @@ namespace Quest.Toad.Grid
                                     if (columnDescriptor == null) break;
 
                                     FastRow focusedRow = CurrentView.GetRow(CurrentView.FocusedRowHandle) as FastRow;
-                                    if (focusedRow.RowState != FastRowState.New)
+                                    if (focusedRow.RowState != FastRowState.Added)
                                     {
                                         isReadOnly &= !columnDescriptor.ReadOnly;
                                     }

@@ -478,9 +478,9 @@ namespace Quest.Toad.Grid
 			try
 			{
 				if (settings.Original is FastTable)
-					settings.Result = ((FastTable)settings.Original).GetDataTable(settings.Connection, out settings.Task, null);
+					settings.Result = ((FastTable)settings.Original).GetDataTable(settings.Connection, ref settings.Task, null);
 				else if (settings.Original is FastSet)
-					settings.Result = ((FastSet)settings.Original).GetDataSet(settings.Connection, out settings.Task, null);
+					settings.Result = ((FastSet)settings.Original).GetDataSet(settings.Connection, ref settings.Task, null);
 			}
 			catch (Exception x)
 			{
@@ -828,14 +828,14 @@ namespace Quest.Toad.Grid
 				if (dtsource != null)
 				{
 					// Columns are made sortable before binding, so the views pick that up.
-					this.ensureAllColumnsSortable(dtsource);
+					ensureAllColumnsSortable(dtsource);
 				}
 				else
 				{
 					FastTable ft = value as FastTable;
 					if (ft != null)
 					{
-						this.ensureAllColumnsSortable(ft);
+						ensureAllColumnsSortable(ft);
 					}
 				}
 

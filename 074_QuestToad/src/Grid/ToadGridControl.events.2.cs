@@ -24,6 +24,7 @@ using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Gui.Dialogs;
 using Debug=System.Diagnostics.Debug;
+using Shortcut = Quest.Toad.Shortcuts.Shortcut;
 using Font=System.Drawing.Font;
 using Rectangle=System.Drawing.Rectangle;
 using Size = System.Drawing.Size;
@@ -462,7 +463,7 @@ namespace Quest.Toad.Grid
                     StreamWriter sw = File.CreateText(file);
                     sw.WriteLine("XLODBC");
                     sw.WriteLine("1");
-                    sw.WriteLine(connection.GetODBCString(connection.DefaultSchema, IncludePasswordEnum.No));
+                    sw.WriteLine(connection.GetODBCString(connection.DefaultSchema, IncludePasswordEnum.none));
                     sw.WriteLine(res.Command.Replace("\r\n", " ").Replace("\n", " ").Replace("\t", " "));
                     sw.WriteLine();
                     StringBuilder sb = new StringBuilder();

@@ -93,7 +93,7 @@ namespace Quest.Toad.ScriptResults {
       ToadDataAdapter adapter = control.Adapter as ToadDataAdapter;
       FastTable tb = control.DataSource as FastTable;
       if (adapter != null && tb != null && ConfirmationForm.Show(
-          Confirmations.Confirmations.ReexecuteReadAll, ConfirmationButtons.YesNo,
+          Gui.Confirmations.Confirmations.ReexecuteReadAll, ConfirmationButtons.YesNo,
           Global.ApplicationTitle, Global.GetString(typeof(RefetchAdapter), "To fetch this " +
           "data, Toad must reexecute the entire query.\nIf you want to fetch all the data at " +
           "the same time, please check Options > Database > General > Read LOBs when " +

@@ -119,7 +119,7 @@ namespace Quest.Toad.VirtualViews
                 directory.Create();
             }
             XmlTextWriter xmlWriter = new XmlTextWriter(System.IO.Path.Combine(directoryName, filename), null);
-            xmlWriter.Formatting = Formatting.Indented;
+            xmlWriter.Formatting = System.Xml.Formatting.Indented;
             document.Save(xmlWriter);
             xmlWriter.Close();
         }

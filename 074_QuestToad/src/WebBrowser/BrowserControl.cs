@@ -12,6 +12,7 @@ using Quest.Toad.Gui;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.DatabaseBrowser;
 using Quest.Toad.Util;
+using Quest.Toad.Util.Extensions;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Processing;
 using Quest.Toad.Help;

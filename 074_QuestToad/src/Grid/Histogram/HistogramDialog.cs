@@ -6,6 +6,7 @@ namespace Quest.Toad.Grid.Histogram
     using System.Windows.Forms;
     using Quest.Toad.Gui;
     using Quest.Toad.Notification;
+    using Quest.Toad.Util;
 
     /// <summary>
     /// Handles viewing histogram on distribution of rows over selected columns.
