@@ -185,7 +185,7 @@ namespace Quest.Toad.ImportExport
                 // With the current locale, a text export whose field delimiter equals the decimal
                 // separator switches to a semicolon, so numbers like 1,5 do not split into two
                 // fields.
-                if (GetSelectedFileFormatType() == FormatType.text && this.currentDecimalSeparator.Equals(teDelimiter.Text))
+                if (GetSelectedFileFormatType() == FileFormatType.CommaSeperatedValues && this.currentDecimalSeparator.Equals(teDelimiter.Text))
                     teDelimiter.Text = ";";
             }
             else
@@ -193,7 +193,7 @@ namespace Quest.Toad.ImportExport
                 teDecimalChar.Text = ".";
                 // Without the locale, text output goes back to a period decimal and a comma
                 // delimiter; other formats keep their delimiter.
-                if (GetSelectedFileFormatType() == FormatType.text)
+                if (GetSelectedFileFormatType() == FileFormatType.CommaSeperatedValues)
                     teDelimiter.Text = ",";
             }
         }
