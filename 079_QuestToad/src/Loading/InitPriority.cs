@@ -23,6 +23,12 @@ namespace Quest.Toad.Loading
         /// <summary>
         /// Run when the application becomes idle, after all other priorities.
         /// </summary>
-        OnIdle = 3
+        OnIdle = 3,
+
+        /// <summary>Static set-up of a plug-in (SQL templates, types, handlers): runs at once.</summary>
+        StaticEnvironment = Immediately,
+
+        /// <summary>Last steps of a plug-in's set-up: run with the options.</summary>
+        Finishing = Options
     }
 }
