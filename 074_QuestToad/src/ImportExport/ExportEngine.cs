@@ -506,7 +506,7 @@ namespace Quest.Toad.ImportExport
                     // the output window.
                     if (this.entryPointType == EntryPointType.Automation && !Global.BatchMode && this.verbose)
                     {
-                        NotificationManager.SendOutput(this, OutputEventType.Information,
+                        NotificationManager.SendOutput(this,
                             new OutputEventArgs.OutputCategory(Global.GetString(typeof(ExportEngine), "Automation Logging")), message);
                     }
 

@@ -76,7 +76,10 @@ namespace Quest.Toad.ImportExport
         UseCurrentConnection = 0,
         UseConnectionInTemplate = 1,
         CreateNewConnectionFromTemplate = 2,
-        Cancel = 3
+        Cancel = 3,
+        // the wizards' names for UseCurrentConnection
+        Current = UseCurrentConnection,
+        CurrentConnection = UseCurrentConnection
     }
 
     public enum EntryPointType
@@ -85,7 +88,8 @@ namespace Quest.Toad.ImportExport
         SendToReport = 1,
         ExportWizard = 2,
         ImportWizard = 3,
-        Automation = 4
+        Automation = 4,
+        VersionControl = 5
     }
 
     public enum ExcelAtType
@@ -102,7 +106,9 @@ namespace Quest.Toad.ImportExport
         AddAsNeeded = 2,
         SkipObjectAll = 3,
         SkipObject = 4,
-        CancelExport = 5
+        CancelExport = 5,
+        // nothing chosen yet: the writer asks
+        UserDid_Not_Specify = None
     }
 
     public enum ExportSourceType
