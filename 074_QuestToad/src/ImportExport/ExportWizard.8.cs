@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using Quest.Toad.Gui;
+using Quest.Toad.ProjectManager;
 
 namespace Quest.Toad.ImportExport
 {
@@ -43,6 +44,19 @@ namespace Quest.Toad.ImportExport
             foreach (char invalidChar in Path.GetInvalidFileNameChars())
                 result.Replace(invalidChar, '_');
             return result.ToString();
+        }
+
+        /// <summary>Lists a saved template under the project's export templates, once.</summary>
+        internal void AddTemplateToProjectManager(string filename)
+        {
+            if (string.IsNullOrEmpty(filename))
+                return;
+            foreach (string file in ProjectManagerControl.GetProjectFileList(new[] { ".txp" }))
+            {
+                if (file.Equals(filename, StringComparison.CurrentCultureIgnoreCase))
+                    return;
+            }
+            ProjectManagerControl.Add(filename, "Export Templates");
         }
 
         /// <summary>The template of all the exports: an ExportList of engine elements.</summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Quest.Toad.Filter;
 using Quest.Toad.GlobalizedProperties;
+using Quest.Toad.Notification;
 using Quest.Toad.Settings;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
@@ -15,7 +16,7 @@ namespace Quest.Toad.Doe.Components {
    /// Combo box listing the objects below Trl; each item holds an object's name as its key and the
    /// object itself, and the filter button is shown only when Trl supports filtering.
    /// </summary>
-   public class TrlComboBoxEditEx : ComboBoxEdit {
+   public class TrlComboBoxEdit : ComboBoxEdit {
       /// <summary>
       /// List item pairing an object's name with the object; the box compares, sorts and looks
       /// items up by the name alone, so two objects with the same name count as the same item.
@@ -167,8 +168,8 @@ namespace Quest.Toad.Doe.Components {
          set { displayType = value; }
       }
 
-      public TrlComboBoxEditEx() {
-         filterButton = new EditorButton(ButtonPredefines.Glyph, Global.GetString(typeof(TrlComboBoxEditEx), "Define filter"));
+      public TrlComboBoxEdit() {
+         filterButton = new EditorButton(ButtonPredefines.Glyph, Global.GetString(typeof(TrlComboBoxEdit), "Define filter"));
          this.Properties.Buttons.Add(filterButton);
 
          // Handlers and the global filter subscription are skipped in the designer, which also

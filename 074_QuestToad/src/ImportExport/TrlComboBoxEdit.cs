@@ -1,8 +1,0 @@
-using System;
-
-namespace Quest.Toad.ImportExport
-{
-	public class TrlComboBoxEdit : DevExpress.XtraEditors.ComboBoxEdit
-	{
-	}
-}
