@@ -657,7 +657,7 @@ namespace Quest.Toad.QueryBuilder
 			{
 				RelationObject objRelation
 					= e.ObjectRequested as RelationObject;
-				if (objRelation.ColumnCount > 0 && objRelation.RelationType != RelationType.NotSet)
+				if (objRelation.ColumnCount > 0 && objRelation.RelationType != RelationType.None)
 				{
 					using (DefaultRelationProperties relationPropDialog = new DefaultRelationProperties())
 					{

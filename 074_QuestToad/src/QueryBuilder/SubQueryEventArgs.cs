@@ -1,8 +1,12 @@
-using System;
-
 namespace Quest.Toad.QueryBuilder
 {
-	public class SubQueryEventArgs : EventArgs
+	/// <summary>
+	/// Names the subquery model an event is about.
+	/// </summary>
+	public class SubQueryEventArgs : UnionEventArgs
 	{
+		public SubQueryEventArgs(QueryBuilderControl model) : base(model)
+		{
+		}
 	}
 }

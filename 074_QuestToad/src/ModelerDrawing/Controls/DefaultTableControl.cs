@@ -55,11 +55,11 @@ namespace Quest.Toad.ModelerDrawing.Controls
             this.m_boxColumns.Editable = false;
             this.m_boxColumns.Name = "m_boxColumns";
             this.m_boxColumns.Scrolled += new System.EventHandler(this.m_boxColumns_Scrolled);
-            this.m_boxColumns.ItemEditBegin += new Quest.Toad.ModelerDrawing.DrawingControls.InPlaceEditorCancelEventHandler(this.m_boxColumns_ItemEditBegin);
-            this.m_boxColumns.ItemEditCancel += new Quest.Toad.ModelerDrawing.DrawingControls.InPlaceEditorEventHandler(this.m_boxColumns_ItemEditCancel);
+            this.m_boxColumns.ItemEditBegin += new Quest.Toad.ModelerDrawing.Controls.InPlaceEditorCancelEventHandler(this.m_boxColumns_ItemEditBegin);
+            this.m_boxColumns.ItemEditCancel += new Quest.Toad.ModelerDrawing.Controls.InPlaceEditorEventHandler(this.m_boxColumns_ItemEditCancel);
             this.m_boxColumns.CustomDrawItem += new DrawItemEventHandler(m_boxColumns_CustomDrawItem);
             this.m_boxColumns.ItemCheck += new ItemCheckEventHandler(this.m_boxColumns_ItemCheck);
-            this.m_boxColumns.ItemEditApply += new Quest.Toad.ModelerDrawing.DrawingControls.InPlaceEditorEventHandler(this.m_boxColumns_ItemEditApply);
+            this.m_boxColumns.ItemEditApply += new Quest.Toad.ModelerDrawing.Controls.InPlaceEditorEventHandler(this.m_boxColumns_ItemEditApply);
             this.m_boxColumns.MouseMove += new System.Windows.Forms.MouseEventHandler(this.m_boxColumns_MouseMove);
             // 
             // DefaultTableControl

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Collections;
 
-using Quest.Toad.ModelerDrawing.Declaration;
-using Quest.Toad.ModelerDrawing.Diagram;
-using Quest.Toad.ModelerDrawing.DataModeler;
-using Quest.Toad.ConnectionManagement;
 
 namespace Quest.Toad.ModelerDrawing.DrawingControls
 {

@@ -580,7 +580,7 @@ namespace Quest.Toad.ModelerDrawing.DrawingControls
 
             Rectangle joinIconsRect = Rectangle.Empty;
 
-            if (relation.RelationType != RelationType.Inner && relation.ShowJoin)
+            if (relation.RelationType != RelationType.InnerJoin && relation.ShowJoin)
             {
                 if (isLineHorizontal)
                 {
@@ -695,7 +695,7 @@ namespace Quest.Toad.ModelerDrawing.DrawingControls
             }
 
             // Draw Join Type Icons
-            if (relation.RelationType != RelationType.Inner && relation.ShowJoin)
+            if (relation.RelationType != RelationType.InnerJoin && relation.ShowJoin)
             {
                 RelationType relationType = relation.RelationType;
                 RelationCondition relationCondition = condition;
@@ -779,7 +779,7 @@ namespace Quest.Toad.ModelerDrawing.DrawingControls
                 string caption = string.Empty;
                 // Non-inner relations with both columns set show "column condition column";
                 // otherwise the relation alias is shown. If both are empty, nothing is drawn.
-                if (relation.RelationType != RelationType.Inner && column1 != null && column2 != null)
+                if (relation.RelationType != RelationType.InnerJoin && column1 != null && column2 != null)
                 {
                     caption = column1.ToString() + ' ' + RelationConditionName.GetName(condition) + ' ' + column2.ToString();
                 }
@@ -796,7 +796,7 @@ namespace Quest.Toad.ModelerDrawing.DrawingControls
                     // With join icons, the caption goes just below the icon rectangle. Without
                     // icons, a nearly level line gets the text below its midpoint, and a steeper
                     // line gets it centred on the midpoint.
-                    if (relation.RelationType != RelationType.Inner && relation.ShowJoin)
+                    if (relation.RelationType != RelationType.InnerJoin && relation.ShowJoin)
                     {
                         textRect = new RectangleF(pt3.X - (textSize.Width / 2), joinIconsRect.Bottom, textSize.Width, textSize.Height);
                     }

@@ -22,7 +22,7 @@ using Quest.Toad.ConnectionManager;
 using Quest.QP5;
 using Quest.Toad.Grouping;
 using Quest.PersistentCache;
-using CalculatedColumn = Quest.Toad.QueryBuilder.CalculatedFieldsForm.CalculatedColumn;
+using CalculatedColumn = Quest.Toad.QueryBuilder.ReverseEngineerSql.CalculatedColumn;
 
 namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
 {

@@ -1,8 +1,0 @@
-using System;
-
-namespace Quest.Toad.QueryBuilder
-{
-	public class RelationObjectCollection
-	{
-	}
-}
