@@ -141,15 +141,15 @@ namespace Quest.Toad.ImportExport
                 if (tableTrl != null)
                 {
                     // The TRL is bogus so fill in something meaningful
-                    if (tableTrl as QueryTrl != null) return Global.GetString("SQL Query");
+                    if (tableTrl as QueryTrl != null) return Global.GetString(typeof(ExportObjectData), "SQL Query");
                     return TrlScheme.ObjectName(tableTrl);
                 }
                 else return TABLE_RESULT_SET;
             }
         }
         
-        private string TABLE_RESULT_SET = Global.GetString("Table Result Set");
-        private string UNSUPPORTED_DATATYPE_COLUMN_2 = Global.GetString("Warning: Unsupported datatype {0}, column {1} excluded.");
+        private string TABLE_RESULT_SET = Global.GetString(typeof(ExportObjectData), "Table Result Set");
+        private string UNSUPPORTED_DATATYPE_COLUMN_2 = Global.GetString(typeof(ExportObjectData), "Warning: Unsupported datatype {0}, column {1} excluded.");
 
         //
         // Up front write options
@@ -164,7 +164,7 @@ namespace Quest.Toad.ImportExport
             set { options.ExcelLimitDialogResult = value; }
         }
 
-        private string EXCEL_CAPTION_1 = Global.GetString("Exported data for object {0} has reached the maximum row limit of 65536 rows for an Excel worksheet.  You can add worksheets for this object as needed, can skip exporting the remaining data for this object, or can cancel exporting for all remaining objects.\r\nHow do you want to proceed?");
+        private string EXCEL_CAPTION_1 = Global.GetString(typeof(ExportObjectData), "Exported data for object {0} has reached the maximum row limit of 65536 rows for an Excel worksheet.  You can add worksheets for this object as needed, can skip exporting the remaining data for this object, or can cancel exporting for all remaining objects.\r\nHow do you want to proceed?");
 
         /// <summary>
         /// Export to Excel in Open XML format or Open it in Excel.
@@ -280,14 +280,14 @@ namespace Quest.Toad.ImportExport
             ProcessXml(wizardXML);
         }
 
-        private string STATUS_NA = Global.GetString("Query");
+        private string STATUS_NA = Global.GetString(typeof(ExportObjectData), "Query");
 
-        private string EXPORT_STATE_CANCELLED = Global.GetString("Cancelled");
-        private string EXPORT_STATE_FINISHED = Global.GetString("Finished");
-        private string EXPORT_STATE_NOT_STARTED = Global.GetString("Not Started");
-        private string EXPORT_STATE_RUNNING = Global.GetString("Running");
-        private string EXPORT_STATE_UNKNOWN = Global.GetString("Unknown");
-        private string ERROR_1 = Global.GetString("Error: {0}");
+        private string EXPORT_STATE_CANCELLED = Global.GetString(typeof(ExportObjectData), "Cancelled");
+        private string EXPORT_STATE_FINISHED = Global.GetString(typeof(ExportObjectData), "Finished");
+        private string EXPORT_STATE_NOT_STARTED = Global.GetString(typeof(ExportObjectData), "Not Started");
+        private string EXPORT_STATE_RUNNING = Global.GetString(typeof(ExportObjectData), "Running");
+        private string EXPORT_STATE_UNKNOWN = Global.GetString(typeof(ExportObjectData), "Unknown");
+        private string ERROR_1 = Global.GetString(typeof(ExportObjectData), "Error: {0}");
 
         /// <summary>
         /// Begin the writing of the data to the file.
@@ -345,7 +345,7 @@ namespace Quest.Toad.ImportExport
                     // Every other invocation failure is reported through its inner exception.
                     if (ex.InnerException.Message.Contains("0x800A03EC"))
                     {
-                        string message = Global.GetString("Cannot write at active cell. Change the active cell and try again.{0}{0}{1}", Environment.NewLine, ex.InnerException);
+                        string message = Global.GetString(typeof(ExportObjectData), "Cannot write at active cell. Change the active cell and try again.{0}{0}{1}", Environment.NewLine, ex.InnerException);
                         this.exception = new Exception(message);
                     }
                     else
@@ -446,7 +446,7 @@ namespace Quest.Toad.ImportExport
                 writer = new WriterSharePointList(tableTrl, tableObject, options);
                 break;
             default:
-                this.exception = new Exception(Global.GetString("Writer format {0} not yet implemented.", options.FileFormat));
+                this.exception = new Exception(Global.GetString(typeof(ExportObjectData), "Writer format {0} not yet implemented.", options.FileFormat));
                 throw this.exception;
             }
             if (writer != null && !writer.Initialize())
@@ -667,7 +667,7 @@ namespace Quest.Toad.ImportExport
             {
                 exportState = ObjectDataState.Canceled;
                 if (!this.cancelTableWrite)
-                    LogEvent(Global.GetString("User cancelled"), LogEventType.Message);
+                    LogEvent(Global.GetString(typeof(ExportObjectData), "User cancelled"), LogEventType.Message);
             }
 
             if (!this.cancelTableWrite && writer != null)
@@ -920,7 +920,7 @@ namespace Quest.Toad.ImportExport
                         
             if (!string.IsNullOrEmpty(writer.FinalFileName))
             {
-                LogEvent(Global.GetString("Writing to file {0}", writer.FinalFileName), LogEventType.Message);
+                LogEvent(Global.GetString(typeof(ExportObjectData), "Writing to file {0}", writer.FinalFileName), LogEventType.Message);
                 finalFileName = writer.FinalFileName;
             }
 
@@ -1039,7 +1039,7 @@ namespace Quest.Toad.ImportExport
                 return;
 
             if (!string.IsNullOrEmpty(writer.FinalFileName))
-                LogEvent(Global.GetString("Writing to file {0}", writer.FinalFileName), LogEventType.Message);
+                LogEvent(Global.GetString(typeof(ExportObjectData), "Writing to file {0}", writer.FinalFileName), LogEventType.Message);
             writer.LogEvent += logEventHandler;            
             // The reordered clone exists only inside this method. WriteMasterTable still writes
             // the original master table.
@@ -1574,7 +1574,7 @@ namespace Quest.Toad.ImportExport
             if (tableTrl != null)
             {
                 if (tableTrl as QueryTrl != null)
-                    sourceTable = Global.GetString("SQL Query");
+                    sourceTable = Global.GetString(typeof(ExportObjectData), "SQL Query");
                 else
                     sourceTable = TrlScheme.ObjectName(tableTrl);
             }
@@ -1595,19 +1595,19 @@ namespace Quest.Toad.ImportExport
                 case FileFormatType.ExcelInstanceQueryPivot:
                 case FileFormatType.ExcelInstanceQueryPivotActive:
                 case FileFormatType.ExcelInstanceActiveNewSheet:
-                    destinationText = Global.GetString("Instance");
+                    destinationText = Global.GetString(typeof(ExportObjectData), "Instance");
                     break;
                 case FileFormatType.SharePointList:
-                    destinationText = Global.GetString("Sharepoint list {0}", options.SPListName);
+                    destinationText = Global.GetString(typeof(ExportObjectData), "Sharepoint list {0}", options.SPListName);
                     break;
                 default:
                     if (options.ClipBoard)
-                        destinationText = Global.GetString("Clipboard");
+                        destinationText = Global.GetString(typeof(ExportObjectData), "Clipboard");
                     else
                         destinationText = FinalFileName;
                     break;
             }
-            return Global.GetString("\"{0}\" to \"{1}\"", sourceTable, destinationText);
+            return Global.GetString(typeof(ExportObjectData), "\"{0}\" to \"{1}\"", sourceTable, destinationText);
         }
         
         public override string ToString()

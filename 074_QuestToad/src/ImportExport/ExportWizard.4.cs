@@ -747,7 +747,7 @@ namespace Quest.Toad.ImportExport
 			{
 				FilterEditor.ShowDialog(connection.SchemaTrl);
 				UpdateSchemaFilterButton();
-				UpdateParentList(updateTrls: true);
+				UpdateParentList(true);
 			}
 		}
 

@@ -373,7 +373,7 @@ namespace Quest.Toad.ImportExport
             {
                 string caption = Global.GetString(typeof(ExportWizard), "Error");
                 string text = Global.GetString(typeof(ExportWizard), "Invalid folder name.");
-                ConfirmationForm.Show(this, ConfirmationButtons.OK, SystemIcons.Error, caption, text);
+                ConfirmationForm.Show(this, ConfirmationButtons.OK, DialogResult.OK, SystemIcons.Error, caption, text);
             }
             // Cancelling keeps the focus in the folder box until the path is valid.
             e.Cancel = badPath;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml;
+using Quest.Toad.Util;
 using Quest.Toad.Gui;
 using Quest.Toad.ProjectManager;
 
@@ -29,6 +30,121 @@ namespace Quest.Toad.ImportExport
                     return encoding;
             }
             return Encoding.Default;
+        }
+
+        /// <summary>Shows the current export in the pages: its format, then its file and script fields.</summary>
+        private void InitializePages()
+        {
+            SetControlValuesForCurrentExport();
+            UpdateButtons();
+        }
+
+        /// <summary>Puts the current export's format and format options into the controls.</summary>
+        private void SetControlValuesForCurrentExport()
+        {
+            if (currentExport == null)
+                return;
+            updating = true;
+            try
+            {
+                for (int i = 0; i < cbFileFormat.Properties.Items.Count; i++)
+                {
+                    cbFileFormat.SelectedIndex = i;
+                    if (GetSelectedFileFormatType() == currentExport.FormatSettings.FormatType)
+                        break;
+                }
+                teDelimiter.Text = currentExport.FormatSettings.Delimiter;
+                teQuoteChar.Text = currentExport.FormatSettings.QuoteChar;
+                spinEditFixed.Value = currentExport.FormatSettings.ColumnWidth;
+                checkBoxTableScript.Checked = currentExport.FormatSettings.TableScript;
+            }
+            finally
+            {
+                updating = false;
+            }
+            UpdateFileAndScriptInformation();
+        }
+
+        /// <summary>The format chosen becomes the current export's, with its file extension.</summary>
+        private void UpdateFileFormat()
+        {
+            FileFormatType formatType = GetSelectedFileFormatType();
+            if (formatType != FileFormatType.Undefined && formatType != currentExport.FormatSettings.FormatType)
+                currentExport.FormatSettings = settings.GetFormatSettings(formatType);
+            fileExtension = currentExport.FormatSettings.FileExtension;
+            fileFilter = currentExport.FormatSettings.FileFilter;
+            currentExport.FileExtension = fileExtension;
+            UpdateFileInformation();
+            UpdateOverwrite(true);
+        }
+
+        private void UpdateFileAndScriptInformation()
+        {
+            UpdateFileInformation();
+            UpdateScriptFields();
+        }
+
+        /// <summary>
+        /// The output in the file box: the folder for several objects, else folder and file,
+        /// the file named after the object unless the user named it.
+        /// </summary>
+        private void UpdateFileInformation()
+        {
+            if (currentExport.IsManyItems)
+            {
+                UpdateButtonFilename(currentExport.Settings.FileFolder);
+            }
+            else
+            {
+                if (string.IsNullOrEmpty(currentExport.FileName))
+                    currentExport.FileName = GetFileNameForExport(currentExport.FormatSettings.FormatType);
+                UpdateButtonFilename(Path.Combine(currentExport.Settings.FileFolder ?? string.Empty, currentExport.FileName + "." + currentExport.FileExtension));
+            }
+            BuildExampleFileName();
+        }
+
+        private void UpdateButtonFilename(string path)
+        {
+            beFolderFileName.Text = path;
+        }
+
+        /// <summary>The file name (without extension) of a single object's export: the object's name.</summary>
+        private string GetFileNameForExport(FileFormatType formatType)
+        {
+            string name = currentExport.TrlList != null && currentExport.TrlList.Count == 1 && !(currentExport.TrlList[0] is QueryTrl)
+                ? ReplaceInvalidChar(currentExport.TrlList[0].Name)
+                : Global.GetString(typeof(ExportWizard), "Export");
+            return formatType == FileFormatType.XmlData ? string.Format(XmlFileNameFormat, name) : name;
+        }
+
+        /// <summary>The table name and script options apply to SQL script exports only.</summary>
+        private void UpdateScriptFields()
+        {
+            bool script = currentExport.FormatSettings.FormatType == FileFormatType.InsertStatements;
+            groupBoxScriptOptions.Enabled = script;
+            teTableName.Enabled = script && !currentExport.IsManyItems;
+            if (teTableName.Enabled && string.IsNullOrEmpty(teTableName.Text) && currentExport.TrlList != null && currentExport.TrlList.Count == 1)
+                teTableName.Text = currentExport.TrlList[0] is QueryTrl ? "QueryTable" : currentExport.TrlList[0].Name;
+        }
+
+        /// <summary>
+        /// Overwrite or suffix applies to file outputs; a database or open workbook is added
+        /// to instead. The choice is shown with the export's settings when asked.
+        /// </summary>
+        private void UpdateOverwrite(bool fromSettings)
+        {
+            FileFormatType formatType = currentExport.FormatSettings.FormatType;
+            outputControl.EnabledFileOverwrite = formatType != FileFormatType.AccessDatabase && formatType != FileFormatType.AccessDatabase2007
+                && !formatType.ToString().StartsWith(FileFormatType.ExcelInstance.ToString());
+            if (fromSettings)
+                outputControl.Settings = new FileOverwriteSettings(currentExport.Settings.FileOverwrite, currentExport.Settings.FileSuffix);
+        }
+
+        /// <summary>Writes the template to the automation file.</summary>
+        private void SaveTemplateFile()
+        {
+            if (!string.IsNullOrEmpty(automationOutputFile))
+                File.WriteAllText(automationOutputFile, GenerateXml(true));
         }
 
         /// <summary>Empty for the "(Default)" entry of a drop-down, else the text.</summary>

@@ -4274,7 +4274,7 @@ namespace Quest.Toad.ImportExport
 					var notNull = false;
 					Boolean.TryParse(node.GetAttribute("NotNull"), out notNull);
 					var errorValue = node.GetAttribute("DefaultOnError");
-                    NewTableDefinition.AddRow(isPK, columnName, colType, notNull, errorValue);
+                    NewTableDefinition.AddRow(new object[] { isPK, columnName, colType, notNull, errorValue });
                 }
             }
 

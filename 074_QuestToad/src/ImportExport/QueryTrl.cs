@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Data;
 using Quest.Toad.Db;
 using Quest.Toad.Trl;
 
@@ -9,7 +11,7 @@ namespace Quest.Toad.ImportExport
 	/// </summary>
 	public class QueryTrl : BaseTrl
 	{
-		private readonly object[] parameters;
+		private readonly List<IDataParameter> parameters;
 		private readonly string schemaUsed;
 
 		public QueryTrl(string schema, string sql, IConnection connection)
@@ -17,7 +19,7 @@ namespace Quest.Toad.ImportExport
 		{
 		}
 
-		public QueryTrl(string schema, string sql, object[] parameters, IConnection connection)
+		public QueryTrl(string schema, string sql, List<IDataParameter> parameters, IConnection connection)
 			: base(Location(schema, sql, connection), connection)
 		{
 			this.parameters = parameters;
@@ -34,8 +36,8 @@ namespace Quest.Toad.ImportExport
 			return parser.Trl;
 		}
 
-		/// <summary>Values of the query's parameters, in order.</summary>
-		public object[] Parameters
+		/// <summary>The query's bind parameters.</summary>
+		public List<IDataParameter> Parameters
 		{
 			get { return parameters; }
 		}
