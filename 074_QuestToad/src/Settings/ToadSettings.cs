@@ -147,6 +147,7 @@ namespace Quest.Toad.Settings
 		private bool textScriptOutput;
 		private bool textScriptResult = true;
 		private bool outputShowConnection = true;
+		private bool showAllSnippets;
 		private string lastScriptOutput;
 		private bool enabledExecutionTraceFile;
 		private bool enabledExecutionTraceOutput;
@@ -547,6 +548,7 @@ namespace Quest.Toad.Settings
 		public bool TextScriptOutput { get { return textScriptOutput; } set { textScriptOutput = value; } }
 		public bool TextScriptResult { get { return textScriptResult; } set { textScriptResult = value; } }
 		public bool OutputShowConnection { get { return outputShowConnection; } set { outputShowConnection = value; } }
+		public bool ShowAllSnippets { get { return showAllSnippets; } set { showAllSnippets = value; } }
 		public string LastScriptOutput { get { return lastScriptOutput; } set { lastScriptOutput = value; } }
 		public bool EnabledExecutionTraceFile { get { return enabledExecutionTraceFile; } set { enabledExecutionTraceFile = value; } }
 		public bool EnabledExecutionTraceOutput { get { return enabledExecutionTraceOutput; } set { enabledExecutionTraceOutput = value; } }

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Text;
 using Quest.Toad.Controls;
 using Quest.Toad.GlobalizedProperties;
-using Quest.Toad.Localization;
 
 namespace Quest.Toad.Util
 {

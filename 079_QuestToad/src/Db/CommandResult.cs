@@ -24,6 +24,8 @@ namespace Quest.Toad.Db
 		public TimeSpan ExecutionDuration;
 		/// <summary>The output parameters of a procedure call, else null.</summary>
 		public System.Data.IDataParameter[] OutputParameters;
+		/// <summary>The caption of the result (what the grid's menus show for it); copied by Clone.</summary>
+		public object Tag;
 
 		public CommandResult()
 		{

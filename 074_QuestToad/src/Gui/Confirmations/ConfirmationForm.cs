@@ -325,6 +325,11 @@ namespace Quest.Toad.Gui.Confirmations
 			return Show(text, new ConfButtons(defaultButton, buttons), new ConfIcon(icon), new ConfCaption(caption), new ConfOwner(owner as Control));
 		}
 
+		public static DialogResult Show(IWin32Window owner, Enum confirmation, ConfirmationButtons buttons, DialogResult defaultButton, Icon icon, string caption, string text)
+		{
+			return Show(text, new ConfIdentifier(confirmation), new ConfButtons(defaultButton, buttons), new ConfIcon(icon), new ConfCaption(caption), new ConfOwner(owner as Control));
+		}
+
 		public static DialogResult Show(IWin32Window owner, ConfirmationButtons buttons, DialogResult defaultButton, Icon icon, string caption, string text, string helpTopic)
 		{
 			return Show(text, new ConfButtons(defaultButton, buttons), new ConfIcon(icon), new ConfCaption(caption), new ConfOwner(owner as Control), new ConfHelp(helpTopic));
