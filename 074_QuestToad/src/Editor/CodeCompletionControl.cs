@@ -2132,6 +2132,12 @@ namespace Quest.Toad.Editor
 			editor?.ShowCodeCompletion();
 		}
 
+		/// <summary>True when no window of the application is active.</summary>
+		private static bool ApplicationDeactivated
+		{
+			get { return Form.ActiveForm == null; }
+		}
+
 		/// <summary>
 		/// Polls every 250 ms and hides the popup when the editor is no longer visible or the
 		/// application is deactivated.

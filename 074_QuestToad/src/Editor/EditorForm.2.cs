@@ -85,7 +85,7 @@ namespace Quest.Toad.Editor
 
 			if (entry != null)
 			{
-				UIAction action = entry.InvocationPoint.Action;
+				ActionEntry action = entry.InvocationPoint.Action;
 				ITrl[] trls = entry.UIInvocationPoint.GetDataTrls();
 				if (trls != null && trls.Length > 0)
 				{

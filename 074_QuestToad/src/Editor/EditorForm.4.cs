@@ -517,7 +517,7 @@ namespace Quest.Toad.Editor
         {
             // firstExecution is passed by reference and may be updated by the cross-connection
             // check.
-            if (SqlCheck.CheckforXQuerySQL(editorControl.Editor.Text, StringUtil.EmptyString, ref firstExecution))
+            if (SqlCheck.CheckforXQuerySQL(editorControl.Editor.Text, string.Empty, ref firstExecution))
             {
                 // wrong editor
                 DialogResult result = ConfirmationForm.Show(Global.GetString(typeof(EditorForm), "Cross-connection queries cannot execute in a standard editor. Do you want to change into cross-connection mode?"),

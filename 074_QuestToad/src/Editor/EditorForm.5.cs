@@ -634,7 +634,7 @@ namespace Quest.Toad.Editor
             {
                 // Opening or closing the results panel can take focus, so the control that had
                 // focus beforehand gets it back.
-                Control resultFocus = Global.GetActiveControl(ToadActiveForm);
+                Control resultFocus = Global.GetActiveControl(BaseForm.ToadActiveForm);
                 if (value)
                 {
                     CreateScriptResultControl();
@@ -924,7 +924,7 @@ namespace Quest.Toad.Editor
                     current = node;
                 }
 
-                return current == null ? null : current.Trl as Quest.Toad.Trl.ITrlCode;
+                return current == null ? null : (Quest.Toad.Trl.ITrl)(current.Trl as Quest.Toad.Trl.ITrlCode);
             }
         }
 

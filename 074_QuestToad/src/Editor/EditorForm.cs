@@ -24,6 +24,7 @@ using ActiproSoftware.UIStudio;
 using ActiproSoftware.Products.SyntaxEditor;
 using ActiproSoftware.Products;
 using IConnectMediator = Quest.Toad.Db.IConnectMediator;
+using Shortcut = Quest.Toad.Shortcuts.Shortcut;
 using System.Text;
 using System.Threading;
 using System.Drawing;
@@ -80,7 +81,7 @@ namespace Quest.Toad.Editor
 
             editorControl.HideVirtualViewMenuItem = false;
 
-            DocumentGroup = DocumentGroup.DocumentGroupEnum.SqlDocument;
+            DocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.SqlDocument;
 
             m_scriptMap = new ScriptMapControl();
             m_scriptMap.EditorControl = editorControl;
@@ -289,6 +290,189 @@ namespace Quest.Toad.Editor
             CustomShortcutProvider.AddShortcut(cycleSqlRecallDownShortcut);
             CustomShortcutProvider.AddShortcut(cycleSqlRecallUpShortcut);
             CustomShortcutProvider.AddShortcut(clearEditorShortcut);
+        }
+
+        private static Shortcut parseShortcut = new Shortcut("Editor.Parse",
+            Global.GetString(typeof(EditorForm), "Parse the editor contents"),
+            new BarShortcut(Keys.Control | Keys.F9));
+        private static Shortcut toggleFocusShortcut = new Shortcut("Editor.ToggleFocus",
+            Global.GetString(typeof(EditorForm), "Move focus between the editor and the result sets"),
+            new BarShortcut(Keys.F6));
+        private static Shortcut toggleResultSetsShortcut = new Shortcut("Editor.ToggleResultSets",
+            Global.GetString(typeof(EditorForm), "Show or hide the result sets"),
+            new BarShortcut(Keys.Shift | Keys.F2));
+        private static Shortcut cycleSqlRecallDownShortcut = new Shortcut("Editor.SqlRecallDown",
+            Global.GetString(typeof(EditorForm), "Replace the editor text with the previous statement in SQL recall"),
+            new BarShortcut(Keys.Alt | Keys.Down));
+        private static Shortcut cycleSqlRecallUpShortcut = new Shortcut("Editor.SqlRecallUp",
+            Global.GetString(typeof(EditorForm), "Replace the editor text with the next statement in SQL recall"),
+            new BarShortcut(Keys.Alt | Keys.Up));
+        private static Shortcut clearEditorShortcut = new Shortcut("Editor.Clear",
+            Global.GetString(typeof(EditorForm), "Clear the editor"),
+            new BarShortcut(Keys.Control | Keys.Shift | Keys.D));
+
+        /// <summary>
+        /// Runs the editor's own shortcuts (the form sees keys first, KeyPreview).
+        /// </summary>
+        private void EditorForm_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (toggleFocusShortcut.CheckKey(Scope.SqlEditor, e))
+                toggleFocus();
+            else if (toggleResultSetsShortcut.CheckKey(Scope.SqlEditor, e))
+                toggleResultSets();
+            else if (cycleSqlRecallDownShortcut.CheckKey(Scope.SqlEditor, e))
+                cycleSqlRecallDown();
+            else if (cycleSqlRecallUpShortcut.CheckKey(Scope.SqlEditor, e))
+                cycleSqlRecallUp();
+            else if (clearEditorShortcut.CheckKey(Scope.SqlEditor, e))
+                Editor.Document.ReplaceText(DocumentModificationType.Typing, 0, Editor.Document.Length, string.Empty);
+            else if (parseShortcut.CheckKey(Scope.SqlEditor, e))
+                Parse();
+            else
+                return;
+            e.Handled = true;
+            e.SuppressKeyPress = true;
+        }
+
+        /// <summary>
+        /// Puts the SQL recall statement at index in place of the editor text (nothing for -1).
+        /// </summary>
+        private void cycleSqlRecallItem(int index)
+        {
+            if (index < 0 || index >= SqlRecallDataView.Count)
+                return;
+            string sql = SqlRecallDataView[index]["SQLText"] as string;
+            if (sql != null)
+                Editor.Document.ReplaceText(DocumentModificationType.Typing, 0, Editor.Document.Length, sql);
+        }
+
+        private void EditorForm_SizeChanged(object sender, EventArgs e)
+        {
+            RefreshTitleBars();
+        }
+
+        private void EditorForm_Resize(object sender, EventArgs e)
+        {
+            panelMode.Invalidate();
+        }
+
+        private void EditorForm_Enter(object sender, EventArgs e)
+        {
+            updateCaretStatus();
+        }
+
+        /// <summary>
+        /// Names the modes the editor is in (trace, group execution, high performance,
+        /// cross-connection) on the mode panel above the text.
+        /// </summary>
+        private void panelMode_Paint(object sender, PaintEventArgs e)
+        {
+            List<string> modes = new List<string>();
+            if (traceTrl != null)
+                modes.Add(Global.GetString(typeof(EditorForm), "Trace mode"));
+            if (EditorInGroupExecuteMode)
+                modes.Add(Global.GetString(typeof(EditorForm), "Group execution mode"));
+            if (HighPerformanceMode)
+                modes.Add(Global.GetString(typeof(EditorForm), "High performance mode"));
+            if (Heterogeneous)
+                modes.Add(Global.GetString(typeof(EditorForm), "Cross-connection mode"));
+            TextRenderer.DrawText(e.Graphics, string.Join(", ", modes.ToArray()), panelMode.Appearance.Font ?? Font,
+                panelMode.ClientRectangle, panelMode.Appearance.ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+        }
+
+        #endregion
+
+        #region Dock windows
+
+        private void dockManager_ToolWindowDisplaying(object sender, TabbedMdiWindowEventArgs e)
+        {
+            RefreshTitleBars();
+            CreateDockWindows(e.TabbedMdiWindow);
+        }
+
+        private void dockManager_WindowActivated(object sender, TabbedMdiWindowEventArgs e)
+        {
+            CreateDockWindows(e.TabbedMdiWindow);
+            if (e.TabbedMdiWindow == toolGroupExecute)
+                SetPanelModeVisibility();
+        }
+
+        /// <summary>
+        /// Closing the group execution window leaves group mode: the editor gets its connection
+        /// back.
+        /// </summary>
+        private void dockManager_WindowClosed(object sender, TabbedMdiWindowEventArgs e)
+        {
+            RefreshTitleBars();
+            if (e.TabbedMdiWindow == toolGroupExecute)
+            {
+                SetPanelModeVisibility();
+                if (Connection == null)
+                    Connection = GetLastConnection();
+            }
+        }
+
+        /// <summary>Fills a tool window when it is first shown.</summary>
+        private void CreateDockWindows(TabbedMdiWindow window)
+        {
+            if (window == toolResults)
+            {
+                CreateScriptResultControl();
+                scriptResultsControl.UpdateConnection(Connection);
+            }
+        }
+
+        /// <summary>Title bars only where several tool windows share a container.</summary>
+        private void RefreshTitleBars()
+        {
+            foreach (ToolWindow toolWindow in dockManager.ToolWindows)
+            {
+                if ((toolWindow.State != ToolWindowState.AutoHide) && (toolWindow.ToolWindowContainer != null) && (toolWindow.ToolWindowContainer.ToolWindows.Count > 1))
+                    toolWindow.HasTitleBar = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
+                else
+                    toolWindow.HasTitleBar = ActiproSoftware.ComponentModel.DefaultableBoolean.False;
+            }
+        }
+
+        #endregion
+
+        #region Document objects
+
+        /// <summary>The database object (or script) whose text the editor holds, or null.</summary>
+        public Trl.ITrl DatabaseObjectTrl
+        {
+            get { return databaseObjectTrl; }
+            set { databaseObjectTrl = value; }
+        }
+
+        /// <summary>The object being debugged in the editor, or null.</summary>
+        public Trl.ITrl DebugObjectTrl
+        {
+            get { return debugObjectTrl; }
+            set { debugObjectTrl = value; }
+        }
+
+        /// <summary>
+        /// The group execution targets, saved with the file: null unless the editor is in group
+        /// mode; setting them opens the group execution window in group mode.
+        /// </summary>
+        public GroupExecuteOptions GroupExecuteSettings
+        {
+            get
+            {
+                return EditorInGroupExecuteMode ? new GroupExecuteOptions(groupExecutionControl1.SelectedTargets) : null;
+            }
+            set
+            {
+                if (value == null)
+                {
+                    EditorInGroupExecuteMode = false;
+                    return;
+                }
+                ShowGroupExecute = true;
+                groupExecutionControl1.SelectedTargets = value.SelectedTargets;
+                EditorInGroupExecuteMode = true;
+            }
         }
 
         #endregion

@@ -550,8 +550,8 @@ namespace Quest.Toad.Editor {
 				UpdateFindReplaceOptions();
 
 				SearchOption searchOption = cbSearchSubfolders.Checked ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
-				// When the bookmark option is unchecked, matches get breakpoints instead.
-				MarkType markType = markWithCheckBox.Checked ? MarkType.Bookmark : MarkType.Breakpoint;
+				// When the bookmark option is unchecked, matches get indicators instead.
+				MarkType markType = markWithCheckBox.Checked ? MarkType.Bookmark : MarkType.Indicator;
 				FindReplaceFiles findReplaceFiles = new FindReplaceFiles(this.OutputCategory, chkAppend.Checked);
 				// Marking always opens the matching files, whatever the open-files option says,
 				// which is why the warning is always shown.

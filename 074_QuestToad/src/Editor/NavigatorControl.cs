@@ -662,7 +662,7 @@ namespace Quest.Toad.Editor
 			if(node != null)
 			{
 				if (node.Tag is NavigatorNode)
-					focusNavigatorIndicator(((NavigatorNode)node.Tag).Indicator, true);
+					focusNavigatorIndicator(((NavigatorNode)node.Tag).Indicator as NavigatorIndicator, true);
 			}
 		}
 
@@ -719,7 +719,7 @@ namespace Quest.Toad.Editor
 				TreeListHitInfo hitInfo = treeNavigator.CalcHitInfo(e.ControlMousePosition);
 				if (hitInfo.Node != null && hitInfo.Node.Tag is NavigatorNode)
 				{
-					NavigatorIndicator indicator = ((NavigatorNode)hitInfo.Node.Tag).Indicator;
+					NavigatorIndicator indicator = ((NavigatorNode)hitInfo.Node.Tag).Indicator as NavigatorIndicator;
 
 					//show statement text
 					String s = expandTabs(textOfNavigatorIndicator(indicator));

@@ -254,9 +254,9 @@ namespace Quest.Toad.ScriptResults
             }
         }
 
-        public void Explain(Connection connection)
+        public void Explain(IConnection connection)
         {
-            Explain(connection, false);
+            Explain((Connection)connection, false);
         }
 
         /// <summary>Shows the explain plan tab and explains the statement of the active document.</summary>

@@ -147,6 +147,18 @@ namespace Quest.Toad.Shortcuts
 			return keys.ToArray();
 		}
 
+		/// <summary>The shortcuts bound in the scope or globally.</summary>
+		public BarShortcut[] GetBarShortcut(Scope scope)
+		{
+			List<BarShortcut> shortcuts = new List<BarShortcut>();
+			foreach (Binding b in bindings)
+			{
+				if ((b.Scope == scope || b.Scope == Scope.Global) && b.Shortcut != null && b.Shortcut.IsExist)
+					shortcuts.Add(b.Shortcut);
+			}
+			return shortcuts.ToArray();
+		}
+
 		#region Text forms
 
 		public static string Key2String(Keys keys)

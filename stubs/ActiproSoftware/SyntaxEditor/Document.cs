@@ -55,7 +55,7 @@ namespace ActiproSoftware.SyntaxEditor
             get { return lines ?? (lines = new DocumentLineCollection(this)); }
         }
 
-        public event EventHandler TextChanged;
+        public event DocumentModificationEventHandler TextChanged;
         public event DocumentModificationEventHandler TextChanging;
         internal event DocumentModificationEventHandler Modification;
 
@@ -99,8 +99,9 @@ namespace ActiproSoftware.SyntaxEditor
             tokens = null;
             lines = null;
             SpanIndicatorLayers.Shift(offset, removed, inserted);
-            Modification?.Invoke(this, new DocumentModificationEventArgs(this, type, offset, removed, inserted));
-            TextChanged?.Invoke(this, EventArgs.Empty);
+            var args = new DocumentModificationEventArgs(this, type, offset, removed, inserted);
+            Modification?.Invoke(this, args);
+            TextChanged?.Invoke(this, args);
         }
 
         internal bool Undo()
@@ -161,6 +162,12 @@ namespace ActiproSoftware.SyntaxEditor
         public string GetSubstring(TextRange range)
         {
             return GetSubstring(range.FirstOffset, range.AbsoluteLength);
+        }
+
+        /// <summary>The text as held, so its offsets are the document's.</summary>
+        public string GetText()
+        {
+            return text;
         }
 
         public string GetText(LineTerminator terminator)

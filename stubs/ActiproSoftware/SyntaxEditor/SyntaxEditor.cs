@@ -347,6 +347,13 @@ namespace ActiproSoftware.SyntaxEditor
         {
             OnKeyDown(e);
             if (e.Handled) return;
+            var search = SelectedView.FindReplace.IncrementalSearch;
+            if (search.Active)
+            {
+                // Backspace shortens the searched text; any other non-character key ends the search.
+                if (e.KeyCode == Keys.Back) { if (search.FindText.Length > 0) search.FindText = search.FindText.Substring(0, search.FindText.Length - 1); e.Handled = true; return; }
+                if (e.KeyCode == Keys.Escape || e.KeyCode == Keys.Enter || e.Control || e.Alt || (e.KeyCode >= Keys.PageUp && e.KeyCode <= Keys.Down)) { search.Active = false; search.FindText = ""; e.Handled = e.KeyCode == Keys.Escape || e.KeyCode == Keys.Enter; return; }
+            }
             if (e.Control && e.KeyCode == Keys.Z) { document.Undo(); e.Handled = true; }
             else if (e.Control && e.KeyCode == Keys.Y) { document.Redo(); e.Handled = true; }
             else if ((e.Control && e.KeyCode == Keys.V) || (e.Shift && e.KeyCode == Keys.Insert))
@@ -364,6 +371,8 @@ namespace ActiproSoftware.SyntaxEditor
         {
             OnKeyPress(e);
             if (e.Handled) return;
+            var search = SelectedView.FindReplace.IncrementalSearch;
+            if (search.Active && !char.IsControl(e.KeyChar)) { search.FindText += e.KeyChar; e.Handled = true; return; }
             if (KeyPressTriggersEnabled && TriggerActivated != null && (e.KeyChar == '.' || e.KeyChar == '('))
                 BeginInvoke(new Action(() => TriggerActivated(this, new TriggerEventArgs(new Trigger(e.KeyChar == '.' ? "MemberListTrigger" : "ParameterInfoTrigger")))));
         }

@@ -229,9 +229,9 @@ namespace ActiproSoftware.UIStudio.Dock
         public ToolWindow()
         {
             CanClose = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
-            CanAutoHide = true;
+            CanAutoHide = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
             CanFloat = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
-            CanDockHostLeft = CanDockHostRight = CanDockHostTop = CanDockHostBottom = true;
+            CanDockHostLeft = CanDockHostRight = CanDockHostTop = CanDockHostBottom = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
             HasTitleBar = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
             DockedSize = new Size(200, 200);
         }
@@ -250,14 +250,14 @@ namespace ActiproSoftware.UIStudio.Dock
             dockManager.ToolWindows.Add(this);
         }
 
-        public bool CanAutoHide { get; set; }
+        public ActiproSoftware.ComponentModel.DefaultableBoolean CanAutoHide { get; set; }
         public bool CanBecomeDocument { get; set; }
         public ActiproSoftware.ComponentModel.DefaultableBoolean CanFloat { get; set; }
-        public bool CanDockHostLeft { get; set; }
-        public bool CanDockHostRight { get; set; }
-        public bool CanDockHostTop { get; set; }
-        public bool CanDockHostBottom { get; set; }
-        public bool HasOptions { get; set; }
+        public ActiproSoftware.ComponentModel.DefaultableBoolean CanDockHostLeft { get; set; }
+        public ActiproSoftware.ComponentModel.DefaultableBoolean CanDockHostRight { get; set; }
+        public ActiproSoftware.ComponentModel.DefaultableBoolean CanDockHostTop { get; set; }
+        public ActiproSoftware.ComponentModel.DefaultableBoolean CanDockHostBottom { get; set; }
+        public ActiproSoftware.ComponentModel.DefaultableBoolean HasOptions { get; set; }
         public ActiproSoftware.ComponentModel.DefaultableBoolean HasTitleBar { get; set; }
         public Size DockedSize { get; set; }
         public Size AutoHideSize { get; set; }
@@ -305,13 +305,13 @@ namespace ActiproSoftware.UIStudio.Dock
     {
         public DockManager DockManager { get; set; }
 
-        public ToolWindow[] ToolWindows
+        public System.Collections.Generic.List<ToolWindow> ToolWindows
         {
             get
             {
                 var list = new System.Collections.Generic.List<ToolWindow>();
                 foreach (Control c in Controls) if (c is ToolWindow t) list.Add(t);
-                return list.ToArray();
+                return list;
             }
         }
     }
