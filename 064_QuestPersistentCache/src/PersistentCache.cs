@@ -158,6 +158,13 @@ namespace Quest.PersistentCache
     HiddenColumns = 2,
     LookupTableValues = 3,
     Relations = 4,
-    CustomDateRange = 5
+    CustomDateRange = 5,
+    QueryBuilderNotes = 6,
+    PERSIST = 7,
+    Calendar = 8,
+    RangeCache = 9,
+    Miscellaneous = 10,
+    Favorites = 11,
+    State = 12
   }
 }

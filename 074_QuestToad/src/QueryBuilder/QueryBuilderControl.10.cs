@@ -388,7 +388,7 @@ namespace Quest.Toad.QueryBuilder
             }
 
             if (idleDelegate != null)
-                actionEntry.Invoker.Invoke(idleDelegate, barButtonItemVisualizeQuery);
+                actionEntry.Invoker.Invoke(idleDelegate, new object[] { barButtonItemVisualizeQuery });
 
             #endregion
 

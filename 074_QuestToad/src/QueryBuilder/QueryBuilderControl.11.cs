@@ -284,10 +284,10 @@ namespace Quest.Toad.QueryBuilder {
                         // Only lines flagged as part of a diff are recoloured; the insert flag is
                         // checked before delete, and anything else falls back to the modification
                         // colour.
-                        if ((dat.differenceMaskt & differenceMasktHasDiff) == differenceMasktHasDiff) {
-                            if ((dat.differenceMaskt & differenceMasktIns) == differenceMasktIns) {
+                        if ((dat.differenceMaskt & differenceMasktIsBlock) == differenceMasktIsBlock) {
+                            if ((dat.differenceMaskt & differenceMasktInsert) == differenceMasktInsert) {
                                 line.BackColor = insertColor;
-                            } else if ((dat.differenceMaskt & differenceMasktDel) == differenceMasktDel) {
+                            } else if ((dat.differenceMaskt & differenceMasktDelete) == differenceMasktDelete) {
                                 line.BackColor = deleteColor;
                             } else {
                                 line.BackColor = modificationColor;
@@ -395,12 +395,12 @@ namespace Quest.Toad.QueryBuilder {
                     // Inserted and modified blocks tag each line with DiffData so colours can be
                     // reapplied later without diffing again; deletions tag no lines because the
                     // removed lines do not exist in the editor.
-                    if (lineDiffType == differenceMasktIns) {
+                    if (lineDiffType == differenceMasktInsert) {
                         for (int i = diff.StartB; i < diff.StartB + diff.insertedB; i++) {
                             // The mask combines the change kind with the has-diff flag; the first
                             // line of a block also gets the start flag and the last the end flag,
                             // so a one-line block carries both.
-                            diffBlockId = lineDiffType | differenceMasktHasDiff;
+                            diffBlockId = lineDiffType | differenceMasktIsBlock;
                             if (i == diff.StartB) {
                                 diffBlockId = diffBlockId | differenceMasktBlockStart;
                             }
@@ -419,7 +419,7 @@ namespace Quest.Toad.QueryBuilder {
                         if (lineLength > 0) {
                             editor.Document.SpanIndicatorLayers["LineDiffLayer"].Add(new HighlightingStyleSpanIndicator(this.insertStyle.Key, this.insertStyle), lineOffset, lineLength);
                         }
-                    } else if (lineDiffType == differenceMasktDel) {
+                    } else if (lineDiffType == differenceMasktDelete) {
                         // For a deletion insertedB is 0, so the "last line" works out to StartB -
                         // 1, the line just before the deletion point.
                         int lineOffset = GetLine(editor, diff.StartB).StartOffset;
@@ -429,7 +429,7 @@ namespace Quest.Toad.QueryBuilder {
                         }
                     } else {
                         for (int i = diff.StartB; i < diff.StartB + diff.insertedB; i++) {
-                            diffBlockId = lineDiffType | differenceMasktHasDiff;
+                            diffBlockId = lineDiffType | differenceMasktIsBlock;
                             if (i == diff.StartB) {
                                 diffBlockId = diffBlockId | differenceMasktBlockStart;
                             }
@@ -499,19 +499,19 @@ namespace Quest.Toad.QueryBuilder {
 
         private static int GetdifferenceMaskt(Diff.Item diff) {
             if (diff.insertedB == 0) {
-                return differenceMasktDel;
+                return differenceMasktDelete;
             } else if (diff.deletedA == 0) {
-                return differenceMasktIns;
+                return differenceMasktInsert;
             } else {
-                return differenceMasktMod;
+                return differenceMasktModify;
             }
         }
 
 
         private Color differenceMasktToColor(int mask) {
-            if ((mask & differenceMasktIns) == differenceMasktIns) {
+            if ((mask & differenceMasktInsert) == differenceMasktInsert) {
                 return insertColor;
-            } else if ((mask & differenceMasktDel) == differenceMasktDel) {
+            } else if ((mask & differenceMasktDelete) == differenceMasktDelete) {
                 return deleteColor;
             } else {
                 return modificationColor;

@@ -30,6 +30,7 @@ using Quest.Toad.Notification;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.VirtualViews.ToadView;
+using Quest.Toad.Diagramming;
 
 using ActiproSoftware.SyntaxEditor;
 using ActiproSoftware.UIStudio;

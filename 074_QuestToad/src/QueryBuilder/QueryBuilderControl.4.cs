@@ -371,12 +371,12 @@ namespace Quest.Toad.QueryBuilder {
 				TableObject tableObject = diagramControl.ActiveObject as TableObject;
 				if (tableObject != null) {
 					ITrl trl = (ITrl) tableObject.Tag;
-					string objectName = trl.ObjectName();
+					string objectName = TrlScheme.ObjectName(trl);
 					if (!QueryBuilder.IsTypeSupported(trl)) {
 						return;
 					}
 					try {
-						if (EditorSettings.Instance.ViewObjectAtCursorMode == ViewObjectAtCursorMode.InsertFormControl) {
+						if (EditorSettings.Instance.ViewObjectAtCursorMode == (int)EditorSettings.ViewObjectAtCursorDisplayMode.InObjectPalette) {
 							ObjectDetailsControl.ShowTrl(trl);
 						} else {
 							ObjectViewerForm.ShowTrl(trl);

@@ -1181,7 +1181,7 @@ namespace Quest.Toad.QueryBuilder
             string sas_url = string.Empty;
             string link_url = "http://www.oracle.com/technetwork/database/features/instant-client/index-097480.html";
             string linkText = Global.GetString(typeof(QueryBuilderControl), "Oracle Instant Client Download");
-            System.Windows.Forms.WebBrowser webBrowser = new WebBrowser();
+            System.Windows.Forms.WebBrowser webBrowser = new System.Windows.Forms.WebBrowser();
             DevExpress.XtraEditors.PanelControl pnlControl = new DevExpress.XtraEditors.PanelControl();
             pnlControl.Controls.Add(webBrowser);
             webBrowser.Dock = System.Windows.Forms.DockStyle.Fill;

@@ -188,7 +188,7 @@ namespace Quest.Toad.QueryBuilder
 					// Stays null when sorting is off. Every later use is guarded by the same
 					// setting, so the setting must not change while this loop runs.
 					SortedDictionary<string, ColumnObject> columnList = null;
-					if (QueryBuilderSettings.Instance.ColumnSortOrder != ColumnSortOrderEnum.Unsorted)
+					if (QueryBuilderSettings.Instance.ColumnSortOrder != ColumnSortOrderEnum.Original)
 						columnList = new SortedDictionary<string, ColumnObject>();
 
 					foreach (ITrl subTrl in columns)
@@ -212,7 +212,7 @@ namespace Quest.Toad.QueryBuilder
 								columnObject.FontStyle = System.Drawing.FontStyle.Bold;
 							}
 
-						if (QueryBuilderSettings.Instance.ColumnSortOrder != ColumnSortOrderEnum.Unsorted)
+						if (QueryBuilderSettings.Instance.ColumnSortOrder != ColumnSortOrderEnum.Original)
 						{
 							// SortedDictionary.Add throws on a duplicate key, so two columns with
 							// the same name would fail here when sorting is on.

@@ -132,7 +132,7 @@ namespace Quest.Toad.QueryBuilder
 		/// <summary>
 		/// A date and time literal.
 		/// </summary>
-		public virtual string FormatDateTime(IConnection connection, DateTime value, string format)
+		public virtual string FormatDateTime(IConnection connection, DateTime value, string format = null)
 		{
 			return "'" + value.ToString(string.IsNullOrEmpty(format) ? "yyyy-MM-dd HH:mm:ss" : format, CultureInfo.InvariantCulture) + "'";
 		}

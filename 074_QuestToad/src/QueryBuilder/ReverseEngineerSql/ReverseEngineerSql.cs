@@ -3358,12 +3358,5 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
                 }
             }
         }
-
-        /// <summary>
-        /// The tables and columns a statement reads.
-        /// </summary>
-        public sealed class TablesAndColumns
-        {
-        }
     }
 }
