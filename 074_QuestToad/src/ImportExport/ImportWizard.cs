@@ -293,6 +293,9 @@ namespace Quest.Toad.ImportExport
 
         #region Constructors
 
+        /// <summary>Reposts ImportControlFile to the UI thread.</summary>
+        internal delegate void ImportControlFileInvoker(object sender, XmlDocument doc);
+
         public ImportWizard()
         {
             InitializeComponent();
