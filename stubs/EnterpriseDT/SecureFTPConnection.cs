@@ -56,9 +56,18 @@ namespace EnterpriseDT.Net.Ftp
             return serverDirectory.TrimEnd('/') + "/" + path;
         }
 
+        private FtpWebRequest current;
+
+        /// <summary>Stops the request (transfer) under way, which then fails.</summary>
+        public void CancelTransfer()
+        {
+            current?.Abort();
+        }
+
         private FtpWebResponse Request(string method, string path, Action<FtpWebRequest> setup = null)
         {
             var request = (FtpWebRequest)WebRequest.Create(new UriBuilder("ftp", ServerAddress, ServerPort, Resolve(path)).Uri);
+            current = request;
             request.Method = method;
             request.Credentials = new NetworkCredential(UserName ?? "anonymous", Password ?? "");
             request.EnableSsl = Protocol == FileTransferProtocol.FTPSExplicit || Protocol == FileTransferProtocol.FTPSImplicit;

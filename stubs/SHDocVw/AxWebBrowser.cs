@@ -94,6 +94,14 @@ namespace AxSHDocVw
             DocumentComplete?.Invoke(this, new DWebBrowserEvents2_DocumentCompleteEvent { uRL = url });
         }
 
+        /// <summary>Loads the current address again (level: normal, if expired or completely).</summary>
+        public void Refresh2(ref object level)
+        {
+            if (LocationURL == null) return;
+            object none = null;
+            Navigate(LocationURL, ref none, ref none, ref none, ref none);
+        }
+
         public void Stop()
         {
             ReadyState = SHDocVw.tagREADYSTATE.READYSTATE_COMPLETE;

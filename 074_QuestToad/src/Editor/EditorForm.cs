@@ -453,6 +453,48 @@ namespace Quest.Toad.Editor
         }
 
         /// <summary>
+        /// Runs the statement at the cursor and makes a report of its result once all its rows are
+        /// read (see scriptEngine_CommandExecutedUnhandled).
+        /// </summary>
+        public void ReportResults()
+        {
+            executeSendTo = true;
+            ExecuteSqlStatement();
+        }
+
+        /// <summary>
+        /// Adds the editor's file to the Project Manager, asking for a file name first when the
+        /// text was never saved.
+        /// </summary>
+        public void SaveToProjectManager()
+        {
+            if (string.IsNullOrEmpty(FileName))
+            {
+                string newFile = null;
+                using (SaveFileDialog dialog = new SaveFileDialog())
+                {
+                    dialog.Title = Global.GetString(typeof(EditorForm), "Enter name of file to be added to Project Manager");
+                    dialog.InitialDirectory = Global.Settings.FileOpenDirectory;
+                    dialog.Filter = FileAssociations.DialogFilterForClass(GetType().FullName);
+                    if (dialog.Filter == null || dialog.Filter.Length == 0)
+                        dialog.Filter = FilterForSave;
+                    if (dialog.ShowDialog() == DialogResult.OK)
+                        newFile = dialog.FileName;
+                }
+                if (!string.IsNullOrEmpty(newFile))
+                {
+                    DoFileSave(newFile);
+                    FileName = newFile;
+                }
+            }
+
+            if (!string.IsNullOrEmpty(FileName))
+            {
+                ProjectManager.ProjectManagerControl.Add(FileName, "SQL Scripts");
+            }
+        }
+
+        /// <summary>
         /// The group execution targets, saved with the file: null unless the editor is in group
         /// mode; setting them opens the group execution window in group mode.
         /// </summary>

@@ -41,7 +41,12 @@ namespace Quest.Toad.Editor
 		private int Run(FindReplaceOptions options, string folder, string filePattern, SearchOption searchOption, MarkType markType, bool openFiles, bool replace)
 		{
 			if (!append)
-				NotificationManager.SendOutput(this, category, string.Empty);
+			{
+				// Without append, the output window starts empty.
+				ScriptResults.OutputControl output = Global.MainForm.FindOpenedToolWin(typeof(ScriptResults.OutputControl)) as ScriptResults.OutputControl;
+				if (output != null)
+					output.Clear();
+			}
 			int total = 0;
 			string pattern = string.IsNullOrEmpty(filePattern) ? "*.*" : filePattern;
 			foreach (string part in pattern.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))

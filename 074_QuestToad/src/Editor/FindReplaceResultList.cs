@@ -1,18 +1,39 @@
+using System.Collections;
+using System.Collections.Generic;
 using ActiproSoftware.SyntaxEditor;
 
 namespace Quest.Toad.Editor
 {
 	/// <summary>
-	/// What a find, mark or replace found: the number of matches and whether the search went past
-	/// the document end or its start point.
+	/// What a find, mark or replace found: the matches and whether the search went past the
+	/// document end or its start point, and whether text was replaced.
 	/// </summary>
-	public class FindReplaceResultList
+	public class FindReplaceResultList : IEnumerable<FindReplaceResult>
 	{
-		private readonly FindReplaceResultSet results;
+		private readonly List<FindReplaceResult> results = new List<FindReplaceResult>();
+		private bool pastDocumentEnd;
+		private bool pastSearchStartOffset;
+		private bool replaceOccurred;
+
+		public FindReplaceResultList()
+		{
+		}
+
+		public FindReplaceResultList(bool pastDocumentEnd)
+		{
+			this.pastDocumentEnd = pastDocumentEnd;
+		}
 
 		public FindReplaceResultList(FindReplaceResultSet results)
 		{
-			this.results = results ?? new FindReplaceResultSet();
+			if (results != null)
+			{
+				this.results.AddRange(results);
+				pastDocumentEnd = results.PastDocumentEnd;
+				pastSearchStartOffset = results.PastSearchStartOffset;
+				// A replace that found something replaced it.
+				replaceOccurred = results.Count > 0;
+			}
 		}
 
 		public int Count
@@ -22,18 +43,47 @@ namespace Quest.Toad.Editor
 
 		public bool PastDocumentEnd
 		{
-			get { return results.PastDocumentEnd; }
+			get { return pastDocumentEnd; }
 		}
 
 		public bool PastSearchStartOffset
 		{
-			get { return results.PastSearchStartOffset; }
+			get { return pastSearchStartOffset; }
 		}
 
-		/// <summary>Whether text was replaced (a replace that found something).</summary>
 		public bool ReplaceOccurred
 		{
-			get { return results.Count > 0; }
+			get { return replaceOccurred; }
+		}
+
+		public void Add(FindReplaceResult result)
+		{
+			results.Add(result);
+		}
+
+		public void SetPastDocumentEnd(bool value)
+		{
+			pastDocumentEnd = value;
+		}
+
+		public void SetPastSearchStartOffset(bool value)
+		{
+			pastSearchStartOffset = value;
+		}
+
+		public void SetReplaceOccurred(bool value)
+		{
+			replaceOccurred = value;
+		}
+
+		public IEnumerator<FindReplaceResult> GetEnumerator()
+		{
+			return results.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return results.GetEnumerator();
 		}
 	}
 }

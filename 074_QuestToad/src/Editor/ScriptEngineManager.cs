@@ -21,11 +21,11 @@ namespace Quest.Toad.Editor
 	{
 		private static readonly List<ScriptEngine> allEngines = new List<ScriptEngine>();
 
-		private readonly EditorForm owner;
+		private readonly ISqlDocument owner;
 		private readonly List<ScriptEngine> engines = new List<ScriptEngine>();
 		private IDbConnection dbConnection;
 
-		public ScriptEngineManager(EditorForm owner)
+		public ScriptEngineManager(ISqlDocument owner)
 		{
 			this.owner = owner;
 		}

@@ -328,7 +328,7 @@ namespace Quest.Toad.WebBrowser
 					{
 						if (handler != null)
 							handler(this, null);
-						action.Invoker(action);
+						action.Invoker.Invoke(action);
 					}
 					e.cancel = true;
 					return;
