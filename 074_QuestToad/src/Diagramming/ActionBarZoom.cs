@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using DevExpress.XtraBars.Docking;
-using Quest.Toad.Navigation;
 using Quest.Toad.ActionManagement;
 
-using Quest.Toad.Documents;
 using Quest.Toad.Notification;
-using Quest.Toad.Docking;
 using Quest.Toad.Util;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraBars;
