@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using Quest.FastData;
 using Quest.Toad.Db;
 using Quest.Toad.Util;
@@ -14,8 +13,8 @@ namespace Quest.Toad.LocalStorage
 	public class StarSchemaAdapter : IDisposable
 	{
 		private readonly ILocalStorageProvider provider;
-		private readonly FastTable schemaTable;
-		private readonly ToadDataAdapter source;
+		private readonly IFastTable schemaTable;
+		private readonly IActiveStorageSource source;
 		private readonly ResultStarSchema schema;
 		private string[] dimensionIdentifiers;
 		private string[] distinctIdentifiers;
@@ -24,7 +23,7 @@ namespace Quest.Toad.LocalStorage
 
 		public event EventHandler Done;
 
-		public StarSchemaAdapter(ILocalStorageProvider provider, FastTable schemaTable, ToadDataAdapter source, ResultStarSchema schema)
+		public StarSchemaAdapter(ILocalStorageProvider provider, IFastTable schemaTable, IActiveStorageSource source, ResultStarSchema schema)
 		{
 			this.provider = provider;
 			this.schemaTable = schemaTable;
@@ -32,14 +31,16 @@ namespace Quest.Toad.LocalStorage
 			this.schema = schema;
 		}
 
-		/// <summary>Replaces objects of the same names rather than adding to them.</summary>
 		public bool Destructive { get; set; }
 
 		public string[] DimensionIdentifiers { get { return dimensionIdentifiers; } }
 		public string[] DistinctIdentifiers { get { return distinctIdentifiers; } }
 		public string MeasurementIdentifier { get { return measurementIdentifier; } }
 
-		/// <summary>Creates the star schema's tables and starts loading them.</summary>
+		/// <summary>
+		/// Creates the dimension, distinct and measurement objects in the local storage, then
+		/// adds each row the source reads and finishes the load when the source is done.
+		/// </summary>
 		public void CreateObject()
 		{
 			FastColumn[] dimensions = schema.Dimensions ?? new FastColumn[0];
@@ -51,28 +52,26 @@ namespace Quest.Toad.LocalStorage
 			for (int i = 0; i < distinct.Length; i++)
 				distinctIdentifiers[i] = provider.CreateObject(provider.Connection, provider.CreateStarDistinctTable(dimensions, distinct[i]), distinct[i].ColumnName);
 			measurementIdentifier = provider.CreateObject(provider.Connection,
-				provider.CreateStarMeasurementTable(dimensions, schema.Measurements ?? new FastColumn[0], schema.MeasurementTypes), schema.Name);
-			Thread thread = Plugin.Plugin.CreateThread(new ThreadStart(Load));
-			thread.IsBackground = true;
-			thread.Start();
+				provider.CreateStarMeasurementTable(dimensions, schema.Measurements ?? new FastColumn[0], schema.MeasurementTypes), schema.Name ?? schemaTable.TableName);
+			source.PrePostProcess += source_PrePostProcess;
+			source.Done += source_Done;
 		}
 
-		private void Load()
+		private void source_PrePostProcess(object sender, ToadDataAdapter.PrePostProcessArgs args)
 		{
+			if (disposed || args.Data == null)
+				return;
+			provider.AddMeasurement(this, args.Table, Values(args, schema.Dimensions), Values(args, schema.Measurements), Values(args, schema.DistinctMeasurements));
+		}
+
+		private void source_Done(object sender, EventArgs e)
+		{
+			source.PrePostProcess -= source_PrePostProcess;
+			source.Done -= source_Done;
 			try
 			{
-				FastTable table = schemaTable.Clone();
-				source.Fill(table);
-				FastColumn[] dimensions = schema.Dimensions ?? new FastColumn[0];
-				FastColumn[] measurements = schema.Measurements ?? new FastColumn[0];
-				FastColumn[] distinct = schema.DistinctMeasurements ?? new FastColumn[0];
-				foreach (FastRow row in table.Rows)
-				{
-					if (disposed)
-						return;
-					provider.AddMeasurement(this, table, Values(row, dimensions), Values(row, measurements), Values(row, distinct));
-				}
-				provider.FinishStarObjectLoad(this);
+				if (!disposed)
+					provider.FinishStarObjectLoad(this);
 			}
 			catch (Exception x)
 			{
@@ -83,18 +82,29 @@ namespace Quest.Toad.LocalStorage
 				handler(this, EventArgs.Empty);
 		}
 
-		private static object[] Values(FastRow row, FastColumn[] columns)
+		/// <summary>The row's values of the columns, found by name in the row's table.</summary>
+		private static object[] Values(ToadDataAdapter.PrePostProcessArgs row, FastColumn[] columns)
 		{
+			columns = columns ?? new FastColumn[0];
 			object[] values = new object[columns.Length];
 			for (int i = 0; i < columns.Length; i++)
-				values[i] = row[columns[i].ColumnName];
+			{
+				int index = row.Table.Columns.IndexOf(columns[i].ColumnName);
+				values[i] = index >= 0 && index < row.Data.Length ? row.Data[index] : null;
+			}
 			return values;
 		}
 
+		/// <summary>Stops taking rows; a source still reading is cancelled.</summary>
 		public void Dispose()
 		{
+			if (disposed)
+				return;
 			disposed = true;
-			source.Dispose();
+			source.PrePostProcess -= source_PrePostProcess;
+			source.Done -= source_Done;
+			if (source.IsAlive)
+				source.Cancel();
 		}
 	}
 }

@@ -360,7 +360,7 @@ namespace Quest.Toad.LocalStorage
             }
             Connection targetConnection = mapping.TargetConnection;
 
-            IScheme scheme = targetConnection.Scheme;
+            Quest.Toad.Trl.TrlScheme scheme = targetConnection.Scheme;
             string category = (categories != null ? (string.Join("-", categories) + "-") : string.Empty) + name;
             string existingCategory;
             string columnName;

@@ -27,7 +27,7 @@ namespace Quest.Toad.LocalStorage.Grouping
 
 		bool IDimensionGrouping.SupportColumn(FastColumn column)
 		{
-			return Connection.IsNumericType(column.DataType);
+			return Connection.IsNumericType(column.DataType, null);
 		}
 
 		object IDimensionGrouping.RoundObject(object value)
