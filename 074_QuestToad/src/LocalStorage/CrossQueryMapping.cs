@@ -377,7 +377,7 @@ namespace Quest.Toad.LocalStorage
 						aliasToReferencesMap.Add(tableName.Alias, reference);
 						// Aliases are compared case-insensitively after quotes are removed, so "A"
 						// and a then count as the same alias.
-						string normalizedAlias = reference.ModifyName(tableName.Alias, allowQuotes: false); // We don't want quotes in alias as we will add our own anyway
+						string normalizedAlias = reference.ModifyName(tableName.Alias, false); // We don't want quotes in alias as we will add our own anyway
 						if(allAliasesInUse.Contains(normalizedAlias))
 						{
 							// We need to avoid duplicate aliases

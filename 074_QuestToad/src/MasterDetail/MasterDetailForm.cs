@@ -25,7 +25,7 @@ using System.ComponentModel;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid;
 using Quest.Toad.Db;
-using PresentationServices = Quest.Toad.Plugin.PrintServices;
+using PresentationServices = Quest.Toad.Printing.PrintServices;
 using QuestFastData = Quest.FastData;
 using Quest.Toad.DataReport;
 
