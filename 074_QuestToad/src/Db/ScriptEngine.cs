@@ -1098,7 +1098,7 @@ namespace Quest.Toad.Db
 									continue;
 								}
 								Context.Connection = Connection = (Connection)nextConnection;
-								useConnection = manager.ChangeControlsConnectionSilently(nextConnection);
+								useConnection = manager.ChangeControlsConnectionSilently(Connection.Db(ConnectionType));
 								position++;
 							} else {
 								int line = context.Line;

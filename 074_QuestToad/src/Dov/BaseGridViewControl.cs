@@ -158,7 +158,7 @@ namespace Quest.Toad.Dov
 				{
 					if (this.CreateTrlCallback != null)
 					{
-						GridView view = this.grid.GridView;
+						GridView view = (GridView)this.grid.GridView;
 						// Building a Trl for each row under the pointer is done on every mouse
 						// move, so the callback should stay cheap.
 						ITrl trl = this.CreateTrlCallback(this.Trl, ToadGridControl.GetFastRow(view, info.RowHandle));
@@ -313,7 +313,7 @@ namespace Quest.Toad.Dov
 			TrlCollection ret = new TrlCollection();
 			if (this.CreateTrlCallback != null && this.grid.CurrentView == this.grid.GridView)
 			{
-				GridView view = this.grid.GridView;
+				GridView view = (GridView)this.grid.GridView;
 				int[] selectedRows = view.GetSelectedRows();
 				if (selectedRows != null)
 				{

@@ -82,19 +82,26 @@ namespace Quest.Toad.Notification
 		{
 			EventHandler<TrlContextChangedArgs> handler = ContextChanged;
 			if (handler != null)
-				handler(this, new TrlContextChangedArgs(trl));
+				handler(this, new TrlContextChangedArgs(trl, trl != null ? this[trl] : null));
 		}
 
 		/// <summary>
-		/// The object whose value changed; null when many changed.
+		/// The object whose value changed, null when many changed, and its new value.
 		/// </summary>
 		public class TrlContextChangedArgs : EventArgs
 		{
 			private readonly ITrl trl;
+			private readonly object context;
 
-			public TrlContextChangedArgs(ITrl trl)
+			public TrlContextChangedArgs(ITrl trl, object context)
 			{
 				this.trl = trl;
+				this.context = context;
+			}
+
+			public object Context
+			{
+				get { return context; }
 			}
 
 			public ITrl Trl
