@@ -16,6 +16,8 @@ using ScrollBar=ActiproSoftware.WinUICore.ScrollBar;
 
 namespace Quest.Toad.Diff
 {
+    using Diff = Quest.Toad.QueryBuilder.Diff;
+
     // ReSharper disable once ClassTooLarge
     public sealed partial class DiffControl : BaseUserControl
     {

@@ -4,17 +4,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Quest.Toad.Diff;
 using Quest.Toad.Trl;
-using Quest.Toad.Usr;
 using Quest.Toad.Util;
 using System.Data;
-using Quest.Toad.Fol;
 using Quest.Toad.Gui;
 using DevExpress.XtraEditors;
-using Quest.Toad.Collections;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Gui.Toad.FileSystem;
 using Quest.Toad.Diff.Grid;
-using Quest.Toad.Connection;
 
 namespace Quest.Toad.Diff
 {
@@ -49,7 +44,7 @@ namespace Quest.Toad.Diff
             InitializeComponent();
 
             //  give it the default document group
-            DocumentGroup = DocumentGroup.DocumentGroupEnum.Other;
+            DocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.Other;
 
             //  create diff control
             diffControl = new DiffControl();

@@ -16,6 +16,11 @@ namespace Quest.Toad.Grid
         /// <summary>
         /// User Defined
         /// </summary>      
-        UserDefined
+        UserDefined,
+        /// <summary>
+        /// Other names the grids' designers use for TRUE and FALSE.
+        /// </summary>
+        Yes = True, Enabled = True, Show = True, ON = True, Force = True,
+        No = False, Disabled = False, Disable = False, Hide = False, OFF = False, Off = False
     }
 }
