@@ -21,15 +21,11 @@ namespace Quest.Toad.ObjectSearch
 	using Quest.Toad.Notification;
 	using Quest.Toad.Trl;
 	using Quest.Toad.Util;
-	using Quest.Toad.ProviderManagement;
 	using Quest.Toad.Editor;
 	using Quest.Toad.Util.Iterators;
 	using Quest.Toad.Gui; 
-	using Quest.Toad.Util.Navigation;
-	using Quest.Toad.Providers;
 	using Quest.Toad.ActionManagement;
 	using Quest.Toad.Gui.Confirmations;
-	using Quest.Toad.Resources;
 
 	public class ObjectSearchControl : BaseUserImageListControl, ISettingsEventSink, IEditControl, IEditControlOpen, IConnectionEventSink, IConnectionControl, IDBObjectEventSink
 	{
@@ -1868,7 +1864,7 @@ namespace Quest.Toad.ObjectSearch
 								if (trlUpdate != null)
 									trlUpdate.BackgroundProcessing = false;
 
-								if (EditorSettings.Instance.ViewObjectAtCursorMode == ViewHandler.DetailsPane) 
+								if (EditorSettings.Instance.ViewObjectAtCursorMode == (int)EditorSettings.ViewObjectAtCursorDisplayMode.InObjectPalette) 
 									ObjectDetails.ObjectDetailsControl.ShowTrl(trl);
 								else
 									DatabaseBrowser.ObjectViewerForm.ShowTrl(trl);

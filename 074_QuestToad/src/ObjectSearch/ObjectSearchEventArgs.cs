@@ -26,12 +26,12 @@ namespace Quest.Toad.ObjectSearch
 			this.exceptions = exceptions;
 		}
 
-		public DataTable ResultTable { get { return resultTable; } }
+		public DataTable SearchTable { get { return resultTable; } }
 		public bool Append { get { return append; } }
-		public Connection Connection { get { return connection; } }
+		public Connection SearchConnection { get { return connection; } }
 
 		/// <summary>The error that stopped the search; null when it ran through.</summary>
-		public Exception Exception { get { return exception; } }
+		public Exception SearchException { get { return exception; } }
 
 		public List<InformationException> Exceptions { get { return exceptions; } }
 	}
