@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using ActiproSoftware.SyntaxEditor;
+using Quest.FastData;
+using Quest.Toad.ActionManagement;
+using Quest.Toad.Map;
+using Quest.Toad.Util;
+using Xunit;
+
+namespace Quest.Toad.Diff.Tests
+{
+	/// <summary>
+	/// The compare plug-in as the program joins it: its manifest read from the plug-in folder,
+	/// the action's class found by name, and two texts compared by the code that class runs.
+	/// </summary>
+	public class DiffPluginTests
+	{
+		/// <summary>
+		/// Lays the plug-in out as the build does (Plugins/Quest.Toad.Diff/ with its manifest) and
+		/// reads the manifests; returns the action.
+		/// </summary>
+		private static ActionEntry LoadAction(string name)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "DiffTests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			Global.ApplicationDataDirectory = dir;
+			MapValidation.Initialize();
+			string bin = AppDomain.CurrentDomain.BaseDirectory;
+			string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "Quest.Toad.Diff");
+			Directory.CreateDirectory(plugin);
+			File.Copy(Path.Combine(bin, "Quest.Toad.Diff.actions.xml"), Path.Combine(plugin, "Quest.Toad.Diff.actions.xml"), true);
+			File.Copy(Path.Combine(bin, "Quest.Toad.Diff.dll"), Path.Combine(plugin, "Quest.Toad.Diff.dll"), true);
+			ActionManager.Init();
+			return ActionManager.GetActionByName(name);
+		}
+
+		private static List<SyntaxEditor> Editors(Control parent)
+		{
+			List<SyntaxEditor> editors = new List<SyntaxEditor>();
+			foreach (Control child in parent.Controls)
+			{
+				if (child is SyntaxEditor)
+					editors.Add((SyntaxEditor)child);
+				else
+					editors.AddRange(Editors(child));
+			}
+			return editors;
+		}
+
+		/// <summary>The lines of each side that carry a difference.</summary>
+		private static List<int>[] DiffLines(Control diffControl)
+		{
+			List<SyntaxEditor> editors = Editors(diffControl);
+			Assert.Equal(2, editors.Count);
+			List<int>[] lines = new List<int>[2];
+			for (int side = 0; side < 2; side++)
+			{
+				lines[side] = new List<int>();
+				for (int i = 0; i < editors[side].Document.Lines.Count; i++)
+				{
+					if (editors[side].Document.Lines[i].Tag != null)
+						lines[side].Add(i);
+				}
+			}
+			return lines;
+		}
+
+		/// <summary>A DiffForm made from the action's class, as the action's CompareStrings makes it.</summary>
+		private static Control NewDiffControl(ActionEntry action)
+		{
+			object form = Activator.CreateInstance(action.Invoker.ActionType);
+			return (Control)action.Invoker.ActionType.GetProperty("DiffControl").GetValue(form, null);
+		}
+
+		[Fact]
+		public void ManifestJoinsTheThreeActionsToTheCompareMethodsCallersUse()
+		{
+			ActionEntry text = LoadAction("Diff.ShowDiffViewer");
+			Assert.NotNull(text);
+			Assert.Equal("Quest.Toad.Diff.DiffForm", text.Invoker.ActionType.FullName);
+			Assert.NotNull(text.Invoker.ActionType.GetMethod("CompareStrings", new Type[] { typeof(string), typeof(string), typeof(string), typeof(string) }));
+			ActionEntry history = ActionManager.GetActionByName("Diff.CompareStrings");
+			Assert.NotNull(history.Invoker.GetActionType("Quest.Toad.Diff.DiffForm").GetMethod("CompareStrings", new Type[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) }));
+			ActionEntry grid = ActionManager.GetActionByName("Diff.ShowGridDiffViewer");
+			Assert.NotNull(grid.Invoker.ActionType.GetMethod("CompareTables", new Type[] { typeof(FastTable), typeof(string), typeof(FastTable), typeof(string) }));
+		}
+
+		[Fact]
+		public void TwoTextsAreComparedLineByLine()
+		{
+			Control diff = NewDiffControl(LoadAction("Diff.ShowDiffViewer"));
+			diff.GetType().GetMethod("CompareStrings", new Type[] { typeof(string), typeof(string), typeof(string), typeof(string) })
+				.Invoke(diff, new object[] { "select a\nfrom t\nwhere x = 1\norder by a", "Left", "select a\nfrom t2\nwhere x = 1\ngroup by a\norder by a", "Right" });
+			List<int>[] lines = DiffLines(diff);
+			// "from t" became "from t2" (line 1 on both sides); "group by a" was inserted (line 3 on the right).
+			Assert.Contains(1, lines[0]);
+			Assert.Contains(1, lines[1]);
+			Assert.Contains(3, lines[1]);
+			Assert.DoesNotContain(0, lines[0]);
+			Assert.DoesNotContain(2, lines[1]);
+			Assert.DoesNotContain(4, lines[1]);
+		}
+
+		[Fact]
+		public void EqualTextsHaveNoDifferencesAndCaseCountsUnlessIgnored()
+		{
+			Control diff = NewDiffControl(LoadAction("Diff.ShowDiffViewer"));
+			MethodInfo compare = diff.GetType().GetMethod("CompareStrings", new Type[] { typeof(string), typeof(string) });
+			compare.Invoke(diff, new object[] { "a\nb", "a\nb" });
+			Assert.Empty(DiffLines(diff)[0]);
+			Assert.Empty(DiffLines(diff)[1]);
+
+			compare.Invoke(diff, new object[] { "a\nSELECT", "a\nselect" });
+			Assert.Equal(new[] { 1 }, DiffLines(diff)[0]);
+
+			diff.GetType().GetProperty("IgnoreCase").SetValue(diff, true, null);
+			diff.GetType().GetMethod("RefreshDiffs").Invoke(diff, null);
+			Assert.Empty(DiffLines(diff)[0]);
+		}
+	}
+}
