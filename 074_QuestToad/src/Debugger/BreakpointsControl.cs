@@ -337,9 +337,9 @@ namespace Quest.Toad.Debugger
     }
 
     #region IDebugEventSink Members
-    public void WatchAdded(object sender, Quest.Toad.Watch args) { }
-    public void WatchRemoved(object sender, Quest.Toad.Watch args) { }
-    public void WatchChanged(object sender, Quest.Toad.Watch args) { }
+    public void WatchAdded(object sender, Watch args) { }
+    public void WatchRemoved(object sender, Watch args) { }
+    public void WatchChanged(object sender, Watch args) { }
 
     public void DefaultContextChanged(object sender, EventArgs args) { }
 

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Windows.Forms;
 using Quest.Toad.Settings;
-using Quest.Toad.Interfaces;
 
 namespace Quest.Toad.Debugger
 {
@@ -43,7 +42,7 @@ namespace Quest.Toad.Debugger
             sessionDebugStartCombo.Properties.Items.Add(resources.GetString("sessionDebugStartCombo.Properties.NullText"));
             sessionDebugStopCombo.Properties.Items.Add(resources.GetString("sessionDebugStopCombo.Properties.NullText"));
 
-            foreach (var session in Util.Global.Settings.AvailableSessions)
+            foreach (Gui.Session.SessionSettings session in Util.Global.Settings.AvailableSessions)
             {
                 sessionDebugStartCombo.Properties.Items.Add(session.Name);
                 sessionDebugStopCombo.Properties.Items.Add(session.Name);

@@ -6,7 +6,7 @@ namespace Quest.Toad.Debugger
 	/// </summary>
 	public class Watch
 	{
-		private readonly string name;
+		private string name;
 		private readonly ContextType contextType;
 
 		public Watch(string name)
@@ -29,6 +29,7 @@ namespace Quest.Toad.Debugger
 		public string Name
 		{
 			get { return name; }
+			set { name = value; }
 		}
 
 		public ContextType ContextType

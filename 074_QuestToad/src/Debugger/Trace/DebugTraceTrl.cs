@@ -1,7 +1,6 @@
-using Quest.Toad.Debugger.Trace;
 using Quest.Toad.Trl;
 
-namespace Quest.Toad.Editor
+namespace Quest.Toad.Debugger.Trace
 {
 	/// <summary>
 	/// Code shown while a recorded debug trace is stepped through: the recorded object's location,
