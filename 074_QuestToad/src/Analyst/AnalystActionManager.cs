@@ -25,6 +25,7 @@ using Quest.Toad.Settings;
 using Quest.Toad.QueryBuilder;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
+using Quest.Toad.Diagramming;
 using Quest.Toad.VersionControl;
 using Quest.Toad.WebBrowser;
 

@@ -7,6 +7,7 @@ using Quest.Toad.Editor;
 using Quest.Toad.Notification;
 using Quest.Toad.QueryBuilder;
 using Quest.Toad.Util;
+using Quest.Toad.Diagramming;
 using Quest.Toad.Util.Iterators;
 using DevExpress.XtraBars.Docking;
 

@@ -8,6 +8,7 @@ using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Notification;
 using Quest.Toad.Util;
+using Quest.Toad.Diagramming;
 
 namespace Quest.Toad.DocumentRecovery {
 

@@ -22,7 +22,6 @@ namespace ActiproSoftware.SyntaxEditor
         internal TextBoxBase Box { get { return SyntaxEditor.Box; } }
         public Selection Selection { get; private set; }
         public FindReplace FindReplace { get; private set; }
-        public bool IsEditPositionVirtual { get { return false; } }
         public DocumentLine CurrentDocumentLine { get { return SyntaxEditor.Document.Lines[SyntaxEditor.Caret.DocumentPosition.Line]; } }
         public DisplayLineCollection DisplayLines { get { return new DisplayLineCollection(SyntaxEditor.Document); } }
         public int DisplayLineHeight { get { return Math.Max(1, SyntaxEditor.Font.Height); } }
@@ -103,6 +102,13 @@ namespace ActiproSoftware.SyntaxEditor
         {
             Point p = Box.PointToClient(SyntaxEditor.PointToScreen(location));
             return Box.GetCharIndexFromPosition(p);
+        }
+
+        /// <summary>True when the position lies past the end of its line (or past the last line).</summary>
+        public bool IsEditPositionVirtual(EditPosition position, bool includeLineEnd)
+        {
+            Document d = SyntaxEditor.Document;
+            return position.Line >= d.Lines.Count || position.Character > d.Lines[position.Line].Length;
         }
 
         public DocumentPosition LocationToPosition(Point location, LocationToPositionAlgorithm algorithm)
@@ -282,6 +288,11 @@ namespace ActiproSoftware.SyntaxEditor
         public int Line { get; private set; }
         public int Character { get; private set; }
         public bool IsEmpty { get { return Line < 0; } }
+
+        public static implicit operator EditPosition(DocumentPosition position)
+        {
+            return new EditPosition(position.Line, position.Character);
+        }
     }
 
     /// <summary>Display lines are the document's lines (no word-wrapped or collapsed lines here).</summary>

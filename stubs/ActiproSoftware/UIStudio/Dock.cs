@@ -251,7 +251,7 @@ namespace ActiproSoftware.UIStudio.Dock
         }
 
         public ActiproSoftware.ComponentModel.DefaultableBoolean CanAutoHide { get; set; }
-        public bool CanBecomeDocument { get; set; }
+        public ActiproSoftware.ComponentModel.DefaultableBoolean CanBecomeDocument { get; set; }
         public ActiproSoftware.ComponentModel.DefaultableBoolean CanFloat { get; set; }
         public ActiproSoftware.ComponentModel.DefaultableBoolean CanDockHostLeft { get; set; }
         public ActiproSoftware.ComponentModel.DefaultableBoolean CanDockHostRight { get; set; }

@@ -90,7 +90,7 @@ namespace Quest.Toad.Gui.Confirmations
 				buttonPanel.Controls.Add(h);
 			}
 
-			if (identifier != null && identifier.Identifier != null)
+			if (identifier != null && identifier.Identifier != null && !Confirmations.ConfirmNo.Equals(identifier.Identifier))
 			{
 				dontShow = new CheckBox();
 				dontShow.Text = identifier.DontShowText ?? Global.GetString(typeof(ConfirmationForm), "Do not show this again");

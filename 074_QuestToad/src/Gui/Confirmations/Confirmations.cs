@@ -267,6 +267,12 @@ namespace Quest.Toad.Gui.Confirmations
 		/// <summary>
 		/// Add new members below this one so that existing numbers do not shift.
 		/// </summary>
-		PublishingInformation
+		PublishingInformation,
+		DataReportRemoveRelation,
+		DataReportUpdateRelation,
+		/// <summary>
+		/// A prompt that is always asked: it offers no "Do not show this again".
+		/// </summary>
+		ConfirmNo
 	}
 }
