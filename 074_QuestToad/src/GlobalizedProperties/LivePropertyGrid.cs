@@ -1,8 +1,49 @@
 using System;
+using System.Windows.Forms;
 
 namespace Quest.Toad.GlobalizedProperties
 {
+	/// <summary>
+	/// The property grid of the object editors and setup dialogs; a property can be selected by
+	/// its name.
+	/// </summary>
 	public class LivePropertyGrid : System.Windows.Forms.PropertyGrid
 	{
+		/// <summary>
+		/// Selects the row of the property with this name (nothing happens when there is none).
+		/// </summary>
+		public string SelectedProperty
+		{
+			set
+			{
+				GridItem root = SelectedGridItem;
+				while (root != null && root.Parent != null)
+				{
+					root = root.Parent;
+				}
+				GridItem item = root == null ? null : Find(root, value);
+				if (item != null)
+				{
+					SelectedGridItem = item;
+				}
+			}
+		}
+
+		private static GridItem Find(GridItem parent, string name)
+		{
+			foreach (GridItem item in parent.GridItems)
+			{
+				if (item.PropertyDescriptor != null && string.Equals(item.PropertyDescriptor.Name, name, StringComparison.Ordinal))
+				{
+					return item;
+				}
+				GridItem found = Find(item, name);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
 	}
 }
