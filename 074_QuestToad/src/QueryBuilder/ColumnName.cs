@@ -4,7 +4,8 @@ namespace Quest.Toad.QueryBuilder
 {
 	/// <summary>
 	/// A column named in a parsed statement: its qualifier (table or alias), name, alias, the parse
-	/// node it comes from, and the categories of its path.
+	/// node it comes from, the categories of its path and, once resolved, the statement's table it
+	/// belongs to.
 	/// </summary>
 	public class ColumnName
 	{
@@ -22,11 +23,15 @@ namespace Quest.Toad.QueryBuilder
 			Node = node;
 		}
 
-		/// <summary>The table the column belongs to: its qualifier.</summary>
-		public string TableName
+		public ColumnName(string qualifier, string name, string alias, string[] categories, XmlNode node, TableName tableName)
+			: this(qualifier, name, alias, node)
 		{
-			get { return Qualifier; }
+			Categories = categories;
+			TableName = tableName;
 		}
+
+		/// <summary>The statement's table the column belongs to; null until resolved.</summary>
+		public TableName TableName { get; private set; }
 
 		public override string ToString()
 		{

@@ -7,8 +7,9 @@ using Quest.Toad.Util;
 namespace Quest.Toad.QueryBuilder
 {
 	/// <summary>
-	/// Edits the note kept on a diagram object. The note travels as XML, &lt;Notes&gt;text&lt;/Notes&gt;;
-	/// an empty note is empty text, which removes it.
+	/// Edits the note kept on an object (a diagram object, a database object). The note travels as
+	/// XML, &lt;Notes&gt;text&lt;/Notes&gt;; an empty note is empty text, which removes it. It opens as
+	/// a small tool window at the mouse unless switched to a normal window.
 	/// </summary>
 	public sealed class NotesForm : BaseDialogForm
 	{
@@ -17,6 +18,7 @@ namespace Quest.Toad.QueryBuilder
 		public NotesForm()
 		{
 			Text = Global.GetString(typeof(NotesForm), "Notes");
+			FormBorderStyle = FormBorderStyle.SizableToolWindow;
 			StartPosition = FormStartPosition.Manual;
 			ClientSize = new Size(320, 180);
 			editor.Multiline = true;
@@ -35,16 +37,44 @@ namespace Quest.Toad.QueryBuilder
 			Controls.AddRange(new Control[] { editor, ok, cancel });
 		}
 
+		/// <summary>
+		/// The location of the object the note is about.
+		/// </summary>
+		public string TrlPath { get; set; }
+
+		/// <summary>
+		/// The note's text.
+		/// </summary>
+		public string Note
+		{
+			get { return editor.Text; }
+		}
+
+		public void SetCaption(string caption)
+		{
+			Text = caption;
+		}
+
+		public void SwitchToNormalWindow()
+		{
+			FormBorderStyle = FormBorderStyle.Sizable;
+		}
+
+		/// <summary>
+		/// The XML of a note's text; empty text for no note.
+		/// </summary>
+		public static string CreateXml(string note)
+		{
+			if (string.IsNullOrEmpty(note) || note.Trim().Length == 0)
+				return string.Empty;
+			XmlDocument doc = new XmlDocument();
+			doc.AppendChild(doc.CreateElement("Notes")).InnerText = note;
+			return doc.OuterXml;
+		}
+
 		public string Xml
 		{
-			get
-			{
-				if (editor.Text.Trim().Length == 0)
-					return string.Empty;
-				XmlDocument doc = new XmlDocument();
-				doc.AppendChild(doc.CreateElement("Notes")).InnerText = editor.Text;
-				return doc.OuterXml;
-			}
+			get { return CreateXml(editor.Text); }
 			set
 			{
 				editor.Text = string.Empty;

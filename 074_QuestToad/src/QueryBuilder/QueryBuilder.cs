@@ -11,7 +11,6 @@ using Quest.Toad.DocumentRecovery;
 using Quest.Toad.Editor;
 using Quest.Toad.Gui;
 using Quest.Toad.ProjectManager;
-using Quest.Toad.QueryBuilder.ReverseEngineerSql;
 using Quest.Toad.ScriptResults;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
@@ -191,6 +190,7 @@ namespace Quest.Toad.QueryBuilder
 		public string EditorText
 		{
 			get { return initialModel.EditorText; }
+			set { initialModel.EditorText = value; }
 		}
 
 		public string SelectedDatabase
@@ -497,7 +497,7 @@ namespace Quest.Toad.QueryBuilder
 		/// <summary>
 		/// The tables and columns a statement reads, as the query builder reads them.
 		/// </summary>
-		public static TablesAndColumns GetTablesAndColumns(Connection connection, string sql)
+		public static ReverseEngineerSql.ReverseEngineerSql.TablesAndColumns GetTablesAndColumns(Connection connection, string sql)
 		{
 			using (QueryBuilderControl model = new QueryBuilderControl(false))
 			{
@@ -505,7 +505,10 @@ namespace Quest.Toad.QueryBuilder
 				System.Collections.Generic.List<TableName> tables;
 				System.Collections.Generic.List<ColumnName> columns;
 				model.ReceiveSqlInternal(sql, out tables, out columns);
-				return new TablesAndColumns(tables, columns);
+				ReverseEngineerSql.ReverseEngineerSql.TablesAndColumns result = new ReverseEngineerSql.ReverseEngineerSql.TablesAndColumns();
+				result.Tables.AddRange(tables);
+				result.Columns.AddRange(columns);
+				return result;
 			}
 		}
 		#endregion

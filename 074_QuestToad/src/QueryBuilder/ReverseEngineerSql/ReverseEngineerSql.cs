@@ -3358,5 +3358,24 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
                 }
             }
         }
+
+        /// <summary>
+        /// The tables and columns a statement reads.
+        /// </summary>
+        public sealed class TablesAndColumns
+        {
+            private readonly List<TableName> tables = new List<TableName>();
+            private readonly List<ColumnName> columns = new List<ColumnName>();
+
+            public List<TableName> Tables
+            {
+                get { return tables; }
+            }
+
+            public List<ColumnName> Columns
+            {
+                get { return columns; }
+            }
+        }
     }
 }
