@@ -10,8 +10,21 @@ namespace Microsoft.SharePoint.Client
         }
 
         public string Title { get; set; }
+        public int TemplateType { get; set; }
         public FieldCollection Fields { get; private set; }
         public System.Collections.Generic.List<ListItem> Items { get; private set; }
+
+        public ListItemCollection GetItems(CamlQuery query)
+        {
+            var items = new ListItemCollection();
+            foreach (var item in Items)
+            {
+                if (query.RowLimit > 0 && items.Count >= query.RowLimit)
+                    break;
+                items.Add(item);
+            }
+            return items;
+        }
 
         public ListItem AddItem(ListItemCreationInformation information)
         {

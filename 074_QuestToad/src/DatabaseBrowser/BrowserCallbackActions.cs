@@ -13,11 +13,14 @@ using Quest.Toad.Debugger;
 using Quest.Toad.Editor;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Gui.Dialogs;
+using Quest.Toad.Formatting;
 using Quest.Toad.Map;
 using Quest.Toad.Notification;
 using Quest.Toad.ProjectManager;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
+using Quest.Toad.Util.Extensions;
+using Quest.Toad.QueryBuilder;
 using Quest.Toad.VirtualViews.ToadView;
 using DevExpress.XtraBars;
 

@@ -183,10 +183,10 @@ namespace Quest.Toad.DatabaseBrowser
 								searching = true;
 								depth++;
 								if (depth >= path.Length) {
-									mergeOrder = ActionsRenderer.FindMergeOrder(subItem.Links, location.Section, location.Order);
+									mergeOrder = ActionsRenderer.FindMergeOrder(subItem.ItemLinks, location.Section, location.Order);
 									return subItem;
 								}
-								links = subItem.Links;
+								links = subItem.ItemLinks;
 								break;
 							}
 						}

@@ -14,6 +14,7 @@ using Quest.Toad.Printing;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.ObjectDetails;
 using Quest.Toad.Util;
+using Quest.Toad.Util.Extensions;
 using Quest.Toad.Db;
 using Quest.Toad.Gui;
 using Quest.Toad.Trl;

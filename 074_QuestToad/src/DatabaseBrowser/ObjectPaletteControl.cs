@@ -17,6 +17,7 @@ using Quest.Toad.ObjectDetails;
 using Quest.Toad.Settings;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
+using Quest.Toad.Util.Extensions;
 using System.Diagnostics;
 using DevExpress.Utils;
 using DevExpress.XtraBars;

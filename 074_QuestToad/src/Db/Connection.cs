@@ -2980,6 +2980,10 @@ namespace Quest.Toad.Db {
 			return rtnValue;
 		}
 
+		public IDbConnection Db(ConnectionType type, DatabaseVersion hostdebugversion, string hostdebuginfo) {
+			return Db(type, false, hostdebugversion, hostdebuginfo);
+		}
+
 		internal IDbConnection Db(ConnectionType type, bool transaction, DatabaseVersion hostdebugversion, string hostdebuginfo) {
 			// Debug info is set only when both values are given. An empty string skips it.
 			if (hostdebugversion != null && hostdebuginfo != string.Empty) {

@@ -60,6 +60,15 @@ namespace Quest.Toad.ImportExport
 			return new Version(0, 0);
 		}
 
+		/// <summary>The version of the installed Excel interop assembly; 0.0 without it.</summary>
+		public static Version ExcelPiaVersionInstalled()
+		{
+			System.Reflection.Assembly pia = null;
+			Version version = null;
+			Writers.ExcelInstanceEngine.LoadExcelAssemblies(ref pia, ref version);
+			return version ?? new Version(0, 0);
+		}
+
 		public bool EnableExcelInstance
 		{
 			get { return target.Properties.Items[1].Enabled; }

@@ -13,6 +13,7 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.Controls;
 using Quest.Toad.Trl;
 using Quest.Toad.Controls.Wizard;
+using Quest.Toad.SharePoint;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.ImportExport

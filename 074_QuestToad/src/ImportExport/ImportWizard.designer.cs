@@ -17,6 +17,7 @@ using DevExpress.XtraTreeList.Columns;
 using System.Linq;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors;
+using Quest.Toad.SharePoint;
 using DevExpress.XtraPrinting.Export.Web;
 using Microsoft.SharePoint.Client;
 using Quest.Toad.Map;

@@ -27,7 +27,6 @@ using DevExpress.XtraGrid;
 using Quest.Toad.Db;
 using PresentationServices = Quest.Toad.Printing.PrintServices;
 using QuestFastData = Quest.FastData;
-using Quest.Toad.DataReport;
 
 namespace Quest.Toad.MasterDetail
 {

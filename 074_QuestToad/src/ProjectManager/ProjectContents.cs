@@ -259,6 +259,29 @@ namespace Quest.Toad.ProjectManager
         }
 
         /// <summary>
+        /// Lists a file under the root folder of that label, made when missing, as an item added
+        /// by hand; the project file is saved.
+        /// </summary>
+        public static void AddFile(string fileName, string folderLabel)
+        {
+            ProjectItem folder = null;
+            foreach (ProjectItem item in RootItem.ChildItems)
+            {
+                if (item.IsFolder && item.Label == folderLabel)
+                {
+                    folder = item;
+                    break;
+                }
+            }
+            if (folder == null)
+                folder = AddItem(new ProjectTrl("project:///" + TrlParser.Encode(folderLabel)), rootItem);
+            ITrl fileTrl = TrlScheme.CreateTrl("file:///" + fileName, null);
+            fileTrl.Description = Path.GetFileName(fileName);
+            AddItem(fileTrl, folder);
+            SaveFile(ProjectManagerSettings.Instance.CurrentPMFile);
+        }
+
+        /// <summary>
         /// Wraps a connection node as a child of parent. If a sibling already has a connection with
         /// the same DescriptionLong, the item is created but not added, and the id is used up
         /// anyway.

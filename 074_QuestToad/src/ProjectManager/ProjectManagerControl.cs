@@ -25,6 +25,7 @@ using Quest.Toad.Trl;
 using Quest.Toad.Notification;
 using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
+using Quest.Toad.Diagramming;
 using Quest.Toad.VersionControl;
 using Quest.Toad.VirtualViews;
 using Quest.Toad.VirtualViews.ToadView;

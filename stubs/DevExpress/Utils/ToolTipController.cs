@@ -89,6 +89,7 @@ namespace DevExpress.Utils
             ActiveControl = control;
             Show(control, text, title, null, new Point(0, control.Height));
         }
+        public void ShowHint(string text, string title, Control control, ToolTipLocation location) { ToolTipLocation = location; ShowHint(text, title, control); }
         public void ShowHint(ToolTipControllerShowEventArgs args)
         {
             var control = args.SelectedControl ?? ActiveControl;

@@ -12,7 +12,7 @@ namespace DevExpress.Utils
             SelectedControl = control; SelectedObject = selectedObject; Info = info; ControlMousePosition = position;
         }
 
-        public Control SelectedControl { get; }
+        public Control SelectedControl { get; set; }
         public object SelectedObject { get; set; }
         public ToolTipControlInfo Info { get; set; }
         public Point ControlMousePosition { get; }

@@ -31,6 +31,7 @@ namespace DevExpress.XtraBars
         public bool ShowCaption { get; set; }
         public PopupMenuAppearance MenuAppearance { get; } = new PopupMenuAppearance();
         public bool Visible => strip != null && strip.Visible;
+        public bool Opened => Visible;
         public object Tag { get; set; }
 
         public event CancelEventHandler BeforePopup;

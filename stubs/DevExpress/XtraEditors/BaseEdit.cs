@@ -132,12 +132,17 @@ namespace DevExpress.XtraEditors
         /// <summary>Shows the edit value in the inner control.</summary>
         public void RefreshDisplay()
         {
-            if (updating) return;
+            if (updating || updateLock > 0) return;
             updating = true;
             try { UpdateDisplay(); } finally { updating = false; }
         }
 
         protected virtual void UpdateDisplay() { Invalidate(); }
+
+        int updateLock;
+        /// <summary>Holds the display until the matching EndUpdate, which shows the value once.</summary>
+        public void BeginUpdate() => updateLock++;
+        public void EndUpdate() { if (updateLock > 0 && --updateLock == 0) RefreshDisplay(); }
 
         void OnPropertiesChanged(object sender, EventArgs e)
         {

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using Quest.Toad.Util;
 using Quest.Toad.Editor;
+using Quest.Toad.Formatting;
 using DevExpress.XtraBars;
 using Quest.Toad.DatabaseBrowser;
 using Quest.Toad.Notification;

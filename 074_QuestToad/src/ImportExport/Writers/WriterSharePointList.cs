@@ -11,6 +11,7 @@ using DevExpress.XtraEditors;
 using Microsoft.SharePoint.Client;
 
 using Quest.Toad.Trl;
+using Quest.Toad.SharePoint;
 using Quest.Toad.Util;
 
 

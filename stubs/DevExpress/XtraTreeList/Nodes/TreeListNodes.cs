@@ -14,6 +14,7 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeList TreeList { get; internal set; }
         public TreeListNode ParentNode { get; }
         public int Count => nodes.Count;
+        public object SyncRoot => nodes;
         public TreeListNode this[int index] => nodes[index];
         public TreeListNode FirstNode => nodes.Count > 0 ? nodes[0] : null;
         public TreeListNode LastNode => nodes.Count > 0 ? nodes[nodes.Count - 1] : null;

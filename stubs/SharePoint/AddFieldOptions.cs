@@ -1,0 +1,8 @@
+// Stand-in for the SharePoint client object model (no SharePoint server is here; objects keep what they are given).
+namespace Microsoft.SharePoint.Client
+{
+    public enum AddFieldOptions
+    {
+        DefaultValue = 0
+    }
+}
