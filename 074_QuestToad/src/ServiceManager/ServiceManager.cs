@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Xml;
+using Quest.Toad.ConnectionManager;
+using Quest.Toad.Db;
 using Quest.Toad.Util;
+using Quest.Toad.Util.Iterators;
 
 namespace Quest.Toad.ServiceManager
 {
@@ -97,6 +100,24 @@ namespace Quest.Toad.ServiceManager
 		{
 			service.Stop();
 			OnServicesUpdated();
+		}
+
+		/// <summary>
+		/// Closes the open connections whose server runs as part of the service (it was paused or
+		/// stopped); with force, no listener can keep a connection open.
+		/// </summary>
+		public void CloseConnections(IService service, bool force)
+		{
+			foreach (Connection connection in new IterIsolate(ConnectionHierarchy.Instance.Connections))
+			{
+				IService other = Provider.ConnectionService(connection.ConnectOptions, false);
+				if (other == null || !service.PartOfService(other))
+					continue;
+				if (force)
+					connection.ForceClose();
+				else
+					connection.Close();
+			}
 		}
 
 		public void SaveServices()

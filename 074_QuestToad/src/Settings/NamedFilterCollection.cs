@@ -26,6 +26,16 @@ namespace Quest.Toad.Settings
 			}
 		}
 
+		/// <summary>The filter saved under the name when it is of that filter type, else null.</summary>
+		public FilterInfo this[string name, Type filterInfoType]
+		{
+			get
+			{
+				FilterInfo info = this[name];
+				return info != null && filterInfoType.IsInstanceOfType(info) ? info : null;
+			}
+		}
+
 		/// <summary>The names of the saved filters of the given filter type.</summary>
 		public string[] AvailableNames(Type filterInfoType)
 		{

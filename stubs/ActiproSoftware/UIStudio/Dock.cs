@@ -52,7 +52,21 @@ namespace ActiproSoftware.UIStudio.Dock
 
         public ArrayList ToolWindows { get; private set; }
         public ArrayList DocumentWindows { get; private set; }
-        public TabbedMdiWindow SelectedDocument { get; private set; }
+        private TabbedMdiWindow selectedDocument;
+        /// <summary>The document window last activated; a change raises SelectedDocumentChanged.</summary>
+        public TabbedMdiWindow SelectedDocument
+        {
+            get { return selectedDocument; }
+            private set
+            {
+                if (selectedDocument == value) return;
+                selectedDocument = value;
+                SelectedDocumentChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+        public event EventHandler SelectedDocumentChanged;
+        /// <summary>The documents share one tabbed container here, so the selected container never changes.</summary>
+        public event EventHandler SelectedTabbedMdiContainerChanged;
         public int AutoHideCloseDelay { get; set; }
         public int AutoHideHideSteps { get; set; }
         public int AutoHideShowSteps { get; set; }
