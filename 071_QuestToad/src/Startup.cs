@@ -26,7 +26,6 @@ using Quest.Toad.ConnectionManager;
 using System.Security.Principal;
 using Quest.Elevation;
 using System.Globalization;
-using Quest.Toad.Db2;
 
 namespace Quest.Toad
 {
