@@ -458,7 +458,7 @@ namespace Quest.Toad.MySQL
     public override bool ChangePassword()
     {
       bool changed = false;
-      string newPwd = Gui.Dialogs.PasswordInputForm.ShowPassword(
+      string newPwd = Gui.Dialogs.LineInputForm.ShowPassword(
         Global.ApplicationTitle,
         Global.GetString(typeof(MySQLConnection), "Please enter a new password."),
         Encryption.Decrypt(ConnectOptions.Password)
@@ -656,7 +656,7 @@ namespace Quest.Toad.MySQL
       {
         // DbType String is the default; a type name that does not parse into the driver's enum
         // leaves it in place.
-        myParam.DbType = DbType.String;
+        myParam.DbType = System.Data.DbType.String;
         if (datatype != null)
         {
           try
@@ -671,7 +671,7 @@ namespace Quest.Toad.MySQL
       else
       {
         MySql.Data.MySqlClient.MySqlParameter nonDevArtParam = (MySql.Data.MySqlClient.MySqlParameter)dataParam;
-        nonDevArtParam.DbType = DbType.String;
+        nonDevArtParam.DbType = System.Data.DbType.String;
         if (datatype != null)
         {
           try
@@ -1553,7 +1553,7 @@ namespace Quest.Toad.MySQL
       StringBuilder cmd = new StringBuilder();
       cmd.AppendFormat("insert into {0} (", tableName);
       // This builds a list of column names..    
-      ColumnInfo[] columnList = ImportData.BuildColumnList(this, fastTable, cmd, Scheme);
+      ColumnInfo[] columnList = ImportExport.ImportData.BuildColumnList(this, fastTable, cmd, Scheme);
       string partCmd = cmd.ToString();
       cmd.Append(") values ");
       int start = cmd.Length;
@@ -1883,7 +1883,7 @@ namespace Quest.Toad.MySQL
         // otherwise.
         if (myParam.SourceColumnNullMapping)
         {
-          myParam.DbType = DbType.Int32;
+          myParam.DbType = System.Data.DbType.Int32;
           if (!isNull)
           {
             myParam.Value = DBNull.Value;
@@ -1909,7 +1909,7 @@ namespace Quest.Toad.MySQL
 
         if (myParam.SourceColumnNullMapping)
         {
-          myParam.DbType = DbType.Int32;
+          myParam.DbType = System.Data.DbType.Int32;
           if (!isNull)
           {
             myParam.Value = DBNull.Value;
@@ -2001,7 +2001,7 @@ namespace Quest.Toad.MySQL
       {
         DbType dataType = parameter.DbType;
         // We need to give more range for the MySql DateTime column.
-        if (dataType == DbType.DateTime)
+        if (dataType == System.Data.DbType.DateTime)
         {
           return GetRepositoryItemDateTimeEdit();
         }
@@ -2024,6 +2024,18 @@ namespace Quest.Toad.MySQL
       result.CloseUp += riSqlDateTime_CloseUp;
 
       return result;
+    }
+
+    /// <summary>
+    /// A day picked from the calendar keeps the time of day the value had.
+    /// </summary>
+    private static void riSqlDateTime_CloseUp(object sender, DevExpress.XtraEditors.Controls.CloseUpEventArgs e)
+    {
+      DevExpress.XtraEditors.BaseEdit editor = sender as DevExpress.XtraEditors.BaseEdit;
+      if (e.AcceptValue && e.Value is DateTime && editor != null && editor.EditValue is DateTime)
+      {
+        e.Value = ((DateTime)e.Value).Date + ((DateTime)editor.EditValue).TimeOfDay;
+      }
     }
 
     private static void customDisplayTextDateTime(object sender, DevExpress.XtraEditors.Controls.CustomDisplayTextEventArgs e)

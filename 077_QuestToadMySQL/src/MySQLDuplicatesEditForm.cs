@@ -230,7 +230,7 @@ namespace Quest.Toad.MySQL
                 btnRefresh.Enabled = true;
             }
 
-            if (e.Operation == FastRowChangedArgs.RowOperation.Add && 
+            if (e.Operation == FastRowChangedArgs.RowOperation.RowAdd && 
                 e.OldRow == null &&
                 e.NewRow[resultTable.Columns.IndexOf("DupPrimaryID")] == null)
             {

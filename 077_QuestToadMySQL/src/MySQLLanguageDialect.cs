@@ -1,6 +1,5 @@
 using System.Xml;
 using Quest.Toad.CodeInsight;
-using Quest.Toad.CodeInsight.ColoringRules;
 using Quest.Toad.Util;
 using ActiproSoftware.SyntaxEditor;
 using Quest.Toad.Db;

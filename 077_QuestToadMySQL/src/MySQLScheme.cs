@@ -6,8 +6,8 @@ using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using System.Collections.Generic;
 using Quest.Toad.MySQL.Trl;
-using Quest.Toad.MySQL.Dov.UserAccessViewControl;
-using Quest.Toad.MySQL.Dov.UserInfoViewControl;
+using static Quest.Toad.MySQL.Dov.UserAccessViewControl;
+using static Quest.Toad.MySQL.Dov.UserInfoViewControl;
 
 namespace Quest.Toad.MySQL
 {
@@ -428,7 +428,7 @@ namespace Quest.Toad.MySQL
 					return "INDEX";
 				case ToadObjectType.Function:
 					return "FUNCTION";
-				case ToadObjectType.StoredProc:
+				case ToadObjectType.Procedure:
 					return "STOREDPROC";
 				case ToadObjectType.Trigger:
 					return "TRIGGER";
@@ -442,7 +442,7 @@ namespace Quest.Toad.MySQL
 					return "VARIABLE";
 				case ToadObjectType.Status:
 					return "STATUS";
-				case ToadObjectType.Snapshot:
+				case ToadObjectType.DbSnapshot:
 					return "SNAPSHOT";
 				default:
 					// Types with no TRL name return null.

@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
 using Quest.Toad.Cache;
-using Quest.Toad.ContainerControl;
 using Quest.Toad.Db;
 using Quest.Toad.MySQL.Trl;
 using Quest.Toad.Notification;
-using Quest.Toad.QueryProcessorView;
 using Quest.Toad.Trl;
 using Quest.Toad.VersionControl;
 

@@ -7,7 +7,6 @@ using Quest.Toad.ServerSideObject;
 using Quest.Toad.Controls;
 using Quest.Toad.Doe;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Subexecuters;
 using Quest.Toad.Db;
 using Quest.Toad.Trl;
 using Quest.Toad.Notification;

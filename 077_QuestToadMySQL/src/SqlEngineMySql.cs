@@ -497,7 +497,7 @@ namespace Quest.Toad.MySQL
         {
             // MySQL has no FULL OUTER JOIN, so this is the only relation type that gets
             // MySQL-specific text. Every other type falls through to the base engine unchanged.
-            if (RelationType.Full == type)
+            if (RelationType.FullJoin == type)
             {
                 // The text puts a SQL block comment in front of a plain JOIN, so the generated
                 // statement still parses, but MySQL runs it as an inner join rather than a full

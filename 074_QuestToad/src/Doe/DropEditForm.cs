@@ -10,7 +10,6 @@ using System.Collections.Specialized;
 using System.Text;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Quest.Toad.Bot;
 using Quest.Toad.Db;
 using Quest.Toad.Processing;
 using Quest.Toad.Trl;
@@ -278,7 +277,7 @@ namespace Quest.Toad.Doe
 				ITrlDrop itrl = dropListItem.Trl as ITrlDrop;
 				if (itrl != null)
 				{
-					NotificationInfo notification = new NotificationInfo(ObjectActivity.Delete, itrl);
+					NotificationInfo notification = new NotificationInfo(ObjectActivity.Delete, dropListItem.Trl);
 					string script = GetScriptObject(itrl, nIndex, dropListItem.Options);
 					// An empty script still adds a notification, so there is one notification for
 					// each drop item.

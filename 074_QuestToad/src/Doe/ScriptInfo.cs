@@ -23,6 +23,13 @@ namespace Quest.Toad.Doe
 			get { return notificationInfo; }
 		}
 
+		/// <summary>Adds the other script's object changes and errors after these.</summary>
+		public void Append(ScriptInfo other)
+		{
+			notificationInfo.AddRange(other.NotificationInfo);
+			errors.AddRange(other.Errors);
+		}
+
 		/// <summary>The statements, each ended by ";" on a line of its own.</summary>
 		public override string ToString()
 		{

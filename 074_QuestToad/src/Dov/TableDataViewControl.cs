@@ -30,6 +30,12 @@ namespace Quest.Toad.Dov
 		/// <summary>
 		/// Shows a data trl, in the control shown before when it is a data view.
 		/// </summary>
+		/// <summary>The data of the table (or view) at the location, shown in this control.</summary>
+		public static ITrl CreateTrl(string location, Db.IConnection connection, string helpFile, string helpTopic)
+		{
+			return new DataTabShowTrl(location, connection, helpFile, helpTopic);
+		}
+
 		public static Control CreateControl(ShowTrl trl, Control oldControl)
 		{
 			TableDataViewControl control = oldControl as TableDataViewControl ?? new TableDataViewControl();

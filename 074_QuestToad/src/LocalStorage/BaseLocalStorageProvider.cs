@@ -15,6 +15,7 @@ using System.Text.RegularExpressions;
 using System.Text;
 using System.Drawing;
 using Quest.Toad.Gui.Confirmations;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 using System.Threading;
 
 namespace Quest.Toad.LocalStorage
@@ -154,7 +155,7 @@ namespace Quest.Toad.LocalStorage
 
         public virtual void CreateObject(string databaseName, string identifier, IConnection connection, FastTable fastTable, bool dropTable, LocalStorageAction localStorageAction)
             {
-            if (localStorageAction == LocalStorageAction.SnapShot)
+            if (localStorageAction == LocalStorageAction.Snapshot)
                 {
                 CreateSnapshot(databaseName, identifier, connection, fastTable);
                 }

@@ -26,6 +26,8 @@ namespace Quest.Toad.LocalStorage
         [GlobalizedName("Standard Deviation")]
         StdDev = 32,
         [GlobalizedName("Sum of Square")]
-        SumOfSquare = 64
+        SumOfSquare = 64,
+        [GlobalizedName("Raw Value")]
+        RawValue = 128
     }
 }

@@ -19,6 +19,9 @@ namespace Quest.Toad.LocalStorage
 		private string[] dimensionIdentifiers;
 		private string[] distinctIdentifiers;
 		private string measurementIdentifier;
+		private FastTable[] dimensionTables = new FastTable[0];
+		private object[] dimensionObjects = new object[0];
+		private FastTable measurementTable;
 		private bool disposed;
 
 		public event EventHandler Done;
@@ -46,13 +49,23 @@ namespace Quest.Toad.LocalStorage
 			FastColumn[] dimensions = schema.Dimensions ?? new FastColumn[0];
 			FastColumn[] distinct = schema.DistinctMeasurements ?? new FastColumn[0];
 			dimensionIdentifiers = new string[dimensions.Length];
+			dimensionTables = new FastTable[Math.Max(dimensions.Length, distinct.Length)];
+			dimensionObjects = new object[dimensionTables.Length];
 			for (int i = 0; i < dimensions.Length; i++)
-				dimensionIdentifiers[i] = provider.CreateObject(provider.Connection, provider.CreateStarDimensionTable(dimensions[i]), dimensions[i].ColumnName);
+			{
+				dimensionTables[i] = provider.CreateStarDimensionTable(dimensions[i]);
+				dimensionIdentifiers[i] = provider.CreateObject(provider.Connection, dimensionTables[i], dimensions[i].ColumnName);
+			}
 			distinctIdentifiers = new string[distinct.Length];
 			for (int i = 0; i < distinct.Length; i++)
-				distinctIdentifiers[i] = provider.CreateObject(provider.Connection, provider.CreateStarDistinctTable(dimensions, distinct[i]), distinct[i].ColumnName);
-			measurementIdentifier = provider.CreateObject(provider.Connection,
-				provider.CreateStarMeasurementTable(dimensions, schema.Measurements ?? new FastColumn[0], schema.MeasurementTypes), schema.Name ?? schemaTable.TableName);
+			{
+				FastTable distinctTable = provider.CreateStarDistinctTable(dimensions, distinct[i]);
+				if (dimensionTables[i] == null)
+					dimensionTables[i] = distinctTable;
+				distinctIdentifiers[i] = provider.CreateObject(provider.Connection, distinctTable, distinct[i].ColumnName);
+			}
+			measurementTable = provider.CreateStarMeasurementTable(dimensions, Measurements, MeasurementTypes);
+			measurementIdentifier = provider.CreateObject(provider.Connection, measurementTable, schema.Name ?? schemaTable.TableName);
 			source.PrePostProcess += source_PrePostProcess;
 			source.Done += source_Done;
 		}
@@ -80,6 +93,53 @@ namespace Quest.Toad.LocalStorage
 			EventHandler handler = Done;
 			if (handler != null)
 				handler(this, EventArgs.Empty);
+		}
+
+		public FastColumn[] Dimensions { get { return schema.Dimensions ?? new FastColumn[0]; } }
+		public DimensionSpecification[] DimensionSpecifications { get { return schema.DimensionSpecifications; } }
+		public FastColumn[] Measurements { get { return schema.Measurements ?? new FastColumn[0]; } }
+		public MeasurementTypeEnum[] MeasurementTypes { get { return schema.MeasurementTypes; } }
+
+		/// <summary>The measurement table as made in the local storage.</summary>
+		public FastTable MeasurementTable { get { return measurementTable; } }
+
+		/// <summary>What the provider keeps while it loads the measurements.</summary>
+		public object MeasurementObject { get; set; }
+
+		/// <summary>Some dimension only takes values within a minimum and maximum.</summary>
+		public bool HasDimensionRange
+		{
+			get
+			{
+				foreach (DimensionSpecification specification in DimensionSpecifications ?? new DimensionSpecification[0])
+				{
+					if (specification != null && (specification.MinimumValue != null || specification.MaximumValue != null))
+						return true;
+				}
+				return false;
+			}
+		}
+
+		/// <summary>A dimension's table and identifier, and what the provider keeps while it loads it.</summary>
+		public void GetDimensionObject(int index, out FastTable sourceTable, out string identifier, out object opaque)
+		{
+			sourceTable = dimensionTables[index];
+			identifier = index < dimensionIdentifiers.Length ? dimensionIdentifiers[index] : distinctIdentifiers[index];
+			opaque = dimensionObjects[index];
+		}
+
+		public void SetDimensionObject(int index, object opaque)
+		{
+			dimensionObjects[index] = opaque;
+		}
+
+		/// <summary>The value as the dimension's grouping rounds it (unchanged without one).</summary>
+		public object RoundDimension(int index, object value)
+		{
+			DimensionSpecification[] specifications = DimensionSpecifications;
+			if (specifications == null || specifications[index] == null || specifications[index].Grouping == null)
+				return value;
+			return specifications[index].Grouping.RoundObject(value);
 		}
 
 		/// <summary>The row's values of the columns, found by name in the row's table.</summary>

@@ -118,6 +118,12 @@ namespace Quest.Toad.Trl
 
 		public event EventHandler Updated;
 
+		/// <summary>Raises Updated with this trl as the sender, at once.</summary>
+		protected void DoUpdated()
+		{
+			DoUpdated(false);
+		}
+
 		/// <summary>Raises Updated with this trl as the sender.</summary>
 		protected virtual void DoUpdated(bool async)
 		{

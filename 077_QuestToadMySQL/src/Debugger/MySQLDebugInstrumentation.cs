@@ -7,7 +7,6 @@ using System.Text;
 using System.Xml;
 using Quest.QP5;
 using Quest.Toad;
-using Quest.Toad.Data;
 using Quest.Toad.Db;
 using Quest.Toad.Exceptions;
 using Quest.Toad.MySQL.Trl;

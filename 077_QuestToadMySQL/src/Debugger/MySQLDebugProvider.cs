@@ -5,8 +5,6 @@ using System.Text;
 using System.Data.Common;
 using System.Threading;
 using Quest.Toad.Util;
-using Quest.Toad.Util.Collections;
-using Quest.Toad.Util.JobQueue;
 using Quest.Toad.Trl;
 using Quest.Toad.Db;
 using Quest.Toad.Debugger;

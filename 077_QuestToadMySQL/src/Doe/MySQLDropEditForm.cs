@@ -24,7 +24,7 @@ namespace Quest.Toad.MySQL.Doe
         {
             // Any command still running on the connection is cancelled before the drop script gets
             // an engine on it.
-            this.Connection.Cancel();
+            ((Connection)this.Connection).Cancel();
             return new ScriptEngine(this.Connection, ConnectionType.MySQL);
         }
 

@@ -10,14 +10,11 @@ using Quest.Toad.ActionManagement;
 using Quest.Toad.Db;
 using Quest.Toad.Doe;
 using Quest.Toad.Doe.Base;
-using Quest.Toad.Doe.DependencyMgmt;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.LabelFormatting;
 using Quest.Toad.MySQL;
 using Quest.Toad.MySQL.Dov;
 using Quest.Toad.Notification;
-using Quest.Toad.TabOrder;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 

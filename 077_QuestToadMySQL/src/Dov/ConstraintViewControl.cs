@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Quest.FastData;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using Quest.Toad.BaseForms;
 using Quest.Toad.MySQL.Trl;
 
 namespace Quest.Toad.MySQL.Dov

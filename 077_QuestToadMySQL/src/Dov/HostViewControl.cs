@@ -457,7 +457,7 @@ namespace Quest.Toad.MySQL.Dov
 
 			// Only a replacement of the displayed host and db row is shown, and not while a timer
 			// refresh is pending.
-			if (e.Operation == FastRowChangedArgs.RowOperation.ReplaceRow && 
+			if (e.Operation == FastRowChangedArgs.RowOperation.RowUpdated && 
 				((Object[])e.NewRow)[0].ToString() == host &&
 				((Object[])e.NewRow)[1].ToString() == db &&
 				!timerUpdate.Enabled)

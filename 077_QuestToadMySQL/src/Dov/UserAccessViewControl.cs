@@ -492,7 +492,7 @@ internal static FastData.FastTable GetUserAccess(ITrl trl)
         /// every ticked box as GRANT statements. For the same account, only the pending changes are
         /// returned.
         /// </summary>
-        public string GetScript(string username, string hostname, Doe.Base.DoePageControl page)
+        public string GetScript(string username, string hostname, Quest.Toad.Doe.Base.DoePageControl page)
         {
             if (username != user || hostname != host)
             {

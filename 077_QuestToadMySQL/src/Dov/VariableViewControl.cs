@@ -132,7 +132,7 @@ namespace Quest.Toad.MySQL.Dov {
       this.helpTopicProvider.SetHelpTopic(this.grid, "");
       this.grid.Name = "grid";
       this.grid.ShowContextMenu = false;
-      this.grid.ShowNavigatorPanel = SettingOverride.Force_On;
+      this.grid.ShowNavigatorPanel = SettingOverride.Force;
       this.grid.ShowNavigatorPanelEditButtons = true;
       this.grid.UseEmbeddedNavigator = false;
       this.Controls.Add(this.grid);

@@ -110,7 +110,7 @@ namespace Quest.Toad.MySQL.LocalStorage
                     FastTable initialTable = storageSource.GetInitialTable();
 
                     // The table is recreated with dropping enabled before the background fill.
-                    CreateObject(database, identifier, storageSource.Connection, initialTable, true, LocalStorageAction.Create);
+                    CreateObject(database, identifier, storageSource.Connection, initialTable, true, LocalStorageAction.NewTable);
 
                     IAsyncResult res = BackgroundFillObject(database, identifier, initialTable, storageSource, true);
 
@@ -607,11 +607,11 @@ namespace Quest.Toad.MySQL.LocalStorage
                         // second identical test changes nothing.
                         if ((mType & MeasurementTypeEnum.StdDev) == MeasurementTypeEnum.StdDev)
                         {
-                            mType |= MeasurementTypeEnum.SumOfSquares | MeasurementTypeEnum.RawValue | MeasurementTypeEnum.Count;
+                            mType |= MeasurementTypeEnum.SumOfSquare | MeasurementTypeEnum.RawValue | MeasurementTypeEnum.Count;
                         }
                         if((mType & MeasurementTypeEnum.StdDev) == MeasurementTypeEnum.StdDev)
                         {
-                            mType |= MeasurementTypeEnum.SumOfSquares | MeasurementTypeEnum.RawValue | MeasurementTypeEnum.Count;
+                            mType |= MeasurementTypeEnum.SumOfSquare | MeasurementTypeEnum.RawValue | MeasurementTypeEnum.Count;
                         }
                         MeasurementTypeEnum mtype = measurementTypes[miix];
                         // not subset
@@ -626,11 +626,11 @@ namespace Quest.Toad.MySQL.LocalStorage
                         {
                             sql.AppendFormat(", SUM(m.{0}) AS b{1}", Quote("c" + measurement.ColumnName), ++aliasIdx);
                         }
-                        if ((mtype & MeasurementTypeEnum.Maximum) == MeasurementTypeEnum.Maximum)
+                        if ((mtype & MeasurementTypeEnum.Max) == MeasurementTypeEnum.Max)
                         {
                             sql.AppendFormat(", MAX(m.{0}) AS b{1}", Quote("a" + measurement.ColumnName), ++aliasIdx);
                         }
-                        if ((mtype & MeasurementTypeEnum.Minimum) == MeasurementTypeEnum.Minimum)
+                        if ((mtype & MeasurementTypeEnum.Min) == MeasurementTypeEnum.Min)
                         {
                             sql.AppendFormat(", MIN(m.{0}) AS b{1}", Quote("i" + measurement.ColumnName), ++aliasIdx);
                         }
@@ -644,7 +644,7 @@ namespace Quest.Toad.MySQL.LocalStorage
                             // averaging partial averages would weight the groups wrongly.
                             sql.AppendFormat(", SUM(m.{0})/SUM(m.{1}) AS b{2}", Quote("t" + measurement.ColumnName), Quote("c" + measurement.ColumnName), ++aliasIdx);
                         }
-                        if ((mtype & MeasurementTypeEnum.SumOfSquares) == MeasurementTypeEnum.SumOfSquares)
+                        if ((mtype & MeasurementTypeEnum.SumOfSquare) == MeasurementTypeEnum.SumOfSquare)
                         {
                             sql.AppendFormat(", SUM(m.{0}) AS b{1}", Quote("s" + measurement.ColumnName), ++aliasIdx);
                         }
@@ -795,7 +795,7 @@ namespace Quest.Toad.MySQL.LocalStorage
                 connection.Execute(sql.ToString());
                 // The cache is cleared so the checks below see the tables that were just created
                 // rather than cached absence.
-                LiveCache.ClearCache(false);
+                Cache.LiveCache.ClearCache(false);
 
                 // If a table is still missing after the script, this is reported as an ignored
                 // exception rather than a failure.
@@ -833,7 +833,7 @@ namespace Quest.Toad.MySQL.LocalStorage
                 }
 
                 connection.Execute(sql.ToString());
-                LiveCache.ClearCache(false);
+                Cache.LiveCache.ClearCache(false);
 
                 if ((!foundStoredQueryStorageObject && StoredQueryObject.Instance.ExistingVersion(connection) == null) ||
                     (!foundStoredQueryColumnsStorageObject && StoredQueryColumnsObject.Instance.ExistingVersion(connection) == null))
@@ -989,11 +989,11 @@ namespace Quest.Toad.MySQL.LocalStorage
                         primaryKeySQL += ",";
                     }
                     var colName = connectionScheme.Quote(connection, importTable.Columns[measurementColumns[ix]].ColumnName, true);
-                    if (measurementTypes[ix] == MeasurementTypeEnum.Minimum)
+                    if (measurementTypes[ix] == MeasurementTypeEnum.Min)
                     {
                         primaryKeySQL += String.Format(" {0} = IF({0}<VALUES({0}),{0},VALUES({0}))", colName);
                     }
-                    else if (measurementTypes[ix] == MeasurementTypeEnum.Maximum)
+                    else if (measurementTypes[ix] == MeasurementTypeEnum.Max)
                     {
                         primaryKeySQL += String.Format(" {0} = IF({0}>VALUES({0}),{0},VALUES({0}))", colName);
                     }

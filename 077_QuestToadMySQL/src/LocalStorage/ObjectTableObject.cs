@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using Quest.Toad.Db;
 using Quest.Toad.ServerSideObject;
-using Quest.Toad.MySQL.LocalStorage.Schema;
 using Quest.Toad.Trl;
-using Quest.Toad.MySQL.Meta;
 using Quest.Toad.MySQL.Doe;
 
 

@@ -24,7 +24,7 @@ namespace Quest.Toad.MySQL.Session
     /// The newest sample goes first. Past 1000 samples the oldest is dropped, so the history never
     /// exceeds MAX_HISTORY.
     /// </summary>
-    public void AddValue( double[] val )
+    public void AddValue( params double[] val )
     {
       historyValues.Insert( 0, val );
       int count = historyValues.Count;

@@ -11,7 +11,6 @@ using Quest.Toad.Util;
 using Quest.FastData;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.Gui.OptionsGui;
 using System.Windows.Forms;
 using System.Data;
 

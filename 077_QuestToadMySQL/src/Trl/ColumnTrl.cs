@@ -15,6 +15,11 @@ namespace Quest.Toad.MySQL.Trl
         private bool primaryKey;
         private object defaultValue;
 
+        public ColumnTrl(string trl, string comment, string datatype, bool allowNull, bool primaryKey, Quest.Toad.Db.IConnection conn)
+            : this(trl, comment, datatype, allowNull, primaryKey, conn, null, null)
+        {
+        }
+
         public ColumnTrl(string trl, string comment, string datatype, bool allowNull, bool primaryKey, Quest.Toad.Db.IConnection conn, string description, object defaultValue)
             : base(trl,conn)
         {

@@ -91,7 +91,7 @@ namespace Quest.Toad.MySQL.Trl {
 
 			// BLOB types take no options at all, and spatial types only allow primary key, so no
 			// default or length is offered for them.
-			res.AddRange(
+			res.AddRange(new ITrl[] {
 				new ColumnTypeTrl(new TrlCollection(), Location + "/TINYBLOB", conn),
 				new ColumnTypeTrl(new TrlCollection(), Location + "/BLOB", conn),
 				new ColumnTypeTrl(new TrlCollection(), Location + "/MEDIUMBLOB", conn),
@@ -113,7 +113,7 @@ namespace Quest.Toad.MySQL.Trl {
 				new ColumnTypeTrl(new TrlCollection(pkey), Location + "/MULTILINESTRING", conn),
 				new ColumnTypeTrl(new TrlCollection(pkey), Location + "/MULTIPOLYGON", conn),
 				new ColumnTypeTrl(new TrlCollection(pkey), Location + "/GEOMETRYCOLLECTION", conn)
-				);
+				});
 
 			return res;
 		}

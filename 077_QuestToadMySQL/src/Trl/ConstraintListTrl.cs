@@ -4,7 +4,6 @@ using System.Xml;
 using Quest.Toad.Trl;
 using Quest.Toad.MySQL.Dov;
 using Quest.Toad.Util;
-using Quest.Toad.Data;
 using Quest.Toad.Db;
 using Quest.Toad.Dov;
 using Quest.Toad.ActionManagement;

@@ -3,7 +3,6 @@ using System.Data;
 using Quest.Toad;
 using Quest.Toad.Db;
 using Quest.Toad.Trl;
-using Quest.Toad.Session;
 using Quest.FastData;
 using Quest.Toad.Util;
 using Quest.Toad.Filter;

@@ -5,13 +5,11 @@ using System.IO;
 using Quest.Toad.Util;
 
 using Quest.Toad.Trl;
-using Quest.Toad.Counting;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Gui.Dialogs;
 using Quest.Toad.Db;
 using Quest.Toad.Doe;
 using Quest.Toad.Notification;
-using Quest.Toad.Search;
 using Quest.Toad.ServerSideObject;
 using Quest.Toad.Gui;
 using Quest.Toad.MySQL.LiveCache;

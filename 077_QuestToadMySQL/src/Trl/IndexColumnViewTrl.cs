@@ -4,10 +4,8 @@ using System.Text;
 using Quest.Toad.Db;
 using Quest.Toad.Trl;
 using Quest.FastData;
-using Quest.Toad.Db.Sql;
 using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
-using Quest.Toad.Variable;
 
 namespace Quest.Toad.MySQL.Trl
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using Quest.FastData;
-using Quest.Toad.Attributes ;
 using Quest.Toad.Db;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;

@@ -1,11 +1,9 @@
 using System;
 
-using Quest.Toad.Attributes ;
 using Quest.Toad.Db;
 using Quest.Toad.MySQL.Doe.Index;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using Quest.Toad.MySQL.Doe.Index.Columns;
 
 namespace Quest.Toad.MySQL.Trl
 {

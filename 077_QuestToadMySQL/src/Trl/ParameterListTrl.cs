@@ -5,6 +5,7 @@ using System.Xml;
 using Quest.Toad.Db;
 using Quest.Toad.Parser;
 using Quest.Toad.Trl;
+using Quest.Toad.Util;
 
 using Quest.FastData;
 using Quest.QP5;
@@ -128,7 +129,7 @@ namespace Quest.Toad.MySQL.Trl
 											typename += ")";
 										}
 									}
-									table.Rows.Add(paramname, typename, direction);
+									table.Rows.Add(new object[] { paramname, typename, direction });
 								}
 							}
 						}

@@ -3,10 +3,8 @@ using System.Text;
 using System.Windows.Forms;
 
 using Quest.FastData;
-using Quest.Toad.Attributes ;
 using Quest.Toad.Cache;
 using Quest.Toad.Db;
-using Quest.Toad.Gui.Settings;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest;

@@ -4,8 +4,6 @@ using Quest.Toad.Db;
 using Quest.Toad.Trl;
 using Quest.FastData;
 using Quest.Toad.Util;
-using Quest.Toad.Db.Sql;
-using Quest.Toad.Variable;
 using Quest.Toad.Grid;
 
 namespace Quest.Toad.MySQL.Trl

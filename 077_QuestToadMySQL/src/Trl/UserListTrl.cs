@@ -1,6 +1,5 @@
 using Quest.Toad.Db;
 using Quest.Toad.Trl;
-using Quest.Toad.LiveCache;
 using Quest.Toad.Util;
 using Quest.FastData;
 

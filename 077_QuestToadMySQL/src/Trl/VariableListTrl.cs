@@ -6,7 +6,6 @@ using DevExpress.XtraBars;
 
 using Quest.FastData;
 using Quest.Toad.ActionManagement;
-using Quest.Toad.Attributes ;
 using Quest.Toad.Cache;
 using Quest.Toad.Db;
 using Quest.Toad.Dov;

@@ -98,6 +98,14 @@ namespace Devart.Data.MySql
             MySqlException.Run(delegate { Inner.ChangeDatabase(databaseName); return null; });
         }
 
+        /// <summary>Stops the statement the other connection is running (its server thread's query).</summary>
+        public void Kill(MySqlConnection connection)
+        {
+            var command = new M.MySqlCommand("KILL QUERY @id", Inner);
+            command.Parameters.AddWithValue("@id", connection.Inner.ServerThread);
+            MySqlException.Run(delegate { return command.ExecuteNonQuery(); });
+        }
+
         public bool Ping()
         {
             return Inner.Ping();

@@ -4,8 +4,6 @@ using System.Diagnostics;
 using Quest.Toad.Util;
 using Quest.Toad.ServerSideObject;
 using Quest.Toad.Db;
-using Quest.Toad.MySQL.Debugger.ServerObjects.Packages;
-using Quest.Toad.MySQL.Debugger.ServerObjects.Packages.v5_1_2;
 using Quest.Toad;
 using Quest.Toad.Debugger;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Quest.Toad.Db;
-using Quest.Toad.Debugger.ServerObjects;
 using Quest.Toad.ServerSideObject;
 
 namespace Quest.Toad.MySQL.Debugger.ServerObjects

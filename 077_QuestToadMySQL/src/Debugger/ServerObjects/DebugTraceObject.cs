@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Quest.Toad;
 using Quest.Toad.Db;
-using Quest.Toad.ErrorParser;
 using Quest.Toad.ServerSideObject;
 using Quest.Toad.Util;
 

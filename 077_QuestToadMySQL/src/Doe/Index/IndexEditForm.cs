@@ -197,7 +197,7 @@ namespace Quest.Toad.MySQL.Doe.Index
 
       // Each index column is kept only if its column is still among the table's available columns.
       // Columns that no longer match are removed from the index and not shown.
-      foreach (IndexColumnProperties indexColumn in new Iterators.IterIsolate(this.properties.IndexColumns))
+      foreach (IndexColumnProperties indexColumn in new Util.Iterators.IterIsolate(this.properties.IndexColumns))
       {
         bool found = false;
 

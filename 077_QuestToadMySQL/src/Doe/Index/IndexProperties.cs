@@ -145,7 +145,7 @@ namespace Quest.Toad.MySQL.Doe.Index {
             parser.Extra = new string[] {"SCRIPT"};
             ShowTrl source = (ShowTrl)TrlScheme.CreateTrl(parser.Trl, trl.Connection);
             foreach(Quest.Toad.Parser.IParserChunk chunk in ((Quest.Toad.Db.Connection)trl.Connection).Parser.Chunks(ScriptViewControl.Source(source))) {
-                XmlDocument parseInfo = chunk.ParseInfo(Quest.QP5.ParseInfoFlag.None);
+                XmlDocument parseInfo = chunk.ParseInfo(Quest.QP5.ParseInfoFlag.NONE);
                 foreach(XmlElement indexElement in parseInfo.SelectNodes(
                     "/PARSEINFO/CHUNK/CREATE/TABLE/INDEX|" +
                     "/PARSEINFO/CHUNK/CREATE/TABLE/CONSTRAINT")) {

@@ -17,7 +17,6 @@ namespace Quest.Toad.MySQL.Doe.Table
 	using DevExpress.XtraTreeList.Columns;
 	using DevExpress.XtraTreeList.Nodes;
 
-	using Quest.Toad.Completion;
 	using Quest.Toad.Db;
 	using Quest.Toad.Doe;
 	using Quest.Toad.Doe.Base;
@@ -890,7 +889,7 @@ namespace Quest.Toad.MySQL.Doe.Table
 					info.Append(" MIN_ROWS = ");
 					info.Append(properties.MinRows.ToString());
 				}
-				if (properties.InsertMethod != InsertMethodEnum.Default)
+				if (properties.InsertMethod != InsertMethodEnum.None)
 				{
 					info.Append(" INSERT_METHOD = ");
 					switch (properties.InsertMethod)

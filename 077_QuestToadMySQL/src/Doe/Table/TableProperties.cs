@@ -53,7 +53,7 @@ namespace Quest.Toad.MySQL.Doe.Table {
                 // fall back to checking each table's image below.
                 if (trl.Connection.Version >= new DatabaseVersion(5,0,2)) {
                     TableFilterInfo filter = new TableFilterInfo();
-                    filter.Engine.CriteriaType = Quest.Toad.Filter.StringCriteriaType.IsEqual;
+                    filter.Engine.CriteriaType = Quest.Toad.Filter.StringCriteriaType.Equals;
                     filter.Engine.Criteria = "MyISAM";
                     // Case-insensitive, so an engine reported as "myisam" or "MYISAM" still
                     // matches.
