@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace ActiproSoftware.WinUICore
 {
     /// <summary>A scroll bar of either orientation over the WinForms scroll bars.</summary>
-    public class ScrollBar : Control
+    public class ScrollBar : Control, System.ComponentModel.ISupportInitialize
     {
         private System.Windows.Forms.ScrollBar bar = new VScrollBar { Dock = DockStyle.Fill };
         private Orientation orientation = Orientation.Vertical;
@@ -47,5 +47,8 @@ namespace ActiproSoftware.WinUICore
         public int LargeChange { get { return bar.LargeChange; } set { bar.LargeChange = value; } }
         public int Value { get { return bar.Value; } set { bar.Value = Math.Max(bar.Minimum, Math.Min(bar.Maximum, value)); } }
         public event EventHandler ValueChanged;
+
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 }

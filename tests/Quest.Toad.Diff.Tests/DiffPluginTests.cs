@@ -7,6 +7,7 @@ using ActiproSoftware.SyntaxEditor;
 using Quest.FastData;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Map;
+using Quest.Toad.Settings;
 using Quest.Toad.Util;
 using Xunit;
 
@@ -22,18 +23,31 @@ namespace Quest.Toad.Diff.Tests
 		/// Lays the plug-in out as the build does (Plugins/Quest.Toad.Diff/ with its manifest) and
 		/// reads the manifests; returns the action.
 		/// </summary>
+		private static readonly object layoutLock = new object();
+		private static bool laidOut;
+
 		private static ActionEntry LoadAction(string name)
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "DiffTests-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			Global.ApplicationDataDirectory = dir;
-			MapValidation.Initialize();
-			string bin = AppDomain.CurrentDomain.BaseDirectory;
-			string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "Quest.Toad.Diff");
-			Directory.CreateDirectory(plugin);
-			File.Copy(Path.Combine(bin, "Quest.Toad.Diff.actions.xml"), Path.Combine(plugin, "Quest.Toad.Diff.actions.xml"), true);
-			File.Copy(Path.Combine(bin, "Quest.Toad.Diff.dll"), Path.Combine(plugin, "Quest.Toad.Diff.dll"), true);
-			ActionManager.Init();
+			lock (layoutLock)
+			{
+				if (!laidOut)
+				{
+					string dir = Path.Combine(Path.GetTempPath(), "DiffTests-" + Guid.NewGuid().ToString("N"));
+					Directory.CreateDirectory(dir);
+					Global.ApplicationDataDirectory = dir;
+					ToadSettings settings = new ToadSettings();
+					settings.SetupDefaults();
+					Global.Settings = settings;
+					MapValidation.Initialize();
+					string bin = AppDomain.CurrentDomain.BaseDirectory;
+					string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "Quest.Toad.Diff");
+					Directory.CreateDirectory(plugin);
+					File.Copy(Path.Combine(bin, "Quest.Toad.Diff.actions.xml"), Path.Combine(plugin, "Quest.Toad.Diff.actions.xml"), true);
+					File.Copy(Path.Combine(bin, "Quest.Toad.Diff.dll"), Path.Combine(plugin, "Quest.Toad.Diff.dll"), true);
+					ActionManager.Init();
+					laidOut = true;
+				}
+			}
 			return ActionManager.GetActionByName(name);
 		}
 
