@@ -918,7 +918,7 @@ namespace Quest.Toad.MySQL
       {
         if (UsesDevArt)
         {
-          Devart.Data.MySql.MySqlConnection c = (Devart.Data.MySql.MySqlConnection)Db(ConnectionType.Primary);
+          Devart.Data.MySql.MySqlConnection c = (Devart.Data.MySql.MySqlConnection)Db(ConnectionType.Foreground);
           try
           {
             return ((Devart.Data.MySql.MySqlConnection)c).ServerVersion;
@@ -930,7 +930,7 @@ namespace Quest.Toad.MySQL
         }
         else
         {
-          MySql.Data.MySqlClient.MySqlConnection c = (MySql.Data.MySqlClient.MySqlConnection)Db(ConnectionType.Primary);
+          MySql.Data.MySqlClient.MySqlConnection c = (MySql.Data.MySqlClient.MySqlConnection)Db(ConnectionType.Foreground);
           try
           {
             return c.ServerVersion;
@@ -1178,7 +1178,7 @@ namespace Quest.Toad.MySQL
     {
       if (UsesDevArt)
       {
-        Devart.Data.MySql.MySqlConnection c = (Devart.Data.MySql.MySqlConnection)Db(ConnectionType.Primary);
+        Devart.Data.MySql.MySqlConnection c = (Devart.Data.MySql.MySqlConnection)Db(ConnectionType.Foreground);
         try
         {
           Devart.Data.MySql.MySqlConnection commandConnection = command.Connection as Devart.Data.MySql.MySqlConnection;

@@ -159,7 +159,7 @@ namespace Quest.Toad.MySQL
                         }
                     }
 
-                    IDbConnection conn = connection.Db(ConnectionType.Quick);
+                    IDbConnection conn = connection.Db(ConnectionType.Long);
 
                     // duptable is rebuilt from the current contents of the real table. Sets that
                     // were already cleaned up elsewhere are then not deleted again.

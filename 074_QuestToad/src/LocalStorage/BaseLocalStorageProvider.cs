@@ -181,7 +181,7 @@ namespace Quest.Toad.LocalStorage
         /// </summary>
         public virtual long FillObject(string identifier, FastTable fastTable)
             {
-            IDbConnection dbConnection = AllocConnection(ConnectionType.NonPooled);
+            IDbConnection dbConnection = AllocConnection(ConnectionType.NewConnection);
             try
                 {
                 SetObjectDefinition(LocalStorageSchema, identifier, null);
@@ -440,7 +440,7 @@ namespace Quest.Toad.LocalStorage
             IDbConnection dbConnection;
             if (measurementLoader == null)
                 {
-                dbConnection = AllocConnection(ConnectionType.NonPooled);
+                dbConnection = AllocConnection(ConnectionType.NewConnection);
                 List<int> measurementColumns = new List<int>();
                 List<MeasurementTypeEnum> measurementTypes = new List<MeasurementTypeEnum>();
                 int measurementColumnIndex;
@@ -1089,7 +1089,7 @@ namespace Quest.Toad.LocalStorage
                     // been copied. This way no row is missed or loaded twice.
                     lock (sourceTable)
                         {
-                        dbConnection = connection.Db(ConnectionType.NonPooled);
+                        dbConnection = connection.Db(ConnectionType.NewConnection);
                         try
                             {
                             FastRowCollection rows = sourceTable.Rows;

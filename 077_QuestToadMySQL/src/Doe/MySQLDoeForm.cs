@@ -51,7 +51,7 @@ namespace Quest.Toad.MySQL.Doe
 		/// </summary>
 		protected override ScriptEngine CreateScriptEngine()
 		{
-			return new ScriptEngine((Connection)Connection, ConnectionType.MySQL);
+			return new ScriptEngine((Connection)Connection, ConnectionType.Background);
 		}
 
 		/// <summary>

@@ -25,7 +25,7 @@ namespace Quest.Toad.MySQL.Doe
             // Any command still running on the connection is cancelled before the drop script gets
             // an engine on it.
             ((Connection)this.Connection).Cancel();
-            return new ScriptEngine(this.Connection, ConnectionType.MySQL);
+            return new ScriptEngine(this.Connection, ConnectionType.Background);
         }
 
         protected override void ScriptSuccessfull(ScriptEngine engine)

@@ -63,7 +63,7 @@ namespace Quest.Toad.MySQL.LocalStorage
 
         public override bool CanRefreshObject(string database, string identifier)
         {
-            IDbConnection dbConnection = AllocConnection(ConnectionType.Fetch);
+            IDbConnection dbConnection = AllocConnection(ConnectionType.Long);
 
             try
             {
@@ -83,7 +83,7 @@ namespace Quest.Toad.MySQL.LocalStorage
 
         public override void RefreshObject(string database, string identifier, bool inAutomation)
         {
-            IDbConnection dbConnection = AllocConnection(ConnectionType.Fetch);
+            IDbConnection dbConnection = AllocConnection(ConnectionType.Long);
             try
             {
                 string definition = null;
@@ -147,7 +147,7 @@ namespace Quest.Toad.MySQL.LocalStorage
 
         protected override void CreateTable(string databaseName, string identifier, IConnection connection, FastTable fastTable, bool dropTable)
         {
-            IDbConnection dbConnection = AllocConnection(ConnectionType.Fetch);
+            IDbConnection dbConnection = AllocConnection(ConnectionType.Long);
             try
             {
                 List<FastColumn> indexes = new List<FastColumn>();
@@ -254,7 +254,7 @@ namespace Quest.Toad.MySQL.LocalStorage
 
         protected override void CreateSnapshot(string databaseName, string identifier, IConnection connection, FastTable fastTable)
         {
-            IDbConnection dbConnection = AllocConnection(ConnectionType.Fetch);
+            IDbConnection dbConnection = AllocConnection(ConnectionType.Long);
             try
             {
                 List<FastColumn> indexes = new List<FastColumn>();
@@ -340,7 +340,7 @@ namespace Quest.Toad.MySQL.LocalStorage
 
         public override IEnumerable<ILocalObjectInfo> GetAvailableObjects()
         {
-            IDbConnection dbConnection = AllocConnection(ConnectionType.Fetch);
+            IDbConnection dbConnection = AllocConnection(ConnectionType.Long);
             try
             {
                 using (IDataReader reader = Connection.Query(dbConnection, listObjectsSql.String(Connection)))
@@ -361,7 +361,7 @@ namespace Quest.Toad.MySQL.LocalStorage
 
         public override void DropObject(string identifier)
         {
-            IDbConnection dbConnection = AllocConnection(ConnectionType.Fetch);
+            IDbConnection dbConnection = AllocConnection(ConnectionType.Long);
             try
             {
                 // Deletes the bookkeeping row and drops the table in one statement; the table name
@@ -376,7 +376,7 @@ namespace Quest.Toad.MySQL.LocalStorage
 
         protected override void SetObjectDefinition(string database, string identifier, IActiveStorageSource source)
         {
-            IDbConnection dbConnection = AllocConnection(ConnectionType.Fetch);
+            IDbConnection dbConnection = AllocConnection(ConnectionType.Long);
             try
             {
                 XElement element = null;
@@ -727,7 +727,7 @@ namespace Quest.Toad.MySQL.LocalStorage
             }
 
             sql.Append(groupby);
-            return ((Connection)Connection).Adapter(ConnectionType.Populate, sql.ToString());
+            return ((Connection)Connection).Adapter(ConnectionType.Long, sql.ToString());
         }
 
         private static string WhereValue(object value)
@@ -845,7 +845,7 @@ namespace Quest.Toad.MySQL.LocalStorage
 
         protected override void RecordObjectAccess(string identifier)
         {
-            IDbConnection dbConnection = AllocConnection(ConnectionType.Fetch);
+            IDbConnection dbConnection = AllocConnection(ConnectionType.Long);
             try
             {
                 Connection.Execute(dbConnection, updateAccessSql.String(Connection), identifier);
@@ -858,7 +858,7 @@ namespace Quest.Toad.MySQL.LocalStorage
 
         protected override void RecordCreatedObject(string identifier, string description)
         {
-            IDbConnection dbConnection = AllocConnection(ConnectionType.Fetch);
+            IDbConnection dbConnection = AllocConnection(ConnectionType.Long);
             try
             {
                 Connection.Execute(dbConnection, insertObjectSql.String(Connection), identifier, description);

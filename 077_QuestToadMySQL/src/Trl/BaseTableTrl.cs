@@ -96,7 +96,7 @@ namespace Quest.Toad.MySQL.Trl {
     protected override object GenerateData {
       get {
         TrlParser p = new TrlParser(this);
-        IFastDataAdapter ida = Connection.Adapter(ConnectionType.Any, TableTypeSql.String(Connection), new object[] { p.Schema, p.DatabaseObject });
+        IFastDataAdapter ida = Connection.Adapter(ConnectionType.Long, TableTypeSql.String(Connection), new object[] { p.Schema, p.DatabaseObject });
         FastTable ft = new FastTable();
         ida.Fill(ft); 
         return ft;

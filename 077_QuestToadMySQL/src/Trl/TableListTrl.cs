@@ -246,8 +246,8 @@ namespace Quest.Toad.MySQL.Trl
 				if (BackgroundProcessing)
 				{
 					if (Sql != CommonSql.ListTables)
-						return ConnectionType.MySQL5;
-					return ConnectionType.MySQL;
+						return ConnectionType.Long;
+					return ConnectionType.Background;
 				}
 				return base.ConnectionType;
 			}

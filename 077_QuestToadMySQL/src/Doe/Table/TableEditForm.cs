@@ -2583,7 +2583,7 @@ namespace Quest.Toad.MySQL.Doe.Table
 						StringBuilder sb1 = new StringBuilder();
 						sb1.AppendFormat(CommonSql.TruncateTable.String(trl.Connection), TrlScheme.ObjectName(trl));
 
-						((Connection)trl.Connection).ExecuteWithoutTransaction(ConnectionType.DMLOperations, sb1.ToString());
+						((Connection)trl.Connection).ExecuteWithoutTransaction(ConnectionType.Foreground, sb1.ToString());
 
 						NotificationManager.DBObjectAlert(sender, trl, ObjectActivity.AlterOne);
 					}
@@ -2660,7 +2660,7 @@ namespace Quest.Toad.MySQL.Doe.Table
 			if (!String.IsNullOrEmpty(script) &&
 				 ConfirmationForm.Show(Confirmations.DropColumns, ConfirmationButtons.YesNoDontAskAgain, SystemIcons.Warning, Global.GetString(typeof(TableEditForm), "Drop columns"), Global.GetString(typeof(TableEditForm), "Are you sure you want to drop the selected columns?"), null, script + ";") == DialogResult.Yes)
 			{
-				ScriptEngine engine = new ScriptEngine((Connection)con, ConnectionType.DMLOperations);
+				ScriptEngine engine = new ScriptEngine((Connection)con, ConnectionType.Foreground);
 
 				// The first failing statement ends the run by throwing its exception, so no change
 				// notification is sent.
