@@ -76,13 +76,22 @@ namespace Toad.Tests
 		private static IConnection connection;
 
 		/// <summary>
-		/// Settings, licence (none: freeware) and the facilities file of the test's scheme, then a
-		/// connection of that scheme whose database has schemas.
+		/// Settings, licence (none: freeware), the main window the query builder reports to, and
+		/// the facilities file of the test's scheme; then a connection of that scheme whose
+		/// database has schemas.
 		/// </summary>
 		private static IConnection Connection()
 		{
 			if (connection != null)
 				return connection;
+			string plugins = Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar);
+			string facilities = Path.Combine(plugins, "QueryBuilderTest.facilities.xml");
+			if (!File.Exists(facilities))
+			{
+				Directory.CreateDirectory(plugins);
+				File.WriteAllText(facilities, "<Facilities><Facility Type=\"Scheme\" Name=\"qbtest\" Class=\"" + typeof(TestScheme).FullName +
+					"\" Assembly=\"" + typeof(TestScheme).Assembly.Location + "\" /></Facilities>");
+			}
 			string dir = Path.Combine(Path.GetTempPath(), "ToadTests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			Global.ApplicationDataDirectory = dir;
@@ -90,11 +99,8 @@ namespace Toad.Tests
 			settings.SetupDefaults();
 			Global.Settings = settings;
 			MapValidation.Initialize();
-			string plugins = Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar);
-			Directory.CreateDirectory(plugins);
-			File.WriteAllText(Path.Combine(plugins, "QueryBuilderTest.facilities.xml"),
-				"<Facilities><Facility Type=\"Scheme\" Name=\"qbtest\" Class=\"" + typeof(TestScheme).FullName +
-				"\" Assembly=\"" + typeof(TestScheme).Assembly.Location + "\" /></Facilities>");
+			if (Global.MainForm == null)
+				new Quest.Toad.Gui.MainForm();
 			ITrlScheme scheme = TrlScheme.SchemeHandler("qbtest");
 			connection = Fake.Of<IConnection>(new Dictionary<string, object> {
 				{ "Type", "QBTEST" }, { "Name", "qb" }, { "Description", "qb" }, { "Scheme", scheme },
@@ -138,6 +144,7 @@ namespace Toad.Tests
 
 		private static QueryBuilderControl NewModel()
 		{
+			Connection();
 			QueryBuilderControl model = new QueryBuilderControl(false);
 			model.Connection = Connection();
 			model.AnsiJoins = true;
