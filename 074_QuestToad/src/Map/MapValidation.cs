@@ -6,6 +6,7 @@ using System.IO;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Xml;
 using Quest.Toad.Db;
 using Quest.Toad.Util;
 
@@ -296,7 +297,9 @@ namespace Quest.Toad.Map
 		#region Product
 
 		/// <summary>
-		/// The database platforms whose providers are installed (by the facility files).
+		/// The database platforms whose providers are installed: the Provider entries of the
+		/// plug-ins' facility files, read directly, since the program asks before its licence is
+		/// set up (when the facilities may not load yet).
 		/// </summary>
 		public static InstalledPlatforms InstalledPlatforms
 		{
@@ -305,7 +308,7 @@ namespace Quest.Toad.Map
 				if (installedPlatforms == null)
 				{
 					InstalledPlatforms p = new InstalledPlatforms();
-					foreach (string name in Provider.ProviderNames)
+					foreach (string name in ProviderNamesOfFacilityFiles())
 					{
 						p.MySQLInstalled |= name == Provider.MYSQL;
 						p.SQLServerInstalled |= name == Provider.SQLSERVER;
@@ -317,6 +320,23 @@ namespace Quest.Toad.Map
 				}
 				return installedPlatforms.Value;
 			}
+		}
+
+		private static List<string> ProviderNamesOfFacilityFiles()
+		{
+			List<string> names = new List<string>();
+			string directory = Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar);
+			if (Directory.Exists(directory))
+			{
+				foreach (string file in Directory.GetFiles(directory, "*.facilities.xml", SearchOption.AllDirectories))
+				{
+					XmlDocument doc = new XmlDocument();
+					doc.Load(file);
+					foreach (XmlElement facility in doc.SelectNodes("//Facility[@Type='Provider']"))
+						names.Add(facility.GetAttribute("Name"));
+				}
+			}
+			return names;
 		}
 
 		/// <summary>Names of the installed platforms.</summary>

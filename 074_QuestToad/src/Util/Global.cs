@@ -684,16 +684,23 @@ namespace Quest.Toad.Util
                     if(!Directory.Exists(sharedquest))
                     {
                         var d = Directory.CreateDirectory(sharedquest);
+                        // Access control lists are Windows': elsewhere the folder keeps the
+                        // file system's own permissions.
+                        if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                        {
                         DirectorySecurity ds = d.GetAccessControl();
                         AccessRule rule = new FileSystemAccessRule(su, FileSystemRights.Modify, AccessControlType.Allow);
                         bool modified;
                         ds.ModifyAccessRule(AccessControlModification.Add, rule, out modified);
                         d.SetAccessControl(ds);
+                        }
                     }
                     
                     if (!Directory.Exists(result))
                     {
                         var inf = Directory.CreateDirectory(result);
+                        if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                        {
                         DirectorySecurity fileSecurity = inf.GetAccessControl();
                         // The InheritOnly rule covers the files and subfolders created later, not
                         // the folder itself.
@@ -701,6 +708,7 @@ namespace Quest.Toad.Util
                         bool modified;
                         fileSecurity.ModifyAccessRule(AccessControlModification.Add, rule, out modified);
                         inf.SetAccessControl(fileSecurity);
+                        }
                     }
                     commonApplicationDataDirectory = result;
                 }
