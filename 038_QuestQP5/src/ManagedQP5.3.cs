@@ -191,6 +191,9 @@ namespace Quest.QP5
 		NESTED_ATTRIBUTES		= 1 << 13,
 		PI_FLATTEN_QUERY		= 1 << 14,
 		CreateNavigateableDocument = 1 << 15,
+		STATEMENT				= 1 << 16,
+		TrlSource				= 1 << 17,
+		GenerateQualifiedNames	= 1 << 18,
 		NONE					= 0,
 		Default					= 0,
 		/// <summary>

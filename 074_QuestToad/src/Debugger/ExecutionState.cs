@@ -18,6 +18,10 @@ namespace Quest.Toad.Debugger
     StepOutOfBack,
     Error,
     StepOut = StepOutOf,
-    StepOutBack = StepOutOfBack
+    StepOutBack = StepOutOfBack,
+    // The names providers use: run on to the next breakpoint, stopped at a line, finished.
+    Run = Breakpoint,
+    Break = Breakpoint,
+    Idle = Done
   }
 }

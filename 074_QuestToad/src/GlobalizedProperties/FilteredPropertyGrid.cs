@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Security.Permissions;
 using Quest.Toad.Filter;
+using Quest.Toad.Notification;
 using Quest.Toad.Settings;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
@@ -95,7 +96,7 @@ namespace Quest.Toad.GlobalizedProperties
 							// A property counts as filtered only when the property named by
 							// ContextTrl exists on the component and is typed as ITrl or
 							// implements it.
-							PropertyInfo pi = component.GetType().GetProperty(tea.ContextTrl);
+							PropertyInfo pi = component.GetType().GetProperty(tea.Context);
 							if ((pi != null) && (pi.PropertyType == typeof(ITrl) || pi.PropertyType.GetInterface("ITrl") != null))
 								isFiltered = true;
 

@@ -24,6 +24,12 @@ namespace Quest.Toad.GlobalizedProperties
 			this.basePropertyDescriptor = basePropertyDescriptor;
 		}
 
+		/// <summary>Replaces the property's attributes (a filter descriptor adds its own).</summary>
+		protected void SetAttributes(Attribute[] attributes)
+		{
+			AttributeArray = attributes;
+		}
+
 		public GlobalizedObject GlobalizedObject
 		{
 			get { return globalizedObject; }
@@ -64,6 +70,17 @@ namespace Quest.Toad.GlobalizedProperties
 				return name != null
 					? Global.GetString(FindAttributeType(ComponentType, Name, typeof(GlobalizedNameAttribute)), name.Value)
 					: base.DisplayName;
+			}
+		}
+
+		public override string Description
+		{
+			get
+			{
+				GlobalizedDescriptionAttribute description = (GlobalizedDescriptionAttribute)Attributes[typeof(GlobalizedDescriptionAttribute)];
+				return description != null
+					? Global.GetString(FindAttributeType(ComponentType, Name, typeof(GlobalizedDescriptionAttribute)), description.Value)
+					: base.Description;
 			}
 		}
 

@@ -29,6 +29,12 @@ namespace Quest.Toad.GlobalizedProperties
 			}
 		}
 
+		/// <summary>Shows the selected objects' properties again (their values or filters changed).</summary>
+		public void UpdateObjects()
+		{
+			Refresh();
+		}
+
 		private static GridItem Find(GridItem parent, string name)
 		{
 			foreach (GridItem item in parent.GridItems)

@@ -10,6 +10,12 @@ namespace Quest.Toad.GlobalizedProperties
 	{
 		private readonly bool refresh;
 
+		/// <summary>A change refreshes the other properties.</summary>
+		public PropertyChangeAttribute()
+			: this(true)
+		{
+		}
+
 		public PropertyChangeAttribute(bool refresh)
 		{
 			this.refresh = refresh;
