@@ -22,10 +22,18 @@ namespace Quest.Toad.Shortcuts
 				container.Add(this);
 		}
 
+		/// <summary>Names the item's shortcut; a null name (the designer's default) names none.</summary>
 		public void SetShortcutName(BarItem item, string name)
 		{
 			lock (names)
+			{
+				if (name == null)
+				{
+					names.Remove(item);
+					return;
+				}
 				names[item] = name;
+			}
 			if (Shortcut.Find(name) == null)
 				new Shortcut(name, item.Caption, item.ItemShortcut);
 			RefreshShortcut(item);

@@ -36,7 +36,18 @@ namespace Quest.Toad.Util.Facilities
         public override bool Equals(object obj)
         {
             FacilityAddress other = obj as FacilityAddress;
-            return other != null && CompareTo(other) == 0;
+            return !ReferenceEquals(other, null) && CompareTo(other) == 0;
+        }
+
+        /// <summary>Addresses are equal when type and name are (ignoring case).</summary>
+        public static bool operator ==(FacilityAddress a, FacilityAddress b)
+        {
+            return ReferenceEquals(a, null) ? ReferenceEquals(b, null) : a.Equals(b);
+        }
+
+        public static bool operator !=(FacilityAddress a, FacilityAddress b)
+        {
+            return !(a == b);
         }
 
         public override int GetHashCode()
