@@ -11,6 +11,13 @@ namespace Quest.DataCompare.Tests
     public abstract class MariaDbDatabases : IDisposable
     {
         public readonly string Source, Target;
+        // The program's start sets the settings the connections read their timeout from.
+        static MariaDbDatabases()
+        {
+            Quest.Toad.Util.Global.Settings = new Quest.Toad.Settings.ToadSettings();
+            Quest.Toad.Util.Global.Settings.SetupDefaults();
+        }
+
         const string Table = "CREATE TABLE {0}.t (id INT PRIMARY KEY, name VARCHAR(40), amount DECIMAL(10,2), created DATETIME, notes TEXT)";
 
         protected MariaDbDatabases(string source, string target)
