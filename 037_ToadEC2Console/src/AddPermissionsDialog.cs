@@ -15,7 +15,7 @@ namespace Toad.EC2.Console
    /// </summary>
    public class AddPermissionsDialog : Quest.Toad.Gui.BaseForm
    {
-      private MachineInstance _instance;
+      private AmazonAccount _acct;
       private string _regionEndPoint;
       private DevExpress.XtraEditors.ComboBoxEdit cboGroup;
       private DevExpress.XtraEditors.ComboBoxEdit cboService;
@@ -30,12 +30,23 @@ namespace Toad.EC2.Console
          InitializeComponent();
       }
 
-      public AddPermissionsDialog(MachineInstance instance, string regionEndPoint, string securityGroupName) : this()
+      public AddPermissionsDialog(MachineInstance instance, string regionEndPoint, string securityGroupName)
+         : this(instance.AmazonAccount, regionEndPoint, securityGroupName, instance.GroupNames.ToArray())
       {
-         _instance = instance;
+      }
+
+      /// <summary>Any security group of the region; the given one is chosen first.</summary>
+      public AddPermissionsDialog(AmazonAccount acct, string regionEndPoint, string securityGroupName)
+         : this(acct, regionEndPoint, securityGroupName, SecurityGroup.GetSecurityGroups(acct, regionEndPoint).Select(g => g.GroupName).ToArray())
+      {
+      }
+
+      private AddPermissionsDialog(AmazonAccount acct, string regionEndPoint, string securityGroupName, string[] groupNames) : this()
+      {
+         _acct = acct;
          _regionEndPoint = regionEndPoint;
-         cboGroup.Properties.Items.AddRange(instance.GroupNames.ToArray());
-         cboGroup.EditValue = string.IsNullOrEmpty(securityGroupName) ? instance.GroupNames.FirstOrDefault() : securityGroupName;
+         cboGroup.Properties.Items.AddRange(groupNames);
+         cboGroup.EditValue = string.IsNullOrEmpty(securityGroupName) ? groupNames.FirstOrDefault() : securityGroupName;
          cboService.Properties.Items.AddRange(ProtocolDetails.AllProtocolDetails.ToArray());
          cboService.SelectedIndex = 0;
          txtAddress.Text = IPAddressHelper.GetInternetFacingIPAddress() + "/32";
@@ -64,7 +75,7 @@ namespace Toad.EC2.Console
          }
          try
          {
-            SecurityGroup.AddIPAddressPermission(_instance.AmazonAccount, _regionEndPoint, group, service.Protocol.ToLower(), fromPort, toPort, txtAddress.Text);
+            SecurityGroup.AddIPAddressPermission(_acct, _regionEndPoint, group, service.Protocol.ToLower(), fromPort, toPort, txtAddress.Text);
             this.DialogResult = DialogResult.OK;
          }
          catch (TelroRiaException ex)

@@ -4,7 +4,6 @@ using System.Windows;
 using DevExpress.XtraEditors;
 using TelroRia.ModelExtensions;
 using Quest.Toad.Gui;
-using Quest.Toad.Gui.CommonGui.Extensions;
 using Quest.Toad.TreeList;
 
 namespace Toad.EC2.Console

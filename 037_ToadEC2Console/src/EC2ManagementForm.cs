@@ -15,7 +15,6 @@ using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Help;
 using Quest.Toad.Processing;
-using Quest.Toad.UI;
 using Quest.Toad.Util;
 namespace Toad.EC2.Console
 {

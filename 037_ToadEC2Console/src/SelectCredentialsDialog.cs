@@ -62,7 +62,7 @@ namespace Toad.EC2.Console {
                 lstRegions.Properties.Items.Clear();
                 lstRegions.Properties.BeginUpdate();
                 try {
-                    lstRegions.Properties.Items.AddRange(Region.GetRegions(acct).ToArray());
+                    lstRegions.Properties.Items.AddRange(TelroRia.ModelExtensions.Region.GetRegions(acct).ToArray());
                 }
                 finally {
                     lstRegions.Properties.EndUpdate();

@@ -27,7 +27,7 @@ namespace Toad.EC2.Console {
 		public SelectRegionDialog(AmazonAccount account)
 			: this() {
 			using (new Busy()) {
-				_regions = Region.GetSimpleDBRegions().ToList();		
+				_regions = TelroRia.ModelExtensions.Region.GetSimpleDBRegions().ToList();		
 				if (_regions != null) {
 					ttlRegions.Nodes.Clear();
 

@@ -224,7 +224,7 @@ namespace Toad.EC2.Console
         {
             get
             {
-                return lstSize.EditValue as string;
+                return Convert.ToString(lstSize.EditValue);
             }
         }
 
@@ -434,9 +434,9 @@ namespace Toad.EC2.Console
                 using (Busy busylamp = new Busy())
                 {
                     //create and apply the tag to the image
-                    Tag tagToApply = Tag.NewTag(_acct, "favorite", string.Empty);
+                    Tag tagToApply = TelroRia.ModelExtensions.Tag.NewTag(_acct, "favorite", string.Empty);
 
-                    Tag.AddTags(_acct, _region.EndPoint, new List<string>() { ImageID }, new List<Tag>() { tagToApply });
+                    TelroRia.ModelExtensions.Tag.AddTags(_acct, _region.EndPoint, new List<string>() { ImageID }, new List<Tag>() { tagToApply });
                     //get the updated image
                     MachineImage changedImage = MachineImage.GetImage(_acct, _region.EndPoint, ImageID);
                     EC2ImageCache.Cache.UpdateImage(changedImage);

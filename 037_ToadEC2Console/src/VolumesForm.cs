@@ -114,6 +114,37 @@ namespace Toad.EC2.Console
 			};
 		}
 
+		/// <summary>
+		/// A new volume in the instance's availability zone, tagged with its purpose, not attached.
+		/// </summary>
+		private void SetFormForCreate()
+		{
+			Text = "Create Volume";
+			txtSize.Properties.ReadOnly = false;
+			lstdevices.Enabled = false;
+			btnOK.Click += (sender, args) =>
+			{
+				int sizeAsInt;
+				if (!Int32.TryParse(txtSize.Text, out sizeAsInt) || sizeAsInt < 1 || sizeAsInt > 1000)
+				{
+					ShowInvalidSizeError();
+					return;
+				}
+				try
+				{
+					if (CreateVolume() != null)
+						DialogResult = DialogResult.OK;
+				}
+				catch (TelroRiaException qex)
+				{
+					ConfirmationForm.Show(qex.Message,
+						new ConfCaption(Global.GetString(typeof(VolumesForm), "EC2 Error")),
+						new ConfButtons(ConfirmationButtons.OK),
+						new ConfIcon(MessageBoxIcon.Error));
+				}
+			};
+		}
+
 		private void ShowInvalidSizeError()
 		{
 			ConfirmationForm.Show(Global.GetString(typeof(VolumesForm), "Size must be a value between 1 and 1000."),

@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid.Views.Grid;
+using Quest.Toad.ActionManagement;
+using Quest.Toad.Gui;
+using Quest.Toad.Map;
+using Quest.Toad.Settings;
+using Quest.Toad.Util;
+using TelroRia.ModelExtensions;
+using TelroRia.ModelExtensions.Tests;
+using Xunit;
+
+namespace Toad.EC2.Console.Tests
+{
+	/// <summary>
+	/// The EC2 console as the program opens it: the plug-in's manifest read from its folder, its
+	/// action run, the credentials dialog answered with an account the test stores, against
+	/// moto_server.
+	/// </summary>
+	[Collection("moto")]
+	public class EC2ConsoleActionTests
+	{
+		private readonly MotoServer moto;
+
+		public EC2ConsoleActionTests(MotoServer moto)
+		{
+			this.moto = moto;
+		}
+
+		/// <summary>
+		/// Settings, licence (none stored), the main window, and the plug-in laid out as the build
+		/// lays it out (Plugins/Toad.EC2.Console/ with its manifest); returns the console's action.
+		/// </summary>
+		private static ActionEntry LoadAction()
+		{
+			string bin = AppDomain.CurrentDomain.BaseDirectory;
+			string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "Toad.EC2.Console");
+			Directory.CreateDirectory(plugin);
+			File.Copy(Path.Combine(bin, "Toad.EC2.Console.actions.xml"), Path.Combine(plugin, "Toad.EC2.Console.actions.xml"), true);
+			File.Copy(Path.Combine(bin, "Toad.EC2.Console.dll"), Path.Combine(plugin, "Toad.EC2.Console.dll"), true);
+			string dir = Path.Combine(Path.GetTempPath(), "EC2Tests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			Global.ApplicationDataDirectory = dir;
+			ToadSettings settings = new ToadSettings();
+			settings.SetupDefaults();
+			Global.Settings = settings;
+			MapValidation.Initialize();
+			if (Global.MainForm == null)
+				new MainForm();
+			ActionManager.Init();
+			return ActionManager.GetActionByName("EC2.EC2Console");
+		}
+
+		private static T Find<T>(Control parent, string name) where T : Control
+		{
+			return (T)parent.Controls.Find(name, true).Single();
+		}
+
+		/// <summary>
+		/// Answers the credentials dialog once it shows: the account, then the region from the
+		/// list that choosing the account fills, then OK.
+		/// </summary>
+		private static void AnswerCredentials(string accountName, string regionName)
+		{
+			Timer timer = new Timer() { Interval = 100 };
+			timer.Tick += delegate
+			{
+				Form dialog = Application.OpenForms.OfType<SelectCredentialsDialog>().FirstOrDefault();
+				if (dialog == null || !dialog.Visible)
+					return;
+				timer.Stop();
+				ListBoxControl accounts = Find<ListBoxControl>(dialog, "lstAccounts");
+				accounts.SelectedItem = accounts.Items.Cast<AmazonAccount>().Single(a => a.AccountName == accountName);
+				ComboBoxEdit regions = Find<ComboBoxEdit>(dialog, "lstRegions");
+				regions.SelectedItem = regions.Properties.Items.Cast<TelroRia.ModelExtensions.Region>().Single(r => r.RegionName == regionName);
+				Find<SimpleButton>(dialog, "btnOK").PerformClick();
+			};
+			timer.Start();
+		}
+
+		[Fact]
+		public void ActionOpensTheConsoleListingTheAccountsInstances()
+		{
+			string name = "ec2test-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			AmazonAccount account = AmazonAccount.AddNewAccount(name, "AKIDCONSOLE", "secret");
+			try
+			{
+				string ep = TelroRia.ModelExtensions.Region.GetRegions(account).Single(r => r.RegionName == "us-east-1").EndPoint;
+				string image = MachineImage.GetAllImages(account, ep).First().ImageId;
+				List<string> launched = MachineInstance.RunInstance(account, ep, image, null, new List<string>(), "m1.small", 2, 2)
+					.Select(i => i.InstanceId).ToList();
+
+				ActionEntry action = LoadAction();
+				Assert.NotNull(action);
+				Assert.False(action.NotLicensed);
+				AnswerCredentials(name, "us-east-1");
+				// As a menu item runs it: with the window that holds the item.
+				EC2ManagementForm form = (EC2ManagementForm)action.Invoker.Invoke((object)Global.MainForm);
+
+				Assert.Contains(form, Global.MainForm.Documents.Cast<object>());
+				Assert.Equal(name + " (us-east-1)", Find<LabelControl>(form, "lblAccountName").Text);
+				GridView rows = (GridView)Find<DevExpress.XtraGrid.GridControl>(form, "gcInstances").MainView;
+				List<string> shown = Enumerable.Range(0, rows.RowCount).Select(i => (string)rows.GetRowCellValue(i, "InstanceID")).ToList();
+				Assert.Subset(new HashSet<string>(shown), new HashSet<string>(launched));
+				List<string> cards = Find<InstanceCardLayoutPanel>(form, "InstancesPanel").Controls.OfType<InstanceCard>().Select(c => c.Instance.InstanceId).ToList();
+				Assert.Subset(new HashSet<string>(cards), new HashSet<string>(launched));
+				form.Close();
+			}
+			finally
+			{
+				AmazonAccount.RemoveAccount(account);
+			}
+		}
+	}
+}
