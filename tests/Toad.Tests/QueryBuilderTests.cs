@@ -16,6 +16,10 @@ using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Xunit;
 
+// The core's tests change the program's process-wide state (data folder, settings, main window,
+// facilities), so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Toad.Tests
 {
 	/// <summary>
@@ -89,8 +93,8 @@ namespace Toad.Tests
 			if (!File.Exists(facilities))
 			{
 				Directory.CreateDirectory(plugins);
-				File.WriteAllText(facilities, "<Facilities><Facility Type=\"Scheme\" Name=\"qbtest\" Class=\"" + typeof(TestScheme).FullName +
-					"\" Assembly=\"" + typeof(TestScheme).Assembly.Location + "\" /></Facilities>");
+				File.WriteAllText(facilities, "<Facilities><Group Type=\"Database\" Name=\"QBTEST\"><Facility Type=\"Scheme\" Name=\"qbtest\" Class=\"" +
+					typeof(TestScheme).FullName + "\" Assembly=\"" + typeof(TestScheme).Assembly.Location + "\" /></Group></Facilities>");
 			}
 			string dir = Path.Combine(Path.GetTempPath(), "ToadTests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
