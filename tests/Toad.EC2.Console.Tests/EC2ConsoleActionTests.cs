@@ -35,8 +35,13 @@ namespace Toad.EC2.Console.Tests
 		/// Settings, licence (none stored), the main window, and the plug-in laid out as the build
 		/// lays it out (Plugins/Toad.EC2.Console/ with its manifest); returns the console's action.
 		/// </summary>
+		private static bool laidOut;
+
 		private static ActionEntry LoadAction()
 		{
+			if (laidOut)
+				return ActionManager.GetActionByName("EC2.EC2Console");
+			laidOut = true;
 			string bin = AppDomain.CurrentDomain.BaseDirectory;
 			string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "Toad.EC2.Console");
 			Directory.CreateDirectory(plugin);
@@ -60,26 +65,50 @@ namespace Toad.EC2.Console.Tests
 			return (T)parent.Controls.Find(name, true).Single();
 		}
 
-		/// <summary>
-		/// Answers the credentials dialog once it shows: the account, then the region from the
-		/// list that choosing the account fills, then OK.
-		/// </summary>
-		private static void AnswerCredentials(string accountName, string regionName)
+		private static IEnumerable<Control> Descendants(Control parent)
+		{
+			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+		}
+
+		/// <summary>Runs the answer once a window of type T shows (a modal dialog included).</summary>
+		private static void WhenShown<T>(Action<T> answer) where T : Form
 		{
 			Timer timer = new Timer() { Interval = 100 };
 			timer.Tick += delegate
 			{
-				Form dialog = Application.OpenForms.OfType<SelectCredentialsDialog>().FirstOrDefault();
-				if (dialog == null || !dialog.Visible)
+				T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+				if (dialog == null)
 					return;
 				timer.Stop();
+				answer(dialog);
+			};
+			timer.Start();
+		}
+
+		/// <summary>
+		/// Runs the console's action as a menu item runs it (with the window that holds the item),
+		/// answering the credentials dialog it opens: the account, then the region from the list
+		/// that choosing the account fills, then OK.
+		/// </summary>
+		private static EC2ManagementForm OpenConsole(string accountName, string regionName)
+		{
+			ActionEntry action = LoadAction();
+			Assert.NotNull(action);
+			Assert.False(action.NotLicensed);
+			WhenShown<SelectCredentialsDialog>(dialog =>
+			{
 				ListBoxControl accounts = Find<ListBoxControl>(dialog, "lstAccounts");
 				accounts.SelectedItem = accounts.Items.Cast<AmazonAccount>().Single(a => a.AccountName == accountName);
 				ComboBoxEdit regions = Find<ComboBoxEdit>(dialog, "lstRegions");
 				regions.SelectedItem = regions.Properties.Items.Cast<TelroRia.ModelExtensions.Region>().Single(r => r.RegionName == regionName);
 				Find<SimpleButton>(dialog, "btnOK").PerformClick();
-			};
-			timer.Start();
+			});
+			return (EC2ManagementForm)action.Invoker.Invoke((object)Global.MainForm);
+		}
+
+		private static string EndPoint(AmazonAccount account)
+		{
+			return TelroRia.ModelExtensions.Region.GetRegions(account).Single(r => r.RegionName == "us-east-1").EndPoint;
 		}
 
 		[Fact]
@@ -89,17 +118,12 @@ namespace Toad.EC2.Console.Tests
 			AmazonAccount account = AmazonAccount.AddNewAccount(name, "AKIDCONSOLE", "secret");
 			try
 			{
-				string ep = TelroRia.ModelExtensions.Region.GetRegions(account).Single(r => r.RegionName == "us-east-1").EndPoint;
+				string ep = EndPoint(account);
 				string image = MachineImage.GetAllImages(account, ep).First().ImageId;
 				List<string> launched = MachineInstance.RunInstance(account, ep, image, null, new List<string>(), "m1.small", 2, 2)
 					.Select(i => i.InstanceId).ToList();
 
-				ActionEntry action = LoadAction();
-				Assert.NotNull(action);
-				Assert.False(action.NotLicensed);
-				AnswerCredentials(name, "us-east-1");
-				// As a menu item runs it: with the window that holds the item.
-				EC2ManagementForm form = (EC2ManagementForm)action.Invoker.Invoke((object)Global.MainForm);
+				EC2ManagementForm form = OpenConsole(name, "us-east-1");
 
 				Assert.Contains(form, Global.MainForm.Documents.Cast<object>());
 				Assert.Equal(name + " (us-east-1)", Find<LabelControl>(form, "lblAccountName").Text);
@@ -108,6 +132,52 @@ namespace Toad.EC2.Console.Tests
 				Assert.Subset(new HashSet<string>(shown), new HashSet<string>(launched));
 				List<string> cards = Find<InstanceCardLayoutPanel>(form, "InstancesPanel").Controls.OfType<InstanceCard>().Select(c => c.Instance.InstanceId).ToList();
 				Assert.Subset(new HashSet<string>(cards), new HashSet<string>(launched));
+				form.Close();
+			}
+			finally
+			{
+				AmazonAccount.RemoveAccount(account);
+			}
+		}
+
+		/// <summary>
+		/// The console's "launch new instance" link: the image, key pair, group and instance type
+		/// chosen in its dialog, confirmed, start one instance of that type.
+		/// </summary>
+		[Fact]
+		public void LaunchDialogStartsTheChosenImageWithTheChosenType()
+		{
+			string name = "ec2test-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			AmazonAccount account = AmazonAccount.AddNewAccount(name, "AKIDLAUNCH", "secret");
+			try
+			{
+				string ep = EndPoint(account);
+				string image = MachineImage.GetAllImages(account, ep).First().ImageId;
+				KeyPair.CreateKeyPair(account, name, ep);
+				SecurityGroup.AddNewSecurityGroup(account, ep, name, "launch test");
+				EC2ManagementForm form = OpenConsole(name, "us-east-1");
+				string launchedId = null;
+
+				WhenShown<StartEC2InstanceForm>(dialog =>
+				{
+					dialog.ImageID = image;
+					Find<ComboBoxEdit>(dialog, "lstKeyPair").SelectedItem = name;
+					Find<ListBoxControl>(dialog, "lstGroups").Items.Add(name);
+					ComboBoxEdit size = Find<ComboBoxEdit>(dialog, "lstSize");
+					size.SelectedItem = size.Properties.Items.Cast<InstanceType>().Single(t => t.Name == "m1.large");
+					WhenShown<Quest.Toad.Gui.Confirmations.ConfirmationForm>(confirm =>
+						Descendants(confirm).OfType<Button>().First(b => b.DialogResult == DialogResult.Yes).PerformClick());
+					Find<SimpleButton>(dialog, "btnOK").PerformClick();
+					launchedId = dialog.InstanceID;
+				});
+				Find<HyperLinkEdit>(form, "linkNewInstance").ShowBrowser();
+
+				Assert.NotNull(launchedId);
+				MachineInstance launched = MachineInstance.GetSingleInstance(account, ep, launchedId);
+				Assert.Equal(image, launched.ImageId);
+				Assert.Equal("m1.large", launched.InstanceType);
+				Assert.Equal(name, launched.KeyName);
+				Assert.Contains(name, launched.GroupNames);
 				form.Close();
 			}
 			finally
