@@ -2,8 +2,8 @@ using DevExpress.XtraBars;
 
 namespace Quest.Toad.ActionManagement {
 	/// <summary>
-	/// The button rendered for an action that names no item factory: a click invokes the action
-	/// of its entry.
+	/// The button rendered for an action that names no item factory: it shows the action's
+	/// caption, and a click invokes the action of its entry.
 	/// </summary>
 	public class ActionControlItem : BarButtonItem, IActionControl {
 		private readonly UIActionEntry entry;
@@ -11,6 +11,7 @@ namespace Quest.Toad.ActionManagement {
 		public ActionControlItem(UIActionEntry entry, BarManager manager) {
 			this.entry = entry;
 			Manager = manager;
+			Caption = entry.InvocationPoint.Action.Caption;
 			ItemClick += UIActionEntry.Invoke;
 		}
 

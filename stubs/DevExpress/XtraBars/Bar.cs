@@ -139,7 +139,7 @@ namespace DevExpress.XtraBars
         void UpdateStripVisible()
         {
             if (Strip == null) return;
-            Strip.Visible = visible && !OptionsBar.Hidden && Strip.Items.Cast<ToolStripItem>().Any(i => i.Available);
+            Strip.Visible = visible && Strip.Items.Cast<ToolStripItem>().Any(i => i.Available);
             Strip.Parent?.PerformLayout();
         }
 

@@ -11,6 +11,7 @@ namespace DevExpress.XtraBars
         public bool DisableCustomization { get; set; }
         public bool DisableClose { get; set; }
         public bool AllowDelete { get; set; }
+        /// <summary>Keeps the bar out of the lists of bars the user can show or hide; the bar itself is shown.</summary>
         public bool Hidden { get; set; }
         public bool RotateWhenVertical { get; set; } = true;
     }
