@@ -156,7 +156,8 @@ namespace DevExpress.XtraEditors
             var a = Properties.Appearance;
             var target = InnerControl ?? this;
             if (a.Options.UseFont) Font = a.Font;
-            if (a.Options.UseBackColor) target.BackColor = a.BackColor;
+            // A text box takes no transparent back colour: it keeps its own.
+            if (a.Options.UseBackColor && !(a.BackColor.A < 255 && target is TextBoxBase)) target.BackColor = a.BackColor;
             if (a.Options.UseForeColor) target.ForeColor = a.ForeColor;
             if (!Properties.Enabled) { disabledByProperties |= base.Enabled; base.Enabled = false; }
             else if (disabledByProperties) { disabledByProperties = false; base.Enabled = true; }
