@@ -61,7 +61,11 @@ namespace Quest.Toad.Settings
 			foreach (FieldInfo fi in SerializableFields(obj.GetType()).Values)
 			{
 				object value = fi.GetValue(obj);
-				if (value == null || value.GetType().IsSerializable)
+				// A date is written as its binary value: Mono's SOAP formatter cannot read back
+				// the dates it writes.
+				if (value is DateTime)
+					sinfo.AddValue(fi.Name, ((DateTime)value).ToBinary());
+				else if (value == null || value.GetType().IsSerializable)
 					sinfo.AddValue(fi.Name, value, fi.FieldType);
 			}
 		}
@@ -79,7 +83,10 @@ namespace Quest.Toad.Settings
 					continue;
 				try
 				{
-					fi.SetValue(obj, sinfo.GetValue(entry.Name, fi.FieldType));
+					if (fi.FieldType == typeof(DateTime))
+						fi.SetValue(obj, DateTime.FromBinary(sinfo.GetInt64(entry.Name)));
+					else
+						fi.SetValue(obj, sinfo.GetValue(entry.Name, fi.FieldType));
 				}
 				catch (InvalidCastException)
 				{
