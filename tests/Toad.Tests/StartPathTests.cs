@@ -81,7 +81,7 @@ namespace Toad.Tests
 			Directory.CreateDirectory(plugins);
 			File.WriteAllText(Path.Combine(plugins, "Test.actions.xml"),
 				"<Modules><Module Name=\"Test\"><Plugin Assembly=\"../ToadCore.dll\" />" +
-				"<Action ID=\"Hello\" Delegate=\"Quest.Toad.Editor.EditorForm.NewEditorForm\" Caption=\"Hello\">" +
+				"<Action ID=\"Hello\" Delegate=\"Quest.Toad.Gui.Dialogs.MigrationSelectionForm.ShowDialog\" Caption=\"Hello\">" +
 				"<InvocationModule Name=\"Core\"><InvocationPoint Name=\"Standard\" MenuLocation=\"Main/File/Test:10\" /></InvocationModule>" +
 				"</Action></Module><Toolbar Name=\"TestBar\" Caption=\"Test bar\" ModuleName=\"Core\" /></Modules>");
 			try
@@ -90,8 +90,8 @@ namespace Toad.Tests
 				Assert.True(ActionManager.Modules.ContainsKey("Test"));
 				ActionEntry entry = ActionManager.GetActionByName("Test.Hello");
 				Assert.NotNull(entry);
-				Assert.Equal("Quest.Toad.Editor.EditorForm", entry.InvocationClassName);
-				Assert.Same(entry, ActionManager.GetActionByType("Quest.Toad.Editor.EditorForm"));
+				Assert.Equal("Quest.Toad.Gui.Dialogs.MigrationSelectionForm", entry.InvocationClassName);
+				Assert.Same(entry, ActionManager.GetActionByType("Quest.Toad.Gui.Dialogs.MigrationSelectionForm"));
 				Assert.Contains(ActionManager.GetInvocationPoints("Core"), p => p.Action == entry);
 				Assert.Contains(ActionManager.Toolbars, t => t.Name == "TestBar");
 				Assert.Null(ActionManager.GetActionByName("Test.Missing"));
