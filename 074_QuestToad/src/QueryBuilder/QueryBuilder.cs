@@ -53,7 +53,7 @@ namespace Quest.Toad.QueryBuilder
 			split.Panel2.Controls.Add(modelPanel);
 			Controls.Add(split);
 
-			initialModel = new QueryBuilderControl();
+			initialModel = new QueryBuilderControl(true);
 			initialModel.ParentDocumentForm = this;
 			initialModel.SubQueryAdded += delegate(object sender, SubQueryAddedEventArgs e) { AddModelNode(sender, e.Model, e.ImageIndex); };
 			initialModel.UnionAdded += delegate(object sender, UnionAddedEventArgs e) { AddModelNode(sender, e.Model, e.ImageIndex); };
