@@ -36,7 +36,7 @@ namespace Quest.Toad.Settings
 			pagePanel.Dock = DockStyle.Fill;
 			Panel buttons = new Panel();
 			buttons.Dock = DockStyle.Bottom;
-			buttons.Height = 40;
+			buttons.Size = new Size(ClientSize.Width, 40);
 			Button ok = new Button();
 			ok.Text = Global.GetString(typeof(SettingForm), "OK");
 			ok.SetBounds(592, 8, 75, 25);

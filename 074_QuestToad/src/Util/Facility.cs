@@ -11,7 +11,7 @@ namespace Quest.Toad.Util
 	/// file names, relative to the file), an optional parameter and description. The class is
 	/// loaded, and one shared instance made, on first use.
 	/// </summary>
-	public sealed class Facility
+	public sealed class Facility : IComparable
 	{
 		private readonly FacilityAddress address;
 		private readonly FacilityGroup parent;
@@ -103,6 +103,12 @@ namespace Quest.Toad.Util
 					instance = CreateInstance();
 				return instance;
 			}
+		}
+
+		/// <summary>Facilities sort by their address (type, then name).</summary>
+		public int CompareTo(object obj)
+		{
+			return address.CompareTo(((Facility)obj).address);
 		}
 
 		public override string ToString()
