@@ -1072,7 +1072,7 @@ namespace Quest.Toad.MySQL
           using (MySqlDataReader reader = cmd.ExecuteReader())
           {
             reader.Read();
-            id = reader.GetString(0);
+            id = Convert.ToString(reader.GetValue(0), CultureInfo.InvariantCulture);
           }
         }
       }
@@ -1084,7 +1084,7 @@ namespace Quest.Toad.MySQL
           using (MySql.Data.MySqlClient.MySqlDataReader reader = cmd.ExecuteReader())
           {
             reader.Read();
-            id = reader.GetString(0);
+            id = Convert.ToString(reader.GetValue(0), CultureInfo.InvariantCulture);
           }
         }
       }

@@ -913,10 +913,10 @@ namespace Quest.Toad.MySQL.Doe.Table
 					info.Append(" PASSWORD = ");
 					info.Append(QuoteString(properties.Password));
 				}
-				if (properties.CheckSum != CheckStateEnum.Default)
+				if (properties.CheckSum != CheckStateEnum.Unspecified)
 				{
 					info.Append(" CHECKSUM = ");
-					if (properties.CheckSum == CheckStateEnum.Required)
+					if (properties.CheckSum == CheckStateEnum.Enable)
 					{
 						info.Append("1");
 					}
@@ -944,10 +944,10 @@ namespace Quest.Toad.MySQL.Doe.Table
 						info.Append("DEFAULT");
 						break;
 				}
-				if (properties.PackKeys != CheckStateEnum.Default)
+				if (properties.PackKeys != CheckStateEnum.Unspecified)
 				{
 					info.Append(" PACK_KEYS = ");
-					if (properties.PackKeys == CheckStateEnum.Required)
+					if (properties.PackKeys == CheckStateEnum.Enable)
 					{
 						info.Append("1");
 					}
@@ -956,10 +956,10 @@ namespace Quest.Toad.MySQL.Doe.Table
 						info.Append("0");
 					}
 				}
-				if (properties.DelayKeyWrite != CheckStateEnum.Default)
+				if (properties.DelayKeyWrite != CheckStateEnum.Unspecified)
 				{
 					info.Append(" DELAY_KEY_WRITE = ");
-					if (properties.DelayKeyWrite == CheckStateEnum.Required) 
+					if (properties.DelayKeyWrite == CheckStateEnum.Enable) 
 					{
 						info.Append("1");
 					}
@@ -1087,10 +1087,10 @@ namespace Quest.Toad.MySQL.Doe.Table
 				}
 				// CHECKSUM is emitted whenever it is not Default, with no comparison against the
 				// original value.
-				if (properties.CheckSum != CheckStateEnum.Default)
+				if (properties.CheckSum != CheckStateEnum.Unspecified)
 				{
 					sb1.Append(" CHECKSUM = ");
-					if (properties.CheckSum == CheckStateEnum.Required)
+					if (properties.CheckSum == CheckStateEnum.Enable)
 					{
 						sb1.Append("1");
 					}
@@ -1101,11 +1101,11 @@ namespace Quest.Toad.MySQL.Doe.Table
 				}
 				// PACK_KEYS and DELAY_KEY_WRITE are emitted only when they are non-default and
 				// also differ from the original. Going back to Default emits nothing.
-				if (properties.PackKeys != CheckStateEnum.Default &&
+				if (properties.PackKeys != CheckStateEnum.Unspecified &&
 					 properties.PackKeys != originalProperties.PackKeys)
 				{
 					sb1.Append(" PACK_KEYS = ");
-					if (properties.PackKeys == CheckStateEnum.Required)
+					if (properties.PackKeys == CheckStateEnum.Enable)
 					{
 						sb1.Append("1");
 					}
@@ -1134,11 +1134,11 @@ namespace Quest.Toad.MySQL.Doe.Table
 							break;
 					}
 				}
-				if (properties.DelayKeyWrite != CheckStateEnum.Default &&
+				if (properties.DelayKeyWrite != CheckStateEnum.Unspecified &&
 					 properties.DelayKeyWrite != originalProperties.DelayKeyWrite)
 				{
 					sb1.Append(" DELAY_KEY_WRITE = ");
-					if (properties.DelayKeyWrite == CheckStateEnum.Required)
+					if (properties.DelayKeyWrite == CheckStateEnum.Enable)
 					{
 						sb1.Append("1");
 					}
@@ -1992,10 +1992,10 @@ namespace Quest.Toad.MySQL.Doe.Table
 						switch (opt.GetAttribute("value"))
 						{
 							case "1":
-								properties.PackKeys = CheckStateEnum.Required;
+								properties.PackKeys = CheckStateEnum.Enable;
 								break;
 							case "0":
-								properties.PackKeys = CheckStateEnum.Forbidden;
+								properties.PackKeys = CheckStateEnum.Disable;
 								break;
 						}
 					}
@@ -2026,10 +2026,10 @@ namespace Quest.Toad.MySQL.Doe.Table
 						switch (opt.GetAttribute("value"))
 						{
 							case "1":
-								properties.CheckSum = CheckStateEnum.Required;
+								properties.CheckSum = CheckStateEnum.Enable;
 								break;
 							case "0":
-								properties.CheckSum = CheckStateEnum.Forbidden;
+								properties.CheckSum = CheckStateEnum.Disable;
 								break;
 						}
 					}
@@ -2039,10 +2039,10 @@ namespace Quest.Toad.MySQL.Doe.Table
 						switch (opt.GetAttribute("value"))
 						{
 							case "1":
-								properties.DelayKeyWrite = CheckStateEnum.Required;
+								properties.DelayKeyWrite = CheckStateEnum.Enable;
 								break;
 							case "0":
-								properties.DelayKeyWrite = CheckStateEnum.Forbidden;
+								properties.DelayKeyWrite = CheckStateEnum.Disable;
 								break;
 						}
 					}
