@@ -84,8 +84,12 @@ namespace Quest.Toad.ExplainPlan
             {
                 System.Reflection.FieldInfo oleSiteField = typeof (AxHost).GetField(
                     "oleSite", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-                object oleSite = oleSiteField.GetValue(explainViewer);
-                GC.SuppressFinalize(oleSite);
+                // Mono's AxHost has no OLE site field (the control is not hosted there).
+                if (oleSiteField != null)
+                {
+                    object oleSite = oleSiteField.GetValue(explainViewer);
+                    GC.SuppressFinalize(oleSite);
+                }
             }
 
             if (disposing)

@@ -59,8 +59,12 @@ namespace Quest.Toad.WebBrowser
 			{
 				FieldInfo data = typeof(AxHost).GetField("oleSite",
 								 BindingFlags.Instance | BindingFlags.NonPublic);
-				object obj2 = data.GetValue(browser);
-				GC.SuppressFinalize(obj2);
+				// Mono's AxHost has no OLE site field (the control is not hosted there).
+				if (data != null && browser is AxHost)
+				{
+					object obj2 = data.GetValue(browser);
+					GC.SuppressFinalize(obj2);
+				}
 			}
 			if (disposing && (components != null))
 			{
