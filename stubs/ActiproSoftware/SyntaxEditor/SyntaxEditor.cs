@@ -9,8 +9,12 @@ using System.Windows.Forms;
 
 namespace ActiproSoftware.SyntaxEditor
 {
-    public class SyntaxEditor : Control
+    public class SyntaxEditor : Control, System.ComponentModel.ISupportInitialize
     {
+        /// <summary>The designer brackets its settings with these; they take effect as they are made.</summary>
+        public void BeginInit() { }
+        public void EndInit() { }
+
         internal readonly RichTextBox Box;
         private readonly Panel margin;
         private Document document;

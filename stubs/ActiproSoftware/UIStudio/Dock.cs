@@ -33,8 +33,12 @@ namespace ActiproSoftware.UIStudio.Dock
         public BackgroundFill DockContainerTitleBarButtonHotPressedBackgroundFill { get; set; }
     }
 
-    public class DockManager : Component
+    public class DockManager : Component, ISupportInitialize
     {
+        /// <summary>The designer brackets its settings with these; they take effect as they are made.</summary>
+        public void BeginInit() { }
+        public void EndInit() { }
+
         private Control host;
 
         public DockManager()
