@@ -29,7 +29,7 @@ namespace ActiproSoftware.SyntaxEditor
         public string Text
         {
             get { return text; }
-            set { ReplaceText(DocumentModificationType.Normal, 0, text.Length, value); }
+            set { ReplaceText(DocumentModificationType.Normal, 0, text.Length, value); LineData.Clear(); }
         }
 
         public int Length { get { return text.Length; } }
@@ -361,7 +361,7 @@ namespace ActiproSoftware.SyntaxEditor
         }
     }
 
-    /// <summary>The lines of a document; line attributes (tags, colours) are kept while the line count stays.</summary>
+    /// <summary>The lines of a document; line attributes (tags, colours) are kept while the line count stays, and cleared when the whole text is set.</summary>
     public class DocumentLineCollection : IEnumerable
     {
         private readonly List<DocumentLine> lines = new List<DocumentLine>();

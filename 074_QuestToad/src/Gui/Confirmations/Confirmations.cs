@@ -273,6 +273,15 @@ namespace Quest.Toad.Gui.Confirmations
 		/// <summary>
 		/// A prompt that is always asked: it offers no "Do not show this again".
 		/// </summary>
-		ConfirmNo
+		ConfirmNo,
+		FlushResetSuccess,
+		CancelQueries,
+		DropColumns,
+		ImportInsertRowCountMismatch,
+		MySQLTuningConnectionLost,
+		Question,
+		CommandExecution,
+		/// <summary>A message that no confirmation setting governs.</summary>
+		None
 	}
 }

@@ -16,7 +16,7 @@ namespace Quest.Toad.Gui.Dialogs
         private readonly Label error;
         private readonly LineInputValidateHandler validator;
 
-        private LineInputForm(Image icon, string caption, string text, string defaultValue, string helpTopic, LineInputValidateHandler validator, bool password)
+        private LineInputForm(Image icon, string caption, string text, string defaultValue, string helpTopic, string helpFile, LineInputValidateHandler validator, bool password)
         {
             this.validator = validator;
             Text = caption;
@@ -57,7 +57,7 @@ namespace Quest.Toad.Gui.Dialogs
             AcceptButton = ok;
             CancelButton = cancel;
             if (!string.IsNullOrEmpty(helpTopic))
-                HelpRequested += delegate { HelpSystem.ShowTopic(helpTopic); };
+                HelpRequested += delegate { if (helpFile == null) HelpSystem.ShowTopic(helpTopic); else HelpSystem.ShowTopic(helpTopic, helpFile); };
         }
 
         private void Ok_Click(object sender, EventArgs e)
@@ -75,9 +75,9 @@ namespace Quest.Toad.Gui.Dialogs
             DialogResult = DialogResult.OK;
         }
 
-        private static string Ask(Image icon, string caption, string text, string defaultValue, string helpTopic, LineInputValidateHandler validator, bool password)
+        private static string Ask(Image icon, string caption, string text, string defaultValue, string helpTopic, string helpFile, LineInputValidateHandler validator, bool password)
         {
-            using (LineInputForm form = new LineInputForm(icon, caption, text, defaultValue, helpTopic, validator, password))
+            using (LineInputForm form = new LineInputForm(icon, caption, text, defaultValue, helpTopic, helpFile, validator, password))
             {
                 return form.ShowDialog() == DialogResult.OK ? form.input.Text : null;
             }
@@ -85,22 +85,27 @@ namespace Quest.Toad.Gui.Dialogs
 
         public static string Show(string caption, string text, string defaultValue)
         {
-            return Ask(null, caption, text, defaultValue, null, null, false);
+            return Ask(null, caption, text, defaultValue, null, null, null, false);
         }
 
         public static string Show(string caption, string text, string defaultValue, string helpTopic, LineInputValidateHandler validator)
         {
-            return Ask(null, caption, text, defaultValue, helpTopic, validator, false);
+            return Ask(null, caption, text, defaultValue, helpTopic, null, validator, false);
+        }
+
+        public static string Show(string caption, string text, string defaultValue, string helpTopic, string helpFile, LineInputValidateHandler validator)
+        {
+            return Ask(null, caption, text, defaultValue, helpTopic, helpFile, validator, false);
         }
 
         public static string Show(Image icon, string caption, string text, string defaultValue)
         {
-            return Ask(icon, caption, text, defaultValue, null, null, false);
+            return Ask(icon, caption, text, defaultValue, null, null, null, false);
         }
 
         public static string ShowPassword(string caption, string text, string defaultValue)
         {
-            return Ask(null, caption, text, defaultValue, null, null, true);
+            return Ask(null, caption, text, defaultValue, null, null, null, true);
         }
     }
 }

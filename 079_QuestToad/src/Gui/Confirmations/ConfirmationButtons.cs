@@ -52,6 +52,8 @@ namespace Quest.Toad.Gui.Confirmations
         None = 18,
         Null = None,
         OK = Ok,
-        OKCancel = OkCancel
+        OKCancel = OkCancel,
+        /// <summary>Yes and No; the form offers "Do not show this again" as for every kept confirmation.</summary>
+        YesNoDontAskAgain = YesNo
     }
 }
