@@ -14,7 +14,7 @@ namespace Quest.Compare.General.UI
 		/// <summary>
 		/// The name is fixed at construction and exposed read-only through IndicatorName.
 		/// </summary>
-		public BaseSpanIndicator(string sIndicatorName)
+		public BaseSpanIndicator(string sIndicatorName) : base(sIndicatorName)
 		{	
             m_sIndicatorName=sIndicatorName;			
 		}

@@ -12,7 +12,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Columns;
 using System.Runtime.InteropServices;
 using DevExpress.XtraReports.UI;
-using Quest.Compare.General.SysProvider;
 
 namespace Quest.Compare.General.UI
 {

@@ -10,7 +10,7 @@ using ActiproSoftware.SyntaxEditor;
 using Quest.Compare.General.UI;
 using i_ICNSComparedDocs = Quest.Compare.General.SysInterfaces.ICNSComparedDocs;
 using i_ICNSDocument = Quest.Compare.General.SysInterfaces.ICNSDocument;
-using i_ICNSComparedBlocks = Quest.Compare.General.SysInterfaces.IComparedBlocks;
+using i_ICNSComparedBlocks = Quest.Compare.General.SysInterfaces.ICNSOffsetBlocks;
 using i_ICNSSortedListAdv = Quest.Compare.General.SysInterfaces.ISortedListAdv;
 using i_ICNSOffsetBlock = Quest.Compare.General.SysInterfaces.ICNSOffsetBlock;
 using i_ICNSOffsetBlock_States = Quest.Compare.General.SysInterfaces.ICNSOffsetBlock_States;
@@ -26,7 +26,8 @@ namespace Quest.Compare.General.UI
         public enum Settings : uint
 		{
 			None = 0,
-			HighlightByLines = 0x1
+			HighlightByLines = 0x1,
+			NEED_HIGHLIGHT_BLOCKS = 0x2
 		}
 		public static readonly Settings c_settingsDefault = Settings.None;
 
@@ -35,7 +36,8 @@ namespace Quest.Compare.General.UI
 		{
 			None = 0,
 			LineNumberScrolling = 0x1,
-			AssemblyName = 0x2
+			AssemblyName = 0x2,
+			ShowEOLs = 0x4
 		}
 
 		[Flags]

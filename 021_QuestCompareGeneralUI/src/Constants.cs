@@ -146,7 +146,8 @@ namespace Quest.Compare.General.UI
 	{
 		UseDynamicInvoke	= 0,
 		UseBeginInvoke		= 1,
-		DirectCall			= 2
+		DirectCall			= 2,
+		Project				= DirectCall
 	}
 	
 	#endregion
@@ -171,7 +172,12 @@ namespace Quest.Compare.General.UI
 
 		NoneEqual = Different | Missing | Addition,
 
-		All =Identical | NoneEqual
+		All =Identical | NoneEqual,
+
+		Equal = Identical,
+		Modified = Different,
+		Added = Addition,
+		Deleted = Missing
 	}
 	#endregion
 
@@ -193,7 +199,14 @@ namespace Quest.Compare.General.UI
 		GrayDisabled		= 6,
 		GreyCheckedDisabled	= 7,
 		CheckedDisabled		= 8,
-		NoIcon				= 0
+		NoIcon				= 0,
+		UnChecked			= Unchecked,
+		Disable				= Disabled,
+		Unknown				= GreyChecked,
+		PartiallyChecked	= GreyChecked,
+		IndeterminateEx		= GreyChecked,
+		CheckedAndLock		= CheckedDisabled,
+		CheckedUsePermission	= GreyCheckedDisabled
 	}
 	#endregion
 	

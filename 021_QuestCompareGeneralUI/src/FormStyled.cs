@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Quest.Compare.General.Sys.Help;
-using Quest.Compare.General.UI.Common;
 using Quest.Compare.General.UI.Help;
 
 

@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Quest.Compare.General.SysProvider;
 
 namespace Quest.Compare.General.UI
 {

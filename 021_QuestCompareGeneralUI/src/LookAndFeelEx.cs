@@ -4,16 +4,6 @@ using System.Runtime.InteropServices;
 
 namespace Quest.Compare.General.UI
 {
-	public enum LookAndFeelExStyle
-	{
-		Style3D,
-		Flat,
-		UltraFlat,
-		XP,
-		Office2003,
-		MixedXP
-	}
-
     /// <summary>
     /// Look and Feel manager.
     /// Must be a singleton.

@@ -1,5 +1,4 @@
 using DevExpress.XtraExport;
-using Quest.Compare.General.SysProvider;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;

@@ -143,7 +143,7 @@ namespace Quest.Compare.General.UI
 							new object[]{fileName});
 						break;
 					case RecentOpenType.UseDynamicInvoke:
-						ThreadUtils.ThreadUtil.FireAndForget(new OpenEventHandler(Open), 
+						Sys.ThreadUtils.ThreadUtil.FireAndForget(new OpenEventHandler(Open), 
 							new object[]{fileName});
 						break;
 				}

@@ -35,6 +35,8 @@ namespace Quest.Compare.General.UI
 			SplitDualVertical = 32,
 			SplitFourWay = 64,
 			IndicatorMarginOff = 128,
+			Strings = 256,
+			LineNummering = 512,
 		}
 
 		[Flags]
@@ -43,6 +45,8 @@ namespace Quest.Compare.General.UI
 			None = 0,
 			LineNumberMargin = 1,
 			AssemblyName = 2,
+			Assembly = AssemblyName,
+			Background = 4,
 		}
 
 		public enum HighlightStyle : int 

@@ -325,6 +325,9 @@ namespace Quest.Compare.General.UI
             SQL_ORACLE_General = 1 << 14,
 
             TOAD_LANG = 1 << 15,
+
+            CNSLangMySQL = SQL_My,
+            CNSLangToad = TOAD_LANG,
         }
     }
 }

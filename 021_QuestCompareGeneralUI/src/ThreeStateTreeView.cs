@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Quest.Compare.General.SysProvider;
+using Quest.Compare.General.UI.PanelBrowser;
 using System.Runtime.InteropServices;
 
 namespace Quest.Compare.General.UI
@@ -79,7 +79,7 @@ namespace Quest.Compare.General.UI
             : base()
         {
             // Double buffering reduces flicker when one click repaints many node images.
-            this.SetStyle(ControlStyles.DoubleBuffer, true);
+            this.SetStyle(System.Windows.Forms.ControlStyles.DoubleBuffer, true);
             this.m_checkImages = null;
             this.m_iconImages = null;
             this.HandleCreated += new EventHandler(ThreeStateTreeView_HandleCreated);

@@ -110,6 +110,11 @@ namespace Quest.Compare.General.Sys
 			m_sErrorText = text;
 		}
 
+		public virtual string GetErrorText()
+		{
+			return m_sErrorText;
+		}
+
 		public virtual void ClearErrorText()
 		{
 			m_sErrorText = string.Empty;

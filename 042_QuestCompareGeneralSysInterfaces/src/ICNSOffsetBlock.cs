@@ -44,7 +44,9 @@ namespace Quest.Compare.General.SysInterfaces
         Apply_Margin_Function = 0x08000000,
         CollapseRegion = 0x10000000,
         FirstBlock = 0x20000000,
-        m_external = 0x40000000
+        m_external = 0x40000000,
+        NotEquealBlock = Different,
+        EndOfParagragh = 0x80000000
     }
 
 

@@ -155,7 +155,7 @@ namespace Quest.Compare.General.UI.Licence
 			uint uiOptions;
 			// Success is decided only by the return code of LicenseInfo. The outcome of reading
 			// the file is not looked at.
-			return (CPAWrapper.LicenseInfo(m_sKey, out uiIndex, out uiOptions, out uiDaysCount) == LicenceReturnCode.OK);
+			return (CPAWrapper.LicenseInfo(m_sKey, out uiIndex, out uiOptions, out uiDaysCount) == LicenceReturnCode.LICENSE_OK);
 		}
 
 		#endregion
@@ -202,7 +202,7 @@ namespace Quest.Compare.General.UI.Licence
 			ReadKeyAndMessageFromFile();
 
 			// if license out of date
-			if ((CheckLicense(m_sKey, m_sMessage, false) != LicenceReturnCode.OK) )
+			if ((CheckLicense(m_sKey, m_sMessage, false) != LicenceReturnCode.LICENSE_OK) )
 			{
 				if (!bShowForm)
 				{
@@ -362,7 +362,7 @@ namespace Quest.Compare.General.UI.Licence
 			{
 				m_sKey	   = ((FormLicence)sender).Key;
 				m_sMessage = ((FormLicence)sender).Message;
-				if(CheckLicense(m_sKey, m_sMessage, m_bShowMessages) != LicenceReturnCode.OK) 
+				if(CheckLicense(m_sKey, m_sMessage, m_bShowMessages) != LicenceReturnCode.LICENSE_OK) 
 				{
 					e.Cancel = true;
 				}
@@ -380,7 +380,7 @@ namespace Quest.Compare.General.UI.Licence
 			// message box is shown here.
 			m_sKey	   = ((FormLicence)sender).Key;
 			m_sMessage = ((FormLicence)sender).Message;
-			if(CheckLicense(m_sKey, m_sMessage, false) == LicenceReturnCode.OK) 
+			if(CheckLicense(m_sKey, m_sMessage, false) == LicenceReturnCode.LICENSE_OK) 
 			{
 				uint uiIndex;
 				uint uiOptions;
@@ -422,7 +422,7 @@ namespace Quest.Compare.General.UI.Licence
 			}
 
 			// One message covers both a bad key and a key without this product.
-			if ((lrcReturnCode != LicenceReturnCode.OK) || (!bKeyOk))
+			if ((lrcReturnCode != LicenceReturnCode.LICENSE_OK) || (!bKeyOk))
 			{
 				if (bShowMessages)
 				{
@@ -431,10 +431,10 @@ namespace Quest.Compare.General.UI.Licence
 			}
 
 			// A product mismatch takes precedence over the LicenseCheck3 code, so a valid key for
-			// another product returns Err_NoProductKey.
+			// another product returns LICENSE_BAD_PRODUCT_NUMBER.
 			if (!bKeyOk)
 			{
-				return LicenceReturnCode.Err_NoProductKey;
+				return LicenceReturnCode.LICENSE_BAD_PRODUCT_NUMBER;
 			}
 
 			return lrcReturnCode;

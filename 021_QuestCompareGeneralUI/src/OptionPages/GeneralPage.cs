@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Quest.Compare.General.UI.Options;
 using Quest.Compare.General.UI.Base;
 
 namespace Quest.Compare.General.UI.OptionPages

@@ -622,7 +622,7 @@ namespace Quest.Compare.General.UI.Progress
         /// <summary>
         /// Read once, when the type is initialized.
         /// </summary>
-        public static readonly string res_FormProgressEx_ErrorText = Quest.Compare.General.Resources.GetResString("FormProgressEx_ErrorText");
+        public static readonly string res_FormProgressEx_ErrorText = Quest.Compare.General.UI.Resources.GetResString("FormProgressEx_ErrorText");
     }//class FormProgressEx
 
 }//namespace Quest.Compare.General.UI.Progress

@@ -8,6 +8,8 @@ namespace Quest.Compare.General.UI.Progress
 	public enum ProgressTypes
 	{
 		Dialog,
-		Status
+		Status,
+		Progress,
+		Unlock
 	}
 }

@@ -29,7 +29,7 @@ namespace ActiproSoftware.SyntaxEditor
         public string Text
         {
             get { return text; }
-            set { ReplaceText(DocumentModificationType.Normal, 0, text.Length, value); LineData.Clear(); }
+            set { ReplaceText(DocumentModificationType.Normal, 0, text.Length, value); LineData.Clear(); lines = null; }
         }
 
         public int Length { get { return text.Length; } }

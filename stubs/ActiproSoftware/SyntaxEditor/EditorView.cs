@@ -63,6 +63,11 @@ namespace ActiproSoftware.SyntaxEditor
             ReplaceSelectedText(DocumentModificationType.Typing, text);
         }
 
+        public void GoToLine(int line, int displayLinesAbove)
+        {
+            GoToLine(line);
+        }
+
         public void GoToLine(int line)
         {
             Selection.SelectRange(SyntaxEditor.Document.PositionToOffset(new DocumentPosition(line, 0)), 0);

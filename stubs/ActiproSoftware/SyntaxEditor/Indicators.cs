@@ -47,6 +47,11 @@ namespace ActiproSoftware.SyntaxEditor
         /// <summary>The background the editor draws under the indicated text.</summary>
         public virtual Color BackColor { get { return Color.Empty; } }
         public virtual Color ForeColor { get { return Color.Empty; } }
+
+        /// <summary>Custom drawing of the indicated text; the editor shows BackColor instead.</summary>
+        protected virtual void DrawMarks(PaintEventArgs e, EditorView view, Rectangle bounds, int displayLineIndex, TextRange textRange)
+        {
+        }
     }
 
     public class HighlightingStyleSpanIndicator : SpanIndicator
@@ -131,6 +136,12 @@ namespace ActiproSoftware.SyntaxEditor
         public void Clear()
         {
             indicators.Clear();
+            Document?.SpanIndicatorLayers.OnChanged();
+        }
+
+        public void Clear(string name)
+        {
+            indicators.RemoveAll(i => i.Name == name);
             Document?.SpanIndicatorLayers.OnChanged();
         }
 

@@ -105,7 +105,7 @@ namespace ActiproSoftware.SyntaxEditor
         public HighlightingStyleLineStyle StrikeOutStyle { get; set; }
     }
 
-    public class SyntaxLanguage
+    public class SyntaxLanguage : ActiproSoftware.ComponentModel.ILogicalTreeNode
     {
         public static readonly SyntaxLanguage PlainText = new SyntaxLanguage("PlainText");
         private readonly Dictionary<string, string> words = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -179,6 +179,18 @@ namespace ActiproSoftware.SyntaxEditor
 
     public class SyntaxLanguageCollection : List<SyntaxLanguage>
     {
+        public SyntaxLanguage this[string key] { get { return Find(l => l.Key == key); } }
+
+        public bool Contains(string key)
+        {
+            return this[key] != null;
+        }
+
+        protected int AddCore(ActiproSoftware.ComponentModel.ILogicalTreeNode node)
+        {
+            Add((SyntaxLanguage)node);
+            return Count - 1;
+        }
     }
 }
 
@@ -236,7 +248,16 @@ namespace ActiproSoftware.SyntaxEditor.Addons.Dynamic
 
     public class DynamicOutliningSyntaxLanguage : DynamicSyntaxLanguage
     {
+        public DynamicOutliningSyntaxLanguage() : this(null)
+        {
+        }
+
         public DynamicOutliningSyntaxLanguage(string key) : base(key)
+        {
+        }
+
+        /// <summary>Whether a token starts or ends an outlining node; the editor doesn't outline.</summary>
+        public virtual void GetTokenOutliningAction(ActiproSoftware.SyntaxEditor.TokenStream tokenStream, ref string outliningKey, ref ActiproSoftware.SyntaxEditor.OutliningNodeAction tokenAction)
         {
         }
     }

@@ -251,6 +251,11 @@ namespace ActiproSoftware.SyntaxEditor
                 Box.SelectionStart = Math.Min(caret, Box.TextLength);
             }
             else Decorate();
+            OnDocumentTextChanged(e);
+        }
+
+        protected virtual void OnDocumentTextChanged(DocumentModificationEventArgs e)
+        {
             DocumentTextChanged?.Invoke(this, e);
         }
 
