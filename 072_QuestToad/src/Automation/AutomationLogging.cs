@@ -16,7 +16,7 @@ using System.Windows.Forms;
 using System.Runtime.Remoting.Messaging;
 using System.Text;
 using Quest.Toad.Util;
-using Quest.Toad.Notification.OutputEventArgs;
+using OutputCategory = Quest.Toad.Notification.OutputEventArgs.OutputCategory;
 using Quest.Toad.Notification;
 using System.IO;
 
@@ -102,7 +102,7 @@ namespace Quest.Toad.Automation
                 LogToFile(logFilename, message);
             }
 
-            if (logtype == LoggingTypeEnum.Eventviewer)
+            if (logtype == LoggingTypeEnum.Event)
             {
                 LogToEventViewer(logFilename, message);
             }
@@ -122,7 +122,7 @@ namespace Quest.Toad.Automation
                 LogToFile(logFilename, template.Replace("<link>", linkText));
             }
 
-            if (logtype == LoggingTypeEnum.Eventviewer)
+            if (logtype == LoggingTypeEnum.Event)
             {
                 LogToEventViewer(logFilename, template.Replace("<link>", linkText));
             }

@@ -18,13 +18,9 @@ using Quest.Toad.Util;
 using Quest.Toad.Db;
 using Quest.Toad.QueryBuilder;
 using Quest.Toad.Editor;
-using Quest.Toad.BasePlugin;
-using Quest.Toad.Services;
-using Quest.Toad.ApplicationInterface;
 using Quest.Toad.ImportExport;
 using Quest.Toad.Workflow.Activities;
 using Quest.Toad.Workflow.Activities.Database;
-using Quest.Toad.Workflow.Activities.File;
 using Quest.Toad.Workflow.UI;
 using Quest.Toad.VirtualViews;
 

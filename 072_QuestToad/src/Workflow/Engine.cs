@@ -12,28 +12,7 @@ using Quest.Toad.Util;
 
 namespace Quest.Toad.Workflow
 {
-	// Hold results from a workflow build
-	public class EngineEventArgs : EventArgs
-	{
-		public EngineEventArgs(string status)
-		{
-			Status = status;
-		}
-
-		public string Status;
-	}
-
-	// Compiled results from a workflow
-	public class CompilerResultEventArgs : EngineEventArgs
-	{
-		public CompilerResultEventArgs(WorkflowCompilerResults results, string status) : base(status)
-		{
-			CompilerResults = results;
-		}
-
-		public WorkflowCompilerResults CompilerResults;
-	}
-
+	// EngineEventArgs and CompilerResultEventArgs: see AutomationEngine.cs (the form reads their Message).
 
 	// Builds a XOML workflow for compiling
 	// and handles the basic start up of the engine

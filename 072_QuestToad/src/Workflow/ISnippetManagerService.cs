@@ -8,7 +8,6 @@ using ActiproSoftware.SyntaxEditor;
 
 using Quest.Toad.Editor;
 using Quest.Toad.Gui.Dialogs;
-using Quest.Toad.ObjectBrowserSupport;
 
 namespace Quest.Toad.Workflow
 {

@@ -4,12 +4,10 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Compiler;
-using Ionic.Zip;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Automation;
 using Quest.Toad.Notification;
 using Quest.Toad.Util;
-using Quest.Toad.Workflow.Activities.Designers;
 using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities

@@ -4,8 +4,8 @@ using System.Workflow.ComponentModel.Compiler;
 using System.Windows.Forms;
 
 using Quest.Toad.Controls;
-using Quest.Toad.Collections;
 using Quest.Toad.Automation;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities
 {

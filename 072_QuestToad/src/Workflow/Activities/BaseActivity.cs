@@ -85,7 +85,7 @@ namespace Quest.Toad.Workflow.Activities
             }
             // The log entry is prefixed with the activity Name.
             Exception e2 = new Exception(string.Format("{0} - {1} \r\n", Name, exception.Message), innerException);
-            if (OnError == Quest.Toad.Automation.ErrorAction.StopExecution)
+            if (OnError == Quest.Toad.Automation.ErrorAction.stopOnError)
             {
                 Quest.Toad.Util.Global.ExitCode = 999;
                 service.ExecutionStatus = Quest.Toad.Automation.ExecuteStatus.ExecutionException;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Threading;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities {
 	using DevExpress.XtraEditors;
@@ -12,7 +13,6 @@ namespace Quest.Toad.Workflow.Activities {
 	using DevExpress.XtraEditors.Repository;
 	using Gui.Confirmations;
 	using MasterDetail;
-	using Reports;
 	using Settings;
 	using ProjectManager;
 	using System.Windows.Forms;

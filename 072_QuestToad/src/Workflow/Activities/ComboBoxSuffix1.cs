@@ -6,12 +6,10 @@ using Quest.Toad.Util;
 using DevExpress.XtraEditors;
 using System.ComponentModel;
 using System.Workflow.ComponentModel;
-using Quest.Toad.Extensions;
 using Quest.Toad.Automation;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
-using Quest.Toad.MRU;
 
 namespace Quest.Toad.Workflow.Activities
 {

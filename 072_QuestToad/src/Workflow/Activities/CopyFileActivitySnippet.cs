@@ -3,7 +3,6 @@ using System.Workflow.ComponentModel;
 using System.IO;
 
 using Quest.Toad.Workflow.Activities;
-using Quest.Toad.Workflow.Activities.FileHandling;
 
 namespace Quest.Toad.Workflow.Activities
 {

@@ -9,6 +9,7 @@ using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities
 {

@@ -4,6 +4,7 @@ using System.Workflow.ComponentModel;
 using System.Xml.Serialization;
 using Quest.Toad.Automation;
 using System.ComponentModel;
+using Quest.Toad.Workflow.Activities.Database;
 
 namespace Quest.Toad.Workflow.Activities
 {

@@ -12,15 +12,10 @@ using Quest.Toad.Properties;
 using Quest.Toad.Util;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Automation;
-using Quest.Toad.Documents;
-using Quest.Toad.DataCompare;
-using Quest.Toad.DataCompare.Gui;
 using Quest.Toad.Controls;
 using System.Windows.Forms.Design;
 using DevExpress.Utils.Commands;
-using Quest.Toad.DataCompare.Export;
 using Quest.Toad.Workflow.UI;
-using Quest.Toad.DataCompare.Export.Options;
 
 namespace Quest.Toad.Workflow.Activities
 {

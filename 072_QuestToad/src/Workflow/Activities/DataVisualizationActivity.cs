@@ -13,9 +13,6 @@ using System.Runtime.Serialization.Formatters.Soap;
 using System.IO;
 
 using Quest.Toad.Automation;
-using Quest.Toad.Collections;
-using Quest.Toad.Connection;
-using Quest.Toad.ExtendedProperties;
 using Quest.Toad.Notification;
 using Quest.Toad.Util;
 using Quest.Toad.Workflow.UI;
@@ -23,7 +20,6 @@ using Quest.Toad.Workflow.UI;
 using Quest.Toad.Visualization;
 
 using DevExpress.XtraCharts;
-using Quest.Toad.Progress;
 using Quest.Toad.Settings;
 using Quest.Toad.Db;
 using System.Xml;

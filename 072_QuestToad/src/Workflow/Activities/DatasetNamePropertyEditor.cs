@@ -9,7 +9,6 @@ using Quest.Toad.Publishing;
 using System.ComponentModel;
 using DevExpress.XtraEditors;
 using Quest.Toad.Map;
-using Quest.Toad.PublishWizardSchemaMap;
 
 namespace Quest.Toad.Workflow.Activities
 {

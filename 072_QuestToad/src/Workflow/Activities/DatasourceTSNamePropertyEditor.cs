@@ -12,7 +12,6 @@ using DevExpress.XtraTreeList;
 using Quest.Toad.Publishing;
 using Quest.Toad.Util;
 using Quest.Toad.Map;
-using Quest.Toad.Publishing.DatasourceEngine;
 
 namespace Quest.Toad.Workflow.Activities
 {

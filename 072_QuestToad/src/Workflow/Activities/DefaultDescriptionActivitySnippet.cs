@@ -7,8 +7,6 @@ using System.Xml.Serialization;
 using Quest.Toad.Automation;
 
 using Quest.Toad.Workflow.Activities.Database;
-using Quest.Toad.Workflow.Activities.Database.Designers;
-using Quest.Toad.Workflow.Activities.Database.Designers.Converters;
 
 namespace Quest.Toad.Workflow.Activities
 {

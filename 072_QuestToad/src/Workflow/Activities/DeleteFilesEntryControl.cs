@@ -8,10 +8,7 @@ using System.Collections.Generic;
 using System.Configuration.Provider;
 
 using Quest.Toad.Util;
-using Quest.Toad.Data;
 using Quest.Toad.Automation;
-using Quest.Toad.Connection;
-using Quest.Toad.Worksheet;
 
 using Quest.Toad;
 

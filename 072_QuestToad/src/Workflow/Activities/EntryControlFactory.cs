@@ -1,6 +1,7 @@
 using Quest.Toad.Automation;
 using Quest.Toad.Workflow.Activities.Database;
 using System.Workflow.ComponentModel;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities
 {

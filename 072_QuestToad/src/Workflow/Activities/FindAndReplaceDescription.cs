@@ -5,7 +5,6 @@ using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.IO;
 using Quest.Toad.Workflow.UI;
-using Quest.Toad.Workflow.Activities.Designers;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.Workflow.Activities

@@ -10,6 +10,7 @@ using Quest.Toad.Util;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Design;
 using Quest.Toad.Automation;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities
 {

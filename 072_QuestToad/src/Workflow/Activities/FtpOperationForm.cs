@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using DevExpress.XtraTreeList.Columns;
-using EnterpriseDT.Net.Ftp;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Workflow.Activities;
@@ -17,7 +16,6 @@ using System.Workflow.ComponentModel;
 
 using Quest.Toad.Util;
 using Quest.Toad.FTP;
-using Quest.Toad.FTP.IconReader;
 
 
 namespace Quest.Toad.Workflow.Activities

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Quest.Toad.Connection;
 
 namespace Quest.Toad.Workflow.Activities
 {

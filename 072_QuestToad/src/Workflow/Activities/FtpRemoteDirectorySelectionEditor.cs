@@ -8,8 +8,6 @@ using System.Data;
 using System.Drawing.Design;
 using Quest.Toad.Util;
 using Quest.Toad.Workflow.UI;
-using Quest.Toad.EMail.Ftp;
-using Quest.Toad.Data.Ftp;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using System.Drawing;

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Windows.Forms.Design;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Util;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities
 {

@@ -15,16 +15,12 @@ using System.Windows.Forms.Design;
 using System.Text;
 using System.Data.Common;
 using System.Data.SqlClient;
-using FastData;
 using Quest.Toad.Util;
 using Quest.Toad.Automation;
 using Quest.Toad.ActionManagement;
-using Quest.Toad.Libraries;
 using Quest.Toad.Workflow.Activities.Database;
 using Quest.Toad.ConnectionManager;
-using Quest.Toad.Workflow.Activities.Helper;
 using Quest.Toad.Db;
-using Quest.Toad.OracleControl;
 namespace Quest.Toad.Workflow.Activities
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using Quest.Toad.Workflow.UI;
 namespace Quest.Toad.Workflow.Activities
 {
     using Quest.Toad;

@@ -10,6 +10,7 @@ using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Design;
 using Quest.Toad.Util;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities
 {

@@ -2,8 +2,8 @@ using System;
 using System.Text;
 
 using Antlr.Runtime;
+using Quest.Toad.Expression;
   
-using Quest.Toad.Automation.Antlr;
 
 namespace Quest.Toad.Workflow.Activities
 {

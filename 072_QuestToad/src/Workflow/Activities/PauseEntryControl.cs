@@ -1,5 +1,6 @@
 using System;
 using System.Workflow.ComponentModel.Design;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities
 {

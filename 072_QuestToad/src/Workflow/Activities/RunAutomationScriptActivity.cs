@@ -12,7 +12,6 @@ using System.IO;
 using System.Windows.Forms;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Automation;
-using Quest.Toad.Automation.Activities;
 using Quest.Toad.Automation.Document;
 using Quest.Toad.Db;
 using Quest.Toad.Util;

@@ -16,6 +16,7 @@ using Quest.Toad.Workflow.Activities;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using Quest.Toad.Controls;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities
 {

@@ -13,6 +13,7 @@ using Quest.Toad.Automation;
 using Quest.Toad.Controls;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
+using Quest.Toad.Workflow.UI;
 
 #endregion
 

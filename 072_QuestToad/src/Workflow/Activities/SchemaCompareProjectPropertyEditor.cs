@@ -8,7 +8,6 @@ using Quest.Toad.Automation;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
 using Quest.Toad.Workflow.UI;
-using Quest.Toad.Projects.Tasks;
 using System.IO;
 using DevExpress.XtraEditors;
 using System.Windows;

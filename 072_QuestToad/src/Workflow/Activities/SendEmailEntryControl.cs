@@ -15,6 +15,7 @@ using Validator=Quest.Toad.SingleCellVerification.Validator;
 using Quest.Toad.Util;
 using DevExpress.XtraEditors.Controls;
 using Quest.Toad.EMail.SMTP;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities
 {

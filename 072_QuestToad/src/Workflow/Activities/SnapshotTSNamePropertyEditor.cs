@@ -4,8 +4,6 @@ using System.Drawing.Design;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using Quest.Toad.Services;
-using Quest.Toad.Xml;
 using System.Windows.Forms.Design;
 using Quest.Toad.Workflow.Activities.Database;
 using System.Windows.Forms;

@@ -13,16 +13,11 @@ using Quest.Toad.ProjectManager;
 using Quest.Toad.Automation;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Controls;
-using Quest.Toad.DataCompare;
 using Quest.Toad.Db;
 using DevExpress.Utils.Commands;
-using Quest.Toad.Documents;
-using Quest.Toad.DataCompare.Gui;
-using Quest.Toad.DataCompare.Export;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
 using Quest.Toad.Workflow.UI;
-using Quest.Toad.DataCompare.Export.Options;
 
 
 namespace Quest.Toad.Workflow.Activities

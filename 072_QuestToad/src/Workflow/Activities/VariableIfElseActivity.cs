@@ -146,7 +146,7 @@ namespace Quest.Toad.Workflow.Activities {
         /// set, the error is logged and execution goes on.
         /// </summary>
         void HandleException(Exception exe, ToadWorkflowService service) {
-            if (_onErrorAction == ErrorAction.ExitOnError) {
+            if (_onErrorAction == ErrorAction.stopOnError) {
                 service.ExecutionStatus = ExecuteStatus.ExecutionException;
                 service.LogError(exe);
                 Global.ExitCode = 999;

@@ -14,7 +14,6 @@ using Quest.Toad.Workflow;
 using System.Drawing;
 using Quest.Toad.Workflow.Activities;
 using Quest.Toad.Workflow.Activities.Database;
-using Quest.Toad.Workflow.Activities.Database.Editors;
 using Quest.Toad.Workflow.UI;
 using Quest.FastData;
 
@@ -432,7 +431,7 @@ namespace Quest.Toad.Workflow.Activities
 
         private void HandleException(Exception exe, ToadWorkflowService service)
         {
-            if (this.onErrorAction == ErrorAction.Stop)
+            if (this.onErrorAction == ErrorAction.stopOnError)
             {
                 // Stop: mark the run as failed, set exit code 999, and rethrow so the workflow
                 // aborts.

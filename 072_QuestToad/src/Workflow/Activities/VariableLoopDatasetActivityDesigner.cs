@@ -7,15 +7,12 @@ using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel.Serialization;
-using System.Workflow.ComponentModel.Design.Serialization;
 using System.Workflow.Activities;
 using Quest.Toad.ActionManagement;
-using Quest.Toad.PluginSettings;
 using Quest.Toad.Util;
 using Quest.Toad.Workflow.UI;
 using Quest.Toad.Workflow.Activities;
 using Quest.Toad.Automation;
-using Quest.Toad.FileMgmt;
 using DevExpress.XtraEditors;
 
 namespace Quest.Toad.Workflow.Activities

@@ -4,11 +4,9 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
 
-using Quest.Toad.Workflow.WFUtility;
 using Quest.Toad.Workflow.UI;
 using System.Windows.Forms;
 
-using Quest.Lib.Utility;
 using Quest.Toad.Workflow.Activities;
 
 namespace Quest.Toad.Workflow.Activities

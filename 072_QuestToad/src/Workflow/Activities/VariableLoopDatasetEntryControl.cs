@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Compiler;
 using Quest.Toad.Automation;
-using Quest.Toad.Classes;
 using Quest.Toad.Util;
 using Quest.Toad.Workflow.Activities.Database;
 using Quest.Toad.Workflow.UI;

@@ -9,7 +9,6 @@ using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel.Serialization;
 using Quest.Toad.ActionManagement;
-using Quest.Toad.PluginSettings;
 using Quest.Toad.Util;
 using Quest.Toad.Workflow.UI;
 using Quest.Toad.Workflow.Activities;

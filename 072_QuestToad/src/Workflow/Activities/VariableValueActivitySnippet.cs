@@ -11,7 +11,6 @@ using System.ComponentModel;
 using System.Workflow.ComponentModel.Design;
 using Quest.Toad.Util;
 using Quest.Toad.Properties;
-using Quest.Toad.Dataset;
 
 
 namespace Quest.Toad.Workflow.Activities

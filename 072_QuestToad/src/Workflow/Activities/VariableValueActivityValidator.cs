@@ -11,7 +11,6 @@ using System.ComponentModel.Design;
 using Quest.Toad.Util;
 using Quest.Toad.Properties;
 using System.Data;
-using Quest.Toad.Dataset;
 
 
 namespace Quest.Toad.Workflow.Activities

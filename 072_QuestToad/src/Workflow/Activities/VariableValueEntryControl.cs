@@ -12,6 +12,7 @@ using Quest.Toad.Automation;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Util;
 using System.Workflow.ComponentModel.Compiler;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities
 {

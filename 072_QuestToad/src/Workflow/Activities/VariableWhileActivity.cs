@@ -264,7 +264,7 @@ namespace Quest.Toad.Workflow.Activities
             // Abort marks the run failed, sets exit code 999 and rethrows with the message only,
             // so the inner exception is not kept. Otherwise exit code 111 is set, the run is
             // marked completed with errors, and execution goes on.
-            if (onErrorAction == ErrorAction.Abort)
+            if (onErrorAction == ErrorAction.stopOnError)
             {
                 service.ExecutionStatus = ExecuteStatus.ExecutionException;
                 service.LogError(exe);

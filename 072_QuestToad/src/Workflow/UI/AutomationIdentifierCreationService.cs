@@ -9,11 +9,7 @@ using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel.Compiler;
 
-using Quest.Toad.ApplicationAdapter;
-using Quest.Toad.ApplicationAdapter.Data;
-using Quest.Toad.ApplicationAdapter.Message;
 using Quest.Toad.Util;
-using Quest.Toad.Messaging;
 namespace Quest.Toad.Workflow.UI
 {
     /// <summary>

@@ -11,20 +11,14 @@ namespace Quest.Toad.Workflow.UI
     using System.Workflow.ComponentModel.Design;
     using System.Workflow;
 
-    using Quest.Toad.Gui.Misc;
     using Quest.Toad.Util;
-    using Quest.Toad.Core;
     using Quest.Toad.Gui.Dialogs;
-    using Quest.Toad.Gui.Lookups;
     using Quest.Toad.Workflow.Activities;
     using System.Workflow.Activities;
     using System.Workflow.ComponentModel.Compiler;
     using Quest.Toad.Automation;
-    using Quest.Toad.Workflow.UI.Editors.Path;
     using System.IO;
-    using Quest.Toad.Automation.DbArchive;
     using Quest.Toad.Settings;
-    using Quest.Toad.Automation.Scripts;
 
     public partial class BaseEntryControl : UserControl
     {

@@ -7,8 +7,6 @@ using System.Workflow.ComponentModel.Design;
 using System.Reflection;
 
 using Quest.Toad;
-using Quest.Toad.Forms;
-using Quest.Toad.Connection;
 
 using DevExpress.XtraVerticalGrid;
 using DevExpress.XtraVerticalGrid.Rows;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml;
+using Quest.Toad.Workflow.Activities;
 
 namespace Quest.Toad.Workflow.UI
 {

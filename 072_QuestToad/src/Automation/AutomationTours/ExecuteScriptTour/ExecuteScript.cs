@@ -5,7 +5,6 @@ using Quest.Toad.Automation.AutomationTours.TourControls;
 using Quest.Toad.Controls.Wizard;
 using Quest.Toad.Map;
 using Quest.Toad.Properties;
-using Quest.Toad.Registry;
 using Quest.Toad.Util;
 using Quest.Toad.Automation.AutomationTours.CommonEventArgs;
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using Quest.Toad.ComponentModel.Design;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Db;
 

@@ -6,7 +6,6 @@ using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel;
 using System.Drawing.Design;
 using Quest.Toad.Workflow.Activities;
-using Quest.Toad.Workflow.Activities.Designers;
 using System.Drawing.Drawing2D;
 using Quest.Toad.Properties;
 namespace Quest.Toad.Workflow.Activities.Database

@@ -1,5 +1,4 @@
 using Quest.Toad.Controls;
-using Quest.Toad.Gui.DataEntry;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.Workflow.Activities.Database

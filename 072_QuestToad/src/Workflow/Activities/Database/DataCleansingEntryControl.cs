@@ -15,8 +15,8 @@ using Quest.Toad.Controls;
 using Quest.Toad.ProjectManager;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.LocalStorage;
-using Quest.Toad.Gui.DataEntry;
 using System.Data.Odbc;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

@@ -13,7 +13,6 @@ using Quest.Toad.Automation;
 using Quest.Toad.Grouping;
 using Quest.Toad.ConnectionManager;
 using System.IO;
-using Quest.Toad.SnippetBrowser;
 
 
 namespace Quest.Toad.Workflow.Activities.Database

@@ -15,7 +15,6 @@ using System.Windows.Forms.Design;
 using System.Drawing.Design;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using Toad;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Quest.Toad.Workflow.Activities.DataFlowBlocks;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Xml.Serialization;
 using System.Workflow.ComponentModel;
-using Quest.Toad.Gui.Editing;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

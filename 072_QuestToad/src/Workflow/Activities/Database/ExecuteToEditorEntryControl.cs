@@ -7,20 +7,12 @@ using System.Windows.Forms;
 using System.Workflow.ComponentModel.Compiler;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTab;
-using Quest.Toad.FileHandle;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.Gui.Docking;
-using Quest.Toad.Gui.Toolbars;
-using Quest.Toad.Gui.Tab;
-using Quest.Toad.Gui.TS;
-using Quest.Toad.Notes;
-using Quest.Toad.Plugins;
-using Quest.Toad.Procs;
 using Quest.Toad.ProjectManager;
 using Quest.Toad.Util;
 using Quest.Toad.Automation;
-using Quest.Toad.Data;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
 using Quest.Toad.Workflow.UI;
-using Quest.Toad.Workflow.Activities.Designers;
 using Quest.Toad.ImportExport;
 using Quest.Toad.Notification;
 using Quest.Toad.Automation;

@@ -9,7 +9,6 @@ using System.Workflow.Runtime;
 using System.Workflow.Activities;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using Toad;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

@@ -11,6 +11,8 @@ using Quest.Toad.Controls;
 using Quest.Toad.Db;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.ImportExport;
+using Quest.Toad.Util;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

@@ -14,11 +14,10 @@ using Quest.Toad.ActionManagement;
 using Quest.Toad.Automation;
 using Quest.Toad.Db;
 using Quest.Toad.Util;
-using Quest.Toad.Workflow.Activities.Database.Interfaces;
 using Quest.Toad.Workflow.UI;
-using Quest.Toad.Workflow.UI.CustomControls;
 using Cursors=System.Windows.Forms.Cursors;
 using DevExpress.XtraEditors;
+using Quest.Toad.ConnectionManager;
 
 namespace Quest.Toad.Workflow.Activities.Database {
     [ToolBoxOrder(14), Designer(typeof(LoopConnectionsActivityDesigner)), ToolboxItem(typeof(DatabaseToolBoxItem))]

@@ -1,5 +1,4 @@
 using Quest.Toad.Controls;
-using Quest.Toad.Controls.ConnectionAware;
 using Quest.Toad.Util;
 using System.Collections.Generic;
 using System.IO;

@@ -12,6 +12,7 @@ using DevExpress.XtraEditors.Repository;
 using Quest.Toad.Automation;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Util;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities.Database {
     /// <summary>

@@ -4,25 +4,11 @@ using System.IO;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Design;
 using System.Xml.Serialization;
-using Quest.Justification;
-using Quest.Justification.Oracle;
 using Quest.Toad.Actions;
 using Quest.Toad.Automation;
-using Quest.Toad.Connection;
-using Quest.Toad.ConnectionToad;
-using Quest.Toad.Data;
-using Quest.Toad.FileHandle;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.Gui.DataGrid;
-using Quest.Toad.Gui.VariableGrid;
-using Quest.Toad.Gui.Window;
-using Quest.Toad.NET;
-using Quest.Toad.Oracle;
 using Quest.Toad.ProjectManager;
-using Quest.Toad.Routines;
-using Quest.Toad.Scheduler;
 using Quest.Toad.Util;
-using Quest.Toad.Workflow.Designer;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

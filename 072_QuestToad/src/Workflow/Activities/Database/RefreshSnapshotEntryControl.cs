@@ -10,8 +10,8 @@ using Quest.Toad.ConnectionManager;
 using Quest.Toad.LocalStorage;
 using Quest.Toad.Util;
 using Quest.Toad.Grouping;
-using Quest.Toad.Data;
 using Quest.Toad.Automation;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

@@ -9,25 +9,17 @@ using Quest.Toad.Controls;
 using System.Drawing.Design;
 using Quest.Toad.LocalStorage;
 using System.Windows.Forms;
-using Quest.Toad.Engines;
-using Quest.Toad.Data;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Compiler;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using Quest.FastData;
-using Quest.Toad.Enums;
 using Quest.Toad.Map;
-using Quest.Toad.Hash;
-using Quest.Toad.Pkl;
-using Quest.Toad.Dialogs;
-using DbBrowserLib;
 using Quest.Toad.Automation;
 using Quest.Toad.Workflow.UI;
 using Quest.Toad.Processing;
 using Quest.Toad.ActionManagement;
-using Quest.Toad.Workflow.ProjectManagement;
 using NamespaceInfo = Quest.Toad.Workflow.ProjectManagement.NamespaceInfo;
 
 namespace Quest.Toad.Workflow.Activities.Database

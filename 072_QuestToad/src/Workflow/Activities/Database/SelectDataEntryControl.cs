@@ -9,14 +9,12 @@ using DevExpress.XtraEditors.Repository;
 using Quest.Toad.Automation;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Db;
-using Quest.Toad.Dialog;
 using Quest.Toad.Grouping;
 using Quest.Toad.LocalStorage;
-using Quest.Toad.Parsing;
-using Quest.Toad.Plugins;
 using Quest.Toad.Publishing;
 using Quest.Toad.Util;
 using System.Workflow.ComponentModel.Compiler;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

@@ -3,10 +3,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Quest.Toad.Controls;
-using Quest.Toad.Controls.ConnectionAware;
 using Quest.Toad.Util;
-using Quest.Toad.Sql;
 using System.Workflow.ComponentModel.Compiler;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

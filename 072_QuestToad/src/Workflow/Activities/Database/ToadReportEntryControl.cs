@@ -14,17 +14,12 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraVerticalGrid;
 
 #region using Quest namespaces
-using Quest.Toad.Data.Entities;
-using Quest.Toad.DatabaseLayer;
-using Quest.Toad.Report;
-using Quest.Toad.ReportDesigner;
-using Quest.Toad.ReportDesigner.Controls;
 using Quest.Toad.Util;
-using Quest.Toad.Workflow.Activities.Database.DatabaseDesigners;
 using Quest.Toad.Controls;
 #endregion
 using Quest.Toad.Automation;
 using Quest.Toad.ProjectManager;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {

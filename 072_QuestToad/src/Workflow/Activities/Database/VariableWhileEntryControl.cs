@@ -9,18 +9,15 @@ using System.Workflow.ComponentModel.Compiler;
 using Quest.Toad.Controls;
 using Quest.Toad.Automation;
 using System.Windows.Forms;
-using Quest.Toad.Adapter;
 using Quest.Toad.Workflow.Activities.Database;
 using Quest.Toad.Util;
-using Quest.Toad.ObjectModel;
-using Quest.Toad.Util.Forms;
-using Quest.Toad.Services;
 using System.Drawing.Design;
 using Quest.Toad.Workflow;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Container;
 using System.Drawing.Imaging;
+using Quest.Toad.Workflow.UI;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {
