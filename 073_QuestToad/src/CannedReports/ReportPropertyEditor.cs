@@ -11,7 +11,6 @@ using System.Xml.XPath;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
-using Quest.Toad.ConnectionManagement;
 using Quest.Toad.Controls;
 using Quest.Toad.Editor;
 using Quest.Toad.Gui;

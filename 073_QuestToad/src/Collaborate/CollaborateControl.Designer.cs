@@ -15,6 +15,7 @@ using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
 using Quest.Toad.Animation;
 using DevExpress.XtraTreeList;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.Collaborate
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Quest.Toad.Collections;
 using Quest.Toad.Util;
 using Quest.Toad.WebBrowser;
 

@@ -19,8 +19,6 @@ using Quest.Toad.Processing;
 using DevExpress.XtraGrid.Views.Grid;
 
 using System.Drawing.Printing;
-using Quest.Toad.DataCleansing.Wizards;
-using Quest.Toad.DataCleansing.CleanseView;
 using DevExpress.Utils;
 using DevExpress.Data;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;

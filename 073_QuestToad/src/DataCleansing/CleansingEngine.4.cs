@@ -8,10 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using Quest.FastData;
-using Quest.Toad.Commands;
-using Quest.Toad.DataCleansing.CleansingControls.Add.Worksheet;
 using Quest.Toad.DataCleansing.CleansingControls.Duplicates;
-using Quest.Toad.DataCleansing.Gui;
 using Quest.Toad.DataCleansing.Utilities;
 using Quest.Toad.Db;
 using Quest.Toad.Gui.Confirmations;
@@ -28,6 +25,7 @@ using Quest.Toad.DataReport;
 using Quest.Toad.PivotGrid;
 using Quest.Toad.Notification;
 using Quest.Toad.ImportExport.OneClickActions;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.DataCleansing
 {

@@ -10,28 +10,21 @@ using System.IO;
 using System.Xml;
 using System.Security.Cryptography;
 
-using Quest.Toad.CommonDlg;
 using Quest.Toad.DataCleansing;
 using Quest.Toad.Db;
-using Quest.Toad.Db.FastView;
-using Quest.Toad.Rules;
 using Quest.Toad.Processing;
 using Quest.Toad.QueryBuilder;
 using Quest.Toad.QueryBuilder.ReverseEngineerSql;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.ImportExport;
-using Quest.Toad.CommonDlg.Import;
 using Quest.Toad.LocalStorage;
 using Quest.Toad.Security;
-using Quest.Toad.Config;
 using Quest.Toad.Notification;
 using System.Runtime.Serialization.Formatters.Soap;
-using Quest.Toad.Trace;
 using Quest.Toad.Gui.Confirmations;
 
 using Evaluant.Calculator;
-using Evaluant.Calculator.Runtime;
 using Evaluant.Calculator.Domain;
 
 using System.Linq;

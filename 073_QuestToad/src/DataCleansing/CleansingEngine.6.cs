@@ -8,22 +8,15 @@ using DevExpress.Data.Filtering;
 
 using Quest.FastData;
 using Quest.Toad.DataCleansing.Utilities;
-using Quest.Toad.DataCleansing.ExportForms;
-using Quest.Toad.DataCleansing.Dialogs;
 using Quest.Toad.Db;
 using Quest.Toad.Processing;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Util;
-using Quest.Toad.Transfer;
-using Quest.Toad.Transfer.Columns;
 using Quest.Toad.LocalStorage;
 using Quest.Toad.LocalStorage.Dialogs;
-using Quest.Toad.Transfer.Targets;
-using Quest.Toad.Logs;
 using Evaluant.Calculator;
 using Evaluant.Calculator.Domain;
-using Evaluant.Calculator.Domain.Numeric;
 
 namespace Quest.Toad.DataCleansing
 {

@@ -8,7 +8,6 @@ using ActiproSoftware.SyntaxEditor;
 using DevExpress.Data.Filtering;
 using Evaluant.Calculator;
 using Evaluant.Calculator.Domain;
-using Evaluant.Toolkit;
 using Quest.FastData;
 using Quest.Toad.Db;
 using Quest.Toad.Exceptions;
@@ -17,7 +16,6 @@ using Quest.Toad.LocalStorage;
 using Quest.Toad.LocalStorage.Dialogs;
 using Quest.Toad.Processing;
 using Quest.Toad.Util;
-using Quest.Toad.Util.Log;
 using Quest.Toad.Grid;
 using System.Xml.Linq;
 

@@ -9,13 +9,11 @@ namespace Quest.Toad.DataCleansing
     using NJFLib.Controls;
     using Quest.Toad;
     using Quest.Toad.Controls;
-    using Quest.Toad.DataCleansing.Rule;
     using Quest.Toad.Db;
     using Quest.Toad.Editor;
     using Quest.Toad.Grid;
     using Quest.Toad.Gui;
     using Quest.Toad.Processing;
-    using Quest.Toad.Reports;
     using Quest.Toad.TreeList;
     using System;
     using System.Collections.Generic;

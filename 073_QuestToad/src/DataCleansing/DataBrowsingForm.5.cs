@@ -12,19 +12,14 @@ using System.Windows.Forms;
 
 using Quest.FastData;
 using Quest.Toad.Controls;
-using Quest.Toad.Controls.Actions;
 using Quest.Toad.DataCleansing.Utilities;
 using Quest.Toad.Db;
 using Quest.Toad.Editor;
-using Quest.Toad.ExecuteSql;
-using Quest.Toad.Export.Wizard;
 using Quest.Toad.Grid;
 using Quest.Toad.Gui;
-using Quest.Toad.Import;
 using Quest.Toad.Processing;
 using Quest.Toad.TreeList;
 using Quest.Toad.Util;
-using Quest.Toad.Util.Code;
 
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;

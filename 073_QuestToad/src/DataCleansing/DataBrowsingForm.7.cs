@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Evaluant.Antlr.AST;
 using FastData;
 using Quest.FastData;
 using Quest.Toad.Controls;

@@ -17,6 +17,7 @@ using Quest.Toad.Plugin;
 using Quest.Toad.Gui.Confirmations;
 using Quest.FastData;
 using System.Linq;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 #endregion
 
 namespace Quest.Toad.DataCleansing

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Quest.FastData;
-using Quest.Toad.DataCleansing.CleansingControls.GroupBy;
 using Quest.Toad.DataCleansing.CleansingControls.AddGroup;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
@@ -16,6 +15,7 @@ using Quest.Toad.Controls;
 using Quest.Toad.Util;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Plugin;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 
 namespace Quest.Toad.DataCleansing {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Quest.Toad.MethodUtils;
 using Quest.Toad.Util;
 using Quest.Toad.Gui;
 

@@ -10,13 +10,11 @@ using DevExpress.XtraTab;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
-using Quest.Toad.Editors;
 using Quest.Toad.MasterDetail;
 using Quest.Toad.Grid;
 using Quest.Toad.Map;
 using DevExpress.Utils;
 using ActiproSoftware.SyntaxEditor;
-using Quest.Toad.DataBase.Authentication;
 using DevExpress.XtraReports.Design;
 
 namespace Quest.Toad.DataReport

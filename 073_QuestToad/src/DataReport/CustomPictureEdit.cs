@@ -5,6 +5,7 @@ using System.Reflection;
 using DevExpress.XtraEditors.Drawing;
 using System.Drawing.Drawing2D;
 using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
 
 namespace Quest.Toad.DataReport
 {

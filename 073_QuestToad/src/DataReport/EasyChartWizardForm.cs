@@ -19,6 +19,7 @@ using Quest.Toad.Util;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using Quest.Toad.Properties;
+using Resources = Quest.Toad.Properties.Resources;
 
 namespace Quest.Toad.DataReport
 {

@@ -2,9 +2,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Drawing.Design;
 using DevExpress.XtraReports.UserDesigner;
-using Quest.Toad.Classes;
 using Quest.Toad.Util;
-using Quest.Toad.Localization;
 using Quest.Toad.Plugin;
 
 namespace Quest.Toad.DataReport

@@ -513,7 +513,7 @@ namespace Quest.Toad.DataReport {
             }
 
             if (groupToolWindow.AutoHideContainer == null && groupToolWindow.Parent == null) {
-                groupToolWindow.AutoHide(ActiproSoftware.Drawing.Sides.Right);
+                groupToolWindow.AutoHide = true;
             }
 
             dockManager.AutoHideShowOnMouseHover = Global.Settings.AutoHideShowOnMouseHover;
@@ -1738,7 +1738,7 @@ namespace Quest.Toad.DataReport {
                         if (attachment.Length > 0) {
                             mapi.Attach(attachment);
                         }
-                        if (!mapi.Send(subject, text) && mapi.ErrorValue != Mapi.ReturnValue.UserAbort) {
+                        if (!mapi.Send(subject, text) && mapi.ErrorValue != Mapi.ReturnValue.MAPI_USER_ABORT) {
                             throw new Exception(mapi.Error);
                         }
                         mapi.Reset();

@@ -34,6 +34,7 @@ namespace Quest.Toad.DataReport
     using System.Text.RegularExpressions;
     using System.Threading;
     using System.Windows.Forms;
+    using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
     public sealed class ReportForm : ActionDocument, IBackgroundTask, IDocumentParameters
     {
@@ -183,7 +184,7 @@ namespace Quest.Toad.DataReport
                             {
                                 fromXmlQuery = true;
                                 textRelation = false;
-                                if (!SqlCheck.CheckforXQuerySQL(adapterSql, adapterSql, out textRelation))
+                                if (!SqlCheck.CheckforXQuerySQL(adapterSql, adapterSql, ref textRelation))
                                 {
                                     fromXmlQuery = false;
                                     break;
@@ -543,7 +544,7 @@ namespace Quest.Toad.DataReport
 
                     // A user abort is not treated as an error; any other failed send is rethrown
                     // and shown below.
-                    if (!mapi.Send(subject, text) && mapi.ErrorValue != Mapi.ReturnValue.UserAbortValue)
+                    if (!mapi.Send(subject, text) && mapi.ErrorValue != Mapi.ReturnValue.MAPI_USER_ABORT)
                     {
                         throw new Exception(mapi.Error);
                     }

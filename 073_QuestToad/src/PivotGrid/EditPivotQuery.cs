@@ -4,11 +4,6 @@ namespace Quest.Toad.PivotGrid
     using Quest.Toad.Gui;
     using Quest.Toad.Editor;
 
-    /// <summary>
-    /// The delegate receives the edited query text.
-    /// </summary>
-    public delegate void RefreshPivotDelegate(string refresh);
-
     public class EditPivotQuery : BaseDialogForm
     {
 

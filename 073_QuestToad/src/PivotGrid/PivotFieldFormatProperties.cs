@@ -564,7 +564,7 @@ namespace Quest.Toad.PivotGrid
                 this.value2 = ConvertFrom(format.Value2);
             }
 
-            this.condition = format.Condition;
+            this.condition = (PivotFieldConditionEnum)format.Condition;
             this.applySubTotals = format.ApplyToCustomTotalCell;
             this.applyGrandTotals = format.ApplyToGrandTotalCell;
             this.applyCells= format.ApplyToCell;
@@ -635,7 +635,7 @@ namespace Quest.Toad.PivotGrid
 
             format.Field = field;
             format.FieldName = field.Name;
-            format.Condition = condition;
+            format.Condition = (DevExpress.XtraGrid.FormatConditionEnum)condition;
             format.Value1 = ConvertTo(value1);
             format.Value2 = ConvertTo(value2);
             // Subtotals drive both custom total and total cells, so the two stay equal.

@@ -11,7 +11,6 @@ using Quest.Toad.ProjectManager;
 using Quest.Toad.Grid;
 using Quest.Toad.Gui;
 using Quest.Toad.Db;
-using Quest.Toad.Query;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Gui.Dialogs;
 using Quest.Toad.Trl;
@@ -87,7 +86,7 @@ namespace Quest.Toad.PivotGrid
 			Guid = entry.Guid;
 			
 			InitializeComponent();
-			DocumentGroup = DocumentGroup.DocumentGroupEnum.PivotTables;
+			DocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.PivotTables;
 			CanPrint = true;
 			this.pivotControl.FilterForSave = Util.Global.GetString(typeof(PivotGridForm), "Pivot Grid (*.tpg)|*.tpg");
 			

@@ -9,8 +9,6 @@ using Quest.Toad.Util;
 using DevExpress.XtraPivotGrid;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
-using Quest.Toad.Localization;
-using Quest.Toad.DataControls;
 using DevExpress.XtraLayout.Utils;
 using Quest.Toad.GlobalizedProperties;
 

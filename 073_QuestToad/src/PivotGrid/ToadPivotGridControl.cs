@@ -27,6 +27,7 @@ using DevExpress.Utils.Menu;
 using DevExpress.XtraPivotGrid;
 using DevExpress.XtraPivotGrid.Data;
 using BarItemVisibility = DevExpress.XtraBars.BarItemVisibility;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.PivotGrid
 {

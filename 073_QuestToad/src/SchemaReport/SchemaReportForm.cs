@@ -216,7 +216,7 @@ namespace Quest.Toad.SchemaReport
 		public SchemaReportForm () {
 			InitializeComponent ();
 
-			DocumentGroup = DocumentGroup.DocumentGroupEnum.DatabaseBrowser;
+			DocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.DatabaseBrowser;
 			helpTopicProvider.SetHelpTopic ( this, "Reporting\\Generating_Reports.htm" );
 			SupportsFiles = true;
 			// Saving stays off until AddTrl sets a report generator, since there are no settings

@@ -10,7 +10,6 @@ using DevExpress.XtraPrinting;
 using System.Data;
 using Quest.Toad.GlobalizedProperties;
 using Quest.Toad.Db;
-using Quest.Toad.DBTypes;
 using Quest.Toad.Exceptions;
 using Quest.FastData;
 using Quest.Toad.Util;

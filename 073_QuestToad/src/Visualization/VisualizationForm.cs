@@ -23,13 +23,9 @@ using Quest.Toad.Analyst;
 using Quest.Toad.Db;
 using Quest.Toad.DataCleansing.Utilities;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Export.ExportProviders;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.Gui.Dialog.Optimized;
-using Quest.Toad.Gui.Helpers;
 using Quest.Toad.GlobalizedProperties;
-using Quest.Toad.Integration;
 using Quest.Toad.LocalStorage;
 using Quest.Toad.MasterDetail;
 using Quest.Toad.Notification;
@@ -41,6 +37,7 @@ using Quest.Toad.Util;
 using Quest.Toad.Util.Iterators;
 using Quest.Toad.Visualization.Output;
 using Quest.Toad.WebBrowser;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.Visualization
 {

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Quest.Toad.Reports.DataAccess;
-using Quest.Toad.Reports.Query;
 using Quest.Toad.Util;
-using Quest.Toad.Reports.Test;
-using Quest.Toad.Reports;
 
 namespace Quest.Toad.Visualization
 {

@@ -378,6 +378,12 @@ namespace Quest.Toad.Gui
 			return true;
 		}
 
+		/// <summary>The name to save the document under: its own, else one chosen with its save filter; null when cancelled.</summary>
+		public string RequestFileName(DocumentForm form)
+		{
+			return string.IsNullOrEmpty(form.FileName) ? GetSaveFileAsFileName(form.FilterForSave, null) : form.FileName;
+		}
+
 		/// <summary>The file name chosen in the save dialog; null when it is cancelled.</summary>
 		public string GetSaveFileAsFileName(string filter, string fileName)
 		{

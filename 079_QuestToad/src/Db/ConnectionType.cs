@@ -58,6 +58,7 @@ namespace Quest.Toad.Db
 		AdapterSpecial = Long,
 		MasterDetail = Long,
 		Odbc = Long,
+		Import = Long,
 	}
 	#endregion
 }

@@ -29,6 +29,9 @@ namespace Quest.Toad.Loading
         StaticEnvironment = Immediately,
 
         /// <summary>Last steps of a plug-in's set-up: run with the options.</summary>
-        Finishing = Options
+        Finishing = Options,
+
+        /// <summary>Ordinary set-up steps of a plug-in: run with the options.</summary>
+        Normal = Options
     }
 }

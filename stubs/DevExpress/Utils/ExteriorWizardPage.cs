@@ -18,6 +18,9 @@ namespace DevExpress.Utils
             Controls.Add(watermarkPicture);
         }
 
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public WizardForm Wizard => FindForm() as WizardForm;
+
         protected virtual bool OnSetActive() => true;
         protected virtual bool OnWizardFinish() => true;
     }

@@ -80,11 +80,13 @@ namespace DevExpress.XtraCharts
     {
         public Series this[string name] => this.FirstOrDefault(s => s.Name == name);
         public void AddRange(Series[] series) { foreach (var s in series) Add(s); }
+        public Series Add(string name, ViewType viewType) { var s = new Series(name, viewType); Add(s); return s; }
     }
 
     public class SeriesPoint : ChartElement
     {
         public SeriesPoint() : this(null) { }
+        public SeriesPoint(object argument, object value) : this(argument, System.Convert.ToDouble(value)) { }
         public SeriesPoint(object argument, params double[] values)
         {
             ArgumentValue = argument;

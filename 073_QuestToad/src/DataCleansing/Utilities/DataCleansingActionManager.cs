@@ -12,9 +12,7 @@ using System.Diagnostics;
 using Quest.Toad.Db;
 using Quest.Toad.SchemaReport;
 using Quest.Toad.Exceptions;
-using Quest.Toad.ControlUtil;
 using Quest.Toad.Trl;
-using Quest.Toad.Tools;
 
 
 namespace Quest.Toad.DataCleansing.Utilities

@@ -4,10 +4,8 @@ using Quest.FastData;
 using System.Windows.Forms;
 using System.Drawing;
 using Quest.Toad.GlobalizedProperties;
-using Quest.Toad.ApplicationAppearance;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.Gui.GridVisitor;
 
 namespace Quest.Toad.Visualization.Output {
     public class BarFullStacked2DChartVisualization : Bar2DChartVisualization {

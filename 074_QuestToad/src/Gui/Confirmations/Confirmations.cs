@@ -282,6 +282,10 @@ namespace Quest.Toad.Gui.Confirmations
 		Question,
 		CommandExecution,
 		/// <summary>A message that no confirmation setting governs.</summary>
-		None
+		None,
+		Error,
+		Information,
+		FileSaveWarning_214,
+		ReejectReportExecution
 	}
 }

@@ -54,6 +54,7 @@ namespace Quest.Toad.Gui.Confirmations
         OK = Ok,
         OKCancel = OkCancel,
         /// <summary>Yes and No; the form offers "Do not show this again" as for every kept confirmation.</summary>
-        YesNoDontAskAgain = YesNo
+        YesNoDontAskAgain = YesNo,
+        YesNoRemember = YesNo
     }
 }

@@ -41,6 +41,8 @@ namespace DevExpress.XtraReports.UI
             for (int i = 0; i == 0 || i < rows.Count; i += RowsPerPage) Pages.Add(new Page(rows.Skip(i).Take(RowsPerPage)));
         }
 
+        public void CreateDocument(bool buildPagesInBackground) { CreateDocument(); }
+
         void EnsureDocument() { if (Pages.Count == 0) CreateDocument(); }
 
         public void ShowPreview() { EnsureDocument(); PrintingSystem.PreviewFormEx.Show(); }

@@ -61,6 +61,8 @@ namespace DevExpress.XtraReports.UserDesigner
         public XRDesignBarManager(IContainer container) : base(container) { }
         public XRDesignPanel XRDesignPanel { get; private set; }
         public bool AllowShowToolbarsPopup { get; set; } = true;
+        /// <summary>The designer's toolbar images (none are kept by the stand-in).</summary>
+        public new System.Windows.Forms.ImageList.ImageCollection Images { get; } = new System.Windows.Forms.ImageList().Images;
         public void Initialize(XRDesignPanel panel) { XRDesignPanel = panel; }
     }
 }

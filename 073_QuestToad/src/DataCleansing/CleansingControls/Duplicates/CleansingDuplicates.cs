@@ -14,13 +14,12 @@ namespace Quest.Toad.DataCleansing.CleansingControls.Duplicates
 	using DevExpress.XtraEditors;
 	using DevExpress.XtraEditors.Controls;
 	
-	using Quest.Toad.FileIO;
 	using Quest.Toad.Util;
 	using Quest.Toad.Grid;
 	using Quest.Toad.Plugin;
 	using Quest.FastData;
 	using Quest.Toad.Gui.Confirmations;
-	using Quest.Toad.DataCleansing.CleansingActions;
+	using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 	
 
 	public class CleansingDuplicates : Quest.Toad.Controls.BaseUserControl, IDataCleansing

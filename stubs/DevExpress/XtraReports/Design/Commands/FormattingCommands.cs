@@ -1,4 +1,4 @@
-// Stand-in for DevExpress: the command ids of the report designer's formatting commands.
+// Stand-in for DevExpress: the command ids of the report designer's formatting commands and its font sizes.
 using System;
 using System.ComponentModel.Design;
 
@@ -16,6 +16,7 @@ namespace DevExpress.XtraReports.Design.Commands
         public static readonly CommandID JustifyJustify = new CommandID(group, 7);
         public static readonly CommandID ForeColor = new CommandID(group, 8);
         public static readonly CommandID BackColor = new CommandID(group, 9);
-        public static readonly CommandID FontSizeSet = new CommandID(group, 10);
+        /// <summary>The font sizes the designer offers.</summary>
+        public static readonly byte[] FontSizeSet = { 8, 9, 10, 11, 12, 14, 16, 18, 20, 22, 24, 26, 28, 36, 48, 72 };
     }
 }

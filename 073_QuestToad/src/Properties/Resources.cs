@@ -1,0 +1,123 @@
+namespace Quest.Toad.Properties
+{
+    using System.Drawing;
+    using System.Globalization;
+    using System.Resources;
+
+    /// <summary>
+    /// The chart-type pictures of this plug-in (Properties/Resources.resx): blank placeholders.
+    /// </summary>
+    internal class Resources
+    {
+        private static ResourceManager resourceMan;
+        private static CultureInfo resourceCulture;
+
+        internal static ResourceManager ResourceManager
+        {
+            get
+            {
+                if (object.ReferenceEquals(resourceMan, null))
+                {
+                    resourceMan = new ResourceManager("Quest.Toad.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+
+        internal static Bitmap Bubble
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Bubble", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Pie
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Pie", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Spline
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Spline", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Point
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Point", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Spline_Area_Stack
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Spline_Area_Stack", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Spline_Area
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Spline_Area", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Area_Stacked
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Area_Stacked", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Area
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Area", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Range
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Range", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Full_Bar_stacked
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Full_Bar_stacked", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Bar_stacked
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Bar_stacked", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Bar
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Bar", resourceCulture);
+            }
+        }
+    }
+}
