@@ -94,7 +94,7 @@ namespace Quest.Toad.Workflow.Activities
             {
                 try
                 {
-                    this.UpdateActivity1(GetPropertyDescriptor((!isDefaultDescrActivity) ? "Name" : "ScriptName"), teName.Text.Trim());
+                    this.UpdateActivity(GetPropertyDescriptor((!isDefaultDescrActivity) ? "Name" : "ScriptName"), teName.Text.Trim());
                     oldName = teName.Text.Trim();
                 }
                 catch (ArgumentException)
@@ -115,7 +115,7 @@ namespace Quest.Toad.Workflow.Activities
             String description = (!isDefaultDescrActivity) ? CurrentActivity.Description : ((DefaultDescriptionActivity)CurrentActivity).Notes;
             // A null Description or Notes value would throw on Trim here.
             if (!loading && !meDescription.Text.Trim().Equals(description.Trim()))
-                UpdateActivity1(GetPropertyDescriptor((!isDefaultDescrActivity) ? "Description" : "Notes"),
+                UpdateActivity(GetPropertyDescriptor((!isDefaultDescrActivity) ? "Description" : "Notes"),
                 meDescription.Text.Trim());
         }
         /// <summary>
@@ -128,7 +128,7 @@ namespace Quest.Toad.Workflow.Activities
             // The Enabled and Disabled buttons share GroupIndex 1, so each click sets the property
             // explicitly instead of toggling it.
             if (!loading)
-                UpdateActivity1(GetPropertyDescriptor("Enabled"), true);
+                UpdateActivity(GetPropertyDescriptor("Enabled"), true);
         }
         /// <summary>
         /// Handles the Click 
@@ -138,13 +138,13 @@ namespace Quest.Toad.Workflow.Activities
         private void chbDisabled_Click(object sender, EventArgs e)
         {
             if (!loading)
-                UpdateActivity1(GetPropertyDescriptor("Enabled"), false);
+                UpdateActivity(GetPropertyDescriptor("Enabled"), false);
         }
 
         private void ckStopOnError_CheckedChanged(object sender, EventArgs e)
         {
             if (!loading)
-                UpdateActivity1(GetPropertyDescriptor("OnError"), ckStopOnError.Checked ? ErrorAction.stopOnError : ErrorAction.continueOnError);
+                UpdateActivity(GetPropertyDescriptor("OnError"), ckStopOnError.Checked ? ErrorAction.stopOnError : ErrorAction.continueOnError);
         }
     }
 }

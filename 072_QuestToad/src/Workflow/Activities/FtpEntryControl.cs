@@ -254,12 +254,12 @@ namespace Quest.Toad.Workflow.Activities
                 // change.
                 if (((FtpActivity)CurrentActivity).FtpConnection != beSelectFtpServer.Text)
                 {
-                    UpdateActivity1(GetPropertyDescriptor("FtpConnection"), beSelectFtpServer.Text);
+                    UpdateActivity(GetPropertyDescriptor("FtpConnection"), beSelectFtpServer.Text);
                 }
 
                 if (((FtpActivity)CurrentActivity).FtpXmlData != formFtpConnection.FocusedNode.Tag.ToString())
                 {
-                    UpdateActivity1(GetPropertyDescriptor("FtpXmlData"), formFtpConnection.FocusedNode.Tag.ToString());
+                    UpdateActivity(GetPropertyDescriptor("FtpXmlData"), formFtpConnection.FocusedNode.Tag.ToString());
                 }
             }
             else
@@ -270,10 +270,10 @@ namespace Quest.Toad.Workflow.Activities
                 }
 
                 beSelectFtpServer.Text = string.Empty;
-                UpdateActivity1(GetPropertyDescriptor("FtpConnection"), beSelectFtpServer.Text);
+                UpdateActivity(GetPropertyDescriptor("FtpConnection"), beSelectFtpServer.Text);
                 // The empty connection text also clears FtpXmlData, so the name and its settings
                 // are cleared together.
-                UpdateActivity1(GetPropertyDescriptor("FtpXmlData"), beSelectFtpServer.Text);
+                UpdateActivity(GetPropertyDescriptor("FtpXmlData"), beSelectFtpServer.Text);
             }
         }
 
@@ -292,7 +292,7 @@ namespace Quest.Toad.Workflow.Activities
 
             if (formFtpOperations.ShowDialog().Equals(DialogResult.OK))
             {
-                UpdateActivity1(GetPropertyDescriptor("FtpOperationOptions"), formFtpOperations.Options);
+                UpdateActivity(GetPropertyDescriptor("FtpOperationOptions"), formFtpOperations.Options);
             }
         }
 
@@ -307,7 +307,7 @@ namespace Quest.Toad.Workflow.Activities
             if (!chkTransferOnly.Checked)
             {
                 cbeObjectType.SelectedIndex = -1;
-                UpdateActivity1(GetPropertyDescriptor("Condition"), FtpCondition.None);
+                UpdateActivity(GetPropertyDescriptor("Condition"), FtpCondition.None);
             }
         }
 
@@ -319,7 +319,7 @@ namespace Quest.Toad.Workflow.Activities
         {
             SetObjectVisibility();
             ResetObjects();
-            UpdateActivity1(GetPropertyDescriptor("Condition"), (FtpCondition)(cbeObjectType.SelectedIndex + 1));
+            UpdateActivity(GetPropertyDescriptor("Condition"), (FtpCondition)(cbeObjectType.SelectedIndex + 1));
         }
 
         /// <summary>
@@ -402,13 +402,13 @@ namespace Quest.Toad.Workflow.Activities
 
             if (cbeObjectType.SelectedIndex == 0 && !((FtpActivity)CurrentActivity).ConditionLocalDirectory.Trim().Equals(text))
             {
-                UpdateActivity1(GetPropertyDescriptor("ConditionLocalDirectory"), text);
+                UpdateActivity(GetPropertyDescriptor("ConditionLocalDirectory"), text);
                 return;
             }
 
             if (cbeObjectType.SelectedIndex == 2 && !((FtpActivity)CurrentActivity).ConditionRemoteDirectory.Trim().Equals(text))
             {
-                UpdateActivity1(GetPropertyDescriptor("ConditionRemoteDirectory"), text);
+                UpdateActivity(GetPropertyDescriptor("ConditionRemoteDirectory"), text);
             }
         }
 
@@ -418,13 +418,13 @@ namespace Quest.Toad.Workflow.Activities
 
             if (cbeObjectType.SelectedIndex == 1 && !((FtpActivity)CurrentActivity).ConditionLocalWildcard.Trim().Equals(text))
             {
-                UpdateActivity1(GetPropertyDescriptor("ConditionLocalWildcard"), text);
+                UpdateActivity(GetPropertyDescriptor("ConditionLocalWildcard"), text);
                 return;
             }
 
             if (cbeObjectType.SelectedIndex == 3 && !((FtpActivity)CurrentActivity).ConditionRemoteWildcard.Trim().Equals(text))
             {
-                UpdateActivity1(GetPropertyDescriptor("ConditionRemoteWildcard"), text);
+                UpdateActivity(GetPropertyDescriptor("ConditionRemoteWildcard"), text);
             }
         }
 
@@ -449,7 +449,7 @@ namespace Quest.Toad.Workflow.Activities
         private void ResetObjects()
         {
             // Clears the text boxes and all four condition properties on the activity itself,
-            // without UpdateActivity1, so these resets are not recorded as designer changes.
+            // without UpdateActivity, so these resets are not recorded as designer changes.
             beObject.Text = teObject.Text = ((FtpActivity)CurrentActivity).ConditionLocalDirectory = ((FtpActivity)CurrentActivity).ConditionLocalWildcard = ((FtpActivity)CurrentActivity).ConditionRemoteDirectory = ((FtpActivity)CurrentActivity).ConditionRemoteWildcard = string.Empty;
         }
 

@@ -115,7 +115,7 @@ namespace Quest.Toad.Workflow.Activities
             string message = this.meMessage.Text.Trim();
             if (!((CurrentActivity as LogActivity).Message.Trim().Equals(message)))
             {
-                UpdateActivity1(GetPropertyDescriptor("Message"), message);
+                UpdateActivity(GetPropertyDescriptor("Message"), message);
             }
         }
 

@@ -29,7 +29,7 @@ namespace Quest.Toad.Workflow.Activities
 			// raising another update of the same value.
 			if (bindVarExpressionControl1.Expression != ((VariableIfElseBranchActivity)CurrentActivity).Condition)
 			{
-				UpdateActivity1(GetPropertyDescriptor("Condition"), bindVarExpressionControl1.Expression);
+				UpdateActivity(GetPropertyDescriptor("Condition"), bindVarExpressionControl1.Expression);
 			}
 		}
 		#endregion

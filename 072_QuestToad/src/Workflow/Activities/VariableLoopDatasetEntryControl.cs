@@ -223,7 +223,7 @@ namespace Quest.Toad.Workflow.Activities
 
 		/// <summary>
 		/// Each control's change handler is detached while its value is copied in from the
-		/// activity, so loading never writes back through UpdateActivity1.
+		/// activity, so loading never writes back through UpdateActivity.
 		/// </summary>
 		public override void LoadActivityValues()
 		{
@@ -288,7 +288,7 @@ namespace Quest.Toad.Workflow.Activities
 			string newValue = teDatasetVar.Text.Trim();
 			if (!newValue.Equals(((VariableLoopDatasetActivity)CurrentActivity).DataTable))
 			{
-				UpdateActivity1(GetPropertyDescriptor("DataTable"), newValue);
+				UpdateActivity(GetPropertyDescriptor("DataTable"), newValue);
 			}
 		}
 
@@ -325,7 +325,7 @@ namespace Quest.Toad.Workflow.Activities
 			string newValue = cmbeDatasetIndex.Text;
 			if (!newValue.Equals(((VariableLoopDatasetActivity)CurrentActivity).DatasetIndex))
 			{
-				UpdateActivity1(GetPropertyDescriptor("DatasetIndex"), newValue);
+				UpdateActivity(GetPropertyDescriptor("DatasetIndex"), newValue);
 			}
 		}
 
@@ -333,7 +333,7 @@ namespace Quest.Toad.Workflow.Activities
 		{
 			if (!((VariableLoopDatasetActivity)CurrentActivity).Sql.Equals(sql))
 			{
-				UpdateActivity1(GetPropertyDescriptor("Sql"), sql);
+				UpdateActivity(GetPropertyDescriptor("Sql"), sql);
 			}
 		}
 
@@ -343,7 +343,7 @@ namespace Quest.Toad.Workflow.Activities
 			// counts as a change.
 			if (connDesc != ((VariableLoopDatasetActivity)CurrentActivity).Variables[0].ConnectDesc)
 			{
-				UpdateActivity1(GetPropertyDescriptor("ConnectDesc"), connDesc);
+				UpdateActivity(GetPropertyDescriptor("ConnectDesc"), connDesc);
 			}
 		}
 
@@ -354,7 +354,7 @@ namespace Quest.Toad.Workflow.Activities
 			string newValue = teRowCountVar.Text.Trim();
 			if (!newValue.Equals(((VariableLoopDatasetActivity)CurrentActivity).RowCountVar))
 			{
-				UpdateActivity1(GetPropertyDescriptor("RowCountVar"), newValue);
+				UpdateActivity(GetPropertyDescriptor("RowCountVar"), newValue);
 			}
 		}
 

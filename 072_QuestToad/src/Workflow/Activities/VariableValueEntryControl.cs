@@ -95,7 +95,7 @@ namespace Quest.Toad.Workflow.Activities
 			// Labels are 1-based, so the new entry's number equals the new count.
 			int index = lbxVariables.Items.Add(string.Format("Set Var - {0}", setVariableDescriptions.Count));
 			lbxVariables.SelectedIndex = index;
-			UpdateActivity1(GetPropertyDescriptor("SetVariableDescriptions"), setVariableDescriptions); 
+			UpdateActivity(GetPropertyDescriptor("SetVariableDescriptions"), setVariableDescriptions); 
 		}
 
 		private void sbtnDeleteVariable_Click(object sender, EventArgs e)
@@ -110,7 +110,7 @@ namespace Quest.Toad.Workflow.Activities
 				lbxVariables.Items.Remove(lbxVariables.Items[lbxVariables.SelectedIndex]);
 				lbxVariables.SelectedIndex = 0;
 				setVariableDescriptions.Remove(setVariableDescription);
-				UpdateActivity1(GetPropertyDescriptor("SetVariableDescriptions"), setVariableDescriptions); 
+				UpdateActivity(GetPropertyDescriptor("SetVariableDescriptions"), setVariableDescriptions); 
 			}
 			else
 			{
@@ -139,13 +139,13 @@ namespace Quest.Toad.Workflow.Activities
 		private void cmbeName_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			setVariableDescriptions[lbxVariables.SelectedIndex].Variable_Name = cmbeName.Text.Trim();
-			UpdateActivity1(GetPropertyDescriptor("SetVariableDescriptions"), setVariableDescriptions);
+			UpdateActivity(GetPropertyDescriptor("SetVariableDescriptions"), setVariableDescriptions);
 		}
 
 		private void beValue_EditValueChanged(object sender, EventArgs e)
 		{
 			setVariableDescriptions[lbxVariables.SelectedIndex].Variable_Value = beValue.Text.Trim();
-			UpdateActivity1(GetPropertyDescriptor("SetVariableDescriptions"), setVariableDescriptions);
+			UpdateActivity(GetPropertyDescriptor("SetVariableDescriptions"), setVariableDescriptions);
 		}
 
 		private void beValue_ButtonClick(object sender, ButtonPressedEventArgs e)

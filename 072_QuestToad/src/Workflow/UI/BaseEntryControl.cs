@@ -129,7 +129,7 @@ namespace Quest.Toad.Workflow.UI
             AutomationForm.FileIsModified = true;
         }
 
-        public void UpdateActivity1(MemberDescriptor member, object newValue)
+        public void UpdateActivity(MemberDescriptor member, object newValue)
         {
             ((PropertyDescriptor)member).SetValue(this.currentActivity, newValue);
 
@@ -138,7 +138,7 @@ namespace Quest.Toad.Workflow.UI
             AutomationForm.FileIsModified = true;
         }
 
-        public void UpdateActivity1(object component,MemberDescriptor member, object newValue)
+        public void UpdateActivity(object component,MemberDescriptor member, object newValue)
         {
              ((PropertyDescriptor)member).SetValue(component, newValue);
             // The change is signalled for an arbitrary component, but the grid is refreshed and

@@ -38,7 +38,7 @@ namespace Quest.Toad.Workflow.Activities.Database
             // Only a different connection object is written to the activity, so reselecting the
             // same instance adds no property change.
             if (!ReferenceEquals(connDesc, ((DatabaseConnectionActivity)CurrentActivity).Connection))
-                UpdateActivity1(GetPropertyDescriptor("Connection"), connDesc);
+                UpdateActivity(GetPropertyDescriptor("Connection"), connDesc);
             cmbDBConnection.connChanged += new ConnectionChanged(ConnChanged);
         }
 

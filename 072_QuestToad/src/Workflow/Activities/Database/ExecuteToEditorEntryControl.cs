@@ -74,7 +74,7 @@ namespace Quest.Toad.Workflow.Activities.Database
             // the activity, even if its contents match.
             if ((object)connDesc != (object)((ExecuteToEditorActivity)CurrentActivity).ConnectionDescription)
             {
-                UpdateActivity1(GetPropertyDescriptor("ConnectionDescription"), connDesc);
+                UpdateActivity(GetPropertyDescriptor("ConnectionDescription"), connDesc);
             }
             baseSQLEntryControl1.connChanged += new Quest.Toad.Workflow.Activities.ConnectionChanged(this.ConnChanged);
         }
@@ -86,7 +86,7 @@ namespace Quest.Toad.Workflow.Activities.Database
             string rowCountVar = this.teRowCountVarName.Text.Trim();
             if (!rowCountVar.Equals(((ExecuteToEditorActivity)CurrentActivity).RowCountVar))
             {
-                UpdateActivity1(GetPropertyDescriptor("RowCountVar"), rowCountVar);
+                UpdateActivity(GetPropertyDescriptor("RowCountVar"), rowCountVar);
             }
         }
 
@@ -149,7 +149,7 @@ namespace Quest.Toad.Workflow.Activities.Database
         {
             if (!loading && UpdateTextEditControl(cmbeeToadEditorFile, ((ExecuteToEditorActivity)CurrentActivity).EditorFileName))
             {
-                UpdateActivity1(GetPropertyDescriptor("EditorFileName"), cmbeeToadEditorFile.Text);
+                UpdateActivity(GetPropertyDescriptor("EditorFileName"), cmbeeToadEditorFile.Text);
             }
         }
 
@@ -168,7 +168,7 @@ namespace Quest.Toad.Workflow.Activities.Database
 
         private void cmbsSuffix_SuffixChanged(object sender, EventArgs e)
         {
-            UpdateActivity1(GetPropertyDescriptor("Suffix"), cmbsSuffix.Suffix);
+            UpdateActivity(GetPropertyDescriptor("Suffix"), cmbsSuffix.Suffix);
         }
 
         private void ceAppendResults_CheckedChanged(object sender, EventArgs e)
@@ -176,7 +176,7 @@ namespace Quest.Toad.Workflow.Activities.Database
             if (!loading)
             {
                 ceAppendResults.CheckedChanged -= new EventHandler(ceAppendResults_CheckedChanged);
-                UpdateActivity1(GetPropertyDescriptor("AppendResults"), ceAppendResults.Checked);
+                UpdateActivity(GetPropertyDescriptor("AppendResults"), ceAppendResults.Checked);
                 ceAppendResults.CheckedChanged += new EventHandler(ceAppendResults_CheckedChanged);
             }
         }

@@ -17,7 +17,7 @@ using Quest.Toad.Workflow.UI;
 namespace Quest.Toad.Workflow.Activities.Database {
     /// <summary>
     /// Entry panel for a RefreshPivotReportActivity; every control writes back to CurrentActivity
-    /// through UpdateActivity1.
+    /// through UpdateActivity.
     /// </summary>
     public class RefreshPivotReportEntryControl : BaseEntryControl {
 
@@ -57,7 +57,7 @@ namespace Quest.Toad.Workflow.Activities.Database {
             // Only a different connection object triggers an update; re-selecting the same
             // instance does nothing.
             if (!ReferenceEquals(connDesc, ((RefreshPivotReportActivity) CurrentActivity).ConnectionDescription))
-                UpdateActivity1(GetPropertyDescriptor("ConnectionDescription"), connDesc);
+                UpdateActivity(GetPropertyDescriptor("ConnectionDescription"), connDesc);
             cmbDBConn.connChanged += ConnChanged;
         }
 
@@ -114,7 +114,7 @@ namespace Quest.Toad.Workflow.Activities.Database {
         /// </summary>
         private void cmbeePivotFile_IntervalExpired(object sender, EventArgs e) {
             if (!loading && UpdateTextEditControl(cmbeePivotFile, ((RefreshPivotReportActivity) CurrentActivity).PivotGridFile)) {
-                UpdateActivity1(GetPropertyDescriptor("PivotGridFile"), cmbeePivotFile.Text);
+                UpdateActivity(GetPropertyDescriptor("PivotGridFile"), cmbeePivotFile.Text);
             }
         }
 
@@ -144,17 +144,17 @@ namespace Quest.Toad.Workflow.Activities.Database {
         /// </summary>
         private void beReportFile_EditValueChanged(object sender, EventArgs e) {
             if (UpdateTextEditControl(beReportFile, ((RefreshPivotReportActivity) CurrentActivity).ReportFileName)) {
-                UpdateActivity1(GetPropertyDescriptor("ReportFileName"), beReportFile.Text);
+                UpdateActivity(GetPropertyDescriptor("ReportFileName"), beReportFile.Text);
             }
         }
 
         private void cmbsSuffix_SuffixChanged(object sender, EventArgs e) {
-            UpdateActivity1(GetPropertyDescriptor("Suffix"), cmbsSuffix.Suffix);
+            UpdateActivity(GetPropertyDescriptor("Suffix"), cmbsSuffix.Suffix);
         }
 
         private void chkeOverwrite_CheckedChanged(object sender, EventArgs e) {
             if (!loading) {
-                UpdateActivity1(GetPropertyDescriptor("Overwrite"), chkeOverwrite.Checked);
+                UpdateActivity(GetPropertyDescriptor("Overwrite"), chkeOverwrite.Checked);
             }
         }
 
@@ -164,7 +164,7 @@ namespace Quest.Toad.Workflow.Activities.Database {
         private void teRowCountVarName_EditValueChanged(object sender, EventArgs e) {
             string newValue = teRowCountVarName.Text.Trim();
             if (!newValue.Equals(((RefreshPivotReportActivity)CurrentActivity).RowCountVar)) {
-                UpdateActivity1(GetPropertyDescriptor("RowCountVar"), newValue);
+                UpdateActivity(GetPropertyDescriptor("RowCountVar"), newValue);
             }
         }
 

@@ -52,7 +52,7 @@ namespace Quest.Toad.Workflow.Activities.Database
             // would record a redundant property change.
             if (!loading && !((VariableWhileBranchActivity)this.CurrentActivity).Condition.Equals(cond))
             {
-                UpdateActivity1(GetPropertyDescriptor("Condition"), cond);
+                UpdateActivity(GetPropertyDescriptor("Condition"), cond);
             }
         }
 
@@ -78,7 +78,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                 }
                 if (loopLimit != ((VariableWhileBranchActivity)this.CurrentActivity).LoopLimit)
                 {
-                    UpdateActivity1(GetPropertyDescriptor("LoopLimit"), loopLimit);
+                    UpdateActivity(GetPropertyDescriptor("LoopLimit"), loopLimit);
                 }
             }
         }
