@@ -4,13 +4,8 @@ using System.Windows.Forms;
 using Quest.Compare.General.Sys;
 using Quest.Compare.General.SysInterfaces;
 using Quest.Compare.General.UI;
-using DevExpress.Utils.Menu;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
-using Quest.Compare.General.UI.GridCtrl;
-using Quest.Compare.General.UI.Helpers;
-using Quest.Compare.General.UI.BarManagerUtils;
-using Quest.Compare.General.UI.BarManagerUtils.GridItems;
 
 using Quest.Compare.Schema.Common.PlInterfaces;
 using Quest.Compare.Schema.Common.Pl;

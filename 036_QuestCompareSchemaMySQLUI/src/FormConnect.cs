@@ -12,7 +12,6 @@ using Quest.Compare.Schema.Common.PlInterfaces;
 
 using Quest.Compare.Schema.MySQL.UI.Connect;
 
-using Quest.Compare.Providers.MySql.DBModel;
 
 namespace Quest.Compare.Schema.MySQL.UI { //Schema.MySQL.UI
 	public class FormConnect : FormBaseSC,  ICNSInstantiated {

@@ -5,17 +5,12 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 
-using Quest.Compare.General.Att;
 using Quest.Compare.General.Sys;
 using Quest.Compare.General.UI;
 using Quest.Compare.General.UI.Interfaces;
 using Quest.Compare.General.SysInterfaces;
-using Quest.Compare.Schema.Common.Objects;
-using Quest.Compare.Schema.Common.Objects.Interfaces;
 using Quest.Compare.Schema.Common.Pl;
 using Quest.Compare.Schema.Common.PlInterfaces;
-using Quest.Compare.Schema.Common.Dm;
-using Quest.Compare.Schema.Common.DmInterfaces;
 using Quest.Compare.Schema.MySQL.UI.Connect;
 
 using DevExpress.XtraEditors;

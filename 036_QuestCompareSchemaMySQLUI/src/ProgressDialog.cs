@@ -6,7 +6,6 @@ using Quest.Compare.General.SysInterfaces;
 using Quest.Compare.General.SysInterfaces.Progress;
 using Quest.Compare.General.UI.Progress;
 using Quest.Compare.General.UI;
-using Quest.Compare.General.Sys.Collections;
 using Quest.Compare.General.Sys.ThreadUtils;
 
 namespace Quest.Compare.Schema.MySQL.UI

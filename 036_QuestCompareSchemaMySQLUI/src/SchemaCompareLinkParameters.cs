@@ -10,8 +10,6 @@ using Quest.Compare.Schema.Common.Pl;
 
 namespace Quest.Compare.Schema.MySQL.UI
 {
-    public delegate void StateEventHandler(object sender, WizardEventArgs args);
-    public delegate void ScriptMyGeneratedEventHandler(object sender, ScriptMyGeneratedEventArgs args);
 
     /// <summary>
     /// Shared state for the wizard pages: the connected servers, comparison results and project
@@ -123,7 +121,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             if (StateChanged != null)
             {
                 WizardEventArgs args = new WizardEventArgs();
-                args.LinkParameters = (CNSCtlParameters)this;
+                args.LinkParameters = this;
                 StateChanged(this, args);
             }
         }

@@ -22,7 +22,7 @@ namespace Quest.Compare.Schema.MySQL.UI
 	/// The host control for the MySQL schema comparison. It owns the menu, toolbar and status bar
 	/// and drives the inner comparison panel through ISchemaCompare.
 	/// </summary>
-	public class SchemaCompareMain : Quest.Compare.General.UI.UCBaseDC
+	public class SchemaCompareMain : Quest.Compare.General.UI.Base.UCBaseDC
 	{
         private DevExpress.XtraBars.BarManager barManagerDC;
         private DevExpress.XtraBars.BarDockControl barDockControlTop;
@@ -116,7 +116,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             barCheckItemUsers.CheckedChanged += new ItemClickEventHandler(barCheckItemFEquals_CheckedChanged);
             barButtonItemSelectAll.ItemClick += new ItemClickEventHandler(barButtonItemSelectAll_ItemClick);
 
-            Options.OptionsChanged += new Quest.Compare.General.SysInterfaces.OptionsEventHandler(Options_OptionsChanged);
+            Options.OptionsChanged += new OptionsEventHandler(Options_OptionsChanged);
             ApplyNewOptions();
 
             SchemaCompareIntf.Filter.ObjFilter.Users = false;
@@ -145,7 +145,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             }
             catch (Exception err)
             {
-                Quest.Compare.General.Sys.ExceptionCore.SendException(err);
+                ExceptionCore.SendException(err);
             }
         }
 
@@ -535,7 +535,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             this.schemaComparePanelDC.ProgressStatusCtrl = null;
             this.schemaComparePanelDC.Size = new System.Drawing.Size(648, 353);
             this.schemaComparePanelDC.TabIndex = 0;
-            this.schemaComparePanelDC.UsedBy = Quest.Compare.General.SysInterfaces.WhoUseIt.MySQLSchemaCompare;
+            this.schemaComparePanelDC.UsedBy = WhoUseIt.MySQLSchemaCompare;
             // 
             // barManagerDC
             // 
@@ -1157,7 +1157,7 @@ namespace Quest.Compare.Schema.MySQL.UI
         /// <summary>
         /// Writes through to the panel only when the value actually changes.
         /// </summary>
-        public Quest.Compare.General.SysInterfaces.WhoUseIt UsedBy
+        public WhoUseIt UsedBy
         {
             get
             {

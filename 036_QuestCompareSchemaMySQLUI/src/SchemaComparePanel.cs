@@ -20,7 +20,7 @@ using CNSSI = Quest.Compare.General.SysInterfaces;
 using CNSSPI = Quest.Compare.Schema.Common.PlInterfaces;
 using CNSSP = Quest.Compare.Schema.Common.Pl;
 using CNSUI = Quest.Compare.General.UI;
-using CNSS = Quest.Compare.Schema.Common;
+using CNSS = Quest.Compare.Schema.MySQL.UI;
 using DBM = Quest.Compare.Schema.MySQL.DBModel;
 using MSS = Quest.Compare.Schema.MySSQL.UI;
 using QP5 = Quest.QP5;
@@ -33,7 +33,7 @@ namespace Quest.Compare.Schema.MySQL.UI
     /// 	The control for displaying results of comparision
     ///	</para>
     /// </summary>
-    public class SchemaComparePanel : CNS.UCBaseDC, ISupportInitialize, ISchemaCompare, CNSSI.ICNSInstantiated, CNSSI.IInstantiated
+    public class SchemaComparePanel : CNS.Base.UCBaseDC, ISupportInitialize, ISchemaCompare, CNSSI.ICNSInstantiated, CNSSI.IInstantiated
     {
         /// <summary>My_UI_Main_NoConnection resource string</summary>
         public static readonly string My_UI_Main_NoConnection = ResourceLoader.GetResString("My_UI_Main_NoConnection");
@@ -362,7 +362,7 @@ namespace Quest.Compare.Schema.MySQL.UI
         #region N5_Declarations
         private void PreinitializeComponent()
         {
-            SetInstance(new MSS.CNSMInstance(this));
+            SetInstance(new CNSMInstance(this));
         }
 
         private void MyInitializeComponents()
@@ -564,7 +564,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             }
             catch (Exception ex)
             {
-                Quest.Compare.General.UI.ProgException.ShowMessageEx(ex);
+                ProgException.ShowMessageEx(ex);
             }
         }
 
@@ -584,7 +584,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             }
             catch (Exception ex)
             {
-                Quest.Compare.General.UI.ProgException.ShowMessageEx(ex);
+                ProgException.ShowMessageEx(ex);
             }
         }
 
@@ -596,7 +596,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             }
             catch (Exception ex)
             {
-                Quest.Compare.General.UI.ProgException.ShowMessageEx(ex);
+                ProgException.ShowMessageEx(ex);
             }
         }
 
@@ -970,7 +970,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             {
                 if (fileName == string.Empty)
                 {
-                    OpenFileDialog dialog = new OpenFileDialog();
+                    System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
                     dialog.DefaultExt = "mcp";
                     dialog.FileName = string.Empty;
                     dialog.Filter = My_UI_Panel_Project + " (*.mcp)|*.mcp";
@@ -998,7 +998,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             }
             catch (Exception ex)
             {
-                Quest.Compare.General.UI.ProgException.ShowMessageEx(ex);
+                ProgException.ShowMessageEx(ex);
             }
         }
 
@@ -1268,12 +1268,12 @@ namespace Quest.Compare.Schema.MySQL.UI
             // ProjectFileName unchanged.
             if (filename == string.Empty)
             {
-                saved = FormSaveProject.Execute(this, (MSS.CNSMInstance)GetInstance(), null, null);
+                saved = FormSaveProject.Execute(this, (CNSMInstance)GetInstance(), null, null);
                 if (saved)
                     LinkParameters.IsProjectModified = false;
                 return saved;
             }
-            saved = FormSaveProject.Execute(this, (MSS.CNSMInstance)GetInstance(), cnscmder, filename);
+            saved = FormSaveProject.Execute(this, (CNSMInstance)GetInstance(), cnscmder, filename);
             if (saved)
             {
                 LinkParameters.IsProjectModified = false;
@@ -1292,7 +1292,7 @@ namespace Quest.Compare.Schema.MySQL.UI
         public void MakeSnapshot()
         {
             ConnectDlgEventArgs args = new ConnectDlgEventArgs();
-            args.InstanceEnvironment = (MSS.CNSMInstance)GetInstance();
+            args.InstanceEnvironment = (CNSMInstance)GetInstance();
             // Like NewProject, this assumes the stored connection list has at least two entries.
             args.Connect1 = (ConnectParams)Options.Instance.ConnectionList[0];
             args.Connect2 = (ConnectParams)Options.Instance.ConnectionList[1];
@@ -1321,7 +1321,7 @@ namespace Quest.Compare.Schema.MySQL.UI
                 Options.Instance.ConnectionList = connectionList;
             }
             ConnectDlgEventArgs dlgArgs = new ConnectDlgEventArgs();
-            dlgArgs.InstanceEnvironment = (MSS.CNSMInstance)GetInstance();
+            dlgArgs.InstanceEnvironment = (CNSMInstance)GetInstance();
             // This needs at least two entries in the connection list; with fewer the indexer
             // throws.
             dlgArgs.Connect1 = (ConnectParams)Options.Instance.ConnectionList[0];
@@ -1356,8 +1356,8 @@ namespace Quest.Compare.Schema.MySQL.UI
         {
             SyncWizardEventArgs args = new SyncWizardEventArgs();
             args.LinkParameters = LinkParameters;
-            args.LinkParameters.InstanceEnvironment = (MSS.CNSMInstance)GetInstance();
-            args.InstanceEnvironment = (MSS.CNSMInstance)GetInstance();
+            args.LinkParameters.InstanceEnvironment = (CNSMInstance)GetInstance();
+            args.InstanceEnvironment = (CNSMInstance)GetInstance();
             args.Tree = treeControl.Tree;
             args.RecompareAfter = false;
             WizardSyncDlg wizard = new WizardSyncDlg(this, args);
@@ -1380,7 +1380,7 @@ namespace Quest.Compare.Schema.MySQL.UI
 
         public void ShowAbout()
         {
-            MSS.FormAbout.Execute((MSS.CNSMInstance)GetInstance());
+            MSS.FormAbout.Execute((CNSMInstance)GetInstance());
         }
 
         public bool CheckedAll
@@ -1488,14 +1488,14 @@ namespace Quest.Compare.Schema.MySQL.UI
             // instance before any other initialisation for that reason.
             get
             {
-                MSS.CNSMInstance instance = (MSS.CNSMInstance)GetInstance();
+                CNSMInstance instance = (CNSMInstance)GetInstance();
                 if (instance != null)
                     return instance.LinkParameters;
                 return null;
             }
             set
             {
-                MSS.CNSMInstance instance = (MSS.CNSMInstance)GetInstance();
+                CNSMInstance instance = (CNSMInstance)GetInstance();
                 if (instance != null)
                     instance.LinkParameters = value;
             }
@@ -1525,7 +1525,7 @@ namespace Quest.Compare.Schema.MySQL.UI
                 LinkParameters.UsedBy = value;
                 // The Toad language applies only when a language stream is available; otherwise
                 // the MySQL default stays.
-                if (value == WhoUseIt.Toad && LanguageKeeper.Lang != null)
+                if (value == WhoUseIt.TOAD && LanguageKeeper.Lang != null)
                 {
                     LinkParameters.DefaultSynLanguage = CNSUI.SyntaxLanguages.Language.CNSLangToad;
                     LinkParameters.ToadLanguageStream = LanguageKeeper.Lang;

@@ -7,18 +7,15 @@ using Quest.Compare.General.SysInterfaces;
 using Quest.Compare.Schema.Common.PlInterfaces;
 using Quest.Compare.General.UI;
 using Quest.Windows.UI.Wizard;
-using Quest.Compare.General.UI.WizardUI;
 using Quest.Compare.General.Sys;
 using Quest.Windows.UI.Wizard.Controls;
 using System.Drawing.Imaging;
-using Quest.Compare.General.UI.Prop;
 using System.Reflection;
 using System.Data.Odbc;
 using System.Diagnostics;
 using Quest.Compare.Schema.MySQL.UI.Connect;
 using Quest.Compare.Schema.MySQL.DBModel;
 using DevExpress.XtraTab;
-using Quest.Compare.Schema.Common.UI;
 namespace Quest.Compare.Schema.MySQL.UI
 {
     /// <summary>

@@ -12,7 +12,6 @@ namespace Quest.Compare.Schema.MySQL.UI
 	using Quest.Compare.General.Sys;
 	using Quest.Compare.General.SysInterfaces;
 	using Quest.Compare.Schema.Common.PlInterfaces;
-	using Quest.Compare.Schema.MySQL.SchemaModels;
 	
 	public class WizardSyncDlg    
 	{
@@ -558,7 +557,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             {
                 // Errors from saving or launching are reported and not rethrown, so the wizard
                 // still closes normally.
-                General.Sys.ExceptionCore.SendException(exc1);
+                ExceptionCore.SendException(exc1);
             }
         }
 
@@ -598,7 +597,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             }
             catch (Exception exc1)
             {
-                General.Sys.ExceptionCore.SendException(exc1);
+                ExceptionCore.SendException(exc1);
                 return false;
             }
             finally
@@ -652,7 +651,7 @@ namespace Quest.Compare.Schema.MySQL.UI
                     PageCompleted.TopText = My_UI_SyncWizard_ScriptSuccess;
                     if (PageGenerationCompleted.ceOpenScript.Checked)
                     {
-                        if (LinkWizardArgs.LinkParameters.UsedBy == Quest.Compare.Schema.Common.PlInterfaces.WhoUseIt.Toad)
+                        if (LinkWizardArgs.LinkParameters.UsedBy == WhoUseIt.TOAD)
                             PageCompleted.Summary = My_UI_SyncWizard_OpenedWithToad + " TOAD." ;
                         else
                             PageCompleted.Summary = My_UI_SyncWizard_OpenedWithToad + " " + My_UI_SyncWizard_Associated;
@@ -688,7 +687,7 @@ namespace Quest.Compare.Schema.MySQL.UI
 		{
 			if (PageGenerationCompleted.IsOpenChecked)
 			{
-                if (LinkWizardArgs.LinkParameters.UsedBy == Quest.Compare.Schema.Common.PlInterfaces.WhoUseIt.MySQLSchemaCompare)
+                if (LinkWizardArgs.LinkParameters.UsedBy == WhoUseIt.MySQLSchemaCompare)
                 {
                     // The file name has no directory, so the file is written relative to the
                     // process's current directory and overwrites any earlier Sync.sql there.

@@ -7,7 +7,7 @@ using Quest.Compare.General.UI;
 
 namespace Quest.Compare.Schema.MySQL.UI
 {
-    public class WizardLeftBanned : Quest.Windows.UI.Wizard.WizardBaseDC
+    public class WizardLeftBanned : WizardPages.WizardBaseDC
     {
         private Panel panelLeft;
         protected internal PictureBox pBoxLeftBanner;

@@ -9,6 +9,20 @@ namespace Quest.Compare.General.Sys
 	public class BinarySerializer
 	{
         #region BinarySerializer()
+        /// <summary>
+        /// A deep copy made through binary serialization.
+        /// </summary>
+        public static T Clone<T>(T obj)
+        {
+            using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+            {
+                System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                formatter.Serialize(stream, obj);
+                stream.Position = 0;
+                return (T)formatter.Deserialize(stream);
+            }
+        }
+
         public static void SerializeObjects(string sFullFilename, IEnumerable ienumerable)
         {
             if (sFullFilename == null || sFullFilename == string.Empty)

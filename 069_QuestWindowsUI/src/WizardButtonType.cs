@@ -9,6 +9,7 @@ namespace Quest.Windows.UI
 		Next,
 		Finish,
 		Cancel,
-		Help
+		Help,
+		Forward = Next
 	}
 }

@@ -10,6 +10,7 @@ namespace Quest.Windows.UI
 	{
 		New,
 		Configure,
-		View
+		View,
+		BackStack = New
 	}
 }

@@ -53,11 +53,11 @@ namespace Quest.Compare.Schema.MySQL.UI.Connect
         /// </summary>
         private void InitializeComponent()
         {
-            this.connectMySQLSnapshot = new Quest.Compare.Schema.MySQL.UI.UCConnectSnapshot();
+            this.connectMySQLSnapshot = new Quest.Compare.Schema.MySQL.UI.Connect.UCConnectSnapshot();
             this.panel1 = new System.Windows.Forms.Panel();
             this.rbDatabase = new DevExpress.XtraEditors.CheckEdit();
             this.rbSnapshot = new DevExpress.XtraEditors.CheckEdit();
-            this.connectMySQLDB = new Quest.Compare.Schema.MySQL.UI.ConnectMySQL3();
+            this.connectMySQLDB = new Quest.Compare.Schema.MySQL.UI.Connect.ConnectMySQL3();
             this.panel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.rbDatabase.Properties)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.rbSnapshot.Properties)).BeginInit();

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
-using Quest.Lib.Controls;
 using Quest.Compare.Schema.Common.Pl;
-using Quest.Lib.Controls.Wizard;
 using Quest.Compare.Schema.MySQL.UI.WizardPages;
 
 namespace Quest.Compare.Schema.MySQL.UI.WizardPages

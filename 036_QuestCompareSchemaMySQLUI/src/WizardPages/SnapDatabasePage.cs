@@ -4,9 +4,7 @@ using System.ComponentModel;
 using DevExpress.XtraEditors;
 using Quest.Compare.General.SysInterfaces;
 using Quest.Compare.General.Sys;
-using Quest.Compare.General.Sys.Registry;
 using Quest.Compare.General.UI;
-using Quest.Compare.General.UI.DXLib;
 using Quest.Compare.Schema.Common.Pl;
 
 namespace Quest.Compare.Schema.MySQL.UI.WizardPages

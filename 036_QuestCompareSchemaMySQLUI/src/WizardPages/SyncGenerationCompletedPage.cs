@@ -3,10 +3,7 @@ using System.Windows.Forms;
 
 using ActiproSoftware.SyntaxEditor;
 
-using Quest.Lib.Controls;
-using Quest.Lib.Controls.Wizard;
 
-using Quest.Lib.Utils;
 
 using Quest.Compare.Schema.Common.Pl;
 using Quest.Compare.General.UI;

@@ -21,6 +21,10 @@ namespace Quest.Windows.UI.Wizard
 
 		public event WizardControlEventHandler StateChanged;
 		public event WizardControlEventHandler StateChangedInternal;
+		public event WizardControlEventHandler FirstSelect;
+		public event WizardControlEventHandler Selected;
+		public event WizardControlEventHandler Deselecting;
+		public event WizardControlEventHandler Deselected;
 
 		public string StepName
 		{
@@ -122,6 +126,8 @@ namespace Quest.Windows.UI.Wizard
 
 		public virtual void OnFirstSelect()
 		{
+			if(FirstSelect != null)
+				FirstSelect(this, new WizardControlEventArgs(this));
 		}
 
 		public virtual void OnSelecting(WizardControlEventArgs args)
@@ -130,14 +136,20 @@ namespace Quest.Windows.UI.Wizard
 
 		public virtual void OnSelected(WizardControlEventArgs args)
 		{
+			if(Selected != null)
+				Selected(this, args);
 		}
 
 		public virtual void OnDeselecting(WizardControlEventArgs args)
 		{
+			if(Deselecting != null)
+				Deselecting(this, args);
 		}
 
 		public virtual void OnDeselected(WizardControlEventArgs args)
 		{
+			if(Deselected != null)
+				Deselected(this, args);
 		}
 
 		protected virtual void OnChanged(WizardControlEventArgs args)
