@@ -71,6 +71,12 @@ namespace Quest.VersionControl.Common
 			set { savePassword = value; }
 		}
 
+		/// <summary>A provider is chosen and there is a server or working directory to log in to.</summary>
+		public bool CanLogin
+		{
+			get { return !string.IsNullOrEmpty(ProviderIdentifier) && !(string.IsNullOrEmpty(Server) && string.IsNullOrEmpty(WorkingDirectory)); }
+		}
+
 		private string server;
 		public string Server
 		{

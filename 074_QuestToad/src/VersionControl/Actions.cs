@@ -20,7 +20,6 @@ using Quest.Toad.Util;
 using Quest.Toad.VersionControl.SqlScript;
 using Quest.Toad.VersionControl.UI;
 using Quest.VersionControl.Common;
-using SqlScriptFolderTrl = Quest.Toad.ChangeHistory.SqlScript.SqlScriptFolderTrl;
 
 namespace Quest.Toad.VersionControl
 {
@@ -840,5 +839,14 @@ namespace Quest.Toad.VersionControl
         }
 
         #endregion
+
+        /// <summary>Orders trls by location, ordinal.</summary>
+        internal sealed class TrlComparer : IComparer<ITrl>
+        {
+            public int Compare(ITrl x, ITrl y)
+            {
+                return string.CompareOrdinal(x.Location, y.Location);
+            }
+        }
     }
 }

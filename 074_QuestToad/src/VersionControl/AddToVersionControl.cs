@@ -13,6 +13,7 @@ using Quest.Toad.Processing;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.VersionControl.Common;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.VersionControl
 {
@@ -97,7 +98,7 @@ namespace Quest.Toad.VersionControl
                 // during the start-up wait stops the work before any search begins.
                 if (taskCancel)
                 {
-                    ConfirmationForm.Show(Confirmations.Generic, ConfirmationButtons.OK, SystemIcons.Information, VERSION_CONTROL, NO_OBJECTS_ADDED, null, USER_CANCELLED);
+                    ConfirmationForm.Show(Confirmations.Generic, ConfirmationButtons.Ok, SystemIcons.Information, VERSION_CONTROL, NO_OBJECTS_ADDED, null, USER_CANCELLED);
                     return;
                 }
 
@@ -112,7 +113,7 @@ namespace Quest.Toad.VersionControl
 
                 if (taskCancel)
                 {
-                    ConfirmationForm.Show(Confirmations.Generic, ConfirmationButtons.OK, SystemIcons.Information, VERSION_CONTROL, NO_OBJECTS_ADDED, null, USER_CANCELLED);
+                    ConfirmationForm.Show(Confirmations.Generic, ConfirmationButtons.Ok, SystemIcons.Information, VERSION_CONTROL, NO_OBJECTS_ADDED, null, USER_CANCELLED);
                     return;
                 }
 
@@ -245,7 +246,7 @@ namespace Quest.Toad.VersionControl
                     // are still saved and committed in the finally block.
                     if (taskCancel)
                     {
-                        ConfirmationForm.Show(Confirmations.Generic, ConfirmationButtons.OK, SystemIcons.Information, VERSION_CONTROL, NO_OBJECTS_ADDED, null, USER_CANCELLED);
+                        ConfirmationForm.Show(Confirmations.Generic, ConfirmationButtons.Ok, SystemIcons.Information, VERSION_CONTROL, NO_OBJECTS_ADDED, null, USER_CANCELLED);
 
                         if (this.oldSetting != null)
                         {
@@ -522,7 +523,7 @@ namespace Quest.Toad.VersionControl
                             loc = loc + "/" + TrlParser.Encode(trl.Name);
                             ITrl obj = TrlScheme.CreateTrl(loc);
                             ITrlList list = obj as ITrlList;
-                            if (list != null && connection.GetVCSupported(obj))
+                            if (list != null && connection.GetVersionControlExtension().GetVCSupported(obj))
                             {
                                 if (taskCancel) break;
 
@@ -566,7 +567,7 @@ namespace Quest.Toad.VersionControl
                         {
                             loc = loc + "/" + TrlParser.Encode(trl.Name);
                             ITrl obj = TrlScheme.CreateTrl(loc);
-                            if (connection.GetVCSupported(obj) && IsOldControlled(obj))
+                            if (connection.GetVersionControlExtension().GetVCSupported(obj) && IsOldControlled(obj))
                             {
                                 ITrlList list = obj as ITrlList;
                                 if (list != null)
@@ -593,7 +594,7 @@ namespace Quest.Toad.VersionControl
             // Types outside any schema are handled once, after all schemas.
             foreach (ITrl child in types.GetTrls())
             {
-                if (child is ITrlType && !((ITrlType)child).InSchema && connection.GetVCSupported(child))
+                if (child is ITrlType && !((ITrlType)child).InSchema && connection.GetVersionControlExtension().GetVCSupported(child))
                 {
                     ITrlList childList = child as ITrlList;
 
@@ -782,7 +783,7 @@ namespace Quest.Toad.VersionControl
                     message.AppendFormat("{0}: {1}", TrlScheme.ObjectName(trl), failed[trl]);
             }
 
-            ConfirmationForm.Show(Confirmations.Generic, ConfirmationButtons.OK, SystemIcons.Information, caption, text, null, message.ToString());
+            ConfirmationForm.Show(Confirmations.Generic, ConfirmationButtons.Ok, SystemIcons.Information, caption, text, null, message.ToString());
         }
 
         // Property Description

@@ -12,6 +12,7 @@ using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.Plugin;
 using Quest.VersionControl.Common;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.VersionControl
 {

@@ -44,6 +44,12 @@ namespace Quest.Toad.VersionControl
 
 		public string CurrentExtension { get; set; }
 
+		/// <summary>Drops the user's overrides: folder, path and extension go back to their defaults.</summary>
+		public void RestoreDefaults()
+		{
+			CurrentFolder = CurrentSpec = CurrentExtension = null;
+		}
+
 		public object Clone()
 		{
 			return MemberwiseClone();

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Quest.Toad.Db;
+using Quest.Toad.Util;
 
 namespace Quest.Toad.VersionControl
 {
@@ -36,6 +38,19 @@ namespace Quest.Toad.VersionControl
 		{
 			get { return _includedTrls; }
 			set { _includedTrls = value; }
+		}
+
+		/// <summary>Changed since the setting was last saved; not stored.</summary>
+		[field: NonSerialized]
+		public bool HasChanges { get; set; }
+
+		/// <summary>
+		/// The working folder of a new setting: under the user's data folder, named after the
+		/// setting's connection.
+		/// </summary>
+		public static string GetDefaultWorkingFolder(RepositoryManager manager)
+		{
+			return Path.Combine(Path.Combine(Global.ApplicationDataDirectory, "VersionControl"), Path.Combine(manager.Setting.GetFileNameBaseWithServer(), "WorkingFolder"));
 		}
 
 		/// <summary>

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Quest.Toad.Db;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
+using Quest.Toad.Util.Facilities;
 using Quest.Toad.VersionControl.SqlScript;
 using Quest.VersionControl.Common;
 
@@ -337,6 +338,327 @@ namespace Quest.Toad.VersionControl
 
 		#endregion
 
+		#region Commands
+
+		/// <summary>The manager of an enabled setting, made when missing; null for a disabled one.</summary>
+		public static RepositoryManager GetManager(RepositorySetting setting)
+		{
+			if (setting == null || !setting.Enabled)
+				return null;
+			lock (managers)
+			{
+				string key = GetKey(setting);
+				RepositoryManager manager;
+				if (!managers.TryGetValue(key, out manager))
+					managers[key] = manager = new RepositoryManager(setting);
+				return manager;
+			}
+		}
+
+		/// <summary>The connection's version control extension can script the trl.</summary>
+		public static bool IsSupported(ITrl trl)
+		{
+			return trl != null && trl.Connection != null && trl.Connection.GetVersionControlExtension().GetVCSupported(trl);
+		}
+
+		/// <summary>Some objects below the trl are put under version control, the trl itself not.</summary>
+		public static bool IsMixedControlled(ITrl trl)
+		{
+			RepositorySetting setting = GetSetting(trl);
+			return setting != null && setting.Enabled && setting.IsMixedControlled(trl);
+		}
+
+		/// <summary>The trl is a database (schema) node with an enabled setting.</summary>
+		public static bool IsControlledDatabase(ITrl trl)
+		{
+			if (trl == null || trl.Connection == null || trl.Connection.SchemaTrl == null || trl.Parser.Type != trl.Connection.SchemaTrl.Parser.Type)
+				return false;
+			RepositorySetting setting = GetSetting(trl);
+			return setting != null && setting.Enabled;
+		}
+
+		/// <summary>Line ends and trailing blanks don't count when scripts are compared.</summary>
+		public static string PrepTextForCRC(string text)
+		{
+			if (text == null)
+				return null;
+			return string.Join("\n", text.Replace("\r\n", "\n").Replace('\r', '\n').Split('\n').Select(line => line.TrimEnd())).TrimEnd();
+		}
+
+		/// <summary>Throws when the provider refuses the setting's credentials.</summary>
+		public void CheckLogin()
+		{
+			if (!CanLogin)
+				throw new VersionControlException(Global.GetString(typeof(RepositoryManager), "Cannot log in to the repository {0}.", _setting));
+		}
+
+		/// <summary>The folder whose working files were last brought up to date; callers clear it when done.</summary>
+		public string UpToDateFolder { get; set; }
+
+		public void UpdateFiles(string folder, List<string> files)
+		{
+			Provider.UpdateFiles(folder, files);
+		}
+
+		/// <summary>The trl's script file is among the repository's files.</summary>
+		public bool InVersionControl(ITrl trl)
+		{
+			string folder, path;
+			return GetTrlLocation(trl, out folder, out path, false) && Provider.FileExists(path);
+		}
+
+		/// <summary>The object in the database has the script of its file in the repository.</summary>
+		public bool IsCurrentVersion(ITrl trl, IRevisionInfo revision)
+		{
+			string repositoryScript = GetRepositoryScript(trl);
+			return repositoryScript != null && PrepTextForCRC(repositoryScript) == PrepTextForCRC(trl.VCGetDbScript());
+		}
+
+		public string GetDbObjectRevision(ITrl trl)
+		{
+			return StatusProcessor.GetDbObjectRevision(trl);
+		}
+
+		public IList<IRevisionInfo> GetRevisionItems(IConnection connection, string pathDir, string revision)
+		{
+			return Provider.GetRevisionItems(pathDir, revision);
+		}
+
+		/// <summary>The revisions of the trl's script, newest first.</summary>
+		public IList<IRevisionInfo> GetHistory(ITrl trl)
+		{
+			string folder, path;
+			if (!GetTrlLocation(trl, out folder, out path, false))
+				return new List<IRevisionInfo>();
+			return Provider.GetHistory(folder, new List<string> { path }, -1);
+		}
+
+		/// <summary>Asks for the comment of an add; throws when the user cancels.</summary>
+		public IActionOptions AddPrompt(string caption, string path, string comment, bool required)
+		{
+			string text = Quest.VersionControl.Controls.LineInputForm.Show(caption, Global.GetString(typeof(RepositoryManager), "Comment for {0}", path), comment ?? string.Empty);
+			if (text == null || (required && text.Length == 0))
+				throw new VersionControlCancelException();
+			return new ActionOptions { Comment = text };
+		}
+
+		public IActionOptions CommitPrompt(string caption, IList<ICommitItemInfo> items)
+		{
+			return Provider.CommitPrompt(caption, items);
+		}
+
+		/// <summary>The first text of a new change script.</summary>
+		public string GetAlterStamp()
+		{
+			return "-- " + Global.GetString(typeof(RepositoryManager), "Changes since {0}", DateTime.Now.ToString("u")) + Environment.NewLine;
+		}
+
+		/// <summary>
+		/// Stages the script files of the trls (written beforehand) and puts the trls under
+		/// the setting's control; the files go in with the next Commit.
+		/// </summary>
+		public IList<IRevisionInfo> Add(List<ITrl> trls, bool change, ref IActionOptions options)
+		{
+			CheckWorkingDirectory();
+			Dictionary<string, ITrl> trlForLoc = new Dictionary<string, ITrl>(StringComparer.InvariantCultureIgnoreCase);
+			List<string> paths = GetTrlLocations(trls, trlForLoc, false).Values.SelectMany(p => p).ToList();
+			if (change)
+				paths.AddRange(GetTrlLocations(trls, trlForLoc, true).Values.SelectMany(p => p).Where(File.Exists));
+			if (options == null)
+				options = AddPrompt(Global.GetString(typeof(RepositoryManager), "Add file"), paths.FirstOrDefault(), null, false);
+			List<IRevisionInfo> result;
+			Processing.Lock.Acquire(SyncRoot);
+			try
+			{
+				result = Provider.Add(Setting.ProviderSetting.RootFolder, paths, options);
+			}
+			finally
+			{
+				Processing.Lock.Release(SyncRoot);
+			}
+			foreach (ITrl trl in trls)
+				Setting.AddControl(trl);
+			ClearAllCache();
+			FireTrlsRefreshedWithParentTypeTrls(trls);
+			return result;
+		}
+
+		public IList<IRevisionInfo> Delete(IList<ITrl> trls)
+		{
+			return Delete(trls, null);
+		}
+
+		/// <summary>
+		/// Objects whose database script differs from the repository's: the database wins, each
+		/// script is written over its file and submitted as a change; failures go to failed.
+		/// </summary>
+		public void ResolveCheckOutConflicts(ref IActionOptions options, ref IActionOptions genOptions, SortedList<ITrl, string> failed, List<ITrl> trls, bool getLatest)
+		{
+			if (options == null)
+				options = AddPrompt(Global.GetString(typeof(RepositoryManager), "Check in file"), GetTrlLocation(trls.FirstOrDefault()), null, false);
+			Dictionary<string, ITrl> trlForLoc = new Dictionary<string, ITrl>(StringComparer.InvariantCultureIgnoreCase);
+			GetTrlLocations(trls, trlForLoc, false);
+			foreach (IRevisionInfo info in SubmitChanges(null, null, trls, null, options, null, null))
+				if (!info.Success && trlForLoc.ContainsKey(info.Name))
+					failed[trlForLoc[info.Name]] = info.Message;
+		}
+
+		public void RemoveControl(ITrl trl)
+		{
+			Setting.RemoveTrlAndChildren(trl);
+		}
+
+		/// <summary>This generation keeps no log file locked while objects are added: nothing to release.</summary>
+		public void UnlockLogFile(string logFile)
+		{
+		}
+
+		/// <summary>
+		/// Stores the setting with its project setting (controlled objects, locations); with
+		/// writeProjectFile the project setting is also written into the repository's root
+		/// folder for others to take.
+		/// </summary>
+		public void SaveSettingFile(IConnection connection, bool keepCache, bool writeProjectFile)
+		{
+			RepositorySetting.SaveSetting(connection, Setting, keepCache);
+			Setting.ProjectSetting.HasChanges = false;
+			string path = writeProjectFile ? GetProjectSettingPath() : null;
+			if (path != null)
+				using (FileStream stream = File.Create(path))
+					new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, Setting.ProjectSetting);
+		}
+
+		/// <summary>Commits what was staged since the last commit.</summary>
+		public void Commit()
+		{
+			Processing.Lock.Acquire(SyncRoot);
+			try
+			{
+				Provider.Commit(Setting.ProviderSetting.RootFolder, null);
+			}
+			finally
+			{
+				Processing.Lock.Release(SyncRoot);
+			}
+			FileProcessor.ClearCache();
+		}
+
+		/// <summary>
+		/// Writes the database scripts of the added and changed objects (a SQL script's own
+		/// file) into the working directory, submits them with the deleted ones, commits, and
+		/// records the submitted objects as up to date.
+		/// </summary>
+		public IList<IRevisionInfo> SubmitChanges(IConnection connection, IList<ITrl> addTrls, IList<ITrl> commitTrls, IList<ITrl> deleteTrls, IActionOptions options, Action<string, bool> progress, Func<bool> cancelled)
+		{
+			CheckWorkingDirectory();
+			addTrls = addTrls ?? new List<ITrl>();
+			commitTrls = commitTrls ?? new List<ITrl>();
+			deleteTrls = deleteTrls ?? new List<ITrl>();
+			List<ITrl> written = addTrls.Concat(commitTrls).ToList();
+			List<IRevisionInfo> result = new List<IRevisionInfo>();
+			Dictionary<ITrl, string> paths = new Dictionary<ITrl, string>();
+			if (progress != null)
+				progress(Global.GetString(typeof(RepositoryManager), "Generating scripts"), true);
+			Dictionary<ITrl, string> scripts = GetDbScripts(written.Where(trl => !(trl is SqlScriptTrl))).ToDictionary(p => p.Key, p => p.Value);
+			foreach (ITrl trl in written.Concat(deleteTrls))
+			{
+				string path = GetTrlLocation(trl);
+				if (path == null)
+				{
+					result.Add(new RevisionInfo { Name = trl.ToString(), Success = false, Message = Global.GetString(typeof(RepositoryManager), "No location is set for objects of this type.") });
+					continue;
+				}
+				paths[trl] = path;
+				if (deleteTrls.Contains(trl))
+					continue;
+				Directory.CreateDirectory(Path.GetDirectoryName(path));
+				if (File.Exists(path))
+					File.SetAttributes(path, FileAttributes.Normal);
+				SqlScriptTrl script = trl as SqlScriptTrl;
+				if (script != null)
+				{
+					File.Copy(script.GetLocalFilePath(), path, true);
+					File.Delete(script.GetLocalFilePath());
+				}
+				else
+				{
+					string text;
+					File.WriteAllText(path, scripts.TryGetValue(trl, out text) ? text : trl.VCGetDbScript());
+				}
+			}
+			if (cancelled != null && cancelled())
+				throw new OperationCanceledException();
+			if (progress != null)
+				progress(Global.GetString(typeof(RepositoryManager), "Submitting changes"), false);
+			Processing.Lock.Acquire(SyncRoot);
+			try
+			{
+				result.AddRange(Provider.SubmitChanges(Setting.ProviderSetting.RootFolder,
+					addTrls.Where(paths.ContainsKey).Select(trl => paths[trl]).ToList(),
+					commitTrls.Where(paths.ContainsKey).Select(trl => paths[trl]).ToList(),
+					deleteTrls.Where(paths.ContainsKey).Select(trl => paths[trl]).ToList(),
+					options));
+				Provider.Commit(Setting.ProviderSetting.RootFolder, null);
+			}
+			finally
+			{
+				Processing.Lock.Release(SyncRoot);
+			}
+			foreach (ITrl trl in addTrls)
+				Setting.AddControl(trl);
+			FileProcessor.ClearCache();
+			HashSet<string> failed = new HashSet<string>(result.Where(info => !info.Success).Select(info => info.Name), StringComparer.InvariantCultureIgnoreCase);
+			List<ITrl> upToDate = written.Where(trl => paths.ContainsKey(trl) && !failed.Contains(paths[trl])).ToList();
+			if (connection != null)
+				StatusProcessor.SaveUpToDateObjectStates(connection, upToDate);
+			ClearAllCache();
+			FireTrlsRefreshedWithParentTypeTrls(written.Concat(deleteTrls));
+			return result;
+		}
+
+		public void RefreshStatusUsingScripts(IConnection connection, IList<ITrl> trls)
+		{
+			StatusProcessor.UpdateStatusUsingScripts(connection, trls);
+		}
+
+		public void SaveUpToDateObjectStates(IConnection connection, ICollection<ITrl> trls)
+		{
+			StatusProcessor.SaveUpToDateObjectStates(connection, trls);
+		}
+
+		public IDictionary<ITrl, VersionControlStatus> GetAllControlledTrls(IConnection connection)
+		{
+			return StatusProcessor.GetAllControlledTrls(connection);
+		}
+
+		/// <summary>Trls of the repository's files that no object of the connection shows.</summary>
+		public IList<ITrl> GetNotInViewTrls(IConnection connection)
+		{
+			return StatusProcessor.GetNotInViewFiles(connection).Select(file => (ITrl)NotInViewTrl.Create(connection, file, this)).ToList();
+		}
+
+		public bool IsIgnored(ITrl trl)
+		{
+			return StatusProcessor.IsIgnored(trl);
+		}
+
+		public void AddToIgnoreList(ICollection<ITrl> trls)
+		{
+			StatusProcessor.AddToIgnoreList(trls);
+		}
+
+		public void RemoveFromIgnoreList(ICollection<ITrl> trls)
+		{
+			StatusProcessor.RemoveFromIgnoreList(trls);
+		}
+
+		public IList<ITrl> GetIgnoreList(IConnection connection)
+		{
+			return StatusProcessor.GetIgnoreList().Select(key => RepositoryManagerStatusProcessor.GetTrlByKey(connection, key)).Where(trl => trl != null).ToList();
+		}
+
+		#endregion
+
 		#region Provider and folders
 
 		/// <summary>The provider the setting's identifier names, from the facilities installed.</summary>
@@ -429,6 +751,113 @@ namespace Quest.Toad.VersionControl
 		public string CombineFolderPaths(string root, string append)
 		{
 			return Provider.CombineFolderPaths(root, append, _setting.ProviderSetting);
+		}
+
+		#endregion
+
+		#region Setup
+
+		/// <summary>
+		/// The installed version control providers, one entry a subtype (a command template,
+		/// for one); allowInternet also lists subtypes offered online.
+		/// </summary>
+		public static IList<ProviderInfo> GetProviderList(bool allowInternet)
+		{
+			List<ProviderInfo> result = new List<ProviderInfo>();
+			FacilityGroup group = FacilityFactory.GetGroup("Module:Core");
+			if (group == null)
+				return result;
+			foreach (Facility facility in group.GetFacilitiesByType("VersionControl"))
+			{
+				IVersionControlProvider provider = (IVersionControlProvider)facility.Instance;
+				if (!provider.HasSubtypes)
+					result.Add(new ProviderInfo(facility, null, facility.Description ?? facility.Name));
+				else
+					foreach (string subtype in provider.GetSubtypeIds(allowInternet))
+						result.Add(new ProviderInfo(facility, subtype, provider.GetSubtypeDisplayName(subtype)));
+			}
+			return result;
+		}
+
+		/// <summary>The project setting kept in the repository's root folder; null when none is there.</summary>
+		public ProjectSetting GetProjectSettingFile()
+		{
+			string path = GetProjectSettingPath();
+			if (path == null || !File.Exists(path))
+				return null;
+			using (FileStream stream = File.OpenRead(path))
+				return (ProjectSetting)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(stream);
+		}
+
+		private string GetProjectSettingPath()
+		{
+			string workingDirectory = _setting.ProviderSetting.WorkingDirectory;
+			return string.IsNullOrEmpty(workingDirectory) ? null : Path.Combine(GetWorkingFolder(_setting.ProviderSetting.RootFolder), "ToadProject.bin");
+		}
+
+		public void SelectServer()
+		{
+			Provider.SelectServer(_setting.ProviderSetting, true);
+		}
+
+		public List<string> GetDefaultServerList()
+		{
+			return Provider.GetDefaultServerList(_setting.ProviderSetting);
+		}
+
+		/// <summary>Asks for the working folder; null when cancelled.</summary>
+		public string SelectWorkingFolder(string workingFolder, string rootFolder)
+		{
+			using (FolderBrowserDialog dialog = new FolderBrowserDialog())
+			{
+				dialog.SelectedPath = workingFolder ?? string.Empty;
+				if (dialog.ShowDialog(Global.MainForm) != DialogResult.OK)
+					return null;
+				_setting.ProviderSetting.RootFolder = Provider.GetFolder(_setting.ProviderSetting, dialog.SelectedPath) ?? rootFolder;
+				return dialog.SelectedPath;
+			}
+		}
+
+		/// <summary>What the folder is chosen for, shown in the folder dialog.</summary>
+		public string DetermineContext(FolderSetting location)
+		{
+			return location != null ? location.DisplayName : Global.GetString(typeof(RepositoryManager), "Repository root");
+		}
+
+		/// <summary>Asks for a folder of the repository; null when cancelled.</summary>
+		public string SelectFolder(string folder, bool allowNew, string context)
+		{
+			return Quest.VersionControl.Controls.SelectFolderDialog.SelectFolder(Provider, _setting.ProviderSetting, folder, context);
+		}
+
+		/// <summary>The repository folder becomes the root; its working folder is where it is checked out.</summary>
+		public void UpdateFolderWorkingDirectory(string folder)
+		{
+			_setting.ProviderSetting.RootFolder = folder;
+			if (!string.IsNullOrEmpty(_setting.ProviderSetting.WorkingDirectory))
+				_setting.ProviderSetting.WorkingDirectory = Provider.SetVCFolderWorkingFolder(folder, _setting.ProviderSetting.WorkingDirectory, _setting.ProviderSetting);
+		}
+
+		public bool FolderExists(string folder)
+		{
+			return Provider.FolderExists(folder);
+		}
+
+		/// <summary>The working folder mirrors the repository's folders, so locations are the same below both.</summary>
+		public bool WorkingFolderIsMirror()
+		{
+			return Provider.WorkingFolderIsMirror;
+		}
+
+		public void ValidateWorkingDirectory()
+		{
+			Provider.ValidateWorkingDirectory(_setting.ProviderSetting);
+		}
+
+		/// <summary>What the provider shows of itself on the setup pages.</summary>
+		public System.Xml.XmlDocument GetDisplayXML()
+		{
+			return Provider.GetDisplayData();
 		}
 
 		#endregion

@@ -1046,7 +1046,7 @@ namespace Quest.Toad.VersionControl
 			}
 		}
 
-		private static ITrl GetTrlByKey( IConnection connection, TrlReadOnlyParser key )
+		internal static ITrl GetTrlByKey( IConnection connection, TrlReadOnlyParser key )
 		{
 			return connection.Scheme.ImplementTrl( key.ToString(), connection );
 		}

@@ -793,6 +793,69 @@ namespace Quest.Toad.VersionControl
             return trl.Connection.GetVersionControlExtension().GetVCSupported(trl);
         }
 
+        /// <summary>A setting of plain files, not of a connection's objects: it has no connection.</summary>
+        public bool FileControl
+        {
+            get { return string.IsNullOrEmpty(ConnectionId); }
+        }
+
+        /// <summary>Puts the trl (and what is below it) on the list of controlled objects.</summary>
+        internal void AddControl(ITrl trl)
+        {
+            if (trl == null || ProjectSetting.IncludedTrls.Contains(trl.Location))
+                return;
+            ProjectSetting.IncludedTrls.Add(trl.Location);
+            ProjectSetting.HasChanges = true;
+        }
+
+        /// <summary>Takes the trl and every entry below it off the list of controlled objects.</summary>
+        internal void RemoveTrlAndChildren(ITrl trl)
+        {
+            if (trl == null)
+                return;
+            string prefix = trl.Location.TrimEnd('/');
+            if (ProjectSetting.IncludedTrls.RemoveAll(location => location == trl.Location || location.StartsWith(prefix + "/", StringComparison.Ordinal)) > 0)
+                ProjectSetting.HasChanges = true;
+        }
+
+        /// <summary>Entries below the trl are on the list, the trl itself not.</summary>
+        internal bool IsMixedControlled(ITrl trl)
+        {
+            if (trl == null || ProjectSetting.IncludedTrls.Contains(trl.Location))
+                return false;
+            string prefix = trl.Location.TrimEnd('/') + "/";
+            return ProjectSetting.IncludedTrls.Any(location => location.StartsWith(prefix, StringComparison.Ordinal));
+        }
+
+        /// <summary>The object type lists of the database: 1 all on the list, 0 none, 2 some.</summary>
+        internal short AreDatabaseTypesControlled(ITrl database)
+        {
+            List<ITrl> types = GetDatabaseTypes(database);
+            int controlled = types.Count(type => ProjectSetting.IncludedTrls.Contains(type.Location));
+            return (short)(controlled == 0 ? 0 : controlled == types.Count ? 1 : 2);
+        }
+
+        internal void AddDatabaseTypes(ITrl database)
+        {
+            foreach (ITrl type in GetDatabaseTypes(database))
+                AddControl(type);
+        }
+
+        internal void RemoveDatabaseTypes(ITrl database)
+        {
+            foreach (ITrl type in GetDatabaseTypes(database))
+                RemoveTrlAndChildren(type);
+        }
+
+        /// <summary>The object type lists below a database whose objects can be scripted.</summary>
+        private static List<ITrl> GetDatabaseTypes(ITrl database)
+        {
+            ITrlList list = database as ITrlList;
+            if (list == null)
+                return new List<ITrl>();
+            return list.GetTrls().Cast<ITrl>().Where(trl => trl is ITrlType && RepositoryManager.IsSupported(trl)).ToList();
+        }
+
         /// <summary>
         /// The list is saved back into this setting after narrowing, so the change takes effect in
         /// its project setting.

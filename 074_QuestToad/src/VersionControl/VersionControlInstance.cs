@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Quest.Toad.DatabaseBrowser;
+using Quest.Toad.Editor;
+using Quest.Toad.Plugin;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
+using Quest.Toad.VersionControl.SqlScript;
 
 namespace Quest.Toad.VersionControl
 {
@@ -72,6 +77,60 @@ namespace Quest.Toad.VersionControl
 				}
 			}
 			return result;
+		}
+
+		/// <summary>The revisions of the trl's script, newest first; none when it is not under version control.</summary>
+		public static IList<RevisionRecord> GetHistory(ITrl trl)
+		{
+			RepositoryManager manager = trl.VCGetManager();
+			if (manager == null)
+				return new List<RevisionRecord>();
+			return manager.GetHistory(trl).Select(info => new RevisionRecord(trl, info)).ToList();
+		}
+
+		/// <summary>
+		/// Brings each repository's working files to the latest revision, then opens the script
+		/// that gives the objects their latest definitions in an editor.
+		/// </summary>
+		public static void GetLatestRevision(IList<ITrl> trls)
+		{
+			foreach (IGrouping<RepositoryManager, ITrl> group in ExpandTrls(trls).GroupBy(trl => trl.VCGetManager()).Where(g => g.Key != null))
+			{
+				group.Key.EnsureRepositoryHasLatestRevision();
+				OpenRepositoryScripts(group.Key, group.Where(trl => group.Key.GetTrlStatus(trl) != VersionControlStatus.UpToDate));
+			}
+		}
+
+		/// <summary>
+		/// Gives the trls back the definitions the repository holds: a SQL script drops its
+		/// local changes; for database objects the script that restores them opens in an editor.
+		/// </summary>
+		public static void UndoChanges(IList<ITrl> trls, RepositoryManager manager)
+		{
+			OpenRepositoryScripts(manager, ExpandTrls(trls));
+		}
+
+		private static void OpenRepositoryScripts(RepositoryManager manager, IEnumerable<ITrl> trls)
+		{
+			Dictionary<ITrl, string> scripts = new Dictionary<ITrl, string>();
+			foreach (ITrl trl in trls)
+			{
+				SqlScriptTrl script = trl as SqlScriptTrl;
+				if (script != null)
+				{
+					if (File.Exists(script.GetRepositoryFilePath()) && File.Exists(script.GetLocalFilePath()))
+						File.Delete(script.GetLocalFilePath());
+					continue;
+				}
+				string repositoryScript = manager.GetRepositoryScript(trl);
+				if (repositoryScript != null)
+					scripts[trl] = repositoryScript;
+			}
+			RepositoryManager.FireTrlsRefreshedWithParentTypeTrls(trls);
+			if (scripts.Count == 0)
+				return;
+			VersionControlSyncScript sync = scripts.Keys.First().Connection.GetVersionControlExtension().GenerateSyncScript(scripts);
+			Global.Invoke(new Action(() => EditorForm.NewEditorForm(sync.Script)));
 		}
 
 		internal static void OnRepositoryUpdated()

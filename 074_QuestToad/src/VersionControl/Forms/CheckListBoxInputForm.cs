@@ -39,9 +39,9 @@ namespace Quest.Toad.VersionControl.Forms
             if (helpContext != null && helpContext.Length > 0) {
                 helpTopicProvider.SetHelpTopic(this, helpContext);
                 helpTopicProvider.SetHelpFile(this, null);
-                buttonPanelControl1.ButtonType = Controls.ButtonPanelType.OkCancelHelp; }
+                buttonPanelControl1.ButtonType = Quest.Toad.Controls.ButtonPanelType.OkCancelHelp; }
             else
-                buttonPanelControl1.ButtonType = Controls.ButtonPanelType.OkCancel;
+                buttonPanelControl1.ButtonType = Quest.Toad.Controls.ButtonPanelType.OkCancel;
 
 			checkedListBoxControl1.DataSource = dataSource;
 			if(displayMember != null)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using DevExpress.XtraEditors.Controls;
@@ -23,8 +24,8 @@ namespace Quest.Toad.VersionControl.SetupWizard
         private DevExpress.XtraEditors.SimpleButton sbtnSave;
         private DevExpress.XtraEditors.SimpleButton sbtnRestore;
         private DevExpress.XtraTreeList.Columns.TreeListColumn tlcExtension;
-        private ArrayList currentList;
-        private ArrayList originalCopy = new ArrayList();
+        private List<FolderSetting> currentList;
+        private List<FolderSetting> originalCopy = new List<FolderSetting>();
         private Quest.Toad.Db.IConnection connection;
         private RepositoryManager manager;
         private RepositorySetting repositorySetting;
@@ -105,7 +106,7 @@ namespace Quest.Toad.VersionControl.SetupWizard
             }
         }
 
-        private void RepopulateTree(ArrayList list)
+        private void RepopulateTree(List<FolderSetting> list)
         {
             locationList.BeginUnboundLoad();
 
@@ -156,18 +157,18 @@ namespace Quest.Toad.VersionControl.SetupWizard
             sbtnSave.Enabled = true;
         }
 
-        private void MakeOriginalCopy(ArrayList original)
+        private void MakeOriginalCopy(List<FolderSetting> original)
         {
             if (originalCopy == null)
             {
-                originalCopy = new ArrayList();
+                originalCopy = new List<FolderSetting>();
             }
             originalCopy.Clear();
             if (original != null)
             {
                 foreach (FolderSetting f in original)
                 {
-                    originalCopy.Add(f.Clone());
+                    originalCopy.Add((FolderSetting)f.Clone());
                 }
             }
         }

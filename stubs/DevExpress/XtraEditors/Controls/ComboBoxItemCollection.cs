@@ -11,6 +11,7 @@ namespace DevExpress.XtraEditors.Controls
 
         public event EventHandler CollectionChanged;
 
+        public new int Add(object item) { base.Add(item); return Count - 1; }
         public void AddRange(object[] items) { BeginUpdate(); foreach (var i in items) Add(i); EndUpdate(); }
         public void AddRange(ICollection items) { BeginUpdate(); foreach (var i in items) Add(i); EndUpdate(); }
         public void BeginUpdate() => lockUpdate++;
