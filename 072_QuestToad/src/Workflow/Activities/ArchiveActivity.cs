@@ -9,6 +9,7 @@ using Quest.Toad.Automation;
 using Quest.Toad.Notification;
 using Quest.Toad.Util;
 using Quest.Toad.Workflow.UI;
+using Ionic.Zip;
 
 namespace Quest.Toad.Workflow.Activities
 {

@@ -44,7 +44,7 @@ namespace Quest.Toad.Workflow.Activities
         {
             // Added for automation
             if (Global.BatchMode)
-                ActionInvoker.AppendLogEntry("Automation." + executionContext.Activity.GetType().Name);
+                ActionInvoker.AppendLogEntry("Automation." + executionContext.Activity.GetType().Name, null);
 
             // An empty message logs nothing, including in batch mode, apart from the automation
             // entry above.

@@ -73,7 +73,7 @@ namespace Quest.Toad.Workflow.Activities
         {
             // Added for automation
             if (Global.BatchMode)
-                ActionInvoker.AppendLogEntry("Automation." + executionContext.Activity.GetType().Name);
+                ActionInvoker.AppendLogEntry("Automation." + executionContext.Activity.GetType().Name, null);
 
             service = executionContext.GetService<ToadWorkflowService>();
 

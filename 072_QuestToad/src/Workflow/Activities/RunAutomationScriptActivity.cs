@@ -53,7 +53,7 @@ namespace Quest.Toad.Workflow.Activities
         {
             if (Global.BatchMode)
             {
-                ActionInvoker.AppendLogEntry(@"Automation." + executionContext.Activity.GetType().Name);
+                ActionInvoker.AppendLogEntry(@"Automation." + executionContext.Activity.GetType().Name, null);
             }
 
             if (!string.IsNullOrEmpty(automationScript))

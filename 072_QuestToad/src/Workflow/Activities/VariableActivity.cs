@@ -59,7 +59,7 @@ namespace Quest.Toad.Workflow.Activities
             // plus the type name.
             if (Global.BatchMode)
             {
-                ActionInvoker.AppendLogEntry("Automation." + executionContext.Activity.GetType().Name);
+                ActionInvoker.AppendLogEntry("Automation." + executionContext.Activity.GetType().Name, null);
             }
 
             #endregion

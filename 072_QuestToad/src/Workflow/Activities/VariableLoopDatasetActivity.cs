@@ -261,7 +261,7 @@ namespace Quest.Toad.Workflow.Activities
 
                 if (branch != null && this.table != null)
                 {
-                    service.LogMessage(ExecuteStatus.ExecutionIfBranch, Global.GetString(typeof(VariableLoopDatasetActivity), "Begin loop dataset"));
+                    service.LogMessage(80, Global.GetString(typeof(VariableLoopDatasetActivity), "Begin loop dataset"));
                     ExecuteBody(executionContext);
                     // Staying Executing lets the Closed event of each row's inner run call
                     // OnEvent, which starts the next row; the step closes only from ExecuteBody or
@@ -290,21 +290,21 @@ namespace Quest.Toad.Workflow.Activities
                 // With no SQL text the table stays null and the loop is skipped.
                 if (!string.IsNullOrEmpty(Variables[0].Sql))
                 {
-                    service.LogMessage(ExecuteStatus.ExecutionIfBranch, Global.GetString(typeof(VariableLoopDatasetActivity), "Locally defined data set variable '{0}' will be used in the '{1}' activity", DatasetIndex, this.Name));
+                    service.LogMessage(80, Global.GetString(typeof(VariableLoopDatasetActivity), "Locally defined data set variable '{0}' will be used in the '{1}' activity", DatasetIndex, this.Name));
                     Variables[0].Variable_ObjectValue = Variables[0].GetSqlResults(this);
                     this.table = Variables[0].Variable_ObjectValue as Quest.FastData.FastTable;
                     if (this.table != null)
-                        service.LogMessage(ExecuteStatus.ExecutionIfBranch, Global.GetString(typeof(VariableLoopDatasetActivity), "Sql executed and {0} rows returned", this.table.Rows.Count));
+                        service.LogMessage(80, Global.GetString(typeof(VariableLoopDatasetActivity), "Sql executed and {0} rows returned", this.table.Rows.Count));
                 }
             }
             else
             {
-                service.LogMessage(ExecuteStatus.ExecutionIfBranch, Global.GetString(typeof(VariableLoopDatasetActivity), "Previously defined data set variable '{0}' will be used in the '{1}' activity", DatasetIndex, this.Name));
+                service.LogMessage(80, Global.GetString(typeof(VariableLoopDatasetActivity), "Previously defined data set variable '{0}' will be used in the '{1}' activity", DatasetIndex, this.Name));
 
                 VariableDescription vda = BindVariableCheck.FindVariable(this, DatasetIndex);
                 if (vda == null)
                 {
-                    service.LogMessage(ExecuteStatus.ExecutionIfBranch, Global.GetString(typeof(VariableLoopDatasetActivity), "Selected dataset variable \"{0}\" is not found.", DataTable));
+                    service.LogMessage(80, Global.GetString(typeof(VariableLoopDatasetActivity), "Selected dataset variable \"{0}\" is not found.", DataTable));
                 }
                 else
                 {
@@ -314,7 +314,7 @@ namespace Quest.Toad.Workflow.Activities
             this.rowIndex = -99;
             if (this.table == null)
             {
-                service.LogMessage(ExecuteStatus.ExecutionIfBranch, Global.GetString(typeof(VariableLoopDatasetActivity), "Sql didn't return data set."));
+                service.LogMessage(80, Global.GetString(typeof(VariableLoopDatasetActivity), "Sql didn't return data set."));
                 return;
             }
             // The row count is published before any inner step runs, so inner steps can read it.
@@ -322,7 +322,7 @@ namespace Quest.Toad.Workflow.Activities
             Variables[1].Variable_ObjectValue = this.table.Rows.Count;
             Variables[1].Variable_Value = this.table.Rows.Count.ToString();
             this.rowIndex = this.table.Rows.Count == 0 ? -99 : -1;
-            service.LogMessage(ExecuteStatus.ExecutionIfBranch, Global.GetString(typeof(VariableLoopDatasetActivity), "Sql executed and {0} rows returned", this.table.Rows.Count));
+            service.LogMessage(80, Global.GetString(typeof(VariableLoopDatasetActivity), "Sql executed and {0} rows returned", this.table.Rows.Count));
         }
 
         /// <summary>
@@ -374,14 +374,14 @@ namespace Quest.Toad.Workflow.Activities
                 // Restore activity
                 Helpers.RestoreActivityProperties(activity, ref this.activityProps);
                 // Rows are logged 1-based, e.g. rowIndex 0 is logged as row 1.
-                service.LogMessage(ExecuteStatus.ExecutionIfBranch, Global.GetString(typeof(VariableLoopDatasetActivity), "Executing activity {0} using row {1}", activity.Name, rowIndex + 1));
+                service.LogMessage(80, Global.GetString(typeof(VariableLoopDatasetActivity), "Executing activity {0} using row {1}", activity.Name, rowIndex + 1));
                 ctx.ExecuteActivity(activity);
             }
             else
             {
                 // Past the last row, or no rows at all: the loop step itself closes.
                 context.CloseActivity();
-                service.LogMessage(ExecuteStatus.ExecutionIfBranch, Global.GetString(typeof(VariableLoopDatasetActivity), "No more rows to process"));
+                service.LogMessage(80, Global.GetString(typeof(VariableLoopDatasetActivity), "No more rows to process"));
             }
         }
 
@@ -405,7 +405,7 @@ namespace Quest.Toad.Workflow.Activities
             else
             {
                 context.CloseActivity();
-                service.LogMessage(ExecuteStatus.ExecutionIfBranch, Global.GetString(typeof(VariableLoopDatasetActivity), "End while loop"));
+                service.LogMessage(80, Global.GetString(typeof(VariableLoopDatasetActivity), "End while loop"));
             }
         }
 

@@ -18,6 +18,7 @@ using Quest.Toad.Util;
 using Quest.Toad.Map;
 using System.Xml.Serialization;
 using Quest.Toad.Properties;
+using System.Drawing;
 using StatusObject = Quest.Toad.ImportExport.StatusObject;
 
 

@@ -51,7 +51,7 @@ namespace Quest.Toad.Workflow.Activities.Database {
 
         protected override ActivityExecutionStatus Execute(ActivityExecutionContext executionContext) {
             if(Global.BatchMode) {
-                ActionInvoker.AppendLogEntry("Automation." + executionContext.Activity.GetType().Name);
+                ActionInvoker.AppendLogEntry("Automation." + executionContext.Activity.GetType().Name, null);
             }
             service = executionContext.GetService<ToadWorkflowService>();
             try {

@@ -150,7 +150,7 @@ namespace Quest.Toad.Workflow.Activities.Database
             // name.
             if( Global.BatchMode )
             {
-                ActionInvoker.AppendLogEntry( "Automation." + executionContext.Activity.GetType().Name );
+                ActionInvoker.AppendLogEntry( "Automation." + executionContext.Activity.GetType().Name, null);
             }
 
             // Get workflow service

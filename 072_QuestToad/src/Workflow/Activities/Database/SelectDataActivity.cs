@@ -64,7 +64,7 @@ namespace Quest.Toad.Workflow.Activities.Database
         {
             if (Global.BatchMode)
             {
-                ActionInvoker.AppendLogEntry("Automation." + executionContext.Activity.GetType().Name);
+                ActionInvoker.AppendLogEntry("Automation." + executionContext.Activity.GetType().Name, null);
             }
             service = executionContext.GetService<ToadWorkflowService>();
             process = new BackgroundProcess(this);

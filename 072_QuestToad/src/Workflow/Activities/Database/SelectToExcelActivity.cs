@@ -1,3 +1,4 @@
+using System.Workflow.ComponentModel.Compiler;
 namespace Quest.Toad.Workflow.Activities.Database
 {
 	#region Designer Generated Code
