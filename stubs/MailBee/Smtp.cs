@@ -50,7 +50,7 @@ namespace MailBee.SmtpMail
                 {
                     if (!string.IsNullOrEmpty(server.AccountName))
                         client.Credentials = new System.Net.NetworkCredential(server.AccountName, server.Password);
-                    client.Send(Message.Message);
+                    client.Send(Message.ToMessage());
                 }
                 Log.Write("Message sent");
             }
