@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Quest.Toad.Cache;
+using Quest.Toad.ConnectionManager;
+using Quest.Toad.Db;
+using Quest.Toad.Map;
+using Quest.Toad.Settings;
+using Quest.Toad.Trl;
+using Quest.Toad.Util;
+using Quest.Toad.VersionControl;
+using Quest.VersionControl.Common;
+using Xunit;
+
+namespace Quest.Toad.VersionControl.Tests
+{
+	/// <summary>
+	/// A MySQL table (MariaDB of .ci/servers) put under version control in a git repository the
+	/// test makes, through the core's repository setting, manager and version control classes
+	/// with the git command template provider the core takes from its facilities.
+	/// </summary>
+	public class VersionControlTests : IDisposable
+	{
+		private readonly string repo = Path.Combine(Path.GetTempPath(), "toadvc-" + Guid.NewGuid().ToString("N"));
+		private readonly string database = "toadvc_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		private readonly Connection connection;
+
+		public VersionControlTests()
+		{
+			string data = Path.Combine(repo, ".appdata");
+			Directory.CreateDirectory(data);
+			Global.ApplicationDataDirectory = data;
+			ToadSettings settings = new ToadSettings();
+			settings.SetupDefaults();
+			Global.Settings = settings;
+			MapValidation.Initialize();
+			Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
+			foreach (string function in new[] { "Quote", "StringQuote", "Unquote", "Count", "Filter", "Format", "FromClause" })
+				typeof(Connection).Assembly.GetType("Quest.Toad.Db.Functions." + function + "Function").GetMethod("Init").Invoke(null, null);
+			string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "MySQL");
+			Directory.CreateDirectory(plugin);
+			foreach (string file in Directory.GetFiles(BuiltFolder("Plugins/MySQL")))
+				File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
+
+			Provider provider = Provider.Instance("MySQL");
+			ConnectMediator options = ConnectMediator.CreateInstance(provider.ConnectMediatorType);
+			options.HostName = "127.0.0.1";
+			options.UserName = "toad";
+			options.Password = "toad";
+			connection = Provider.Connect(options);
+			connection.Execute("CREATE DATABASE " + database);
+			connection.Execute("CREATE TABLE " + database + ".orders (id INT PRIMARY KEY)");
+
+			Git("init -q");
+			Git("config user.name Tester");
+			Git("config user.email tester@example.com");
+		}
+
+		public void Dispose()
+		{
+			connection.Execute("DROP DATABASE IF EXISTS " + database);
+			connection.Dispose();
+			Directory.Delete(repo, true);
+		}
+
+		/// <summary>The folder of the build output (out/...) of the checkout the tests were built in.</summary>
+		private static string BuiltFolder(string path)
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string folder = Path.Combine(Path.Combine(dir.FullName, "out"), path);
+				if (Directory.Exists(folder))
+					return folder;
+			}
+			throw new DirectoryNotFoundException(path);
+		}
+
+		private string Git(string args)
+		{
+			ProcessStartInfo psi = new ProcessStartInfo("git", args) { WorkingDirectory = repo, UseShellExecute = false, RedirectStandardOutput = true };
+			using (Process p = Process.Start(psi))
+			{
+				string output = p.StandardOutput.ReadToEnd();
+				p.WaitForExit();
+				Assert.Equal(0, p.ExitCode);
+				return output.Trim();
+			}
+		}
+
+		/// <summary>
+		/// The setting the setup wizard stores for a connection: the git template of the command
+		/// line provider, the repository as working directory, the object types of the connection.
+		/// </summary>
+		private ITrl ControlWithGit()
+		{
+			ProviderInfo git = RepositoryManager.GetProviderList(false).Single(p => p.Facility.Path == "Module:Core/VersionControl:TemplateCommand" && p.ToString() == "Git");
+			RepositorySetting setting = new RepositorySetting();
+			setting.ConnectionId = RepositorySetting.GetConnectionId(connection.TypeTrl);
+			setting.ProviderSetting = new ProviderSetting { ProviderIdentifier = git.Facility.Path, SubtypeId = git.SubtypeId, Server = repo, WorkingDirectory = repo };
+			setting.ProjectSetting = ProjectSetting.GetDefault(connection);
+			setting.Enabled = true;
+			VersionControlSettings.Instance.RepositorySettings[setting.ConnectionId] = setting;
+
+			ITrlList tables = (ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
+			ITrl orders = tables.GetTrls().Cast<ITrl>().Single(t => t.Name == "orders");
+			RepositoryManager manager = RepositoryManager.GetManager(orders, true);
+			Assert.NotNull(manager);
+			manager.SetupProperties(null, false, false);
+			manager.CheckLogin();
+			manager.ValidateWorkingDirectory();
+			return orders;
+		}
+
+		[Fact]
+		public void ATableIsCheckedInTwiceAndItsHistoryGivesBothRevisionsWithTheirScripts()
+		{
+			ITrl orders = ControlWithGit();
+			RepositoryManager manager = RepositoryManager.GetManager(orders, true);
+			string file = manager.GetTrlLocation(orders);
+			Assert.StartsWith(repo, file);
+
+			// Check in as the check-in task does once the commit dialog is confirmed: new object.
+			IList<IRevisionInfo> added = manager.SubmitChanges(connection, new[] { orders }, null, null, new ActionOptions { Comment = "Orders table" }, null, null);
+			Assert.True(added.All(r => r.Success), string.Join("; ", added.Select(r => r.Message)));
+			Assert.Contains("CREATE TABLE", File.ReadAllText(file), StringComparison.OrdinalIgnoreCase);
+			Assert.Equal("Orders table", Git("log -1 --format=%s"));
+			Assert.True(manager.IsCurrentVersion(orders, null));
+
+			// The table changes in the database: no longer the checked-in version; check it in.
+			connection.Execute("ALTER TABLE " + database + ".orders ADD total DECIMAL(10,2)");
+			LiveCache.InvalidateCache(orders.Location + "/SCRIPT", false);
+			Assert.False(manager.IsCurrentVersion(orders, null));
+			IList<IRevisionInfo> changed = manager.SubmitChanges(connection, null, new[] { orders }, null, new ActionOptions { Comment = "Orders total" }, null, null);
+			Assert.True(changed.All(r => r.Success), string.Join("; ", changed.Select(r => r.Message)));
+
+			// History through the core: newest first, with author, comment and each revision's script.
+			IList<RevisionRecord> history = VersionControlInstance.GetHistory(orders);
+			Assert.Equal(new[] { "Orders total", "Orders table" }, history.Select(r => r.Comment));
+			Assert.All(history, r => Assert.Equal("Tester", r.Author));
+			Assert.Equal(Git("rev-parse HEAD~1"), history[1].Revision);
+			Assert.Contains("total", history[0].CreateScript);
+			Assert.DoesNotContain("total", history[1].CreateScript);
+		}
+	}
+}
