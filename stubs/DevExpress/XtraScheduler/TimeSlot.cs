@@ -13,6 +13,8 @@ namespace DevExpress.XtraScheduler
 
     public class TimeSlotCollection : List<TimeSlot>
     {
+        public int Add(TimeSpan value, string displayName, string menuCaption) => Add(value, displayName);
+
         public int Add(TimeSpan value, string displayName)
         {
             Add(new TimeSlot(value, displayName));
@@ -21,5 +23,13 @@ namespace DevExpress.XtraScheduler
         }
     }
 
-    public class TimeScaleCollection : List<object> { }
+    public class TimeScaleCollection : List<TimeScale>
+    {
+        // A timeline's scales from the coarsest (year) to the finest (15 minutes); days are shown.
+        public TimeScaleCollection()
+        {
+            foreach (double hours in new double[] { 365 * 24, 91 * 24, 31 * 24, 7 * 24, 24, 1, 0.25 })
+                Add(new TimeScale(TimeSpan.FromHours(hours)) { Enabled = hours == 24 });
+        }
+    }
 }

@@ -30,7 +30,7 @@ namespace DevExpress.XtraScheduler.Drawing
                     var vi = new TimeRulerViewInfo(r) { Bounds = new Rectangle(x, HeaderHeight, RulerWidth, Math.Max(0, Control.ClientSize.Height - HeaderHeight)) };
                     TimeSpan now = DateTime.Now.TimeOfDay;
                     foreach (DayViewRow row in VisibleRows)
-                        if (now >= row.Interval.Start.TimeOfDay && now < row.Interval.Start.TimeOfDay + View.TimeScale)
+                        if (now >= row.Interval.Start && now < row.Interval.Start + View.TimeScale)
                             vi.CurrentTimeItems.Add(new ViewInfoItem { Bounds = new Rectangle(x, row.Bounds.Top, RulerWidth, row.Bounds.Height) });
                     list.Add(vi);
                     x += RulerWidth;
@@ -48,7 +48,9 @@ namespace DevExpress.XtraScheduler.Drawing
             int y = HeaderHeight, width = Math.Max(0, Control.ClientSize.Width - RulerWidth);
             while (t < View.VisibleTime.End && (!visibleOnly || y < Control.ClientSize.Height))
             {
-                rows.Add(new DayViewRow { Interval = new TimeInterval(day + t, day + t + scale), Resource = CurrentResource, Bounds = new Rectangle(RulerWidth, y, width, RowHeight) });
+                var row = new DayViewRow { Resource = CurrentResource, Bounds = new Rectangle(RulerWidth, y, width, RowHeight) };
+                ((SelectableIntervalViewInfo)row).Interval = new TimeInterval(day + t, day + t + scale);
+                rows.Add(row);
                 t += scale; y += RowHeight;
             }
             return rows;
