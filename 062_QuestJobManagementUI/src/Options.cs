@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
-using Quest.JobManagement.UI.Scheduler;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Quest.JobManagement.UI.Console.JobType;
-using Quest.JobManagement.Common;
 using Quest.JobManagement.UI.Resources;
-using Quest.JobManagement.UI.Preview;
 using Quest.JobManagement.UI.MaintanceWindow;
 using System.Runtime.Serialization;
 
@@ -53,7 +50,7 @@ namespace Quest.JobManagement.UI
     [Serializable]
     public class Options
     {
-        public static string FileName { get { return Common.ConfigFile.Replace(".xml", ".dat"); } }
+        public static string FileName { get { return Quest.JobManagement.Common.ConfigFile.Replace(".xml", ".dat"); } }
         protected int m_MaxAppointmentsCount;
         protected bool m_UseDoubleClick;
         protected bool m_ShowSQLTime;

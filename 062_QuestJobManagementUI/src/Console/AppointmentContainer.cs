@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DevExpress.XtraScheduler;
 using System.Windows.Forms.VisualStyles;
-using Quest.JobManagement.Factory.Factories;
 
 namespace Quest.JobManagement.UI.Console
 {

@@ -5,7 +5,7 @@ using DevExpress.XtraBars;
 using DevExpress.XtraScheduler;
 using Quest.JobManagement.UI.Console.ProgressForm;
 using Quest.JobManagement.UI.Resources;
-using Quest.Lib.Utils;
+using Resource = Quest.JobManagement.UI.Resources.Resource;
 using Quest.Windows.UI.Shared;
 using Quest.JobManagement.UI.OptionPages;
 using Quest.JobManagement.Factory;
@@ -45,6 +45,7 @@ namespace Quest.JobManagement.UI.Console
         protected SchedulerNew.SchedulerDetailsNew m_FocusedScheduler;
 
         protected Quest.JobManagement.UI.Console.ProgressForm.Progress m_ProgressForm;
+        protected string m_actionLabel;
         protected ActionType m_ActionType;
         protected bool m_ShowApsForDisabledJobs;
 
@@ -259,7 +260,7 @@ namespace Quest.JobManagement.UI.Console
                 {
                     // During an Add, every server that did not finish with NoError is removed from
                     // the console.
-                    if (server.ServerState != ServerState.NoError)
+                    if (server.ServerState != ServerState.Connect)
                         m_servers.Remove(m_servers[server.Server.Name]);
                 }
                 m_schedulerDetails.Storage.EndUpdate();
@@ -375,32 +376,32 @@ namespace Quest.JobManagement.UI.Console
             var srv = m_servers[args.ServerName];
             switch (args.KindOfEvent)
             {
-                case EventKind.DeleteJob:
+                case EventKind.Delete:
                     DeleteJob(args.Jobs);
                     break;
-                case EventKind.ChangeJob:
+                case EventKind.Edit:
                     m_sChangingJobName = args.Job.Name;
                     ChangeJob(args.Job);
                     break;
-                case EventKind.AddJob:
+                case EventKind.New:
                     AddJob(srv);
                     break;
-                case EventKind.EnableJob:
+                case EventKind.Enable:
                     EnableJob(args.Jobs);
                     break;
-                case EventKind.DisableJob:
+                case EventKind.Disable:
                     DisableJob(args.Jobs);
                     break;
-                case EventKind.StartJob:
+                case EventKind.Start:
                     StartJob(args.Jobs);
                     break;
-                case EventKind.StopJob:
+                case EventKind.Stop:
                     StopJob(args.Jobs);
                     break;
-                case EventKind.CopyJob:
+                case EventKind.Copy:
                     copyJob(args.Job, srv);
                     break;
-                case EventKind.MoveJob:
+                case EventKind.Move:
                     moveJob(args.Job, srv);
                     break;
             }
@@ -518,7 +519,7 @@ namespace Quest.JobManagement.UI.Console
                         m_servers.Remove(m_servers[serverName]);
                         // m_refreshingServersNames is rebuilt for each batch, so only servers of
                         // the current batch have an entry here.
-                        m_refreshingServersNames[serverName].ServerState = ServerState.Error;
+                        m_refreshingServersNames[serverName].ServerState = ServerState.Fail;
                         m_refreshingServersNames[serverName].Checked = false;
                         break;
                 }
@@ -605,7 +606,7 @@ namespace Quest.JobManagement.UI.Console
                     {
                         // An Error state is kept so the result event still reports the failure
                         // rather than a plain abort.
-                        if (server.ServerState != ServerState.Error)
+                        if (server.ServerState != ServerState.Fail)
                             server.ServerState = ServerState.Abort;
                         m_servers.Remove(m_servers[server.Server.Name]);
                     }
@@ -632,7 +633,7 @@ namespace Quest.JobManagement.UI.Console
                 foreach (JMServer server in m_refreshingServersNames)
                 {
                     m_schedulerDetails.ClearAppointmentsForServer(m_servers[server.Server.Name]);
-                    if (server.ServerState == ServerState.NoError)
+                    if (server.ServerState == ServerState.Connect)
                         m_schedulerDetails.AddAppointmentsForServer(m_servers[server.Server.Name]);
                     else
                         m_servers.Remove(m_servers[server.Server.Name]);
@@ -748,7 +749,7 @@ namespace Quest.JobManagement.UI.Console
             // NoError is set once the first full load succeeds; the later reloads below depend on
             // m_IsOnlyHistory and m_refreshHistory, which are shared fields read by every worker
             // thread.
-            m_refreshingServersNames[server.Name].ServerState = ServerState.NoError;
+            m_refreshingServersNames[server.Name].ServerState = ServerState.Connect;
             if (!m_IsOnlyHistory)
             {
                 server.RefreshServerDateTime();
@@ -762,7 +763,7 @@ namespace Quest.JobManagement.UI.Console
                 if (!schedulerHistoryLoadedServers.Contains(server))
                     schedulerHistoryLoadedServers.Add(server);
             }
-            m_refreshingServersNames[server.Name].ServerState = ServerState.NoError;
+            m_refreshingServersNames[server.Name].ServerState = ServerState.Connect;
         }
 
         void RaiseChangeDisabledJobsVisibility(bool ShowDisabledJobs)
@@ -1595,7 +1596,7 @@ namespace Quest.JobManagement.UI.Console
             // runs.
             try
             {
-                Quest.Lib.Utils.Logger.Instance.Dispose();
+                Quest.JobManagement.Logger.Instance.Dispose();
                 m_refreshTimer.Stop();
             }
             catch { }

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Quest.JobManagement.Factory.Interface;
 
 namespace Quest.JobManagement.UI.Console
 {

@@ -9,9 +9,6 @@ using DevExpress.XtraEditors;
 
 using Quest.JobManagement.Factory;
 using Quest.JobManagement.UI.Console.Steps;
-using Quest.JobManagement.Wrapper.SQLSteps;
-using IJMWrapperServer = Quest.JobManagement.Wrapper.IServer;
-using Quest.JobManagement.Wrapper;
 
 namespace Quest.JobManagement.UI.Console
 {

@@ -1243,7 +1243,7 @@ namespace Quest.JobManagement.UI.Console
 			        }
 			        // AddAppointmentsForServer catches this exception type and just refreshes. The
 			        // server's remaining jobs and histories are then not loaded.
-			        throw new JMException(JMResult.Normal, "queMaxJobCount");
+			        throw new JMException(JMResult.Info, "queMaxJobCount");
 			    }
             }
 			this.schedulerStorage1.Appointments.Add(app);
@@ -1671,7 +1671,7 @@ namespace Quest.JobManagement.UI.Console
 				// fits before the schedule's end time of day. Example: hourly every 2 h with end
 				// time 18:00 steps 14:00 to 16:00, but stops at 16:00 because 2 h is not more than
 				// the 2 h left. Then bExec stays true and the day-level step below runs.
-				if ( iSchedule.FrequencyType != ScheduleFrequencyType.Once )
+				if ( iSchedule.FrequencyType != ScheduleFrequencyType.OneTime )
 				{
 					switch ( iSchedule.FrequencySubDay )
 					{
@@ -1691,7 +1691,7 @@ namespace Quest.JobManagement.UI.Console
 							break;
 					}
 				}
-				if ( bExec || iSchedule.FrequencyType == ScheduleFrequencyType.Once )
+				if ( bExec || iSchedule.FrequencyType == ScheduleFrequencyType.OneTime )
 				{
 					// Before the day-level step, the time resets to the schedule's start time of
 					// day. Every new day therefore begins again at the first daily occurrence.
@@ -1707,37 +1707,37 @@ namespace Quest.JobManagement.UI.Console
 						case ScheduleFrequencyType.MonthlyRelative: // #SCR 14911
 							dtNextExecute = this.GetNextCorrectMonthDay(this.getNextMonthForMontlyRelative(dtNextExecute, iSchedule), iSchedule);
 							break;
-						case ScheduleFrequencyType.MonthlyDate: // #SCR 14902
+						case ScheduleFrequencyType.Monthly: // #SCR 14902
 							switch ( iSchedule.FrequencyInterval )
 							{
-								case (int)StateOfDay.Sunday:
-								case (int)StateOfDay.Monday:
-								case (int)StateOfDay.Tuesday:
-								case (int)StateOfDay.Wednesday:
-								case (int)StateOfDay.Thursday:
-								case (int)StateOfDay.Fridaydate:
-								case (int)StateOfDay.Saturdaydate:
+								case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Sunday:
+								case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Monday:
+								case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Tuesday:
+								case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Wednesday:
+								case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Thursday:
+								case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Friday:
+								case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Saturday:
 									dtNextExecute = this.GetNthWeekDay(this.getNextMonthForMontlyRelative(dtNextExecute, iSchedule), dtNextExecute.DayOfWeek, iSchedule);
 									// The nested calls recurse once per month for MonthlyDate
 									// schedules. Each generates its own run, and the outer loop
 									// then continues from the same advanced date.
 									this.generateAppointments(iSchedule, dtNextExecute, resourceId);
 									break;
-								case (int)StateOfDay.Day:
+								case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Day:
 									dtNextExecute = this.GetNthDay(this.getNextMonthForMontlyRelative(dtNextExecute, iSchedule), iSchedule);
 									this.generateAppointments(iSchedule, dtNextExecute, resourceId);
 									break;
-								case (int)StateOfDay.Weekday:
+								case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_WeekDay:
 									dtNextExecute = this.GetNthWorkWeekDay(this.getNextMonthForMontlyRelative(dtNextExecute, iSchedule), iSchedule);
 									this.generateAppointments(iSchedule, dtNextExecute, resourceId);
 									break;
-								case (int)StateOfDay.WeekendDay:
+								case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_WeekEndDay:
 									dtNextExecute = this.GetNthWeekEndDay(this.getNextMonthForMontlyRelative(dtNextExecute, iSchedule), iSchedule);
 									this.generateAppointments(iSchedule, dtNextExecute, resourceId);
 									break;
 							}
 							break;
-						case ScheduleFrequencyType.Once:
+						case ScheduleFrequencyType.OneTime:
 							// A one-time schedule has nothing to repeat. Jumping one day past
 							// MonthEnd ends the while loop after its single pass.
 							dtNextExecute = this.MonthEnd;
@@ -1806,37 +1806,37 @@ namespace Quest.JobManagement.UI.Console
 			{
 				case ScheduleFrequencyType.Weekly:
 					iDayNumber = iSchedule.FrequencyInterval;
-					if ( ( iDayNumber & (int)DayOfWeekVal.Sunday ) == (int)DayOfWeekVal.Sunday )
+					if ( ( iDayNumber & (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Sunday ) == (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Sunday )
 					{
 						dtOccuresDate = SetFirstDayForWeekSchedules(iSchedule.ActiveStartDateTime,System.DayOfWeek.Sunday);
 						this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 					}
-					if ( ( iDayNumber & (int)DayOfWeekVal.Monday ) == (int)DayOfWeekVal.Monday )
+					if ( ( iDayNumber & (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Monday ) == (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Monday )
 					{
 						dtOccuresDate = SetFirstDayForWeekSchedules(iSchedule.ActiveStartDateTime,System.DayOfWeek.Monday);
 						this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 					}
-					if ( ( iDayNumber & (int)DayOfWeekVal.Tuesday ) == (int)DayOfWeekVal.Tuesday )
+					if ( ( iDayNumber & (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Tuesday ) == (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Tuesday )
 					{
 						dtOccuresDate = SetFirstDayForWeekSchedules(iSchedule.ActiveStartDateTime,System.DayOfWeek.Tuesday);
 						this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 					}
-					if ( ( iDayNumber & (int)DayOfWeekVal.Wednesday ) == (int)DayOfWeekVal.Wednesday )
+					if ( ( iDayNumber & (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Wednesday ) == (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Wednesday )
 					{
 						dtOccuresDate = SetFirstDayForWeekSchedules(iSchedule.ActiveStartDateTime,System.DayOfWeek.Wednesday);
 						this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 					}
-					if ( ( iDayNumber & (int)DayOfWeekVal.Thursday ) == (int)DayOfWeekVal.Thursday )
+					if ( ( iDayNumber & (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Thursday ) == (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Thursday )
 					{
 						dtOccuresDate = SetFirstDayForWeekSchedules(iSchedule.ActiveStartDateTime,System.DayOfWeek.Thursday);
 						this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 					}
-					if ( ( iDayNumber & (int)DayOfWeekVal.Friday ) == (int)DayOfWeekVal.Friday )
+					if ( ( iDayNumber & (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Friday ) == (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Friday )
 					{
 						dtOccuresDate = SetFirstDayForWeekSchedules(iSchedule.ActiveStartDateTime,System.DayOfWeek.Friday);
 						this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 					}
-					if ( ( iDayNumber & (int)DayOfWeekVal.Saturday ) == (int)DayOfWeekVal.Saturday )
+					if ( ( iDayNumber & (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Saturday ) == (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Saturday )
 					{
 						dtOccuresDate = SetFirstDayForWeekSchedules(iSchedule.ActiveStartDateTime,System.DayOfWeek.Saturday);
 						this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
@@ -1849,52 +1849,52 @@ namespace Quest.JobManagement.UI.Console
 					dtOccuresDate = this.GetNextCorrectMonthDay(dtOccuresDate, iSchedule);
 					this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 					break;
-				case ScheduleFrequencyType.MonthlyDate:
+				case ScheduleFrequencyType.Monthly:
 					switch (iSchedule.FrequencyInterval)
 					{
-						case (int)StateOfDay.Sunday:
+						case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Sunday:
 							dtOccuresDate = this.GetNthWeekDay(dtOccuresDate, DayOfWeek.Sunday, iSchedule);
 							this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 							break;
-						case (int)StateOfDay.Monday:
+						case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Monday:
 							dtOccuresDate = this.GetNthWeekDay(dtOccuresDate, DayOfWeek.Monday, iSchedule);
 							this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 							break;
-						case (int)StateOfDay.Tuesday:
+						case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Tuesday:
 							dtOccuresDate = this.GetNthWeekDay(dtOccuresDate, DayOfWeek.Tuesday, iSchedule);
 							this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 							break;
-						case (int)StateOfDay.Wednesday:
+						case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Wednesday:
 							dtOccuresDate = this.GetNthWeekDay(dtOccuresDate, DayOfWeek.Wednesday, iSchedule);
 							this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 							break;
-						case (int)StateOfDay.Thursday:
+						case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Thursday:
 							dtOccuresDate = this.GetNthWeekDay(dtOccuresDate, DayOfWeek.Thursday, iSchedule);
 							this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 							break;
-						case (int)StateOfDay.Fridaydate:
+						case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Friday:
 							dtOccuresDate = this.GetNthWeekDay(dtOccuresDate, DayOfWeek.Friday, iSchedule);
 							this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 							break;
-						case (int)StateOfDay.Saturdaydate:
+						case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Saturday:
 							dtOccuresDate = this.GetNthWeekDay(dtOccuresDate, DayOfWeek.Saturday, iSchedule);
 							this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 							break;
-						case (int)StateOfDay.Day:
+						case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Day:
 							dtOccuresDate = this.GetNthDay(dtOccuresDate, iSchedule);
 							this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 							break;
-						case (int)StateOfDay.Weekday:
+						case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_WeekDay:
 							dtOccuresDate = this.GetNthWorkWeekDay(dtOccuresDate, iSchedule);
 							this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 							break;
-						case (int)StateOfDay.WeekendDay:
+						case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_WeekEndDay:
 							dtOccuresDate = this.GetNthWeekEndDay(dtOccuresDate, iSchedule);
 							this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 							break;
 					}
 					break;
-				case ScheduleFrequencyType.Once:
+				case ScheduleFrequencyType.OneTime:
 					this.generateAppointments(iSchedule, dtOccuresDate, resourceId);
 					break;
 			}
@@ -2568,7 +2568,7 @@ namespace Quest.JobManagement.UI.Console
                 e.Allow = false;
                 return;
             }
-            e.Allow = cont.Schedule.FrequencyType != ScheduleFrequencyType.AutoStart && (int)cont.Schedule.FrequencyType != 128;
+            e.Allow = cont.Schedule.FrequencyType != ScheduleFrequencyType.Autostart && (int)cont.Schedule.FrequencyType != 128;
         }
 
         private void schedulerControl1_AllowAppointmentResize(object sender, DevExpress.XtraScheduler.AppointmentOperationEventArgs e)
@@ -2995,7 +2995,7 @@ namespace Quest.JobManagement.UI.Console
             {
                 // Warnings leave the move in place and only refresh. Any other failure rolls the
                 // calendar back through handleException.
-                if (jmException.JMResult == JMResult.Warning)
+                if (jmException.JMResult == JMResult.Warnings)
                 {
                     MiscUtils.MessageWarning(jmException.Message, base.ParentForm);
                     this.onRefreshPressed();
@@ -3081,7 +3081,7 @@ namespace Quest.JobManagement.UI.Console
         #region zoomer1
         private void zoomer1_Click(object sender, Zoomer.ClickArgs args)
         {
-            if (args.ButtonType == Zoomer.Buttons.Left)
+            if (args.ButtonType == Zoomer.Buttons.Minus)
                 this.ZoomOut();
             else
                 this.ZoomIn();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DevExpress.XtraScheduler;
-using Quest.JobManagement.Core;
 
 namespace Quest.JobManagement.UI.Console {
     public class SchedulerForServer {

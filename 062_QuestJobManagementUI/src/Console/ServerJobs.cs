@@ -433,7 +433,7 @@ namespace Quest.JobManagement.UI.Console
                 AllJobsEventArgs args = new AllJobsEventArgs(JMFactory.Factory.JobColCreate());
                 // For Create, Duplicate and Move, the target server comes from m_sCreateJobOn. The
                 // click handler must set it before this method is called.
-                if (ekKind == EventKind.Create)   // If creating
+                if (ekKind == EventKind.New)   // If creating
                 {
                     args.ServerName = m_sCreateJobOn;
                 }
@@ -444,12 +444,12 @@ namespace Quest.JobManagement.UI.Console
                     args.ServerName = getRow(m_iRowHandle).ServerName;
                     args.Job = getRow(m_iRowHandle).Job;
                 }
-                else if (ekKind == EventKind.Duplicate || ekKind == EventKind.Move)
+                else if (ekKind == EventKind.Copy || ekKind == EventKind.Move)
                 {
                     args.ServerName = m_sCreateJobOn;
                     args.Job = getRow(m_iRowHandle).Job;
                 }
-                else if (ekKind == EventKind.Enable || ekKind == EventKind.Disable || ekKind == EventKind.Start || ekKind == EventKind.Stop || ekKind == EventKind.Drop)
+                else if (ekKind == EventKind.Enable || ekKind == EventKind.Disable || ekKind == EventKind.Start || ekKind == EventKind.Stop || ekKind == EventKind.Delete)
                 {
                     // For bulk actions the server name comes from the clicked row, even when the
                     // selection spans several servers.
@@ -725,7 +725,7 @@ namespace Quest.JobManagement.UI.Console
         {
             // The target server is stored first because RaiseJobEvent reads it.
             m_sCreateJobOn = e.Item.Tag.ToString();
-            RaiseJobEvent(EventKind.Duplicate);
+            RaiseJobEvent(EventKind.Copy);
         }
 
         protected virtual void tsiMoveJob_Click(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
@@ -741,7 +741,7 @@ namespace Quest.JobManagement.UI.Console
 
         protected virtual void tsmiDeleteJob_Click(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
-            RaiseJobEvent(EventKind.Drop);
+            RaiseJobEvent(EventKind.Delete);
         }
 
         private void tsmiEnableJob_Click(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
@@ -803,7 +803,7 @@ namespace Quest.JobManagement.UI.Console
                 {
                     // The index follows the image keys in imageList1: 4 is ok.ico, 5 is error.ico,
                     // and 7 is empty.ico for any other result.
-                    int ndx = row.LastResult == LastResult.Success ? 4 : (row.LastResult == LastResult.Failure) ? 5 : 7;
+                    int ndx = row.LastResult == LastResult.Succeeded ? 4 : (row.LastResult == LastResult.Failed) ? 5 : 7;
                     e.Graphics.DrawImage(imageList1.Images[ndx], e.Bounds.Left + (e.Bounds.Width / 2 - imageList1.Images[ndx].Width / 2),
                         e.Bounds.Top + (e.Bounds.Height / 2 - imageList1.Images[ndx].Height / 2));
                     e.Handled = true;
@@ -1050,7 +1050,7 @@ namespace Quest.JobManagement.UI.Console
             JobWrapperBase wrowJob = tsmiNewJob.Tag as JobWrapperBase;
             if (wrowJob == null) return;
             m_sCreateJobOn = wrowJob.ServerName;
-            RaiseJobEvent(EventKind.Create);
+            RaiseJobEvent(EventKind.New);
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 
-using Quest.JobManagement.Management;
 
 namespace Quest.JobManagement.UI.Console
 {

@@ -2,6 +2,7 @@ namespace Quest.JobManagement.UI.OptionPages
 {
     using System;
     using System.Windows.Forms;
+    using Quest.JobManagement.UI.Console;
 
     public partial class AdvancedJMOptionsDer : DevExpress.XtraEditors.XtraUserControl, IOptionControl
     {

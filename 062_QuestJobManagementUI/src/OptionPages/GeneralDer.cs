@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
-using Quest.JobManagement.UI.Wizards;
 using DevExpress.XtraEditors;
+using Quest.JobManagement.UI.Console;
 
 namespace Quest.JobManagement.UI.OptionPages 
 {

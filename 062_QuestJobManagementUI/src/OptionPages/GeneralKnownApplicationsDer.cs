@@ -7,7 +7,7 @@ namespace Quest.JobManagement.UI.OptionPages
 	/// <summary>
 	/// Summary description for GeneralKnownApplications.
 	/// </summary>
-	public class GeneralKnownApplicationsDer : DevExpress.XtraEditors.XtraUserControl, Quest.JobManagement.Management.IOptionControl
+	public class GeneralKnownApplicationsDer : DevExpress.XtraEditors.XtraUserControl, Quest.JobManagement.IOptionControl
 	{
 		protected System.Windows.Forms.OpenFileDialog openFileDialog;
 		protected DevExpress.XtraEditors.SimpleButton btnAdd;
@@ -16,7 +16,7 @@ namespace Quest.JobManagement.UI.OptionPages
 
 		private bool m_changed;
 		protected System.Collections.ArrayList m_Source = new System.Collections.ArrayList();
-		private ITypeJobs<ITypeJob> m_TypeJobs = Quest.JobManagement.UI.Console.Options.Instance.TypeJobsSql.Clone();
+		private ITypeJobs<ITypeJob> m_TypeJobs = Quest.JobManagement.UI.Options.Instance.TypeJobsSql.Clone();
 
 		/// <summary>
 		/// Required designer variable.
@@ -52,9 +52,9 @@ namespace Quest.JobManagement.UI.OptionPages
 		{
 			if(m_changed)
 			{
-				Quest.JobManagement.UI.Console.Options.Instance.UpdateTypeJobsSql(m_GridSQL.TypeJobs);
-				Quest.JobManagement.UI.Console.Options.Instance.UpdateTypeJobsWinTask(m_GridWIN.TypeJobsWin);
-				Quest.JobManagement.UI.Console.Options.Instance.SaveOptions();
+				Quest.JobManagement.UI.Options.Instance.UpdateTypeJobsSql(m_GridSQL.TypeJobs);
+				Quest.JobManagement.UI.Options.Instance.UpdateTypeJobsWinTask(m_GridWIN.TypeJobsWin);
+				Quest.JobManagement.UI.Options.Instance.SaveOptions();
 
 			}
 		}

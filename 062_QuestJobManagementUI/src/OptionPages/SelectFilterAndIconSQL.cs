@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 
 using Quest.JobManagement.UI.Console;
-using Quest.JobManagement.UI.Console.Core;
 
 namespace Quest.JobManagement.UI.OptionPages
 {
@@ -26,7 +25,7 @@ namespace Quest.JobManagement.UI.OptionPages
 		protected System.Windows.Forms.OpenFileDialog openFileDialog;
 
 		protected System.Collections.ArrayList m_Source = new System.Collections.ArrayList();
-		private ITypeJobs<ITypeJob> m_TypeJobs = Quest.JobManagement.UI.Console.Options.Instance.TypeJobsSql.Clone();
+		private ITypeJobs<ITypeJob> m_TypeJobs = Quest.JobManagement.UI.Options.Instance.TypeJobsSql.Clone();
 
 
 		public SelectFilterAndIconSQL()

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using Quest.JobManagement.UI.Wizards;
+using Quest.JobManagement.UI.Console;
 using Quest.JobManagement.UI.Console.JobType;
 using System.Drawing;
 

@@ -1,6 +1,5 @@
 using System;
 using Quest.JobManagement.UI.Console;
-using Quest.JobManagement.UI.Console.Core;
 
 
 namespace Quest.JobManagement.UI.OptionPages

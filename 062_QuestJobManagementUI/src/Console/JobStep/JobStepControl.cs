@@ -15,8 +15,6 @@ using Quest.JobManagement.UI.Console;
 using Quest.JobManagement.UI.Console.Steps;
 using Quest.JobManagement.UI.Resources;
 
-using Quest.JobManagement.Wrapper;
-using Quest.JobManagement.Wrapper.SQLSteps;
 
 namespace Quest.JobManagement.UI.Console.JobStep
 {

@@ -231,7 +231,7 @@ namespace Quest.JobManagement.UI.Console.SchedulerNew
         {
             get
             {
-                return (Schedule.FrequencyType != ScheduleFrequencyType.AgentStart) && (Schedule.FrequencyType != ScheduleFrequencyType.OnIdle);
+                return (Schedule.FrequencyType != ScheduleFrequencyType.Autostart) && (Schedule.FrequencyType != ScheduleFrequencyType.OnIdle);
             }
         }
 

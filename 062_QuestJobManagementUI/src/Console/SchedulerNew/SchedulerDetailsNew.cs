@@ -16,7 +16,6 @@ using Quest.DBAdmin.MsSql.SqlNsJM.Helper;
 using Quest.JobManagement.UI.MaintanceWindow;
 using DevExpress.XtraScheduler.Drawing;
 using Quest.JobManagement.UI.Console.SchedulerNew.NavigatorNew;
-using Quest.JobManagement.UI.Events;
 using Quest.JobManagement.UI.Resources;
 using Quest.JobManagement.UI.Properties;
 using Quest.JobManagement.UI.Controls;
@@ -300,7 +299,7 @@ namespace Quest.JobManagement.UI.Console.SchedulerNew
                     act = ShowMode.Month;
                     break;
                 case SchedulerViewType.Timeline:
-                    act = ShowMode.Timeline;
+                    act = ShowMode.TimeLine;
                     break;
                 case SchedulerViewType.Week:
                     act = ShowMode.Week;
@@ -1506,7 +1505,7 @@ namespace Quest.JobManagement.UI.Console.SchedulerNew
                     return new Week(this);
                 case ShowMode.Month :
                     return new Month(this);
-                case ShowMode.Timeline :
+                case ShowMode.TimeLine :
                     return new TimeLine(this);
                 default :
                     // Any value outside the five modes throws before m_showModeBase is replaced.

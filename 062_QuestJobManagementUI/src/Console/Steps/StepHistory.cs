@@ -451,7 +451,7 @@ namespace Quest.JobManagement.UI.Console.Steps
                 {
                     return 0;
                 }
-                else if (m_StepHistory.Status == RunStatus.InProgress)
+                else if (m_StepHistory.Status == RunStatus.InProgressMsg)
                 {
                     return 10; 
                 }
@@ -506,7 +506,7 @@ namespace Quest.JobManagement.UI.Console.Steps
                 case RunStatus.Succeeded:
                     str = Resource.strSucceeded;
                     break;
-                case RunStatus.InProgress:
+                case RunStatus.InProgressMsg:
                     str = Resource.strInProgressMsg;
                     break;
                 default:

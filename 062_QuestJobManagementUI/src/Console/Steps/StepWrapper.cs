@@ -82,16 +82,16 @@ namespace Quest.JobManagement.UI.Console.Steps
             string retStrButton = "";
             switch (action)
             {
-                case Action.GoToStepN:
+                case Action.GoToStep:
                     retStrButton = Resources.Resource.strGoToStep;
                     break;
-                case Action.GoToNextStep:
+                case Action.GoToTheNextStep:
                     retStrButton = Resources.Resource.strGoToTheNextStep;
                     break;
-                case Action.QuitJobReportingFailure:
+                case Action.QuitTheJobReportingFailure:
                     retStrButton = Resources.Resource.strQuitTheJobReportingFailure;
                     break;
-                case Action.QuitJobReportingSuccess:
+                case Action.QuitTheJobReportingSuccess:
                     retStrButton = Resources.Resource.strQuitTheJobReportingSuccess;
                     break;
             }

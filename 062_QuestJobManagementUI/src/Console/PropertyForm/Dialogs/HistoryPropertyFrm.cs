@@ -10,7 +10,7 @@ namespace Quest.JobManagement.UI.Console.PropertyForm.Dialogs
     /// <summary>
     /// Property dialog for a step history entry.
     /// </summary>
-    public class HistoryPropertyFrm : DevExpress.XtraEditors.XtraForm
+    public partial class HistoryPropertyFrm : DevExpress.XtraEditors.XtraForm
     {
         #region Event Delegate
 

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using Quest.Toad.GlobalizedProperties;
 
 namespace Quest.JobManagement.UI.Console.PropertyForm.GlobalizedProperties
 {

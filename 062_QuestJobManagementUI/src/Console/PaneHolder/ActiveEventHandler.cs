@@ -1,0 +1,4 @@
+namespace Quest.JobManagement.UI.Console.PaneHolder
+{
+    public delegate void ActiveEventHandler(object sender, ActiveEventArgs e);
+}

@@ -1,0 +1,9 @@
+namespace Quest.JobManagement.UI.Controls
+{
+    /// <summary>
+    /// A selectable panel of the navigation panel.
+    /// </summary>
+    public interface IPanelAdv
+    {
+    }
+}
