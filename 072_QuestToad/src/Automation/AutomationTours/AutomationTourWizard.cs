@@ -17,6 +17,7 @@ using Quest.Toad.Util;
 using System.Collections.Generic;
 using Quest.Toad.Db;
 using Quest.Toad.Properties;
+using Resources = Quest.Toad.Properties.Resources;
 
 
 namespace Quest.Toad.Automation.AutomationTours

@@ -7,6 +7,7 @@ using System.Workflow.Activities;
 using Quest.Toad.Util;
 using System.Windows.Forms;
 using Quest.Toad.Properties;
+using Resources = Quest.Toad.Properties.Resources;
 
 namespace Quest.Toad.Workflow.Activities
 {

@@ -5,6 +5,7 @@ namespace Quest.Toad.Workflow.Activities
     using Quest.Toad.Properties;
     using Quest.Toad.Automation;
     using Quest.Toad.Util;
+    using Resources = Quest.Toad.Properties.Resources;
     using System.Text;
     using System.Workflow.ComponentModel;
     using System.ComponentModel;

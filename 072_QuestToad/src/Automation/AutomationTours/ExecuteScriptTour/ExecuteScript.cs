@@ -5,6 +5,7 @@ using Quest.Toad.Automation.AutomationTours.TourControls;
 using Quest.Toad.Controls.Wizard;
 using Quest.Toad.Map;
 using Quest.Toad.Properties;
+using Resources = Quest.Toad.Properties.Resources;
 using Quest.Toad.Util;
 using Quest.Toad.Automation.AutomationTours.CommonEventArgs;
 

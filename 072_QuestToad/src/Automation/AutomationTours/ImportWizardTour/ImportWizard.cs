@@ -15,6 +15,7 @@ namespace Quest.Toad.Automation.AutomationTours.ImportWizardTour
     using Quest.Toad.Properties;
     using Quest.Toad.Settings;
     using Quest.Toad.Util;
+    using Resources = Quest.Toad.Properties.Resources;
     using Quest.Toad.Workflow.Activities;
     using System;
     using System.Collections.Generic;
