@@ -1,5 +1,4 @@
 using Quest.JobManagement.UI.Plugin;
-using Quest.JobManagement.UI.Common;
 
 namespace Quest.JobManagement.UI.Plugin
 {

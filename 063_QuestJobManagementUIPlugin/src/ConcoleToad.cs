@@ -172,14 +172,14 @@ namespace Quest.JobManagement.UI.Plugin
          // one; the list page hides the lower panel.
          if(args.m_page == m_pageScheduler)
          {
-            m_WhatLoad = WhatLoad.Scheduler;
+            m_WhatLoad = WhatLoad.Sheduler;
              splitContainerSQL.PanelVisibility = SplitPanelVisibility.Both;
              splitContainerWIN.PanelVisibility = SplitPanelVisibility.Both;
              base.ShowSheduler();
          }
          else
          {
-            m_WhatLoad = WhatLoad.List;
+            m_WhatLoad = WhatLoad.ListView;
             splitContainerSQL.PanelVisibility = SplitPanelVisibility.Panel1;
             splitContainerWIN.PanelVisibility = SplitPanelVisibility.Panel1;
              base.ShowListView();
@@ -205,7 +205,7 @@ namespace Quest.JobManagement.UI.Plugin
              // A view counts as active only when neither server tree holds the focus, so toolbar
              // actions go to the tree while it has the focus.
              return (!winServersTree.Parent.ContainsFocus && !sqlServersDer1.Parent.ContainsFocus &&
-                  m_WhatLoad == WhatLoad.Scheduler);
+                  m_WhatLoad == WhatLoad.Sheduler);
           }
 
 
@@ -216,7 +216,7 @@ namespace Quest.JobManagement.UI.Plugin
           get
           {
              return (!winServersTree.Parent.ContainsFocus && !sqlServersDer1.Parent.ContainsFocus && 
-                  m_WhatLoad == WhatLoad.List);
+                  m_WhatLoad == WhatLoad.ListView);
           }
 
        }
@@ -249,7 +249,7 @@ namespace Quest.JobManagement.UI.Plugin
               // tab.
               pnlCalendar.Parent = this.splitContainerWIN.Panel2;
               pnlCalendar.Visible = true;
-              consoleTasks.Calendar.Visible = (m_WhatLoad == WhatLoad.Scheduler);
+              consoleTasks.Calendar.Visible = (m_WhatLoad == WhatLoad.Sheduler);
               this.m_monthCalendar.Visible = false;
               this.m_FocusedScheduler = consoleTasks.Scheduler;
               m_pageList.Name = ResourceExtractor.GetStringFromResources("strTaskList");
@@ -263,7 +263,7 @@ namespace Quest.JobManagement.UI.Plugin
               this.consoleTasks.TaskList.Visible = false;
               pnlCalendar.Parent = this.splitContainerSQL.Panel2;
               pnlCalendar.Visible = true;
-              this.m_monthCalendar.Visible = (m_WhatLoad == WhatLoad.Scheduler);
+              this.m_monthCalendar.Visible = (m_WhatLoad == WhatLoad.Sheduler);
               consoleTasks.Calendar.Visible = false;
               this.m_FocusedScheduler = m_schedulerDetails;
               m_pageList.Name = ResourceExtractor.GetStringFromResources("strJobList");
@@ -536,7 +536,7 @@ namespace Quest.JobManagement.UI.Plugin
                     // dialog is open and turned on again afterwards, whatever the user chooses.
                     om.Notification = false;
 
-                    Quest.Toad.Db.Connection cn = ConnectionPropertiesForm.ShowDialog(om, ConnectionFormStyle.ServerJobManagement);
+                    Quest.Toad.Db.Connection cn = ConnectionPropertiesForm.ShowDialog(om, ConnectionFormStyle.PromptForPassword);
 
                     if (cn != null) 
                     {
@@ -603,7 +603,7 @@ namespace Quest.JobManagement.UI.Plugin
       {
          // The load mode is read from the right-hand tab before the server is added or removed, so
          // the task console loads a list or a calendar to match the page on screen.
-         m_WhatLoad = tabRight.SelectedPage == m_pageScheduler ? WhatLoad.Scheduler : WhatLoad.List;
+         m_WhatLoad = tabRight.SelectedPage == m_pageScheduler ? WhatLoad.Sheduler : WhatLoad.ListView;
          if (e.IsChecked)
          {
             consoleTasks.AddServer(e.Server.Server);
@@ -632,7 +632,7 @@ namespace Quest.JobManagement.UI.Plugin
              this.consoleTasks.TaskList.Visible = false;
              this.sqlServersDer1.Visible = true;
              this.winServersTree.Visible = false;
-             this.m_monthCalendar.Visible = (m_WhatLoad == WhatLoad.Scheduler);
+             this.m_monthCalendar.Visible = (m_WhatLoad == WhatLoad.Sheduler);
              consoleTasks.Calendar.Visible = false;
              this.m_FocusedScheduler = m_schedulerDetails;
              m_pageList.Name = ResourceExtractor.GetStringFromResources("strJobList");
@@ -648,7 +648,7 @@ namespace Quest.JobManagement.UI.Plugin
               this.m_serverJobs.Visible = false;
               this.winServersTree.Visible = true;
               this.sqlServersDer1.Visible = false;
-              this.consoleTasks.Calendar.Visible = (m_WhatLoad == WhatLoad.Scheduler);
+              this.consoleTasks.Calendar.Visible = (m_WhatLoad == WhatLoad.Sheduler);
               this.m_monthCalendar.Visible = false;
               this.m_FocusedScheduler = consoleTasks.Scheduler;
               m_pageList.Name = ResourceExtractor.GetStringFromResources("strTaskList");
@@ -1078,18 +1078,18 @@ namespace Quest.JobManagement.UI.Plugin
       /// </summary>
       void ISettingsEventSink.RevertSettings(object sender, EventArgs args)
       {
-         Options.Instance.LoadDefault();
+         Quest.JobManagement.UI.Options.Instance.LoadDefault();
          setGridProperties();
-         Options.RaiseOptionsChangedNotify(this, new EventArgs());
+         Quest.JobManagement.UI.Options.RaiseOptionsChangedNotify(this, new EventArgs());
       }
 
       void ISettingsEventSink.SettingsChanged(object sender, EventArgs args)
       {
-         if (Options.Instance.IsChanged)
+         if (Quest.JobManagement.UI.Options.Instance.IsChanged)
          {
             setGridProperties();
            
-            Options.RaiseOptionsChangedNotify(this, new EventArgs());
+            Quest.JobManagement.UI.Options.RaiseOptionsChangedNotify(this, new EventArgs());
          }
       }
 
@@ -1435,7 +1435,7 @@ namespace Quest.JobManagement.UI.Plugin
           List<PluginAssembly> assemblies = new List<PluginAssembly>();
           assemblies.Add(PluginAssembly.GetPlugin("Plugins\\SqlServer\\ToadSqlServer.dll", String.Empty));
           ActionEntry action = new ActionEntry(new ActionModule("SqlServer", assemblies),
-            "AlterJob", "Quest.Toad.SqlServer.Doe.Job.JobEditForm.Alter");
+            "AlterJob", "Quest.Toad.SqlServer.Doe.Job.JobEditForm.Alter", Guid.Empty);
           action.Signed = true;
           action.SetImageSource("AlterDbObject,Jobs");
           // Connection documents are turned off while the connection is fetched and the action is
@@ -1475,7 +1475,7 @@ namespace Quest.JobManagement.UI.Plugin
           List<PluginAssembly> assemblies = new List<PluginAssembly>();
           assemblies.Add(PluginAssembly.GetPlugin("Plugins\\SqlServer\\ToadSqlServer.dll", String.Empty));
           ActionEntry action = new ActionEntry(new ActionModule("SqlServer", assemblies),
-            "AlterJob", "Quest.Toad.SqlServer.Doe.Job.JobEditForm.Alter");
+            "AlterJob", "Quest.Toad.SqlServer.Doe.Job.JobEditForm.Alter", Guid.Empty);
           action.Signed = true;
           action.SetImageSource("AlterDbObject,Jobs");
           bool opt = Toad.Util.Global.CreateConnectionDocumentsEnabled;
@@ -1510,7 +1510,7 @@ namespace Quest.JobManagement.UI.Plugin
           List<PluginAssembly> assemblies = new List<PluginAssembly>();
           assemblies.Add(PluginAssembly.GetPlugin("Plugins\\SqlServer\\ToadSqlServer.dll", String.Empty));
           ActionEntry action = new ActionEntry( new ActionModule("SqlServer", assemblies),
-            "AlterJob", "Quest.Toad.SqlServer.Doe.Job.JobEditForm.Alter");
+            "AlterJob", "Quest.Toad.SqlServer.Doe.Job.JobEditForm.Alter", Guid.Empty);
           action.Signed = true;
 		  action.SetImageSource("AlterDbObject,Jobs");
 
@@ -1544,7 +1544,7 @@ namespace Quest.JobManagement.UI.Plugin
           List<PluginAssembly> assemblies = new List<PluginAssembly>();
           assemblies.Add(PluginAssembly.GetPlugin("Plugins\\SqlServer\\ToadSqlServer.dll", String.Empty));
           ActionEntry action = new ActionEntry(new ActionModule("SqlServer", assemblies),
-            "DropJob", "Quest.Toad.SqlServer.ActionHandler.SqlServerDropEditForm2.Alter");
+            "DropJob", "Quest.Toad.SqlServer.ActionHandler.SqlServerDropEditForm2.Alter", Guid.Empty);
           action.Signed = true;
 		  action.SetImageSource("DropDbObject,Jobs");
 
@@ -1582,7 +1582,7 @@ namespace Quest.JobManagement.UI.Plugin
           List<PluginAssembly> assemblies = new List<PluginAssembly>();
           assemblies.Add(PluginAssembly.GetPlugin("Plugins\\SqlServer\\ToadSqlServer.dll", String.Empty));
           ActionEntry action = new ActionEntry( new ActionModule("SqlServer", assemblies),
-            "CreateJob", "Quest.Toad.SqlServer.Doe.Job.JobEditForm.Create");
+            "CreateJob", "Quest.Toad.SqlServer.Doe.Job.JobEditForm.Create", Guid.Empty);
           action.Signed = true;
 		  action.SetImageSource("CreateDbObject,Jobs");
 
@@ -1621,7 +1621,7 @@ namespace Quest.JobManagement.UI.Plugin
           List<PluginAssembly> assemblies = new List<PluginAssembly>();
           assemblies.Add(PluginAssembly.GetPlugin("Plugins\\SqlServer\\ToadSqlServer.dll", String.Empty));
           ActionEntry action = new ActionEntry( new ActionModule("SqlServer", assemblies),
-            "StartJob", "Quest.Toad.SqlServer.Doe.Action.ActionEditForm.JobStart");
+            "StartJob", "Quest.Toad.SqlServer.Doe.Action.ActionEditForm.JobStart", Guid.Empty);
           action.Signed = true;
 		  action.SetImageSource("StartJob");
 
@@ -1657,7 +1657,7 @@ namespace Quest.JobManagement.UI.Plugin
           List<PluginAssembly> assemblies = new List<PluginAssembly>();
           assemblies.Add(PluginAssembly.GetPlugin("Plugins\\SqlServer\\ToadSqlServer.dll", String.Empty));
           ActionEntry action = new ActionEntry(new ActionModule("SqlServer", assemblies),
-            "StopJob", "Quest.Toad.SqlServer.Doe.Action.ActionEditForm.JobStop");
+            "StopJob", "Quest.Toad.SqlServer.Doe.Action.ActionEditForm.JobStop", Guid.Empty);
           action.Signed = true;
 		  action.SetImageSource("StopJob");
 
@@ -1692,7 +1692,7 @@ namespace Quest.JobManagement.UI.Plugin
           List<PluginAssembly> assemblies = new List<PluginAssembly>();
           assemblies.Add(PluginAssembly.GetPlugin("Plugins\\SqlServer\\ToadSqlServer.dll", String.Empty));
           ActionEntry action = new ActionEntry(new ActionModule("SqlServer", assemblies),
-            "EnableJob", "Quest.Toad.SqlServer.Doe.Action.ActionEditForm.JobEnable");
+            "EnableJob", "Quest.Toad.SqlServer.Doe.Action.ActionEditForm.JobEnable", Guid.Empty);
           action.Signed = true;
 		  action.SetImageSource("EnableDisableJob");
 
@@ -1717,7 +1717,7 @@ namespace Quest.JobManagement.UI.Plugin
              // The job list is refreshed through a callback from the handler, after the enable
              // action has run.
              if (Toad.JobManagement.JobManagementActionHandler.Instance != null)
-                 Toad.JobManagement.JobManagementActionHandler.Instance.JobEnable(action, jobCol, new Action(() => m_serverJobs.RefreshJobList()));
+                 Toad.JobManagement.JobManagementActionHandler.Instance.JobEnable(action, jobCol, new System.Action(() => m_serverJobs.RefreshJobList()));
 
          }
 
@@ -1729,7 +1729,7 @@ namespace Quest.JobManagement.UI.Plugin
           List<PluginAssembly> assemblies = new List<PluginAssembly>();
           assemblies.Add(PluginAssembly.GetPlugin("Plugins\\SqlServer\\ToadSqlServer.dll", String.Empty));
           ActionEntry action = new ActionEntry(new ActionModule("SqlServer", assemblies),
-            "DisableJob", "Quest.Toad.SqlServer.Doe.Action.ActionEditForm.JobDisable");
+            "DisableJob", "Quest.Toad.SqlServer.Doe.Action.ActionEditForm.JobDisable", Guid.Empty);
           action.Signed = true;
 		  action.SetImageSource("Jobs");
 
@@ -1752,7 +1752,7 @@ namespace Quest.JobManagement.UI.Plugin
              }
 
              if (Toad.JobManagement.JobManagementActionHandler.Instance != null)
-                 Toad.JobManagement.JobManagementActionHandler.Instance.JobDisable(action, jobCol, new Action( ()=>m_serverJobs.RefreshJobList()));
+                 Toad.JobManagement.JobManagementActionHandler.Instance.JobDisable(action, jobCol, new System.Action( ()=>m_serverJobs.RefreshJobList()));
 
          }
          Toad.Util.Global.CreateConnectionDocumentsEnabled = opt;

@@ -159,7 +159,7 @@ namespace Quest.JobManagement.UI.Plugin
 
         public override void ExecuteNonQuery(string strCommand)
         {
-            Query q = new Query(strCommand, Query.QueryResult.NonQuery, strDatabase);
+            Query q = new Query(strCommand, Query.QueryResult.None, strDatabase);
             q.QueryTimeout = m_QueryTimeout;
             // Errors are thrown to the caller and not returned.
             m_cm.ExecuteQueryWithErrorThrow(q);
@@ -167,7 +167,7 @@ namespace Quest.JobManagement.UI.Plugin
 
         public override DataTable ExecuteTableQuery(string strCommand)
         {
-            Query q = new Query(strCommand, Query.QueryResult.TableQuery, strDatabase);
+            Query q = new Query(strCommand, Query.QueryResult.Table, strDatabase);
             q.QueryTimeout = m_QueryTimeout;
             m_cm.ExecuteQueryWithErrorThrow(q);
             return q.Result as DataTable;
@@ -183,7 +183,7 @@ namespace Quest.JobManagement.UI.Plugin
 
         public override object ExecuteScalarQuery(string strCommand)
         {
-            Query q = new Query(strCommand, Query.QueryResult.ScalarQuery, strDatabase);
+            Query q = new Query(strCommand, Query.QueryResult.Scalar, strDatabase);
             q.QueryTimeout = m_QueryTimeout;
             m_cm.ExecuteQueryWithErrorThrow(q);
             return q.Result;
@@ -191,7 +191,7 @@ namespace Quest.JobManagement.UI.Plugin
 
         public override void ExecuteReaderQuery(string strCommand)
         {
-            Query q = new Query(strCommand, Query.QueryResult.Reader, strDatabase);
+            Query q = new Query(strCommand, Query.QueryResult.ManualParse, strDatabase);
             q.QueryTimeout = m_QueryTimeout;
             // Rows are delivered only through ParseResult while the query runs; nothing is
             // returned.

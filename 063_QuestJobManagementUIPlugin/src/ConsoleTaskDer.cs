@@ -1,10 +1,8 @@
 using System;
 using Quest.JobManagement.UI.TaskScheduler;
-using Quest.JobManagement.UI.Common;
 using Quest.JobManagement.UI;
 using Quest.JobManagement;
 using System.Windows.Forms;
-using Quest.JobManagement.UI.Encoder;
 
 namespace Quest.JobManagement.UI.Plugin
 {

@@ -96,7 +96,7 @@ namespace Quest.JobManagement.UI.Plugin
         private void initConfigFile()
         {
             // Options file under the application data directory.
-            Common.ConfigFile = Quest.Toad.Plugin.Plugin.ApplicationDataDirectory + @"\JobManagement20options.dat";     
+            Quest.JobManagement.Common.ConfigFile = Quest.Toad.Plugin.Plugin.ApplicationDataDirectory + @"\JobManagement20options.dat";     
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace Quest.JobManagement.UI.Plugin
             // Warns when the console lists no servers at all.
             if (concole.CountServers == 0)
             {
-                ConfirmationForm.Show(ConfirmationButtons.OK, Text, ResourceExtractor.GetStringFromResources("wrnThereIsSQLServers"));
+                Quest.Toad.Plugin.ConfirmationForm.Show(ConfirmationButtons.OK, Text, ResourceExtractor.GetStringFromResources("wrnThereIsSQLServers"));
             }
         } 
 
@@ -334,7 +334,7 @@ namespace Quest.JobManagement.UI.Plugin
                     public void IdleFullView(ActionItem item)
                     {
                         item.Enabled = true;
-                        item.ItemType = ActionItemTypeEnum.CheckBox;
+                        item.ItemType = ActionItemTypeEnum.Check;
                         if (concole.IsFullView())
                         {
                             item.EditValue = true;
@@ -367,7 +367,7 @@ namespace Quest.JobManagement.UI.Plugin
                         {
                             item.Enabled = concole.ViewButtonsEnabled;
                             item.Caption = ResourceExtractor.GetStringFromResources("btnDay");
-                            item.Display = ActionItemDisplayEnum.Button;
+                            item.Display = ActionItemDisplayEnum.Caption;
                         }
                         catch
                         {
@@ -386,7 +386,7 @@ namespace Quest.JobManagement.UI.Plugin
                         {
                             item.Enabled = concole.ViewButtonsEnabled;
                             item.Caption = ResourceExtractor.GetStringFromResources("btnWorkWeek");
-                            item.Display = ActionItemDisplayEnum.Button;
+                            item.Display = ActionItemDisplayEnum.Caption;
                         }
                         catch
                         {
@@ -405,7 +405,7 @@ namespace Quest.JobManagement.UI.Plugin
                         {
                             item.Enabled = concole.ViewButtonsEnabled;
                             item.Caption = ResourceExtractor.GetStringFromResources("btnWeek");
-                            item.Display = ActionItemDisplayEnum.Button;
+                            item.Display = ActionItemDisplayEnum.Caption;
                         }
                         catch
                         {
@@ -424,7 +424,7 @@ namespace Quest.JobManagement.UI.Plugin
                         {
                             item.Enabled = concole.ViewButtonsEnabled;
                             item.Caption = ResourceExtractor.GetStringFromResources("btnMonth");
-                            item.Display = ActionItemDisplayEnum.Button;
+                            item.Display = ActionItemDisplayEnum.Caption;
                         }
                         catch
                         {
@@ -608,7 +608,7 @@ namespace Quest.JobManagement.UI.Plugin
         {
             if (m_ConnectionManagerChangesDetected)
             {
-                if (DialogResult.OK == ConfirmationForm.Show(ConfirmationButtons.OKCancel, this.Text, "Job Manager has datected changes in connection manager. Would you like to re-load the information now?"))
+                if (DialogResult.OK == Quest.Toad.Plugin.ConfirmationForm.Show(ConfirmationButtons.OKCancel, this.Text, "Job Manager has datected changes in connection manager. Would you like to re-load the information now?"))
                 {
                     concole.LoadServers();
                 }
@@ -653,9 +653,9 @@ namespace Quest.JobManagement.UI.Plugin
             return ConsoleTaskDer.CreateTask(maskName, appName, parameters, workDir, DateTime.Now);
         }
 
-        public void EnablePlatforms(Platform platforms)
+        public void EnablePlatforms(Quest.Toad.Analyst.Platform platforms)
         {
-            ConcoleToad.EnablePlatforms(platforms);
+            ConcoleToad.EnablePlatforms((Platform)platforms);
         }
 
         public IWindowsTask GetTask(string taskName)

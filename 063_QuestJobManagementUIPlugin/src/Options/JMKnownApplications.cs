@@ -33,11 +33,11 @@ namespace Quest.JobManagement.UI.Plugin.Options
                 // The platform is chosen only when SQL options are shown.
                 if (MapValidation.IsAnalystsApp())
                 {
-                    m_GeneralKnownApp.SetActivePlatform(OptionsPlatform.Goliath);
+                    m_GeneralKnownApp.SetActivePlatform((int)OptionsPlatform.Goliath);
                 }
                 else
                 {
-                    m_GeneralKnownApp.SetActivePlatform(OptionsPlatform.Toad);
+                    m_GeneralKnownApp.SetActivePlatform((int)OptionsPlatform.Toad);
                 }
             }
 
