@@ -103,8 +103,10 @@ namespace DevExpress.XtraCharts
         public bool Visible { get; set; } = true;
     }
 
-    public class SeriesLabelBase : ChartElement
+    public class SeriesLabelBase : ChartElement, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public bool Visible { get; set; } = true;
         public bool LineVisible { get; set; } = true;
         public PointOptions PointOptions { get; } = new PointOptions();

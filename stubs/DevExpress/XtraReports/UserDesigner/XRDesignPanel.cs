@@ -53,6 +53,8 @@ namespace DevExpress.XtraReports.UserDesigner
         public void OpenReport(XtraReport report)
         {
             this.report = report;
+            if (report.Site == null)
+                new ReportDesignerHost(services) { RootComponent = report }.Add(report);
             ReportState = ReportState.Opened;
             RefreshTree();
             Activated?.Invoke(this, EventArgs.Empty);

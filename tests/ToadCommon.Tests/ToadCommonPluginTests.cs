@@ -1,0 +1,209 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.IO;
+using System.Reflection;
+using DevExpress.XtraPivotGrid;
+using DevExpress.XtraReports.UI;
+using MySql.Data.MySqlClient;
+using Quest.FastData;
+using Quest.Toad.ActionManagement;
+using Quest.Toad.Grid;
+using Quest.Toad.Gui;
+using Quest.Toad.Map;
+using Quest.Toad.Settings;
+using Quest.Toad.Util;
+using Xunit;
+
+namespace Quest.Toad.Common.Tests
+{
+	/// <summary>
+	/// The analyst plug-in as the program joins it: its manifest and assembly in Plugins/Core, its
+	/// actions found by name, the classes behind them called as the core's grids call them, on rows
+	/// the test puts into a database of the MariaDB of .ci/servers (127.0.0.1:3306, toad/toad).
+	/// </summary>
+	public class ToadCommonPluginTests
+	{
+		private const BindingFlags Static = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.ExactBinding | BindingFlags.FlattenHierarchy;
+		private static readonly object layoutLock = new object();
+		private static bool laidOut;
+		private static DataTable sales;
+
+		/// <summary>
+		/// Lays the plug-in out as the build does (Plugins/Core with its manifest), with the settings
+		/// and licence state of a first start and the main window; reads the manifests.
+		/// </summary>
+		private static ActionEntry Action(string name)
+		{
+			lock (layoutLock)
+			{
+				if (!laidOut)
+				{
+					string data = Path.Combine(Path.GetTempPath(), "ToadCommonTests-" + Guid.NewGuid().ToString("N"));
+					Directory.CreateDirectory(data);
+					Global.ApplicationDataDirectory = data;
+					ToadSettings settings = new ToadSettings();
+					settings.SetupDefaults();
+					Global.Settings = settings;
+					MapValidation.Initialize();
+					string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "Core");
+					Directory.CreateDirectory(plugin);
+					foreach (string file in new[] { "ToadCommon.dll", "ToadCommon.actions.xml" })
+						File.Copy(Path.Combine(BuiltPluginFolder(), file), Path.Combine(plugin, file), true);
+					ActionManager.Init();
+					if (Global.MainForm == null)
+						new MainForm();
+					laidOut = true;
+				}
+			}
+			return ActionManager.GetActionByName(name);
+		}
+
+		/// <summary>out/Plugins/Core of the checkout the tests were built in.</summary>
+		private static string BuiltPluginFolder()
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string folder = Path.Combine(Path.Combine(Path.Combine(dir.FullName, "out"), "Plugins"), "Core");
+				if (File.Exists(Path.Combine(folder, "ToadCommon.actions.xml")))
+					return folder;
+			}
+			throw new DirectoryNotFoundException("out/Plugins/Core");
+		}
+
+		/// <summary>Sales rows made in a database of the test's own (rpt_...) and read back.</summary>
+		private static DataTable Sales()
+		{
+			lock (layoutLock)
+			{
+				if (sales != null)
+					return sales.Copy();
+				string database = "rpt_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+				using (MySqlConnection cn = new MySqlConnection("Server=127.0.0.1;Port=3306;User Id=toad;Password=toad"))
+				{
+					cn.Open();
+					new MySqlCommand("CREATE DATABASE " + database, cn).ExecuteNonQuery();
+					try
+					{
+						new MySqlCommand("CREATE TABLE " + database + ".rpt_sales (region VARCHAR(10), product VARCHAR(10), amount INT)", cn).ExecuteNonQuery();
+						MySqlCommand insert = new MySqlCommand("INSERT INTO " + database + ".rpt_sales VALUES (@r, @p, @a)", cn);
+						foreach (object[] row in new[] { new object[] { "North", "Tea", 5 }, new object[] { "North", "Coffee", 7 }, new object[] { "South", "Tea", 11 } })
+						{
+							insert.Parameters.Clear();
+							insert.Parameters.AddWithValue("@r", row[0]);
+							insert.Parameters.AddWithValue("@p", row[1]);
+							insert.Parameters.AddWithValue("@a", row[2]);
+							insert.ExecuteNonQuery();
+						}
+						sales = new DataTable("rpt_sales");
+						new MySqlDataAdapter("SELECT region, product, amount FROM " + database + ".rpt_sales ORDER BY amount", cn).Fill(sales);
+					}
+					finally
+					{
+						new MySqlCommand("DROP DATABASE " + database, cn).ExecuteNonQuery();
+					}
+				}
+				return sales.Copy();
+			}
+		}
+
+		/// <summary>
+		/// What a grid hands on (its rows, connection and adapter): the core's ToadGridControl can't
+		/// be made here yet (its constructor asks the toolbar image list for image 753 of 729).
+		/// </summary>
+		private sealed class Grid : IDataSourceControl
+		{
+			public object DataSource { get; set; }
+			public Quest.Toad.Db.IConnection Connection { get { return null; } }
+			public IFastDataAdapter Adapter { get { return null; } }
+		}
+
+		private static T LastDocument<T>(Type type) where T : DocumentForm
+		{
+			T last = null;
+			foreach (DocumentForm form in Global.MainForm.Documents)
+				if (form.GetType() == type)
+					last = (T)form;
+			return last;
+		}
+
+		[Fact]
+		public void ManifestJoinsTheActionsToTheMethodsTheCoreGridsCallAndLoadingRunsTheInit()
+		{
+			ActionEntry report = Action("DataReport.DataReport");
+			Assert.NotNull(report);
+			Type designer = report.Invoker.ActionType;
+			Assert.Equal("Quest.Toad.DataReport.ReportDesignerForm", designer.FullName);
+			Assert.NotNull(designer.GetMethod("DesignReport", Static, null, new[] { typeof(FastSet) }, null));
+			Assert.NotNull(designer.GetMethod("DesignChart", Static, null, new[] { typeof(FastSet) }, null));
+			Type pivot = Action("PivotGrid.PivotGrid").Invoker.ActionType;
+			Assert.NotNull(pivot.GetMethod("AnalyzeData", Static, null, new[] { typeof(IDataSourceControl) }, null));
+			Assert.Equal("Quest.Toad.DataReport.ReportForm", Action("DataReport.ReportViewer").Invoker.ActionType.FullName);
+			// The plug-in's init (ToadInit CommonInit) put its pivot grid texts in place.
+			Assert.Equal("Quest.Toad.PivotGrid.PivotGridLocalizer", DevExpress.XtraPivotGrid.Localization.PivotGridLocalizer.Active.GetType().FullName);
+		}
+
+		[Fact]
+		public void AGridsRowsOpenInAPivotGridWithAFieldForEachColumn()
+		{
+			Type pivot = Action("PivotGrid.PivotGrid").Invoker.ActionType;
+			Grid grid = new Grid { DataSource = new FastTable(Sales()) };
+			pivot.GetMethod("AnalyzeData", Static, null, new[] { typeof(IDataSourceControl) }, null).Invoke(null, new object[] { grid });
+
+			DocumentForm form = LastDocument<DocumentForm>(pivot);
+			Assert.NotNull(form);
+			Assert.True(form.IsModified);
+			PivotGridControl control = (PivotGridControl)pivot.GetProperty("PivotGrid").GetValue(form, null);
+			DataTable shown = (DataTable)control.DataSource;
+			Assert.Equal(3, shown.Rows.Count);
+			Assert.Equal(23, shown.Rows.Cast<DataRow>().Sum(r => Convert.ToInt32(r["amount"])));
+			Assert.Equal(new[] { "region", "product", "amount" }, control.Fields.Cast<PivotGridField>().Select(f => f.FieldName).ToArray());
+			Assert.All(control.Fields.Cast<PivotGridField>(), f => Assert.StartsWith("PivotFieldName_", f.Name));
+		}
+
+		[Fact]
+		public void AGridWhoseSourceIsNoFastTableOpensNoPivot()
+		{
+			Type pivot = Action("PivotGrid.PivotGrid").Invoker.ActionType;
+			int before = Global.MainForm.Documents.Count;
+			Grid grid = new Grid { DataSource = Sales() };
+			pivot.GetMethod("AnalyzeData", Static, null, new[] { typeof(IDataSourceControl) }, null).Invoke(null, new object[] { grid });
+			Assert.Equal(before, Global.MainForm.Documents.Count);
+		}
+
+		[Fact]
+		public void ASetWithASavedLayoutOpensInTheDesignerAndItsReportListsTheRows()
+		{
+			Type designer = Action("DataReport.DataReport").Invoker.ActionType;
+			XtraReport layout = new XtraReport();
+			DetailBand detail = new DetailBand();
+			foreach (string column in new[] { "region", "amount" })
+			{
+				XRLabel label = new XRLabel();
+				label.DataBindings.Add(new XRBinding("Text", null, column, ""));
+				detail.Controls.Add(label);
+			}
+			layout.Bands.Add(detail);
+			layout.DataMember = "rpt_sales";
+			MemoryStream stream = new MemoryStream();
+			layout.SaveLayout(stream);
+			DataSet set = new DataSet("sales");
+			set.Tables.Add(Sales());
+			set.ExtendedProperties["Report"] = System.Text.Encoding.UTF8.GetString(stream.ToArray());
+			FastSet fastSet = new FastSet(set);
+			fastSet.ExtendedProperties["FileName"] = "sales.tdr";
+
+			designer.GetMethod("DesignReport", Static, null, new[] { typeof(FastSet) }, null).Invoke(null, new object[] { fastSet });
+
+			DocumentForm form = LastDocument<DocumentForm>(designer);
+			Assert.NotNull(form);
+			Assert.Equal("sales.tdr", form.FileName);
+			XtraReport report = ((DevExpress.XtraReports.UserDesigner.XRDesignPanel)designer.GetProperty("Panel").GetValue(form, null)).Report;
+			string text = Path.Combine(Global.ApplicationDataDirectory, "sales.txt");
+			report.ExportToText(text);
+			string[] lines = File.ReadAllLines(text);
+			Assert.Contains(lines, l => l.Contains("North") && l.Contains("5"));
+			Assert.Contains(lines, l => l.Contains("South") && l.Contains("11"));
+		}
+	}
+}
