@@ -205,5 +205,30 @@ namespace Quest.Toad.Common.Tests
 			Assert.Contains(lines, l => l.Contains("North") && l.Contains("5"));
 			Assert.Contains(lines, l => l.Contains("South") && l.Contains("11"));
 		}
+
+		/// <summary>Copies the bundled report templates in sourceFolder as the start does (Migration).</summary>
+		private static void MigrateCannedReports(string sourceFolder)
+		{
+			Type manager = Action("CannedReports.ShowCannedReports").Invoker.ActionType;
+			manager.GetMethod("MigrateCannedReports", Static, null, new[] { typeof(string) }, null).Invoke(null, new object[] { sourceFolder });
+		}
+
+		[Fact]
+		public void CannedReportsAreCopiedAndAReportTheUserChangedIsKeptOnTheNextMigration()
+		{
+			string source = Path.Combine(Path.GetTempPath(), "rpt_templates_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(source, "Sales"));
+			File.WriteAllText(Path.Combine(Path.Combine(source, "Sales"), "totals.tdr"), "<report version=\"1\" />");
+			MigrateCannedReports(source);
+
+			string target = Path.Combine(Path.Combine(Path.Combine(Path.Combine(Global.ApplicationDataDirectory, "Templates"), "Reports"), "Sales"), "totals.tdr");
+			Assert.Equal("<report version=\"1\" />", File.ReadAllText(target));
+			Assert.True(File.Exists(Path.Combine(Path.Combine(Path.Combine(Global.ApplicationDataDirectory, "Templates"), "Reports"), "reportManifest.xml")));
+
+			File.WriteAllText(target, "<report edited=\"yes\" />");
+			File.WriteAllText(Path.Combine(Path.Combine(source, "Sales"), "totals.tdr"), "<report version=\"2\" />");
+			MigrateCannedReports(source);
+			Assert.Equal("<report edited=\"yes\" />", File.ReadAllText(target));
+		}
 	}
 }

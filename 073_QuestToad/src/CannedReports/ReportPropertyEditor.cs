@@ -44,7 +44,7 @@ namespace Quest.Toad.CannedReports {
             InitializeComponent();
             this.refreshDelegate = refreshDelegate;
             this.report = report;
-            this.buttonPanelControl1.ButtonType = ButtonPanelType.OKCancel;
+            this.buttonPanelControl1.ButtonType = ButtonPanelType.OkCancel;
             this.doc = new XmlDocument();
             navigator = doc.CreateNavigator();
             manager = new XmlNamespaceManager(navigator.NameTable);
@@ -199,7 +199,7 @@ namespace Quest.Toad.CannedReports {
             this.buttonPanelControl1.ButtonDistance = 8;
             this.buttonPanelControl1.ButtonMargin = 4;
             this.buttonPanelControl1.ButtonOkExtendedSizeOn = false;
-            this.buttonPanelControl1.ButtonType = Quest.Toad.Controls.ButtonPanelType.OKCancel;
+            this.buttonPanelControl1.ButtonType = Quest.Toad.Controls.ButtonPanelType.OkCancel;
             this.buttonPanelControl1.DefaultResult = System.Windows.Forms.DialogResult.OK;
             resources.ApplyResources(this.buttonPanelControl1, "buttonPanelControl1");
             this.buttonPanelControl1.DrawSeparator = true;

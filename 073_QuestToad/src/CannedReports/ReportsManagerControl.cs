@@ -1967,14 +1967,14 @@ namespace Quest.Toad.CannedReports
 				if (migrationItems[step].IsFile)
 				{
 					string folderName = Path.GetFileName(Path.GetDirectoryName(migrationItems[step].Source));
-					progressDlg.SetLine(WinProgressDialog.ProgressLines.Line1, Global.GetString(typeof(ReportsManagerControl), "Copying file..."), true);
-					progressDlg.SetLine(WinProgressDialog.ProgressLines.Line2, Global.GetString(typeof(ReportsManagerControl), "'{0}' to '{1}'", folderName, folderName), true);
+					progressDlg.SetLine(WinProgressDialog.ProgressLines.LineOne, Global.GetString(typeof(ReportsManagerControl), "Copying file..."), true);
+					progressDlg.SetLine(WinProgressDialog.ProgressLines.LineTwo, Global.GetString(typeof(ReportsManagerControl), "'{0}' to '{1}'", folderName, folderName), true);
 				}
 				else
 				{
 					string folderName = Path.GetFileName(migrationItems[step].Source);
-					progressDlg.SetLine(WinProgressDialog.ProgressLines.Line1, Global.GetString(typeof(ReportsManagerControl), "Creating folder..."), true);
-					progressDlg.SetLine(WinProgressDialog.ProgressLines.Line2, Global.GetString(typeof(ReportsManagerControl), "'{0}'", folderName), true);
+					progressDlg.SetLine(WinProgressDialog.ProgressLines.LineOne, Global.GetString(typeof(ReportsManagerControl), "Creating folder..."), true);
+					progressDlg.SetLine(WinProgressDialog.ProgressLines.LineTwo, Global.GetString(typeof(ReportsManagerControl), "'{0}'", folderName), true);
 				}
 			}
 		}

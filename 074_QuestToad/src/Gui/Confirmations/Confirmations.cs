@@ -286,6 +286,8 @@ namespace Quest.Toad.Gui.Confirmations
 		Error,
 		Information,
 		FileSaveWarning_214,
-		ReejectReportExecution
+		ReejectReportExecution,
+		DeleteReport,
+		DeleteFolder
 	}
 }
