@@ -27,22 +27,35 @@ namespace Quest.Toad.VersionControl.Tests
 		private readonly string database = "toadvc_" + Guid.NewGuid().ToString("N").Substring(0, 8);
 		private readonly Connection connection;
 
+		private static readonly object layoutLock = new object();
+		private static bool laidOut;
+
 		public VersionControlTests()
 		{
-			string data = Path.Combine(repo, ".appdata");
-			Directory.CreateDirectory(data);
-			Global.ApplicationDataDirectory = data;
-			ToadSettings settings = new ToadSettings();
-			settings.SetupDefaults();
-			Global.Settings = settings;
-			MapValidation.Initialize();
-			Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
-			foreach (string function in new[] { "Quote", "StringQuote", "Unquote", "Count", "Filter", "Format", "FromClause" })
-				typeof(Connection).Assembly.GetType("Quest.Toad.Db.Functions." + function + "Function").GetMethod("Init").Invoke(null, null);
-			string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "MySQL");
-			Directory.CreateDirectory(plugin);
-			foreach (string file in Directory.GetFiles(BuiltFolder("Plugins/MySQL")))
-				File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
+			Directory.CreateDirectory(repo);
+			lock (layoutLock)
+			{
+				// The start's part, once a process: settings and licence state of a first start,
+				// the MySQL plug-in in the plug-in folder.
+				if (!laidOut)
+				{
+					string data = Path.Combine(Path.GetTempPath(), "toadvc-data-" + Guid.NewGuid().ToString("N"));
+					Directory.CreateDirectory(data);
+					Global.ApplicationDataDirectory = data;
+					ToadSettings settings = new ToadSettings();
+					settings.SetupDefaults();
+					Global.Settings = settings;
+					MapValidation.Initialize();
+					Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
+					foreach (string function in new[] { "Quote", "StringQuote", "Unquote", "Count", "Filter", "Format", "FromClause" })
+						typeof(Connection).Assembly.GetType("Quest.Toad.Db.Functions." + function + "Function").GetMethod("Init").Invoke(null, null);
+					string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "MySQL");
+					Directory.CreateDirectory(plugin);
+					foreach (string file in Directory.GetFiles(BuiltFolder("Plugins/MySQL")))
+						File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
+					laidOut = true;
+				}
+			}
 
 			Provider provider = Provider.Instance("MySQL");
 			ConnectMediator options = ConnectMediator.CreateInstance(provider.ConnectMediatorType);
@@ -142,6 +155,21 @@ namespace Quest.Toad.VersionControl.Tests
 			Assert.Equal(Git("rev-parse HEAD~1"), history[1].Revision);
 			Assert.Contains("total", history[0].CreateScript);
 			Assert.DoesNotContain("total", history[1].CreateScript);
+		}
+
+		[Fact]
+		public void TheSetupWizardOffersTheInstalledProvidersWithTheGitTemplate()
+		{
+			using (Quest.Toad.VersionControl.UI.SetupWizardForm wizard = new Quest.Toad.VersionControl.UI.SetupWizardForm(connection, null))
+			{
+				wizard.Show();
+				DevExpress.XtraEditors.ComboBoxEdit providers = (DevExpress.XtraEditors.ComboBoxEdit)typeof(Quest.Toad.VersionControl.UI.SetupWizardForm)
+					.GetField("cbType", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(wizard);
+				List<string> names = providers.Properties.Items.Cast<object>().Select(item => item.ToString()).ToList();
+				Assert.Contains("Git", names);
+				Assert.Contains("File system", names);
+				wizard.Close();
+			}
 		}
 	}
 }

@@ -33,6 +33,9 @@ namespace Quest.Toad.VersionControl
 			set { _fileFormatCreate = value; }
 		}
 
+		/// <summary>File name of an object's change script, from the same tokens.</summary>
+		public string FileFormatChange { get; set; }
+
 		/// <summary>Locations of the trls put under version control; IncludeExcludeList keeps it.</summary>
 		public List<string> IncludedTrls
 		{
@@ -73,6 +76,7 @@ namespace Quest.Toad.VersionControl
 			ProjectSetting copy = other.Clone();
 			_typeLocations = copy._typeLocations;
 			_fileFormatCreate = copy._fileFormatCreate;
+			FileFormatChange = copy.FileFormatChange;
 			_includedTrls = copy._includedTrls;
 		}
 
@@ -80,6 +84,7 @@ namespace Quest.Toad.VersionControl
 		{
 			ProjectSetting result = new ProjectSetting();
 			result._fileFormatCreate = _fileFormatCreate;
+			result.FileFormatChange = FileFormatChange;
 			result._includedTrls = new List<string>(_includedTrls);
 			result._typeLocations = _typeLocations.Select(folder => (FolderSetting)folder.Clone()).ToList();
 			return result;

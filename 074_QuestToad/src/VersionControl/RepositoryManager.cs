@@ -392,6 +392,12 @@ namespace Quest.Toad.VersionControl
 			return string.Join("\n", text.Replace("\r\n", "\n").Replace('\r', '\n').Split('\n').Select(line => line.TrimEnd())).TrimEnd();
 		}
 
+		/// <summary>The provider accepted the setting's credentials.</summary>
+		public bool IsLoggedIn
+		{
+			get { return _loggedIn; }
+		}
+
 		/// <summary>Throws when the provider refuses the setting's credentials.</summary>
 		public void CheckLogin()
 		{
@@ -768,7 +774,7 @@ namespace Quest.Toad.VersionControl
 		/// The installed version control providers, one entry a subtype (a command template,
 		/// for one); allowInternet also lists subtypes offered online.
 		/// </summary>
-		public static IList<ProviderInfo> GetProviderList(bool allowInternet)
+		public static List<ProviderInfo> GetProviderList(bool allowInternet)
 		{
 			List<ProviderInfo> result = new List<ProviderInfo>();
 			FacilityGroup group = FacilityFactory.GetGroup("Module:Core");

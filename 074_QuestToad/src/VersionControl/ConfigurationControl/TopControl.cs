@@ -8,7 +8,6 @@ using Quest.VersionControl.Common;
 
 namespace Quest.Toad.VersionControl.ConfigurationControl
 {
-	[System.ComponentModel.ToolboxItem(false)]
 	public sealed partial class TopControl : BaseUserControl
     {
 		/// <summary>

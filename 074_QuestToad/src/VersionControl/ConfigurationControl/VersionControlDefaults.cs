@@ -5,11 +5,8 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Quest.VersionControl.Service;
 using Quest.VersionControl.Common;
-using Quest.VersionControl.Configuration;
 using Quest.Toad.Db;
-using Quest.Toad.VersionControl.Configuration;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
 using Quest.Toad.Trl;
@@ -226,7 +223,7 @@ namespace Quest.Toad.VersionControl.ConfigurationControl {
             popupMenuFormat.Manager = Global.MainForm.BarManager;
             if (Configuration.ActiveConnection != null) {
                 XmlDocument doc = new XmlDocument();
-                doc.InnerXml = Configuration.ActiveConnection.GetVCFileFormatXml();
+                doc.InnerXml = Configuration.ActiveConnection.GetVersionControlExtension().GetVCFileFormatXml().OuterXml;
 
                 XmlNodeList nodes = doc.SelectNodes("//item");
                 foreach (XmlNode node in nodes) {
@@ -286,9 +283,9 @@ namespace Quest.Toad.VersionControl.ConfigurationControl {
                 // GetVCFileName with a null trl gives the pattern text for both fields. With a
                 // sample table trl it gives the example file name.
                 beFileNameChange.Text = beFileNameCreate.Text =
-                    con.GetVCFileName(null, Configuration.ActiveSetting.ProjectSetting.FileFormatCreate, false);
+                    con.GetVersionControlExtension().GetVCFileName(null, Configuration.ActiveSetting.ProjectSetting.FileFormatCreate, false);
                 tlExampleChange.Text = tlExampleCreate.Text =
-                    con.GetVCFileName(trl, Configuration.ActiveSetting.ProjectSetting.FileFormatCreate, false);
+                    con.GetVersionControlExtension().GetVCFileName(trl, Configuration.ActiveSetting.ProjectSetting.FileFormatCreate, false);
             }
             catch (Exception) { }
             finally {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Quest.Toad.Controls;
-using Quest.Toad.Connect;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
 using DevExpress.XtraBars;

@@ -8,11 +8,9 @@ using Quest.Toad.Gui;
 using Quest.Toad.VersionControl;
 using Quest.Toad.Settings;
 using DevExpress.XtraEditors;
-using Quest.Toad.Data.Report;
 using Quest.VersionControl;
 using DevExpress.XtraGrid;
 using DevExpress.XtraBars;
-using Quest.Toad.Gui.BarsManager;
 using DevExpress.XtraEditors.DXErrorProvider;
 
 namespace Quest.Toad.VersionControl.ConfigurationControl
