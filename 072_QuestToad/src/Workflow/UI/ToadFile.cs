@@ -425,7 +425,7 @@ namespace Quest.Toad.Workflow.UI
             selectToExcelActivity.SqlScript = GenerateRelativePath(selectToExcelActivity.SqlScript);
           }
           selectToExcelActivity.SqlScriptEmbed = GenerateEmbedSQL(selectToExcelActivity.SqlScript, selectToExcelActivity.SqlScriptEmbed);
-          if (!string.IsNullOrEmpty(selectToExcelActivity.ExcelFile)) { selectToExcelActivity.ExcelFile = GenerateRelativePath(selectToExcelActivity.ExcelFile); } ;
+          if (!string.IsNullOrEmpty(selectToExcelActivity.ExcelFileName)) { selectToExcelActivity.ExcelFileName = GenerateRelativePath(selectToExcelActivity.ExcelFileName); } ;
           break;
         case "SendEmailActivity":
           SendEmailActivity sendEmailActivity = act as SendEmailActivity;
