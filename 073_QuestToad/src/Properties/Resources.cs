@@ -5,7 +5,7 @@ namespace Quest.Toad.Properties
     using System.Resources;
 
     /// <summary>
-    /// The chart-type pictures of this plug-in (Properties/Resources.resx): blank placeholders.
+    /// The chart-type and visualization pictures of this plug-in (Properties/Resources.resx): blank placeholders.
     /// </summary>
     internal class Resources
     {
@@ -117,6 +117,30 @@ namespace Quest.Toad.Properties
             get
             {
                 return (Bitmap)ResourceManager.GetObject("Bar", resourceCulture);
+            }
+        }
+
+        internal static Bitmap gold_star
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("gold_star", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Swift_Plot
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Swift_Plot", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Pivot_Grid
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Pivot_Grid", resourceCulture);
             }
         }
     }

@@ -15,6 +15,8 @@ namespace Quest.Toad.Visualization
 		[GlobalizedName("Datetime")]
 		DateTime = 2,
 		[GlobalizedName("String")]
-		String = 3
+		String = 3,
+		[GlobalizedName("None")]
+		None = 4
 	}
 }

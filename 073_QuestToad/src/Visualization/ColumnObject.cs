@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using Quest.Toad.Db;
-using Quest.Toad.Db.Provider;
 using Quest.Toad.Exceptions;
 using Quest.Toad.GlobalizedProperties;
 using Quest.Toad.LocalStorage;
@@ -651,9 +650,9 @@ namespace Quest.Toad.Visualization
 			{
 				if (String.Compare(c.ColumnName, name, true) == 0)
 				{
-					if (Connection.IsNumericType(c.DataType))
+					if (Connection.IsNumericType(c.DataType, null))
 						this.columnDataType = ColumnDatatypeEnum.Numerical;
-					else if (Connection.IsDateTime(c.DataType))
+					else if (Connection.IsDateTime(c.DataType, null))
 						this.columnDataType = ColumnDatatypeEnum.DateTime;
 					else if (c.DataType == typeof(byte[]))
 						this.columnDataType = ColumnDatatypeEnum.Unsupported;
@@ -806,7 +805,7 @@ namespace Quest.Toad.Visualization
 					this.columnType = ColumnTypeEnum.Measurement;
 					// measurementType is still Sum at this point, so this always breaks and the
 					// schema's measurement type is never copied.
-					if (this.measurementType != MeasurementTypeEnum.Avg)
+					if (this.measurementType != MeasurementTypeEnum.Average)
 						break;
 					this.measurementType = starSchema.MeasurementTypes[i];
 					break;

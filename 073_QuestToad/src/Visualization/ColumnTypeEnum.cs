@@ -13,6 +13,8 @@ namespace Quest.Toad.Visualization
 		[GlobalizedName("Dimension")]
 		Dimension = 1,
 		[GlobalizedName("Measurement")]
-		Measurement = 2
+		Measurement = 2,
+		[GlobalizedName("Derived Measurement")]
+		DerivedMeasurement = 3
 	}
 }

@@ -166,9 +166,9 @@ namespace Quest.Toad.Visualization
 			int index = 0;
 			MeasurementTypeEnum t = col.MeasurementType;
 
-			if ((t & MeasurementTypeEnum.Maximum) == MeasurementTypeEnum.Maximum)
+			if ((t & MeasurementTypeEnum.Max) == MeasurementTypeEnum.Max)
 			{
-				if (colType == MeasurementTypeEnum.Maximum)
+				if (colType == MeasurementTypeEnum.Max)
 				{
 					return index;
 				}
@@ -176,9 +176,9 @@ namespace Quest.Toad.Visualization
 				index++;
 			}
 
-			if ((t & MeasurementTypeEnum.Standard_Deviation) == MeasurementTypeEnum.Standard_Deviation)
+			if ((t & MeasurementTypeEnum.StdDev) == MeasurementTypeEnum.StdDev)
 			{
-				if (colType == MeasurementTypeEnum.Standard_Deviation)
+				if (colType == MeasurementTypeEnum.StdDev)
 				{
 					return index;
 				}
@@ -196,9 +196,9 @@ namespace Quest.Toad.Visualization
 				index++;
 			}
 
-			if ((t & MeasurementTypeEnum.Minimum) == MeasurementTypeEnum.Minimum)
+			if ((t & MeasurementTypeEnum.Min) == MeasurementTypeEnum.Min)
 			{
-				if (colType == MeasurementTypeEnum.Minimum)
+				if (colType == MeasurementTypeEnum.Min)
 				{
 					return index;
 				}
@@ -216,18 +216,18 @@ namespace Quest.Toad.Visualization
 				index++;
 			}
 
-			if ((t & MeasurementTypeEnum.Executions) == MeasurementTypeEnum.Executions)
+			if ((t & MeasurementTypeEnum.Count) == MeasurementTypeEnum.Count)
 			{
-				if (colType == MeasurementTypeEnum.Executions)
+				if (colType == MeasurementTypeEnum.Count)
 				{
 					return index;
 				}
 				index++;
 			}
 
-			if ((t & MeasurementTypeEnum.Total) == MeasurementTypeEnum.Total)
+			if ((t & MeasurementTypeEnum.Sum) == MeasurementTypeEnum.Sum)
 			{
-				if (colType == MeasurementTypeEnum.Total)
+				if (colType == MeasurementTypeEnum.Sum)
 				{
 					return index;
 				}
@@ -274,12 +274,12 @@ namespace Quest.Toad.Visualization
 
 					// These flag checks must match ColumnTypeIndex and the query's column layout,
 					// or every later index shifts.
-					if ((t & MeasurementTypeEnum.Maximum) == MeasurementTypeEnum.Maximum)
+					if ((t & MeasurementTypeEnum.Max) == MeasurementTypeEnum.Max)
 					{
 						index++;
 					}
 
-					if ((t & MeasurementTypeEnum.Standard_Deviation) == MeasurementTypeEnum.Standard_Deviation)
+					if ((t & MeasurementTypeEnum.StdDev) == MeasurementTypeEnum.StdDev)
 					{
 						index++;
 					}
@@ -289,7 +289,7 @@ namespace Quest.Toad.Visualization
 						index++;
 					}
 
-					if ((t & MeasurementTypeEnum.Minimum) == MeasurementTypeEnum.Minimum)
+					if ((t & MeasurementTypeEnum.Min) == MeasurementTypeEnum.Min)
 					{
 						index++;
 					}
@@ -299,12 +299,12 @@ namespace Quest.Toad.Visualization
 						index++;
 					}
 
-					if ((t & MeasurementTypeEnum.Executions) == MeasurementTypeEnum.Executions)
+					if ((t & MeasurementTypeEnum.Count) == MeasurementTypeEnum.Count)
 					{
 						index++;
 					}
 
-					if ((t & MeasurementTypeEnum.Total) == MeasurementTypeEnum.Total)
+					if ((t & MeasurementTypeEnum.Sum) == MeasurementTypeEnum.Sum)
 					{
 						index++;
 					}
@@ -372,29 +372,29 @@ namespace Quest.Toad.Visualization
 				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Average);
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Standard_Deviation) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.StdDev) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Standard_Deviation);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.StdDev);
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Minimum) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.Min) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Minimum);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Min);
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Total) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.Sum) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Total);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Sum);
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Executions) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.Count) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Executions);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Count);
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Maximum) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.Max) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Maximum);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Max);
 			}
 
 			return -1;
@@ -418,9 +418,9 @@ namespace Quest.Toad.Visualization
 				return index;
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Standard_Deviation) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.StdDev) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Standard_Deviation);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.StdDev);
 			}
 
 			if ((col.MeasurementType & MeasurementTypeEnum.Average) != 0)
@@ -433,24 +433,24 @@ namespace Quest.Toad.Visualization
 				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Variance);
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Minimum) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.Min) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Minimum);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Min);
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Total) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.Sum) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Total);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Sum);
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Executions) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.Count) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Executions);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Count);
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Maximum) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.Max) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Maximum);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Max);
 			}
 
 			return -1;

@@ -979,7 +979,7 @@ namespace Quest.Toad.Visualization
             }
             Plugin.Plugin.CreateThread(new ParameterizedThreadStart(VisualizeData)).Start(new VisualizeParameters(adapter.Tag != null ?
                 ((ITrl)adapter.Tag).Name : adapter.OriginalSql,
-                args.Table,
+                (FastTable)args.Table,
                 adapter,
                 true));
         }

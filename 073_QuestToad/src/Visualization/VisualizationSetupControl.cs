@@ -19,6 +19,7 @@ using Quest.Toad.DatabaseBrowser;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraLayout.Registrator;
 using Quest.Toad.GlobalizedProperties;
+using Quest.Toad.Actions;
 
 namespace Quest.Toad.Visualization
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Quest.Toad.ActionManagement;
 using Quest.Toad.DatabaseBrowser;
-using Quest.Toad.ExecuteSql;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.WebBrowser;

@@ -28,6 +28,8 @@ namespace Quest.Toad.LocalStorage
         [GlobalizedName("Sum of Square")]
         SumOfSquare = 64,
         [GlobalizedName("Raw Value")]
-        RawValue = 128
+        RawValue = 128,
+        [GlobalizedName("Variance")]
+        Variance = 256
     }
 }

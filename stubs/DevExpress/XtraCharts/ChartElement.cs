@@ -46,7 +46,7 @@ namespace DevExpress.XtraCharts
     {
         public AxisRange Range { get; } = new AxisRange();
         public bool Visible { get; set; } = true;
-        public string Title { get; set; } = "";
+        public AxisTitle Title { get; } = new AxisTitle();
         public DateTimeMeasurementUnit DateTimeMeasureUnit { get; set; } = DateTimeMeasurementUnit.Day;
         public DateTimeScaleMode DateTimeScaleMode { get; set; }
         public DateTimeMeasurementUnit DateTimeGridAlignment { get; set; } = DateTimeMeasurementUnit.Day;
@@ -54,6 +54,20 @@ namespace DevExpress.XtraCharts
         public NumericOptions NumericOptions { get; } = new NumericOptions();
         public bool Logarithmic { get; set; }
         public double LogarithmicBase { get; set; } = 10;
+    }
+
+    public class AxisTitle : ChartElement
+    {
+        public string Text { get; set; } = "";
+        public bool Visible { get; set; }
+        public System.Drawing.Font Font { get; set; } = System.Drawing.SystemFonts.DefaultFont;
+    }
+
+    /// <summary>A named set of series colours.</summary>
+    public class Palette : ChartElement
+    {
+        public Palette(string name) { Name = name; }
+        public string Name { get; }
     }
 
     public class AxisLabel : ChartElement

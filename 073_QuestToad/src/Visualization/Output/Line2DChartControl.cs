@@ -183,17 +183,17 @@ public class Line2DChartControl : Quest.Toad.Controls.BaseUserControl, IVisualiz
                     FastColumn column = table.Columns[columnIndex];
                     CreateSeries(column, columnInfo, columnObject, Quest.Toad.Util.Global.GetString(typeof(Line2DChartControl), "Sum"), displayOptions as XYDiagramOptions);
                 }
-                columnIndex = document.ColumnIndex(columnObject, MeasurementTypeEnum.Maximum, columnInfos);
+                columnIndex = document.ColumnIndex(columnObject, MeasurementTypeEnum.Max, columnInfos);
                 if(columnIndex >= 0) {
                     FastColumn column = table.Columns[columnIndex];
                     CreateSeries(column, columnInfo, columnObject, Quest.Toad.Util.Global.GetString(typeof(Line2DChartControl), "Max"), displayOptions as XYDiagramOptions);
                 }
-                columnIndex = document.ColumnIndex(columnObject, MeasurementTypeEnum.Minimum, columnInfos);
+                columnIndex = document.ColumnIndex(columnObject, MeasurementTypeEnum.Min, columnInfos);
                 if(columnIndex >= 0) {
                     FastColumn column = table.Columns[columnIndex];
                     CreateSeries(column, columnInfo, columnObject, Quest.Toad.Util.Global.GetString(typeof(Line2DChartControl), "Min"), displayOptions as XYDiagramOptions);
                 }
-                columnIndex = document.ColumnIndex(columnObject, MeasurementTypeEnum.SumOfSquares, columnInfos);
+                columnIndex = document.ColumnIndex(columnObject, MeasurementTypeEnum.SumOfSquare, columnInfos);
                 if(columnIndex >= 0) {
                     FastColumn column = table.Columns[columnIndex];
                     CreateSeries(column, columnInfo, columnObject, Quest.Toad.Util.Global.GetString(typeof(Line2DChartControl), "SumofSquare"), displayOptions as XYDiagramOptions);
@@ -206,7 +206,7 @@ public class Line2DChartControl : Quest.Toad.Controls.BaseUserControl, IVisualiz
                         FastColumn column = table.Columns[columnIndex];
                         CreateSeries(column, columnInfo, columnObject, Quest.Toad.Util.Global.GetString(typeof(Line2DChartControl), "Avg"), displayOptions as XYDiagramOptions);
                     }
-                    columnIndex = document.ColumnIndex(columnObject, MeasurementTypeEnum.StandardDeviation, columnInfos);
+                    columnIndex = document.ColumnIndex(columnObject, MeasurementTypeEnum.StdDev, columnInfos);
                     if(columnIndex >= 0) {
                         FastColumn column = table.Columns[columnIndex];
                         CreateSeries(column, columnInfo, columnObject, Quest.Toad.Util.Global.GetString(typeof(Line2DChartControl), "StdDev"), displayOptions as XYDiagramOptions);

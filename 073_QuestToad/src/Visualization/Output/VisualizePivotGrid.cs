@@ -129,7 +129,7 @@ namespace Quest.Toad.Visualization.Output {
                                     pivotGridControl.Fields.Add(field);
                                 }
 
-                                index = document.ColumnIndex(column, MeasurementTypeEnum.Maximum, columnInfos);
+                                index = document.ColumnIndex(column, MeasurementTypeEnum.Max, columnInfos);
                                 if (index >= 0) {
                                     FastColumn c1 = table.Columns[index];
                                     PivotGridField field1 = new PivotGridField(c1.ColumnName, PivotArea.DataArea);
@@ -144,7 +144,7 @@ namespace Quest.Toad.Visualization.Output {
                                     pivotGridControl.Fields.Add(field1);
                                 }
 
-                                index = document.ColumnIndex(column, MeasurementTypeEnum.Minimum, columnInfos);
+                                index = document.ColumnIndex(column, MeasurementTypeEnum.Min, columnInfos);
                                 if (index >= 0) {
                                     FastColumn c2 = table.Columns[index];
                                     PivotGridField field2 = new PivotGridField(c2.ColumnName, PivotArea.DataArea);
@@ -159,7 +159,7 @@ namespace Quest.Toad.Visualization.Output {
                                     pivotGridControl.Fields.Add(field2);
                                 }
 
-                                index = document.ColumnIndex(column, MeasurementTypeEnum.Square, columnInfos);
+                                index = document.ColumnIndex(column, MeasurementTypeEnum.SumOfSquare, columnInfos);
                                 if (index >= 0) {
                                     FastColumn c3 = table.Columns[index];
                                     PivotGridField field3 = new PivotGridField(c3.ColumnName, PivotArea.DataArea);

@@ -288,6 +288,9 @@ namespace Quest.Toad.Gui.Confirmations
 		FileSaveWarning_214,
 		ReejectReportExecution,
 		DeleteReport,
-		DeleteFolder
+		DeleteFolder,
+		Warning,
+		OkMessageBox,
+		BarFullStackingAxisRange
 	}
 }
