@@ -59,6 +59,9 @@ namespace Quest.Toad.Db
 		MasterDetail = Long,
 		Odbc = Long,
 		Import = Long,
+		Standard = Foreground,
+		None = Foreground,
+		Adhoc = Long,
 	}
 	#endregion
 }

@@ -87,7 +87,7 @@ namespace Quest.Toad.Workflow.Activities
                     {
                         service.LogMessage(494, Global.GetString(typeof(RunAutomationScriptActivity),
                              "Automation Script had fatal error: Return Code = {0}", Global.ExitCode));
-                        if (OnError == BaseActivity.OnErrorTypes.GoToLastLoop)
+                        if (OnError == ErrorAction.stopOnError)
                         {
                             throw new ApplicationException("Automation Script Activity Failed");
                         }
@@ -96,7 +96,7 @@ namespace Quest.Toad.Workflow.Activities
                     {
                         service.LogMessage(494, Global.GetString(typeof(RunAutomationScriptActivity),
                             "Automation Script had error but continued: Return Code = {0}", Global.ExitCode));
-                        if (OnError == BaseActivity.OnErrorTypes.GoToLastLoop)
+                        if (OnError == ErrorAction.stopOnError)
                         {
                             throw new ApplicationException("Automation Script Activity had error and continued to completion");
                         }

@@ -320,6 +320,11 @@ namespace Quest.Toad.Gui.Confirmations
 			return Plugin.ConfirmationForm.Show(null, buttons, defaultButton, icon, caption, text, null, null);
 		}
 
+		public static DialogResult Show(IWin32Window owner, ConfirmationButtons buttons, Icon icon, string caption, string text)
+		{
+			return Show(text, new ConfButtons(buttons), new ConfIcon(icon), new ConfCaption(caption), new ConfOwner(owner as Control));
+		}
+
 		public static DialogResult Show(IWin32Window owner, ConfirmationButtons buttons, DialogResult defaultButton, Icon icon, string caption, string text)
 		{
 			return Show(text, new ConfButtons(defaultButton, buttons), new ConfIcon(icon), new ConfCaption(caption), new ConfOwner(owner as Control));

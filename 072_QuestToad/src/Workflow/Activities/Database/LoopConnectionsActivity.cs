@@ -218,7 +218,7 @@ namespace Quest.Toad.Workflow.Activities.Database {
         private void HandleException(Exception exe, ToadWorkflowService service) {
             // Stop aborts the workflow with exit code 999 and rethrows with the message only. Any
             // other setting records exit code 111 and lets the step close normally.
-            if(onErrorAction == ScriptErrorHandling.Instance.StopOnError) {
+            if(onErrorAction == ErrorAction.stopOnError) {
                 service.ExecutionStatus = ExecuteStatus.ExecutionException;
                 service.LogError(exe);
                 Global.ExitCode = 999;
