@@ -397,7 +397,7 @@ namespace Quest.Toad.Automation
 
 		public static string EvaluateExpression(string expression)
 		{
-			return new Expression(expression).Evaluate(new EvaluationVisitor()).ToString();
+			return new Quest.Toad.Workflow.Activities.Expression(expression).Evaluate(new EvaluationVisitor()).ToString();
 		}
 
 		public static List<string> VariableNameList(string expression)
@@ -863,7 +863,7 @@ namespace Quest.Toad.Automation
 				return string.Empty;
 
 			// Backslashes are doubled because the evaluator treats '\' as an escape character.
-			return new Expression(
+			return new Quest.Toad.Workflow.Activities.Expression(
 				GetExprValueFromObject(
 					SubstituteVarsAndCheck(act, expression).Replace("\\", @"\\")
 				)

@@ -85,7 +85,7 @@ namespace Quest.Toad.Workflow.Activities {
 								}
 							}
 						} else {
-							ToadFile tmpFile = ToadFile.FindReport(activity, archiveFile);
+							string tmpFile = ToadFile.FindReport(activity, archiveFile);
 							if (tmpFile == null) {
 								result.Add(new ValidationError(Global.GetString(GetType(), "Specified report cannot be found"), 1000, false, "Files"));
 							}

@@ -123,6 +123,14 @@ namespace Quest.Toad.Workflow.Activities
             return null;
         }
 
+        /// <summary>
+        /// Image indices of the steps that name theirs (the others keep the default, 494).
+        /// </summary>
+        public enum IconIndex
+        {
+            CopyFileIcon = 494
+        }
+
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public virtual int ActivityIcon
         {

@@ -204,11 +204,6 @@ namespace Quest.Toad.Workflow.Activities
 			return typeof(SendEmailActivitySnippet);
 		}
 
-		public override int ActivityIcon
-		{
-			get { return 208; }
-		}
-
 		protected override string GetItemDescription()
 		{
 			return Subject;

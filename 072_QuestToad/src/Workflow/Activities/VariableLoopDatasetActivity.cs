@@ -447,7 +447,7 @@ namespace Quest.Toad.Workflow.Activities
                 Global.ExitCode = 111;
                 service.ExecutionStatus = ExecuteStatus.CompletedWithErrors;
                 service.LogIgnoreError(exe);
-                service.LogMessage(ExecuteStatus.TerminatedEarly, Global.GetString(typeof(VariableLoopDatasetActivity), "Continuing after error"));
+                service.LogMessage(331, Global.GetString(typeof(VariableLoopDatasetActivity), "Continuing after error"));
             }
         }
 

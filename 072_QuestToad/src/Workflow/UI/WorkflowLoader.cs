@@ -298,7 +298,7 @@ namespace Quest.Toad.Workflow.UI
                 // type in the list throws here.
                 foreach (WorkflowMarkupSerializationException ex in serializerDesignManager.Errors)
 				{
-					AutomationLogging.LogMessage(this, ex.Message);
+					AutomationLogging.LogMessage(this, 330, ex.Message);
 					// Only the first "could not find property or event" error shows the
 					// newer-version warning. Every other error, including a later unknown-property
 					// one, sets thereAreErrors.
@@ -311,7 +311,7 @@ namespace Quest.Toad.Workflow.UI
 						sb.AppendLine(Global.GetString(typeof(WorkflowLoader), "The script will not run in this version."));
 						sb.AppendLine();
 
-                        AutomationLogging.LogMessage(this, sb.ToString());
+                        AutomationLogging.LogMessage(this, 331, sb.ToString());
 						if (!Global.BatchMode)
                         { 
                             ConfirmationForm.Show(ConfirmationButtons.OK, SystemIcons.Exclamation, "Automation", sb.ToString());

@@ -196,7 +196,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                 // one is obtained, and this activity owns it.
                 if ((connection == null) || !connection.Capabilities.Heterogeneous)
                 {
-                    connection = Quest.Toad.Db.Provider.GetHeterogeneousConnection();
+                    connection = (Connection)Quest.Toad.Db.Provider.GetHeterogeneousConnection();
                     closeConnection = true;
                 }
                 return (connection != null);

@@ -145,7 +145,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                         wfService.LogMessage(487, Global.GetString(GetType(), "Beginning export: {0}", command));
                     }
 
-                    export.BeginExportNotInThread(EntryPointType.ExportWizardFromActivity);
+                    export.BeginExportNotInThread(EntryPointType.Automation);
 
                     if (log)
                     {

@@ -191,7 +191,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                     }
 
                     // create and execute the import
-                    importEngineObject = new ImportEngine(templateText, verboseLog, EntryPointType.Bulkloader, true);
+                    importEngineObject = new ImportEngine(templateText, verboseLog, EntryPointType.Automation, true);
                     importEngineObject.UseCurrentConnection = false;
                     importEngineObject.LoadImportObjects();
                     // In verbose mode the engine's own log file is attached instead of this

@@ -62,7 +62,7 @@ namespace Quest.Toad.Workflow.Activities.Database
         /// Local Storage database name.
         /// </summary>
         [PropertyOrder(2)]
-        [Editor(typeof(Quest.Toad.Workflow.DatabaseNamePropertyEditor), typeof(UITypeEditor))]
+        [Editor(typeof(DatabaseNamePropertyEditor), typeof(UITypeEditor))]
         [Description("Please specify Local Storage database name containing snapshot to refresh.")]
         [Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DisplayName("Database name"), Category("Run in Local Storage")]
         public string DatabaseName
@@ -75,7 +75,7 @@ namespace Quest.Toad.Workflow.Activities.Database
         /// Local Storage snapshot name.
         /// </summary>
         [PropertyOrder(3)]
-        [Editor(typeof(Quest.Toad.Workflow.SnapshotNamePropertyEditor), typeof(UITypeEditor))]
+        [Editor(typeof(SnapshotNamePropertyEditor), typeof(UITypeEditor))]
         [Description("Please specify Local Storage snapshot name.")]
         [Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), DisplayName("Snapshot name"), Category("Run in Local Storage")]
         public string SnapshotName
@@ -93,7 +93,7 @@ namespace Quest.Toad.Workflow.Activities.Database
         /// Intelligence Central connection.
         /// </summary>
         [PropertyOrder(4)]
-        [Editor(typeof(Quest.Toad.Workflow.ConnectionTSPropertyEditor), typeof(UITypeEditor))]
+        [Editor(typeof(ConnectionTSPropertyEditor), typeof(UITypeEditor))]
         [DisplayName("Intelligence Central Connection")]
         [Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Run on Intelligence Central")]
         [Description("Please specify connection to Intelligence Central to refresh a snapshot on.")]
@@ -107,7 +107,7 @@ namespace Quest.Toad.Workflow.Activities.Database
         /// Intelligence Central datasource name.
         /// </summary>
         [PropertyOrder(5)]
-        [Editor(typeof(Quest.Toad.Workflow.DatasourceTSNamePropertyEditor), typeof(UITypeEditor))]
+        [Editor(typeof(DatasourceTSNamePropertyEditor), typeof(UITypeEditor))]
         [DisplayName("Datasource")]
         [Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Run on Intelligence Central")]
         [Description("Please specify Intelligence Central datasource name.")]
@@ -121,7 +121,7 @@ namespace Quest.Toad.Workflow.Activities.Database
         /// Intelligence Central snapshot name.
         /// </summary>
         [PropertyOrder(6)]
-        [Editor(typeof(Quest.Toad.Workflow.SnapshotTSNamePropertyEditor), typeof(UITypeEditor))]
+        [Editor(typeof(SnapshotTSNamePropertyEditor), typeof(UITypeEditor))]
         [DisplayName("Snapshot name")]
         [Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Category("Run on Intelligence Central")]
         [Description("Please specify Intelligence Central snapshot name.")]

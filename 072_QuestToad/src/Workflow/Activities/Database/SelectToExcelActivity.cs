@@ -86,7 +86,7 @@ namespace Quest.Toad.Workflow.Activities.Database
             // GENERATED
             this.Connection = new DatabaseConnectionActivity();	
             exportInstanceOptions.FileOverwrite = overwrite;
-            exportInstanceOptions.FormatSettings.FormatType = fileType;
+            exportInstanceOptions.FormatSettings.FormatType = (ImportExport.FileFormatType)fileType;
             
          }
 
@@ -205,7 +205,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                         service.LogMessage((int)LogOption.Information, Global.GetString(typeof(SelectToExcelActivity)
                             , "Beginning export"));
                     }
-                    exportEngine.BeginExportNotInThread(ImportExport.EntryPointType.DrillToExcel);
+                    exportEngine.BeginExportNotInThread(ImportExport.EntryPointType.Automation);
                     if (verbose)
                     {
                         service.AppendFile(Controls.CompositeImageManager.CompositeImageIndex(31, 206), exportEngine.LogFileName);
@@ -541,7 +541,7 @@ namespace Quest.Toad.Workflow.Activities.Database
 						default:
 							break;
 					}
-					exportInstanceOptions.FormatSettings.FormatType = fileType;
+					exportInstanceOptions.FormatSettings.FormatType = (ImportExport.FileFormatType)fileType;
 				}
 			}
 		}
