@@ -23,7 +23,7 @@ namespace Quest.Toad.Workflow.Activities.Database
         }
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
-            ToadActivity activity = context.Instance as ToadActivity;
+            BaseActivity activity = context.Instance as BaseActivity;
             service = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
             if (service != null)
             {

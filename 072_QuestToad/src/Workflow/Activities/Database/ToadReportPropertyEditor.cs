@@ -36,7 +36,7 @@ namespace Quest.Toad.Workflow.Activities.Database
             // passes through to the project manager step unchanged.
             if (value == null || value.GetType() == typeof(List<FileDescriptionXml>))
             {
-                ToadActivity activity = context.Instance as ToadActivity;
+                BaseActivity activity = context.Instance as BaseActivity;
                 service = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
                 if (service != null)
                 {
