@@ -380,6 +380,7 @@ namespace Quest.JobManagement.UI.Console
                     DeleteJob(args.Jobs);
                     break;
                 case EventKind.Edit:
+                case EventKind.View:
                     m_sChangingJobName = args.Job.Name;
                     ChangeJob(args.Job);
                     break;

@@ -112,7 +112,8 @@ namespace DevExpress.XtraNavBar
                         y += LinkHeight;
                     }
             }
-            AutoScrollMinSize = new Size(0, y);
+            // A width of at least 1: Mono gives a horizontal bar of an empty canvas a negative range.
+            AutoScrollMinSize = new Size(1, y);
             Invalidate();
         }
 

@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.XtraGrid.Views.Grid;
+using Quest.JobManagement.Factory;
+using Quest.JobManagement.UI.Plugin;
+using Quest.Toad.ActionManagement;
+using Quest.Toad.Gui;
+using Quest.Toad.Map;
+using Quest.Toad.Settings;
+using Quest.Toad.Trl;
+using Quest.Toad.Util;
+using Xunit;
+
+namespace Quest.JobManagement.UI.Tests
+{
+	/// <summary>
+	/// The job manager as the program opens it: the plug-in's manifest read from its folder, its
+	/// action run, and the scheduled tasks of this computer (the Task Scheduler stand-in, tasks in a
+	/// folder the test makes) shown in the document's Windows tab.
+	/// </summary>
+	public class JobManagerPluginTests : IDisposable
+	{
+		private static bool laidOut;
+		private readonly string m_folder = Path.Combine(Path.GetTempPath(), "jmui-tasks-" + Guid.NewGuid().ToString("N"));
+
+		public JobManagerPluginTests()
+		{
+			Directory.CreateDirectory(m_folder);
+			Environment.SetEnvironmentVariable("MSTASK_FOLDER", m_folder);
+		}
+
+		public void Dispose()
+		{
+			if (Global.MainForm != null)
+				foreach (PluginForm form in Global.MainForm.Documents.OfType<PluginForm>().ToList())
+					form.Close();
+			foreach (string job in Directory.GetFiles(m_folder, "*.job"))
+				File.Delete(job);
+			MSTask.CTaskScheduler.SyncCron(m_folder);
+			Directory.Delete(m_folder, true);
+		}
+
+		/// <summary>
+		/// Settings, licence (none stored), the main window, and the plug-in laid out as the build
+		/// lays it out (Plugins/Quest.JobManagement.UI.Plugin/ with its manifests).
+		/// </summary>
+		internal static ActionEntry LoadAction(string name)
+		{
+			if (!laidOut)
+			{
+				laidOut = true;
+				string bin = AppDomain.CurrentDomain.BaseDirectory;
+				string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "Quest.JobManagement.UI.Plugin");
+				Directory.CreateDirectory(plugin);
+				foreach (string file in new[] { "Quest.JobManagement.UI.Plugin.actions.xml", "Quest.JobManagement.UI.Plugin.facilities.xml", "Quest.JobManagement.UI.Plugin.dll" })
+					File.Copy(Path.Combine(bin, file), Path.Combine(plugin, file), true);
+				string dir = Path.Combine(Path.GetTempPath(), "JMUITests-" + Guid.NewGuid().ToString("N"));
+				Directory.CreateDirectory(dir);
+				Global.ApplicationDataDirectory = dir;
+				ToadSettings settings = new ToadSettings();
+				settings.SetupDefaults();
+				Global.Settings = settings;
+				MapValidation.Initialize();
+				// As the program's start does, once the providers are known.
+				Global.ConnHierarchy = Quest.Toad.ConnectionManager.ConnectionHierarchy.Instance;
+				if (Global.MainForm == null)
+					new MainForm();
+				ActionManager.Init();
+			}
+			return ActionManager.GetActionByName(name);
+		}
+
+		internal static PluginForm OpenJobManager()
+		{
+			ActionEntry action = LoadAction("JobManagementPlugin.ShowJobManagement");
+			Assert.NotNull(action);
+			Global.MainForm.Show();
+			action.Invoker.Invoke((object)Global.MainForm, new ITrl[0]);
+			return Global.MainForm.Documents.OfType<PluginForm>().Single();
+		}
+
+		/// <summary>Runs the answer once a modal window shows.</summary>
+		internal static void WhenShown(Action<Form> answer)
+		{
+			Timer timer = new Timer() { Interval = 100 };
+			timer.Tick += delegate
+			{
+				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+				if (dialog == null)
+					return;
+				timer.Stop();
+				answer(dialog);
+			};
+			timer.Start();
+		}
+
+		/// <summary>The row of the named task clicked, then a right mouse button released over it.</summary>
+		private static void RightClickRow(Quest.JobManagement.UI.TaskScheduler.TaskList list, string name)
+		{
+			GridView view = list.GridView;
+			int row = Enumerable.Range(0, view.RowCount).Single(i => view.GetRowCellValue(i, "Name") as string == name);
+			DataGridView cells = list.GridControl.Controls.OfType<DataGridView>().Single();
+			System.Drawing.Rectangle r = cells.GetCellDisplayRectangle(cells.Columns.Cast<DataGridViewColumn>().First(c => c.Visible).Index, row, false);
+			foreach (string step in new[] { "OnMouseDown", "OnMouseUp" })
+				cells.GetType().GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(cells, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
+			typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(cells, new object[] { new MouseEventArgs(MouseButtons.Right, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
+		}
+
+		private static string[] TaskNames(PluginForm form)
+		{
+			GridView view = form.ConsoleTaskDer.TaskList.GridView;
+			return Enumerable.Range(0, view.RowCount).Select(i => view.GetRowCellValue(i, "Name") as string).Where(n => n != null).ToArray();
+		}
+
+		[Fact]
+		public void ActionOpensTheDocumentListingThisComputersTasks()
+		{
+			ISTServer server = JMFactory.Factory.STServerCreate(Environment.MachineName);
+			server.TestConnection();
+			server.CreateTask("jmui nightly", new DateTime(2030, 1, 1, 9, 30, 0), "echo", "ran", m_folder);
+
+			PluginForm form = OpenJobManager();
+			Assert.True(form.ConcoleToad.winServersTree.Servers.Cast<Quest.JobManagement.UI.Console.JMServer>().Any(s => s.Server.Name == Environment.MachineName));
+			Assert.True(form.ConcoleToad.SelectServer(Environment.MachineName));
+
+			Assert.Contains("jmui nightly", TaskNames(form));
+
+			// Its properties, as the list's menu opens them on a right-clicked row: the task's
+			// schedule editor, titled with its name.
+			string title = null;
+			WhenShown(dialog => { title = dialog.Text; dialog.CancelButton.PerformClick(); });
+			RightClickRow(form.ConsoleTaskDer.TaskList, "jmui nightly");
+			((DevExpress.XtraBars.BarItem)typeof(Quest.JobManagement.UI.Console.ServerJobs).GetField("tsmiEditJob", BindingFlags.NonPublic | BindingFlags.Instance)
+				.GetValue(form.ConsoleTaskDer.TaskList)).PerformClick();
+			Assert.Equal("jmui nightly.job", title);
+			Assert.True(form.Enabled);
+		}
+	}
+}
