@@ -37,7 +37,7 @@ namespace Quest.Toad.Workflow.Activities
             this.pnlSetValue = new System.Windows.Forms.Panel();
             this.sbtnBuildExpression = new DevExpress.XtraEditors.SimpleButton();
             this.teValue = new DevExpress.XtraEditors.TextEdit();
-            this.baseSQLEntryControl11 = new Quest.Toad.Workflow.Activities.BaseSQLEntryControl1();
+            this.baseSQLEntryControl11 = new Quest.Toad.Workflow.Activities.BaseSQLEntryControl();
             this.cmbeVarType = new DevExpress.XtraEditors.ComboBoxEdit();
             this.tlblVariableType = new Quest.Toad.Controls.ToadLabel();
             this.teName = new DevExpress.XtraEditors.TextEdit();
@@ -246,7 +246,7 @@ namespace Quest.Toad.Workflow.Activities
         private System.Windows.Forms.Panel pnlSetValue;
         private DevExpress.XtraEditors.TextEdit teValue;
         private DevExpress.XtraEditors.SimpleButton sbtnBuildExpression;
-        private BaseSQLEntryControl1 baseSQLEntryControl11;
+        private BaseSQLEntryControl baseSQLEntryControl11;
         private DevExpress.XtraEditors.ComboBoxEdit cmbeVarType;
         private Quest.Toad.Controls.ToadLabel tlblVariableType;
         private DevExpress.XtraEditors.TextEdit teName;

@@ -21,7 +21,7 @@ namespace Quest.Toad.Workflow.Activities
 		private IContainer components = null;
 		private Quest.Toad.Controls.ToadLabel tlblSelectDatasetVar;
 		private DevExpress.XtraEditors.PopupContainerControl popupContainerControl1;
-		private BaseSQLEntryControl1 baseSQLEntryControl11;
+		private BaseSQLEntryControl baseSQLEntryControl11;
 		private Quest.Toad.Controls.ToadLabel tlblRowCountVarNameLabel;
 		private DevExpress.XtraEditors.TextEdit teRowCountVar;
 		private Quest.Toad.Controls.ToadLabel tlblDatasetVarName;
@@ -51,7 +51,7 @@ namespace Quest.Toad.Workflow.Activities
 		{
 			this.popupContainerControl1 = new DevExpress.XtraEditors.PopupContainerControl();
 			this.tlblSelectDatasetVar = new Quest.Toad.Controls.ToadLabel();
-			this.baseSQLEntryControl11 = new Quest.Toad.Workflow.Activities.BaseSQLEntryControl1();
+			this.baseSQLEntryControl11 = new Quest.Toad.Workflow.Activities.BaseSQLEntryControl();
 			this.tlblRowCountVarNameLabel = new Quest.Toad.Controls.ToadLabel();
 			this.teRowCountVar = new DevExpress.XtraEditors.TextEdit();
 			this.tlblDatasetVarName = new Quest.Toad.Controls.ToadLabel();

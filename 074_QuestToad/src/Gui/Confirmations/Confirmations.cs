@@ -291,6 +291,10 @@ namespace Quest.Toad.Gui.Confirmations
 		DeleteFolder,
 		Warning,
 		OkMessageBox,
-		BarFullStackingAxisRange
+		BarFullStackingAxisRange,
+		// An OK message (the automation editors' FTP notices): no setting governs it.
+		Ok = None,
+		OK = None,
+		OKOnly = None
 	}
 }

@@ -55,6 +55,7 @@ namespace Quest.Toad.Gui.Confirmations
         OKCancel = OkCancel,
         /// <summary>Yes and No; the form offers "Do not show this again" as for every kept confirmation.</summary>
         YesNoDontAskAgain = YesNo,
-        YesNoRemember = YesNo
+        YesNoRemember = YesNo,
+        OKButton = Ok
     }
 }

@@ -1,10 +1,7 @@
 namespace Quest.Toad.Workflow.Activities.Database
 {
-    /// <summary>
-    /// Same signature as the delegate of the same name in the parent namespace, but a distinct
-    /// type; the two are not interchangeable.
-    /// </summary>
-    public delegate void ConnectionChanged(ConnectionDescription conn);
+    // ConnectionChanged: the one in the parent namespace (ActivityTypes.cs), which the combo
+    // boxes and the SQL entry control share.
 
     /// <summary>
     /// Activities that run against a database connection activity.

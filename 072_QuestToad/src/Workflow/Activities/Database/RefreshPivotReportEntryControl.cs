@@ -284,7 +284,7 @@ namespace Quest.Toad.Workflow.Activities.Database {
             this.chkeOverwrite = new DevExpress.XtraEditors.CheckEdit();
             this.beReportFile = new DevExpress.XtraEditors.ButtonEdit();
             this.tlblRowCountVarNameLabel = new Toad.Controls.ToadLabel();
-            this.cmbsSuffix = new Quest.Toad.Workflow.Activities.Database.ComboBoxSuffix();
+            this.cmbsSuffix = new Quest.Toad.Workflow.Activities.ComboBoxSuffix();
             this.teRowCountVarName = new DevExpress.XtraEditors.TextEdit();
             ((System.ComponentModel.ISupportInitialize)(this.errorProvider)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.cmbeePivotFile.Properties)).BeginInit();
