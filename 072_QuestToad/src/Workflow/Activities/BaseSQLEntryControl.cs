@@ -251,7 +251,7 @@ namespace Quest.Toad.Workflow.Activities {
 						bool isComplete = false;
 						// In the Analyst app, SQL detected as XQuery is given the heterogeneous
 						// connection. The same text is passed as both arguments.
-						if(SqlCheck.CheckforXQuerySQL(this.ecSqlText.Editor.Text, this.ecSqlText.Editor.Text, ref isComplete)) {
+						if(Util.SqlCheck.CheckforXQuerySQL(this.ecSqlText.Editor.Text, this.ecSqlText.Editor.Text, ref isComplete)) {
 							sqlDoc.SetConnection(Db.Provider.GetHeterogeneousConnection());
 						}
 					}

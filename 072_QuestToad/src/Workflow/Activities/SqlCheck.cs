@@ -41,15 +41,6 @@ namespace Quest.Toad.Workflow.Activities
             return dbConnect.Connection.NodePath.StartsWith(@"Access");
         }
 
-        /// <summary>
-        /// Whether the script (a file name and its text) is a cross-connection query, which must
-        /// run on its own connection. The callers' flag is left as they passed it.
-        /// </summary>
-        public static bool CheckforXQuerySQL(string filename, string xml, ref bool checkedConnection)
-        {
-            return HetrogensiousQuery(filename, xml);
-        }
-
         public static bool HetrogensiousQuery(string filename, string xml)
         {
             if (!string.IsNullOrEmpty(filename))

@@ -144,7 +144,7 @@ namespace Quest.Toad.Workflow.Activities
                 if (MapValidation.IsAnalystsApp())
                 {
                     bool fCheckOnly = false;
-                    ret = SqlCheck.CheckforXQuerySQL(sql, sql, ref fCheckOnly);
+                    ret = Quest.Toad.Util.SqlCheck.CheckforXQuerySQL(sql, sql, ref fCheckOnly);
                 }
 
                 if (ret == true)

@@ -118,7 +118,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                 if (MapValidation.IsAnalystsApp())
                 {
                     bool bindvariable = false;
-                    Connection.IsXQueryConnection = SqlCheck.CheckforXQuerySQL(engine.SQL, engine.SQL, ref bindvariable);
+                    Connection.IsXQueryConnection = Quest.Toad.Util.SqlCheck.CheckforXQuerySQL(engine.SQL, engine.SQL, ref bindvariable);
                 }
                 // Exactly two results means the file carried an input table as well. The second
                 // result becomes the engine's input.

@@ -112,7 +112,7 @@ namespace Quest.Toad.Workflow.Activities.Database
 			  if (MapValidation.IsAnalystsApp())
 			  {
 			    bool checked_IsOneClickConnect = false;
-          Connection.IsXQueryConnection = SqlCheck.CheckforXQuerySQL(SqlScript, LinkFile
+          Connection.IsXQueryConnection = Quest.Toad.Util.SqlCheck.CheckforXQuerySQL(SqlScript, LinkFile
             ? SqlScriptEmbed : SqlScript, ref checked_IsOneClickConnect);
 			  }
 

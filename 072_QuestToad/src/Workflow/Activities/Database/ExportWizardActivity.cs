@@ -102,7 +102,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                         var sql = ExtractSql();
 
                         bool xqueryInExpressions = false;
-                        Connection.IsXQueryConnection = SqlCheck.CheckforXQuerySQL(sql, sql, ref xqueryInExpressions);
+                        Connection.IsXQueryConnection = Quest.Toad.Util.SqlCheck.CheckforXQuerySQL(sql, sql, ref xqueryInExpressions);
                     }
                     #endregion
 

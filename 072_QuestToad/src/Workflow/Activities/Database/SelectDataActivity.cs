@@ -92,7 +92,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                     bool hasADHoc = false;
                     // When LinkFile is set, the embedded copy of the script is checked instead of
                     // SqlScript.
-                    Connection.IsXQueryConnection = SqlCheck.CheckforXQuerySQL(this.SqlScript, LinkFile ? this.SqlScriptEmbed : this.SqlScript, ref hasADHoc);
+                    Connection.IsXQueryConnection = Quest.Toad.Util.SqlCheck.CheckforXQuerySQL(this.SqlScript, LinkFile ? this.SqlScriptEmbed : this.SqlScript, ref hasADHoc);
                 }
 
                 if (!Connection.Connect(service)) { throw new ApplicationException(Global.GetString(this.GetType(), "Connection failed")); }

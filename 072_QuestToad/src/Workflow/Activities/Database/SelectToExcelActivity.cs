@@ -134,7 +134,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                 if (Toad.Map.MapValidation.IsAnalystsApp())
                 {
                     bool IsGetDataConnection = false;
-                    this.Connection.IsXQueryConnection = SqlCheck.CheckforXQuerySQL(SqlScript,
+                    this.Connection.IsXQueryConnection = Util.SqlCheck.CheckforXQuerySQL(SqlScript,
                         (this.LinkFile) ? this.SqlScriptEmbed : SqlScript, ref IsGetDataConnection);
                 }
                                     

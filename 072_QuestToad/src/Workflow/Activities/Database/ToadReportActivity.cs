@@ -278,7 +278,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                 }
 
                 bool bIsExport = false;
-                Connection.IsXQueryConnection = SqlCheck.CheckforXQuerySQL(query, query, ref bIsExport);
+                Connection.IsXQueryConnection = Quest.Toad.Util.SqlCheck.CheckforXQuerySQL(query, query, ref bIsExport);
                 return Connection.IsXQueryConnection;
             }
             return false;
@@ -352,7 +352,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                 Items[0].FileName = generatedResultFileName;
 
                 service.LogMessage(487, global::Quest.Toad.Util.Global.GetString(GetType(), "Report Finished, click <link> to view file."),
-                    new object[] { Path.GetFileName(generatedResultFileName), ToadFile.GenerateFullPath(generatedResultFileName), new OutputLinkHandler(service.OpenFile) });
+                    Path.GetFileName(generatedResultFileName), ToadFile.GenerateFullPath(generatedResultFileName), new OutputLinkHandler(service.OpenFile));
             }
             catch (Exception exception)
             {
