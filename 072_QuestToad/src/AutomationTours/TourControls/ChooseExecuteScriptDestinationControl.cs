@@ -7,6 +7,7 @@ using Quest.Toad.Automation.AutomationTours.ExecuteScriptTour;
 using Quest.Toad.LocalStorage;
 using Quest.Toad.Util;
 using Quest.Toad.Publishing;
+using Quest.Toad.Workflow.Activities;
 using Quest.Toad.Workflow.Activities.Database;
 using Quest.Toad.Map;
 

@@ -18,7 +18,7 @@ namespace Quest.Toad.Workflow.Activities
     /// Edits the file list of a DeleteFilesActivity; the list box and the activity's Files are
     /// rebuilt together after every change.
     /// </summary>
-    public class DeleteFilesEntryControl : Activities.BaseEntryControl
+    public class DeleteFilesEntryControl : UI.BaseEntryControl
     {
         private System.ComponentModel.IContainer components = null;
         private DevExpress.XtraEditors.ListBoxControl lbxFilesToDelete;
