@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;
 using Quest.JobManagement.Factory;
 using Quest.JobManagement.UI.Plugin;
+using Quest.Toad.Analyst;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Gui;
 using Quest.Toad.Map;
@@ -24,23 +25,28 @@ namespace Quest.JobManagement.UI.Tests
 	public class JobManagerPluginTests : IDisposable
 	{
 		private static bool laidOut;
-		private readonly string m_folder = Path.Combine(Path.GetTempPath(), "jmui-tasks-" + Guid.NewGuid().ToString("N"));
+		/// <summary>
+		/// The Windows folder's Tasks folder, one for all tests (the open document keeps the scheduler
+		/// it made). Windows names the variable in any case: the stand-in reads WINDIR, the console windir.
+		/// </summary>
+		private static readonly string m_windir = Path.Combine(Path.GetTempPath(), "jmui-windir-" + Guid.NewGuid().ToString("N"));
+		private static readonly string m_folder = Path.Combine(m_windir, "Tasks");
 
 		public JobManagerPluginTests()
 		{
 			Directory.CreateDirectory(m_folder);
-			Environment.SetEnvironmentVariable("MSTASK_FOLDER", m_folder);
+			Environment.SetEnvironmentVariable("MSTASK_FOLDER", null);
+			Environment.SetEnvironmentVariable("WINDIR", m_windir);
+			Environment.SetEnvironmentVariable("windir", m_windir);
 		}
 
 		public void Dispose()
 		{
-			if (Global.MainForm != null)
-				foreach (PluginForm form in Global.MainForm.Documents.OfType<PluginForm>().ToList())
-					form.Close();
+			// The document stays open for the next test, which finds it as the program's actions do
+			// (closing it under Mono disposes it before its Closed is raised).
 			foreach (string job in Directory.GetFiles(m_folder, "*.job"))
 				File.Delete(job);
 			MSTask.CTaskScheduler.SyncCron(m_folder);
-			Directory.Delete(m_folder, true);
 		}
 
 		/// <summary>
@@ -79,7 +85,8 @@ namespace Quest.JobManagement.UI.Tests
 			Assert.NotNull(action);
 			Global.MainForm.Show();
 			action.Invoker.Invoke((object)Global.MainForm, new ITrl[0]);
-			return Global.MainForm.Documents.OfType<PluginForm>().Single();
+			Assert.IsType<PluginForm>(Global.MainForm.ActiveDocument);
+			return (PluginForm)Global.MainForm.ActiveDocument;
 		}
 
 		/// <summary>Runs the answer once a modal window shows.</summary>
@@ -139,6 +146,34 @@ namespace Quest.JobManagement.UI.Tests
 				.GetValue(form.ConsoleTaskDer.TaskList)).PerformClick();
 			Assert.Equal("jmui nightly.job", title);
 			Assert.True(form.Enabled);
+		}
+
+		[Fact]
+		public void ScheduleWindowsTaskByNameCreatesATaskThroughTheDocumentsSchedulingService()
+		{
+			// As automation schedules a script: the action by its name, then the active document's
+			// scheduling service, whose editor is accepted as shown.
+			ActionEntry action = LoadAction("JobManagementPlugin.ScheduleWindowsTask");
+			Assert.NotEqual(Guid.Empty, action.Guid);
+			Global.MainForm.Show();
+			action.Invoker.Invoke();
+			ISchedulingService service = Global.MainForm.ActiveDocument as ISchedulingService;
+			Assert.NotNull(service);
+			service.EnablePlatforms(Quest.Toad.Analyst.Platform.WindowsXp);
+			IWindowsTask created = null;
+			service.TaskCreated += e => created = e.Task;
+
+			WhenShown(dialog => dialog.AcceptButton.PerformClick());
+			IWindowsTask task = service.CreateTask("jmui script", "/bin/echo", "-batch=true", m_folder);
+
+			Assert.NotNull(task);
+			Assert.StartsWith("jmui script", task.Name);
+			Assert.Equal("/bin/echo", task.Application);
+			Assert.Equal("-batch=true", task.Parameters);
+			Assert.Single(task.Schedules);
+			Assert.True(File.Exists(task.FileName));
+			Assert.Equal(task.Name, created.Name);
+			Assert.Equal(task.Name, service.GetTask(task.Name).Name);
 		}
 	}
 }

@@ -728,8 +728,8 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Servers
 
       if (res == DialogResult.OK)
       {
-        // JobAdded is raised only when the dialog returns OK.
-        OnJobAdded(new JobEventArgs(this.Name, task.Name));
+        // JobAdded is raised only when the dialog returns OK, with the job's name (as STJob.Name gives it).
+        OnJobAdded(new JobEventArgs(this.Name, MiscUtils.RemoveDoteJob(task.Name)));
       }
       else if (res == DialogResult.Cancel)
       {
