@@ -71,7 +71,7 @@ namespace Quest.Toad.Workflow.Activities {
 		public BaseSQLEntryControl() {
 			InitializeComponent();
 
-			DBConnectionComboBox.connChanged += new Workflow.Activities.Database.ConnectionChanged(this.ConnChanged);
+			DBConnectionComboBox.connChanged += new Workflow.Activities.ConnectionChanged(this.ConnChanged);
 			ecSqlText.Editor.DocumentTextChanged += Editor_DocumentTextChanged_Internal;
 			IntervalExpired += ecSqlText_IntervalExpired;
 			ecSqlText.Editor.Leave += ecSqlText_Editor_Leave_Internal;
@@ -145,6 +145,45 @@ namespace Quest.Toad.Workflow.Activities {
 			}
 			set {
 				this.ecSqlText.Editor.Text = value;
+			}
+		}
+
+		/// <summary>
+		/// Pause in milliseconds after typing before the SQL is written back; 0 while values load.
+		/// </summary>
+		public int Interval {
+			get {
+				return this.interval;
+			}
+			set {
+				this.interval = value;
+				this.cmbeeSqlFile.Interval = value;
+			}
+		}
+
+		/// <summary>
+		/// Whether the "link SQL file" choice is offered (steps that keep their SQL only inline
+		/// hide it).
+		/// </summary>
+		public bool ShowLinkSQLFile {
+			get {
+				return this.chkeLinkFile.Visible;
+			}
+			set {
+				this.chkeLinkFile.Visible = value;
+				this.cmbeeSqlFile.Visible = value;
+			}
+		}
+
+		/// <summary>
+		/// The connection the SQL runs on, as the connection combo shows it.
+		/// </summary>
+		public Database.ConnectionDescription ConnDesc {
+			get {
+				return this.DBConnectionComboBox.ConnDesc;
+			}
+			set {
+				this.DBConnectionComboBox.ConnDesc = value;
 			}
 		}
 
