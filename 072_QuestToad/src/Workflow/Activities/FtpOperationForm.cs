@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 
 using DevExpress.XtraTreeList.Columns;
+using EnterpriseDT.Net.Ftp;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Workflow.Activities;
