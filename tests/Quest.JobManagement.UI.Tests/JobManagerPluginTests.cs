@@ -32,6 +32,11 @@ namespace Quest.JobManagement.UI.Tests
 		private static readonly string m_windir = Path.Combine(Path.GetTempPath(), "jmui-windir-" + Guid.NewGuid().ToString("N"));
 		private static readonly string m_folder = Path.Combine(m_windir, "Tasks");
 
+		static JobManagerPluginTests()
+		{
+			AppDomain.CurrentDomain.ProcessExit += delegate { Directory.Delete(m_windir, true); };
+		}
+
 		public JobManagerPluginTests()
 		{
 			Directory.CreateDirectory(m_folder);
@@ -131,9 +136,9 @@ namespace Quest.JobManagement.UI.Tests
 			server.TestConnection();
 			server.CreateTask("jmui nightly", new DateTime(2030, 1, 1, 9, 30, 0), "echo", "ran", m_folder);
 
-			PluginForm form = OpenJobManager();
-			Assert.True(form.ConcoleToad.winServersTree.Servers.Cast<Quest.JobManagement.UI.Console.JMServer>().Any(s => s.Server.Name == Environment.MachineName));
-			Assert.True(form.ConcoleToad.SelectServer(Environment.MachineName));
+			PluginForm form = ShowLocalTasks();
+			Assert.True(form.ConcoleToad.winServersTree.Servers.Any(s => s.Server.Name == Environment.MachineName));
+			Assert.True(form.ConcoleToad.IsSelectedServer(Environment.MachineName));
 
 			Assert.Contains("jmui nightly", TaskNames(form));
 
@@ -174,6 +179,99 @@ namespace Quest.JobManagement.UI.Tests
 			Assert.True(File.Exists(task.FileName));
 			Assert.Equal(task.Name, created.Name);
 			Assert.Equal(task.Name, service.GetTask(task.Name).Name);
+		}
+
+		/// <summary>The button of an open dialog whose text (without its mnemonic) is given.</summary>
+		private static void Press(Form dialog, string text)
+		{
+			Descendants(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == text).PerformClick();
+		}
+
+		private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+		{
+			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+		}
+
+		private static PluginForm ShowLocalTasks()
+		{
+			PluginForm form = OpenJobManager();
+			form.ConcoleToad.SelectServer(Environment.MachineName);
+			form.ConsoleTaskDer.RefreshAll();
+			return form;
+		}
+
+		private static void ClickMenu(PluginForm form, string item, string task)
+		{
+			RightClickRow(form.ConsoleTaskDer.TaskList, task);
+			((DevExpress.XtraBars.BarItem)typeof(Quest.JobManagement.UI.Console.ServerJobs).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance)
+				.GetValue(form.ConsoleTaskDer.TaskList)).PerformClick();
+		}
+
+		[Fact]
+		public void DeletingATaskFromTheListAsksFirstAndNoKeepsIt()
+		{
+			ISTServer server = JMFactory.Factory.STServerCreate(Environment.MachineName);
+			server.TestConnection();
+			server.CreateTask("jmui old", new DateTime(2030, 1, 1, 9, 30, 0), "echo", "old", m_folder);
+			PluginForm form = ShowLocalTasks();
+			Assert.Contains("jmui old", TaskNames(form));
+
+			string question = null;
+			WhenShown(dialog => { question = Descendants(dialog).Select(c => c.Text).FirstOrDefault(t => t.Contains("jmui old")); Press(dialog, "No"); });
+			ClickMenu(form, "tsmiDeleteJob", "jmui old");
+			Assert.Equal("Are you sure you want to delete task 'jmui old' from server [" + Environment.MachineName + "] ?", question);
+			Assert.True(File.Exists(Path.Combine(m_folder, "jmui old.job")));
+
+			WhenShown(dialog => Press(dialog, "Yes"));
+			ClickMenu(form, "tsmiDeleteJob", "jmui old");
+			Assert.False(File.Exists(Path.Combine(m_folder, "jmui old.job")));
+			form.ConsoleTaskDer.RefreshAll();
+			Assert.DoesNotContain("jmui old", TaskNames(form));
+		}
+
+		[Fact]
+		public void ServerAddedFromTheLinkIsKeptInTheSettingsOnce()
+		{
+			PluginForm form = OpenJobManager();
+			string name = "jmui-host-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+			for (int i = 0; i < 2; i++)
+			{
+				WhenShown(dialog =>
+				{
+					Descendants(dialog).Single(c => c.Name == "tbServerName").Text = name;
+					Press(dialog, "OK");
+				});
+				typeof(Quest.JobManagement.UI.Plugin.ConcoleToad).GetMethod("lnkAddServer_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(form.ConcoleToad, new object[] { null, EventArgs.Empty });
+			}
+
+			Assert.Equal(1, form.ConcoleToad.winServersTree.Servers.Count(s => s.Server.Name == name));
+			STServerCol saved = new STServerCol();
+			saved.Load();
+			Assert.NotNull(saved[name]);
+			Assert.True(saved[name].UseCurrentCrd);
+			Assert.NotNull(saved[Environment.MachineName]);
+		}
+
+		[Fact]
+		public void MaintenanceWindowOfAComputerIsSavedWithTheOptionsAndReadBack()
+		{
+			PluginForm form = OpenJobManager();
+			WhenShown(dialog =>
+			{
+				ComboBox[] times = Descendants(dialog).OfType<ComboBox>().ToArray();
+				times[0].SelectedIndex = 6; times[1].SelectedIndex = 22; times[2].SelectedIndex = 6; times[3].SelectedIndex = 23;
+				Press(dialog, "Add");
+				Press(dialog, "OK");
+			});
+			Assert.Equal(DialogResult.OK, form.ConsoleTaskDer.ShowMaintenWindowDlg("jmui-maint"));
+
+			Options.Instance.MaintenWindowWinTask.Clear();
+			Options.Instance.LoadOptions();
+			Quest.JobManagement.UI.MaintanceWindow.TimeFrame frame = Options.Instance.MaintenWindowWinTask["jmui-maint"].Single();
+			Assert.Equal(6, frame.Start.Day);
+			Assert.Equal(22, frame.Start.Hour);
+			Assert.Equal(23, frame.End.Hour);
 		}
 	}
 }
