@@ -2,7 +2,6 @@ using System.ComponentModel;
 
 using Quest.Toad.Util;
 using Quest.Toad.Db;
-using Quest.Toad.Rights;
 using Quest.Toad.Security;
 using Quest.Toad.Map;
 

@@ -5,7 +5,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Columns;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Db;
-using Quest.Toad.Model.Types;
 
 namespace Quest.Toad.Dov
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Quest.Toad.Processing;
 using Quest.Toad.Processing.Callbacks;
-using Quest.Toad.Reportal;
 
 namespace Quest.Toad.Trl
 {

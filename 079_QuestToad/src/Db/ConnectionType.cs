@@ -62,6 +62,8 @@ namespace Quest.Toad.Db
 		Standard = Foreground,
 		None = Foreground,
 		Adhoc = Long,
+		// A code object's script run by the script debugger: on the user's connection.
+		TrlExecute = Foreground,
 	}
 	#endregion
 }

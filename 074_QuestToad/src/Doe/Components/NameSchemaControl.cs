@@ -8,8 +8,6 @@ using DevExpress.XtraEditors.Repository;
 
 using Quest.Toad.Controls;
 using Quest.Toad.Db;
-using Quest.Toad.ExceptionHandling;
-using Quest.Toad.Systems;
 using Quest.Toad.Trl;
 
 namespace Quest.Toad.Doe.Components
