@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Workflow.Activities;
+using System.Workflow.ComponentModel;
 
 namespace Quest.Toad.Automation
 {
@@ -11,5 +12,24 @@ namespace Quest.Toad.Automation
     [Designer(typeof(ToadAutomationScriptDesigner), typeof(IRootDesigner))]
     public class ToadAutomationScript : SequentialWorkflowActivity
     {
+        /// <summary>
+        /// Whether the activity is one of this script's steps, at any depth.
+        /// </summary>
+        public bool ActivityExists(Activity activity)
+        {
+            return activity != null && Contains(this, activity);
+        }
+
+        private static bool Contains(CompositeActivity parent, Activity activity)
+        {
+            foreach (Activity child in parent.Activities)
+            {
+                if (child == activity || (child is CompositeActivity && Contains((CompositeActivity)child, activity)))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 }

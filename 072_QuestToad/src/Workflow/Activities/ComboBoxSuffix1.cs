@@ -86,8 +86,8 @@ namespace Quest.Toad.Workflow.Activities
                 {
                     // The suffix is read by reflection, so any activity with a string Suffix
                     // property works; otherwise the box is set to empty.
-                    System.Reflection.PropertyInfo field = activity.GetType().GetProperty("Suffix");
-                    this.Suffix = field != null ? (string)field.GetValue(activity, null) : string.Empty;
+                    System.Reflection.PropertyInfo @field = activity.GetType().GetProperty("Suffix");
+                    this.Suffix = @field != null ? (string)@field.GetValue(activity, null) : string.Empty;
                 }
                 else
                     this.Suffix = string.Empty;

@@ -8,6 +8,7 @@ using Quest.Toad.Controls;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Plugin;
 using Quest.Toad.Util;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 using Resources = Quest.Toad.Properties.Resources;
 
 namespace Quest.Toad.Workflow.Activities

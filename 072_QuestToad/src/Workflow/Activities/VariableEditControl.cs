@@ -5,6 +5,7 @@ namespace Quest.Toad.Workflow.Activities
     using Quest.Toad.Gui.Confirmations;
     using Quest.Toad.Plugin;
     using Quest.Toad.Util;
+    using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
     using Resources = Quest.Toad.Properties.Resources;
     using Quest.Toad.Workflow.UI;
     using System;

@@ -49,7 +49,7 @@ namespace Quest.Toad.Workflow.Activities
 					fileListControl.Items.Add(String.Empty);
 
 					Activity activity = currActivity;
-					foreach (VariableDescription varDesc in BindVariableCheck.GetVisibleAutomationVars(activity, VarType.Sql, -1))
+					foreach (VariableDescription varDesc in BindVariableCheck.GetVisibleAutomationVars(activity, new[] { VarType.Sql }, -1))
 					{
 						if (!string.IsNullOrEmpty(varDesc.Variable_Name))
 						{

@@ -60,7 +60,7 @@ namespace Quest.Toad.Automation.AutomationTours.ImportWizardTour
             this.cbeSaveFile.Properties.BeginInit();
             this.wizChooseDestination.SuspendLayout();
             this.wizChooseImportFile.SuspendLayout();
-            this.errorProvider.BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.errorProvider)).BeginInit();
             base.SuspendLayout();
             this.wizardMain.Controls.Add(this.wizChooseWizardTemplate);
             this.wizardMain.Controls.Add(this.wizSelectDataSource);
@@ -255,7 +255,7 @@ namespace Quest.Toad.Automation.AutomationTours.ImportWizardTour
             this.cbeSaveFile.Properties.EndInit();
             this.wizChooseDestination.ResumeLayout(false);
             this.wizChooseImportFile.ResumeLayout(false);
-            this.errorProvider.EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.errorProvider)).EndInit();
             base.ResumeLayout(false);
         }
 
