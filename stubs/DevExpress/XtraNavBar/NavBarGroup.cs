@@ -27,7 +27,11 @@ namespace DevExpress.XtraNavBar
         public string Hint { get; set; }
         public object Tag { get; set; }
         public NavBarItemLink SelectedLink { get; set; }
-        public int SelectedLinkIndex => SelectedLink == null ? -1 : ItemLinks.IndexOf(SelectedLink);
+        public int SelectedLinkIndex
+        {
+            get => SelectedLink == null ? -1 : ItemLinks.IndexOf(SelectedLink);
+            set => SelectedLink = value >= 0 && value < ItemLinks.Count ? ItemLinks[value] : null;
+        }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public NavBarControl NavBar { get; internal set; }
 

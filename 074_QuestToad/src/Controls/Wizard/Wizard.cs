@@ -165,7 +165,16 @@ namespace Quest.Toad.Controls.Wizard
 			{
 				page.OnShowFromBack(this);
 			}
+			if (PageChanged != null && old != page)
+			{
+				PageChanged(this, EventArgs.Empty);
+			}
 		}
+
+		/// <summary>
+		/// Raised after another page is shown (the automation tours track the page they are on).
+		/// </summary>
+		public event EventHandler PageChanged;
 
 		private void UpdateButtons()
 		{
