@@ -273,5 +273,23 @@ namespace Quest.JobManagement.UI.Tests
 			Assert.Equal(22, frame.Start.Hour);
 			Assert.Equal(23, frame.End.Hour);
 		}
+	
+		[Fact]
+		public void CalendarShowsTheRunOfATaskDueTodayAndTheDayViewActionSwitchesIt()
+		{
+			ISTServer server = JMFactory.Factory.STServerCreate(Environment.MachineName);
+			server.TestConnection();
+			DateTime run = DateTime.Today.AddHours(23).AddMinutes(45);
+			server.CreateTask("jmui calendar", run, "echo", "cal", m_folder);
+			PluginForm form = ShowLocalTasks();
+			form.ConcoleToad.ActivateWinTab();
+
+			DevExpress.XtraScheduler.SchedulerStorage storage = form.ConsoleTaskDer.Scheduler.Storage;
+			Assert.Contains(storage.Appointments.Items.Cast<DevExpress.XtraScheduler.Appointment>(), a => a.Subject.Contains("jmui calendar") && a.Start == run);
+
+			LoadAction("JobManagementPlugin.DayView").Invoker.Invoke();
+			DevExpress.XtraScheduler.SchedulerControl calendar = Descendants(form.ConsoleTaskDer.Scheduler).OfType<DevExpress.XtraScheduler.SchedulerControl>().Single();
+			Assert.Equal(DevExpress.XtraScheduler.SchedulerViewType.Day, calendar.ActiveViewType);
+		}
 	}
 }
