@@ -227,18 +227,18 @@ namespace Quest.Toad.Automation.AutomationTours.TourControls
             // Separate ifs, not else-if; with grouped buttons at most one branch applies.
             if (cbtnExcel.Checked)
             {
-                instanceOptions.FormatSettings.FormatType = FileFormatType.ExcelXml;
+                instanceOptions.FormatSettings.FormatType = FileFormatType.ExcelFile2007;
                 instanceOptions.FormatSettings.FileExtension = "xlsx";
             }
             if (cbtnCSV.Checked)
             {
-                instanceOptions.FormatSettings.FormatType = FileFormatType.CSV;
+                instanceOptions.FormatSettings.FormatType = FileFormatType.CommaSeperatedValues;
                 instanceOptions.FormatSettings.FileExtension = "csv";
             }
 
             if (cbtnHTML.Checked)
             {
-                instanceOptions.FormatSettings.FormatType = FileFormatType.Html;
+                instanceOptions.FormatSettings.FormatType = FileFormatType.HtmlTable;
                 instanceOptions.FormatSettings.FileExtension = "html";
             }
 

@@ -156,7 +156,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                     generatedImportTemplate = ToadFile.GenerateFullPath(BindVariableCheck.SubstituteVarsAndCheck(this, ImportTemplate));
 
                     var verboseLog = AutomationLogging.LogLevel == LoggingLevelEnum.Verbose;
-                    service.LogMessage((int)ToadWorkflowService.LogMessage.DontAppendLineBreak,
+                    service.LogMessage(494,
                                        Global.GetString(GetType(), "Running Import template {0}", generatedImportTemplate));
                     string templateText = String.Empty;
                     // With embedded SQL the template text comes from ImportTemplateXml, and
@@ -181,12 +181,12 @@ namespace Quest.Toad.Workflow.Activities.Database
                         }
 
                         templateText = ValidateConnection.ReplaceConnection(templateText, Connection.Connection.Trl);
-                        service.LogMessage((int)ToadWorkflowService.LogMessage.DontAppendLineBreak,
+                        service.LogMessage(494,
                                            Global.GetString(GetType(), "Executing import using connection {0}", Connection.Connection.Description));
                     }
                     else
                     {
-                        service.LogMessage((int)ToadWorkflowService.LogMessage.DontAppendLineBreak,
+                        service.LogMessage(494,
                                            Global.GetString(GetType(), "Executing import using connection in template"));
                     }
 
@@ -198,7 +198,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                     // message. It must be attached before the finally block deletes it.
                     if (!verboseLog)
                     {
-                        service.LogMessage((int)ToadWorkflowService.LogMessage.DontAppendLineBreak, Global.GetString(GetType(), "Beginning Import."));
+                        service.LogMessage(494, Global.GetString(GetType(), "Beginning Import."));
                     }
                     importEngineObject.ImportNotinThread();
                     if (verboseLog)
@@ -242,7 +242,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                         {
                             service.LogError(databaseException != null ? importEngineObject.ExportException.InnerException : importEngineObject.ExportException);
                         }
-                        service.LogMessage((int)ToadWorkflowService.LogMessage.DontAppendLineBreak, Global.GetString(GetType(), "Import completed with errors."));
+                        service.LogMessage(494, Global.GetString(GetType(), "Import completed with errors."));
                     }
                     else
                     {

@@ -280,7 +280,7 @@ namespace Quest.Toad.Workflow.Activities.Database {
             this.tlblSuffix = new Toad.Controls.ToadLabel();
             this.toadLabel7 = new Toad.Controls.ToadLabel();
             this.cmbDBConn = new Quest.Toad.Workflow.Activities.Database.DatabaseConnectionComboBox();
-            this.cmbeePivotFile = new Quest.Toad.Workflow.Activities.Database.ComboBoxEditEx();
+            this.cmbeePivotFile = new Quest.Toad.Workflow.Activities.ComboBoxEditEx();
             this.chkeOverwrite = new DevExpress.XtraEditors.CheckEdit();
             this.beReportFile = new DevExpress.XtraEditors.ButtonEdit();
             this.tlblRowCountVarNameLabel = new Toad.Controls.ToadLabel();

@@ -147,7 +147,7 @@ namespace Quest.Toad.Workflow.Activities.Database
             this.pnlcTeamServer.Visible = !this.pnlcLocalStorage.Visible;
             // Unchecking local storage means the central repository is chosen; the two check boxes
             // share a radio group, so exactly one is on.
-            UpdateActivity(GetPropertyDescriptor("DestinationType"), chkeLocalStorage.Checked ? StorageType.LocalStorage : StorageType.CentralRepository);
+            UpdateActivity(GetPropertyDescriptor("DestinationType"), chkeLocalStorage.Checked ? StorageType.LocalStorage : StorageType.TeamServer);
         }
         #endregion
 
