@@ -291,5 +291,23 @@ namespace Quest.JobManagement.UI.Tests
 			DevExpress.XtraScheduler.SchedulerControl calendar = Descendants(form.ConsoleTaskDer.Scheduler).OfType<DevExpress.XtraScheduler.SchedulerControl>().Single();
 			Assert.Equal(DevExpress.XtraScheduler.SchedulerViewType.Day, calendar.ActiveViewType);
 		}
+	
+		[Fact]
+		public void AdvancedOptionsPageOfTheOptionsDialogChangesTheConsolesOptions()
+		{
+			OpenJobManager();
+			bool before = Options.Instance.ShowDisabledJobs;
+			bool shown = false;
+			WhenShown(dialog =>
+			{
+				DevExpress.XtraEditors.CheckEdit check = Descendants(dialog).OfType<DevExpress.XtraEditors.CheckEdit>().Single(c => c.Name == "chkShowDisableJobs");
+				shown = true;
+				check.Checked = !before;
+				dialog.AcceptButton.PerformClick();
+			});
+			Quest.Toad.Settings.SettingForm.ShowOptionsDialog("SettingCategory:600Job Manager/SettingControl:003Advanced");
+			Assert.True(shown);
+			Assert.Equal(!before, Options.Instance.ShowDisabledJobs);
+		}
 	}
 }
