@@ -309,5 +309,19 @@ namespace Quest.JobManagement.UI.Tests
 			Assert.True(shown);
 			Assert.Equal(!before, Options.Instance.ShowDisabledJobs);
 		}
+	
+		[Fact]
+		public void WithoutALicensedSqlServerProviderOnlyWindowsTasksAreOffered()
+		{
+			// No licence key is stored here: the SQL Server jobs tab goes, the Windows tasks tab
+			// stays, also when the document is asked for the current connection's server (none).
+			ActionEntry action = LoadAction("JobManagementPlugin.ShowJobManagementForConnection");
+			Assert.DoesNotContain("SqlServer", Global.LicensedProviders.Cast<string>());
+			Global.MainForm.Show();
+			action.Invoker.Invoke((object)Global.MainForm, new ITrl[0]);
+			PluginForm form = (PluginForm)Global.MainForm.ActiveDocument;
+			DevExpress.XtraTab.XtraTabControl tabs = (DevExpress.XtraTab.XtraTabControl)Descendants(form).Single(c => c.Name == "xtraTabControl1");
+			Assert.Equal(new[] { "WINTasks" }, tabs.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().Select(p => p.Name).ToArray());
+		}
 	}
 }
