@@ -2391,6 +2391,9 @@ namespace Quest.Toad.ConnectionManager
             User = 1 << 6,
             OsAuthentication = 1 << 7,
             UsesPassword = 1 << 8,
+            // The column sets the automation connection pickers ask for.
+            ConnectionDescription = Caption,
+            Default = Caption | User | Host | Database,
         }
 
 

@@ -56,6 +56,7 @@ namespace Quest.Toad.Gui.Confirmations
         /// <summary>Yes and No; the form offers "Do not show this again" as for every kept confirmation.</summary>
         YesNoDontAskAgain = YesNo,
         YesNoRemember = YesNo,
-        OKButton = Ok
+        OKButton = Ok,
+        OKOnly = Ok
     }
 }
