@@ -40,7 +40,6 @@ namespace Quest.Toad.Common.Tests
 				if (!laidOut)
 				{
 					string data = Path.Combine(Path.GetTempPath(), "ToadCommonTests-" + Guid.NewGuid().ToString("N"));
-					Directory.CreateDirectory(data);
 					Global.ApplicationDataDirectory = data;
 					ToadSettings settings = new ToadSettings();
 					settings.SetupDefaults();
@@ -171,8 +170,11 @@ namespace Quest.Toad.Common.Tests
 			Assert.Equal(before, Global.MainForm.Documents.Count);
 		}
 
-		[Fact]
-		public void ASetWithASavedLayoutOpensInTheDesignerAndItsReportListsTheRows()
+		/// <summary>
+		/// The grid's rows with a saved report layout (region and amount of each row), opened in the
+		/// report designer as the grid's Design Report does; returns the designer.
+		/// </summary>
+		private static DocumentForm OpenInDesigner(string sql)
 		{
 			Type designer = Action("DataReport.DataReport").Invoker.ActionType;
 			XtraReport layout = new XtraReport();
@@ -189,21 +191,54 @@ namespace Quest.Toad.Common.Tests
 			layout.SaveLayout(stream);
 			DataSet set = new DataSet("sales");
 			set.Tables.Add(Sales());
+			set.Tables[0].ExtendedProperties["SQL"] = sql;
 			set.ExtendedProperties["Report"] = System.Text.Encoding.UTF8.GetString(stream.ToArray());
 			FastSet fastSet = new FastSet(set);
 			fastSet.ExtendedProperties["FileName"] = "sales.tdr";
-
 			designer.GetMethod("DesignReport", Static, null, new[] { typeof(FastSet) }, null).Invoke(null, new object[] { fastSet });
+			return LastDocument<DocumentForm>(designer);
+		}
 
-			DocumentForm form = LastDocument<DocumentForm>(designer);
+		private static XtraReport Report(DocumentForm designer)
+		{
+			return ((DevExpress.XtraReports.UserDesigner.XRDesignPanel)designer.GetType().GetProperty("Panel").GetValue(designer, null)).Report;
+		}
+
+		[Fact]
+		public void ASetWithASavedLayoutOpensInTheDesignerAndItsReportListsTheRows()
+		{
+			DocumentForm form = OpenInDesigner("SELECT region, amount FROM rpt_sales");
 			Assert.NotNull(form);
 			Assert.Equal("sales.tdr", form.FileName);
-			XtraReport report = ((DevExpress.XtraReports.UserDesigner.XRDesignPanel)designer.GetProperty("Panel").GetValue(form, null)).Report;
 			string text = Path.Combine(Global.ApplicationDataDirectory, "sales.txt");
-			report.ExportToText(text);
+			Report(form).ExportToText(text);
 			string[] lines = File.ReadAllLines(text);
 			Assert.Contains(lines, l => l.Contains("North") && l.Contains("5"));
 			Assert.Contains(lines, l => l.Contains("South") && l.Contains("11"));
+		}
+
+		[Fact]
+		public void ASavedReportOpensForTheViewerWithItsLayoutAndQueryButNotItsRows()
+		{
+			// A .tdr as the designer saves it: the set's schema with each table's query, and the layout.
+			DocumentForm form = OpenInDesigner("SELECT region, amount FROM rpt_sales");
+			DataSet saved = ((DataSet)Report(form).DataSource).Clone();
+			saved.Tables[0].ExtendedProperties["AdapterSQL"] = "SELECT region, amount FROM rpt_sales";
+			MemoryStream layout = new MemoryStream();
+			Report(form).SaveLayout(layout);
+			saved.ExtendedProperties["Report"] = System.Text.Encoding.UTF8.GetString(layout.ToArray());
+			string file = Path.Combine(Global.ApplicationDataDirectory, "saved.tdr");
+			saved.WriteXml(file, XmlWriteMode.WriteSchema);
+
+			Type viewer = Action("DataReport.ReportViewer").Invoker.ActionType;
+			XtraReport reopened = (XtraReport)viewer.GetMethod("OpenReport", Static, null, new[] { typeof(string) }, null).Invoke(null, new object[] { file });
+			DataTable table = ((DataSet)reopened.DataSource).Tables["rpt_sales"];
+			Assert.Equal(0, table.Rows.Count);
+			Assert.Equal("SELECT region, amount FROM rpt_sales", table.ExtendedProperties["AdapterSQL"]);
+			Assert.Equal("rpt_sales", reopened.DataMember);
+
+			// The viewer document itself (which runs the query again on a connection) can't be made
+			// here yet: its master-detail grid needs toolbar image 753 of the core's 729.
 		}
 
 		/// <summary>Copies the bundled report templates in sourceFolder as the start does (Migration).</summary>

@@ -8,6 +8,11 @@ namespace DevExpress.XtraPrinting.Preview
     {
         public PrintControl PrintControl { get; private set; }
 
-        public void Initialize(PrintControl printControl) { PrintControl = printControl; }
+        /// <summary>Binds the preview to the print control and makes its main menu.</summary>
+        public void Initialize(PrintControl printControl)
+        {
+            PrintControl = printControl;
+            if (MainMenu == null) MainMenu = new Bar(this, "Main Menu");
+        }
     }
 }
