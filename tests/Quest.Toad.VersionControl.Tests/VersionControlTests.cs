@@ -53,6 +53,9 @@ namespace Quest.Toad.VersionControl.Tests
 					Directory.CreateDirectory(plugin);
 					foreach (string file in Directory.GetFiles(BuiltFolder("Plugins/MySQL")))
 						File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
+					// Background work (state refreshes) reports to the main window.
+					if (Global.MainForm == null)
+						new Quest.Toad.Gui.MainForm();
 					laidOut = true;
 				}
 			}
@@ -114,7 +117,9 @@ namespace Quest.Toad.VersionControl.Tests
 			setting.ProviderSetting = new ProviderSetting { ProviderIdentifier = git.Facility.Path, SubtypeId = git.SubtypeId, Server = repo, WorkingDirectory = repo };
 			setting.ProjectSetting = ProjectSetting.GetDefault(connection);
 			setting.Enabled = true;
-			VersionControlSettings.Instance.RepositorySettings[setting.ConnectionId] = setting;
+			// Stored as the options page stores it.
+			Quest.Toad.VersionControl.ConfigurationControl.Configuration.SetSetting(setting, connection);
+			Quest.Toad.VersionControl.ConfigurationControl.Configuration.SaveChanges(null);
 
 			ITrlList tables = (ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
 			ITrl orders = tables.GetTrls().Cast<ITrl>().Single(t => t.Name == "orders");
@@ -170,6 +175,21 @@ namespace Quest.Toad.VersionControl.Tests
 				Assert.Contains("File system", names);
 				wizard.Close();
 			}
+		}
+
+		[Fact]
+		public void ANewTableIsUntrackedUntilCheckedInThenUpToDate()
+		{
+			ITrl orders = ControlWithGit();
+			RepositoryManager manager = RepositoryManager.GetManager(orders, true);
+
+			// The states the check-in task and the controlled-objects view read.
+			Assert.Equal(VersionControlStatus.Untracked, manager.GetAllControlledTrls(connection).Single(p => p.Key.Location == orders.Location).Value);
+			Assert.Equal(VersionControlStatus.Untracked, manager.GetTrlStatus(orders));
+
+			manager.SubmitChanges(connection, new[] { orders }, null, null, new ActionOptions { Comment = "Orders table" }, null, null);
+			Assert.Equal(VersionControlStatus.UpToDate, manager.GetAllControlledTrls(connection).Single(p => p.Key.Location == orders.Location).Value);
+			Assert.Equal(Git("rev-parse HEAD"), manager.GetDbObjectRevision(orders));
 		}
 	}
 }

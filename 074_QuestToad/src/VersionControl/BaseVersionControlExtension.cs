@@ -42,12 +42,40 @@ namespace Quest.Toad.VersionControl
 		}
 
 		/// <summary>
-		/// The base knows no modification times, so it gives none; a database that can read
-		/// them from its catalog overrides this.
+		/// The objects of the types under version control, in every database (schema) or only
+		/// in scopeTrl's. The base knows no modification times, so each comes without one; a
+		/// database that can read them from its catalog overrides this.
 		/// </summary>
 		public virtual IDictionary<ITrl, DateTime?> GetLastModificationStamps(ITrl scopeTrl)
 		{
-			return new Dictionary<ITrl, DateTime?>();
+			Dictionary<ITrl, DateTime?> result = new Dictionary<ITrl, DateTime?>();
+			ITrlList schemas = _connection.SchemaTrl as ITrlList;
+			if (schemas == null)
+				return result;
+			List<string> types = GetVCTypes().Cast<FolderSetting>().Select(location => location.Type).Where(type => type != "SQL").Distinct().ToList();
+			foreach (ITrl schema in schemas.GetTrls())
+			{
+				if (IsSystemObject(schema) || (scopeTrl != null && schema.Name != TrlParser.Decode(scopeTrl.Location.TrimEnd('/').Split('/').Last())))
+					continue;
+				if (types.Contains(schema.Parser.Type) && GetVCSupported(schema))
+					result[schema] = null;
+				foreach (string type in types.Where(type => type != schema.Parser.Type))
+				{
+					ITrlList list = TrlScheme.CreateTrl(_connection.TypeTrl.Location + type + "/" + TrlParser.Encode(schema.Name), _connection) as ITrlList;
+					if (list == null)
+						continue;
+					foreach (ITrl trl in list.GetTrls())
+						if (!IsSystemObject(trl) && GetVCSupported(trl))
+							result[trl] = null;
+				}
+			}
+			return result;
+		}
+
+		private static bool IsSystemObject(ITrl trl)
+		{
+			ObjectTrl objectTrl = trl as ObjectTrl;
+			return objectTrl != null && objectTrl.SystemObject;
 		}
 
 		public virtual VersionControlSyncScript GenerateSyncScript(IDictionary<ITrl, string> modifiedObjects)
