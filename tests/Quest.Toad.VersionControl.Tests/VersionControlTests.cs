@@ -68,6 +68,8 @@ namespace Quest.Toad.VersionControl.Tests
 			connection = Provider.Connect(options);
 			connection.Execute("CREATE DATABASE " + database);
 			connection.Execute("CREATE TABLE " + database + ".orders (id INT PRIMARY KEY)");
+			// Made by SQL, not through the program: the cached list of databases is out of date.
+			LiveCache.InvalidateCache(connection.SchemaTrl.Location, false);
 
 			Git("init -q");
 			Git("config user.name Tester");
@@ -190,6 +192,41 @@ namespace Quest.Toad.VersionControl.Tests
 			manager.SubmitChanges(connection, new[] { orders }, null, null, new ActionOptions { Comment = "Orders table" }, null, null);
 			Assert.Equal(VersionControlStatus.UpToDate, manager.GetAllControlledTrls(connection).Single(p => p.Key.Location == orders.Location).Value);
 			Assert.Equal(Git("rev-parse HEAD"), manager.GetDbObjectRevision(orders));
+		}
+
+		/// <summary>Waits up to 30 seconds for the condition, letting windows of this thread work meanwhile.</summary>
+		private static T WaitFor<T>(Func<T> get) where T : class
+		{
+			for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end; System.Threading.Thread.Sleep(100))
+			{
+				System.Windows.Forms.Application.DoEvents();
+				T value = get();
+				if (value != null)
+					return value;
+			}
+			throw new TimeoutException();
+		}
+
+		[Fact]
+		public void CheckInFromTheBrowserCommitsTheNewTableWithTheCommentOfTheCommitDialog()
+		{
+			ITrl orders = ControlWithGit();
+			// The states the browser's icons read first.
+			RepositoryManager.GetManager(orders, true).GetAllControlledTrls(connection);
+
+			Actions.Commit(null, new[] { orders });
+
+			// The provider's commit dialog lists the table: a comment, then OK.
+			System.Windows.Forms.Form dialog = WaitFor(() => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.GetType().Name == "CommitDialog"));
+			dialog.Invoke(new Action(() =>
+			{
+				System.Windows.Forms.Control comment = dialog.Controls.Find("meComment", true).Single();
+				comment.Text = "Orders from the browser";
+				dialog.DialogResult = System.Windows.Forms.DialogResult.OK;
+			}));
+
+			WaitFor(() => Git("rev-list --all --count") != "0" && Git("log --format=%s").Contains("Orders from the browser") ? "committed" : null);
+			Assert.Contains("CREATE TABLE", File.ReadAllText(RepositoryManager.GetManager(orders, true).GetTrlLocation(orders)), StringComparison.OrdinalIgnoreCase);
 		}
 	}
 }
