@@ -216,16 +216,16 @@ namespace Quest.Toad.Workflow.Activities.Database
                         if (status.StatusAttemptedCount != null)
                         {
                             attempted = Convert.ToInt32(status.StatusAttemptedCount);
-                            service.LogMessage((int) ToadWorkflowService.LogMessage.DontAppendLineBreak, Global.GetString(GetType(), "Attempted to import {0} rows.", status.StatusAttemptedCount));
+                            service.LogMessage(494, Global.GetString(GetType(), "Attempted to import {0} rows.", status.StatusAttemptedCount));
                         }
                         if (status.StatusSuccessCount != null)
                         {
                             success = Convert.ToInt32(status.StatusSuccessCount);
-                            service.LogMessage((int) ToadWorkflowService.LogMessage.DontAppendLineBreak, Global.GetString(GetType(), "Successfully imported {0} rows.", status.StatusSuccessCount));
+                            service.LogMessage(494, Global.GetString(GetType(), "Successfully imported {0} rows.", status.StatusSuccessCount));
                         }
                         if ((attempted > success) && (!verboseLog))
                         {
-                            service.LogMessage((int)ToadWorkflowService.LogMessage.FailureLine, "Additional information regarding execution errors can be seen by turning logging to verbose mode");
+                            service.LogMessage(330, "Additional information regarding execution errors can be seen by turning logging to verbose mode");
                         }
                     }
 
@@ -236,7 +236,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                         var databaseException = importEngineObject.ExportException as Exceptions.DatabaseException;
                         if (!verboseLog)
                         {
-                            service.LogMessage((int)ToadWorkflowService.LogMessage.ErrorLine, databaseException != null ? importEngineObject.ExportException.InnerException.Message : importEngineObject.ExportException.Message);
+                            service.LogMessage(330, databaseException != null ? importEngineObject.ExportException.InnerException.Message : importEngineObject.ExportException.Message);
                         }
                         else
                         {
@@ -248,7 +248,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                     {
                         if (!verboseLog)
                         {
-                            service.LogMessage((int) ToadWorkflowService.LogMessage.DontAppendLineBreak, Global.GetString(GetType(), "Import complete."));
+                            service.LogMessage(494, Global.GetString(GetType(), "Import complete."));
                         }
                     }
                 }
