@@ -1,0 +1,28 @@
+using System.Windows.Forms;
+
+using Quest.Toad.Workflow.UI;
+
+namespace Quest.Toad.Workflow.Activities
+{
+    /// <summary>
+    /// Entry panel of a visualization step: the step's settings in a property list; each change is reported like
+    /// the other panels' edits (grid, validation, modified document).
+    /// </summary>
+    public class DataVisualizationEntryControl : BaseEntryControl
+    {
+        private readonly PropertyGrid properties = new PropertyGrid();
+
+        public DataVisualizationEntryControl()
+        {
+            properties.Dock = DockStyle.Fill;
+            properties.ToolbarVisible = false;
+            properties.PropertyValueChanged += delegate { UpdateActivity(); };
+            Controls.Add(properties);
+        }
+
+        public override void LoadActivityValues()
+        {
+            properties.SelectedObject = CurrentActivity;
+        }
+    }
+}
