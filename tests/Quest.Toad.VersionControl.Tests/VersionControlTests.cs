@@ -228,5 +228,36 @@ namespace Quest.Toad.VersionControl.Tests
 			WaitFor(() => Git("rev-list --all --count") != "0" && Git("log --format=%s").Contains("Orders from the browser") ? "committed" : null);
 			Assert.Contains("CREATE TABLE", File.ReadAllText(RepositoryManager.GetManager(orders, true).GetTrlLocation(orders)), StringComparison.OrdinalIgnoreCase);
 		}
+
+		[Fact]
+		public void TheHistoryCommandShowsEachRevisionWithItsAuthorAndComment()
+		{
+			ITrl orders = ControlWithGit();
+			RepositoryManager manager = RepositoryManager.GetManager(orders, true);
+			manager.SubmitChanges(connection, new[] { orders }, null, null, new ActionOptions { Comment = "Orders table" }, null, null);
+			connection.Execute("ALTER TABLE " + database + ".orders ADD total DECIMAL(10,2)");
+			LiveCache.InvalidateCache(orders.Location + "/SCRIPT", false);
+			manager.SubmitChanges(connection, null, new[] { orders }, null, new ActionOptions { Comment = "Orders total" }, null, null);
+
+			// The history window is modal: read its rows from a timer of this thread, then close it.
+			List<string[]> rows = null;
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+			timer.Tick += delegate
+			{
+				System.Windows.Forms.Form window = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f is RevisionHistoryForm);
+				if (window == null)
+					return;
+				timer.Stop();
+				System.Windows.Forms.ListView revisions = window.Controls.OfType<System.Windows.Forms.ListView>().First();
+				rows = revisions.Items.Cast<System.Windows.Forms.ListViewItem>().Select(i => i.SubItems.Cast<System.Windows.Forms.ListViewItem.ListViewSubItem>().Select(c => c.Text).ToArray()).ToList();
+				window.Close();
+			};
+			timer.Start();
+			Actions.ShowHistory(null, new[] { orders });
+
+			Assert.Equal(new[] { Git("rev-parse HEAD"), Git("rev-parse HEAD~1") }, rows.Select(r => r[0]));
+			Assert.All(rows, r => Assert.Equal("Tester", r[2]));
+			Assert.Equal(new[] { "Orders total", "Orders table" }, rows.Select(r => r[3]));
+		}
 	}
 }
