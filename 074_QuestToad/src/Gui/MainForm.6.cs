@@ -114,8 +114,8 @@ namespace Quest.Toad.Gui
 				parent.SetDocumentFormNull();
 				parent.Close();
 			}
-			if (documents.Contains(document))
-				Document_Closed(document, EventArgs.Empty);
+			// Everyone who follows the document hears that it closed (the wrapper's close no longer raises it).
+			document.RaiseClosed();
 			document.Dispose();
 			FireDocumentChanged();
 			return true;
