@@ -3,7 +3,7 @@ using System.IO;
 using System.Xml;
 namespace Quest.Compare.Schema.MySQL.UI { [Serializable()] public class Options                                    { 
 public  static readonly   System.String My_UI_Options_NoXML   = ResourceLoader.GetResString("My_UI_Options_NoXML");
-[NonSerialized()] private static readonly   System.String m_Key           =                 "<KEY_PLACEHOLDER>";         // DO NOT CHANGE
+[NonSerialized()] private static readonly   System.String m_Key           =                 "MySchCmp";                  // DO NOT CHANGE
 [NonSerialized()] private static            System.String m_AppName       =                  "MYSQL Schema Compare";
 [NonSerialized()] private static readonly   System.String m_FileName      =                  "MySchemaOptions.xml"; // DO NOT CHANGE
 [NonSerialized()] private static            Options        m_Instance      =                                 null; 

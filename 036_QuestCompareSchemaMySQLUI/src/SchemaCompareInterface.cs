@@ -9,7 +9,8 @@ namespace Quest.Compare.Schema.MySQL.UI
     public enum WhoUseIt
     {
         TOAD,
-        MySQLSchemaCompare
+        MySQLSchemaCompare,
+        NotSet
     }
 
 

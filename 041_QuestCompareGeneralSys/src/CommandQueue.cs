@@ -116,7 +116,10 @@ namespace Quest.Compare.General.Sys
 
 			m_ilogicalcmdSync			=	null;
 			m_thread					=	null;
-			m_autoresetevent.Close();
+			// The worker (on its close command) and Dispose (once the thread has stopped) can
+			// both get here; the event is closed once.
+			if (m_autoresetevent != null)
+				m_autoresetevent.Close();
 			m_autoresetevent			=	null;
 		}
 

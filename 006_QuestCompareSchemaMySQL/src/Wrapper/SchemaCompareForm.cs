@@ -580,6 +580,16 @@ namespace Quest.Compare.Schema.MySQL.Wrapper
             }
         }
 
+        /// <summary>
+        /// Fires once after the form has loaded and opens a new project (its connect dialog).
+        /// </summary>
+        private void m_newconnecttimer_Tick(object sender, EventArgs e)
+        {
+            m_newconnecttimer.Enabled = false;
+            m_newconnecttimer.Dispose();
+            NewProject();
+        }
+
         protected override void OnHandleDestroyed(EventArgs e)
         {
             // This removes a new anonymous delegate that was never added, so the handler added in

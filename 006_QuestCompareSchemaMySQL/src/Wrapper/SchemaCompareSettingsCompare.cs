@@ -19,7 +19,7 @@ namespace Quest.Compare.Schema.MySQL.Wrapper
             OnceCalledStarter.StartOnce();
             InitializeComponent();
 
-            m_optionsCompare = new ComparisionPage( new OptionsEventArgs() { UsedBy = WhoUseIt.Toad });
+            m_optionsCompare = new ComparisionPage( new OptionsEventArgs() { UsedBy = WhoUseIt.TOAD });
             m_optionsCompare.Dock = DockStyle.Fill;
             this.Controls.Add(this.m_optionsCompare);
 
@@ -40,7 +40,7 @@ namespace Quest.Compare.Schema.MySQL.Wrapper
                 // asks them to reload.
                 if (m_optionsCompare.Changed)
                     {
-                    OptionsEventArgs args = new OptionsEventArgs() { UsedBy = WhoUseIt.Toad, NeedRefresh = true };
+                    OptionsEventArgs args = new OptionsEventArgs() { UsedBy = WhoUseIt.TOAD, NeedRefresh = true };
                     m_optionsCompare.OptionsSave();
                     Options.RaiseOptionsChangedNotify(this, args);
                     }

@@ -97,7 +97,7 @@ namespace Quest.Toad.Util
 			PluginImplementation.AvailableConnectionsFetch = pars =>
 			{
 				List<IConnectMediator> mediators = new List<IConnectMediator>();
-				foreach (Node node in Global.ConnHierarchy.FindAll(typeof(ConnectMediator)))
+				foreach (Node node in Global.ConnHierarchy.FindAll<object>(null, (mediator, input) => true))
 				{
 					if (!node.IsGroup && node.ConnectOptions != null)
 						mediators.Add(node.ConnectOptions);

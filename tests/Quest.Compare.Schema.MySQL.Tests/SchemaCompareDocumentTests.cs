@@ -1,0 +1,334 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Quest.Compare.General.UI;
+using Quest.Compare.Schema.Common.PlInterfaces;
+using Quest.Compare.Schema.MySQL.UI;
+using Quest.Compare.Schema.MySQL.UI.Connect;
+using Quest.Compare.Schema.MySQL.Wrapper;
+using Quest.Toad.ActionManagement;
+using Quest.Toad.ConnectionManager;
+using Quest.Toad.Db;
+using Quest.Toad.Gui;
+using Quest.Toad.Map;
+using Quest.Toad.Settings;
+using Quest.Toad.Util;
+using Xunit;
+
+namespace Quest.Compare.Schema.MySQL.Tests
+{
+	/// <summary>
+	/// The MySQL schema compare as the program runs it: the plug-in's manifest read from its
+	/// folder, its action opening the compare document, a new comparison started from the MySQL
+	/// connections of the connection manager and answered in the connect dialog, against the
+	/// databases cmpui_src and cmpui_tgt the test makes on the local MariaDB.
+	/// </summary>
+	public class SchemaCompareDocumentTests : IDisposable, IClassFixture<SchemaCompareDocumentTests.MainWindow>
+	{
+		/// <summary>
+		/// Closes the main window after the tests and finalizes the windows left, while the
+		/// display is still there (not at unload, when Mono's window code is gone).
+		/// </summary>
+		public class MainWindow : IDisposable
+		{
+			public void Dispose()
+			{
+				foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+					form.Dispose();
+				// Windows the program keeps hidden (progress dialogs) are found by their handles.
+				System.Collections.IDictionary windows = (System.Collections.IDictionary)typeof(Control).Assembly
+					.GetType("System.Windows.Forms.Hwnd").GetField("windows", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+				foreach (object hwnd in windows.Values.Cast<object>().ToList())
+				{
+					Control control = null;
+					try { control = Control.FromHandle((IntPtr)hwnd.GetType().GetProperty("Handle").GetValue(hwnd, null)); }
+					catch (InvalidCastException) { } // a native window that is no control
+					if (control != null)
+						control.Dispose();
+				}
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
+			}
+		}
+
+		private static readonly string[] Source =
+		{
+			"CREATE TABLE t_common (id INT NOT NULL PRIMARY KEY, name VARCHAR(20), extra INT)",
+			"CREATE TABLE t_src_only (id INT NOT NULL PRIMARY KEY)",
+			"CREATE VIEW v_common AS SELECT id, name FROM t_common",
+		};
+		private static readonly string[] Target =
+		{
+			"CREATE TABLE t_common (id INT NOT NULL PRIMARY KEY, name VARCHAR(20))",
+			"CREATE TABLE t_tgt_only (id INT NOT NULL PRIMARY KEY)",
+			"CREATE VIEW v_common AS SELECT id FROM t_common",
+		};
+
+		public SchemaCompareDocumentTests()
+		{
+			Sql(null, "DROP DATABASE IF EXISTS cmpui_src", "DROP DATABASE IF EXISTS cmpui_tgt", "CREATE DATABASE cmpui_src", "CREATE DATABASE cmpui_tgt");
+			Sql("cmpui_src", Source);
+			Sql("cmpui_tgt", Target);
+		}
+
+		public void Dispose()
+		{
+			// The documents' command queues run on their own threads until the documents go.
+			foreach (SchemaCompareForm form in Global.MainForm.Documents.OfType<SchemaCompareForm>().ToList())
+				form.Dispose();
+			Sql(null, "DROP DATABASE IF EXISTS cmpui_src", "DROP DATABASE IF EXISTS cmpui_tgt");
+		}
+
+		private static bool laidOut;
+
+		/// <summary>
+		/// Settings and licence state of a first start, the main window, the MySQL plug-in and the
+		/// compare plug-in laid out as the build lays them out, and two MySQL connections in the
+		/// connection manager (the source's the current one).
+		/// </summary>
+		private static void LayOut()
+		{
+			if (laidOut)
+				return;
+			laidOut = true;
+			string data = Path.Combine(Path.GetTempPath(), "CmpUiTests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(data);
+			Global.ApplicationDataDirectory = data;
+			ToadSettings settings = new ToadSettings();
+			settings.SetupDefaults();
+			Global.Settings = settings;
+			MapValidation.Initialize();
+			Quest.Toad.Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
+			foreach (string plugin in new[] { "MySQL", "Quest.Compare.Schema.MySQL" })
+			{
+				string folder = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), plugin);
+				Directory.CreateDirectory(folder);
+				foreach (string file in Directory.GetFiles(BuiltPluginFolder(plugin)))
+					File.Copy(file, Path.Combine(folder, Path.GetFileName(file)), true);
+			}
+			Provider provider = Provider.Instance("MySQL");
+			Assert.NotNull(provider);
+			// As the program's start does, once the providers are known.
+			Global.ConnHierarchy = ConnectionHierarchy.Instance;
+			if (Global.MainForm == null)
+				new MainForm();
+			Global.MainForm.Show();
+			ActionManager.Init();
+			WatchErrors();
+			ConnGroupNode group = Global.ConnHierarchy.FindGroup(provider.ConnectMediatorType);
+			foreach (string database in new[] { "cmpui_src", "cmpui_tgt" })
+			{
+				ConnectMediator mediator = ConnectMediator.CreateInstance(provider.ConnectMediatorType);
+				mediator.HostName = "127.0.0.1";
+				mediator.UserName = "toad";
+				mediator.Password = "toad";
+				mediator.Database = database;
+				group.Add(new ConnHostNode(mediator));
+			}
+		}
+
+		/// <summary>out/Plugins/&lt;name&gt; of the checkout the tests were built in.</summary>
+		private static string BuiltPluginFolder(string name)
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string folder = Path.Combine(Path.Combine(Path.Combine(dir.FullName, "out"), "Plugins"), name);
+				if (Directory.Exists(folder))
+					return folder;
+			}
+			throw new DirectoryNotFoundException("out/Plugins/" + name);
+		}
+
+		private static IEnumerable<Control> Descendants(Control parent)
+		{
+			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+		}
+
+		private static T Find<T>(Control parent) where T : Control
+		{
+			return Descendants(parent).OfType<T>().First();
+		}
+
+		/// <summary>Runs the answer once a window of type T shows (a modal dialog included).</summary>
+		private static void WhenShown<T>(Func<T, bool> match, Action<T> answer) where T : Form
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 100 };
+			timer.Tick += delegate
+			{
+				T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && match(f));
+				if (dialog == null)
+					return;
+				timer.Stop();
+				answer(dialog);
+			};
+			timer.Start();
+		}
+
+		/// <summary>The texts of the error message boxes shown, each closed once read.</summary>
+		private static readonly List<string> errors = new List<string>();
+
+		private static void WatchErrors()
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 100 };
+			timer.Tick += delegate
+			{
+				foreach (Form box in Application.OpenForms.OfType<Form>().Where(f => f.Visible && f.Text == "Error").ToList())
+				{
+					// The box draws its message itself; the text is in the form's string fields.
+					errors.Add(string.Join("\n", box.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+						.Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box))));
+					box.Close();
+				}
+			};
+			timer.Start();
+		}
+
+		/// <summary>Pumps the window messages until the condition holds.</summary>
+		private static void WaitFor(Func<bool> condition)
+		{
+			DateTime end = DateTime.Now.AddSeconds(60);
+			while (!condition())
+			{
+				Assert.True(DateTime.Now < end, "timed out");
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+		}
+
+		/// <summary>Opens the compare document through its action, as the File/New menu item does.</summary>
+		private static SchemaCompareForm OpenDocument()
+		{
+			LayOut();
+			ActionEntry action = ActionManager.GetActionByName("SchemaCompare.ShowSchemaCompareControl");
+			Assert.NotNull(action);
+			SchemaCompareForm form = (SchemaCompareForm)action.Invoker.Invoke((object)Global.MainForm);
+			Assert.Contains(form, Global.MainForm.Documents.Cast<object>());
+			return form;
+		}
+
+		/// <summary>
+		/// Opens the compare document, which starts a new comparison at once (connect on start-up,
+		/// the default option), and answers the connect dialog: the databases of both sides, then
+		/// Compare. Returns the document and whether the comparison was started.
+		/// </summary>
+		private static SchemaCompareForm OpenAndCompare(string password, Action<FormConnect> after, out bool started)
+		{
+			bool answered = false;
+			WhenShown<FormConnect>(f => true, dialog =>
+			{
+				answered = true;
+				DualMySQLConnect dual = Find<DualMySQLConnect>(dialog);
+				dual.ConnectSource.Database = "cmpui_src";
+				dual.ConnectTarget.Database = "cmpui_tgt";
+				if (password != null)
+					dual.ConnectTarget.Password = password;
+				dialog.Controls.Find("btnCompare", true).Cast<Button>().Single().PerformClick();
+				if (after != null)
+					after(dialog);
+			});
+			errors.Clear();
+			SchemaCompareForm form = OpenDocument();
+			WaitFor(() => answered && !Application.OpenForms.OfType<FormConnect>().Any());
+			started = form.IsModified;
+			return form;
+		}
+
+		private static Dictionary<string, CompareStatus> Statuses(SyncTreeView tree)
+		{
+			Dictionary<string, CompareStatus> statuses = new Dictionary<string, CompareStatus>();
+			foreach (SyncTreeNode group in tree.Nodes.Cast<TreeNode>().SelectMany(n => Flatten(n)).OfType<SyncTreeNode>())
+			{
+				if (group.RefNode != null && group.Parent != null && group.RefNode.GetCompareStatus() != CompareStatus.Equal)
+					statuses[group.Parent.Text.Split(' ')[0] + "/" + group.RefNode.Name] = group.RefNode.GetCompareStatus();
+			}
+			return statuses;
+		}
+
+		private static IEnumerable<TreeNode> Flatten(TreeNode node)
+		{
+			return new[] { node }.Concat(node.Nodes.Cast<TreeNode>().SelectMany(Flatten));
+		}
+
+		[Fact]
+		public void DocumentComparesTwoSchemasIntoThePairTreeAndShowsTheirScripts()
+		{
+			bool started;
+			SchemaCompareForm form = OpenAndCompare(null, null, out started);
+			Assert.Empty(errors);
+			Assert.True(started);
+			SchemaComparePanel panel = Find<SchemaComparePanel>(form);
+			SyncTreeView tree = Find<SyncTreeView>(panel);
+			WaitFor(() => tree.Nodes.Count > 0 && !panel.LinkParameters.State.Processing);
+
+			Dictionary<string, CompareStatus> statuses = Statuses(tree);
+			Assert.Equal(new Dictionary<string, CompareStatus>
+			{
+				{ "Tables/t_common", CompareStatus.Different }, { "Tables/t_src_only", CompareStatus.TargetMissing },
+				{ "Tables/t_tgt_only", CompareStatus.SourceMissing }, { "Views/v_common", CompareStatus.Different },
+			}, statuses);
+			Assert.Equal("Tables (Total:3, Diff:3)", tree.Nodes[0].Text);
+
+			// Selecting the table shows both definitions side by side (GetDDLScripts into the
+			// compared documents) and the script that makes the target like the source.
+			SyncTreeNode table = tree.Nodes.Cast<TreeNode>().SelectMany(Flatten).OfType<SyncTreeNode>()
+				.First(n => n.RefNode != null && n.RefNode.Name == "t_common");
+			CompareEditorPanel editors = Find<CompareEditorPanel>(panel);
+			tree.SelectedNode = table;
+			WaitFor(() => editors.DualSyntaxEditor.SyntaxEditor1.Text.Contains("extra"));
+			Assert.DoesNotContain("extra", editors.DualSyntaxEditor.SyntaxEditor2.Text);
+			Assert.Contains("t_common", editors.DualSyntaxEditor.SyntaxEditor2.Text);
+			Assert.NotNull(editors.DualSyntaxEditor.ComparedDocs);
+			// The compared documents align the definitions: the target has a blank line where the
+			// source has its extra column.
+			Assert.Equal(editors.DualSyntaxEditor.SyntaxEditor1.Document.Lines.Count, editors.DualSyntaxEditor.SyntaxEditor2.Document.Lines.Count);
+			// The second script makes the target like the source (rebuilt with the extra column),
+			// the first the source like the target.
+			Assert.Contains("CREATE TABLE `cmpui_tgt`.`_temp_t_common`", editors.syncScript2.Text);
+			Assert.Contains("`extra` int(11)", editors.syncScript2.Text);
+			Assert.Contains("ALTER TABLE `cmpui_tgt`.`_temp_t_common` RENAME `t_common`", editors.syncScript2.Text);
+			Assert.Contains("CREATE TABLE `cmpui_src`.`_temp_t_common`", editors.syncScript1.Text);
+			Assert.DoesNotContain("extra", editors.syncScript1.Text);
+		}
+
+		[Fact]
+		public void RefusedPasswordKeepsTheConnectDialogOpenAndStartsNoComparison()
+		{
+			bool compareEnabledAgain = false;
+			bool started;
+			SchemaCompareForm form = OpenAndCompare("not-toad", dialog =>
+			{
+				// The refused connect is reported in a message box; the dialog stays for a retry.
+				System.Windows.Forms.Timer later = new System.Windows.Forms.Timer() { Interval = 100 };
+				later.Tick += delegate
+				{
+					Button compare = dialog.Controls.Find("btnCompare", true).Cast<Button>().Single();
+					if (errors.Count == 0 || !compare.Enabled)
+						return;
+					later.Stop();
+					compareEnabledAgain = true;
+					dialog.Close();
+				};
+				later.Start();
+			}, out started);
+			SyncTreeView tree = Find<SyncTreeView>(Find<SchemaComparePanel>(form));
+			Assert.False(started);
+			Assert.Contains("Access denied for user 'toad'", errors.First());
+			Assert.True(compareEnabledAgain);
+			Assert.Equal(0, tree.Nodes.Count);
+		}
+
+		private static void Sql(string sDatabase, params string[] statements)
+		{
+			using (Devart.Data.MySql.MySqlConnection connection = new Devart.Data.MySql.MySqlConnection(
+				"Server=127.0.0.1;Port=3306;User=toad;Password=toad;Pooling=false" + (sDatabase == null ? "" : ";Database=" + sDatabase)))
+			{
+				connection.Open();
+				foreach (string statement in statements)
+					new Devart.Data.MySql.MySqlCommand(statement, connection).ExecuteNonQuery();
+			}
+		}
+	}
+}
