@@ -259,5 +259,39 @@ namespace Quest.Toad.VersionControl.Tests
 			Assert.All(rows, r => Assert.Equal("Tester", r[2]));
 			Assert.Equal(new[] { "Orders total", "Orders table" }, rows.Select(r => r[3]));
 		}
+
+		[Fact]
+		public void TheOptionsDialogsVersionControlPageShowsTheStoredSettingAndTheProviders()
+		{
+			ControlWithGit();
+			string[] settings = null, providers = null;
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+			timer.Tick += delegate
+			{
+				System.Windows.Forms.Form options = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f is Quest.Toad.Settings.SettingForm);
+				if (options == null)
+					return;
+				timer.Stop();
+				System.Windows.Forms.Control page = All(options).First(c => c is Quest.Toad.VersionControl.ConfigurationControl.VersionControlConfigurations);
+				settings = All(page).OfType<DevExpress.XtraEditors.ImageComboBoxEdit>().Single().Properties.Items.Cast<DevExpress.XtraEditors.Controls.ImageComboBoxItem>().Select(i => i.Description).ToArray();
+				providers = All(page).OfType<DevExpress.XtraEditors.ComboBoxEdit>().First(c => c.Name == "cbeProvider").Properties.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+				options.Close();
+			};
+			timer.Start();
+			Quest.Toad.Settings.SettingForm.ShowOptions("SettingCategory:500Version Control/SettingControl:001General");
+
+			Assert.Contains(Quest.Toad.VersionControl.ConfigurationControl.Configuration.ActiveSetting.ToString(), settings);
+			Assert.Contains("Git", providers);
+		}
+
+		private static IEnumerable<System.Windows.Forms.Control> All(System.Windows.Forms.Control parent)
+		{
+			foreach (System.Windows.Forms.Control child in parent.Controls)
+			{
+				yield return child;
+				foreach (System.Windows.Forms.Control grandChild in All(child))
+					yield return grandChild;
+			}
+		}
 	}
 }
