@@ -11,7 +11,6 @@ using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.Runtime;
 using System.Workflow.Activities;
-using System.Workflow.Activities.Rules;
 using System.Windows.Forms;
 using System.Runtime.Remoting.Messaging;
 using System.Text;

@@ -5,7 +5,6 @@ using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Design;
 using System.Workflow.Runtime;
 using System.Workflow.Activities;
-using System.Workflow.Activities.Rules;
 using System.Drawing.Design;
 
 using Quest.Toad.Properties;

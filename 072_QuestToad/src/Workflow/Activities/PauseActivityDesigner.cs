@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Workflow.ComponentModel;
 using System.Workflow.Activities;
 using System.Workflow.ComponentModel.Compiler;
-using System.Workflow.Activities.Rules;
 
 namespace Quest.Toad.Workflow.Activities
 {

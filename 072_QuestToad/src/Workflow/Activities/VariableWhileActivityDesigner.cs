@@ -4,7 +4,6 @@ using System.Text;
 
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Design;
-using System.Workflow.Activities.Rules.Design;
 using System.Windows.Forms;
 
 

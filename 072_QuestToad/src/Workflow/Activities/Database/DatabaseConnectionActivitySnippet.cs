@@ -5,7 +5,6 @@ using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel.Serialization;
 using System.Workflow.Runtime;
-using System.Workflow.Runtime.DebugEngine;
 using System.Workflow.Activities;
 using System.Xml;
 using System.Xml.Schema;

@@ -7,7 +7,6 @@ using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Design;
 using System.Workflow.Runtime;
 using System.Workflow.Activities;
-using System.Workflow.Activities.Rules;
 
 using Quest.Toad.Properties;
 using Quest.Toad.Automation;

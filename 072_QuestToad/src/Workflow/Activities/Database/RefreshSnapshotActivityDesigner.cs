@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using System.Workflow.Activities.Rules.Design;
 using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel;
 using Rs = Quest.Toad.Properties.Resources;

@@ -22,7 +22,6 @@ namespace Quest.Toad.Workflow.Activities.Database
 	using System.Workflow.ComponentModel.Serialization;
 	using System.Workflow.Runtime;
 	using System.Workflow.Activities;
-	using System.Workflow.Activities.Rules;
 
 	#endregion
 
