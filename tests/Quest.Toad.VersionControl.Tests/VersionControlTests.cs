@@ -293,5 +293,22 @@ namespace Quest.Toad.VersionControl.Tests
 					yield return grandChild;
 			}
 		}
+
+		[Fact]
+		public void TheControlledObjectsViewListsTheCheckedInTableAsUpToDate()
+		{
+			ITrl orders = ControlWithGit();
+			RepositoryManager.GetManager(orders, true).SubmitChanges(connection, new[] { orders }, null, null, new ActionOptions { Comment = "Orders table" }, null, null);
+
+			Actions.ShowPerspective(null, new[] { orders });
+
+			// The view fills its grid from a background worker.
+			Quest.Toad.Gui.DocumentForm view = Global.MainForm.Documents.Last(d => d.GetType().Name == "ControlledObjectsPerspective");
+			System.Collections.IList rows = WaitFor(() => (System.Collections.IList)view.GetType()
+				.GetProperty("ControlledObjects", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(view));
+			object row = rows.Cast<object>().Single(r => ((ITrl)r.GetType().GetProperty("Trl").GetValue(r)).Location == orders.Location);
+			Assert.Equal(VersionControlStatus.UpToDate, row.GetType().GetProperty("StatusIndicator").GetValue(row));
+			view.Close();
+		}
 	}
 }
