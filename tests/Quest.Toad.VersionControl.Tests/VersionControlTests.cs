@@ -310,5 +310,21 @@ namespace Quest.Toad.VersionControl.Tests
 			Assert.Equal(VersionControlStatus.UpToDate, row.GetType().GetProperty("StatusIndicator").GetValue(row));
 			view.Close();
 		}
+
+		[Fact]
+		public void UndoChangesOpensTheScriptOfTheCheckedInDefinitionInAnEditor()
+		{
+			ITrl orders = ControlWithGit();
+			RepositoryManager.GetManager(orders, true).SubmitChanges(connection, new[] { orders }, null, null, new ActionOptions { Comment = "Orders table" }, null, null);
+			connection.Execute("ALTER TABLE " + database + ".orders ADD total DECIMAL(10,2)");
+			LiveCache.InvalidateCache(orders.Location + "/SCRIPT", false);
+
+			Actions.UndoChanges(null, new[] { orders });
+
+			Quest.Toad.Editor.EditorForm editor = Global.MainForm.Documents.OfType<Quest.Toad.Editor.EditorForm>().Last();
+			Assert.Contains("CREATE TABLE", editor.EditorText, StringComparison.OrdinalIgnoreCase);
+			Assert.DoesNotContain("total", editor.EditorText);
+			editor.Close();
+		}
 	}
 }
