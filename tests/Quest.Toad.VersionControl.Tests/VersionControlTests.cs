@@ -53,6 +53,11 @@ namespace Quest.Toad.VersionControl.Tests
 					Directory.CreateDirectory(plugin);
 					foreach (string file in Directory.GetFiles(BuiltFolder("Plugins/MySQL")))
 						File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
+					// The compare window comes from the Diff plug-in.
+					string diff = Path.Combine(Path.GetDirectoryName(plugin), "Quest.Toad.Diff");
+					Directory.CreateDirectory(diff);
+					foreach (string file in Directory.GetFiles(BuiltFolder("Plugins/Quest.Toad.Diff")))
+						File.Copy(file, Path.Combine(diff, Path.GetFileName(file)), true);
 					// Background work (state refreshes) reports to the main window.
 					if (Global.MainForm == null)
 						new Quest.Toad.Gui.MainForm();
@@ -325,6 +330,24 @@ namespace Quest.Toad.VersionControl.Tests
 			Assert.Contains("CREATE TABLE", editor.EditorText, StringComparison.OrdinalIgnoreCase);
 			Assert.DoesNotContain("total", editor.EditorText);
 			editor.Close();
+		}
+
+		[Fact]
+		public void CompareWithRevisionShowsTheCheckedInScriptBesideTheObjectsScript()
+		{
+			ITrl orders = ControlWithGit();
+			RepositoryManager manager = RepositoryManager.GetManager(orders, true);
+			manager.SubmitChanges(connection, new[] { orders }, null, null, new ActionOptions { Comment = "Orders table" }, null, null);
+			manager.GetAllControlledTrls(connection);
+			connection.Execute("ALTER TABLE " + database + ".orders ADD total DECIMAL(10,2)");
+			LiveCache.InvalidateCache(orders.Location + "/SCRIPT", false);
+
+			Actions.Diff(null, new[] { orders });
+
+			Quest.Toad.Gui.DocumentForm window = Global.MainForm.Documents.Last(d => d.GetType().Name == "DiffForm");
+			Assert.StartsWith("Diff: ", window.Text);
+			Assert.Contains(orders.Name, window.Text);
+			window.Close();
 		}
 	}
 }

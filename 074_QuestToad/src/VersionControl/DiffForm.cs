@@ -12,16 +12,16 @@ namespace Quest.Toad.VersionControl
 	/// </summary>
 	public static class DiffForm
 	{
-		/// <summary>Compares the texts side by side in a window titled caption.</summary>
+		/// <summary>Compares the texts side by side in a document titled caption.</summary>
 		public static void Execute(string caption, string textA, string labelA, string textB, string labelB)
 		{
 			ActionEntry action = ActionManager.GetActionByName("Diff.CompareStrings");
 			if (action == null || action.NotLicensed)
 				throw new InformationException(Global.GetString(typeof(DiffForm), "The compare window is not installed."));
-			Form form = (Form)action.Invoker.ActionType.GetMethod("CompareStrings", new[] { typeof(string), typeof(string), typeof(string), typeof(string) })
+			Control window = (Control)action.Invoker.ActionType.GetMethod("CompareStrings", new[] { typeof(string), typeof(string), typeof(string), typeof(string) })
 				.Invoke(null, new object[] { textA ?? string.Empty, labelA, textB ?? string.Empty, labelB });
-			if (form != null)
-				form.Text = caption;
+			if (window != null)
+				window.Text = caption;
 		}
 	}
 }
