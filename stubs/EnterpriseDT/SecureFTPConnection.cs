@@ -40,7 +40,7 @@ namespace EnterpriseDT.Net.Ftp
         public string ServerCommonName { get; set; }
         public System.Windows.Forms.Control ParentControl { get; set; }
         public bool IsConnected { get; private set; }
-        public string ServerDirectory { get { return serverDirectory; } }
+        public string ServerDirectory { get { return serverDirectory; } set { ChangeWorkingDirectory(value); } }
 
         public event FTPConnectionEventHandler Connecting, Connected, Closing, Closed;
         public event FTPErrorEventHandler Error;

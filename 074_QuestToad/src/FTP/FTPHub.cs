@@ -57,6 +57,23 @@ namespace Quest.Toad
 			return connection;
 		}
 
+		/// <summary>Whether an open connection of that name is connected.</summary>
+		public static bool IsConnected(string connectionName)
+		{
+			foreach (ToadFTPConnection connection in Connections)
+				if (connection.ConnectionName == connectionName && connection.IsConnected)
+					return true;
+			return false;
+		}
+
+		/// <summary>Closes the open connections of that name.</summary>
+		public static void CloseConnection(string connectionName)
+		{
+			foreach (ToadFTPConnection connection in Connections)
+				if (connection.ConnectionName == connectionName)
+					connection.BackgroundClose();
+		}
+
 		internal static void FTPConnectionOpened(object sender, ToadFTPConnection connection)
 		{
 			lock (connections)

@@ -57,6 +57,8 @@ namespace Quest.Toad.Gui.Confirmations
         YesNoDontAskAgain = YesNo,
         YesNoRemember = YesNo,
         OKButton = Ok,
-        OKOnly = Ok
+        OKOnly = Ok,
+        /// <summary>A message closed with its one button.</summary>
+        Close = Ok
     }
 }
