@@ -1365,8 +1365,8 @@ namespace Quest.Toad.Automation
                         if (sendToVisualization)
                         {
                             visualization = new Quest.Toad.Workflow.Activities.DataVisualizationActivity();
-                            visualization.VisualizationDocument = sendVisualizationArgs.VisualizationReportFileName;
-                            visualization.ResultFileName = Path.ChangeExtension(sendVisualizationArgs.VisualizationReportFileName, "pdf");
+                            visualization.VisualizationDocument = sendVisualizationArgs.FileName;
+                            visualization.ResultFileName = Path.ChangeExtension(sendVisualizationArgs.FileName, "pdf");
                         }
 
                         // Create an email activity......to email the result....

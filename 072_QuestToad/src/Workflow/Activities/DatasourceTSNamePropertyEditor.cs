@@ -46,7 +46,7 @@ namespace Quest.Toad.Workflow.Activities
                     DevExpress.XtraEditors.ListBoxControl fileListControl = new DevExpress.XtraEditors.ListBoxControl();
                     fileListControl.MouseClick += new MouseEventHandler(fileListControl_MouseClick);
 
-                    IDatasourceEngine dsEngine = PublishingEngineFactory.CreatePublishingEngine();
+                    IPublishingEngine dsEngine = PublishingEngineFactory.CreatePublishingEngine();
                     // The flag passed here is true only when a current connection exists and its
                     // type is not "TeamServer".
                     fileListControl.Items.AddRange(dsEngine.DatasourceList(Global.CurrentConnection != null && !Global.CurrentConnection.Type.Equals("TeamServer")).ToArray());

@@ -11,7 +11,6 @@ using System.Drawing;
 using Quest.Toad.Automation;
 using Quest.Toad.Controls;
 using Quest.Toad.Gui.Confirmations;
-using Validator=Quest.Toad.SingleCellVerification.Validator;
 using Quest.Toad.Util;
 using DevExpress.XtraEditors.Controls;
 using Quest.Toad.EMail.SMTP;

@@ -330,8 +330,7 @@ namespace Quest.Toad.Workflow.UI
           // Embedding reads the file via the stored path, so it must come before that path is made
           // relative; the same order holds for export, import, pivot and report files.
           dataCleansingActivity.DataCleansingXml = GenerateEmbeddedXml(dataCleansingActivity.DataCleansingFileName, dataCleansingActivity.DataCleansingXml);
-          dataCleansingActivity.ResultInputPath = GenerateRelativePath(dataCleansingActivity.ResultInputPath);
-          dataCleansingActivity.ResultOutputPath = GenerateRelativePath(dataCleansingActivity.ResultOutputPath);
+          dataCleansingActivity.ResultFileName = GenerateRelativePath(dataCleansingActivity.ResultFileName);
           break;
         case "DataCompareActivity":
           DataCompareActivity dataCompareActivity = act as DataCompareActivity;

@@ -144,6 +144,24 @@ namespace Quest.Toad.Automation.AutomationTours.TourControls {
       return false;
     }
 
+    /// <summary>
+    /// Gives the import the reader of the file's format and checks that it reads the file: a
+    /// delimited file with the user's delimiter and quote, else with those guessed from its first
+    /// line, else with the first pair that works; other formats by their preview. Shows the
+    /// reader's error when none works.
+    /// </summary>
+    private bool TryInitializeReader(ImportData newImport) {
+      newImport.AssignReaderToImportData(_fileFormatIndex);
+      if (newImport.Reader is ReaderDelimited
+          && (TryUserSettingDelimiterQuote(newImport) || TryFindDelimiterQuoteByIntelligence(newImport) || TryFindDelimiterQuoteByBruteforce(newImport))) {
+        return true;
+      }
+      var error = TestReader(newImport);
+      if (error == null) return true;
+      ConfirmationForm.Show(SystemIcons.Error, error.Message);
+      return false;
+    }
+
     private bool TryUserSettingDelimiterQuote(ImportData newImport) {
       //Skip header if user has specify
       if (_formatSettings.HeaderRow) {

@@ -13,6 +13,25 @@ namespace Quest.Toad.Workflow.Activities.Database
     internal sealed class DataCleansingActivityValidator : BaseRowCountActivityValidator
     {
         /// <summary>
+        /// Error numbers of the step's validation errors; the entry panel lists each under its
+        /// field by number (cleansing file 100-400, result file 500-700, suffix 800, database 900,
+        /// table 1000).
+        /// </summary>
+        internal enum Error
+        {
+            CleansingFileNotSelected = 100,
+            InvalidCleansingFilename = 200,
+            UndefinedCleansingFileVariables = 300,
+            UndefinedEngineSQLVariables = 400,
+            DestinationNotSpecified = 500,
+            UnsupportedOutputFormat = 600,
+            UndefinedResultFileVariables = 700,
+            SuffixFailedLegalityCheck = 800,
+            TargetDatabaseNameNotSelected = 900,
+            TargetTableNameNotSelected = 1000
+        }
+
+        /// <summary>
         /// Validates the specified manager.
         /// </summary>
         /// <param name="manager">The manager.</param>

@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Quest.Toad.ConnectionManager;
+using Quest.Toad.Db;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.Workflow.Activities.Database
@@ -21,6 +22,20 @@ namespace Quest.Toad.Workflow.Activities.Database
 			connectionControl.Dock = DockStyle.Fill;
 			Controls.Add(connectionControl);
 			Text = Global.GetString(typeof(DatabaseConnectionForm), "Select Connection");
+			connectionControl.FocusChange += ConnectionControl_FocusChange;
+		}
+
+		/// <summary>The connection picked in the tree (a connection, not a group); null until one is.</summary>
+		public ConnectionDescription ConnectionDescription { get; private set; }
+
+		private void ConnectionControl_FocusChange(object sender, ConnectionControlSelectionArgs e)
+		{
+			if (!e.HierarchyNode.IsGroup)
+			{
+				ConnectionDescription = new ConnectionDescription(e.HierarchyNode.GroupPathFull, e.HierarchyNode.Name, Provider.ConnectionTrl(e.HierarchyNode.ConnectOptions));
+				ConnectionDescription.IsNullPassword = (e.HierarchyNode.ConnectOptions.Password == null);
+				DialogResult = DialogResult.OK;
+			}
 		}
 
 		public ConnectionControl ConnectionControl

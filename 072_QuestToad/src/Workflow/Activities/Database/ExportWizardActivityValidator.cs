@@ -82,7 +82,7 @@ namespace Quest.Toad.Workflow.Activities.Database {
 
                                 // Only ASCII and Excel exports must either overwrite the target
                                 // file or use a suffix.
-                                if (attr.Value.StartsWith(FileFormatType.ASCII.ToString()) || attr.Value.StartsWith(FileFormatType.Excel.ToString()))
+                                if (attr.Value.StartsWith("ASCII") || attr.Value.StartsWith("Excel"))
                                 {
                                     string FileOverwrite = fileConfiguration.Attributes.GetNamedItem("FileOverwrite").Value.ToString();
                                     string FileSuffix = fileConfiguration.Attributes.GetNamedItem("FileSuffix").Value.ToString();

@@ -258,7 +258,7 @@ namespace Quest.Toad.Workflow.Activities.Database {
                 // The drop-down closes on any click. Only picking the action entry opens the
                 // connection dialog.
                 if(fileListControl.SelectedItem.ToString().Equals("Select connections to loop through...")) {
-                    ConnectionForm cf = new ConnectionForm();
+                    DatabaseConnectionForm cf = new DatabaseConnectionForm();
                     if(cf.ShowDialog() == DialogResult.OK) {
                         // A connection already in the list is not added again.
                         if(cf.ConnectionDescription != null && !activity.ConnectionDescriptions.Contains(cf.ConnectionDescription)) {

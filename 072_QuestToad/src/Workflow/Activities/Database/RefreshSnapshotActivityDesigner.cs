@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel;
+using Quest.Toad.Automation;
 using Rs = Quest.Toad.Properties.Resources;
 
 namespace Quest.Toad.Workflow.Activities.Database
@@ -28,7 +29,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                 // Local Storage targets show database.snapshot. Other targets show
                 // datasource.snapshot and the connection description, or an empty string when
                 // there is no connection.
-                if (a.DestinationType == DatasourceDestinationType.Lstore)
+                if (a.DestinationType == StorageType.LocalStorage)
                 {
                     this.ShowInfoTip(title, Quest.Toad.Util.Global.GetString(GetType(), "Refresh '{0}.{1}' in Local Storage", a.DatabaseName, a.SnapshotName));
                 }

@@ -20,7 +20,6 @@ using Quest.Toad.Automation;
 using Quest.Toad.Workflow.UI;
 using Quest.Toad.Processing;
 using Quest.Toad.ActionManagement;
-using NamespaceInfo = Quest.Toad.Workflow.ProjectManagement.NamespaceInfo;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {
