@@ -41,6 +41,7 @@ namespace Quest.Toad.Common.Tests
 				{
 					string data = Path.Combine(Path.GetTempPath(), "ToadCommonTests-" + Guid.NewGuid().ToString("N"));
 					Global.ApplicationDataDirectory = data;
+					Global.CommandLineArguments = new CommandLineArguments(new string[0]);
 					ToadSettings settings = new ToadSettings();
 					settings.SetupDefaults();
 					Global.Settings = settings;
@@ -106,17 +107,6 @@ namespace Quest.Toad.Common.Tests
 			}
 		}
 
-		/// <summary>
-		/// What a grid hands on (its rows, connection and adapter): the core's ToadGridControl can't
-		/// be made here yet (its constructor asks the toolbar image list for image 753 of 729).
-		/// </summary>
-		private sealed class Grid : IDataSourceControl
-		{
-			public object DataSource { get; set; }
-			public Quest.Toad.Db.IConnection Connection { get { return null; } }
-			public IFastDataAdapter Adapter { get { return null; } }
-		}
-
 		private static T LastDocument<T>(Type type) where T : DocumentForm
 		{
 			T last = null;
@@ -146,7 +136,8 @@ namespace Quest.Toad.Common.Tests
 		public void AGridsRowsOpenInAPivotGridWithAFieldForEachColumn()
 		{
 			Type pivot = Action("PivotGrid.PivotGrid").Invoker.ActionType;
-			Grid grid = new Grid { DataSource = new FastTable(Sales()) };
+			ToadGridControl grid = new ToadGridControl();
+			grid.DataSource = new FastTable(Sales());
 			pivot.GetMethod("AnalyzeData", Static, null, new[] { typeof(IDataSourceControl) }, null).Invoke(null, new object[] { grid });
 
 			DocumentForm form = LastDocument<DocumentForm>(pivot);
@@ -165,7 +156,8 @@ namespace Quest.Toad.Common.Tests
 		{
 			Type pivot = Action("PivotGrid.PivotGrid").Invoker.ActionType;
 			int before = Global.MainForm.Documents.Count;
-			Grid grid = new Grid { DataSource = Sales() };
+			ToadGridControl grid = new ToadGridControl();
+			grid.DataSource = Sales();
 			pivot.GetMethod("AnalyzeData", Static, null, new[] { typeof(IDataSourceControl) }, null).Invoke(null, new object[] { grid });
 			Assert.Equal(before, Global.MainForm.Documents.Count);
 		}
@@ -238,7 +230,7 @@ namespace Quest.Toad.Common.Tests
 			Assert.Equal("rpt_sales", reopened.DataMember);
 
 			// The viewer document itself (which runs the query again on a connection) can't be made
-			// here yet: its master-detail grid needs toolbar image 753 of the core's 729.
+			// here yet: its master-detail form fails while no manifest declares MasterDetail.MasterDetail.
 		}
 
 		/// <summary>Copies the bundled report templates in sourceFolder as the start does (Migration).</summary>

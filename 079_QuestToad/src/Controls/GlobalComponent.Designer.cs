@@ -81,6 +81,10 @@ namespace Quest.Toad.Controls
 				{						
 					Match nameMatch = parse.Match(propertyInfo.Name);
 					Bitmap value = (Bitmap)GlobalToolbarImages.ResourceManager.GetObject(propertyInfo.Name);
+					// An image missing from the resources keeps its number's place (blank), so that
+					// each image's index is its number, as the Icons constants expect.
+					for (int number = int.Parse(nameMatch.Groups[1].Value); result.Count < number; )
+						result.Add("_" + result.Count, new Bitmap(16, 16));
 
 					result.Add(nameMatch.Groups[2].Value, value);
 				}
