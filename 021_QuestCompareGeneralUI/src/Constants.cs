@@ -205,7 +205,7 @@ namespace Quest.Compare.General.UI
 		Unknown				= GreyChecked,
 		PartiallyChecked	= GreyChecked,
 		IndeterminateEx		= GreyChecked,
-		CheckedAndLock		= CheckedDisabled,
+		CheckedAndLock		= Checked,
 		CheckedUsePermission	= GreyCheckedDisabled
 	}
 	#endregion

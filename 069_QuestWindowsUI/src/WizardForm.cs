@@ -1216,8 +1216,8 @@ namespace Quest.Windows.UI
 			btnHelp.Text = m_btnHelpText;
 			btnOk.Text = m_btnOKText;
 
-			// Next doubles as Finish on the last index. There it carries DialogResult.OK, which
-			// also ends the modal dialog when clicked. Elsewhere it carries None.
+			// Next doubles as Finish on the last index. The finish itself gives the dialog its OK
+			// result (a button's own result would close the dialog before the finish has run).
 			if(m_wizardMode == WizardMode.New)
 			{
 				if(m_selectedIndex == m_links.Count - 1)
@@ -1226,7 +1226,7 @@ namespace Quest.Windows.UI
 					if(m_btnFinishText != null)
 					{
 						btnNext.Text = m_btnFinishText;
-						btnNext.DialogResult = DialogResult.OK;
+						btnNext.DialogResult = DialogResult.None;
 					}
 				}
 				else
@@ -1652,6 +1652,7 @@ namespace Quest.Windows.UI
 				// Cancel is locked and disabled.
 				m_wizardFinished = true;
 				m_btnCancelLocked = false;
+				DialogResult = DialogResult.OK;
 				Close();
 			}
 		}

@@ -8,6 +8,7 @@ using Quest.Compare.General.UI;
 using Quest.Compare.Schema.Common.PlInterfaces;
 using Quest.Compare.Schema.MySQL.UI;
 using Quest.Compare.Schema.MySQL.UI.Connect;
+using Quest.Compare.Schema.MySQL.UI.WizardPages;
 using Quest.Compare.Schema.MySQL.Wrapper;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.ConnectionManager;
@@ -291,6 +292,79 @@ namespace Quest.Compare.Schema.MySQL.Tests
 			Assert.Contains("ALTER TABLE `cmpui_tgt`.`_temp_t_common` RENAME `t_common`", editors.syncScript2.Text);
 			Assert.Contains("CREATE TABLE `cmpui_src`.`_temp_t_common`", editors.syncScript1.Text);
 			Assert.DoesNotContain("extra", editors.syncScript1.Text);
+		}
+
+		/// <summary>
+		/// Steps through the synchronization wizard as a user does: the target to change, every step
+		/// with Next (script generation and execution go on by themselves), the generated script
+		/// run on the server. Records the steps answered, the script shown and the final text.
+		/// </summary>
+		private static void AnswerSyncWizard(List<string> steps, Action<string> generated)
+		{
+			WhenShown<DCWizardForm>(f => true, wizard =>
+			{
+				Button next = (Button)typeof(Quest.Windows.UI.WizardForm).GetField("btnNext", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(wizard);
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 200 };
+				timer.Tick += delegate
+				{
+					object step = wizard.SelectedStep;
+					if (!wizard.Visible)
+					{
+						timer.Stop();
+						return;
+					}
+					if (!next.Enabled || (steps.Count > 0 && steps[steps.Count - 1] == step.GetType().Name && !(step is SyncFinishPage)))
+						return;
+					steps.Add(step.GetType().Name);
+					if (step is SyncDirectionPage)
+						((SyncDirectionPage)step).ceSync1.Checked = true;
+					if (step is SyncGenerationCompletedPage)
+					{
+						generated(Find<SyntaxEditorAdv>((Control)step).Text);
+						((SyncGenerationCompletedPage)step).ceRunScript.Checked = true;
+					}
+					if (step is SyncFinishPage)
+					{
+						steps.Add(((SyncFinishPage)step).TopText);
+						timer.Stop();
+					}
+					next.PerformClick();
+				};
+				timer.Start();
+			});
+		}
+
+		[Fact]
+		public void SynchronizeWizardRunsTheScriptOnTheTargetAndTheSchemasCompareEqual()
+		{
+			bool started;
+			SchemaCompareForm form = OpenAndCompare(null, null, out started);
+			SchemaComparePanel panel = Find<SchemaComparePanel>(form);
+			SyncTreeView tree = Find<SyncTreeView>(panel);
+			WaitFor(() => tree.Nodes.Count > 0 && !panel.LinkParameters.State.Processing);
+
+			// Check All, then Synchronize: the commands of the document's toolbar.
+			Assert.False(panel.CheckedAll);
+			ActionManager.GetActionByName("SchemaCompare.dToggleCheck").Invoker.Invoke();
+			Assert.True(panel.CheckedAll);
+			List<string> steps = new List<string>();
+			string script = null;
+			AnswerSyncWizard(steps, text => script = text);
+			ActionManager.GetActionByName("SchemaCompare.eCompareSynchronize").Invoker.Invoke();
+			Assert.Empty(errors);
+
+			Assert.Equal(new[] { "SyncWelcomePage", "SyncDirectionPage", "SyncSelectedItems",
+				"SyncGenerationCompletedPage", "SyncFinishPage", WizardSyncDlg.My_UI_SyncWizard_ScriptSuccess }, steps);
+			Assert.Contains("-- Database to change: cmpui_tgt", script);
+			Assert.Contains("CREATE TABLE `cmpui_tgt`.`t_src_only`", script);
+			Assert.Contains("DROP TABLE `cmpui_tgt`.`t_tgt_only`", script);
+			Assert.Contains("`extra` int(11)", script);
+
+			// The target now has what the source has.
+			WaitFor(() => !panel.LinkParameters.State.Processing);
+			ActionManager.GetActionByName("SchemaCompare.cCompareRefreshTree").Invoker.Invoke();
+			WaitFor(() => !panel.LinkParameters.State.Processing && tree.Nodes.Count > 0);
+			WaitFor(() => Statuses(tree).Count == 0);
 		}
 
 		[Fact]
