@@ -349,5 +349,20 @@ namespace Quest.Toad.VersionControl.Tests
 			Assert.Contains(orders.Name, window.Text);
 			window.Close();
 		}
+
+		[Fact]
+		public void AnIgnoredTableLeavesTheControlledObjectsAndComesBackWhenNoLongerIgnored()
+		{
+			ITrl orders = ControlWithGit();
+			RepositoryManager manager = RepositoryManager.GetManager(orders, true);
+			manager.GetAllControlledTrls(connection);
+
+			Actions.AddToIgnoreList(null, new[] { orders });
+			Assert.Equal(VersionControlStatus.Ignored, manager.GetTrlStatus(orders));
+			Assert.DoesNotContain(manager.GetAllControlledTrls(connection).Keys, t => t.Location == orders.Location);
+
+			Actions.RemoveFromIgnoreList(null, new[] { orders });
+			Assert.Contains(manager.GetAllControlledTrls(connection).Keys, t => t.Location == orders.Location);
+		}
 	}
 }
