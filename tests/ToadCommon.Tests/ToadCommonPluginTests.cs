@@ -33,7 +33,7 @@ namespace Quest.Toad.Common.Tests
 		/// Lays the plug-in out as the build does (Plugins/Core with its manifest), with the settings
 		/// and licence state of a first start and the main window; reads the manifests.
 		/// </summary>
-		private static ActionEntry Action(string name)
+		internal static ActionEntry Action(string name)
 		{
 			lock (layoutLock)
 			{
@@ -48,7 +48,7 @@ namespace Quest.Toad.Common.Tests
 					MapValidation.Initialize();
 					string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "Core");
 					Directory.CreateDirectory(plugin);
-					foreach (string file in new[] { "ToadCommon.dll", "ToadCommon.actions.xml" })
+					foreach (string file in new[] { "ToadCommon.dll", "ToadCommon.actions.xml", "Antlr3.Runtime.dll" })
 						File.Copy(Path.Combine(BuiltPluginFolder(), file), Path.Combine(plugin, file), true);
 					ActionManager.Init();
 					if (Global.MainForm == null)
