@@ -143,7 +143,7 @@ namespace System.Workflow.ComponentModel.Serialization
                     continue;
                 }
                 var pe = new XElement(ns + (type.Name + "." + p.Name));
-                if (value is IList list && !(value is Array))
+                if (value is IList list)
                 {
                     foreach (var item in list)
                         if (item != null) pe.Add(Write(manager, item, prefixes));
@@ -244,7 +244,13 @@ namespace System.Workflow.ComponentModel.Serialization
                     if (p == null) continue;
                     var items = child.Elements().Select(ce => ReadObject(manager, ce, references)).ToList();
                     var current = p.GetValue(obj);
-                    if (current is IList list && !(current is Array))
+                    if (p.PropertyType.IsArray && !p.IsReadOnly)
+                    {
+                        var array = Array.CreateInstance(p.PropertyType.GetElementType(), items.Count);
+                        for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+                        p.SetValue(obj, array);
+                    }
+                    else if (current is IList list && !(current is Array))
                     {
                         list.Clear();
                         foreach (var item in items) list.Add(item);
