@@ -1,0 +1,357 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.ComponentModel.Design.Serialization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Workflow.ComponentModel;
+using System.Workflow.ComponentModel.Serialization;
+using System.Xml;
+using System.Xml.Serialization;
+using Quest.FastData;
+using Quest.Toad.Automation;
+using Quest.Toad.ActionManagement;
+using Quest.Toad.Automation.Document;
+using Quest.Toad.ConnectionManager;
+using Quest.Toad.Db;
+using Quest.Toad.Editor;
+using Quest.Toad.Gui;
+using Quest.Toad.Map;
+using Quest.Toad.Settings;
+using Quest.Toad.Util;
+using Quest.Toad.Workflow;
+using Quest.Toad.Workflow.Activities;
+using Quest.Toad.Workflow.Activities.Database;
+using Xunit;
+
+namespace Quest.Toad.Automation.Tests
+{
+	/// <summary>
+	/// Automation scripts as the script designer saves them (the loader's markup of the step tree
+	/// in a script document), run by the engine the automation window runs them with, on the
+	/// MariaDB of .ci/servers (127.0.0.1:3306, toad/toad) in a database of the test's own.
+	/// </summary>
+	public class AutomationScriptTests : IDisposable
+	{
+		private readonly string folder = Path.Combine(Path.GetTempPath(), "auto-" + Guid.NewGuid().ToString("N"));
+		private readonly string database = "auto_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+		public AutomationScriptTests()
+		{
+			LayOut();
+			Directory.CreateDirectory(folder);
+			Sql("CREATE DATABASE " + database);
+		}
+
+		public void Dispose()
+		{
+			Sql("DROP DATABASE IF EXISTS " + database);
+		}
+
+		private static bool laidOut;
+		private static ConnectMediator mariaDb;
+
+		/// <summary>
+		/// Settings and licence state of a first start, the main window (the steps show as its
+		/// background tasks), the MySQL plug-in as the build lays it out and a MariaDB connection
+		/// in the connection manager.
+		/// </summary>
+		private static void LayOut()
+		{
+			if (laidOut)
+				return;
+			laidOut = true;
+			string data = Path.Combine(Path.GetTempPath(), "AutoTests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(data);
+			Global.ApplicationDataDirectory = data;
+			ToadSettings settings = new ToadSettings();
+			settings.SetupDefaults();
+			Global.Settings = settings;
+			MapValidation.Initialize();
+			Quest.Toad.Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
+			foreach (string name in new[] { "MySQL", "Automation" })
+			{
+				string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), name);
+				Directory.CreateDirectory(plugin);
+				foreach (string file in Directory.GetFiles(BuiltFolder(name)))
+					File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
+			}
+			Provider provider = Provider.Instance("MySQL");
+			Global.ConnHierarchy = ConnectionHierarchy.Instance;
+			ActionManager.Init();
+			if (Global.MainForm == null)
+				new MainForm();
+			mariaDb = ConnectMediator.CreateInstance(provider.ConnectMediatorType);
+			mariaDb.HostName = "127.0.0.1";
+			mariaDb.UserName = "toad";
+			mariaDb.Password = "toad";
+			Global.ConnHierarchy.FindGroup(provider.ConnectMediatorType).Add(new ConnHostNode(mariaDb));
+		}
+
+		/// <summary>out/Plugins/&lt;name&gt; of the checkout the tests were built in.</summary>
+		private static string BuiltFolder(string name)
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string path = Path.Combine(Path.Combine(Path.Combine(dir.FullName, "out"), "Plugins"), name);
+				if (Directory.Exists(path))
+					return path;
+			}
+			throw new DirectoryNotFoundException("out/Plugins/" + name);
+		}
+
+		private static void Sql(string sql)
+		{
+			using (Connection connection = Provider.Connect(mariaDb))
+				connection.Execute(sql);
+		}
+
+		private FastTable Query(string sql)
+		{
+			FastTable table = new FastTable();
+			using (Connection connection = Provider.Connect(mariaDb))
+				connection.Adapter(sql).Fill(table);
+			return table;
+		}
+
+		/// <summary>The connection as the steps' connection editor picks it from the connection manager.</summary>
+		private static ConnectionDescription MariaDbDescription()
+		{
+			Grouping.Node node = Global.ConnHierarchy.Find(mariaDb);
+			return new ConnectionDescription(node.GroupPathFull, mariaDb.DescriptionLong, Provider.ConnectionTrl(mariaDb));
+		}
+
+		/// <summary>
+		/// Saves the steps as the automation window saves a script: the loader's markup of the
+		/// tree (class Automation.Workflow1) inside a script document.
+		/// </summary>
+		private string Save(params Activity[] steps)
+		{
+			ToadAutomationScript script = new ToadAutomationScript();
+			script.Name = "Workflow1";
+			foreach (Activity step in steps)
+				script.Activities.Add(step);
+			script.SetValue(WorkflowMarkupSerializer.XClassProperty, "Automation.Workflow1");
+			MemoryStream stream = new MemoryStream();
+			XmlTextWriter xmlWriter = new XmlTextWriter(stream, Encoding.Unicode);
+			DesignerSerializationManager manager = new DesignerSerializationManager();
+			using (manager.CreateSession())
+			{
+				new WorkflowMarkupSerializer().Serialize(manager, xmlWriter, script);
+				Assert.Empty(manager.Errors);
+			}
+			xmlWriter.Flush();
+			string file = Path.Combine(folder, "script.tas");
+			ScriptDocument document = new ScriptDocument();
+			document.Xoml = new XomlDocument();
+			document.Xoml.Name = "script.xoml";
+			document.Xoml.Source = Encoding.Unicode.GetString(stream.ToArray()).TrimStart('\uFEFF');
+			using (XmlTextWriter writer = new XmlTextWriter(file, Encoding.Unicode))
+				new XmlSerializer(typeof(ScriptDocument)).Serialize(writer, document);
+			return file;
+		}
+
+		/// <summary>
+		/// Runs a saved script as the automation window runs one (its markup written out beside
+		/// it, the engine with a workflow service) and waits for the engine's end message.
+		/// </summary>
+		private static string Run(string scriptFile, out ToadWorkflowService service)
+		{
+			Exception fault;
+			return Run(scriptFile, out service, out fault);
+		}
+
+		private static string Run(string scriptFile, out ToadWorkflowService service, out Exception fault)
+		{
+			Exception stop = null;
+			ScriptDocument document;
+			using (FileStream fs = new FileStream(scriptFile, FileMode.Open))
+				document = (ScriptDocument)new XmlSerializer(typeof(ScriptDocument)).Deserialize(fs);
+			string xoml = Path.Combine(Path.GetDirectoryName(scriptFile), document.Xoml.Name);
+			File.WriteAllText(xoml, document.Xoml.Source);
+			string result = null;
+			string buildError = null;
+			using (ManualResetEvent done = new ManualResetEvent(false))
+			using (Engine engine = new Engine())
+			{
+				// The engine's own handlers (its end message) come first; these follow them.
+				engine.Complete += e => result = e.Message;
+				engine.Runtime.WorkflowCompleted += (sender, e) => done.Set();
+				engine.Runtime.WorkflowTerminated += (sender, e) => { stop = e.Exception; done.Set(); };
+				engine.BuildFailed += e => { buildError = e.Message; done.Set(); };
+				service = new ToadWorkflowService();
+				engine.Run(xoml, service);
+				// A script that fails validation is not started: the engine logs why and ends there.
+				Assert.True(service.ExecutionStatus != ExecuteStatus.NotExecuted, string.Join("\n", service.GetMessages()));
+				Assert.True(done.WaitOne(60000), "the script did not end:\n" + string.Join("\n", service.GetMessages()));
+			}
+			Assert.Null(buildError);
+			fault = stop;
+			return result;
+		}
+
+		private static ExecuteToEditorActivity SqlStep(string name, string sql, string resultFile)
+		{
+			ExecuteToEditorActivity step = new ExecuteToEditorActivity();
+			step.Name = name;
+			step.ConnectionDescription = MariaDbDescription();
+			step.SqlScript = sql;
+			step.EditorFileName = resultFile;
+			return step;
+		}
+
+		private static CopyFileActivity CopyStep(string name, string source, string destinationFolder, string destinationFile)
+		{
+			CopyFileActivity step = new CopyFileActivity();
+			step.Name = name;
+			step.SourceFileName = source;
+			step.DestinationFolder = destinationFolder;
+			step.DestinationFileName = destinationFile;
+			return step;
+		}
+
+		private static VariableActivity VariableStep(string name, string variable, string value)
+		{
+			VariableActivity step = new VariableActivity();
+			step.Name = name;
+			step.Variable_Name = variable;
+			step.Variable_Value = value;
+			return step;
+		}
+
+		private static VariableIfElseBranchActivity Branch(string name, string condition, params Activity[] steps)
+		{
+			VariableIfElseBranchActivity branch = new VariableIfElseBranchActivity(name);
+			branch.Condition = condition;
+			foreach (Activity step in steps)
+				branch.Activities.Add(step);
+			return branch;
+		}
+
+		/// <summary>A table of the test's database with two rows, made on the test's own connection.</summary>
+		private void Orders()
+		{
+			using (Connection connection = Provider.Connect(mariaDb))
+			{
+				connection.Execute("CREATE TABLE " + database + ".orders (id INT PRIMARY KEY, note VARCHAR(20))");
+				connection.Execute("INSERT INTO " + database + ".orders VALUES (1, 'first'), (2, 'second')");
+			}
+		}
+
+		private string[] Notes()
+		{
+			return Query("SELECT note FROM " + database + ".orders ORDER BY id").Rows.Cast<FastRow>().Select(r => r[0].ToString()).ToArray();
+		}
+
+		[Fact]
+		public void TheManifestsActionOpensTheAutomationWindow()
+		{
+			ActionEntry entry = ActionManager.GetActionByName("Automation.ToadAutomation");
+			Assert.NotNull(entry);
+			Assert.Equal(typeof(AutomationForm).FullName, entry.Invoker.ActionType.FullName);
+			DocumentForm form = DocumentForm.CreateDocument(entry.Invoker.ActionType, null);
+			try
+			{
+				Assert.Equal(entry.Invoker.ActionType, form.GetType());
+				Assert.Contains(form, Global.MainForm.Documents);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void ASavedScriptRunsItsQueryOnMariaDbIntoAResultFileAndCopiesAFile()
+		{
+			Orders();
+			string source = Path.Combine(folder, "notes.txt");
+			File.WriteAllText(source, "automation");
+			string script = Save(
+				SqlStep("Execute_1", "SELECT note FROM " + database + ".orders ORDER BY id", Path.Combine(folder, "orders.tsr")),
+				CopyStep("Copy_1", source, Path.Combine(folder, "copies"), "copy.txt"));
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(script, out service, out fault);
+
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.Empty(service.GetExceptions());
+			// The result file opens as the editor opens it: the statement and its rows.
+			List<CommandResult> results;
+			string text, language;
+			using (Connection connection = Provider.Connect(mariaDb))
+			{
+				IDbConnection db = connection.Db(ConnectionType.Standard);
+				try
+				{
+					ToadEditorFormat.OpenFile(connection, db, Path.Combine(folder, "orders.tsr"), out results, out text, out language, null);
+				}
+				finally
+				{
+					connection.Release(db);
+				}
+			}
+			Assert.Contains("SELECT note FROM", text);
+			FastTable rows = (FastTable)results.Single(r => r.Result is FastTable).Result;
+			Assert.Equal(new[] { "first", "second" }, rows.Rows.Cast<FastRow>().Select(r => r[0].ToString()).ToArray());
+			Assert.Equal("automation", File.ReadAllText(Path.Combine(folder, "copies", "copy.txt")));
+		}
+
+		/// <summary>
+		/// Without a licence the program runs SQL read-only: a script's INSERT is refused. A step
+		/// set to stop on error ends the run there; one set to continue logs the error and the
+		/// next step runs.
+		/// </summary>
+		[Fact]
+		public void AFailingStepStopsTheScriptOrIsPassedByAsItsErrorSettingSays()
+		{
+			Orders();
+			string source = Path.Combine(folder, "notes.txt");
+			File.WriteAllText(source, "automation");
+			string copies = Path.Combine(folder, "copies");
+
+			ExecuteToEditorActivity insert = SqlStep("Execute_1", "INSERT INTO " + database + ".orders VALUES (3, 'third')", Path.Combine(folder, "insert.tsr"));
+			insert.OnError = ErrorAction.stopOnError;
+			ToadWorkflowService service;
+			Exception fault;
+			Assert.Equal("Failed", Run(Save(insert, CopyStep("Copy_1", source, copies, "stopped.txt")), out service, out fault));
+			Assert.Contains("read only mode", fault.InnerException.Message);
+			Assert.StartsWith("Execute_1 - ", service.GetExceptions()[0].Message);
+			Assert.Contains(service.GetExceptions(), e => e.Message.Contains("read only mode"));
+			Assert.False(File.Exists(Path.Combine(copies, "stopped.txt")));
+
+			insert.OnError = ErrorAction.continueOnError;
+			Assert.Equal("Done", Run(Save(insert, CopyStep("Copy_1", source, copies, "continued.txt")), out service, out fault));
+			Assert.StartsWith("Execute_1 - ", service.GetIgnoreExceptions().Single().Message);
+			Assert.True(File.Exists(Path.Combine(copies, "continued.txt")));
+			Assert.Equal(new[] { "first", "second" }, Notes());
+		}
+
+		[Fact]
+		public void AnIfElseRunsTheFirstBranchWhoseConditionHoldsOnTheScriptsVariable()
+		{
+			string first = Path.Combine(folder, "first.txt");
+			string second = Path.Combine(folder, "second.txt");
+			File.WriteAllText(first, "one");
+			File.WriteAllText(second, "two");
+			string output = Path.Combine(folder, "out");
+
+			VariableIfElseActivity ifElse = new VariableIfElseActivity();
+			ifElse.Name = "IfElse_1";
+			ifElse.Activities.Add(Branch("Branch_1", "#count# = 1", CopyStep("Copy_1", first, output, "chosen.txt")));
+			ifElse.Activities.Add(Branch("Branch_2", "#count# = 2", CopyStep("Copy_2", second, output, "chosen.txt")));
+			ifElse.Activities.Add(Branch("Branch_3", "#count# > 0", CopyStep("Copy_3", first, output, "otherwise.txt")));
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(Save(VariableStep("Variable_1", "count", "2"), ifElse), out service, out fault);
+
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.Equal("two", File.ReadAllText(Path.Combine(output, "chosen.txt")));
+			Assert.False(File.Exists(Path.Combine(output, "otherwise.txt")));
+		}
+	}
+}
