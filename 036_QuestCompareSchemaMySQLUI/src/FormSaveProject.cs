@@ -52,9 +52,12 @@ namespace Quest.Compare.Schema.MySQL.UI
                 return form.ShowDialog(owner) == DialogResult.OK;
         }
 
-        protected override void OnShown(EventArgs e)
+        protected override void OnLoad(EventArgs e)
         {
-            base.OnShown(e);
+            base.OnLoad(e);
+            // The comparison's current command manager does the saving.
+            if (m_cmder.GetCurrentCmdManager() == null)
+                ((ICNSCommander)m_cmder).SetCurrentCmdManager(true);
             m_cmder.SaveProject(m_FileName, new CNSProjectOptions(), LogicalCommandArgs.Empty);
         }
 

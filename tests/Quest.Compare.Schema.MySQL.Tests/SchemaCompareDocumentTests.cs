@@ -368,6 +368,42 @@ namespace Quest.Compare.Schema.MySQL.Tests
 		}
 
 		[Fact]
+		public void ProjectSavedAndOpenedInAnotherDocumentComparesTheSameSchemas()
+		{
+			bool started;
+			SchemaCompareForm form = OpenAndCompare(null, null, out started);
+			SchemaComparePanel panel = Find<SchemaComparePanel>(form);
+			WaitFor(() => Find<SyncTreeView>(panel).Nodes.Count > 0 && !panel.LinkParameters.State.Processing);
+			Dictionary<string, CompareStatus> compared = Statuses(Find<SyncTreeView>(panel));
+
+			// File/Save As of the document, then File/Open of the project in a new document whose
+			// connect dialog is closed unanswered.
+			string file = Path.Combine(Path.GetTempPath(), "cmpui_" + Guid.NewGuid().ToString("N") + ".mcp");
+			try
+			{
+				form.DoFileSaveAs(file);
+				Assert.True(File.Exists(file));
+				Assert.False(panel.LinkParameters.IsProjectModified);
+
+				bool closed = false;
+				WhenShown<FormConnect>(f => true, dialog => { closed = true; dialog.Close(); });
+				SchemaCompareForm other = OpenDocument();
+				Assert.NotSame(form, other);
+				WaitFor(() => closed && !Application.OpenForms.OfType<FormConnect>().Any());
+				other.DoFileOpen(file);
+				SchemaComparePanel otherPanel = Find<SchemaComparePanel>(other);
+				SyncTreeView otherTree = Find<SyncTreeView>(otherPanel);
+				WaitFor(() => otherTree.Nodes.Count > 0 && !otherPanel.LinkParameters.State.Processing);
+				Assert.Equal(compared, Statuses(otherTree));
+				Assert.Empty(errors);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
 		public void RefusedPasswordKeepsTheConnectDialogOpenAndStartsNoComparison()
 		{
 			bool compareEnabledAgain = false;
