@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
 using Quest.Compare.General.UI;
 using Quest.Compare.Schema.Common.PlInterfaces;
 using Quest.Compare.Schema.MySQL.UI;
@@ -396,6 +397,61 @@ namespace Quest.Compare.Schema.MySQL.Tests
 				WaitFor(() => otherTree.Nodes.Count > 0 && !otherPanel.LinkParameters.State.Processing);
 				Assert.Equal(compared, Statuses(otherTree));
 				Assert.Empty(errors);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
+		public void SnapshotOfTheComparedSourceComparesLikeTheSource()
+		{
+			bool started;
+			SchemaCompareForm form = OpenAndCompare(null, null, out started);
+			SchemaComparePanel panel = Find<SchemaComparePanel>(form);
+			WaitFor(() => Find<SyncTreeView>(panel).Nodes.Count > 0 && !panel.LinkParameters.State.Processing);
+			Dictionary<string, CompareStatus> compared = Statuses(Find<SyncTreeView>(panel));
+
+			// Create Snapshot: of the compared source (the first of the connected databases) into a file.
+			string file = Path.Combine(Path.GetTempPath(), "cmpui_" + Guid.NewGuid().ToString("N") + ".snp");
+			try
+			{
+				bool made = false;
+				WhenShown<FormMakeSnapshot>(f => true, dialog =>
+				{
+					// The file as the Browse button's dialog puts it, then the option (the states are
+					// checked again on each choice).
+					dialog.Controls.Find("textEditFile1", true).Single().Text = file;
+					dialog.Controls.Find("rbOptionServer", true).Cast<RadioButton>().Single().Checked = true;
+					dialog.Controls.Find("rbOptionConnected", true).Cast<RadioButton>().Single().Checked = true;
+					dialog.Controls.Find("cbxDBList", true).Cast<ComboBoxEdit>().Single().SelectedIndex = 0;
+					made = true;
+					((SimpleButton)dialog.Controls.Find("btnMake", true).Single()).PerformClick();
+				});
+				ActionManager.GetActionByName("SchemaCompare.bCompareCreateSnapshot").Invoker.Invoke();
+				Assert.True(made);
+				Assert.Empty(errors);
+				Assert.True(File.Exists(file));
+
+				// A new comparison of the snapshot (as source, its database gone) with the target.
+				Sql(null, "DROP DATABASE cmpui_src");
+				bool answered = false;
+				WhenShown<FormConnect>(f => true, dialog =>
+				{
+					answered = true;
+					DualMySQLConnect dual = Find<DualMySQLConnect>(dialog);
+					dual.ConnectSnap1.IsDataBaseChecked = false;
+					dual.ConnectSnap1.FileText = file;
+					dual.ConnectTarget.Database = "cmpui_tgt";
+					dialog.Controls.Find("btnCompare", true).Cast<Button>().Single().PerformClick();
+				});
+				ActionManager.GetActionByName("SchemaCompare.aCompareNewProject").Invoker.Invoke();
+				Assert.True(answered);
+				SyncTreeView tree = Find<SyncTreeView>(panel);
+				WaitFor(() => tree.Nodes.Count > 0 && !panel.LinkParameters.State.Processing);
+				Assert.Empty(errors);
+				Assert.Equal(compared, Statuses(tree));
 			}
 			finally
 			{
