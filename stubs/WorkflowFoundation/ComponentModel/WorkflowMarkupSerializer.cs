@@ -205,7 +205,8 @@ namespace System.Workflow.ComponentModel.Serialization
             {
                 var parts = uri.Substring("clr-namespace:".Length).Split(';');
                 var ns = parts[0];
-                var asmName = parts.Length > 1 ? parts[1].Substring(parts[1].IndexOf('=') + 1) : null;
+                // Assembly=Name or Assembly=Name, Version=..., Culture=..., PublicKeyToken=...
+                var asmName = parts.Length > 1 ? parts[1].Substring(parts[1].IndexOf('=') + 1).Split(',')[0].Trim() : null;
                 var full = ns + "." + name.LocalName;
                 foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
                     if ((asmName == null || asm.GetName().Name == asmName) && (type = asm.GetType(full)) != null)
@@ -233,7 +234,7 @@ namespace System.Workflow.ComponentModel.Serialization
                 }
                 var p = props[at.Name.LocalName];
                 if (p == null) throw new WorkflowMarkupSerializationException(string.Format("'{0}' has no property '{1}'.", obj.GetType().Name, at.Name.LocalName));
-                p.SetValue(obj, SerializerFor(p.PropertyType).DeserializeFromString(manager, p.PropertyType, at.Value));
+                p.SetValue(obj, at.Value == "{x:Null}" ? null : SerializerFor(p.PropertyType).DeserializeFromString(manager, p.PropertyType, at.Value));
             }
             foreach (var child in e.Elements())
             {
@@ -242,7 +243,10 @@ namespace System.Workflow.ComponentModel.Serialization
                 {
                     var p = props[child.Name.LocalName.Substring(dot + 1)];
                     if (p == null) continue;
-                    var items = child.Elements().Select(ce => ReadObject(manager, ce, references)).ToList();
+                    // An x:Array element holds the items of an array or list property.
+                    var itemElements = child.Elements().Count() == 1 && child.Elements().First().Name == XName.Get("Array", XamlNamespace)
+                        ? child.Elements().First().Elements() : child.Elements();
+                    var items = itemElements.Select(ce => ReadObject(manager, ce, references)).ToList();
                     var current = p.GetValue(obj);
                     if (p.PropertyType.IsArray && !p.IsReadOnly)
                     {
