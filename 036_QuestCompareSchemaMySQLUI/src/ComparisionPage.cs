@@ -9,17 +9,27 @@ namespace Quest.Compare.Schema.MySQL.UI
     {
         public ComparisionPage(OptionsEventArgs args) : base(args)
         {
-            foreach (PlOptionIdx idx in new PlOptionIdx[] {
-                PlOptionIdx.IgnorePermissions, PlOptionIdx.IgnoreIndexes, PlOptionIdx.IndexesIgnoreNames,
-                PlOptionIdx.IgnoreConstraints, PlOptionIdx.ConstraintsIgnoreNames, PlOptionIdx.IgnoreTriggers,
-                PlOptionIdx.IgnoreFullText, PlOptionIdx.IgnoreAutoIncrements, PlOptionIdx.IgnoreDefaultValues,
-                PlOptionIdx.IgnoreColumnPos, PlOptionIdx.PermissionsIgnoreID,
-                PlOptionIdx.KeepSrvSettings_Engine, PlOptionIdx.KeepSrvSettings_Charsets, PlOptionIdx.KeepSrvSettings_Comment,
-                PlOptionIdx.KeepSrvSettings_AIncrements, PlOptionIdx.KeepSrvSettings_RowFormat })
-            {
-                PlOptionIdx i = idx;
-                AddOption(i.ToString().Replace('_', ' '), () => Options.Instance.PLSettings.GetBoolean(i), v => Options.Instance.PLSettings.SetOption(i, v));
-            }
+            Add("Ignore permissions", PlOptionIdx.IgnorePermissions);
+            Add("Ignore indexes", PlOptionIdx.IgnoreIndexes);
+            Add("Ignore index names", PlOptionIdx.IndexesIgnoreNames);
+            Add("Ignore constraints", PlOptionIdx.IgnoreConstraints);
+            Add("Ignore constraint names", PlOptionIdx.ConstraintsIgnoreNames);
+            Add("Ignore triggers", PlOptionIdx.IgnoreTriggers);
+            Add("Ignore full-text indexes", PlOptionIdx.IgnoreFullText);
+            Add("Ignore auto-increment values", PlOptionIdx.IgnoreAutoIncrements);
+            Add("Ignore default values", PlOptionIdx.IgnoreDefaultValues);
+            Add("Ignore column order", PlOptionIdx.IgnoreColumnPos);
+            Add("Ignore permission grantors", PlOptionIdx.PermissionsIgnoreID);
+            Add("Keep the target's storage engine", PlOptionIdx.KeepSrvSettings_Engine);
+            Add("Keep the target's character sets", PlOptionIdx.KeepSrvSettings_Charsets);
+            Add("Keep the target's table comments", PlOptionIdx.KeepSrvSettings_Comment);
+            Add("Keep the target's auto-increment values", PlOptionIdx.KeepSrvSettings_AIncrements);
+            Add("Keep the target's row format", PlOptionIdx.KeepSrvSettings_RowFormat);
+        }
+
+        private void Add(string caption, PlOptionIdx idx)
+        {
+            AddOption(caption, () => Options.Instance.PLSettings.GetBoolean(idx), v => Options.Instance.PLSettings.SetOption(idx, v));
         }
     }
 }

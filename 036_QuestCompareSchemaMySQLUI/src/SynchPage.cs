@@ -9,13 +9,17 @@ namespace Quest.Compare.Schema.MySQL.UI
     {
         public SynchPage(OptionsEventArgs args) : base(args)
         {
-            foreach (PlOptionIdx idx in new PlOptionIdx[] {
-                PlOptionIdx.WithoutHeaders, PlOptionIdx.WithoutForeignKeys, PlOptionIdx.WithoutCompatibilityNotes,
-                PlOptionIdx.UseForeignKeyChecks, PlOptionIdx.SkipPrimariKeys, PlOptionIdx.AddPermission })
-            {
-                PlOptionIdx i = idx;
-                AddOption(i.ToString(), () => Options.Instance.PLSettings.GetBoolean(i), v => Options.Instance.PLSettings.SetOption(i, v));
-            }
+            Add("Script without headers", PlOptionIdx.WithoutHeaders);
+            Add("Script without foreign keys", PlOptionIdx.WithoutForeignKeys);
+            Add("Script without compatibility notes", PlOptionIdx.WithoutCompatibilityNotes);
+            Add("Check foreign keys while the script runs", PlOptionIdx.UseForeignKeyChecks);
+            Add("Skip primary keys", PlOptionIdx.SkipPrimariKeys);
+            Add("Script permissions", PlOptionIdx.AddPermission);
+        }
+
+        private void Add(string caption, PlOptionIdx idx)
+        {
+            AddOption(caption, () => Options.Instance.PLSettings.GetBoolean(idx), v => Options.Instance.PLSettings.SetOption(idx, v));
         }
     }
 }

@@ -460,6 +460,26 @@ namespace Quest.Compare.Schema.MySQL.Tests
 		}
 
 		[Fact]
+		public void ComparisonPageOfTheOptionsDialogChangesTheComparisonOptions()
+		{
+			LayOut();
+			bool before = UI.Options.Instance.PLSettings.GetBoolean(PlOptionIdx.IgnoreIndexes);
+			bool shown = false;
+			WhenShown<Quest.Toad.Settings.SettingForm>(f => true, dialog =>
+			{
+				CheckEdit check = Descendants(dialog).OfType<CheckEdit>().Single(c => c.Properties.Caption == "Ignore indexes");
+				shown = true;
+				check.Checked = !before;
+				dialog.AcceptButton.PerformClick();
+			});
+			Quest.Toad.Settings.SettingForm.ShowOptionsDialog("SettingCategory:700Schema Compare/SettingControl:002Comparison");
+			Assert.True(shown);
+			Assert.Equal(!before, UI.Options.Instance.PLSettings.GetBoolean(PlOptionIdx.IgnoreIndexes));
+			Assert.True(File.Exists(Path.Combine(Global.ApplicationDataDirectory, "MySchemaOptions.xml")));
+			UI.Options.Instance.PLSettings.SetOption(PlOptionIdx.IgnoreIndexes, before);
+		}
+
+		[Fact]
 		public void RefusedPasswordKeepsTheConnectDialogOpenAndStartsNoComparison()
 		{
 			bool compareEnabledAgain = false;

@@ -11,7 +11,7 @@ namespace Quest.Toad.Settings
 {
 	/// <summary>
 	/// The options dialog. Its pages are the facilities of type SettingControl (each a
-	/// ConfigControl class) in the facility groups of type SettingCategory that plug-ins offer;
+	/// control that is an IConfigControl) in the facility groups of type SettingCategory that plug-ins offer;
 	/// a page path names one ("SettingCategory:200Editor/SettingControl:008Application Code").
 	/// The digits that begin a name only order the entries. OK saves every page that was opened
 	/// and announces the change of settings.
@@ -20,7 +20,7 @@ namespace Quest.Toad.Settings
 	{
 		private readonly TreeView tree = new TreeView();
 		private readonly Panel pagePanel = new Panel();
-		private readonly Dictionary<Facility, ConfigControl> pages = new Dictionary<Facility, ConfigControl>();
+		private readonly Dictionary<Facility, Control> pages = new Dictionary<Facility, Control>();
 
 		private SettingForm(string pagePath)
 		{
@@ -81,10 +81,10 @@ namespace Quest.Toad.Settings
 			Facility facility = e.Node.Tag as Facility;
 			if (facility == null)
 				return;
-			ConfigControl page;
+			Control page;
 			if (!pages.TryGetValue(facility, out page))
 			{
-				page = (ConfigControl)facility.CreateInstance();
+				page = (Control)facility.CreateInstance();
 				page.Dock = DockStyle.Fill;
 				pages[facility] = page;
 				pagePanel.Controls.Add(page);
@@ -94,7 +94,7 @@ namespace Quest.Toad.Settings
 
 		private void ok_Click(object sender, EventArgs e)
 		{
-			foreach (ConfigControl page in pages.Values)
+			foreach (IConfigControl page in pages.Values)
 				page.SaveConfig();
 			NotificationManager.SettingChanged(this);
 			DialogResult = DialogResult.OK;
