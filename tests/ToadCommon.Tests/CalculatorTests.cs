@@ -11,6 +11,7 @@ namespace Quest.Toad.Common.Tests
 	/// loaded: rules in the form the cleansing engine writes them, aggregates feeding the
 	/// accumulators, and the errors the engine turns into its troubleshooting message.
 	/// </summary>
+	[Collection("Plug-in")] // one main window and plug-in layout: not in parallel
 	public class CalculatorTests
 	{
 		private static Assembly Plugin()

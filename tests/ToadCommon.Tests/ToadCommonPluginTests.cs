@@ -22,6 +22,7 @@ namespace Quest.Toad.Common.Tests
 	/// actions found by name, the classes behind them called as the core's grids call them, on rows
 	/// the test puts into a database of the MariaDB of .ci/servers (127.0.0.1:3306, toad/toad).
 	/// </summary>
+	[Collection("Plug-in")] // one main window and plug-in layout: not in parallel
 	public class ToadCommonPluginTests
 	{
 		private const BindingFlags Static = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.ExactBinding | BindingFlags.FlattenHierarchy;
@@ -48,7 +49,7 @@ namespace Quest.Toad.Common.Tests
 					MapValidation.Initialize();
 					string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "Core");
 					Directory.CreateDirectory(plugin);
-					foreach (string file in new[] { "ToadCommon.dll", "ToadCommon.actions.xml", "Antlr3.Runtime.dll" })
+					foreach (string file in new[] { "ToadCommon.dll", "ToadCommon.actions.xml", "ToadCommon.facilities.xml", "Antlr3.Runtime.dll" })
 						File.Copy(Path.Combine(BuiltPluginFolder(), file), Path.Combine(plugin, file), true);
 					ActionManager.Init();
 					if (Global.MainForm == null)

@@ -101,8 +101,8 @@ namespace Quest.Toad.DataCleansing {
             }
             set
             {
-                dataCleansingAddColumnControl1.ColumnName = value.Options[0];
-                dataCleansingAddColumnControl1.ColumnExpression = value.Options[1];
+                dataCleansingAddColumnControl1.ColumnName = ((System.Collections.Generic.List<string>)value.Options)[0];
+                dataCleansingAddColumnControl1.ColumnExpression = ((System.Collections.Generic.List<string>)value.Options)[1];
             }
         }
 

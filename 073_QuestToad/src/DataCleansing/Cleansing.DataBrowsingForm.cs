@@ -111,7 +111,7 @@ namespace Quest.Toad.DataCleansing
                                 this.ApplyThread(cAction);
                                 Global.Invoke(() =>
                                 {
-                                    ((GridControl)duplicatesGrid).DataSource = engine.DuplicatesTable;
+                                    duplicatesGrid.DataSource = engine.DuplicatesTable;
                                     if (engine.DuplicatesTable != null && engine.DuplicatesTable.Rows.Count > 0)
                                         toadLabel1.Text = engine.DuplicatesTable.Rows.Count + " Duplicates Found";
                                     else
@@ -315,7 +315,7 @@ namespace Quest.Toad.DataCleansing
                                 this.ApplyThread(cAction);
                                 Global.Invoke(() =>
                                 {
-                                    ((GridControl)duplicatesGrid).DataSource = engine.DuplicatesTable;
+                                    duplicatesGrid.DataSource = engine.DuplicatesTable;
                                     if (engine.DuplicatesTable != null && engine.DuplicatesTable.Rows.Count > 0)
                                         toadLabel1.Text = engine.DuplicatesTable.Rows.Count + " Duplicates Found";
                                     else

@@ -24,11 +24,12 @@ using Provider = Quest.Toad.Db.Provider;
 using Quest.Toad.DataReport;
 using Quest.Toad.PivotGrid;
 using Quest.Toad.Notification;
-using Quest.Toad.ImportExport.OneClickActions;
+using static Quest.Toad.ImportExport.OneClickActions;
 using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.DataCleansing
 {
+    using Grouping = Quest.Toad.DataCleansing.Utilities.Grouping;
     public sealed partial class CleansingEngine : IActiveStorageSource, IBackgroundTask, IHasConnection
     {
         private void CheckForDuplicatesInLocalStorageTable()
@@ -325,12 +326,12 @@ namespace Quest.Toad.DataCleansing
                     lock (this.ActionsList) { this.actionsList.Add(action); }
                 }
 
-                if (this.df != null)
+                if (this.actionListChanged != null)
                 {
-                    df();
+                    actionListChanged();
                 }
 
-                this.Accumulators.Clear();
+                Accumulators.Clear();
                 foreach (CleansingAction currentAction in this.actionsList)
                 {
                     currentAction.RestRows();
@@ -349,9 +350,9 @@ namespace Quest.Toad.DataCleansing
                 }
 
                 lock (this.ActionsList) { this.actionsList.Remove(action); }
-                if (this.df != null)
+                if (this.actionListChanged != null)
                 {
-                    df();
+                    actionListChanged();
                 }
 
                 throw ex;
@@ -626,7 +627,7 @@ namespace Quest.Toad.DataCleansing
                 }
                 else
                 {
-                    prms = Global.StatementParameters((IConnection)this.connection,
+                    prms = Global.StatementParameters((Connection)this.connection,
                                                       this.sql);
                 }
 
@@ -771,7 +772,7 @@ namespace Quest.Toad.DataCleansing
         private void ExecuteDataCleansing()
         {
             processingExport = true;
-            this.Accumulators.Clear();
+            Accumulators.Clear();
             currentExport = null;
             this.adapter.SchemaReady += new FastTableHandler((sender, args) =>
             {
@@ -797,7 +798,7 @@ namespace Quest.Toad.DataCleansing
         private void ExecuteDataCleansingRefresh()
         {
             this.processingExport = true;
-            this.Accumulators.Clear();
+            Accumulators.Clear();
             this.currentExport = null;
             this.adapter.PrePostProcess += new ToadDataAdapter.PrePostProcessHandler(this.adapter_PrePostProcess_Refresh);
             this.adapter.Done += new EventHandler(this.adapter_Done);
@@ -812,9 +813,9 @@ namespace Quest.Toad.DataCleansing
 
             this.GenerateUpdateStatement((object[])args.Data, row);
             ToadDataAdapter.PrePostProcessArgs e = new ToadDataAdapter.PrePostProcessArgs(row, this.destinationTable);
-            if (this.dg != null && row != null)
+            if (this.PrePostProcess != null && row != null)
             {
-                this.dg((object)this, e);
+                this.PrePostProcess((object)this, e);
             }
 
             if ((object[])e.Data != null)
@@ -835,12 +836,12 @@ namespace Quest.Toad.DataCleansing
             ToadDataAdapter.PrePostProcessArgs e = new ToadDataAdapter.PrePostProcessArgs(row, this.destinationTable);
 
             //This event handler can be null for a very short period of time on a refresh, so wait for it
-            for (int i = 0; this.dg == null && i < 5000; i += 100)
+            for (int i = 0; this.PrePostProcess == null && i < 5000; i += 100)
             {
                 System.Threading.Thread.Sleep(100);
             }
 
-            if (dg == null)
+            if (PrePostProcess == null)
             {
                 this.adapter.PrePostProcess -= new ToadDataAdapter.PrePostProcessHandler(this.adapter_PrePostProcess_Refresh);
                 this.adapter.Done -= new EventHandler(this.adapter_Done);
@@ -848,9 +849,9 @@ namespace Quest.Toad.DataCleansing
                 NotificationManager.Exception(this, new InformationException("Error in processing Refresh"));
                 return;
             }
-            if (this.dg != null && row != null)
+            if (this.PrePostProcess != null && row != null)
             {
-                this.dg((object)this, e);
+                this.PrePostProcess((object)this, e);
             }
 
             args.Data = null;
@@ -863,9 +864,9 @@ namespace Quest.Toad.DataCleansing
             ((ToadDataAdapter)sender).PrePostProcess -= new ToadDataAdapter.PrePostProcessHandler(this.adapter_PrePostProcess);
             ((ToadDataAdapter)sender).PrePostProcess -= new ToadDataAdapter.PrePostProcessHandler(this.adapter_PrePostProcess_Refresh);
             ((ToadDataAdapter)sender).Done -= new EventHandler(this.adapter_Done);
-            if (this.dh != null)
+            if (this.Done != null)
             {
-                this.dh((object)this, EventArgs.Empty);
+                this.Done((object)this, EventArgs.Empty);
             }
 
             if (this.adapter.DbDataAdapter != null)

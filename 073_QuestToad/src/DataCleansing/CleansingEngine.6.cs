@@ -20,6 +20,8 @@ using Evaluant.Calculator.Domain;
 
 namespace Quest.Toad.DataCleansing
 {
+    using Grouping = Quest.Toad.DataCleansing.Utilities.Grouping;
+    using Expression = Evaluant.Calculator.Expression;
     public sealed partial class CleansingEngine : IActiveStorageSource, IBackgroundTask, IHasConnection
     {
         #region Grouping

@@ -285,7 +285,7 @@ namespace Quest.Toad.DataCleansing
 
             // The replacement must parse as a number, with any style and invariant culture, before
             // it may go into a numeric column. Example: "1,234.5" parses and "abc" does not.
-            parsable = double.TryParse(Convert.ToString(action.Options.ReplaceText), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo, out result);
+            parsable = double.TryParse(Convert.ToString(((FindReplaceOptions)action.Options).ReplaceText), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo, out result);
 
             // The column type comes from inputTable when it is loaded, otherwise from
             // conversionTable. Because this check runs per row, the first row already throws.
@@ -298,7 +298,7 @@ namespace Quest.Toad.DataCleansing
 
                     StringBuilder summary = new StringBuilder();
 
-                    summary.Append(string.Format("{0} is a number and cannot be replaced with string value {1}", original, action.Options.ReplaceText));
+                    summary.Append(string.Format("{0} is a number and cannot be replaced with string value {1}", original, ((FindReplaceOptions)action.Options).ReplaceText));
 
                     possibleCauses.Append("Enter a number in the Replace with field, or perform Find and Replace on a string column.");
 
@@ -316,7 +316,7 @@ namespace Quest.Toad.DataCleansing
 
                     StringBuilder summary = new StringBuilder();
 
-                    summary.Append(string.Format("{0} is a number and cannot be replaced with string value {1}", original, action.Options.ReplaceText));
+                    summary.Append(string.Format("{0} is a number and cannot be replaced with string value {1}", original, ((FindReplaceOptions)action.Options).ReplaceText));
 
                     possibleCauses.Append("Enter a number in the Replace with field, or perform Find and Replace on a string column.");
 
@@ -329,17 +329,17 @@ namespace Quest.Toad.DataCleansing
             // Empty find text is handled apart from the rest because string.Replace throws on an
             // empty search string. An empty cell then takes the whole replacement, and a non-empty
             // cell keeps its text.
-            if (action.Options.FindText.Length == 0 && original.Length == 0)
+            if (((FindReplaceOptions)action.Options).FindText.Length == 0 && original.Length == 0)
             {
-                original = action.Options.ReplaceText;
+                original = ((FindReplaceOptions)action.Options).ReplaceText;
             }
-            else if (action.Options.FindText.Length == 0 && original.Length > 0)
+            else if (((FindReplaceOptions)action.Options).FindText.Length == 0 && original.Length > 0)
             {
                 row[columnIndex] = original;
             }
             else
             {
-                original = original.Replace(action.Options.FindText, action.Options.ReplaceText);
+                original = original.Replace(((FindReplaceOptions)action.Options).FindText, ((FindReplaceOptions)action.Options).ReplaceText);
             }
 
 

@@ -1,4 +1,5 @@
 using System;
+using Quest.Toad.Visualization;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -52,12 +53,12 @@ using Quest.Toad.LocalStorage.Dialogs;
 using Quest.Toad.ActionManagement;
 
 using Quest.FastData;
-using SchemaInfo = Quest.Toad.Analyst.SchemaInfo;
 using Quest.Toad.LocalStorage;
 using Quest.Toad.ProjectManager;
 
 namespace Quest.Toad.DataCleansing
 {
+    using Grouping = Quest.Toad.DataCleansing.Utilities.Grouping;
     public sealed partial class CleansingForm : ActionDocument, ToadGridControl.ILoadData
     {
         private CleansingEngine engine;

@@ -1,4 +1,5 @@
 using System;
+using Quest.Toad.Visualization;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;

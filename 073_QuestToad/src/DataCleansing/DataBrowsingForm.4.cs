@@ -27,6 +27,7 @@ using Quest.Toad.ProjectManager;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Parser;
 using Quest.Toad.QueryBuilder;
+using Quest.Toad.QueryBuilder.ReverseEngineerSql;
 
 namespace Quest.Toad.DataCleansing
 {

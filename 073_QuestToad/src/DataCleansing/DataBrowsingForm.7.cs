@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using FastData;
 using Quest.FastData;
 using Quest.Toad.Controls;
 using Quest.Toad.Db;
@@ -158,10 +157,10 @@ namespace Quest.Toad.DataCleansing
             {
                 object[] ia = new object[columns.Count];
 
-                engine.AddRows(r.ItemArray, args.Table);
+                engine.AddRows(r.ItemArray, (FastTable)args.Table);
                 r.ItemArray.CopyTo(ia, 0);
 
-                (outputGrid.DataSource as FastTable).AddRowAccepted(SystemDatatypeConversion.DatatypeLoadFastRow(engine.GetOriginalTable(), args.Table, ia));
+                (outputGrid.DataSource as FastTable).AddRowAccepted(SystemDatatypeConversion.DatatypeLoadFastRow(engine.GetOriginalTable(), (FastTable)args.Table, ia));
             }
 
             args.Table.Clear();
@@ -351,7 +350,7 @@ namespace Quest.Toad.DataCleansing
 
                         // Heterogeneous and cloud connections keep the SQL text the user wrote,
                         // while other connections use the command text actually sent.
-                        grid.DataSource.ExtendedProperties["SQL"] = (adapter.Connection.Capabilities.Heterogeneous || adapter.Connection.Type.Equals("Cloud Database")) ? adapter.OriginalSql : adapter.DbDataAdapter.SelectCommand.CommandText; ;
+                        ((FastTable)grid.DataSource).ExtendedProperties["SQL"] = (adapter.Connection.Capabilities.Heterogeneous || adapter.Connection.Type.Equals("Cloud Database")) ? adapter.OriginalSql : adapter.DbDataAdapter.SelectCommand.CommandText; ;
 
                         adapter.Dispose();
                     }
@@ -366,7 +365,7 @@ namespace Quest.Toad.DataCleansing
             // The non-short-circuit & evaluates both sides. Neither side has side effects here.
             if (grid.Adapter != null & string.IsNullOrEmpty(s))
             {
-                grid.DataSource.ExtendedProperties["SQL"] = (grid.Connection.Capabilities.Heterogeneous || grid.Connection.Type.Equals("Cloud Database")) ? ((ToadDataAdapter)grid.Adapter).OriginalSql : grid.Adapter.DbDataAdapter.SelectCommand.CommandText;
+                ((FastTable)grid.DataSource).ExtendedProperties["SQL"] = (grid.Connection.Capabilities.Heterogeneous || grid.Connection.Type.Equals("Cloud Database")) ? ((ToadDataAdapter)grid.Adapter).OriginalSql : grid.Adapter.DbDataAdapter.SelectCommand.CommandText;
             }
 
             this.Connection = grid.Connection;
@@ -378,7 +377,7 @@ namespace Quest.Toad.DataCleansing
             {
                 if (c is ScriptResultsGridControl)
                 {
-                    grid.DataSource.ExtendedProperties["SQL"] = ((ScriptResultsGridControl)c).CommandResult.Command;
+                    ((FastTable)grid.DataSource).ExtendedProperties["SQL"] = ((ScriptResultsGridControl)c).CommandResult.Command;
                     engine.CurrentSchema = ((ScriptResultsGridControl)c).CommandResult.DefaultSchema;
 
                     if (((ScriptResultsGridControl)c).CommandResult.Adapter != null)
@@ -407,11 +406,11 @@ namespace Quest.Toad.DataCleansing
             // passed on together so they stay paired.
             if (parameters == null)
             {
-                Sql = grid.DataSource.ExtendedProperties["SQL"].ToString();
+                Sql = ((FastTable)grid.DataSource).ExtendedProperties["SQL"].ToString();
             }
             else
             {
-                feedSql(grid.DataSource.ExtendedProperties["SQL"].ToString(), parameters);
+                feedSql(((FastTable)grid.DataSource).ExtendedProperties["SQL"].ToString(), parameters);
             }
         }
         #endregion

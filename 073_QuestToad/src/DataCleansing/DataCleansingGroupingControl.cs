@@ -19,6 +19,7 @@ using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 
 namespace Quest.Toad.DataCleansing {
+    using Grouping = Quest.Toad.DataCleansing.Utilities.Grouping;
     public partial class DataCleansingGroupingControl : BaseUserControl, IDataCleansing {
 
 

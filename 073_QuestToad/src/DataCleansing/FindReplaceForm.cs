@@ -25,8 +25,8 @@ namespace Quest.Toad.DataCleansing
                 // Value must not be null, nor its Options, or this throws. Only column and texts
                 // are copied; Columns and DataGrid must be set separately.
                 this.dataCleansingFindAndReplaceControl1.SelectedColumn = value.Column;                
-                this.dataCleansingFindAndReplaceControl1.Find = value.Options.FindText;
-                this.dataCleansingFindAndReplaceControl1.Replace = value.Options.ReplaceText;
+                this.dataCleansingFindAndReplaceControl1.Find = ((ActiproSoftware.SyntaxEditor.FindReplaceOptions)value.Options).FindText;
+                this.dataCleansingFindAndReplaceControl1.Replace = ((ActiproSoftware.SyntaxEditor.FindReplaceOptions)value.Options).ReplaceText;
             }
         }
 

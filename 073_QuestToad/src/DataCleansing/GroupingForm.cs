@@ -11,6 +11,7 @@ using DevExpress.XtraEditors.Repository;
 
 namespace Quest.Toad.DataCleansing
 {
+    using Grouping = Quest.Toad.DataCleansing.Utilities.Grouping;
     /// <summary>
     /// Dialog for editing value groupings of a single column.
     /// </summary>

@@ -143,5 +143,69 @@ namespace Quest.Toad.Properties
                 return (Bitmap)ResourceManager.GetObject("Pivot_Grid", resourceCulture);
             }
         }
+
+        internal static Bitmap CloseTag
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("CloseTag", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Reject
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Reject", resourceCulture);
+            }
+        }
+
+        internal static Bitmap FindReplace
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("FindReplace", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Filter
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Filter", resourceCulture);
+            }
+        }
+
+        internal static Bitmap AddColumn
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("AddColumn", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Group
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Group", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Duplicates
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Duplicates", resourceCulture);
+            }
+        }
+
+        internal static Bitmap Unknown
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("Unknown", resourceCulture);
+            }
+        }
     }
 }

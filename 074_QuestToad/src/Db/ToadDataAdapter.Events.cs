@@ -17,6 +17,13 @@ namespace Quest.Toad.Db
 		{
 			public object[] Data;
 			public readonly FastTable Table;
+			/// <summary>The step of the read the row is handed on at.</summary>
+			public ProcessPhase Phase = ProcessPhase.Fetch;
+
+			public enum ProcessPhase
+			{
+				Fetch
+			}
 
 			public PrePostProcessArgs(object[] data, FastTable table)
 			{

@@ -64,6 +64,9 @@ namespace Quest.Toad.Db
 		Adhoc = Long,
 		// A code object's script run by the script debugger: on the user's connection.
 		TrlExecute = Foreground,
+		// Data cleansing: its query on the user's connection, its reference reads on a long one.
+		Exe = Foreground,
+		ProviderAndRef = Long,
 	}
 	#endregion
 }

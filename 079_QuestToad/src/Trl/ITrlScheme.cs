@@ -20,7 +20,7 @@ namespace Quest.Toad.Trl
         /// Quote name depending on connection/scheme
         /// </summary>
         /// <param name="objectName">Should be true if name is object name, false if named node</param>
-        string Quote(Toad.Db.IConnection conn, string name, bool objectName);
+        string Quote(Toad.Db.IConnection conn, string name, bool objectName = true);
 
         /// <summary>
         /// Unquote name depending on connection/scheme

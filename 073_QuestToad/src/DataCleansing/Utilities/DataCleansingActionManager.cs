@@ -10,7 +10,6 @@ using System.IO;
 using Quest.Toad.WebBrowser;
 using System.Diagnostics;
 using Quest.Toad.Db;
-using Quest.Toad.SchemaReport;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Trl;
 

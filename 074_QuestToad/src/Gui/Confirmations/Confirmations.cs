@@ -292,6 +292,11 @@ namespace Quest.Toad.Gui.Confirmations
 		Warning,
 		OkMessageBox,
 		BarFullStackingAxisRange,
+		// data cleansing: the summary after an export, queries that return no rows
+		CleansingExportCompletedSummary,
+		NoResultSet,
+		NoResultsReturned = NoResultSet,
+		InformationOk = Information,
 		// An OK message (the automation editors' FTP notices): no setting governs it.
 		Ok = None,
 		OK = None,

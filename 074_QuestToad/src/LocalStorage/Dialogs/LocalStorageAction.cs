@@ -8,6 +8,13 @@ namespace Quest.Toad.LocalStorage.Dialogs
         /// exists, or a new table.
         /// </summary>
         ExistingTable,
-        NewTable
+        NewTable,
+        // what data cleansing does with its result table in local storage
+        New,
+        Load,
+        Replace,
+        Add,
+        Overwrite,
+        SaveOverwrite
     }
 }

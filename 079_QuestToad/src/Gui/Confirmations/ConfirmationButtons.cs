@@ -59,6 +59,8 @@ namespace Quest.Toad.Gui.Confirmations
         OKButton = Ok,
         OKOnly = Ok,
         /// <summary>A message closed with its one button.</summary>
-        Close = Ok
+        Close = Ok,
+        YesOrNo = YesNo,
+        SaveOrCancel = OkCancel
     }
 }

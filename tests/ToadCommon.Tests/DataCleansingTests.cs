@@ -1,0 +1,126 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using MySql.Data.MySqlClient;
+using Quest.FastData;
+using Quest.Toad.Grid;
+using Quest.Toad.Gui;
+using Quest.Toad.Util;
+using Xunit;
+
+namespace Quest.Toad.Common.Tests
+{
+	/// <summary>
+	/// Data cleansing as the program joins it: a core grid's Data Cleansing button opens the window
+	/// the .tdc association of the plug-in's facilities names, loaded with the grid's rows; its
+	/// steps are applied as its Apply button applies them.
+	/// </summary>
+	[Collection("Plug-in")] // one main window and plug-in layout: not in parallel
+	public class DataCleansingTests
+	{
+		private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+		/// <summary>Customer rows made in a database of the test's own (rpt_...) and read back.</summary>
+		private static DataTable Customers()
+		{
+			string database = "rpt_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			using (MySqlConnection cn = new MySqlConnection("Server=127.0.0.1;Port=3306;User Id=toad;Password=toad"))
+			{
+				cn.Open();
+				new MySqlCommand("CREATE DATABASE " + database, cn).ExecuteNonQuery();
+				try
+				{
+					new MySqlCommand("CREATE TABLE " + database + ".customers (id INT, name VARCHAR(20), city VARCHAR(20))", cn).ExecuteNonQuery();
+					MySqlCommand insert = new MySqlCommand("INSERT INTO " + database + ".customers VALUES (@i, @n, @c)", cn);
+					foreach (object[] row in new[] { new object[] { 1, "  Ann ", "N.Y." }, new object[] { 2, "Bob", "LA" }, new object[] { 3, "Bob", "N.Y." }, new object[] { 4, "Cy", "Rome" } })
+					{
+						insert.Parameters.Clear();
+						insert.Parameters.AddWithValue("@i", row[0]);
+						insert.Parameters.AddWithValue("@n", row[1]);
+						insert.Parameters.AddWithValue("@c", row[2]);
+						insert.ExecuteNonQuery();
+					}
+					DataTable table = new DataTable("customers");
+					new MySqlDataAdapter("SELECT id, name, city FROM " + database + ".customers ORDER BY id", cn).Fill(table);
+					return table;
+				}
+				finally
+				{
+					new MySqlCommand("DROP DATABASE " + database, cn).ExecuteNonQuery();
+				}
+			}
+		}
+
+		private static object Field(object o, string name)
+		{
+			return o.GetType().GetField(name, Any).GetValue(o);
+		}
+
+		/// <summary>The grid's Data Cleansing button: the window of the tdc association, loaded with the grid.</summary>
+		private static DocumentForm OpenCleansing(ToadGridControl grid)
+		{
+			Type cleansing = ToadCommonPluginTests.Action("DataCleansing.DataCleansing").Invoker.ActionType;
+			int before = Global.MainForm.Documents.Count;
+			typeof(ToadGridControl).GetMethod("bbiDataCleansing_ItemClick", Any).Invoke(grid, new object[] { null, null });
+			Assert.Equal(before + 1, Global.MainForm.Documents.Count);
+			DocumentForm form = Global.MainForm.Documents.Cast<DocumentForm>().Last();
+			Assert.Equal(cleansing, form.GetType());
+			return form;
+		}
+
+		/// <summary>Selects a step's tab and presses Apply (setting up a tab reads the columns anew).</summary>
+		private static void Select(DocumentForm form, string tabPage)
+		{
+			object tabs = Field(form, "cleansingTabControl");
+			tabs.GetType().GetProperty("SelectedTabPage").SetValue(tabs, Field(form, tabPage));
+			// what the tab control's page change event runs (the window isn't shown)
+			form.GetType().GetMethod("cleansingTabControl_SelectedPageChanged", Any).Invoke(form, new object[] { tabs, null });
+		}
+
+		private static void Apply(DocumentForm form)
+		{
+			form.GetType().GetMethod("btApply_Click", Any).Invoke(form, new object[] { form, EventArgs.Empty });
+		}
+
+		private static FastTable Output(DocumentForm form)
+		{
+			return (FastTable)form.GetType().GetProperty("SourceData").GetValue(form);
+		}
+
+		[Fact]
+		public void AGridsRowsAreCleansedReplacedTrimmedAndRidOfDuplicates()
+		{
+			ToadCommonPluginTests.Action("DataCleansing.DataCleansing");
+			ToadGridControl grid = new ToadGridControl();
+			grid.DataSource = new FastTable(Customers());
+			DocumentForm form = OpenCleansing(grid);
+			Assert.Equal(4, Output(form).Rows.Count);
+
+			Select(form, "tabPageReplace");
+			dynamic replace = Field(form, "dataCleansingFindAndReplaceControl1");
+			replace.SelectedColumn = "city";
+			replace.Find = "N.Y.";
+			replace.Replace = "New York";
+			Apply(form);
+
+			Select(form, "tabPageColumns");
+			dynamic column = Field(form, "dataCleansingAddColumnControl1");
+			column.ColumnName = "clean_name";
+			column.ColumnExpression = "Rtrim(Ltrim([name]))";
+			Apply(form);
+
+			Select(form, "tabPageDups");
+			dynamic duplicates = Field(form, "cleansingDuplicates1");
+			duplicates.KeyColumns = new System.Collections.Generic.List<string> { "clean_name" };
+			duplicates.DupOption = 0;
+			Apply(form);
+
+			FastTable output = Output(form);
+			Assert.Equal(new[] { "Ann", "Bob", "Cy" }, output.Rows.Cast<FastRow>().Select(r => (string)r["clean_name"]).ToArray());
+			Assert.Equal(new[] { "New York", "LA", "Rome" }, output.Rows.Cast<FastRow>().Select(r => (string)r["city"]).ToArray());
+			FastTable found = (FastTable)form.GetType().GetField("engine", Any).GetValue(form).GetType().GetProperty("DuplicatesTable", Any).GetValue(Field(form, "engine"));
+			Assert.Equal(3, Convert.ToInt32(found.Rows.Cast<FastRow>().Single()["id"]));
+		}
+	}
+}
