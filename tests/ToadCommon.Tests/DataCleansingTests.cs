@@ -122,5 +122,45 @@ namespace Quest.Toad.Common.Tests
 			FastTable found = (FastTable)form.GetType().GetField("engine", Any).GetValue(form).GetType().GetProperty("DuplicatesTable", Any).GetValue(Field(form, "engine"));
 			Assert.Equal(3, Convert.ToInt32(found.Rows.Cast<FastRow>().Single()["id"]));
 		}
+			[Fact]
+		public void ABadExpressionFailsWithHintsAndLeavesNoStep()
+		{
+			Type cleansing = ToadCommonPluginTests.Action("DataCleansing.DataCleansing").Invoker.ActionType;
+			Assembly plugin = cleansing.Assembly;
+			object engine = Activator.CreateInstance(plugin.GetType("Quest.Toad.DataCleansing.CleansingEngine"));
+			engine.GetType().GetMethod("SetInputTable").Invoke(engine, new object[] { new FastTable(Customers()) });
+			Type actionType = plugin.GetType("Quest.Toad.DataCleansing.CleansingAction");
+			object action = Activator.CreateInstance(actionType);
+			actionType.GetProperty("CleansingType").SetValue(action, Enum.Parse(plugin.GetType("Quest.Toad.DataCleansing.CleansingTypes"), "AddColumn"));
+			actionType.GetProperty("Column").SetValue(action, "bad");
+			actionType.GetProperty("Options").SetValue(action, new System.Collections.Generic.List<string> { "bad", "Rtrim([name]" });
+			bool batch = Global.BatchMode;
+			Global.BatchMode = true;
+			try
+			{
+				Exception e = Assert.ThrowsAny<Exception>(() =>
+				{
+					try { engine.GetType().GetMethod("Apply").Invoke(engine, new[] { action }); }
+					catch (TargetInvocationException t) { throw t.InnerException; }
+				});
+				Assert.StartsWith("Expression Error", e.Message);
+				Assert.Contains("formatted", (string)e.Data["troubleshoot"]);
+				Assert.Contains("Rtrim([name]", e.Message);
+				Assert.Empty((System.Collections.IList)engine.GetType().GetProperty("ActionsList", Any).GetValue(engine));
+			}
+			finally
+			{
+				Global.BatchMode = batch;
+			}
+		}
+
+		[Fact]
+		public void TheActionsJoinTheMethodsTheCoreCalls()
+		{
+			// the grid's Visualize button and the one-click export call these by reflection
+			Type visualization = ToadCommonPluginTests.Action("Visualization.CreateStarSchema").Invoker.ActionType;
+			Assert.NotNull(visualization.GetMethod("VisualizeData", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.ExactBinding, null, new[] { typeof(FastTable), typeof(Quest.Toad.Db.ToadDataAdapter) }, null));
+			Assert.NotNull(ToadCommonPluginTests.Action("DataCleansing.DataBrowsing").Invoker.ActionType.GetMethod("GetQuickExportTrl"));
+		}
 	}
 }
