@@ -1,7 +1,8 @@
 /* Stand-in for the native QP5 SQL parser and formatter (qp5.dll), behind its one entry point
  * QP5Proc16. It splits SQL text into statements (chunks) at ';' outside quotes and comments and
- * each statement into tokens (pieces); formatting gives the text back as it is; parse trees,
- * messages, XPath and the options dialog are not there (no messages, no items, no text).
+ * each statement into tokens (pieces); a statement that begins with SELECT is a query; formatting
+ * gives the text back as it is; parse trees, messages, XPath and the options dialog are not there
+ * (no messages, no items, no text).
  * Handles and returned text stay below 2 GB, since the managed wrapper keeps them in 32-bit ints. */
 #include <stdint.h>
 #include <stdio.h>
@@ -12,7 +13,7 @@
 
 typedef uint16_t wch;
 /* ChunkTypes values shared with 038_QuestQP5/src/ChunkTypes.cs */
-enum { T_UNKNOWN, T_BLANK, T_COMMENT, T_STATEMENT, T_IDENTIFIER, T_STRING, T_INTEGER, T_OPERATOR, T_DELIMITER };
+enum { T_UNKNOWN, T_BLANK, T_COMMENT, T_STATEMENT, T_IDENTIFIER, T_STRING, T_INTEGER, T_OPERATOR, T_DELIMITER, T_SELECT = 144 };
 enum { K_SHELL = 1, K_LIST, K_CHUNK, K_PIECE, K_FORMATTER };
 
 typedef struct { int kind, type, owner, next, first, count, line, col, off, size, lang; wch *text; int len; } obj;
@@ -119,6 +120,14 @@ static intptr_t tochunks(int lang, const wch *text, int n) {
         o->text = copy + start; o->len = o->size = end - start; o->off = start;
         position(copy, start, &o->line, &o->col);
         tokenize(c);
+        /* a statement whose first word is SELECT is a query */
+        for (int p = o->first; p >= 0 && o->type == T_STATEMENT; p = objs[p].next) {
+            if (objs[p].type == T_COMMENT) continue;
+            static const char sel[] = "select"; int k = 0;
+            while (k < 6 && k < objs[p].len && (objs[p].text[k] | 0x20) == sel[k]) k++;
+            if (k == 6 && objs[p].len == 6) o->type = T_SELECT;
+            break;
+        }
         if (prev < 0) objs[list].first = c; else objs[prev].next = c;
         objs[list].count++; prev = c;
         if (i < n) i++;

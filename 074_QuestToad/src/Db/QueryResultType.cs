@@ -6,7 +6,9 @@ namespace Quest.Toad.Db
 	public enum QueryResultType
 	{
 		Unknown,
-		Undetermined,
+		// The same answer under the name the connection gives it: the kind of statement does
+		// not tell, so the statement runs through an adapter.
+		Undetermined = Unknown,
 		NoResults,
 		ReturnsResults,
 		HiddenFromOutput

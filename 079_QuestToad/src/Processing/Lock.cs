@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Windows.Forms;
 
 namespace Quest.Toad.Processing
 {
@@ -8,9 +9,21 @@ namespace Quest.Toad.Processing
     /// </summary>
     public static class Lock
     {
+        /// <summary>
+        /// Waits for the lock. On the main window's thread the window's messages are served while
+        /// waiting, so a background holder that calls into the window (Invoke) can finish and give
+        /// the lock back.
+        /// </summary>
         public static void Acquire(object syncObject)
         {
-            Monitor.Enter(syncObject);
+            Form main = Plugin.Plugin.MainForm != null ? Plugin.Plugin.MainForm.GetForm() : null;
+            if (main == null || !main.Created || main.InvokeRequired)
+            {
+                Monitor.Enter(syncObject);
+                return;
+            }
+            while (!Monitor.TryEnter(syncObject, 50))
+                Application.DoEvents();
         }
 
         /// <summary>

@@ -78,7 +78,17 @@ namespace DevExpress.XtraBars
                 if (Manager != null && Manager.ActiveEditor == editor) Manager.ActiveEditor = null;
                 HiddenEditor?.Invoke(this, EventArgs.Empty);
             };
-            return new ToolStripControlHost(editor) { AutoSize = false };
+            return new EditHost(editor) { AutoSize = false };
+        }
+
+        /// <summary>
+        /// Hosts the editor on a bar. Finalized undisposed, it leaves the editor alone: Mono's host
+        /// disposes its control even then, on the finalizer thread, where the display is gone.
+        /// </summary>
+        sealed class EditHost : ToolStripControlHost
+        {
+            public EditHost(Control editor) : base(editor) { }
+            protected override void Dispose(bool disposing) { if (disposing) base.Dispose(true); }
         }
 
         internal override void UpdateView(ToolStripItem view, BarItemLink link, bool inMenu)

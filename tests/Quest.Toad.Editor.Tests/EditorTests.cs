@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using Quest.FastData;
+using Quest.Toad.ActionManagement;
+using Quest.Toad.ConnectionManager;
+using Quest.Toad.Db;
+using Quest.Toad.Gui;
+using Quest.Toad.Map;
+using Quest.Toad.Settings;
+using Quest.Toad.Util;
+using Xunit;
+
+namespace Quest.Toad.Editor.Tests
+{
+	/// <summary>
+	/// The SQL editor as the user drives it: a connection from the MySQL plug-in (the MariaDB of
+	/// .ci/servers, 127.0.0.1:3306, toad/toad), the text typed into the editor, Execute
+	/// Statement / Execute Script, and what comes back in the editor's result sets.
+	/// </summary>
+	public class EditorTests
+	{
+		private static readonly object layoutLock = new object();
+		private static bool laidOut;
+
+		/// <summary>A connection to a database of its own with a small table (as the MySQL plug-in tests lay it out).</summary>
+		private static Connection Connect(out string database)
+		{
+			lock (layoutLock)
+			{
+				if (!laidOut)
+				{
+					string data = Path.Combine(Path.GetTempPath(), "EditorTests-" + Guid.NewGuid().ToString("N"));
+					Directory.CreateDirectory(data);
+					Global.ApplicationDataDirectory = data;
+					Quest.Toad.Plugin.Plugin.UnitTesting = true;
+					ToadSettings settings = new ToadSettings();
+					settings.SetupDefaults();
+					Global.Settings = settings;
+					Global.CommandLineArguments = new CommandLineArguments(new string[0]);
+					MapValidation.Initialize();
+					Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
+					string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "MySQL");
+					Directory.CreateDirectory(plugin);
+					foreach (string file in Directory.GetFiles(BuiltPluginFolder()))
+						File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
+					laidOut = true;
+				}
+			}
+			Provider provider = Provider.Instance("MySQL");
+			ConnectMediator options = ConnectMediator.CreateInstance(provider.ConnectMediatorType);
+			options.HostName = "127.0.0.1";
+			options.UserName = "toad";
+			options.Password = "toad";
+			Connection connection = Provider.Connect(options);
+			database = "toaded_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			connection.Execute("CREATE DATABASE " + database);
+			connection.Execute("CREATE TABLE " + database + ".notes (id INT PRIMARY KEY, note VARCHAR(20))");
+			connection.Execute("INSERT INTO " + database + ".notes VALUES (?, ?), (?, ?)", 1, "first", 2, "second");
+			return connection;
+		}
+
+		private static string BuiltPluginFolder()
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string folder = Path.Combine(Path.Combine(Path.Combine(dir.FullName, "out"), "Plugins"), "MySQL");
+				if (File.Exists(Path.Combine(folder, "MySQL.facilities.xml")))
+					return folder;
+			}
+			throw new DirectoryNotFoundException("out/Plugins/MySQL");
+		}
+
+		/// <summary>Answers the confirmations the editor asks while the timer runs, keeping their text.</summary>
+		private static Timer Answer(DialogResult answer, List<string> asked)
+		{
+			Timer timer = new Timer() { Interval = 100 };
+			timer.Tick += delegate
+			{
+				foreach (Form dialog in Application.OpenForms)
+				{
+					if (!(dialog is Quest.Toad.Gui.Confirmations.ConfirmationForm) || !dialog.Visible || dialog.DialogResult != DialogResult.None)
+						continue;
+					List<Control> all = new List<Control> { dialog };
+					for (int i = 0; i < all.Count; i++)
+						foreach (Control c in all[i].Controls)
+							all.Add(c);
+					asked.Add(string.Join("\n", all.FindAll(c => c is Label).ConvertAll(c => c.Text)));
+					((Button)all.Find(c => c is Button && ((Button)c).DialogResult == answer)).PerformClick();
+					return;
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		/// <summary>Lets the form work (the statements run in the background) until done says so.</summary>
+		private static void Run(Action execute, Func<bool> done)
+		{
+			execute();
+			for (DateTime until = DateTime.Now.AddSeconds(30); DateTime.Now < until && !done(); System.Threading.Thread.Sleep(50))
+				Application.DoEvents();
+		}
+
+		/// <summary>The editor as File/New/Editor opens it in the main window, on the current connection.</summary>
+		private static EditorForm NewEditor(Connection connection)
+		{
+			if (Global.MainForm == null)
+			{
+				ActionManager.Init();
+				new MainForm().Show();
+			}
+			Global.CurrentConnection = connection;
+			ActionEntry action = ActionManager.GetActionByName("Editor.NewEditor");
+			return (EditorForm)action.Invoker.Invoke((object)Global.MainForm);
+		}
+
+		private static List<CommandResult> Results(EditorForm editor)
+		{
+			return editor.ScriptResultControl == null ? new List<CommandResult>() : editor.ScriptResultControl.GetCommandResults();
+		}
+
+		[Fact]
+		public void TheStatementAtTheCursorRunsAndItsRowsComeBackInTheResultGrid()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				EditorForm editor = NewEditor(connection);
+				editor.Editor.Document.Text = "SELECT note FROM " + database + ".notes ORDER BY id";
+				Run(editor.ExecuteSqlStatement, () => Results(editor).Exists(r => r.Result is FastTable && ((FastTable)r.Result).Rows.Count > 0));
+				CommandResult result = Assert.Single(Results(editor));
+				Assert.Null(result.Exception);
+				FastTable table = Assert.IsType<FastTable>(result.Result);
+				Assert.Equal(2, table.Rows.Count);
+				Assert.Equal("first", table.Rows[0][0].ToString());
+				Assert.Equal("second", table.Rows[1][0].ToString());
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+			}
+		}
+
+		/// <summary>
+		/// Unlicensed, the editor is read-only: the UPDATE is refused and the user asked whether to
+		/// go on; the query runs; the last statement's error is the server's, on the status bar.
+		/// </summary>
+		[Fact]
+		public void AScriptRunsEachStatementReadOnlyAndReportsTheServersError()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				EditorForm editor = NewEditor(connection);
+				editor.Editor.Document.Text = "UPDATE " + database + ".notes SET note = 'changed' WHERE id = 2;\n" +
+					"SELECT note FROM " + database + ".notes WHERE id = 2;\n" +
+					"SELECT note FROM " + database + ".missing;\n";
+				List<string> asked = new List<string>();
+				BarItem message = editor.GetBarItems()[0];
+				using (Answer(DialogResult.Yes, asked))
+					Run(editor.ExecuteSqlScript, () => message.Caption != null && message.Caption.Contains("missing"));
+				Assert.Single(asked);
+				Assert.Contains("not allowed in read only mode", asked[0]);
+				CommandResult result = Assert.Single(Results(editor));
+				FastTable table = Assert.IsType<FastTable>(result.Result);
+				Assert.Equal("second", table.Rows[0][0].ToString());
+				Assert.Contains("doesn't exist", message.Caption);
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+			}
+		}
+	}
+}
