@@ -13,10 +13,11 @@ using System.Runtime.ConstrainedExecution;
 using System.Threading;
 using DevExpress.XtraReports.UI;
 using Quest.DataCompare.UI.EventArgsDescendants;
+using GeneralUI = Quest.DataCompare.UI.GeneralUI;
 using System.ComponentModel;
 using Quest.DataCompare.PL.Helpers;
 using Quest.Toad.Util;
-using Quest.Toad.Utl;
+using Quest.Toad.Controls;
 
 namespace DataCompareAndSync.Plugin
 {

@@ -6,15 +6,11 @@ using Quest.DataCompare.UI;
 using Quest.DataCompare.PL.Enumerators;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.Helpers;
-using Quest.DataCompare.UI.GeneralUI.Base;
 using Quest.DataCompare.PL.DataCompareOptions;
 using Quest.DataCompare.UI.GeneralUI;
 using Quest.Toad.Settings;
 using Quest.DataCompare.UI.Properties;
 using Quest.Toad.Controls;
-using Quest.Toad.Plugins.Reporting.Dialogs;
-using Quest.DataCompare.PL.Reporting;
-using Quest.Toad.Models;
 
 namespace DataCompareAndSync.Plugin
 {

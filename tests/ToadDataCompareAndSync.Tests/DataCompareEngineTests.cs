@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Text;
+using DataCompareAndSync.Plugin;
+using MySql.Data.MySqlClient;
+using Quest.DataCompare.PL;
+using Quest.DataCompare.PL.Enumerators;
+using Quest.DataCompare.UI;
+using Xunit;
+
+namespace ToadDataCompareAndSync.Tests
+{
+    /// <summary>
+    /// Two MariaDB databases (.ci/servers), each with a table t of 3 rows: equal, different, only on
+    /// its side; and a project file saved as the wizard saves it (DataCompareProject.Save).
+    /// </summary>
+    public sealed class Databases : IDisposable
+    {
+        public const string Source = "dcui_src", Target = "dcui_tgt";
+        public readonly string Folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "dcui");
+
+        public Databases()
+        {
+            Quest.Toad.Util.Global.Settings = new Quest.Toad.Settings.ToadSettings();
+            Quest.Toad.Util.Global.Settings.SetupDefaults();
+            // What the program's start hands plug-ins (PluginHookup): its data folder.
+            Directory.CreateDirectory(Folder);
+            Quest.Toad.Plugin.PluginImplementation.ApplicationDataDirectoryFetch = o => Folder;
+            Exec("DROP DATABASE IF EXISTS " + Source, "DROP DATABASE IF EXISTS " + Target, "CREATE DATABASE " + Source, "CREATE DATABASE " + Target,
+                "CREATE TABLE " + Source + ".t (id INT PRIMARY KEY, name VARCHAR(40))", "CREATE TABLE " + Target + ".t (id INT PRIMARY KEY, name VARCHAR(40))",
+                "INSERT INTO " + Source + ".t VALUES (1, 'same'), (2, 'old'), (3, 'source only')",
+                "INSERT INTO " + Target + ".t VALUES (1, 'same'), (2, 'new'), (4, 'target only')");
+        }
+
+        public static void Exec(params string[] sql)
+        {
+            using (var c = new MySqlConnection("Server=127.0.0.1;Port=3306;User ID=toad;Password=toad"))
+            {
+                c.Open();
+                foreach (var s in sql)
+                    new MySqlCommand(s, c).ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>The project the wizard saves: both connections, named, in a folder.</summary>
+        public string SaveProject(string name, string password)
+        {
+            Options.SetUserFolderByApp(Folder);
+            var project = new DataCompareProject(ServerType.MySQL, ServerType.MySQL) { Name = name };
+            foreach (var p in new[] { Tuple.Create(project.SourceParams, Source), Tuple.Create(project.TargetParams, Target) })
+            {
+                p.Item1.DataSource = "127.0.0.1";
+                p.Item1.Port = "3306";
+                p.Item1.Login = "toad";
+                p.Item1.Password = password;
+                p.Item1.CurrentDB = p.Item2;
+            }
+            project.Save(Folder);
+            return project.ProjectFullName;
+        }
+
+        public void Dispose()
+        {
+            Exec("DROP DATABASE IF EXISTS " + Source, "DROP DATABASE IF EXISTS " + Target);
+        }
+    }
+
+    public class DataCompareEngineTests : IClassFixture<Databases>
+    {
+        readonly Databases db;
+        public DataCompareEngineTests(Databases db) { this.db = db; }
+
+        static string Counts(DataCompareEngine engine)
+        {
+            long s, d, t, e;
+            engine.GetTotalRowCount(out s, out d, out t, out e);
+            return string.Format("source only {0}, different {1}, target only {2}, equal {3}", s, d, t, e);
+        }
+
+        /// <summary>Job 21: the automation's engine on a project file: compare, script, run; compared again, equal.</summary>
+        [Fact]
+        public void ComparesAndSynchronizesAProjectFile()
+        {
+            string file = db.SaveProject("sync", "toad");
+            using (var engine = new DataCompareEngine(file))
+            {
+                engine.Refresh();
+                Assert.Equal("source only 1, different 1, target only 1, equal 1", Counts(engine));
+                Assert.True(engine.HasAnyDifferences);
+                Assert.True(engine.IsSyncForward && engine.IsCurrentTargetSupportsSync);
+                var script = new MemoryStream();
+                engine.GenerateSyncScript(script, Encoding.UTF8);
+                string text = Encoding.UTF8.GetString(script.ToArray());
+                Assert.Contains("DELETE FROM `dcui_tgt`.`t`", text);
+                Assert.Equal("", engine.ExecuteSyncScript(true, true));
+            }
+            using (var engine = new DataCompareEngine(file))
+            {
+                engine.Refresh();
+                Assert.Equal("source only 0, different 0, target only 0, equal 3", Counts(engine));
+                Assert.False(engine.HasAnyDifferences);
+            }
+        }
+
+        /// <summary>A connection refused by the server fails Refresh with the server's error; no results are given.</summary>
+        [Fact]
+        public void WrongPasswordFailsRefresh()
+        {
+            using (var engine = new DataCompareEngine(db.SaveProject("wrong", "not-toad")))
+            {
+                Assert.ThrowsAny<MySqlException>(() => engine.Refresh());
+                Assert.Throws<InvalidOperationException>(() => engine.HasAnyDifferences);
+            }
+        }
+    }
+}
