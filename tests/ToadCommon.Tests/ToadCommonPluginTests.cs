@@ -11,6 +11,7 @@ using Quest.Toad.ActionManagement;
 using Quest.Toad.Grid;
 using Quest.Toad.Gui;
 using Quest.Toad.Map;
+using Quest.Toad.ProjectManager;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
 using Xunit;
@@ -229,9 +230,35 @@ namespace Quest.Toad.Common.Tests
 			Assert.Equal(0, table.Rows.Count);
 			Assert.Equal("SELECT region, amount FROM rpt_sales", table.ExtendedProperties["AdapterSQL"]);
 			Assert.Equal("rpt_sales", reopened.DataMember);
+		}
 
-			// The viewer document itself (which runs the query again on a connection) can't be made
-			// here yet: its master-detail form fails while no manifest declares MasterDetail.MasterDetail.
+		[Fact]
+		public void TheReportViewerDocumentOpensWithItsMasterDetailFormInMasterDetailMode()
+		{
+			ActionEntry action = Action("DataReport.ReportViewer");
+			DocumentForm viewer = (DocumentForm)action.Invoker.Invoke(action);
+			Assert.Equal("Quest.Toad.DataReport.ReportForm", viewer.GetType().FullName);
+			Assert.Contains(viewer, Global.MainForm.Documents.Cast<DocumentForm>());
+			Assert.Equal(action.Guid, viewer.Guid);
+			object masterForm = viewer.GetType().GetField("masterForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(viewer);
+			Assert.False((bool)masterForm.GetType().GetField("isTableBrowser", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(masterForm));
+		}
+
+		[Fact]
+		public void AReportSavedInTheDesignerIsListedInTheProjectManagerFileAndReadBack()
+		{
+			DocumentForm form = OpenInDesigner("SELECT region, amount FROM rpt_sales");
+			string file = Path.Combine(Global.ApplicationDataDirectory, "listed.tdr");
+			form.DoFileSave(file);
+			Assert.True(File.Exists(file));
+
+			ProjectContents.LoadFile(ProjectManagerSettings.Instance.CurrentPMFile);
+			ProjectItem folder = ProjectContents.RootItem.ChildItems.Single(i => i.Label == "Auto Save Reports");
+			Assert.IsType<ProjectTrl>(folder.Trl);
+			ProjectItem report = folder.ChildItems.Single();
+			Assert.Equal("listed.tdr", report.Label);
+			Assert.Equal("file", report.Trl.Parser.Scheme);
+			Assert.Equal(file, Trl.TrlParser.GetPath(report.TrlPath));
 		}
 
 		/// <summary>Copies the bundled report templates in sourceFolder as the start does (Migration).</summary>

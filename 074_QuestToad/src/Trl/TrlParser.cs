@@ -225,14 +225,11 @@ namespace Quest.Toad.Trl
 			else
 			{
 				string text = trl.Substring(num);
-				// For file locators the leading slashes are stripped and the path is decoded.
-				// Otherwise "/C:..." loses its slash so that a drive path is left.
+				// For file locators the leading slash is stripped (an absolute path keeps its own)
+				// and the path is decoded. Otherwise "/C:..." loses its slash so that a drive path is left.
 				if (TrlParser.GetScheme(trl) == "file" && text.Length > 1)
 				{
-					result = TrlParser.Decode(text.TrimStart(new char[]
-					{
-						'/'
-					}));
+					result = TrlParser.Decode(text.Substring(1));
 				}
 				else if (TrlParser.testFile.IsMatch(text))
 				{

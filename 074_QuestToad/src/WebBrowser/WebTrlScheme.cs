@@ -20,6 +20,9 @@ namespace Quest.Toad.WebBrowser
 			// path or missing folder falls through to the page view.
 			if (scheme == "file")
 			{
+				// An absolute path with forward slashes ("file:////tmp/x") is kept whole, as one segment.
+				if (trl.StartsWith("file:////"))
+					trl = "file:///" + TrlParser.Encode(trl.Substring(8));
 				if (Directory.Exists(DecodePath(trl)))
 					return new BrowserListTrl(trl);
 			}
