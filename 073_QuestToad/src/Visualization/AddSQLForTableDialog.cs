@@ -58,5 +58,14 @@ namespace Quest.Toad.Visualization
 		{
 			get { return (Connection)sqlControl.Connection; }
 		}
+
+		/// <summary>Whether the dialog offers the choice of connection (the automation SQL editors set it).</summary>
+		public bool ConnectionsVisible { get; set; }
+
+		/// <summary>The options of the connection the query runs on (null when there is none).</summary>
+		public Quest.Toad.ConnectionManager.ConnectMediator ConnectOptions
+		{
+			get { return Connection != null ? Connection.ConnectOptions : null; }
+		}
 	}
 }

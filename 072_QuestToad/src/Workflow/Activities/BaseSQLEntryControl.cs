@@ -306,7 +306,7 @@ namespace Quest.Toad.Workflow.Activities {
 					// type without it skips the preview.
 					PropertyInfo p3 = databaseconnectionactivity.GetType().GetProperty("DatabaseConnection", BindingFlags.NonPublic | BindingFlags.Instance);
 					if(p3 != null) {
-						MasterDetail.AddSQLForTableDialog psd = new AddSQLForTableDialog((Db.Connection)p3.GetValue(databaseconnectionactivity, null));
+						Visualization.AddSQLForTableDialog psd = new Visualization.AddSQLForTableDialog((Db.Connection)p3.GetValue(databaseconnectionactivity, null));
 						psd.Title = "Enter SQL Statement";
 						psd.Sql = this.ecSqlText.Editor.Text;
 						psd.AllowHeterogeneous = true;

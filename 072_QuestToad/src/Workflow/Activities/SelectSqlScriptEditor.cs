@@ -142,7 +142,7 @@ namespace Quest.Toad.Workflow.Activities
                         IDatabaseActivity dbActivity = context.Instance as IDatabaseActivity;
                         // This casts with "as" and then uses dbActivity with no null check, so the
                         // activity must implement IDatabaseActivity.
-                        Quest.Toad.MasterDetail.AddSQLForTableDialog dlg = new Quest.Toad.MasterDetail.AddSQLForTableDialog(dbActivity.Connection.DatabaseConnection);
+                        Quest.Toad.Visualization.AddSQLForTableDialog dlg = new Quest.Toad.Visualization.AddSQLForTableDialog(dbActivity.Connection.DatabaseConnection);
                         dlg.Title = "Enter SQL Statement";
                         // The current SQL is loaded into the dialog so it can be edited rather
                         // than typed again.

@@ -6,7 +6,8 @@ using System.Windows.Forms.Design.Behavior;
 using Quest.Toad.Util;
 using System.Drawing.Design;
 using Quest.Toad.Workflow.UI;
-using Quest.Toad.MasterDetail;
+using Quest.Toad.Db;
+using Quest.Toad.Visualization;
 
 namespace Quest.Toad.Workflow.Activities.Database
 {
@@ -53,7 +54,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                     }
                     if (variableDescription != null)
                     {
-                        AddSQLForTableDialog wrf = new AddSQLForTableDialog( variableDescription.GetConnection());
+                        AddSQLForTableDialog wrf = new AddSQLForTableDialog((IConnection)variableDescription.GetConnection());
                         wrf.Title = "Enter SQL Statement";
                         // Only text that looks like SQL is preloaded, otherwise the dialog starts
                         // empty rather than showing a file name or other value.
