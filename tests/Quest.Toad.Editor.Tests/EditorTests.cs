@@ -142,6 +142,7 @@ namespace Quest.Toad.Editor.Tests
 			finally
 			{
 				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
 			}
 		}
 
@@ -174,6 +175,7 @@ namespace Quest.Toad.Editor.Tests
 			finally
 			{
 				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
 			}
 		}
 	}
