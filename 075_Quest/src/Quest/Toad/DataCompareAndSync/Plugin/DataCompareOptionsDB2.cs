@@ -3,11 +3,9 @@ using System;
 using System.Windows.Forms;
 using Quest.DataCompare.UI.OptionPages;
 using Quest.DataCompare.UI;
-using Quest.DataCompare.UI.GeneralUI.Base;
 using Quest.DataCompare.UI.GeneralUI;
 using Quest.DataCompare.PL.Enumerators;
 using Quest.Toad.Settings;
-using Quest.Toad.Plugins.Reporting.Dialogs;
 using Quest.Toad.Plugin;
 using Quest.Toad.Help;
 #endregion

@@ -38,7 +38,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
         {
             // The user folder is set before any options are loaded or saved, so they use this
             // application's data directory.
-            Options.SetUserFolderByApp( Plugin.ApplicationDataDirectory );
+            Options.SetUserFolderByApp( Quest.Toad.Plugin.Plugin.ApplicationDataDirectory );
             this.InitializeComponent();
             // NeedRefresh is set only on these arguments given to the page; the arguments sent to
             // listeners on save leave it out.
@@ -68,7 +68,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
                 // Cancel runs before the error is reported, so the failure never reaches the
                 // caller.
                 Options.Cancel();
-                Plugin.Exception( this, ex );
+                Quest.Toad.Plugin.Plugin.Exception( this, ex );
             }
             // Runs after both success and failure, so the settings are written even when nothing
             // changed or the save above threw.

@@ -42,10 +42,10 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             this.InitializeComponent();
             // The user folder must be set before Options.Instance is read on the next line, so the
             // sync options come from this application's data directory.
-            Options.SetUserFolderByApp( Plugin.ApplicationDataDirectory );
+            Options.SetUserFolderByApp( Quest.Toad.Plugin.Plugin.ApplicationDataDirectory );
             // The page edits the SQL Server entry of the shared sync options and fills the whole
             // control.
-            this.m_optionsMSSQL = new OptionPageMSSQL { SynchronizeOptions = Options.Instance.SyncOptions[ Enumerators.ServerType.Mssql ], Dock = System.Windows.Forms.DockStyle.Fill };
+            this.m_optionsMSSQL = new OptionPageMSSQL { SynchronizeOptions = Options.Instance.SyncOptions[ Quest.DataCompare.PL.Enumerators.ServerType.MSSQL ], Dock = System.Windows.Forms.DockStyle.Fill };
             this.Controls.Add( m_optionsMSSQL );
             // Loads the saved values into the page only after the page is created and added to the
             // controls.
@@ -75,7 +75,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
                 // Cancel runs before the error is reported, so the failure is handled inside this
                 // method and never reaches the caller.
                 Options.Cancel();
-                Plugin.Exception( this, ex );
+                Quest.Toad.Plugin.Plugin.Exception( this, ex );
             }
             // Runs after both success and failure, so the settings are written even when nothing
             // changed or the save above threw.
