@@ -135,9 +135,16 @@ namespace Quest.Toad.Gui.Confirmations
 			Controls.Add(label);
 			label.BringToFront();
 
-			AutoSize = true;
-			AutoSizeMode = AutoSizeMode.GrowAndShrink;
-			MinimumSize = new Size(300, 120);
+			// The size is worked out from the parts: an auto-sized dialog under Mono stays narrow and
+			// wraps its buttons out of sight.
+			int width = 300, height = Padding.Vertical;
+			foreach (Control c in Controls)
+			{
+				Size preferred = c.GetPreferredSize(new Size(460, 0));
+				width = Math.Max(width, preferred.Width + Padding.Horizontal);
+				height += c is TextBoxBase || !c.AutoSize ? c.Height : preferred.Height;
+			}
+			ClientSize = new Size(width, height);
 		}
 
 		/// <summary>
