@@ -6,6 +6,8 @@ using MySql.Data.MySqlClient;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.Enumerators;
 using Quest.DataCompare.UI;
+using Quest.Toad.Settings;
+using Quest.Toad.Util;
 using Xunit;
 
 namespace ToadDataCompareAndSync.Tests
@@ -110,6 +112,36 @@ namespace ToadDataCompareAndSync.Tests
             {
                 Assert.ThrowsAny<MySqlException>(() => engine.Refresh());
                 Assert.Throws<InvalidOperationException>(() => engine.HasAnyDifferences);
+            }
+        }
+
+        /// <summary>Job 22: an options page the options dialog takes from the plug-in's facilities saves the
+        /// user's options, and a new project takes its sync options from them.</summary>
+        [Fact]
+        public void OptionsPageSavesTheUsersOptions()
+        {
+            Global.ApplicationDataDirectory = db.Folder;
+            Quest.Toad.Map.MapValidation.Initialize();
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "ToadDataCompareAndSync");
+            Directory.CreateDirectory(plugin);
+            foreach (string file in new[] { "ToadDataCompareAndSync.facilities.xml", "ToadDataCompareAndSync.dll" })
+                File.Copy(Path.Combine(bin, file), Path.Combine(plugin, file), true);
+
+            var page = (IConfigControl)FacilityFactory.GetFacility("SettingCategory:710Data Compare/SettingControl:002MySQL").CreateInstance();
+            bool header = Options.Instance.SyncOptions[ServerType.MySQL].ScriptHeader;
+            Options.Instance.SyncOptions[ServerType.MySQL].ScriptHeader = !header;
+            page.SaveConfig();
+            try
+            {
+                Options.Cancel();
+                Assert.Equal(!header, Options.Instance.SyncOptions[ServerType.MySQL].ScriptHeader);
+                Assert.Equal(!header, new DataCompareProject(ServerType.MySQL, ServerType.MySQL).SyncOptions[ServerType.MySQL].ScriptHeader);
+            }
+            finally
+            {
+                File.Delete(Path.Combine(Options.UserFolder, "DataCompareOptions.xml"));
+                Options.Cancel();
             }
         }
     }

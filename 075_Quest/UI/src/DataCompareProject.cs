@@ -56,6 +56,7 @@ namespace Quest.DataCompare.UI
             CompareTypes = project.CompareTypes;
             ComparisonOptions = project.ComparisonOptions;
             PairNames = project.PairNames;
+            m_syncOptions = project.m_syncOptions;
             m_sourceServer = m_targetServer = null;
             m_fasade = null;
         }
@@ -92,9 +93,8 @@ namespace Quest.DataCompare.UI
         public List<WizardResults> ResultsList { get; private set; }
 
         /// <summary>
-        /// Options of each sync destination, from the user's options.
+        /// Options of each sync destination, from the user's options at first.
         /// </summary>
-        [XmlIgnore]
         public SynchOptionsDictionary SyncOptions
         {
             get
@@ -104,6 +104,7 @@ namespace Quest.DataCompare.UI
                         m_syncOptions[type] = (SynchOptions)Options.Instance.SyncOptions[type].Clone();
                 return m_syncOptions;
             }
+            set { m_syncOptions = value; }
         }
 
         [XmlIgnore]

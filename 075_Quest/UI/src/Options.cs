@@ -1,18 +1,18 @@
 using System;
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
+using System.Xml.Serialization;
 using Quest.DataCompare.PL.DataCompareOptions;
 
 namespace Quest.DataCompare.UI
 {
     /// <summary>
-    /// The user's data compare options, kept in the user folder (DataCompareOptions.bin): default
+    /// The user's data compare options, kept in the user folder (DataCompareOptions.xml): default
     /// comparison and sync options for new projects and the folder for comparison results.
     /// </summary>
-    [Serializable]
     public class Options
     {
-        private const string FileName = "DataCompareOptions.bin";
+        private const string FileName = "DataCompareOptions.xml";
+        private static readonly XmlSerializer s_serializer = new XmlSerializer(typeof(Options));
         private static Options s_instance;
 
         public static string UserFolder { get; private set; }
@@ -55,7 +55,7 @@ namespace Quest.DataCompare.UI
                     s_instance = new Options();
                     if (File.Exists(file))
                         using (Stream stream = File.OpenRead(file))
-                            s_instance = (Options)new BinaryFormatter().Deserialize(stream);
+                            s_instance = (Options)s_serializer.Deserialize(stream);
                 }
                 return s_instance;
             }
@@ -64,7 +64,7 @@ namespace Quest.DataCompare.UI
         public void Save()
         {
             using (Stream stream = File.Create(Path.Combine(UserFolder, FileName)))
-                new BinaryFormatter().Serialize(stream, this);
+                s_serializer.Serialize(stream, this);
         }
 
         /// <summary>
