@@ -44,6 +44,28 @@ namespace ToadDataCompareAndSync.Tests
             }
         }
 
+        private bool laidOut;
+
+        /// <summary>The program's start (settings, licence: none stored, main window, actions) and the
+        /// plug-in laid out as the build lays it out (Plugins/ToadDataCompareAndSync/ with its manifests).</summary>
+        public void LayOutPlugin()
+        {
+            if (laidOut)
+                return;
+            laidOut = true;
+            Global.ApplicationDataDirectory = Folder;
+            Quest.Toad.Map.MapValidation.Initialize();
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "ToadDataCompareAndSync");
+            Directory.CreateDirectory(plugin);
+            foreach (string file in new[] { "ToadDataCompareAndSync.actions.xml", "ToadDataCompareAndSync.facilities.xml", "ToadDataCompareAndSync.dll" })
+                File.Copy(Path.Combine(bin, file), Path.Combine(plugin, file), true);
+            Global.ConnHierarchy = Quest.Toad.ConnectionManager.ConnectionHierarchy.Instance;
+            if (Global.MainForm == null)
+                new Quest.Toad.Gui.MainForm();
+            Quest.Toad.ActionManagement.ActionManager.Init();
+        }
+
         /// <summary>The project the wizard saves: both connections, named, in a folder.</summary>
         public string SaveProject(string name, string password)
         {
@@ -67,7 +89,14 @@ namespace ToadDataCompareAndSync.Tests
         }
     }
 
-    public class DataCompareEngineTests : IClassFixture<Databases>
+    /// <summary>The tests share the databases and the one main window, one at a time.</summary>
+    [CollectionDefinition("dcui")]
+    public class DcuiCollection : ICollectionFixture<Databases>
+    {
+    }
+
+    [Collection("dcui")]
+    public class DataCompareEngineTests
     {
         readonly Databases db;
         public DataCompareEngineTests(Databases db) { this.db = db; }
@@ -120,14 +149,7 @@ namespace ToadDataCompareAndSync.Tests
         [Fact]
         public void OptionsPageSavesTheUsersOptions()
         {
-            Global.ApplicationDataDirectory = db.Folder;
-            Quest.Toad.Map.MapValidation.Initialize();
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "ToadDataCompareAndSync");
-            Directory.CreateDirectory(plugin);
-            foreach (string file in new[] { "ToadDataCompareAndSync.facilities.xml", "ToadDataCompareAndSync.dll" })
-                File.Copy(Path.Combine(bin, file), Path.Combine(plugin, file), true);
-
+            db.LayOutPlugin();
             var page = (IConfigControl)FacilityFactory.GetFacility("SettingCategory:710Data Compare/SettingControl:002MySQL").CreateInstance();
             bool header = Options.Instance.SyncOptions[ServerType.MySQL].ScriptHeader;
             Options.Instance.SyncOptions[ServerType.MySQL].ScriptHeader = !header;

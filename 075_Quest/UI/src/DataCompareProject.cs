@@ -78,7 +78,7 @@ namespace Quest.DataCompare.UI
         public ComparisionOptions ComparisonOptions { get; set; }
 
         /// <summary>
-        /// The pairs to compare (PairFullName); empty compares every pair.
+        /// The source tables and views to compare, by name; empty compares every pair.
         /// </summary>
         [XmlArrayItem("Pair")]
         public List<string> PairNames { get; set; }

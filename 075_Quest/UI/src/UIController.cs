@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Windows.Forms;
 using System.IO;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.UI.EventArgsDescendants;
@@ -31,14 +33,17 @@ namespace Quest.DataCompare.UI
             project.PLFasade.CreateObjectPairs();
             project.PLFasade.AutoMapAll();
             foreach (ObjectWithColumnsPair pair in project.ObjectPairsList)
-                pair.NeedCompare = project.PairNames.Count == 0 || project.PairNames.Contains(pair.PairFullName);
+                pair.NeedCompare = project.PairNames.Count == 0 || project.PairNames.Contains(pair.Source.Name);
         }
 
         /// <summary>
         /// Compares each marked pair into a file of the session folder; a pair that fails keeps its error in its result.
+        /// The given controls are disabled meanwhile. extractDataOnly and rowLimit: as the pair's DoCompare takes them.
         /// </summary>
-        public void DoCompare(object sender, ComparisonArgs args, Parameters parameters, ConfirmRetryHandler retryHandler)
+        public void DoCompare(object sender, ComparisonArgs args, Parameters parameters, ArrayList controlsToBeDisabled, bool extractDataOnly = false, int rowLimit = -1)
         {
+            foreach (Control control in controlsToBeDisabled ?? new ArrayList())
+                control.Enabled = false;
             DataCompareProject project = args.Project;
             string sessionFolder = Options.Instance.TempFolder + project.SessionID;
             project.ResultsList.Clear();
@@ -50,7 +55,7 @@ namespace Quest.DataCompare.UI
                 try
                 {
                     pair.DoCompare(project.CompareTypes, project.ComparisonOptions, Path.Combine(sessionFolder, Guid.NewGuid().ToString()), project.SessionID, args.Progress,
-                        retryHandler, null, false, -1);
+                        null, null, extractDataOnly, rowLimit);
                     RowCounts counts = pair.DataDiff.RCounts;
                     result.SourceOnly = counts.SourceOnly;
                     result.TargetOnly = counts.TargetOnly;
@@ -63,6 +68,8 @@ namespace Quest.DataCompare.UI
                 }
                 project.ResultsList.Add(result);
             }
+            foreach (Control control in controlsToBeDisabled ?? new ArrayList())
+                control.Enabled = true;
         }
     }
 }

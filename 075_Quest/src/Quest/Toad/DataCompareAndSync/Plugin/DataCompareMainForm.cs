@@ -10,22 +10,19 @@ using System.Reflection;
 
 
 using Gui = Quest.Toad.Gui;
-using Connect = Quest.Toad.Connect;
 using ConnMgr = Quest.Toad.ConnectionManager;
 using Toad = Quest.Toad;
-using TrlSqlParser = Quest.Toad.Trl.Parse.Sql;
 using AMgr = Quest.Toad.ActionManagement;
 
 
-using Icons = Quest.Toad.Gui.Icons;
 using Db = Quest.Toad.Db;
-using EditorCommon = Quest.Toad.EditorCommon;
 using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Controls;
 using Quest.DataCompare.UI;
 using Quest.DataCompare.PL.Helpers;
 using Quest.DataCompare.UI.GeneralUI;
+using GeneralUI = Quest.DataCompare.UI.GeneralUI;
 using Quest.DataCompare.PL;
 
 #endregion

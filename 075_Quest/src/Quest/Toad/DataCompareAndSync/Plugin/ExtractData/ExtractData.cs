@@ -9,8 +9,9 @@ using Quest.DataCompare.PL.Enumerators;
 using Quest.DataCompare.PL.Helpers;
 using Quest.DataCompare.PL.Progress;
 using System.Threading;
-using Quest.DataCompare.PL.Helpers.SQLExtensions;
 using Quest.Toad.Processing;
+using DataCompareOptions = Quest.DataCompare.PL.DataCompareOptions;
+using GeneralUI = Quest.DataCompare.UI.GeneralUI;
 
 namespace Quest.Toad.DataCompareAndSync.Plugin.ExtractData
 {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Quest.DataCompare.UI.EventArgsDescendants
+namespace Quest.DataCompare.UI
 {
     /// <summary>
     /// A comparison run: the project, its progress and whether it went through.
@@ -10,5 +10,11 @@ namespace Quest.DataCompare.UI.EventArgsDescendants
         public DataCompareProject Project { get; set; }
         public ProgressControl Progress { get; set; }
         public bool Result { get; set; }
+
+        /// <summary>
+        /// The project file a run that loads a project (IsLoadingProject) opens afterwards.
+        /// </summary>
+        public string AfterLoadingFilename { get; set; }
+        public bool IsLoadingProject { get; set; }
     }
 }
