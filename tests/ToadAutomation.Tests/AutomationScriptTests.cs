@@ -125,12 +125,15 @@ namespace Quest.Toad.Automation.Tests
 
 		/// <summary>
 		/// Saves the steps as the automation window saves a script: the loader's markup of the
-		/// tree (class Automation.Workflow1) inside a script document.
+		/// tree (class Automation.Workflow1, the description step first) inside a script document.
 		/// </summary>
 		private string Save(params Activity[] steps)
 		{
 			ToadAutomationScript script = new ToadAutomationScript();
 			script.Name = "Workflow1";
+			DefaultDescriptionActivity description = new DefaultDescriptionActivity();
+			description.Name = "Description";
+			script.Activities.Add(description);
 			foreach (Activity step in steps)
 				script.Activities.Add(step);
 			script.SetValue(WorkflowMarkupSerializer.XClassProperty, "Automation.Workflow1");

@@ -77,7 +77,12 @@ namespace System.Workflow.ComponentModel.Serialization
         public void Serialize(IDesignerSerializationManager serializationManager, XmlWriter writer, object obj)
         {
             var prefixes = new Dictionary<string, string>();
-            var root = Write(new WorkflowMarkupSerializationManager(serializationManager), obj, prefixes);
+            var manager = new WorkflowMarkupSerializationManager(serializationManager);
+            // Prefixes ta0, ta1... go to the namespaces in the order the steps first use them, the
+            // root's last (a script's first step, its description, gives ta0).
+            if (obj is CompositeActivity composite)
+                foreach (Activity child in composite.Activities) Write(manager, child, prefixes);
+            var root = Write(manager, obj, prefixes);
             foreach (var p in prefixes) root.Add(new XAttribute(XNamespace.Xmlns + p.Value, p.Key));
             root.Add(new XAttribute(XNamespace.Xmlns + "x", XamlNamespace));
             root.Add(new XAttribute("xmlns", WorkflowNamespace));

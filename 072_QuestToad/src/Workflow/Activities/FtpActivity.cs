@@ -26,7 +26,7 @@ namespace Quest.Toad.Workflow.Activities
 	[ToolboxBitmap(typeof(FtpActivity), "Ftp.FtpActivityImage.png")]
 	[ToolboxCaption(typeof(FtpActivity), "FTP")]
 	[InstanceNameBase("Ftp_")]
-	[ToolBoxOrder(5)]
+	[ToolBoxOrder(7)]
 	[ToolboxItem(typeof(FileToolBoxItem))]
 	[Designer(typeof(BaseActivityDesigner))]
 	[Snippet(typeof(FtpActivitySnippet))]

@@ -27,7 +27,7 @@ namespace Quest.Toad.Workflow.Activities
 	[ToolboxBitmap(typeof(SendEmailActivity), "SendEmail.SendEmailActivityImage.png")]
 	[ToolboxCaption(typeof(SendEmailActivity), "Send Email")]
 	[InstanceNameBase("Send_Email_")]
-	[ToolBoxOrder(4)]
+	[ToolBoxOrder(6)]
 	[ToolboxItem(typeof(FileToolBoxItem))]
 	[Designer(typeof(SendEmailActivityDesigner))]
 	[Snippet(typeof(SendEmailActivitySnippet))]
