@@ -188,7 +188,11 @@ namespace Quest.Toad.Automation.Tests
 				engine.Run(xoml, service);
 				// A script that fails validation is not started: the engine logs why and ends there.
 				Assert.True(service.ExecutionStatus != ExecuteStatus.NotExecuted, string.Join("\n", service.GetMessages()));
-				Assert.True(done.WaitOne(60000), "the script did not end:\n" + string.Join("\n", service.GetMessages()));
+				// The window's log is written on the UI thread, so the wait keeps it running.
+				DateTime end = DateTime.Now.AddSeconds(60);
+				while (!done.WaitOne(20) && DateTime.Now < end)
+					System.Windows.Forms.Application.DoEvents();
+				Assert.True(done.WaitOne(0), "the script did not end:\n" + string.Join("\n", service.GetMessages()));
 			}
 			Assert.Null(buildError);
 			fault = stop;
@@ -264,6 +268,39 @@ namespace Quest.Toad.Automation.Tests
 			{
 				form.Close();
 			}
+		}
+
+		/// <summary>
+		/// The automation window (from the manifest's action) opens a saved script in its designer
+		/// and saves it again; the script it saved runs.
+		/// </summary>
+		[Fact]
+		public void TheWindowOpensAndSavesAScriptThatThenRuns()
+		{
+			string source = Path.Combine(folder, "notes.txt");
+			File.WriteAllText(source, "designed");
+			string saved = Path.Combine(folder, "designed.tas");
+			ActionEntry entry = ActionManager.GetActionByName("Automation.ToadAutomation");
+			Global.MainForm.Show();
+			AutomationForm form = (AutomationForm)DocumentForm.CreateDocument(entry.Invoker.ActionType, null);
+			try
+			{
+				form.Show();
+				System.Windows.Forms.Application.DoEvents();
+				form.DoFileOpen(Save(CopyStep("Copy_1", source, Path.Combine(folder, "out"), "copy.txt")));
+				form.DoFileSave(saved);
+				Assert.False(form.IsModified);
+			}
+			finally
+			{
+				form.Close();
+			}
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(saved, out service, out fault);
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.Equal("designed", File.ReadAllText(Path.Combine(folder, "out", "copy.txt")));
 		}
 
 		[Fact]
