@@ -252,24 +252,6 @@ namespace Quest.Toad.Automation.Tests
 			return Query("SELECT note FROM " + database + ".orders ORDER BY id").Rows.Cast<FastRow>().Select(r => r[0].ToString()).ToArray();
 		}
 
-		[Fact]
-		public void TheManifestsActionOpensTheAutomationWindow()
-		{
-			ActionEntry entry = ActionManager.GetActionByName("Automation.ToadAutomation");
-			Assert.NotNull(entry);
-			Assert.Equal(typeof(AutomationForm).FullName, entry.Invoker.ActionType.FullName);
-			DocumentForm form = DocumentForm.CreateDocument(entry.Invoker.ActionType, null);
-			try
-			{
-				Assert.Equal(entry.Invoker.ActionType, form.GetType());
-				Assert.Contains(form, Global.MainForm.Documents);
-			}
-			finally
-			{
-				form.Close();
-			}
-		}
-
 		/// <summary>
 		/// The automation window (from the manifest's action) opens a saved script in its designer
 		/// and saves it again; the script it saved runs.
