@@ -71,7 +71,7 @@ namespace Quest.Toad.Automation.Tests
 			Global.Settings = settings;
 			MapValidation.Initialize();
 			Quest.Toad.Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
-			foreach (string name in new[] { "MySQL", "Automation" })
+			foreach (string name in new[] { "MySQL", "Core", "Automation" })
 			{
 				string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), name);
 				Directory.CreateDirectory(plugin);
