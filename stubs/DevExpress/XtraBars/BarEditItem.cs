@@ -38,7 +38,11 @@ namespace DevExpress.XtraBars
             {
                 if (Equals(editValue, value)) return;
                 editValue = value;
-                foreach (var e in editors.ToArray()) if (!Equals(e.EditValue, value)) e.EditValue = value;
+                // A value set from code reaches the hosted editors without the repository item's
+                // events: those belong to the user's edits.
+                if (edit != null) edit.EventLock++;
+                try { foreach (var e in editors.ToArray()) if (!Equals(e.EditValue, value)) e.EditValue = value; }
+                finally { if (edit != null) edit.EventLock--; }
                 OnEditValueChanged();
             }
         }
@@ -64,7 +68,8 @@ namespace DevExpress.XtraBars
         {
             if (edit == null) return base.CreateView(link, inMenu, depth);
             var editor = edit.CreateEditor();
-            editor.EditValue = editValue;
+            edit.EventLock++;
+            try { editor.EditValue = editValue; } finally { edit.EventLock--; }
             editors.Add(editor);
             editor.Disposed += (s, e) => editors.Remove(editor);
             editor.Tag = edit;

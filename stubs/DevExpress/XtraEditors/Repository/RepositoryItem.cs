@@ -72,8 +72,11 @@ namespace DevExpress.XtraEditors.Repository
 
         protected void Add(string name, Delegate d) { handlers.TryGetValue(name, out var old); handlers[name] = Delegate.Combine(old, d); }
         protected void Remove(string name, Delegate d) { if (handlers.TryGetValue(name, out var old)) handlers[name] = Delegate.Remove(old, d); }
+        /// <summary>While above zero, the item's events are not raised (a bar item's value set from code).</summary>
+        internal int EventLock;
         protected internal void Raise(string name, object sender, EventArgs e)
         {
+            if (EventLock > 0) return;
             if (handlers.TryGetValue(name, out var d) && d != null) d.DynamicInvoke(sender, e);
         }
         protected internal bool HasHandler(string name) => handlers.TryGetValue(name, out var d) && d != null;
