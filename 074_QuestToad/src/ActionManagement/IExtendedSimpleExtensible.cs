@@ -1,11 +1,8 @@
 namespace Quest.Toad.ActionManagement {
 	/// <summary>
-	/// An ISimpleExtensible control that also hands out the bar manager, toolbar and context menu
-	/// of its main control.
+	/// An ISimpleExtensible control that also has a bar manager, toolbar and context menu of its own
+	/// (nothing reads them through this interface).
 	/// </summary>
 	public interface IExtendedSimpleExtensible : ISimpleExtensible {
-		DevExpress.XtraBars.BarManager BarManager { get; }
-		DevExpress.XtraBars.Bar Toolbar { get; }
-		DevExpress.XtraBars.PopupMenu PopupMenu { get; }
 	}
 }
