@@ -106,6 +106,20 @@ namespace Toad.EC2.Console.Tests
 			return (EC2ManagementForm)action.Invoker.Invoke((object)Global.MainForm);
 		}
 
+		/// <summary>
+		/// Closes the console once its background image fetch (started when it opened) has finished:
+		/// a fetch still running when moto_server stops never returns, and the test domain can't unload.
+		/// </summary>
+		private static void CloseConsole(EC2ManagementForm form)
+		{
+			for (int i = 0; i < 600 && !EC2ImageCache.Cache.ImageCacheFilled; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(100);
+			}
+			form.Close();
+		}
+
 		private static string EndPoint(AmazonAccount account)
 		{
 			return TelroRia.ModelExtensions.Region.GetRegions(account).Single(r => r.RegionName == "us-east-1").EndPoint;
@@ -132,7 +146,7 @@ namespace Toad.EC2.Console.Tests
 				Assert.Subset(new HashSet<string>(shown), new HashSet<string>(launched));
 				List<string> cards = Find<InstanceCardLayoutPanel>(form, "InstancesPanel").Controls.OfType<InstanceCard>().Select(c => c.Instance.InstanceId).ToList();
 				Assert.Subset(new HashSet<string>(cards), new HashSet<string>(launched));
-				form.Close();
+				CloseConsole(form);
 			}
 			finally
 			{
@@ -178,7 +192,7 @@ namespace Toad.EC2.Console.Tests
 				Assert.Equal("m1.large", launched.InstanceType);
 				Assert.Equal(name, launched.KeyName);
 				Assert.Contains(name, launched.GroupNames);
-				form.Close();
+				CloseConsole(form);
 			}
 			finally
 			{
