@@ -1,5 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using Quest.Toad.Cache;
 using Quest.Toad.Db;
 using Quest.Toad.MySQL.Trl;
@@ -39,6 +42,31 @@ namespace Quest.Toad.MySQL
 				}
 			}
 			return base.GetVCSupported(trl);
+		}
+
+		/// <summary>
+		/// The base's objects with the time their definition last changed, from information_schema:
+		/// a table's CREATE_TIME (each ALTER rewrites it), a routine's LAST_ALTERED, a trigger's
+		/// CREATED. Views and databases keep no such time and stay without one.
+		/// </summary>
+		public override IDictionary<ITrl, DateTime?> GetLastModificationStamps(ITrl scopeTrl)
+		{
+			IDictionary<ITrl, DateTime?> result = base.GetLastModificationStamps(scopeTrl);
+			Dictionary<string, DateTime> stamps = new Dictionary<string, DateTime>(StringComparer.OrdinalIgnoreCase);
+			using (IDataReader reader = Connection.Query(
+				"SELECT 'TABLE', TABLE_SCHEMA, TABLE_NAME, CREATE_TIME FROM information_schema.TABLES WHERE TABLE_TYPE = 'BASE TABLE' " +
+				"UNION ALL SELECT IF(ROUTINE_TYPE = 'PROCEDURE', 'STOREDPROC', 'FUNCTION'), ROUTINE_SCHEMA, ROUTINE_NAME, LAST_ALTERED FROM information_schema.ROUTINES " +
+				"UNION ALL SELECT 'TRIGGER', TRIGGER_SCHEMA, TRIGGER_NAME, CREATED FROM information_schema.TRIGGERS"))
+				while (reader.Read())
+					if (!reader.IsDBNull(3))
+						stamps[reader.GetString(0) + "/" + reader.GetString(1) + "/" + reader.GetString(2)] = reader.GetDateTime(3);
+			foreach (ITrl trl in result.Keys.ToList())
+			{
+				DateTime stamp;
+				if (stamps.TryGetValue(trl.Parser.Type + "/" + trl.Parser.Schema + "/" + trl.Parser.DatabaseObject, out stamp))
+					result[trl] = stamp;
+			}
+			return result;
 		}
 
 		public override ArrayList GetVCTypes()

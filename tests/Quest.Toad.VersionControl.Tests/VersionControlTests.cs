@@ -350,6 +350,37 @@ namespace Quest.Toad.VersionControl.Tests
 			window.Close();
 		}
 
+		/// <summary>The status after a refresh, as the browser's icons and the controlled-objects view read it.</summary>
+		private VersionControlStatus RefreshedStatus(RepositoryManager manager, ITrl trl)
+		{
+			RepositoryManager.ClearAllCache();
+			return manager.GetAllControlledTrls(connection).Single(p => p.Key.Location == trl.Location).Value;
+		}
+
+		[Fact]
+		public void ATableAndAProcedureChangedAfterCheckInAreModifiedUntilCheckedInAgain()
+		{
+			connection.Execute("CREATE PROCEDURE " + database + ".count_orders() SELECT COUNT(*) FROM " + database + ".orders");
+			ITrl orders = ControlWithGit();
+			ITrl procedure = ((ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "STOREDPROC/" + TrlParser.Encode(database), connection)).GetTrls().Cast<ITrl>().Single();
+			RepositoryManager manager = RepositoryManager.GetManager(orders, true);
+			manager.SubmitChanges(connection, new[] { orders, procedure }, null, null, new ActionOptions { Comment = "Orders" }, null, null);
+			Assert.Equal(VersionControlStatus.UpToDate, RefreshedStatus(manager, orders));
+			Assert.Equal(VersionControlStatus.UpToDate, RefreshedStatus(manager, procedure));
+
+			// The server keeps these times in whole seconds.
+			System.Threading.Thread.Sleep(1100);
+			connection.Execute("ALTER TABLE " + database + ".orders ADD total DECIMAL(10,2)");
+			connection.Execute("ALTER PROCEDURE " + database + ".count_orders COMMENT 'Counts orders'");
+			Assert.Equal(VersionControlStatus.Modified, RefreshedStatus(manager, orders));
+			Assert.Equal(VersionControlStatus.Modified, RefreshedStatus(manager, procedure));
+
+			LiveCache.InvalidateCache(orders.Location + "/SCRIPT", false);
+			manager.SubmitChanges(connection, null, new[] { orders, procedure }, null, new ActionOptions { Comment = "Orders total" }, null, null);
+			Assert.Equal(VersionControlStatus.UpToDate, RefreshedStatus(manager, orders));
+			Assert.Equal(VersionControlStatus.UpToDate, RefreshedStatus(manager, procedure));
+		}
+
 		[Fact]
 		public void AnIgnoredTableLeavesTheControlledObjectsAndComesBackWhenNoLongerIgnored()
 		{
