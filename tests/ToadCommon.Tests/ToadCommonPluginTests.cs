@@ -204,6 +204,7 @@ namespace Quest.Toad.Common.Tests
 			DocumentForm form = OpenInDesigner("SELECT region, amount FROM rpt_sales");
 			Assert.NotNull(form);
 			Assert.Equal("sales.tdr", form.FileName);
+			Assert.Equal("Report Designer", form.ModuleCaption());
 			string text = Path.Combine(Global.ApplicationDataDirectory, "sales.txt");
 			Report(form).ExportToText(text);
 			string[] lines = File.ReadAllLines(text);
@@ -242,6 +243,23 @@ namespace Quest.Toad.Common.Tests
 			Assert.Equal(action.Guid, viewer.Guid);
 			object masterForm = viewer.GetType().GetField("masterForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(viewer);
 			Assert.False((bool)masterForm.GetType().GetField("isTableBrowser", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(masterForm));
+		}
+
+		[Fact]
+		public void AGridsRowsOpenInTheTableBrowserWithTheirQueryInItsEditor()
+		{
+			ActionEntry action = Action("MasterDetail.TableBrowser");
+			FastTable table = new FastTable(Sales());
+			table.ExtendedProperties["SQL"] = "SELECT region, amount FROM rpt_sales";
+			ToadGridControl grid = new ToadGridControl();
+			grid.DataSource = table;
+			typeof(ToadGridControl).GetMethod("bbiOpenInTableBrowser_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { null, null });
+
+			DocumentForm browser = LastDocument<DocumentForm>(typeof(Quest.Toad.MasterDetail.MasterDetailForm));
+			Assert.Equal("Table Browser", browser.Caption);
+			Assert.Equal(action.Guid, browser.Guid);
+			object editor = browser.GetType().GetField("editor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(browser);
+			Assert.Equal("SELECT region, amount FROM rpt_sales;\n\n", ((Quest.Toad.Editor.EditorControl)editor).Editor.Document.Text);
 		}
 
 		[Fact]

@@ -11,7 +11,7 @@ namespace Quest.Toad.ImportExport
 	{
 		public SummaryForm(IEnumerable<StatusObject> objects, XmlDocument template, string summary)
 		{
-			Text = Global.GetString(typeof(SummaryForm), "Import/Export Summary");
+			Caption = Global.GetString(typeof(SummaryForm), "Import/Export Summary");
 			FinishedControl results = new FinishedControl(objects, template, summary, false, false);
 			results.Dock = DockStyle.Fill;
 			Controls.Add(results);

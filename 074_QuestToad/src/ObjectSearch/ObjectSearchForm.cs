@@ -11,7 +11,7 @@ namespace Quest.Toad.ObjectSearch
 
 		public ObjectSearchForm()
 		{
-			Text = Global.GetString(typeof(ObjectSearchForm), "Object Search");
+			Caption = Global.GetString(typeof(ObjectSearchForm), "Object Search");
 			Connection = Global.CurrentConnection;
 			searchControl.Dock = DockStyle.Fill;
 			Controls.Add(searchControl);
