@@ -63,7 +63,7 @@ namespace Quest.Toad.MySQL
 			foreach (ITrl trl in result.Keys.ToList())
 			{
 				DateTime stamp;
-				if (stamps.TryGetValue(trl.Parser.Type + "/" + trl.Parser.Schema + "/" + trl.Parser.DatabaseObject, out stamp))
+				if (stamps.TryGetValue(trl.Parser.Type + "/" + trl.Parser.Schema + "/" + trl.Name, out stamp))
 					result[trl] = stamp;
 			}
 			return result;

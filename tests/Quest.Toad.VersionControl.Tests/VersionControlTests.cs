@@ -358,27 +358,26 @@ namespace Quest.Toad.VersionControl.Tests
 		}
 
 		[Fact]
-		public void ATableAndAProcedureChangedAfterCheckInAreModifiedUntilCheckedInAgain()
+		public void ATableAProcedureAndATriggerChangedAfterCheckInAreModifiedUntilCheckedInAgain()
 		{
 			connection.Execute("CREATE PROCEDURE " + database + ".count_orders() SELECT COUNT(*) FROM " + database + ".orders");
+			connection.Execute("CREATE TRIGGER " + database + ".orders_id BEFORE INSERT ON " + database + ".orders FOR EACH ROW SET NEW.id = NEW.id");
 			ITrl orders = ControlWithGit();
-			ITrl procedure = ((ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "STOREDPROC/" + TrlParser.Encode(database), connection)).GetTrls().Cast<ITrl>().Single();
+			ITrl[] objects = new[] { "TABLE", "STOREDPROC", "TRIGGER" }.Select(type => ((ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + type + "/" + TrlParser.Encode(database), connection)).GetTrls().Cast<ITrl>().Single()).ToArray();
 			RepositoryManager manager = RepositoryManager.GetManager(orders, true);
-			manager.SubmitChanges(connection, new[] { orders, procedure }, null, null, new ActionOptions { Comment = "Orders" }, null, null);
-			Assert.Equal(VersionControlStatus.UpToDate, RefreshedStatus(manager, orders));
-			Assert.Equal(VersionControlStatus.UpToDate, RefreshedStatus(manager, procedure));
+			manager.SubmitChanges(connection, objects, null, null, new ActionOptions { Comment = "Orders" }, null, null);
+			Assert.All(objects, trl => Assert.Equal(VersionControlStatus.UpToDate, RefreshedStatus(manager, trl)));
 
-			// The server keeps these times in whole seconds.
+			// The server keeps a table's and a routine's times in whole seconds.
 			System.Threading.Thread.Sleep(1100);
 			connection.Execute("ALTER TABLE " + database + ".orders ADD total DECIMAL(10,2)");
 			connection.Execute("ALTER PROCEDURE " + database + ".count_orders COMMENT 'Counts orders'");
-			Assert.Equal(VersionControlStatus.Modified, RefreshedStatus(manager, orders));
-			Assert.Equal(VersionControlStatus.Modified, RefreshedStatus(manager, procedure));
+			connection.Execute("CREATE OR REPLACE TRIGGER " + database + ".orders_id BEFORE INSERT ON " + database + ".orders FOR EACH ROW SET NEW.total = 0");
+			Assert.All(objects, trl => Assert.Equal(VersionControlStatus.Modified, RefreshedStatus(manager, trl)));
 
 			LiveCache.InvalidateCache(orders.Location + "/SCRIPT", false);
-			manager.SubmitChanges(connection, null, new[] { orders, procedure }, null, new ActionOptions { Comment = "Orders total" }, null, null);
-			Assert.Equal(VersionControlStatus.UpToDate, RefreshedStatus(manager, orders));
-			Assert.Equal(VersionControlStatus.UpToDate, RefreshedStatus(manager, procedure));
+			manager.SubmitChanges(connection, null, objects, null, new ActionOptions { Comment = "Orders total" }, null, null);
+			Assert.All(objects, trl => Assert.Equal(VersionControlStatus.UpToDate, RefreshedStatus(manager, trl)));
 		}
 
 		[Fact]
