@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing.Design;
+using System.Reflection;
+using System.Windows.Forms;
 using System.Data;
 using System.ComponentModel.Design.Serialization;
 using System.IO;
@@ -75,8 +79,12 @@ namespace Quest.Toad.Automation.Tests
 			{
 				string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), name);
 				Directory.CreateDirectory(plugin);
-				foreach (string file in Directory.GetFiles(BuiltFolder(name)))
-					File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
+				foreach (string file in Directory.GetFiles(BuiltFolder(name), "*", SearchOption.AllDirectories))
+				{
+					string copy = Path.Combine(plugin, file.Substring(BuiltFolder(name).Length + 1));
+					Directory.CreateDirectory(Path.GetDirectoryName(copy));
+					File.Copy(file, copy, true);
+				}
 			}
 			Provider provider = Provider.Instance("MySQL");
 			Global.ConnHierarchy = ConnectionHierarchy.Instance;
@@ -253,11 +261,12 @@ namespace Quest.Toad.Automation.Tests
 		}
 
 		/// <summary>
-		/// The automation window (from the manifest's action) opens a saved script in its designer
-		/// and saves it again; the script it saved runs.
+		/// The automation window (from the manifest's action) opens a new script in its designer; a
+		/// copy step dropped from the toolbox on the designer's view joins the script, selected in
+		/// the property grid, where its settings are made. The script saved, reopened and run copies.
 		/// </summary>
 		[Fact]
-		public void TheWindowOpensAndSavesAScriptThatThenRuns()
+		public void AStepDroppedOnTheDesignerIsSavedAndRuns()
 		{
 			string source = Path.Combine(folder, "notes.txt");
 			File.WriteAllText(source, "designed");
@@ -269,9 +278,24 @@ namespace Quest.Toad.Automation.Tests
 			{
 				form.Show();
 				System.Windows.Forms.Application.DoEvents();
-				form.DoFileOpen(Save(CopyStep("Copy_1", source, Path.Combine(folder, "out"), "copy.txt")));
+				BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
+				Workflow.UI.Designer designer = (Workflow.UI.Designer)typeof(AutomationForm).GetField("uiDesigner", own).GetValue(form);
+				Workflow.UI.Toolbox toolbox = (Workflow.UI.Toolbox)typeof(AutomationForm).GetField("toolbox", own).GetValue(form);
+				ToolboxItem item = (ToolboxItem)typeof(Workflow.UI.Toolbox).GetMethod("GetToolboxItem", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(Type) }, null)
+					.Invoke(null, new object[] { typeof(CopyFileActivity) });
+				ListBox view = designer.View.Controls.OfType<ListBox>().Single();
+				System.Drawing.Point below = view.PointToScreen(new System.Drawing.Point(5, view.Height - 5));
+				typeof(Control).GetMethod("OnDragDrop", own).Invoke(view, new object[] { new DragEventArgs((IDataObject)toolbox.SerializeToolboxItem(item), 0, below.X, below.Y, DragDropEffects.Copy, DragDropEffects.Copy) });
+
+				CopyFileActivity step = (CopyFileActivity)designer.PropertyGrid.SelectedObject;
+				Assert.Equal(new[] { "Script", step.Name }, view.Items.Cast<string>().ToArray());
+				TypeDescriptor.GetProperties(step)["SourceFileName"].SetValue(step, source);
+				TypeDescriptor.GetProperties(step)["DestinationFolder"].SetValue(step, Path.Combine(folder, "out"));
+				TypeDescriptor.GetProperties(step)["DestinationFileName"].SetValue(step, "copy.txt");
 				form.DoFileSave(saved);
 				Assert.False(form.IsModified);
+				form.DoFileOpen(saved);
+				Assert.Equal(new[] { "Script", step.Name }, designer.View.Controls.OfType<ListBox>().Single().Items.Cast<string>().ToArray());
 			}
 			finally
 			{

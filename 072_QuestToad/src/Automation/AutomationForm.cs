@@ -119,8 +119,7 @@ namespace Quest.Toad.Automation
         private void AutomationForm_Load(object sender, EventArgs e)
         {
             // The toolbox and designer are created here, not in InitializeComponent. The toolbox's
-            // ServiceProvider is assigned from uiDesigner before uiDesigner is replaced a few
-            // lines below.
+            // ServiceProvider is the designer, once it is created a few lines below.
             toolbox = new Workflow.UI.Toolbox();
 
             this.toolbox.Dock = DockStyle.Fill;
@@ -134,7 +133,6 @@ namespace Quest.Toad.Automation
             // Configure the toolbox to disply the "General Activities" category by default.
             this.toolbox.SelectedCategory = "General Activities";
 
-            this.toolbox.ServiceProvider = uiDesigner;
             this.toolbox.SnippetsDirectory = "";
 
 
@@ -143,6 +141,7 @@ namespace Quest.Toad.Automation
 
             // Create the Designer control...
             this.uiDesigner = new Workflow.UI.Designer();
+            this.toolbox.ServiceProvider = uiDesigner;
             this.uiDesigner.Dock = DockStyle.Fill;
             this.helpTopicProvider.SetHelpFile(this.uiDesigner, "");
             this.helpTopicProvider.SetHelpTopic(this.uiDesigner, "Automation\\Automation.htm");

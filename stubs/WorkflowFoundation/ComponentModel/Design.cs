@@ -1,7 +1,9 @@
 // Stand-in for Windows Workflow Foundation 3 (System.Workflow.ComponentModel.Design): the
-// workflow designer's types as plain holders. A designer keeps its activity, bounds and verbs; a
-// workflow view is an empty control keeping its root designer and zoom; the loader is the
-// designer-loader base the script loader derives from. Nothing is drawn.
+// workflow designer's types as plain holders. A designer keeps its activity, bounds and verbs; the
+// loader is the
+// designer-loader base the script loader derives from. The root designer's view is a plain list
+// of the workflow's activities in order: its selection feeds the selection service, a toolbox item
+// dropped on it is inserted into the workflow, its keys go to the message filters.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -83,10 +85,17 @@ namespace System.Workflow.ComponentModel.Design
         public virtual Image Image { get; set; }
     }
 
-    public class SequentialWorkflowRootDesigner : SequentialActivityDesigner
+    public class SequentialWorkflowRootDesigner : SequentialActivityDesigner, IRootDesigner, IToolboxUser
     {
-        protected virtual SequentialWorkflowHeaderFooter Header => null;
+        SequentialWorkflowHeaderFooter header;
+        WorkflowView view;
+        protected virtual SequentialWorkflowHeaderFooter Header => header ?? (header = new SequentialWorkflowHeaderFooter(this, true));
         protected virtual Rectangle ImageRectangle => Rectangle.Empty;
+        internal string HeaderText => Header?.Text;
+        ViewTechnology[] IRootDesigner.SupportedTechnologies => new[] { ViewTechnology.Default };
+        object IRootDesigner.GetView(ViewTechnology technology) => view ?? (view = new WorkflowView(Activity.Site) { RootDesigner = this });
+        bool IToolboxUser.GetToolSupported(ToolboxItem tool) => true;
+        void IToolboxUser.ToolPicked(ToolboxItem tool) => ((WorkflowView)((IRootDesigner)this).GetView(ViewTechnology.Default)).Insert(tool, -1);
     }
 
     public class DesignerView
@@ -239,20 +248,96 @@ namespace System.Workflow.ComponentModel.Design
     public class WorkflowView : UserControl, IServiceProvider
     {
         readonly IServiceProvider serviceProvider;
+        readonly ListBox list = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false, AllowDrop = true };
+        readonly Label header = new Label { Dock = DockStyle.Top, Height = 24, TextAlign = ContentAlignment.MiddleLeft };
+        readonly List<WorkflowDesignerMessageFilter> filters = new List<WorkflowDesignerMessageFilter>();
+        readonly List<Activity> rows = new List<Activity>();
+        ActivityDesigner rootDesigner;
+        bool filling;
         public WorkflowView() { }
-        public WorkflowView(IServiceProvider serviceProvider) { this.serviceProvider = serviceProvider; }
+        public WorkflowView(IServiceProvider serviceProvider)
+        {
+            this.serviceProvider = serviceProvider;
+            Controls.Add(list);
+            Controls.Add(header);
+            list.SelectedIndexChanged += (s, e) => { if (!filling && list.SelectedIndex >= 0) Selection?.SetSelectedComponents(new object[] { rows[list.SelectedIndex] }, SelectionTypes.Replace); };
+            list.KeyDown += (s, e) => { foreach (var filter in filters) if (filter.OnKeyDown(e)) { e.Handled = true; break; } };
+            list.DragOver += (s, e) => e.Effect = ToolboxItemOf(e.Data) != null ? DragDropEffects.Copy : DragDropEffects.None;
+            list.DragDrop += (s, e) => { var item = ToolboxItemOf(e.Data); if (item != null) Insert(item, list.IndexFromPoint(list.PointToClient(new Point(e.X, e.Y)))); };
+            if (serviceProvider.GetService(typeof(IComponentChangeService)) is IComponentChangeService changes)
+            {
+                changes.ComponentAdded += (s, e) => Fill();
+                changes.ComponentRemoved += (s, e) => Fill();
+                changes.ComponentChanged += (s, e) => Fill();
+                changes.ComponentRename += (s, e) => Fill();
+            }
+            if (Selection != null) Selection.SelectionChanged += (s, e) => ShowSelection();
+        }
         object IServiceProvider.GetService(Type serviceType) => serviceProvider?.GetService(serviceType) ?? GetService(serviceType);
-        public ActivityDesigner RootDesigner { get; set; }
+        public ActivityDesigner RootDesigner { get => rootDesigner; set { rootDesigner = value; Fill(); } }
         public int Zoom { get; set; } = 100;
         public PrintDocument PrintDocument { get; } = new PrintDocument();
-        public void AddDesignerMessageFilter(WorkflowDesignerMessageFilter filter) => filter.SetParent(this);
+        public void AddDesignerMessageFilter(WorkflowDesignerMessageFilter filter) { filter.SetParent(this); filters.Insert(0, filter); }
+        ISelectionService Selection => serviceProvider?.GetService(typeof(ISelectionService)) as ISelectionService;
+
+        ToolboxItem ToolboxItemOf(IDataObject data) =>
+            (serviceProvider.GetService(typeof(IToolboxService)) as IToolboxService)?.DeserializeToolboxItem(data, serviceProvider.GetService(typeof(IDesignerHost)) as IDesignerHost);
+
+        // The item's activities go after the top-level activity of the given row (at the end without one), named uniquely, sited and selected.
+        internal void Insert(ToolboxItem item, int row)
+        {
+            var host = (IDesignerHost)serviceProvider.GetService(typeof(IDesignerHost));
+            var root = (CompositeActivity)rootDesigner.Activity;
+            Activity at = row >= 0 && row < rows.Count ? rows[row] : null;
+            while (at != null && at.Parent != root) at = at.Parent;
+            int index = at != null ? root.Activities.IndexOf(at) + 1 : root.Activities.Count;
+            foreach (Activity activity in item.CreateComponents(host))
+            {
+                (serviceProvider.GetService(typeof(IIdentifierCreationService)) as IIdentifierCreationService)?.EnsureUniqueIdentifiers(root, new List<Activity> { activity });
+                root.Activities.Insert(index++, activity);
+                host.Container.Add(activity);
+                Selection?.SetSelectedComponents(new object[] { activity }, SelectionTypes.Replace);
+            }
+        }
+
+        // One row an activity, in workflow order, nested ones indented under their parent.
+        void Fill()
+        {
+            if (IsDisposed || rootDesigner?.Activity == null) return;
+            filling = true;
+            header.Text = (rootDesigner as SequentialWorkflowRootDesigner)?.HeaderText ?? rootDesigner.Activity.Name;
+            rows.Clear();
+            list.Items.Clear();
+            AddRows(rootDesigner.Activity as CompositeActivity, 0);
+            filling = false;
+            ShowSelection();
+        }
+
+        void AddRows(CompositeActivity parent, int depth)
+        {
+            if (parent == null) return;
+            foreach (Activity activity in parent.Activities)
+            {
+                rows.Add(activity);
+                list.Items.Add(new string(' ', 4 * depth) + activity.Name + (activity.Enabled ? "" : " (disabled)"));
+                AddRows(activity as CompositeActivity, depth + 1);
+            }
+        }
+
+        void ShowSelection()
+        {
+            if (IsDisposed || filling) return;
+            filling = true;
+            list.SelectedIndex = rows.IndexOf(Selection?.PrimarySelection as Activity);
+            filling = false;
+        }
     }
 
     public abstract class WorkflowDesignerMessageFilter : IDisposable
     {
         protected WorkflowView ParentView { get; private set; }
         internal void SetParent(WorkflowView view) => ParentView = view;
-        protected virtual bool OnKeyDown(KeyEventArgs eventArgs) => false;
+        protected internal virtual bool OnKeyDown(KeyEventArgs eventArgs) => false;
         public void Dispose() { }
     }
 

@@ -131,6 +131,7 @@ namespace Quest.Toad.Workflow.UI
 					if (view != null)
 					{
 						view.Dock = DockStyle.Fill;
+						view.AddDesignerMessageFilter(new CustomMessageFilter(this, view, loader));
 						Controls.Add(view);
 					}
 				}
