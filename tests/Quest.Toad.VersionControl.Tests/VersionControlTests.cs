@@ -289,6 +289,36 @@ namespace Quest.Toad.VersionControl.Tests
 			Assert.Contains("Git", providers);
 		}
 
+		[Fact]
+		public void TheOptionsDialogsLocationsAndObjectsPagesShowTheFoldersAndObjectsOfTheStoredSetting()
+		{
+			ControlWithGit();
+			string[] locations = OptionsPageTree<Quest.Toad.VersionControl.SetupWizard.ObjectLocationControl>("003Locations", 0);
+			string[] objects = OptionsPageTree<Quest.Toad.VersionControl.SetupWizard.ObjectVersionControl>("004Objects", 1);
+			Assert.Contains("Table", locations);
+			Assert.Contains(database + " database objects", objects);
+		}
+
+		/// <summary>The texts in one column of the tree list of an options page, opened as the options dialog opens it.</summary>
+		private static string[] OptionsPageTree<T>(string page, int column) where T : System.Windows.Forms.Control
+		{
+			string[] texts = null;
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+			timer.Tick += delegate
+			{
+				System.Windows.Forms.Form options = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f is Quest.Toad.Settings.SettingForm);
+				if (options == null)
+					return;
+				timer.Stop();
+				DevExpress.XtraTreeList.TreeList tree = All(options).OfType<T>().Single().Controls.OfType<DevExpress.XtraTreeList.TreeList>().Single();
+				texts = tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(column)).ToArray();
+				options.Close();
+			};
+			timer.Start();
+			Quest.Toad.Settings.SettingForm.ShowOptions("SettingCategory:500Version Control/SettingControl:" + page);
+			return texts;
+		}
+
 		private static IEnumerable<System.Windows.Forms.Control> All(System.Windows.Forms.Control parent)
 		{
 			foreach (System.Windows.Forms.Control child in parent.Controls)
