@@ -178,5 +178,28 @@ namespace Quest.Toad.Editor.Tests
 				connection.Dispose();
 			}
 		}
+
+		/// <summary>A .sql file opened in the program (project manager, a file dropped on the editor) opens in an editor holding its text.</summary>
+		[Fact]
+		public void ASqlFileOpensInAnEditorHoldingItsText()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				NewEditor(connection);
+				string file = Path.Combine(Global.ApplicationDataDirectory, database + ".sql");
+				File.WriteAllText(file, "SELECT note FROM " + database + ".notes");
+				Global.MainForm.OpenFile(file);
+				EditorForm editor = Assert.IsType<EditorForm>(Global.MainForm.ActiveDocument);
+				Assert.Equal("SELECT note FROM " + database + ".notes", editor.Editor.Document.Text);
+				Assert.Equal(file, editor.FileName);
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
 	}
 }
