@@ -33,7 +33,15 @@ namespace Quest.Toad.Presentation
 		/// </summary>
 		public static object CreateView(ViewTypes viewType, ITrl trl, object context)
 		{
-			Type type = ViewTypeToType(viewType);
+			return CreateView(ViewTypeToType(viewType), trl, context);
+		}
+
+		/// <summary>
+		/// A view of the given view interface (a plug-in's own kind, e.g. the schema report's) for
+		/// trl, or null when no registered factory supports it.
+		/// </summary>
+		public static object CreateView(Type type, ITrl trl, object context)
+		{
 			ViewFactory[] list;
 			lock (factories)
 				list = factories.ToArray();

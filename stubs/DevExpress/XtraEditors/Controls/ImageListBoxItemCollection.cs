@@ -10,7 +10,7 @@ namespace DevExpress.XtraEditors.Controls
     {
         public new ImageListBoxItem this[int index] { get => (ImageListBoxItem)base[index]; set => base[index] = value; }
 
-        public void Add(object value, int imageIndex) => Add(new ImageListBoxItem(value, imageIndex));
+        public int Add(object value, int imageIndex) => Add(new ImageListBoxItem(value, imageIndex));
         public void AddRange(ImageListBoxItem[] items) { BeginUpdate(); foreach (var i in items) Add(i); EndUpdate(); }
         protected override object Wrap(object item) => item as ImageListBoxItem ?? new ImageListBoxItem(item);
     }

@@ -11,7 +11,7 @@ using DevExpress.XtraPrinting;
 
 namespace DevExpress.XtraReports.UI
 {
-    public class XtraReport : XtraReportBase
+    public partial class XtraReport : XtraReportBase
     {
         const int RowsPerPage = 40;
         ReportPrintingSystem printingSystem;
