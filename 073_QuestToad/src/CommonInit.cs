@@ -12,8 +12,8 @@ namespace Quest.Toad
     internal class CommonInit : IAssemblyInit
     {
         /// <summary>
-        /// Registers the two initialization steps as ThreadStart delegates, both at Normal
-        /// priority.
+        /// Registers the initialization steps as ThreadStart delegates, all at Normal priority; the
+        /// last puts the schema report's view factory among the view factories.
         /// </summary>
         public InitSteps GetInitializationSteps
         {
@@ -21,7 +21,8 @@ namespace Quest.Toad
             {
                 InitSteps initSteps = new InitSteps(
                 new InitStep(InitPriority.Normal, new ThreadStart(ActionBarFont.Init)),
-                new InitStep(InitPriority.Normal, new ThreadStart(PivotGridLocalizer.Init)));
+                new InitStep(InitPriority.Normal, new ThreadStart(PivotGridLocalizer.Init)),
+                new InitStep(InitPriority.Normal, new ThreadStart(() => Presentation.ViewFactory.Register(new SchemaReport.DefaultReportFactory()))));
 
                 return initSteps;
             }

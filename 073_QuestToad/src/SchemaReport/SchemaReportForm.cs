@@ -518,7 +518,7 @@ namespace Quest.Toad.SchemaReport
 				// defaultSettings is passed along with the items.
 				schemaReportForm.reportGenerator.GenerateDataSet ( schemaReportForm.reportGenerator.CreateDataSet (), items, schemaReportForm.defaultSettings );
 
-				ConfirmationForm.Show ( Confirmations.AWAIT_SUCCESS, Global.ApplicationTitle, Global.GetString ( typeof ( SchemaReportForm ), "The report generation is working in the background. The report will be opened when it is ready." ) );
+				ConfirmationForm.Show ( Confirmations.Information, Global.ApplicationTitle, Global.GetString ( typeof ( SchemaReportForm ), "The report generation is working in the background. The report will be opened when it is ready." ) );
 			}
 		}
 
@@ -613,7 +613,7 @@ namespace Quest.Toad.SchemaReport
 					// expanded into one list item for each object type in the database tree
 					// instead of being added itself.
 					if ( trl.Location.StartsWith ( trl.Connection.SchemaTrl.Location + "/" ) ) {
-						foreach ( ITrl item in ObjectPaletteControl.ReadTypes ( trl, BrowserSettings.LeftPaneType.DatabaseTree ) ) {
+						foreach ( ITrl item in ObjectPaletteControl.ReadTypes ( trl, BrowserSettings.LeftPaneType.Treeview ) ) {
 							if ( item is ITrlList ) {
 								ITrlImages itemImages = item as ITrlImages;
 								ReportItem reportItem = new ReportItem ( item, defaultSettings );
@@ -636,7 +636,7 @@ namespace Quest.Toad.SchemaReport
 					}
 				}
 				else {
-					ConfirmationForm.Show ( Confirmations.AWAIT_WARNING, Global.ApplicationTitle, Global.GetString ( typeof ( SchemaReportForm ), "{0} doesn't have the same report generator as the other objects of the report, discarding", trl.Description ) );
+					ConfirmationForm.Show ( Confirmations.Warning, Global.ApplicationTitle, Global.GetString ( typeof ( SchemaReportForm ), "{0} doesn't have the same report generator as the other objects of the report, discarding", trl.Description ) );
 				}
 			}
 			return -1;
