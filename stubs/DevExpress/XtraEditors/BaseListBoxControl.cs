@@ -46,7 +46,8 @@ namespace DevExpress.XtraEditors
         }
         public string DisplayMember { get => List.DisplayMember; set => List.DisplayMember = value; }
         public string ValueMember { get => List.ValueMember; set => List.ValueMember = value; }
-        public int SelectedIndex { get => List.SelectedIndex; set => List.SelectedIndex = value; }
+        // An index past the items selects nothing (callers select the first item of a list that may be empty).
+        public int SelectedIndex { get => List.SelectedIndex; set => List.SelectedIndex = value < List.Items.Count ? value : -1; }
         public object SelectedItem { get => List.SelectedItem; set => List.SelectedItem = value; }
         public object SelectedValue { get => List.DataSource != null ? List.SelectedValue : SelectedItem; set { if (List.DataSource != null) List.SelectedValue = value; else SelectedItem = value; } }
         public ListBox.SelectedIndexCollection SelectedIndices => List.SelectedIndices;

@@ -35,7 +35,9 @@ namespace DevExpress.XtraNavBar
         public NavItemCollection Items { get; }
         public UserLookAndFeel LookAndFeel { get; }
         public bool IgnoreChildren => false;
-        public NavBarDragDrop DragDropFlags { get; set; }
+        NavBarDragDrop dragDropFlags;
+        /// <summary>A bar whose items drag also takes drops (its own drag enters it first).</summary>
+        public NavBarDragDrop DragDropFlags { get { return dragDropFlags; } set { dragDropFlags = value; AllowDrop = value != NavBarDragDrop.None; } }
         public NavBarItemLink PressedLink { get; private set; }
         public NavBarItemLink HotTrackedLink { get; private set; }
         public bool AllowSelectedLink { get; set; }

@@ -3,7 +3,8 @@
 // loader is the
 // designer-loader base the script loader derives from. The root designer's view is a plain list
 // of the workflow's activities in order: its selection feeds the selection service, a toolbox item
-// dropped on it is inserted into the workflow, its keys go to the message filters.
+// dropped on it is inserted into the workflow, its keys go to the message filters and a double
+// click to the activity's designer.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -47,6 +48,7 @@ namespace System.Workflow.ComponentModel.Design
         protected virtual Size OnLayoutSize(ActivityDesignerLayoutEventArgs e) => size;
         protected virtual void OnPaint(ActivityDesignerPaintEventArgs e) { }
         protected virtual void OnMouseDoubleClick(MouseEventArgs e) { }
+        internal void DoubleClick(MouseEventArgs e) => OnMouseDoubleClick(e);
         protected virtual void OnMouseEnter(MouseEventArgs e) { }
         protected virtual void OnMouseHover(MouseEventArgs e) { }
         protected virtual void OnMouseMove(MouseEventArgs e) { }
@@ -261,6 +263,7 @@ namespace System.Workflow.ComponentModel.Design
             Controls.Add(list);
             Controls.Add(header);
             list.SelectedIndexChanged += (s, e) => { if (!filling && list.SelectedIndex >= 0) Selection?.SetSelectedComponents(new object[] { rows[list.SelectedIndex] }, SelectionTypes.Replace); };
+            list.MouseDoubleClick += (s, e) => { int row = list.IndexFromPoint(e.Location); if (row >= 0) ((serviceProvider.GetService(typeof(IDesignerHost)) as IDesignerHost)?.GetDesigner(rows[row]) as ActivityDesigner)?.DoubleClick(e); };
             list.KeyDown += (s, e) => { foreach (var filter in filters) if (filter.OnKeyDown(e)) { e.Handled = true; break; } };
             list.DragOver += (s, e) => e.Effect = ToolboxItemOf(e.Data) != null ? DragDropEffects.Copy : DragDropEffects.None;
             list.DragDrop += (s, e) => { var item = ToolboxItemOf(e.Data); if (item != null) Insert(item, list.IndexFromPoint(list.PointToClient(new Point(e.X, e.Y)))); };
