@@ -82,6 +82,7 @@ namespace Quest.Toad.Common.Tests
 				DataRow[] customers = objects[0].GetChildRows("ObjectPropertyGroups")[0].GetChildRows("ObjectPropertyContentsCOLUMNS");
 				Assert.Equal(new[] { "id", "name", "city" }, customers.Select(c => (string)c["ID"]).ToArray());
 				Assert.Equal(new[] { "Yes", "", "" }, customers.Select(c => (string)c["PRIMARYKEY"]).ToArray());
+				Assert.Equal(new[] { "No", "No", "Yes" }, customers.Select(c => (string)c["NULLABLE"]).ToArray());
 				Assert.StartsWith("varchar(30)", ((string)customers[1]["DATATYPE"]).ToLowerInvariant());
 				DataRow[] romans = objects[1].GetChildRows("ObjectPropertyGroups")[0].GetChildRows("ObjectPropertyContentsCOLUMNS");
 				Assert.Equal(new[] { "id", "name" }, romans.Select(c => (string)c["ID"]).ToArray());

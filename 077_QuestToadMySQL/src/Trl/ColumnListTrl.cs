@@ -133,7 +133,7 @@ namespace Quest.Toad.MySQL.Trl
 				parent.Location + "/" + TrlParser.Encode(MySQLConnection.DecodeRaw(parent.Connection, row, 0)), // Name
 				MySQLConnection.DecodeRaw(parent.Connection, row, row.ItemArray.Length - 1), // Type
 				MySQLConnection.DecodeRaw(parent.Connection, row, 1), // Data type
-				MySQLConnection.DecodeRaw(parent.Connection, row, 3).Equals("NO"), // Not null
+				MySQLConnection.DecodeRaw(parent.Connection, row, 3).Equals("YES"), // Allow null
 				MySQLConnection.DecodeRaw(parent.Connection, row, 4).Equals("PRI"), // Primary
 				parent.Connection, 
 			    Global.GetString(typeof(ColumnListTrl), "Column {0}", new object[]{MySQLConnection.DecodeRaw(parent.Connection, row, 0)}),
