@@ -28,7 +28,14 @@ namespace ToadDataCompareAndSync.Tests
             // What the program's start hands plug-ins (PluginHookup): its data folder.
             Directory.CreateDirectory(Folder);
             Quest.Toad.Plugin.PluginImplementation.ApplicationDataDirectoryFetch = o => Folder;
-            Exec("DROP DATABASE IF EXISTS " + Source, "DROP DATABASE IF EXISTS " + Target, "CREATE DATABASE " + Source, "CREATE DATABASE " + Target,
+            Exec("DROP DATABASE IF EXISTS " + Source, "DROP DATABASE IF EXISTS " + Target, "CREATE DATABASE " + Source, "CREATE DATABASE " + Target);
+            Fill();
+        }
+
+        /// <summary>The two tables as the tests begin with them (the databases stay: pooled sessions keep using them).</summary>
+        public void Fill()
+        {
+            Exec("DROP TABLE IF EXISTS " + Source + ".t", "DROP TABLE IF EXISTS " + Target + ".t",
                 "CREATE TABLE " + Source + ".t (id INT PRIMARY KEY, name VARCHAR(40))", "CREATE TABLE " + Target + ".t (id INT PRIMARY KEY, name VARCHAR(40))",
                 "INSERT INTO " + Source + ".t VALUES (1, 'same'), (2, 'old'), (3, 'source only')",
                 "INSERT INTO " + Target + ".t VALUES (1, 'same'), (2, 'new'), (4, 'target only')");
@@ -41,6 +48,15 @@ namespace ToadDataCompareAndSync.Tests
                 c.Open();
                 foreach (var s in sql)
                     new MySqlCommand(s, c).ExecuteNonQuery();
+            }
+        }
+
+        public static long Scalar(string sql)
+        {
+            using (var c = new MySqlConnection("Server=127.0.0.1;Port=3306;User ID=toad;Password=toad"))
+            {
+                c.Open();
+                return Convert.ToInt64(new MySqlCommand(sql, c).ExecuteScalar());
             }
         }
 
@@ -60,6 +76,15 @@ namespace ToadDataCompareAndSync.Tests
             Directory.CreateDirectory(plugin);
             foreach (string file in new[] { "ToadDataCompareAndSync.actions.xml", "ToadDataCompareAndSync.facilities.xml", "ToadDataCompareAndSync.dll" })
                 File.Copy(Path.Combine(bin, file), Path.Combine(plugin, file), true);
+            // The MySQL plug-in, whose connections the wizard offers; the engine reads them through its
+            // provider in the MySQL folder beside its own (here the tests' folder).
+            foreach (string mysql in new[] { Path.Combine(Path.GetDirectoryName(plugin), "MySQL"), Path.Combine(bin, "../MySQL") })
+            {
+                Directory.CreateDirectory(mysql);
+                foreach (string file in Directory.GetFiles(Path.Combine(bin, "../../out/Plugins/MySQL")))
+                    File.Copy(file, Path.Combine(mysql, Path.GetFileName(file)), true);
+            }
+            Quest.Toad.Loading.AssemblyInit.AddAssembly(typeof(Quest.Toad.Db.Connection).Assembly);
             Global.ConnHierarchy = Quest.Toad.ConnectionManager.ConnectionHierarchy.Instance;
             if (Global.MainForm == null)
                 new Quest.Toad.Gui.MainForm();
