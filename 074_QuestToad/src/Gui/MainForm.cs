@@ -129,6 +129,7 @@ namespace Quest.Toad.Gui
             this.repositoryItemIndeterminedProgress = new DevExpress.XtraEditors.Repository.RepositoryItemMarqueeProgressBar();
             this.popupMenuTabs = new DevExpress.XtraBars.PopupMenu(this.components);
             this.saveFileDialog = new System.Windows.Forms.SaveFileDialog();
+            this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.shortcutProvider = new Quest.Toad.Shortcuts.ShortcutProvider(this.components);
             this.hideMessageTimer = new System.Windows.Forms.Timer(this.components);
             this.popupMenuDock = new DevExpress.XtraBars.PopupMenu(this.components);
