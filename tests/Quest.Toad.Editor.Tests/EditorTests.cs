@@ -131,7 +131,7 @@ namespace Quest.Toad.Editor.Tests
 			{
 				EditorForm editor = NewEditor(connection);
 				editor.Editor.Document.Text = "SELECT note FROM " + database + ".notes ORDER BY id";
-				Run(editor.ExecuteSqlStatement, () => Results(editor).Exists(r => r.Result is FastTable && ((FastTable)r.Result).Rows.Count > 0));
+				Run(() => ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke(), () => Results(editor).Exists(r => r.Result is FastTable && ((FastTable)r.Result).Rows.Count > 0));
 				CommandResult result = Assert.Single(Results(editor));
 				Assert.Null(result.Exception);
 				FastTable table = Assert.IsType<FastTable>(result.Result);
@@ -164,7 +164,7 @@ namespace Quest.Toad.Editor.Tests
 				List<string> asked = new List<string>();
 				BarItem message = editor.GetBarItems()[0];
 				using (Answer(DialogResult.Yes, asked))
-					Run(editor.ExecuteSqlScript, () => message.Caption != null && message.Caption.Contains("missing"));
+					Run(() => ActionManager.GetActionByName("Editor.ExecuteScript").Invoker.Invoke(), () => message.Caption != null && message.Caption.Contains("missing"));
 				Assert.Single(asked);
 				Assert.Contains("not allowed in read only mode", asked[0]);
 				CommandResult result = Assert.Single(Results(editor));
