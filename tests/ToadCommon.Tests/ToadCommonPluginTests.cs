@@ -8,6 +8,8 @@ using DevExpress.XtraReports.UI;
 using MySql.Data.MySqlClient;
 using Quest.FastData;
 using Quest.Toad.ActionManagement;
+using Quest.Toad.ConnectionManager;
+using Quest.Toad.Db;
 using Quest.Toad.Grid;
 using Quest.Toad.Gui;
 using Quest.Toad.Map;
@@ -282,7 +284,7 @@ namespace Quest.Toad.Common.Tests
 			ProjectContents.LoadFile(ProjectManagerSettings.Instance.CurrentPMFile);
 			ProjectItem folder = ProjectContents.RootItem.ChildItems.Single(i => i.Label == "Auto Save Reports");
 			Assert.IsType<ProjectTrl>(folder.Trl);
-			ProjectItem report = folder.ChildItems.Single();
+			ProjectItem report = folder.ChildItems.Single(i => i.Label == "listed.tdr");
 			Assert.Equal("listed.tdr", report.Label);
 			Assert.Equal("file", report.Trl.Parser.Scheme);
 			Assert.Equal(file, Trl.TrlParser.GetPath(report.TrlPath));
@@ -311,6 +313,61 @@ namespace Quest.Toad.Common.Tests
 			File.WriteAllText(Path.Combine(Path.Combine(source, "Sales"), "totals.tdr"), "<report version=\"2\" />");
 			MigrateCannedReports(source);
 			Assert.Equal("<report edited=\"yes\" />", File.ReadAllText(target));
+		}
+
+		/// <summary>
+		/// A pivot grid and a data report saved by their documents, opened again as the program opens
+		/// files (project manager, recent files): the pivot with its rows and fields, the report with
+		/// its query rerun on the current connection.
+		/// </summary>
+		[Fact]
+		public void SavedPivotsAndReportsOpenThroughTheMainWindowWithTheirContent()
+		{
+			Type pivot = Action("PivotGrid.PivotGrid").Invoker.ActionType;
+			ToadGridControl grid = new ToadGridControl();
+			grid.DataSource = new FastTable(Sales());
+			pivot.GetMethod("AnalyzeData", Static, null, new[] { typeof(IDataSourceControl) }, null).Invoke(null, new object[] { grid });
+			string pivotFile = Path.Combine(Global.ApplicationDataDirectory, "sales.tpg");
+			Quest.Toad.Plugin.Plugin.UnitTesting = true; // no save confirmation
+			try { LastDocument<DocumentForm>(pivot).DoFileSave(pivotFile); }
+			finally { Quest.Toad.Plugin.Plugin.UnitTesting = false; }
+			Global.MainForm.OpenFile(pivotFile);
+			DocumentForm reopened = LastDocument<DocumentForm>(pivot);
+			Assert.Equal(pivotFile, reopened.FileName);
+			PivotGridControl control = (PivotGridControl)pivot.GetProperty("PivotGrid").GetValue(reopened, null);
+			Assert.Equal(23, ((DataTable)control.DataSource).Rows.Cast<DataRow>().Sum(r => Convert.ToInt32(r["amount"])));
+			Assert.Equal(new[] { "region", "product", "amount" }, control.Fields.Cast<PivotGridField>().Select(f => f.FieldName).ToArray());
+
+			ConnectMediator options = ConnectMediator.CreateInstance(Provider.Instance("MySQL").ConnectMediatorType);
+			options.HostName = "127.0.0.1";
+			options.UserName = "toad";
+			options.Password = "toad";
+			Connection connection = Provider.Connect(options);
+			try
+			{
+				connection.Execute("DROP DATABASE IF EXISTS rpt_open");
+				connection.Execute("CREATE DATABASE rpt_open");
+				connection.Execute("CREATE TABLE rpt_open.rpt_sales (region VARCHAR(10), amount INT)");
+				connection.Execute("INSERT INTO rpt_open.rpt_sales VALUES ('East', 3), ('West', 4)");
+				string reportFile = Path.Combine(Global.ApplicationDataDirectory, "opened.tdr");
+				OpenInDesigner("SELECT region, amount FROM rpt_open.rpt_sales").DoFileSave(reportFile);
+				Global.CurrentConnection = connection;
+				Global.MainForm.OpenFile(reportFile);
+				DocumentForm viewer = LastDocument<DocumentForm>(Action("DataReport.ReportViewer").Invoker.ActionType);
+				Assert.Equal(reportFile, viewer.FileName);
+				DataTable rows = null;
+				for (System.Diagnostics.Stopwatch wait = System.Diagnostics.Stopwatch.StartNew(); (rows == null || rows.Rows.Count == 0) && wait.Elapsed < TimeSpan.FromSeconds(30); System.Threading.Thread.Sleep(20))
+				{
+					System.Windows.Forms.Application.DoEvents();
+					rows = ((DataSet)((XtraReport)viewer.GetType().GetProperty("Report").GetValue(viewer, null)).DataSource).Tables["rpt_sales"];
+				}
+				Assert.Equal(new[] { "East", "West" }, rows.Rows.Cast<DataRow>().Select(r => (string)r["region"]).ToArray());
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS rpt_open");
+				connection.Dispose();
+			}
 		}
 	}
 }

@@ -274,7 +274,7 @@ namespace Quest.Toad.ProjectManager
                 }
             }
             if (folder == null)
-                folder = AddItem(new ProjectTrl("project:///" + TrlParser.Encode(folderLabel)), rootItem);
+                folder = AddItem(new ProjectTrl("project:///" + TrlParser.Encode(folderLabel), "Standard"), rootItem);
             ITrl fileTrl = TrlScheme.CreateTrl("file:///" + fileName, null);
             fileTrl.Description = Path.GetFileName(fileName);
             AddItem(fileTrl, folder);
