@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using Quest.FastData;
@@ -176,6 +177,73 @@ namespace Quest.Toad.Editor.Tests
 			{
 				connection.Execute("DROP DATABASE IF EXISTS " + database);
 				connection.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// New Connection on the main window opens the connection dialog; its New Connection, the
+		/// MySQL panel filled in and Connect make the connection the current one, and an editor
+		/// on it runs SELECT 1.
+		/// </summary>
+		[Fact]
+		public void NewConnectionFromTheWindowBecomesTheCurrentConnection()
+		{
+			string database;
+			Connection setup = Connect(out database);
+			try
+			{
+				NewEditor(setup);
+				Global.ConnHierarchy = ConnectionHierarchy.Instance; // as the program's start does
+				bool created = false, connected = false;
+				using (Timer timer = new Timer() { Interval = 100 })
+				{
+					timer.Tick += delegate
+					{
+						foreach (Form dialog in new List<Form>(Application.OpenForms.Cast<Form>()))
+						{
+							List<Control> all = new List<Control> { dialog };
+							for (int i = 0; i < all.Count; i++)
+								all.AddRange(all[i].Controls.Cast<Control>());
+							if (dialog is ConnectionPropertiesForm && dialog.Visible && !connected)
+							{
+								connected = true;
+								all.Find(c => c.Name == "editCtrlHost").Text = "127.0.0.1";
+								all.Find(c => c.Name == "editCtrlUser").Text = "toad";
+								all.Find(c => c.Name == "editCtrlPassword").Text = "toad";
+								dialog.BeginInvoke((Action)((Button)all.Find(c => c is Button && c.Text == "Connect")).PerformClick);
+							}
+							else if (dialog is ConnectionForm && dialog.Visible && !created)
+							{
+								created = true;
+								ToolStripItem create = all.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).First(item => item.Text == "New Connection");
+								dialog.BeginInvoke((Action)create.PerformClick);
+							}
+						}
+					};
+					timer.Start();
+					ActionManager.GetActionByName("Connection.NewConnection").Invoker.Invoke((object)Global.MainForm);
+				}
+				Assert.True(connected);
+				Connection connection = Global.CurrentConnection;
+				Assert.NotSame(setup, connection);
+				Assert.Equal("127.0.0.1", connection.ConnectOptions.HostName);
+				Assert.Equal("toad", connection.ConnectOptions.UserName);
+				try
+				{
+					EditorForm editor = NewEditor(connection);
+					editor.Editor.Document.Text = "SELECT 1";
+					Run(() => ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke(), () => Results(editor).Exists(r => r.Result is FastTable && ((FastTable)r.Result).Rows.Count > 0));
+					Assert.Equal("1", ((FastTable)Assert.Single(Results(editor)).Result).Rows[0][0].ToString());
+				}
+				finally
+				{
+					connection.Dispose();
+				}
+			}
+			finally
+			{
+				setup.Execute("DROP DATABASE IF EXISTS " + database);
+				setup.Dispose();
 			}
 		}
 

@@ -180,7 +180,10 @@ namespace Quest.Toad.Db
 			Connection connection = CreateConnectionObject(mediator);
 			try
 			{
-				connection.Connect();
+				// A connection the connection tree shows is announced by the tree (Register) once
+				// its node exists, not a second time by the connect before the node is there.
+				bool announcedByTree = mediator.Visible && Global.MainForm != null && Global.MainForm.Created;
+				connection.Connect(!announcedByTree && connection.ConnectOptions.Notification);
 			}
 			catch
 			{
