@@ -509,7 +509,7 @@ namespace Quest.FastData
             {
                 if (changeSignal == null || changeSignal.IsCompleted)
                     changeSignal = Application.OpenForms[0].BeginInvoke(
-                        (MethodInvoker) InternalListChanged, this);
+                        (MethodInvoker) InternalListChanged);
             }
             else
                 InternalListChanged();

@@ -132,13 +132,17 @@ namespace Quest.Toad.Editor.Tests
 			{
 				EditorForm editor = NewEditor(connection);
 				editor.Editor.Document.Text = "SELECT note FROM " + database + ".notes ORDER BY id";
-				Run(() => ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke(), () => Results(editor).Exists(r => r.Result is FastTable && ((FastTable)r.Result).Rows.Count > 0));
+				Run(() => ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke(), () => Results(editor).Exists(r => r.Result is FastTable && ((FastTable)r.Result).Rows.Count > 0)
+					&& editor.ScriptResultControl.GetResultGrids().Exists(g => g.GridView.RowCount > 0));
 				CommandResult result = Assert.Single(Results(editor));
 				Assert.Null(result.Exception);
 				FastTable table = Assert.IsType<FastTable>(result.Result);
 				Assert.Equal(2, table.Rows.Count);
 				Assert.Equal("first", table.Rows[0][0].ToString());
 				Assert.Equal("second", table.Rows[1][0].ToString());
+				DevExpress.XtraGrid.Views.Base.ColumnView view = Assert.Single(editor.ScriptResultControl.GetResultGrids()).GridView;
+				Assert.Equal(2, view.RowCount);
+				Assert.Equal("first", view.GetRowCellValue(0, view.Columns[0]).ToString());
 			}
 			finally
 			{
