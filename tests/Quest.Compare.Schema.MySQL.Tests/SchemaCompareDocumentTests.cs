@@ -377,8 +377,8 @@ namespace Quest.Compare.Schema.MySQL.Tests
 			WaitFor(() => Find<SyncTreeView>(panel).Nodes.Count > 0 && !panel.LinkParameters.State.Processing);
 			Dictionary<string, CompareStatus> compared = Statuses(Find<SyncTreeView>(panel));
 
-			// File/Save As of the document, then File/Open of the project in a new document whose
-			// connect dialog is closed unanswered.
+			// File/Save As of the document, then the project opened as File/Open and the project
+			// manager open files: in a new document.
 			string file = Path.Combine(Path.GetTempPath(), "cmpui_" + Guid.NewGuid().ToString("N") + ".mcp");
 			try
 			{
@@ -386,12 +386,10 @@ namespace Quest.Compare.Schema.MySQL.Tests
 				Assert.True(File.Exists(file));
 				Assert.False(panel.LinkParameters.IsProjectModified);
 
-				bool closed = false;
-				WhenShown<FormConnect>(f => true, dialog => { closed = true; dialog.Close(); });
-				SchemaCompareForm other = OpenDocument();
+				Global.MainForm.OpenFile(file);
+				SchemaCompareForm other = Global.MainForm.Documents.OfType<SchemaCompareForm>().Last();
 				Assert.NotSame(form, other);
-				WaitFor(() => closed && !Application.OpenForms.OfType<FormConnect>().Any());
-				other.DoFileOpen(file);
+				Assert.Equal(file, other.FileName);
 				SchemaComparePanel otherPanel = Find<SchemaComparePanel>(other);
 				SyncTreeView otherTree = Find<SyncTreeView>(otherPanel);
 				WaitFor(() => otherTree.Nodes.Count > 0 && !otherPanel.LinkParameters.State.Processing);

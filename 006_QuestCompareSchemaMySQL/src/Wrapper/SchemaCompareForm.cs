@@ -570,8 +570,8 @@ namespace Quest.Compare.Schema.MySQL.Wrapper
             base.OnLoad(e);
             
             // With connect-on-startup set, a 500 ms timer delays the connect so the form can
-            // finish loading first.
-            if (Options.Instance.GeneralPageOptions.ConnectOnStartup)
+            // finish loading first; a document opened from a project file connects by its project.
+            if (Options.Instance.GeneralPageOptions.ConnectOnStartup && !m_OpenFlag)
             {
                 this.m_newconnecttimer = new System.Windows.Forms.Timer();
                 this.m_newconnecttimer.Interval = 500;
