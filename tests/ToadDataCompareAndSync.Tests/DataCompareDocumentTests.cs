@@ -25,7 +25,7 @@ namespace ToadDataCompareAndSync.Tests
         }
 
         /// <summary>Jobs 16, 18, 19: the Data Compare action opens the document; a project file opened in it
-        /// is compared, each pair's counts in its grid, the document named after the file and not modified.</summary>
+        /// opened in the program (File > Open, project manager) is compared, each pair's counts in its grid, the document named after the file and not modified.</summary>
         [Fact]
         public void DocumentOpensAndComparesAProjectFile()
         {
@@ -35,9 +35,10 @@ namespace ToadDataCompareAndSync.Tests
             Assert.NotNull(action);
             Global.MainForm.Show();
             action.Invoker.Invoke(action);
-            var document = Assert.IsType<PluginForm>(Global.MainForm.ActiveDocument);
+            Assert.IsType<PluginForm>(Global.MainForm.ActiveDocument);
 
-            document.DoFileOpen(file);
+            Global.MainForm.OpenFile(file);
+            var document = Assert.IsType<PluginForm>(Global.MainForm.ActiveDocument);
 
             Assert.Equal(file, document.FileName);
             Assert.False(document.IsModified);
