@@ -51,6 +51,9 @@ namespace Quest.Toad.Automation.Tests
 
 		public void Dispose()
 		{
+			// The connections a step's export opened from the connection manager.
+			foreach (Connection connection in Global.Connections.ToArray())
+				connection.Close();
 			Sql("DROP DATABASE IF EXISTS " + database);
 		}
 
@@ -398,6 +401,27 @@ namespace Quest.Toad.Automation.Tests
 			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
 			Assert.Equal("two", File.ReadAllText(Path.Combine(output, "chosen.txt")));
 			Assert.False(File.Exists(Path.Combine(output, "otherwise.txt")));
+		}
+
+		/// <summary>A select-to-file step writes its query's rows to a CSV file.</summary>
+		[Fact]
+		public void ASelectToFileStepWritesTheQuerysRowsToAFile()
+		{
+			Orders();
+			SelectToExcelActivity step = new SelectToExcelActivity();
+			step.Name = "File_1";
+			step.ConnectionDescription = MariaDbDescription();
+			step.SqlScript = "SELECT id, note FROM " + database + ".orders ORDER BY id";
+			step.ExcelFileName = Path.Combine(folder, "orders.csv");
+			step.FileType = FileTypes.CommaSeperatedValues;
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(Save(step), out service, out fault);
+
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.Empty(service.GetExceptions());
+			Assert.Equal(new[] { "id,note", "1,first", "2,second" }, File.ReadAllLines(Path.Combine(folder, "orders.csv")));
 		}
 	}
 }

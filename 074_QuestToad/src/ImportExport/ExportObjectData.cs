@@ -39,7 +39,7 @@ namespace Quest.Toad.ImportExport
         private bool transpose = false;
         private IFastConversion fastConversion;
         private bool cancelTableWrite;
-        private ExportOptions options;
+        private ExportOptions options = new ExportOptions();
 
         private ToadDataAdapter adapter;
         private Exception exception;

@@ -544,8 +544,9 @@ namespace Quest.Toad.Trl
             foreach (Connection connection in Global.Connections)
             {
                 // The first open connection in Global.Connections order whose type address
-                // prefixes this address wins.
-                if (trl.StartsWith(connection.TypeTrl.Location, StringComparison.CurrentCultureIgnoreCase))
+                // prefixes this address wins. A closed one can still be listed there when no
+                // listener took the close notice.
+                if (connection.Open && trl.StartsWith(connection.TypeTrl.Location, StringComparison.CurrentCultureIgnoreCase))
                 {
                     return connection;
                 }
