@@ -13,7 +13,7 @@ namespace ToadDataCompareAndSync.Tests
         readonly Databases db;
         public DataCompareDocumentTests(Databases db) { this.db = db; }
 
-        static T Find<T>(Control parent) where T : Control
+        internal static T Find<T>(Control parent) where T : Control
         {
             foreach (Control child in parent.Controls)
             {

@@ -19,16 +19,7 @@ namespace ToadDataCompareAndSync.Tests
         readonly Databases db;
         public DataCompareWizardTests(Databases db) { this.db = db; }
 
-        static T Find<T>(Control parent) where T : Control
-        {
-            foreach (Control child in parent.Controls)
-            {
-                T found = child as T ?? Find<T>(child);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
+        static T Find<T>(Control parent) where T : Control => DataCompareDocumentTests.Find<T>(parent);
 
         /// <summary>Pumps the window messages until the condition holds (the compare and the editor's run finished).</summary>
         static void WaitFor(Func<bool> condition)
