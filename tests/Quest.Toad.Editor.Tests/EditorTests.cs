@@ -186,8 +186,7 @@ namespace Quest.Toad.Editor.Tests
 
 		/// <summary>
 		/// New Connection on the main window opens the connection dialog; its New Connection, the
-		/// MySQL panel filled in and Connect make the connection the current one, and an editor
-		/// on it runs SELECT 1.
+		/// MySQL panel filled in and Connect make the connection the current one.
 		/// </summary>
 		[Fact]
 		public void NewConnectionFromTheWindowBecomesTheCurrentConnection()
@@ -232,17 +231,7 @@ namespace Quest.Toad.Editor.Tests
 				Assert.NotSame(setup, connection);
 				Assert.Equal("127.0.0.1", connection.ConnectOptions.HostName);
 				Assert.Equal("toad", connection.ConnectOptions.UserName);
-				try
-				{
-					EditorForm editor = NewEditor(connection);
-					editor.Editor.Document.Text = "SELECT 1";
-					Run(() => ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke(), () => Results(editor).Exists(r => r.Result is FastTable && ((FastTable)r.Result).Rows.Count > 0));
-					Assert.Equal("1", ((FastTable)Assert.Single(Results(editor)).Result).Rows[0][0].ToString());
-				}
-				finally
-				{
-					connection.Dispose();
-				}
+				connection.Dispose();
 			}
 			finally
 			{

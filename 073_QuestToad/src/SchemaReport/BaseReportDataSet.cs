@@ -124,7 +124,6 @@ namespace Quest.Toad.SchemaReport
 		{
 			internal CategoryRow(DataRowBuilder builder) : base(builder) { }
 
-			public string CategoryID { get { return (string)this["CategoryID"]; } }
 			public string Enumeration { get { return this["Enumeration"] as string; } }
 			public string Caption { get { return this["Caption"] as string; } }
 			public string Introduction { get { return this["Introduction"] as string; } }

@@ -1,7 +1,6 @@
 // Stand-in for Windows Workflow Foundation 3 (System.Workflow.ComponentModel.Design): the
 // workflow designer's types as plain holders. A designer keeps its activity, bounds and verbs; the
-// loader is the
-// designer-loader base the script loader derives from. The root designer's view is a plain list
+// loader is the designer-loader base the script loader derives from. The root designer's view is a plain list
 // of the workflow's activities in order: its selection feeds the selection service, a toolbox item
 // dropped on it is inserted into the workflow, its keys go to the message filters and a double
 // click to the activity's designer.
