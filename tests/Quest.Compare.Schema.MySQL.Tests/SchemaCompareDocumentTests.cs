@@ -314,7 +314,8 @@ namespace Quest.Compare.Schema.MySQL.Tests
 						timer.Stop();
 						return;
 					}
-					if (!next.Enabled || (steps.Count > 0 && steps[steps.Count - 1] == step.GetType().Name && !(step is SyncFinishPage)))
+					// The generation page goes on by itself, however long the tick finds it there.
+					if (!next.Enabled || step is SyncGenerationScriptPage || (steps.Count > 0 && steps[steps.Count - 1] == step.GetType().Name && !(step is SyncFinishPage)))
 						return;
 					steps.Add(step.GetType().Name);
 					if (step is SyncDirectionPage)
