@@ -80,11 +80,12 @@ namespace Toad.Tests
 		private static IConnection connection;
 
 		/// <summary>
-		/// Settings, licence (none: freeware), the main window the query builder reports to, and
-		/// the facilities file of the test's scheme; then a connection of that scheme whose
-		/// database has schemas.
+		/// Settings, licence (none: freeware), the manifests and the main window the query builder
+		/// reports to, and the facilities file of the test's scheme (facilities are read once a
+		/// process, so the main window tests come here too); then a connection of that scheme
+		/// whose database has schemas.
 		/// </summary>
-		private static IConnection Connection()
+		internal static IConnection Connection()
 		{
 			if (connection != null)
 				return connection;
@@ -104,7 +105,10 @@ namespace Toad.Tests
 			Global.Settings = settings;
 			MapValidation.Initialize();
 			if (Global.MainForm == null)
+			{
+				Quest.Toad.ActionManagement.ActionManager.Init();
 				new Quest.Toad.Gui.MainForm();
+			}
 			ITrlScheme scheme = TrlScheme.SchemeHandler("qbtest");
 			connection = Fake.Of<IConnection>(new Dictionary<string, object> {
 				{ "Type", "QBTEST" }, { "Name", "qb" }, { "Description", "qb" }, { "Scheme", scheme },

@@ -181,12 +181,13 @@ namespace Quest.Toad.Gui
 
 		#region IMainForm: background tasks
 
+		// The list holds the processes' tasks: LazyIdle reads it as IBackgroundTask.
 		public void AddBackgroundTask(BackgroundProcess process)
 		{
 			lock (backgroundTasks)
 			{
-				if (!backgroundTasks.Contains(process))
-					backgroundTasks.Add(process);
+				if (!backgroundTasks.Contains(process.Task))
+					backgroundTasks.Add(process.Task);
 			}
 			OnBackgroundTasksChanged();
 		}
@@ -194,7 +195,7 @@ namespace Quest.Toad.Gui
 		public void RemoveBackgroundTask(BackgroundProcess process)
 		{
 			lock (backgroundTasks)
-				backgroundTasks.Remove(process);
+				backgroundTasks.Remove(process.Task);
 			OnBackgroundTasksChanged();
 		}
 
@@ -272,8 +273,8 @@ namespace Quest.Toad.Gui
 			List<IBackgroundTask> tasks = new List<IBackgroundTask>();
 			lock (backgroundTasks)
 			{
-				foreach (BackgroundProcess process in backgroundTasks)
-					tasks.Add(process.Task);
+				foreach (IBackgroundTask task in backgroundTasks)
+					tasks.Add(task);
 			}
 			return tasks;
 		}
