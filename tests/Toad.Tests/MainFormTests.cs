@@ -59,5 +59,18 @@ namespace Toad.Tests
 			NotificationManager.LazyIdle(window);
 			Assert.Equal(BarItemVisibility.Never, progress.Visibility);
 		}
+	
+		/// <summary>
+		/// The core's manifest declares the Query menu, and the query builder's commands declared
+		/// at Main/Query go on it.
+		/// </summary>
+		[Fact]
+		public void TheQueryMenuHoldsTheQueryBuildersCommands()
+		{
+			MainForm window = Window();
+			BarSubItem query = window.MenuBar.ItemLinks.Cast<BarItemLink>().Select(l => l.Item).OfType<ActionSubItem>()
+				.Single(i => i.Caption == "&Query");
+			Assert.Contains(query.ItemLinks.Cast<BarItemLink>(), l => l.Item.Caption == "E&xecute Query");
+		}
 	}
 }
