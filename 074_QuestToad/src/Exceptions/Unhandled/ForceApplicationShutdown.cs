@@ -65,7 +65,7 @@ namespace Quest.Toad.Exceptions.Unhandled
 		/// <summary>
 		/// Starts the thread that writes the unhandled exceptions (this one and those added
 		/// while it waits) into UnhandledExceptions.log in the application data folder and then
-		/// ends the process with exit code 1. Only the first call starts it.
+		/// kills the process. Only the first call starts it.
 		/// </summary>
 		public static Thread ProcessUnhandledExcsAndShutdownApplication(Exception e)
 		{
@@ -104,7 +104,9 @@ namespace Quest.Toad.Exceptions.Unhandled
 			catch (UnauthorizedAccessException)
 			{
 			}
-			Environment.Exit(1);
+			// Killed rather than Environment.Exit: under Mono, Exit called here waits for ever on
+			// the thread that sits in the unhandled-exception handler joining this one.
+			System.Diagnostics.Process.GetCurrentProcess().Kill();
 		}
 	}
 }
