@@ -1,0 +1,115 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CrystalDecisions.Windows.Forms;
+using LorleFen.Spotlight.Reporting;
+using Quest.SoX.Reporting;
+using Xunit;
+
+namespace LorleFen.Spotlight.Reporting.Tests
+{
+    public class ReportTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "spotlight-report-" + Guid.NewGuid().ToString("N"));
+
+        public ReportTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void TheActivityWaitsReachTheViewerAsTheTopFiveSeriesAndTheFilterDialogNarrowsThemToTheSelectedOne()
+        {
+            // A scrape file with six wait series of two samples each ("w1" waits least), and a
+            // configuration that asks for the activity waits only.
+            string scrape = Path.Combine(folder, "scrape.xml");
+            File.WriteAllText(scrape,
+                "<SpotlightResultSet xmlns=\"http://quest.com/SpotlightScrapeData.xsd\"><VirtualControl Name=\"EventWaitsChart\"><Metric Name=\"Wait type\"><Series>" +
+                string.Concat(Enumerable.Range(1, 6).Select(i =>
+                    "<Serie Name=\"w" + i + "\"><Value Date=\"2024-05-01T10:00:00\">" + i + "</Value><Value Date=\"2024-05-01T11:00:00\">" + (i + 0.5) + "</Value></Serie>")) +
+                "</Series></Metric></VirtualControl></SpotlightResultSet>");
+            string config = Path.Combine(folder, "settings.xml");
+            File.WriteAllText(config,
+                "<Drilldowns ReportTitle=\"Waits\" ConnectionName=\"db1\" ReportStartDate=\"45413\" ReportEndDate=\"45414\" LogoLocation=\"\" " +
+                "AlarmsFileName=\"\" ScrapeFileName=\"" + scrape + "\" ReportTraceEnabled=\"False\" ReportTraceLocation=\"\">" +
+                "<Drilldown DrilldownID=\"ActivityWaits\" /></Drilldowns>");
+
+            using (frmReport form = new frmReport())
+            {
+                // What the form does once shown with the configuration on its command line (the test
+                // runner's command line names no configuration).
+                ((ReportConfiguration)typeof(frmReport).GetField("reportProperties", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Load(config);
+                typeof(frmReport).GetMethod("BuildMasterReport", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+
+                CrystalReportViewer viewer = form.Controls.OfType<CrystalReportViewer>().Single();
+                Stopwatch waited = Stopwatch.StartNew();
+                while (viewer.ReportSource == null && waited.Elapsed < TimeSpan.FromMinutes(1))
+                    Application.DoEvents();
+                Assert.IsType<SpotlightMasterReport>(viewer.ReportSource);
+
+                // The title page, then the waits on a page of their own.
+                viewer.ShowNthPage(2);
+                Assert.Equal(2, viewer.GetCurrentPageNumber());
+                Assert.Equal(new[] { "w2", "w2", "w3", "w3", "w4", "w4", "w5", "w5", "w6", "w6" }, SeriesShown(viewer).OrderBy(s => s));
+
+                ToolStripItem filterButton = viewer.Controls.OfType<ToolStrip>().Single().Items["BtnFilter"];
+                Assert.True(filterButton.Enabled);
+
+                OnNextDialog(dialog =>
+                {
+                    Assert.Equal("Event Waits Properties", dialog.Text);
+                    ((RadioButton)Find(dialog, "radShowSelected")).Checked = true;
+                    CheckedListBox series = (CheckedListBox)Find(dialog, "clbSelectedItems");
+                    series.SetItemChecked(series.Items.IndexOf("w1"), true);
+                    ((Button)Find(dialog, "btnOK")).PerformClick();
+                });
+                filterButton.PerformClick();
+
+                Assert.Equal(2, viewer.GetCurrentPageNumber());
+                Assert.Equal(new[] { "w1", "w1" }, SeriesShown(viewer));
+            }
+        }
+
+        private static string[] SeriesShown(CrystalReportViewer viewer)
+        {
+            DataGridView grid = FindAll(viewer).OfType<DataGridView>().Single();
+            return grid.Rows.Cast<DataGridViewRow>().Select(row => (string)row.Cells["SeriesName"].Value).ToArray();
+        }
+
+        /// <summary>
+        /// Acts for the user on the next modal dialog, once it is shown.
+        /// </summary>
+        private static void OnNextDialog(Action<Form> act)
+        {
+            Timer timer = new Timer() { Interval = 200 };
+            timer.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(open => open.Modal && open.Visible);
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                timer.Dispose();
+                act(dialog);
+            };
+            timer.Start();
+        }
+
+        private static Control Find(Control root, string name)
+        {
+            return FindAll(root).Single(control => control.Name == name);
+        }
+
+        private static Control[] FindAll(Control root)
+        {
+            return root.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(FindAll(child))).ToArray();
+        }
+    }
+}
