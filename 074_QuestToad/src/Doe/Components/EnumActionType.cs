@@ -14,6 +14,8 @@ namespace Quest.Toad.Doe.Components
         [GlobalizedName("Create Like")]
         CreateLike = 2,
         [GlobalizedName("Drop")]
-        Drop = 3
+        Drop = 3,
+        [GlobalizedName("Modify")]
+        Modify = 4
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.IO.Packaging;
 
-using Quest.Toad.IO;
 using Quest.Toad.Packaging;
 
 namespace Quest.Toad.Doe.Testing

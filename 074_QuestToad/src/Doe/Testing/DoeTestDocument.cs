@@ -10,6 +10,7 @@ using Quest.Toad.Notification;
 using Quest.Toad.Plugin;
 using Quest.Toad.Processing;
 using Quest.Toad.Util;
+using ConfirmationForm = Quest.Toad.Gui.Confirmations.ConfirmationForm;
 
 namespace Quest.Toad.Doe.Testing
 {

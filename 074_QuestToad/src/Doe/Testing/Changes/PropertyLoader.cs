@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Quest.Toad.Doe.Components;
+using Quest.Toad.Doe.Testing.Scripting;
 using Quest.Toad.Serialization;
 
 namespace Quest.Toad.Doe.Testing.Changes
