@@ -23,7 +23,7 @@ namespace Quest.Toad.Cache
         {
         }
 
-        public override bool InvalidateChilds
+        public virtual bool InvalidateChilds
         {
             get
             {

@@ -4,14 +4,11 @@ using System.Data;
 using ActiproSoftware.Products.SyntaxEditor;
 using Quest.FastData;
 using Quest.Toad.Controls;
-using Quest.Toad.Controls.Filters;
 using Quest.Toad.Db;
 using Quest.Toad.Editor;
 using Quest.Toad.Notification;
-using Quest.Toad.Parsing;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using SharedControls;
 
 namespace Quest.Toad.Cache
 {

@@ -11,15 +11,12 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Controls;
-using Quest.Toad.Data.Models;
 using Quest.Toad.Editor;
 using Quest.Toad.Grid;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.List;
 using Quest.Toad.Notification;
 using Quest.Toad.TreeList;
 using Quest.Toad.Trl;
-using Quest.Toad.UI.MemoEdit;
 using Quest.Toad.Util;
 using Quest.Toad.VersionControl;
 

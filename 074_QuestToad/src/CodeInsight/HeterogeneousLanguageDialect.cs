@@ -7,13 +7,7 @@ using Quest.Toad.Util;
 using System.IO;
 using Quest.Toad.Cache;
 using System.Xml;
-using Quest.Toad.FileFormat;
-using Quest.Toad.Parsing;
 using Quest.Toad.Map;
-using Quest.Toad.CodeInsight.Inserters;
-using Quest.Toad.Internet;
-using Quest.Toad.Dace;
-using Quest.Toad.App;
 
 namespace Quest.Toad.CodeInsight
 {

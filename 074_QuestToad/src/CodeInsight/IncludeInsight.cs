@@ -22,7 +22,12 @@ namespace Quest.Toad.CodeInsight
 		/// <summary>Sort priority among the lists of one place; lower comes first.</summary>
 		public int Index;
 
-		public IncludeInsight(string name, IncludeTypeEnum type, bool addDot, bool secondary, bool sorted, IncludeCombine combine, bool noSecondary, List<string> fixedValues)
+		/// <summary>
+		/// The flags in the order the first commit's callers give them: a list made secondary and
+		/// re-issued primary and sorted passes (name, type, false, noSecondary, addDot, combine,
+		/// true, values).
+		/// </summary>
+		public IncludeInsight(string name, IncludeTypeEnum type, bool secondary, bool noSecondary, bool addDot, IncludeCombine combine, bool sorted, List<string> fixedValues)
 		{
 			Name = name;
 			Type = type;
@@ -34,6 +39,13 @@ namespace Quest.Toad.CodeInsight
 			FixedValues = fixedValues ?? new List<string>();
 		}
 
+		/// <summary>The same list under another name (a table list also offered as synonyms).</summary>
+		public IncludeInsight(IncludeInsight other, string name)
+			: this(name, other.Type, other.Secondary, other.NoSecondary, other.AddDot, other.Combine, other.Sorted, other.FixedValues)
+		{
+			Index = other.Index;
+		}
+
 		/// <summary>
 		/// Reads an Include element: Name, Type (IncludeTypeEnum, default Object), Combine, Index
 		/// attributes, the Yes flags AddDot, Secondary, Sorted, NoSecondary, and Value children.
@@ -41,9 +53,9 @@ namespace Quest.Toad.CodeInsight
 		internal IncludeInsight(XmlElement root)
 			: this(root.GetAttribute("Name"),
 				root.HasAttribute("Type") ? (IncludeTypeEnum)Enum.Parse(typeof(IncludeTypeEnum), root.GetAttribute("Type")) : IncludeTypeEnum.Object,
-				BaseInsight.IsYes(root, "AddDot"), BaseInsight.IsYes(root, "Secondary"), BaseInsight.IsYes(root, "Sorted"),
+				BaseInsight.IsYes(root, "Secondary"), BaseInsight.IsYes(root, "NoSecondary"), BaseInsight.IsYes(root, "AddDot"),
 				root.HasAttribute("Combine") ? (IncludeCombine)Enum.Parse(typeof(IncludeCombine), root.GetAttribute("Combine")) : IncludeCombine.Default,
-				BaseInsight.IsYes(root, "NoSecondary"), null)
+				BaseInsight.IsYes(root, "Sorted"), null)
 		{
 			foreach (XmlElement value in root.SelectNodes("Value"))
 			{

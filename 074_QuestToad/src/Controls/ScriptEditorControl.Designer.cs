@@ -1,4 +1,3 @@
-using Quest.Common.Controls;
 using Quest.Toad.Notification;
 using DevExpress.XtraBars;
 using ActiproSoftware.SyntaxEditor;

@@ -51,7 +51,7 @@ namespace Quest.Toad.DatabaseBrowser
         /// </summary>
         public ITrl GetContextTrl()
         {
-            return _trlObject;
+            return (ITrl)_trlObject;
         }
 
         #endregion

@@ -246,6 +246,15 @@ namespace Quest.Toad.Db
 			get { return -1; }
 		}
 
+		/// <summary>
+		/// Text the About box shows for this provider (licences of its client libraries); none by
+		/// default.
+		/// </summary>
+		public virtual string AboutBoxDisclaimer
+		{
+			get { return null; }
+		}
+
 		public virtual bool Available
 		{
 			get { return true; }

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.DatabaseBrowser;
 using Quest.Toad.Db;
-using Quest.Toad.Document;
 using Quest.Toad.Notification;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
@@ -14,7 +13,6 @@ using Quest.Toad.Gui;
 
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Columns;
-using Quest.Toad.Gui.Confirmations.Questions;
 
 namespace Quest.Toad.Doe
 {

@@ -2375,9 +2375,16 @@ namespace Quest.Toad.Editor
             }
         }
 
+        /// <summary>
+        /// False keeps this editor as it was set up when the editor options change (a read-only
+        /// script pane such as ScriptEditorControl).
+        /// </summary>
+        public bool UseGlobalSettings { get; set; } = true;
+
         public void SettingsChanged(object sender, EventArgs args)
         {
-            this.updateSettings();
+            if (this.UseGlobalSettings)
+                this.updateSettings();
         }
 
         public void RevertSettings(object sender, EventArgs args)

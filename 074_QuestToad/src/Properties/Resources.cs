@@ -63,5 +63,13 @@ namespace Quest.Toad.Properties
                 return (Bitmap)ResourceManager.GetObject("toad_wizard_interior", resourceCulture);
             }
         }
+
+        internal static Bitmap tip32x32
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("tip32x32", resourceCulture);
+            }
+        }
     }
 }

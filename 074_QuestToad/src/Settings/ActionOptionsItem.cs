@@ -6,7 +6,6 @@ using DevExpress.Utils.Drawing;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using Quest.Toad.ActionManagement;
-using Quest.Toad.Error;
 using Quest.Toad.Map;
 using Quest.Toad.Util;
 

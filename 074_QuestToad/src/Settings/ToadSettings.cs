@@ -86,6 +86,7 @@ namespace Quest.Toad.Settings
 		private string skinName = DevExpress.Skins.SkinManager.DefaultSkinName;
 		private bool documentTabHeadersLocationLeft;
 		private bool showConnectionInfoOnDocumentTabs = true;
+		private bool onlyShowCurrentConnectionDocuments;
 		private bool autoHideShowOnMouseHover = true;
 		private bool showPaletteCategory = true;
 		private Size connectionPopupSize = new Size(400, 300);
@@ -475,6 +476,8 @@ namespace Quest.Toad.Settings
 		public string SkinName { get { return skinName; } set { skinName = value; } }
 		public bool DocumentTabHeadersLocationLeft { get { return documentTabHeadersLocationLeft; } set { documentTabHeadersLocationLeft = value; } }
 		public bool ShowConnectionInfoOnDocumentTabs { get { return showConnectionInfoOnDocumentTabs; } set { showConnectionInfoOnDocumentTabs = value; } }
+		/// <summary>The Interface page's "only documents of the current connection" choice.</summary>
+		public bool OnlyShowCurrentConnectionDocuments { get { return onlyShowCurrentConnectionDocuments; } set { onlyShowCurrentConnectionDocuments = value; } }
 		public bool AutoHideShowOnMouseHover { get { return autoHideShowOnMouseHover; } set { autoHideShowOnMouseHover = value; } }
 		public bool ShowPaletteCategory { get { return showPaletteCategory; } set { showPaletteCategory = value; } }
 		public Size ConnectionPopupSize { get { return connectionPopupSize; } set { connectionPopupSize = value; } }

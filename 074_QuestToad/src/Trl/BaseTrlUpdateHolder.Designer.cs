@@ -221,7 +221,7 @@ namespace Quest.Toad.Trl
 							}
 							else
 							{
-								Torritix.Common.LiveTime.IDisposableExt localHostIDisposableExt = localHost as Torritix.Common.LiveTime.IDisposableExt;
+								Quest.Toad.Util.IDisposableExt localHostIDisposableExt = localHost as Quest.Toad.Util.IDisposableExt;
 								if (localHostIDisposableExt != null)
 									isValidHost = !localHostIDisposableExt.IsDisposed;
 							}

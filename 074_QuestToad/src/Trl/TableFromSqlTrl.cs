@@ -61,7 +61,7 @@ namespace Quest.Toad.Trl
             }
             return Parameters;
         }
-        public static TableFromSqlTrl Create(string sql, IConnection conn, object[] parms)
+        public static TableFromSqlTrl Create(string sql, IConnection conn, params object[] parms)
         {
             if(parms == null)
             {

@@ -5,15 +5,12 @@ using System.Windows.Forms;
 
 using Quest.FastData;
 using Quest.Toad.Controls;
-using Quest.Toad.Controls.Filters;
 using Quest.Toad.Db;
 using Quest.Toad.Editor;
 using Quest.Toad.Notification;
-using Quest.Toad.Parsing;
 using Quest.Toad.Util.Extensions;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using SharedControls;
 
 namespace Quest.Toad.Trl
 {

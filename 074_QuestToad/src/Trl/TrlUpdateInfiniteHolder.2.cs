@@ -5,12 +5,9 @@ using Quest.Toad.Editor;
 using Quest.Toad.Controls;
 using Quest.Toad.Db;
 using Quest.FastData;
-using Quest.Toad.Controls.Filters;
 using Quest.Toad.Notification;
-using Quest.Toad.Parsing;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using SharedControls;
 
 namespace Quest.Toad.Trl
 {

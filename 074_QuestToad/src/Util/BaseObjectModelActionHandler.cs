@@ -5,7 +5,6 @@ using DevExpress.XtraBars;
 
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Db;
-using Quest.Toad.Diagnostics;
 using Quest.Toad.Gui;
 using Quest.Toad.Trl;
 using Quest.Toad.Util.Extensions;
@@ -137,7 +136,7 @@ namespace Quest.Toad.Util
                     }
                     else if (successMessage.Length > 0)
                     {
-                        Gui.Confirmations.ConfirmationForm.Show(Gui.Confirmations.Confirmations.ActionCompletedSuccessfully, Gui.Confirmations.ConfirmationButtons.OK, Global.GetString(typeof(BaseObjectModelActionHandler), "Toad"), successMessage, Global.GetString(typeof(BaseObjectModelActionHandler), "Do not show any \"action completed\" messages"));
+                        Gui.Confirmations.ConfirmationForm.Show(successMessage, new Gui.Confirmations.ConfIdentifier(Gui.Confirmations.Confirmations.ActionCompletedSuccessfully, Global.GetString(typeof(BaseObjectModelActionHandler), "Do not show any \"action completed\" messages")), new Gui.Confirmations.ConfButtons(Gui.Confirmations.ConfirmationButtons.OK), new Gui.Confirmations.ConfCaption(Global.GetString(typeof(BaseObjectModelActionHandler), "Toad")));
                     }
                 }
                 else

@@ -446,6 +446,47 @@ namespace Quest.Toad.VersionControl
 			return Provider.GetHistory(folder, new List<string> { path }, -1);
 		}
 
+		/// <summary>The revisions of one file of the repository (count -1: all), newest first.</summary>
+		public IRevisionInfo[] GetHistory(string folder, string path, int count)
+		{
+			return Provider.GetHistory(folder, new List<string> { path }, count).ToArray();
+		}
+
+		/// <summary>The object's revisions (count -1: all) as history entries, newest first.</summary>
+		public List<IDatabaseObjectHistory> GetHistory(VCObject obj, int count)
+		{
+			IList<IRevisionInfo> revisions = GetHistory(obj.Trl);
+			List<IDatabaseObjectHistory> history = new List<IDatabaseObjectHistory>();
+			for (int i = 0; i < revisions.Count && (count < 0 || i < count); i++)
+				history.Add(new VCObjectHistory(obj, i == 0, revisions[i], null, null));
+			return history;
+		}
+
+		/// <summary>Writes the given revision of a file of the repository to outFilename.</summary>
+		public IRevisionInfo GetRevision(string folder, string path, string outFilename, IRevisionInfo revision)
+		{
+			return FileProcessor.GetRevision(folder, path, outFilename, revision);
+		}
+
+		/// <summary>The object of the trl as this repository keeps it; null when it isn't controlled here.</summary>
+		public IDatabaseObject GetHandledObject(ITrl trl)
+		{
+			return InVersionControl(trl) ? new VCObject(Setting, trl) : null;
+		}
+
+		/// <summary>The latest changes of the connection's controlled objects, newest first, at most count.</summary>
+		public IEnumerable<IDatabaseObjectHistory> GetRepositoryHistory(IConnection connection, int count)
+		{
+			List<IDatabaseObjectHistory> history = new List<IDatabaseObjectHistory>();
+			foreach (ITrl trl in GetAllControlledTrls(connection).Keys)
+			{
+				VCObject obj = new VCObject(Setting, trl);
+				foreach (IRevisionInfo info in GetHistory(trl))
+					history.Add(new SimpleRepositoryHistory(obj, info.Locker, info.Message, 0, info.Revision, info.TimeStamp));
+			}
+			return history.OrderByDescending(h => h.Timestamp).Take(count).ToList();
+		}
+
 		/// <summary>Asks for the comment of an add; throws when the user cancels.</summary>
 		public IActionOptions AddPrompt(string caption, string path, string comment, bool required)
 		{

@@ -728,6 +728,13 @@ namespace Quest.Toad.VersionControl
             get { return true; }
         }
 
+        /// <summary>Revisions are compared with the editor's highlighting of the connection's language.</summary>
+        [System.ComponentModel.DefaultValue(true)]
+        public bool DiffWithLanguage
+        {
+            get { return true; }
+        }
+
         /// <summary>
         /// The copy shares _syncRoot with the original, so both lock on the same object;
         /// MoreSpecific is not copied and starts empty.

@@ -1,6 +1,5 @@
 namespace Quest.Toad.VersionControl {
     using System.Collections.Generic;
-    using Quest.Toad.Parsing;
     using Quest.Toad.Trl;
 
     public sealed class VCObject : IDatabaseObject

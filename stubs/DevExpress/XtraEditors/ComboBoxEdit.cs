@@ -26,7 +26,8 @@ namespace DevExpress.XtraEditors
             {
                 if (!Properties.Sorted) return Properties.Items;
                 var a = new ArrayList(Properties.Items);
-                a.Sort(new CaseInsensitiveComparer());
+                // By the text each item shows (items such as ImageComboBoxItem compare by nothing else).
+                a.Sort(System.Collections.Generic.Comparer<object>.Create((x, y) => CaseInsensitiveComparer.DefaultInvariant.Compare(x?.ToString(), y?.ToString())));
                 return a;
             }
         }

@@ -24,7 +24,7 @@ namespace Quest.Toad.ChangeHistory.RepositoryHistory
         {
             // The tab listens for repository changes for as long as the manager holds this
             // handler; Dispose does not remove it.
-            VersionControl.RepositoryManager.RepositoryUpdated +=
+            VersionControl.VersionControlInstance.RepositoryUpdated +=
                 new EventHandler(RepositoryManager_RepositoryUpdated);
         }
 
@@ -241,7 +241,7 @@ namespace Quest.Toad.ChangeHistory.RepositoryHistory
             this.DoUpdated();
         }
 
-        string[] IDBObjectEventSink.GetListenPaths()
+        object[] IDBObjectEventSink.GetListenPaths()
         {
             return null;
         }

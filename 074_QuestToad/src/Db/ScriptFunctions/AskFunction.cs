@@ -1,10 +1,7 @@
 using System.Data;
 using Quest.Toad.Util;
 using Quest.Toad.Gui.Confirmations;
-using Quest.Toad.Comparisons;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Parsing;
-using Quest.Toad.Data;
 
 namespace Quest.Toad.Db.ScriptFunctions
 {

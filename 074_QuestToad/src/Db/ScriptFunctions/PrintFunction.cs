@@ -1,11 +1,7 @@
 using System.Data;
 using Quest.Toad.Util;
-using Quest.Toad.Comparisons;
 using Quest.Toad.Notification;
-using Quest.Toad.Notification.OutputEventArgs;
-using Quest.Toad.Connections;
-using Quest.Toad.Parsing;
-using Quest.Toad.Data;
+using static Quest.Toad.Notification.OutputEventArgs;
 
 namespace Quest.Toad.Db.ScriptFunctions
 {

@@ -1,6 +1,5 @@
 using System;
 using Quest.Toad.Settings;
-using Quest.Toad.Windows;
 using Quest.Toad.Util;
 using System.Text;
 using System.Collections;

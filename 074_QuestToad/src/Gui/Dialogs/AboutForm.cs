@@ -10,7 +10,6 @@ using Quest.Toad.Db;
 using Quest.Toad.Gui.Dialogs;
 using Quest.Toad.Help;
 using Quest.Toad.Map;
-using Quest.Toad.Pipes.Classes;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.Gui.Dialogs

@@ -5,10 +5,6 @@ using System.Windows.Forms;
 using DevExpress.Utils.Serializing;
 using DevExpress.XtraEditors;
 using DevExpress.XtraPrinting;
-using Quest.Toad.ExceptionHandling;
-using Quest.Toad.ModelerDrawing.DiagramDesigner;
-using Quest.Toad.ModelerDrawing.DiagramElements;
-using Quest.Toad.Modeling;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.ModelerDrawing.DrawingControls
