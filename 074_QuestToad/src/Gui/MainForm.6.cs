@@ -594,8 +594,7 @@ namespace Quest.Toad.Gui
 
 		private void aboutButton_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			ConfirmationForm.Show(SystemIcons.Information, Global.ApplicationTitle,
-				string.Format("{0}\n{1}", MapValidation.ApplicationLongName, Application.ProductVersion));
+			Dialogs.AboutForm.DisplayAbout(this);
 		}
 
 		private void bbiToadStudioHelp_ItemClick(object sender, ItemClickEventArgs e)
