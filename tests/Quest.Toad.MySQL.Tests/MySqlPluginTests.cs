@@ -32,7 +32,7 @@ namespace Quest.Toad.MySQL.Tests
 		/// Lays the plug-in folder out as the build does (out/Plugins/MySQL) under the test's
 		/// application folder, with the settings and licence state of a first start.
 		/// </summary>
-		private static Provider MySqlProvider()
+		internal static Provider MySqlProvider()
 		{
 			lock (layoutLock)
 			{

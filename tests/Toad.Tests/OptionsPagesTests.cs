@@ -1,0 +1,64 @@
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using Quest.Toad.ActionManagement;
+using Quest.Toad.Editor;
+using Quest.Toad.Settings;
+using Quest.Toad.Util;
+using Quest.Toad.Util.Facilities;
+using Xunit;
+
+namespace Toad.Tests
+{
+	/// <summary>
+	/// Pages of the options dialog as it makes them: from the SettingControl facilities of the
+	/// core's facilities file, saved by SaveConfig when the dialog's OK is pressed.
+	/// </summary>
+	public class OptionsPagesTests
+	{
+		private static IConfigControl Page(string category, string name)
+		{
+			QueryBuilderTests.Connection();
+			FacilityGroup group = FacilityFactory.GetGroups("SettingCategory").Single(g => g.Name == category);
+			return (IConfigControl)group.GetFacilitiesByType("SettingControl").Single(f => f.Name == name).CreateInstance();
+		}
+
+		private static T Find<T>(IConfigControl page, string name) where T : Control
+		{
+			return (T)((Control)page).Controls.Find(name, true).Single();
+		}
+
+		/// <summary>Environment > Interface keeps its choices in the program's settings.</summary>
+		[Fact]
+		public void TheInterfacePageSavesTheDocumentChoices()
+		{
+			IConfigControl page = Page("001Environment", "100Interface");
+			Find<CheckEdit>(page, "currentConnectionDocument").Checked = true;
+			Find<CheckEdit>(page, "chkDocumentTabHeadersLocationLeft").Checked = true;
+			page.SaveConfig();
+			Assert.True(Global.Settings.OnlyShowCurrentConnectionDocuments);
+			Assert.True(Global.Settings.DocumentTabHeadersLocationLeft);
+		}
+
+		/// <summary>
+		/// Editor > Drop Actions lists, per object type, the browser's actions on the editor's drop
+		/// point (Core.actions.xml), starting at the default GenerateName; the choice made for a
+		/// type is what the editor looks up when an object of that type is dropped.
+		/// </summary>
+		[Fact]
+		public void TheDropActionsPageSavesTheActionChosenForATableDrop()
+		{
+			IConfigControl page = Page("200Editor", "300Drop Actions");
+			TreeList list = Find<TreeList>(page, "treeList");
+			TreeListNode table = list.Nodes.Cast<TreeListNode>().Single(n => (string)n.Tag == "TABLE");
+			Assert.Equal("DatabaseBrowser.GenerateName", ((ActionEntry)table[1]).Module.Name + "." + ((ActionEntry)table[1]).ActionID);
+			Assert.Contains(list.Nodes.Cast<TreeListNode>(), n => (string)n.Tag == "ANY");
+			table[1] = ActionManager.GetActionByName("DatabaseBrowser.GenerateSelectStatement");
+			page.SaveConfig();
+			Assert.Equal("DatabaseBrowser.GenerateSelectStatement", EditorSettings.Instance.DropAction["TABLE"]);
+			Assert.Equal("DatabaseBrowser.GenerateName", EditorSettings.Instance.DropAction["VIEW"]);
+		}
+	}
+}
