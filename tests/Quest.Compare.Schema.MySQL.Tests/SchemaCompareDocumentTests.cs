@@ -103,7 +103,7 @@ namespace Quest.Compare.Schema.MySQL.Tests
 			settings.SetupDefaults();
 			Global.Settings = settings;
 			MapValidation.Initialize();
-			Quest.Toad.Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
+			Global.AssemblyLoader.LoadAssembly(typeof(Connection).Assembly.Location, true);
 			foreach (string plugin in new[] { "MySQL", "Quest.Compare.Schema.MySQL" })
 			{
 				string folder = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), plugin);

@@ -42,7 +42,7 @@ namespace Quest.Toad.Editor.Tests
 					Global.Settings = settings;
 					Global.CommandLineArguments = new CommandLineArguments(new string[0]);
 					MapValidation.Initialize();
-					Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
+					Global.AssemblyLoader.LoadAssembly(typeof(Connection).Assembly.Location, true);
 					string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "MySQL");
 					Directory.CreateDirectory(plugin);
 					foreach (string file in Directory.GetFiles(BuiltPluginFolder()))

@@ -45,11 +45,7 @@ namespace Quest.Toad.MySQL.Tests
 					settings.SetupDefaults();
 					Global.Settings = settings;
 					MapValidation.Initialize();
-					Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
-					// Until ToadCore names its own init (asked of the start side), the SQL template
-					// functions the object lists use are registered here as that init would.
-					foreach (string function in new[] { "Quote", "StringQuote", "Unquote", "Count", "Filter", "Format", "FromClause" })
-						typeof(Connection).Assembly.GetType("Quest.Toad.Db.Functions." + function + "Function").GetMethod("Init").Invoke(null, null);
+					Global.AssemblyLoader.LoadAssembly(typeof(Connection).Assembly.Location, true);
 					string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "MySQL");
 					Directory.CreateDirectory(plugin);
 					foreach (string file in Directory.GetFiles(BuiltPluginFolder()))

@@ -46,9 +46,7 @@ namespace Quest.Toad.VersionControl.Tests
 					settings.SetupDefaults();
 					Global.Settings = settings;
 					MapValidation.Initialize();
-					Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
-					foreach (string function in new[] { "Quote", "StringQuote", "Unquote", "Count", "Filter", "Format", "FromClause" })
-						typeof(Connection).Assembly.GetType("Quest.Toad.Db.Functions." + function + "Function").GetMethod("Init").Invoke(null, null);
+					Global.AssemblyLoader.LoadAssembly(typeof(Connection).Assembly.Location, true);
 					string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "MySQL");
 					Directory.CreateDirectory(plugin);
 					foreach (string file in Directory.GetFiles(BuiltFolder("Plugins/MySQL")))

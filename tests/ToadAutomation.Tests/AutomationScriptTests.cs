@@ -77,7 +77,7 @@ namespace Quest.Toad.Automation.Tests
 			settings.SetupDefaults();
 			Global.Settings = settings;
 			MapValidation.Initialize();
-			Quest.Toad.Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
+			Global.AssemblyLoader.LoadAssembly(typeof(Connection).Assembly.Location, true);
 			foreach (string name in new[] { "MySQL", "Core", "Automation" })
 			{
 				string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), name);

@@ -55,10 +55,7 @@ namespace Quest.Toad.Common.Tests
 					foreach (string file in new[] { "ToadCommon.dll", "ToadCommon.actions.xml", "ToadCommon.facilities.xml", "Antlr3.Runtime.dll" })
 						File.Copy(Path.Combine(BuiltPluginFolder(), file), Path.Combine(plugin, file), true);
 					// the MySQL plug-in beside it (the schema report's objects come from its connection)
-					Loading.AssemblyInit.AddAssembly(typeof(Quest.Toad.Db.Connection).Assembly);
-					// the SQL template functions the object lists use, as the MySQL plug-in's tests register them
-					foreach (string function in new[] { "Quote", "StringQuote", "Unquote", "Count", "Filter", "Format", "FromClause" })
-						typeof(Quest.Toad.Db.Connection).Assembly.GetType("Quest.Toad.Db.Functions." + function + "Function").GetMethod("Init").Invoke(null, null);
+					Global.AssemblyLoader.LoadAssembly(typeof(Quest.Toad.Db.Connection).Assembly.Location, true);
 					string mySql = Path.Combine(Path.GetDirectoryName(plugin), "MySQL");
 					Directory.CreateDirectory(mySql);
 					foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(BuiltPluginFolder()), "MySQL")))

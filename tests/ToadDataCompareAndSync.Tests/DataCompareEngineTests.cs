@@ -84,7 +84,7 @@ namespace ToadDataCompareAndSync.Tests
                 foreach (string file in Directory.GetFiles(Path.Combine(bin, "../../out/Plugins/MySQL")))
                     File.Copy(file, Path.Combine(mysql, Path.GetFileName(file)), true);
             }
-            Quest.Toad.Loading.AssemblyInit.AddAssembly(typeof(Quest.Toad.Db.Connection).Assembly);
+            Global.AssemblyLoader.LoadAssembly(typeof(Quest.Toad.Db.Connection).Assembly.Location, true);
             Global.ConnHierarchy = Quest.Toad.ConnectionManager.ConnectionHierarchy.Instance;
             if (Global.MainForm == null)
                 new Quest.Toad.Gui.MainForm();

@@ -834,12 +834,13 @@ namespace Quest.Toad.Analyst
         }
 
         /// <summary>
-        /// The analyst-specific browser is used when the map has an entry for it, otherwise the
-        /// standard one. A null connection goes through the path that prompts for a connection.
+        /// The analyst-specific browser is used when the map has an entry for it and the product
+        /// registered it (only the analyst product does), otherwise the standard one. A null
+        /// connection goes through the path that prompts for a connection.
         /// </summary>
         public static void OpenDatabaseBrowserDocument(Db.IConnection iconnection)
         {
-            string action = MapResolver.CheckEntry("Action:DatabaseBrowser:ShowAnalystDatabaseBrowser") ? "DatabaseBrowser.ShowAnalystDatabaseBrowser" : "DatabaseBrowser.ShowDatabaseBrowser";
+            string action = MapResolver.CheckEntry("Action:DatabaseBrowser:ShowAnalystDatabaseBrowser") && ActionManager.GetActionByName("DatabaseBrowser.ShowAnalystDatabaseBrowser") != null ? "DatabaseBrowser.ShowAnalystDatabaseBrowser" : "DatabaseBrowser.ShowDatabaseBrowser";
 
             if (iconnection == null)
                 OpenDocument(action);

@@ -55,6 +55,9 @@ namespace Quest.Toad.DatabaseBrowser
 				showIconItem, extraColumnItem });
 			toolbar.AddItem(optionsItem);
 			popupMenu.AddItem(detailsItem);
+			// The objects' names: the first column, which stays when the list is cleared; the
+			// details view adds its columns after it.
+			list.Columns.AddVisible("Name", Global.GetString(typeof(LeftListControl), "Name"));
 			filteredPanel.Dock = DockStyle.Top;
 			filteredPanel.Height = 20;
 			filteredPanel.Visible = false;

@@ -70,6 +70,7 @@ namespace DevExpress.XtraEditors
             }
             dropDown.Items.Clear();
             var size = Properties.PopupFormSize.IsEmpty ? new Size(Math.Max(Width, popupControl.Width), popupControl.Height) : Properties.PopupFormSize;
+            if (Properties.PropertyStore["ComboPopupSize"] is Size stored) size = stored;
             popupControl.Size = size;
             dropDown.Items.Add(new ToolStripControlHost(popupControl) { AutoSize = false, Size = size, Margin = Padding.Empty, Padding = Padding.Empty });
             dropDown.Show(this, new Point(0, Height));

@@ -28,6 +28,8 @@ namespace DevExpress.XtraEditors.Repository
         }
 
         public BaseEdit OwnerEdit { get; private set; }
+        /// <summary>Settings kept by name that have no property (the combo box's popup size, "ComboPopupSize").</summary>
+        internal IDictionary PropertyStore { get; } = new Hashtable();
         public virtual string EditorTypeName => GetType().Name.Replace("RepositoryItem", "");
         public string Name { get; set; }
         public object Tag { get; set; }
