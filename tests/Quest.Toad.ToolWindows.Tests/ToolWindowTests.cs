@@ -163,6 +163,14 @@ namespace Quest.Toad.ToolWindows.Tests
 				Func<string> shown = () => string.Join(",", objects.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0)).OrderBy(n => n));
 				Wait(() => shown() == "customers,orders");
 				Assert.Equal("customers,orders", shown());
+				// the focused table's columns below the list
+				DevExpress.XtraTreeList.TreeList columns = Find<DevExpress.XtraTreeList.TreeList>(Find<ColumnListControl>(palette, "columnList"), "columnList");
+				string focused = objects.FocusedNode.GetDisplayText(0);
+				string expected = focused == "customers" ? "id,name" : "id,note";
+				Func<string> columnsShown = () => string.Join(",", columns.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0)));
+				Wait(() => columnsShown() == expected);
+				Assert.Equal(expected, columnsShown());
+				Global.MainForm.CloseToolWindow(ActionManager.GetActionByName("DatabaseBrowser.ObjectPalette").Guid);
 			}
 			finally
 			{
@@ -181,6 +189,9 @@ namespace Quest.Toad.ToolWindows.Tests
 				DatabaseBrowserForm browser = Assert.IsType<DatabaseBrowserForm>(Global.MainForm.ActiveDocument);
 				Assert.Same(connection, browser.Connection);
 				Assert.Same(browser, browser.ObjectPalette.BrowserForm);
+				DevExpress.XtraEditors.ImageComboBoxEdit schemas = Find<DevExpress.XtraEditors.ImageComboBoxEdit>(browser.ObjectPalette, "schemaList");
+				Wait(() => schemas.Properties.Items.Cast<object>().Any(i => i.ToString() == database));
+				Assert.Contains(database, schemas.Properties.Items.Cast<object>().Select(i => i.ToString()));
 				browser.Close();
 			}
 			finally
