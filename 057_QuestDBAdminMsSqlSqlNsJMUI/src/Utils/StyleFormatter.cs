@@ -144,7 +144,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.UI.Utils
             view.OptionsMenu.EnableGroupPanelMenu = false;
             // With UseTabKey false, Tab leaves the grid instead of moving between cells.
             view.OptionsNavigation.UseTabKey = false;
-            view.ShowButtonMode = ShowButtonModeEnum.ShowOnlyInEditor;
+            view.ShowButtonMode = DevExpress.XtraGrid.Views.Base.ShowButtonModeEnum.ShowOnlyInEditor;
             view.OptionsDetail.EnableMasterViewMode = false;
         }
         #endregion
