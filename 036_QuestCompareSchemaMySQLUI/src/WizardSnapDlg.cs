@@ -105,7 +105,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             // null.
             string bannerImage = "Quest.Compare.Schema.MySQL.UI.Images.direct.bmp";
 
-            LinkWizardForm = new DCWizardForm(WizardMode.Default);
+            LinkWizardForm = new DCWizardForm(WizardMode.New);
             LinkWizardForm.SetInstance(LinkWizardArgs.InstanceEnvironment);
             LinkWizardForm.LinkParameters = LinkWizardArgs.LinkParameters;
             LinkWizardForm.KeyPreview = true;

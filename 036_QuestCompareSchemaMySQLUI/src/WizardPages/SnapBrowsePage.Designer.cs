@@ -140,7 +140,7 @@ namespace Quest.Compare.Schema.MySQL.UI.WizardPages
         private DevExpress.XtraEditors.SimpleButton btnBrowse;
         private System.Windows.Forms.Panel pnlMain;
         private System.Windows.Forms.Label lblMessage;
-        private CNSCommander cnscmder;
+        private Quest.Compare.Schema.Common.Pl.CNSCommander cnscmder;
 
     }
 }

@@ -140,7 +140,7 @@ namespace Quest.Compare.Schema.MySQL.UI.WizardPages
 			// commands finishing on the shared commander are ignored.
 			if ((typeCmd == typeof(CNSCmdGetTreeSyncScript)) || ((typeCmd.IsSubclassOf(typeof(CNSCmdGetTreeSyncScript)))))
 			{
-				if ( e.ExecutionResult == (int)ResultCode.Succeed )
+				if ( e.ExecutionResult == (int)ExecuteResult.Success )
 				{
 					// Index 1 of oParams must hold the ITreeSyncScript on success; a shorter array
 					// or another type throws.
