@@ -121,15 +121,27 @@ namespace Quest.DataCompare.UI
         /// </summary>
         public void RefreshData()
         {
+            DoRefreshData(true);
+        }
+
+        /// <summary>
+        /// Compares the project; without refreshObjects its object pairs are compared as they stand,
+        /// with the columns their caller mapped (the grid diff viewer pairs two grids itself).
+        /// </summary>
+        public void DoRefreshData(bool refreshObjects)
+        {
             DataCompareProject project = LinkParameters.Project;
             ComparisonArgs args = new ComparisonArgs { Project = project, Progress = LinkParameters.ProgressControl = new ProgressControl(), Result = true };
             LinkParameters.State.Processing = true;
             LinkParameters.RaiseRefreshStates();
             try
             {
-                LinkParameters.UIController.CheckConnections(project);
-                LinkParameters.UIController.RefreshSchema(new RefreshSchemaArgs { Project = project, Progress = args.Progress, Result = true });
-                LinkParameters.UIController.RefreshObjectPairs(LinkParameters, project);
+                if (refreshObjects)
+                {
+                    LinkParameters.UIController.CheckConnections(project);
+                    LinkParameters.UIController.RefreshSchema(new RefreshSchemaArgs { Project = project, Progress = args.Progress, Result = true });
+                    LinkParameters.UIController.RefreshObjectPairs(LinkParameters, project);
+                }
                 LinkParameters.UIController.DoCompare(Main, args, LinkParameters, null);
                 m_checked = 0;
             }

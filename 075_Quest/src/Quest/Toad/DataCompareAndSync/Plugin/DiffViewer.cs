@@ -6,6 +6,7 @@ using Quest.DataCompare.UI;
 using System.Windows.Forms;
 using Quest.FastData;
 using Quest.DataCompare.PL;
+using GeneralUI = Quest.DataCompare.UI.GeneralUI;
 
 namespace Quest.Toad.DataCompareAndSync.Plugin {
    /// <summary>Provides user interface to display Data Compare as a part of the contained panels.</summary>
@@ -32,14 +33,14 @@ namespace Quest.Toad.DataCompareAndSync.Plugin {
          tableA.TableName = descA ?? tableA.TableName;
          tableB.TableName = descB ?? tableB.TableName;
 
-         DataCompareProject project = new DataCompareProject( DataCompare.PL.Enumerators.ServerType.CSV, DataCompare.PL.Enumerators.ServerType.CSV );
+         DataCompareProject project = new DataCompareProject( DataCompare.PL.Enumerators.ServerType.FastData, DataCompare.PL.Enumerators.ServerType.FastData );
 
          ConnectParams csvServer1Params = new ConnectParams();
-         csvServer1Params.ServerType = DataCompare.PL.Enumerators.ServerType.CSV;
+         csvServer1Params.ServerType = DataCompare.PL.Enumerators.ServerType.FastData;
          csvServer1Params.DBAlias = tableA.TableName;
          csvServer1Params.CurrentDB = " ";
          ConnectParams csvServer2Params = new ConnectParams();
-         csvServer2Params.ServerType = DataCompare.PL.Enumerators.ServerType.CSV;
+         csvServer2Params.ServerType = DataCompare.PL.Enumerators.ServerType.FastData;
          csvServer2Params.DBAlias = tableB.TableName;
          csvServer2Params.CurrentDB = " ";
 
