@@ -10,6 +10,9 @@ namespace Quest.Windows.UI
 		Finish,
 		Cancel,
 		Help,
+		Refresh,
+		Schedule,
+		Script,
 		Forward = Next
 	}
 }

@@ -4,6 +4,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
+using Quest.JobManagement.UI.Console;
 
 namespace Quest.Windows.UI.Wizard.WizardYukonStyle
 {
