@@ -7,8 +7,8 @@ namespace Quest.Windows.UI.Wizard.WizardYukonStyle
 {
 	/// <summary>
 	/// The left panel of a Yukon-style wizard: its first item is the tree of the steps ("Select a
-	/// page"); the wizard adds the others. ArrangePanels lays the items out one under another, each
-	/// under its caption, the steps taking the room the others leave.
+	/// page"); the wizard adds the others. ArrangePanels lays the items out, each under its caption:
+	/// the steps at the top, taking the room the others leave under them.
 	/// </summary>
 	public class LeftPanel : Panel, ILeftPanel
 	{
@@ -31,15 +31,24 @@ namespace Quest.Windows.UI.Wizard.WizardYukonStyle
 		{
 			SuspendLayout();
 			Controls.Clear();
-			// Docked controls stack from the back of the z-order, so the items are added last first.
-			for (int i = m_items.Count - 1; i >= 0; i--)
+			// Docked controls are laid out from the last added: the steps' caption at the top, the
+			// other items at the bottom (the last one lowest), the steps in the room between.
+			Control steps = m_items[0].PanelControl;
+			steps.Dock = DockStyle.Fill;
+			Controls.Add(steps);
+			for (int i = 1; i < m_items.Count; i++)
 			{
-				Control control = m_items[i].PanelControl;
-				control.Dock = i == 0 ? DockStyle.Fill : DockStyle.Top;
-				Controls.Add(control);
-				Controls.Add(new Label { Text = m_items[i].Caption, Dock = DockStyle.Top, Height = 20, Font = new Font(Font, FontStyle.Bold), BackColor = SystemColors.Control });
+				Controls.Add(Caption(m_items[i], DockStyle.Bottom));
+				m_items[i].PanelControl.Dock = DockStyle.Bottom;
+				Controls.Add(m_items[i].PanelControl);
 			}
+			Controls.Add(Caption(m_items[0], DockStyle.Top));
 			ResumeLayout();
+		}
+
+		private Label Caption(IPanelItem item, DockStyle dock)
+		{
+			return new Label { Text = item.Caption, Dock = dock, Height = 20, Font = new Font(Font, FontStyle.Bold), BackColor = SystemColors.Control };
 		}
 	}
 }

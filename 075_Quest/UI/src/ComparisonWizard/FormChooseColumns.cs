@@ -30,7 +30,7 @@ namespace Quest.DataCompare.UI.ComparisonWizard
                 // A column without a counterpart on the other side can't be compared.
                 m_grid.Rows[row].ReadOnly = column.Target == null;
             }
-            m_grid.CurrentCellDirtyStateChanged += delegate { m_grid.CommitEdit(DataGridViewDataErrorContexts.Commit); };
+            m_grid.CellContentClick += delegate { m_ok.Enabled = HasKey(); };
             m_grid.CellValueChanged += delegate { m_ok.Enabled = HasKey(); };
             m_ok.Enabled = HasKey();
             m_ok.Click += delegate { Apply(); };
@@ -45,7 +45,8 @@ namespace Quest.DataCompare.UI.ComparisonWizard
 
         private bool Checked(int row, string column)
         {
-            return true.Equals(m_grid.Rows[row].Cells[column].Value);
+            // The value as edited: a check box just clicked is not yet committed.
+            return true.Equals(m_grid.Rows[row].Cells[column].EditedFormattedValue);
         }
 
         /// <summary>
