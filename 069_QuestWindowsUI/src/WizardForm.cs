@@ -358,7 +358,9 @@ namespace Quest.Windows.UI
 			}
 			int index = m_links.Add(control);
 			control.StateChangedInternal += new WizardControlEventHandler(WizardStepChanged);
-			((Control)control).CreateControl();
+			// The step's handle is made once RefreshLayout has put it in its panel: under Mono a
+			// handle made before the control has a parent stays in Mono's parking window, and the
+			// step never shows.
 			control.WizardForm = this;
 			RefreshLayout();
 			return index;
@@ -371,7 +373,6 @@ namespace Quest.Windows.UI
 			control.BannerCaption = bannerCaption;
 			control.BannerText = bannerText;
 			control.HelpPageName = helpPage;
-			((Control)control).CreateControl();
 			return Add(control);
 		}
 
@@ -783,16 +784,18 @@ namespace Quest.Windows.UI
 						link.Visible = false;
 						selectedPanel.Visible = false;
 
+						leftPanel.Controls.Add(link);
+						leftPanel.Controls.Add(selectedPanel);
+
+						// Made once they have their parents (see Add).
 						link.CreateControl();
 						selectedPanel.CreateControl();
 						selectedLink.CreateControl();
 
-						leftPanel.Controls.Add(link);
-						leftPanel.Controls.Add(selectedPanel);
-
 						selectedPanel.BringToFront();
 
 						userControlPanel.Controls.Add((Control)lnk.Control);
+						((Control)lnk.Control).CreateControl();
 					}
 					else
 					{
@@ -847,6 +850,7 @@ namespace Quest.Windows.UI
 					if(!lnk.LinkCreated)
 					{
 						userControlPanel.Controls.Add((Control)lnk.Control);
+						((Control)lnk.Control).CreateControl();
 						lnk.LinkCreated = true;
 					}
 				}
