@@ -23,7 +23,7 @@ namespace Quest.Toad.MySQL.Tests
 		private const string Host = "127.0.0.1";
 		private const int Port = 3306;
 		private const string User = "toad";
-		private const string Password = "toad";
+		internal const string Password = "toad";
 
 		private static readonly object layoutLock = new object();
 		private static bool laidOut;
@@ -69,7 +69,7 @@ namespace Quest.Toad.MySQL.Tests
 		}
 
 		/// <summary>The options as the MySQL connection panel saves them (TCP on the default port, the typed password).</summary>
-		private static ConnectMediator Options(Provider provider, string password, string database)
+		internal static ConnectMediator Options(Provider provider, string password, string database)
 		{
 			ConnectMediator mediator = ConnectMediator.CreateInstance(provider.ConnectMediatorType);
 			mediator.HostName = Host;

@@ -9,7 +9,7 @@ namespace Quest.Toad.Filter
 {
     /// <summary>
     /// Edits the filter of an object list: with the editor a plug-in offers for the list, else
-    /// in a property grid of the list's filter type.
+    /// in the core's filter dialog (SqlFilterForm for a server filter, DefaultFilterForm).
     /// </summary>
     public static class FilterEditor
     {
@@ -27,33 +27,11 @@ namespace Quest.Toad.Filter
             IFilterEditor editor = Presentation.ViewFactory.CreateView(Presentation.ViewTypes.FilterEditor, trl, info) as IFilterEditor;
             if (editor != null)
                 return editor.DisplayDialog(trl, info);
-            FilterInfo edited = info != null ? (FilterInfo)info.Clone() : NewFilter(trl);
+            FilterInfo edited = info ?? NewFilter(trl);
             if (edited == null)
                 return null;
-            using (BaseModalForm form = new BaseModalForm())
-            {
-                form.Text = Global.GetString(typeof(FilterEditor), "Filter {0}", trl.Name);
-                form.ClientSize = new Size(380, 360);
-                form.StartPosition = FormStartPosition.CenterParent;
-                PropertyGrid grid = new PropertyGrid();
-                grid.SetBounds(0, 0, 380, 322);
-                grid.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-                grid.SelectedObject = edited;
-                Button ok = new Button();
-                ok.Text = Global.GetString(typeof(FilterEditor), "OK");
-                ok.DialogResult = DialogResult.OK;
-                ok.SetBounds(212, 330, 75, 23);
-                ok.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-                Button cancel = new Button();
-                cancel.Text = Global.GetString(typeof(FilterEditor), "Cancel");
-                cancel.DialogResult = DialogResult.Cancel;
-                cancel.SetBounds(293, 330, 75, 23);
-                cancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-                form.Controls.AddRange(new Control[] { grid, ok, cancel });
-                form.AcceptButton = ok;
-                form.CancelButton = cancel;
-                return form.ShowDialog(Global.MainForm) == DialogResult.OK ? edited : null;
-            }
+            using (ListFilterForm form = edited is SqlFilterInfo ? (ListFilterForm)new SqlFilterForm() : new DefaultFilterForm())
+                return form.DisplayDialog(trl, edited);
         }
 
         /// <summary>A copy of the filter set from its text form.</summary>
