@@ -543,8 +543,8 @@ namespace Quest.Compare.Schema.MySQL.Wrapper
             m_cSchemaCompare.SchemaCompareIntf.RequestConnectionListExternal +=
               delegate(object sender, RequestConnectionListEventArgs args)
               {
-                  // With no host connections, Handled stays false and the control uses its own
-                  // list.
+                  // With no host MySQL connections, Handled stays false and the control uses its
+                  // own list.
                   if (Plugin.AvailableConnections == null)
                       return;
 
@@ -563,7 +563,7 @@ namespace Quest.Compare.Schema.MySQL.Wrapper
                   }
 
                   args.ConnectionList = cpList;
-                  args.Handled = true;
+                  args.Handled = cpList.Count > 0;
               };
 
 

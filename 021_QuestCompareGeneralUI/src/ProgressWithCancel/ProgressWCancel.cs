@@ -266,8 +266,9 @@ namespace Quest.Compare.General.UI.ProgressWithCancel
 		public void Deinit()
 		{
 			progressExCtrl.Abort-=new EventHandler(OnAbort);
-			// Hiding a modal form ends its ShowDialog call.
-			this.Hide();
+			// A dialog result ends its ShowDialog call; under Mono a modal form ended by Hide
+			// leaves the program's other windows disabled.
+			this.DialogResult = DialogResult.OK;
 		}
 
 		public void RepaintProgress() 

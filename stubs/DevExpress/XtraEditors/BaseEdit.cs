@@ -112,8 +112,9 @@ namespace DevExpress.XtraEditors
             OnTextChanged(EventArgs.Empty);
         }
 
-        /// <summary>Takes a value the user entered: EditValueChanging may cancel or change it.</summary>
-        protected bool SetEditValueFromUser(object value)
+        /// <summary>Takes a value the user entered: EditValueChanging may cancel or change it. A value
+        /// chosen outside the text box (a list, a key) is shown before EditValueChanged is raised.</summary>
+        protected bool SetEditValueFromUser(object value, bool chosen = false)
         {
             var e = new ChangingEventArgs(editValue, value);
             Properties.Raise(nameof(EditValueChanging), this, e);
@@ -124,7 +125,7 @@ namespace DevExpress.XtraEditors
             if (Equals(editValue, e.NewValue)) return true;
             OldEditValue = editValue;
             editValue = e.NewValue;
-            if (!Equals(e.NewValue, value)) RefreshDisplay();
+            if (chosen || !Equals(e.NewValue, value)) RefreshDisplay();
             OnEditValueChanged();
             return true;
         }

@@ -99,7 +99,7 @@ namespace DevExpress.XtraEditors
             if (!IsPopupOpen && !e.Alt && (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down) && !Properties.ReadOnly && ListItems.Count > 0)
             {
                 int i = SelectedIndex + (e.KeyCode == Keys.Down ? 1 : -1);
-                if (i >= 0 && i < ListItems.Count) SetEditValueFromUser(ItemToValue(ListItems[i]));
+                if (i >= 0 && i < ListItems.Count) SetEditValueFromUser(ItemToValue(ListItems[i]), true);
                 e.Handled = true;
                 return;
             }

@@ -89,7 +89,7 @@ namespace DevExpress.XtraEditors
             accepting = false;
             var e = new CloseUpEventArgs(GetPopupValue(popupControl), accept) { CloseMode = accept ? PopupCloseMode.Normal : PopupCloseMode.Cancel };
             Properties.Raise(nameof(CloseUp), this, e);
-            if (e.AcceptValue) SetEditValueFromUser(e.Value);
+            if (e.AcceptValue) SetEditValueFromUser(e.Value, true);
             Properties.Raise(nameof(Closed), this, new ClosedEventArgs(e.CloseMode));
             if (CanFocus) Focus();
         }
