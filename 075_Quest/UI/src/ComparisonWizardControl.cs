@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Quest.DataCompare.PL;
+using Quest.DataCompare.PL.Enumerators;
+using Quest.DataCompare.PL.Helpers;
 using Quest.DataCompare.UI.EventArgsDescendants;
 using Quest.Toad.Controls;
 using Quest.Toad.Db;
@@ -74,6 +76,13 @@ namespace Quest.DataCompare.UI
 
         private void Close(bool finished)
         {
+            // A side with no connection chosen has no server to open: Finish answers with the
+            // program's message and the wizard stays open.
+            if (finished && (m_args.Project.SourceParams.ServerType == ServerType.Unknown || m_args.Project.TargetParams.ServerType == ServerType.Unknown))
+            {
+                DataComparePanel.HandleException(this, new ApplicationException(ResStrHelper.GetResString("Exc_CanNotConnect")));
+                return;
+            }
             m_args.Project.PairNames = new System.Collections.Generic.List<string>(m_pairs.Text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
             m_args.ReturnState = finished;
             if (WizardClose != null)

@@ -177,6 +177,7 @@ namespace Quest.DataCompare.UI
                 m_checked = value ? AllStatuses : 0;
                 foreach (ComparisonKeeper keeper in Keepers())
                     keeper.CheckRowsForSync(value, AllStatuses);
+                Main.ShowResults();
             }
         }
 
@@ -188,6 +189,7 @@ namespace Quest.DataCompare.UI
             m_checked ^= status;
             foreach (ComparisonKeeper keeper in Keepers())
                 keeper.CheckRowsForSync((m_checked & status) != 0, status);
+            Main.ShowResults();
         }
 
         /// <summary>

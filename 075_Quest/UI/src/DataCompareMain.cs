@@ -78,7 +78,9 @@ namespace Quest.DataCompare.UI
             BarStaticItemState.Caption = Idle ? "" : "Comparing...";
             m_grid.DataSource = Project == null ? null : Project.ResultsList.Select(r => new
             {
-                Object = r.PairTable.PairFullName, r.SourceOnly, r.Different, r.TargetOnly, r.Equal, Error = r.ErrorMessage
+                Object = r.PairTable.PairFullName, r.SourceOnly, r.Different, r.TargetOnly, r.Equal,
+                Checked = r.PairTable.DataDiff.ComparisonKeeper == null ? 0 : r.PairTable.DataDiff.ComparisonKeeper.RowCountCheckedForSync,
+                Error = r.ErrorMessage
             }).ToList();
         }
 
@@ -101,7 +103,10 @@ namespace Quest.DataCompare.UI
         {
             using (Form dialog = new Form { Text = "Comparison Properties", Width = 400, Height = 400 })
             {
+                Button close = new Button { Text = "Close", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
                 dialog.Controls.Add(new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = Project.ComparisonOptions });
+                dialog.Controls.Add(close);
+                dialog.AcceptButton = dialog.CancelButton = close;
                 dialog.ShowDialog(this);
             }
             RaiseProjectModified(true);
