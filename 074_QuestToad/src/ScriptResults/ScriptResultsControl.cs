@@ -181,6 +181,8 @@ namespace Quest.Toad.ScriptResults
             gridControl.Dock = DockStyle.Fill;
             XtraTabPage page = new XtraTabPage();
             page.Text = Global.GetString(typeof(ScriptResultsControl), "Result {0}", this.resultSetTabControl.TabPages.Count + 1);
+            // The grids' compare menus name a result by its Tag.
+            result.Tag = page.Text;
             page.Controls.Add(gridControl);
             this.resultSetTabControl.TabPages.Add(page);
             gridControl.AddCommandResult(result);

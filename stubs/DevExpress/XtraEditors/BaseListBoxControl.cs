@@ -15,6 +15,9 @@ namespace DevExpress.XtraEditors
 
         public BaseListBoxControl() : this(new ListBox()) { }
 
+        /// <summary>A list box made in code without a size shows a few items, as a WinForms one does.</summary>
+        protected override Size DefaultSize => new Size(120, 96);
+
         protected BaseListBoxControl(ListBox list)
         {
             List = list;
