@@ -109,6 +109,12 @@ namespace Quest.Toad.Diff.Grid
 			get { return this.rightGrid.GridControl.Focused; }
 		}
 
+		/// <summary>True when the last comparison did not run (no common columns or key, or declined).</summary>
+		public bool UnableToCompare
+		{
+			get { return this.unableToCompare; }
+		}
+
 		public bool CanSwapSides
 		{
 			// Swapping is allowed with only one side loaded, which moves it to the other side.
@@ -662,6 +668,11 @@ namespace Quest.Toad.Diff.Grid
 							row.Delete();
 						}
 					}
+					else
+					{
+						// The key was not confirmed: nothing is compared.
+						this.unableToCompare = true;
+					}
 				}
 			}
 			finally
@@ -1119,7 +1130,7 @@ namespace Quest.Toad.Diff.Grid
 
 		private void UpdateLabel()
 		{
-			if (this.FileALoaded && this.FileBLoaded)
+			if (this.FileALoaded && this.FileBLoaded && !this.unableToCompare)
 			{
 				this.statusLabel.Text = Global.GetString(typeof(GridDiffControl), "{0} rows only on left, {1} rows only on right, {2} rows modified", added, removed, modified);
 			}

@@ -44,12 +44,17 @@ namespace Quest.Toad.Diff.Grid
 
         /// <summary>
         /// Opens a new window comparing the two tables; the comparison runs before the form is
-        /// added to the main form.
+        /// added to the main form, and no window opens when it could not run or was declined.
         /// </summary>
         public static GridDiffForm CompareTables(FastTable tableA, string descA, FastTable tableB, string descB)
         {
             GridDiffForm gridDiffForm = new GridDiffForm();
             gridDiffForm.gridDiffControl.CompareTable(tableA, descA, tableB, descB);
+            if (gridDiffForm.gridDiffControl.UnableToCompare)
+            {
+                gridDiffForm.Dispose();
+                return null;
+            }
 
             // add form to mdi
             Global.MainForm.AddDocument(gridDiffForm);

@@ -14,7 +14,8 @@ namespace DevExpress.XtraEditors
 
         public int Position
         {
-            get => EditValue == null || EditValue is DBNull ? 0 : Convert.ToInt32(EditValue);
+            // A text value (the status bar's "1 task" left from a marquee) that is no number is 0.
+            get => EditValue is string s ? (int.TryParse(s, out int p) ? p : 0) : EditValue == null || EditValue is DBNull ? 0 : Convert.ToInt32(EditValue);
             set => EditValue = Math.Max(Properties.Minimum, Math.Min(Properties.Maximum, value));
         }
 

@@ -118,6 +118,8 @@ namespace Quest.Toad.Gui.Confirmations
 				{
 					extraControl.Dock = DockStyle.Bottom;
 					Controls.Add(extraControl);
+					// Docked after the buttons, so it stands above them.
+					extraControl.BringToFront();
 				}
 			}
 

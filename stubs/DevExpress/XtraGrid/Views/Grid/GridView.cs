@@ -181,6 +181,9 @@ namespace DevExpress.XtraGrid.Views.Grid
             var info = new GridCellInfo(column, e.RowIndex, e.CellBounds, (e.State & DataGridViewElementStates.Selected) != 0, Grid.CurrentCell != null && Grid.CurrentCell.RowIndex == e.RowIndex && Grid.CurrentCell.ColumnIndex == e.ColumnIndex);
             var args = new RowCellCustomDrawEventArgs(cache, e.CellBounds, a, e.RowIndex, column, GetRowCellValue(e.RowIndex, column), text, info);
             CustomDrawCell(this, args);
+            // Colours the handler gave the cell are painted with it.
+            e.CellStyle.BackColor = a.BackColor;
+            e.CellStyle.ForeColor = a.ForeColor;
             if (args.Handled) e.Handled = true;
             else if (args.DisplayText != text)
             {
