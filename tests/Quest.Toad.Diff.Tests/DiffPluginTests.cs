@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using ActiproSoftware.SyntaxEditor;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
 using Quest.FastData;
 using Quest.Toad.ActionManagement;
+using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Map;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
@@ -116,6 +121,54 @@ namespace Quest.Toad.Diff.Tests
 			Assert.DoesNotContain(0, lines[0]);
 			Assert.DoesNotContain(2, lines[1]);
 			Assert.DoesNotContain(4, lines[1]);
+		}
+
+		/// <summary>A result set (id, name, price) of the rows given.</summary>
+		private static FastTable Items(params object[][] rows)
+		{
+			DataTable table = new DataTable("item");
+			table.Columns.Add("id", typeof(int));
+			table.Columns.Add("name", typeof(string));
+			table.Columns.Add("price", typeof(int));
+			foreach (object[] row in rows)
+				table.Rows.Add(row);
+			return new FastTable(table);
+		}
+
+		[Fact]
+		public void DecliningTheKeyColumnsOpensNoGridViewer()
+		{
+			// The grid compare asks for the key columns from a list; Cancel there compared nothing
+			// and yet opened the viewer, reporting 0 rows different.
+			ActionEntry grid = LoadAction("Diff.ShowGridDiffViewer");
+			// What the program's start gives a result grid: the plug-in hooks and the main window.
+			PluginHookup.Hookup();
+			Global.CommandLineArguments = new CommandLineArguments(new string[0]);
+			if (Global.MainForm == null)
+				new Quest.Toad.Gui.MainForm();
+			List<string> offered = new List<string>();
+			ConfirmationForm.SetConfirmationBypass(Thread.CurrentThread, delegate(object context, string text, ConfParam[] parameters)
+			{
+				foreach (ConfParam p in parameters)
+				{
+					ConfExtra extra = p as ConfExtra;
+					if (extra != null && extra.Control is CheckedListBoxControl)
+						foreach (CheckedListBoxItem item in ((CheckedListBoxControl)extra.Control).Items)
+							offered.Add((string)item.Value);
+				}
+				return DialogResult.Cancel;
+			}, null);
+			try
+			{
+				object viewer = grid.Invoker.ActionType.GetMethod("CompareTables", new Type[] { typeof(FastTable), typeof(string), typeof(FastTable), typeof(string) })
+					.Invoke(null, new object[] { Items(new object[] { 1, "a", 10 }, new object[] { 4, "only a", 40 }), "Left", Items(new object[] { 1, "a", 10 }, new object[] { 5, "only b", 50 }), "Right" });
+				Assert.Null(viewer);
+			}
+			finally
+			{
+				ConfirmationForm.SetConfirmationBypass(Thread.CurrentThread, null, null);
+			}
+			Assert.Equal(new[] { "id", "name", "price" }, offered);
 		}
 
 		[Fact]
