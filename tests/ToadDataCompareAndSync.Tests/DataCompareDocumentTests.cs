@@ -44,7 +44,7 @@ namespace ToadDataCompareAndSync.Tests
             Assert.False(document.IsModified);
             Assert.True(document.CanSaveFile);
             DataGridView grid = Find<DataGridView>(document);
-            Assert.Equal(new object[] { "dcui_src.t - dcui_tgt.t", 1L, 1L, 1L, 1L, null },
+            Assert.Equal(new object[] { "dcui_src.t - dcui_tgt.t", 1L, 1L, 1L, 1L, 0, null },
                 grid.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value).ToArray());
         }
     }

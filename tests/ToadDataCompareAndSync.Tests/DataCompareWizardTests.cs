@@ -77,7 +77,7 @@ namespace ToadDataCompareAndSync.Tests
 
             DataGridView grid = Find<DataGridView>(document);
             WaitFor(() => grid.Rows.Count == 1);
-            Assert.Equal(new object[] { Databases.Source + ".t - " + Databases.Target + ".t", 1L, 1L, 1L, 1L, null },
+            Assert.Equal(new object[] { Databases.Source + ".t - " + Databases.Target + ".t", 1L, 1L, 1L, 1L, 0, null },
                 grid.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value).ToArray());
 
             Run("CheckUncheckAll");
