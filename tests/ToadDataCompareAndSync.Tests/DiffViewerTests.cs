@@ -47,7 +47,7 @@ namespace ToadDataCompareAndSync.Tests
             timer.Dispose();
 
             DataGridView results = DataCompareDocumentTests.Find<DataGridView>(viewer);
-            Assert.Equal(new object[] { "Current - Saved", 1L, 1L, 1L, 1L, null },
+            Assert.Equal(new object[] { "Current - Saved", 1L, 1L, 1L, 1L, 0, null },
                 results.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value).ToArray());
         }
 
