@@ -1,8 +1,12 @@
 /* Stand-in for the native QP5 SQL parser and formatter (qp5.dll), behind its one entry point
  * QP5Proc16. It splits SQL text into statements (chunks) at ';' outside quotes and comments and
- * each statement into tokens (pieces); a statement that begins with SELECT is a query; formatting
- * gives the text back as it is; parse trees, messages, XPath and the options dialog are not there
- * (no messages, no items, no text).
+ * each statement into tokens (pieces); a statement that begins with SELECT is a query. Formatting
+ * puts each clause of a statement on a line of its own (SELECT, FROM, WHERE, GROUP BY, HAVING,
+ * ORDER BY, LIMIT, UNION, VALUES, SET, the joins; outside parentheses), one space between tokens,
+ * and keywords in the case the options say: an options file or XML text with
+ * <KeywordCase>Upper|Lower|Preserve</KeywordCase> (upper when none is given). Offsets map between
+ * the last formatted statement's input and output token by token. Parse trees, messages, XPath and
+ * the options dialog are not there (no messages, no items, no text).
  * Handles and returned text stay below 2 GB, since the managed wrapper keeps them in 32-bit ints. */
 #include <stdint.h>
 #include <stdio.h>
@@ -163,6 +167,118 @@ static wch *readfile(const wch *name, int *n) {
     free(b); *n = k; return w;
 }
 
+
+/* ---- formatter ---- */
+enum { KC_UPPER, KC_LOWER, KC_PRESERVE };
+static int keywordcase = KC_UPPER;
+
+static const char *const keywords[] = {
+    "ADD", "AFTER", "ALL", "ALTER", "AND", "AS", "ASC", "BEFORE", "BEGIN", "BETWEEN", "BY", "CALL", "CASE",
+    "CREATE", "CROSS", "DATABASE", "DECLARE", "DEFAULT", "DELETE", "DESC", "DESCRIBE", "DISTINCT", "DO",
+    "DROP", "EACH", "ELSE", "ELSEIF", "END", "EXISTS", "EXPLAIN", "FOR", "FROM", "FULL", "FUNCTION", "GROUP",
+    "HAVING", "IF", "IN", "INDEX", "INNER", "INSERT", "INTO", "IS", "JOIN", "KEY", "LEFT", "LIKE", "LIMIT",
+    "LOOP", "NATURAL", "NOT", "NULL", "OFFSET", "ON", "OR", "ORDER", "OUTER", "PRIMARY", "PROCEDURE",
+    "REPEAT", "REPLACE", "RETURN", "RETURNS", "RIGHT", "ROW", "SCHEMA", "SELECT", "SET", "SHOW", "TABLE",
+    "THEN", "TRIGGER", "UNION", "UNTIL", "UPDATE", "USE", "USING", "VALUES", "VIEW", "WHEN", "WHERE",
+    "WHILE", "WITH", NULL };
+/* Keywords that begin a clause: a new line when outside parentheses. */
+static const char *const clauses[] = {
+    "SELECT", "FROM", "WHERE", "GROUP", "HAVING", "ORDER", "LIMIT", "UNION", "VALUES", "SET", "JOIN",
+    "LEFT", "RIGHT", "INNER", "CROSS", "NATURAL", "FULL", NULL };
+/* The words of a join: a join's later words stay on its line. */
+static const char *const joins[] = { "LEFT", "RIGHT", "INNER", "CROSS", "NATURAL", "FULL", "OUTER", "JOIN", NULL };
+
+static int wordis(const wch *s, int n, const char *w) {
+    int k = 0;
+    for (; k < n && w[k]; k++) { wch c = s[k]; if (c >= 'a' && c <= 'z') c -= 32; if (c != (wch)w[k]) return 0; }
+    return k == n && !w[k];
+}
+static int inlist(const wch *s, int n, const char *const *list) {
+    for (; *list; list++) if (wordis(s, n, *list)) return 1;
+    return 0;
+}
+
+/* Options: the value of <KeywordCase> in XML text. Returns 1 when the text names one. */
+static int setoptions(const wch *x, int n) {
+    static const char tag[] = "<keywordcase>";
+    for (int i = 0; i + 13 <= n; i++) {
+        int k = 0;
+        while (k < 13 && (x[i + k] | 0x20) == tag[k]) k++;
+        if (k < 13) continue;
+        const wch *v = x + i + 13; int m = 0;
+        while (i + 13 + m < n && v[m] != '<') m++;
+        while (m > 0 && isspc(v[m - 1])) m--;
+        while (m > 0 && isspc(*v)) { v++; m--; }
+        if (wordis(v, m, "UPPER")) keywordcase = KC_UPPER;
+        else if (wordis(v, m, "LOWER")) keywordcase = KC_LOWER;
+        else if (wordis(v, m, "PRESERVE")) keywordcase = KC_PRESERVE;
+        else return 0;
+        return 1;
+    }
+    return 0;
+}
+
+/* The last formatted statement's tokens: where each starts in the input and in the output. */
+static int *mapin, *mapout, *maplen, nmap, mapcap;
+
+static int ispiece(const obj *p, char c) { return p && p->type == T_OPERATOR && p->len == 1 && p->text[0] == c; }
+
+static intptr_t format(const obj *c) {
+    wch *out = malloc((2 * c->len + 2) * sizeof(wch)); int n = 0, depth = 0, first = 1, nospace = 0;
+    const obj *prev = NULL;
+    nmap = 0;
+    for (int i = c->first; i >= 0; i = objs[i].next) {
+        const obj *p = &objs[i], *next = p->next >= 0 ? &objs[p->next] : NULL;
+        int word = p->type == T_IDENTIFIER && p->text[0] != '`' && p->text[0] != '"';
+        int keyword = word && inlist(p->text, p->len, keywords);
+        const char *sep = " ";
+        if (first) sep = "";
+        else if (prev->type == T_COMMENT && (prev->text[0] == '#' || prev->text[0] == '-')) sep = "\n";
+        else if (depth == 0 && word && inlist(p->text, p->len, clauses)
+                 && !(inlist(p->text, p->len, joins) && prev->type == T_IDENTIFIER && inlist(prev->text, prev->len, joins))
+                 && !((wordis(p->text, p->len, "LEFT") || wordis(p->text, p->len, "RIGHT")) && ispiece(next, '(')))
+            sep = "\n";
+        else if (ispiece(p, ',') || ispiece(p, ')') || ispiece(p, '.') || p->type == T_DELIMITER) sep = "";
+        else if (ispiece(prev, '(') || ispiece(prev, '.') || nospace) sep = "";
+        /* an opening parenthesis keeps the input's spacing: a call, or a list after a name */
+        else if (ispiece(p, '(')) sep = p->off > prev->off + prev->size ? " " : "";
+        nospace = 0;
+        /* a sign after an operator, a parenthesis, a comma or a keyword is unary */
+        if ((ispiece(p, '-') || ispiece(p, '+')) && (first || (prev->type == T_OPERATOR && !ispiece(prev, ')'))
+                || (prev->type == T_IDENTIFIER && inlist(prev->text, prev->len, keywords))))
+            nospace = 1;
+        for (; *sep; sep++) out[n++] = *sep;
+        if (nmap == mapcap) {
+            mapcap = mapcap ? mapcap * 2 : 64;
+            mapin = realloc(mapin, mapcap * sizeof(int)); mapout = realloc(mapout, mapcap * sizeof(int)); maplen = realloc(maplen, mapcap * sizeof(int));
+        }
+        mapin[nmap] = p->off - c->off; mapout[nmap] = n; maplen[nmap++] = p->len;
+        for (int k = 0; k < p->len; k++) {
+            wch ch = p->text[k];
+            if (keyword && keywordcase == KC_UPPER && ch >= 'a' && ch <= 'z') ch -= 32;
+            if (keyword && keywordcase == KC_LOWER && ch >= 'A' && ch <= 'Z') ch += 32;
+            out[n++] = ch;
+        }
+        if (ispiece(p, '(')) depth++;
+        if (ispiece(p, ')') && depth > 0) depth--;
+        prev = p; first = 0;
+    }
+    intptr_t r = retext(out, n);
+    free(out);
+    return r;
+}
+
+/* An offset in the last formatted statement's input (dir 0) or output (dir 1), mapped to the other. */
+static int mapoffset(int off, int dir) {
+    const int *from = dir ? mapout : mapin, *to = dir ? mapin : mapout;
+    int best = -1;
+    for (int i = 0; i < nmap; i++) if (from[i] <= off) best = i;
+    if (best < 0) return 0;
+    int d = off - from[best];
+    return to[best] + (d < maplen[best] ? d : maplen[best]);
+}
+
+
 static const wch semicolon[] = { ';', 0 };
 
 intptr_t QP5Proc16(int op, void *a, void *b, void *c)
@@ -180,6 +296,12 @@ intptr_t QP5Proc16(int op, void *a, void *b, void *c)
         intptr_t r = tochunks(o->lang, w, n); free(w); return r;
     }
     case QP5_GET_BUILTIN_FORMATTER: { static int f = -1; if (f < 0) f = newobj(K_FORMATTER); return handle(f); }
+    /* options: from a file (the engine's or a shell's), or XML text given to a formatter */
+    case QP5_LOAD_FORMAT_OPTIONS_FILE: case QP5_SHELLP_SET_OPTIONS_FROM_FILE: {
+        wch *w = b ? readfile(b, &n) : NULL; if (!w) return 0;
+        int r = setoptions(w, n); free(w); return r;
+    }
+    case 5055: return b ? setoptions(b, wlen(b)) : 0;
     /* chunk lists */
     case 5201: return o && o->kind == K_LIST ? handle(o->first) : 0;
     case 5202: if (o && o->kind == K_LIST) freelist((int)(o - objs)); return 0;
@@ -187,7 +309,8 @@ intptr_t QP5Proc16(int op, void *a, void *b, void *c)
     case 5234: return o && o->kind == K_LIST ? o->count : 0;
     /* chunks */
     case 5301: return o && o->kind == K_CHUNK ? handle(o->next) : 0;
-    case 5314: case 5321: return o && o->kind == K_CHUNK ? retext(o->text, o->len) : -1;
+    case 5314: return o && o->kind == K_CHUNK ? (o->type == T_COMMENT ? retext(o->text, o->len) : format(o)) : -1;
+    case 5321: return o && o->kind == K_CHUNK ? retext(o->text, o->len) : -1;
     case 5332: return o && o->kind == K_CHUNK && o->off + o->len < objs[o->owner].len ? retext(semicolon, 1) : -1;
     case 5315: case 5326: return o ? o->type : 0;
     case 5324: return o ? o->lang : 0;
@@ -202,8 +325,9 @@ intptr_t QP5Proc16(int op, void *a, void *b, void *c)
     case 5701: return o && o->kind == K_PIECE ? handle(o->next) : 0;
     case 5721: return o && o->kind == K_PIECE ? retext(o->text, o->len) : -1;
     case 5703: case 5707: return o ? o->type : 0;
-    /* formatter: offsets map one to one, since the text is given back unchanged */
-    case 5238: case 5239: return (intptr_t)b;
+    /* formatter: offsets of the last formatted statement, input to output and back */
+    case 5238: return mapoffset((int)(intptr_t)b, 0);
+    case 5239: return mapoffset((int)(intptr_t)b, 1);
     }
     for (n = 0; n < (int)(sizeof(text_ops) / sizeof(text_ops[0])); n++) if (text_ops[n] == op) return -1;
     return 0;

@@ -19,6 +19,6 @@ public class ShellTests
         var pieces = new List<string>();
         foreach (Piece p in list[0].Pieces) pieces.Add(p.Text);
         Assert.Equal(new[] { "select", "'a;b'", "from", "t" }, pieces);
-        Assert.Equal(list[0].Text, list[0].FormattedText(Shell.GetBuiltinFormatter()));
+        Assert.Equal("SELECT 'a;b'\nFROM t", list[0].FormattedText(Shell.GetBuiltinFormatter()));
     }
 }

@@ -39,9 +39,8 @@ namespace Quest.Toad.Editor
 
 	    public static bool IsChecked(ContainerControl control)
 		{
-		    // Reads the ActionIncludeExecutionPlans item, not this one. It returns false if none
-		    // is registered or it is not always visible.
-		    var instance = ActionItemInstanceManager.GetInstance<ActionIncludeExecutionPlans>(control);
+		    // Returns false if no item is registered or it is not always visible.
+		    var instance = ActionItemInstanceManager.GetInstance<ActionDebugCheck>(control);
 		    if (instance == null)
 		        return false;
             return instance.Checked && instance.Visibility == BarItemVisibility.Always;

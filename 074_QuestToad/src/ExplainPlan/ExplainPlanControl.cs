@@ -54,6 +54,11 @@ namespace Quest.Toad.ExplainPlan
         private string coldefs = string.Empty;
         private string savedFileName = string.Empty;
         private readonly object _explainLock = new object();
+        /// <summary>
+        /// The plan viewer is an ActiveX control, which Mono cannot host (AxHost makes no window
+        /// there): without it a plan shows in its grid only.
+        /// </summary>
+        private static readonly bool viewerHosted = Type.GetType("Mono.Runtime") == null;
 
         public ExplainPlanControl()
         {
@@ -1017,7 +1022,8 @@ namespace Quest.Toad.ExplainPlan
                 ExplainViewer.MSGraphic = true;
                 break;
                 case 4://Datagrid mode
-                ExplainViewer.Visible = false;
+                if (ExplainViewer != null)
+                    ExplainViewer.Visible = false;
                 ExplainPlanDataGrid.Visible = true;
                 browserControl1.Visible = false; 
                 break;
@@ -1328,13 +1334,13 @@ namespace Quest.Toad.ExplainPlan
 
             if (conntype == Provider.MYSQL || conntype == Provider.CLOUD || conntype == Provider.SQLAnywhere || conntype == Provider.LOCALSTORAGE)
             {
-                if (ExplainViewer != null)
+                if (ExplainViewer != null || !viewerHosted)
                 {
                     ExplainPlanDataGrid.Visible = true;
                     browserControl1.Visible = false;
-                    // The chained assignment sets the viewer's visibility and every listed item's
-                    // Enabled to false in one statement.
-                    ExplainViewer.Visible = mnAnimatePlan.Enabled = mnTreePlan.Enabled = mnPlainLangPlan.Enabled = mnGraphicPlan.Enabled = mnMSGraphic.Enabled = mnViewPlan.Enabled = mnSave.Enabled = mnPlanPrefs.Enabled = false;
+                    if (ExplainViewer != null)
+                        ExplainViewer.Visible = false;
+                    mnAnimatePlan.Enabled = mnTreePlan.Enabled = mnPlainLangPlan.Enabled = mnGraphicPlan.Enabled = mnMSGraphic.Enabled = mnViewPlan.Enabled = mnSave.Enabled = mnPlanPrefs.Enabled = false;
                     ButtonViewPlanState(mnDataTable);
                     mnAnimatePlan.Visibility = BarItemVisibility.Never;
                     mnTreePlan.Visibility = BarItemVisibility.Never;
@@ -1969,8 +1975,11 @@ namespace Quest.Toad.ExplainPlan
                            }
                            else
                            {
+                            AxExplainPlanDisplayX ctrl = null;
+                            if (viewerHosted)
+                            {
                             DebugLogging.Debug("EXPLAINPLAN", "Before create Explain Plan Display");
-                            AxExplainPlanDisplayX ctrl = new AxExplainPlanDisplayX();
+                            ctrl = new AxExplainPlanDisplayX();
                             DebugLogging.Debug("EXPLAINPLAN", "After create Explain Plan Display");
                             ctrl.BeginInit();
                             DebugLogging.Debug("EXPLAINPLAN", "Set popup menu");
@@ -2010,6 +2019,7 @@ namespace Quest.Toad.ExplainPlan
                             ctrl.XML = m;
                             DebugLogging.Debug("EXPLAINPLAN", "Load preference file");
                             ctrl.UserPreferences = LoadPrefFile();
+                            }
                             if (currconnection.Type.In(new[] { Provider.IQ }))
                             {
                                 browserControl1.Parent = splitInCont.Panel2;
@@ -2074,7 +2084,8 @@ namespace Quest.Toad.ExplainPlan
                             SetDisplaytype();
 
                             DebugLogging.Debug("EXPLAINPLAN", "Highlight rows");
-                            ctrl.HighlightNumeration(1);
+                            if (ctrl != null)
+                                ctrl.HighlightNumeration(1);
                            }
 
                         }

@@ -1,15 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
+using Quest.QP5;
 using Quest.Toad.Editor.Parsers;
 using Quest.Toad.Parser;
+using Quest.Toad.Util;
 
 namespace Quest.Toad.Formatting
 {
 	/// <summary>
 	/// Formats SQL text statement by statement with the parser's formatter; the text between
 	/// statements is kept, and a statement the formatter gives nothing for is kept as it is. The
-	/// parser's messages of the last run are kept in Messages.
+	/// parser's messages of the last run are kept in Messages. The formatter first reads the
+	/// options file the settings name (the Format SQL button's drop-down chooses it), when it exists.
 	/// </summary>
 	public static class SqlFormatter
 	{
@@ -31,6 +35,14 @@ namespace Quest.Toad.Formatting
 			if (parser == null)
 			{
 				parser = ParserShell.CreateParser;
+			}
+			if (Global.Settings != null)
+			{
+				string options = Path.Combine(Global.Settings.FormatOptionsDir, Global.Settings.FormatOptionsFile);
+				if (File.Exists(options))
+				{
+					Shell.LoadFormatOptionsFile(options);
+				}
 			}
 			StringBuilder result = new StringBuilder();
 			int position = 0;

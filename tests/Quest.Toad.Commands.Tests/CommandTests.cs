@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using Quest.Toad.ActionManagement;
+using Quest.Toad.ConnectionManager;
+using Quest.Toad.Db;
+using Quest.Toad.Editor;
+using Quest.Toad.Grid;
+using Quest.Toad.Gui;
+using Quest.Toad.Map;
+using Quest.Toad.Settings;
+using Quest.Toad.Util;
+using Xunit;
+
+namespace Quest.Toad.Commands.Tests
+{
+	/// <summary>
+	/// The commands the main window offers through its manifests, each group run through its actions
+	/// as a click runs them, on a database of the test's own with the table fruit (three rows) on the
+	/// MariaDB of .ci/servers (127.0.0.1:3306, toad/toad).
+	/// </summary>
+	public class CommandTests
+	{
+		private static readonly object layoutLock = new object();
+		private static bool laidOut;
+
+		private static Connection Connect(out string database)
+		{
+			lock (layoutLock)
+			{
+				if (!laidOut)
+				{
+					string data = Path.Combine(Path.GetTempPath(), "CommandTests-" + Guid.NewGuid().ToString("N"));
+					Directory.CreateDirectory(data);
+					Global.ApplicationDataDirectory = data;
+					Quest.Toad.Plugin.Plugin.UnitTesting = true;
+					ToadSettings settings = new ToadSettings();
+					settings.SetupDefaults();
+					Global.Settings = settings;
+					Global.CommandLineArguments = new CommandLineArguments(new string[0]);
+					MapValidation.Initialize();
+					Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
+					string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "MySQL");
+					Directory.CreateDirectory(plugin);
+					foreach (string file in Directory.GetFiles(BuiltPluginFolder()))
+						File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
+					laidOut = true;
+				}
+			}
+			Provider provider = Provider.Instance("MySQL");
+			ConnectMediator options = ConnectMediator.CreateInstance(provider.ConnectMediatorType);
+			options.HostName = "127.0.0.1";
+			options.UserName = "toad";
+			options.Password = "toad";
+			Connection connection = Provider.Connect(options);
+			database = "toadcmd_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			connection.Execute("CREATE DATABASE " + database);
+			connection.Execute("CREATE TABLE " + database + ".fruit (id INT PRIMARY KEY, name VARCHAR(20), qty INT)");
+			connection.Execute("INSERT INTO " + database + ".fruit VALUES (?, ?, ?), (?, ?, ?), (?, ?, ?)", 1, "apple", 5, 2, "banana", 0, 3, "cherry", 7);
+			return connection;
+		}
+
+		private static string BuiltPluginFolder()
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string folder = Path.Combine(Path.Combine(Path.Combine(dir.FullName, "out"), "Plugins"), "MySQL");
+				if (File.Exists(Path.Combine(folder, "MySQL.facilities.xml")))
+					return folder;
+			}
+			throw new DirectoryNotFoundException("out/Plugins/MySQL");
+		}
+
+		/// <summary>The main window with its manifests' menus, as the program shows it.</summary>
+		private static void MainWindow(Connection connection)
+		{
+			if (Global.MainForm == null)
+			{
+				ActionManager.Init();
+				new MainForm().Show();
+			}
+			Global.CurrentConnection = connection;
+		}
+
+		/// <summary>The item the main window's menus show for the action, clicked as the user clicks it.</summary>
+		private static void Click(string action)
+		{
+			ActionEntry entry = ActionManager.GetActionByName(action);
+			Assert.NotNull(entry);
+			BarItem item = Global.MainForm.BarManager.Items.Cast<BarItem>().First(i => UIActionEntry.GetUIActionEntry(i) != null && UIActionEntry.GetUIActionEntry(i).InvocationPoint.Action == entry);
+			item.PerformClick();
+		}
+
+		private static EditorForm NewEditor(Connection connection, string text)
+		{
+			MainWindow(connection);
+			Click("Editor.NewEditor");
+			EditorForm editor = Assert.IsType<EditorForm>(Global.MainForm.ActiveDocument);
+			editor.Editor.Document.Text = text;
+			return editor;
+		}
+
+		/// <summary>Lets the window work (explains and searches run in the background) until done says so.</summary>
+		private static void Wait(Func<bool> done)
+		{
+			for (DateTime until = DateTime.Now.AddSeconds(60); DateTime.Now < until && !done(); System.Threading.Thread.Sleep(50))
+				Application.DoEvents();
+		}
+
+		private static IEnumerable<Control> All(Control root)
+		{
+			List<Control> all = new List<Control> { root };
+			for (int i = 0; i < all.Count; i++)
+				all.AddRange(all[i].Controls.Cast<Control>());
+			return all;
+		}
+
+		/// <summary>
+		/// The Editor menu's Format SQL puts each clause on a line and the keywords in upper case;
+		/// Explain Plan shows the server's plan of the statement in the results; the editor's
+		/// context menu sets a numbered bookmark and goes back to it.
+		/// </summary>
+		[Fact]
+		public void TheEditorMenuFormatsExplainsAndTheBookmarksMoveTheCaret()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				EditorForm editor = NewEditor(connection, "select id,name from " + database + ".fruit where qty>0 order by id");
+				Click("Editor.FormatCode");
+				Assert.Equal("SELECT id, name\nFROM " + database + ".fruit\nWHERE qty > 0\nORDER BY id", editor.Editor.Document.Text.Replace("\r\n", "\n"));
+
+				editor.Editor.Caret.Offset = 0;
+				Click("Editor.ExplainPlan");
+				Func<DataTable> plan = () => All(editor).OfType<ToadGridControl>().Select(g => g.DataSource as DataTable)
+					.FirstOrDefault(t => t != null && t.Columns.Contains("select_type"));
+				Wait(() => plan() != null);
+				DataTable rows = plan();
+				Assert.NotNull(rows);
+				Assert.Equal("fruit", rows.Rows[0]["table"].ToString());
+
+				editor.Editor.Caret.Offset = editor.Editor.Document.Lines[2].StartOffset;
+				BarItem set = editor.EditorControl.BarManager.Items.Cast<BarItem>().First(i => (i.Tag as string) == "Editor.SetBookmark1");
+				BarItem go = editor.EditorControl.BarManager.Items.Cast<BarItem>().First(i => (i.Tag as string) == "Editor.GoToBookmark1");
+				set.PerformClick();
+				editor.Editor.Caret.Offset = 0;
+				go.PerformClick();
+				Assert.Equal(2, editor.Editor.Caret.DocumentPosition.Line);
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// The keywords take the case the formatter's options file says (the file the Format SQL
+		/// button's drop-down chose, in the options folder).
+		/// </summary>
+		[Fact]
+		public void FormattingTakesTheKeywordCaseOfTheOptionsFile()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			string options = Path.Combine(Global.Settings.FormatOptionsDir, Global.Settings.FormatOptionsFile);
+			try
+			{
+				File.WriteAllText(options, "<FormatterOptions><KeywordCase>Lower</KeywordCase></FormatterOptions>");
+				EditorForm editor = NewEditor(connection, "SELECT name FROM fruit WHERE id IN (1, 2)");
+				Click("Editor.FormatCode");
+				Assert.Equal("select name\nfrom fruit\nwhere id in (1, 2)", editor.Editor.Document.Text.Replace("\r\n", "\n"));
+			}
+			finally
+			{
+				File.WriteAllText(options, "<FormatterOptions><KeywordCase>Upper</KeywordCase></FormatterOptions>");
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+	}
+}
