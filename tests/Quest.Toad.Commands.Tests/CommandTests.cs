@@ -86,12 +86,18 @@ namespace Quest.Toad.Commands.Tests
 			Global.CurrentConnection = connection;
 		}
 
-		/// <summary>The item the main window's menus show for the action, clicked as the user clicks it.</summary>
+		/// <summary>
+		/// The item the main window's menus show for the action, clicked as the user clicks it: once
+		/// the window's idle time has enabled it.
+		/// </summary>
 		private static void Click(string action)
 		{
 			ActionEntry entry = ActionManager.GetActionByName(action);
 			Assert.NotNull(entry);
 			BarItem item = Global.MainForm.BarManager.Items.Cast<BarItem>().First(i => UIActionEntry.GetUIActionEntry(i) != null && UIActionEntry.GetUIActionEntry(i).InvocationPoint.Action == entry);
+			UIActionEntry.GetUIActionEntry(item).UpdateStatus();
+			Wait(() => item.Enabled);
+			Assert.True(item.Enabled, action + " is disabled");
 			item.PerformClick();
 		}
 
