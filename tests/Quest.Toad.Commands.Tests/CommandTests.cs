@@ -43,7 +43,7 @@ namespace Quest.Toad.Commands.Tests
 					Global.Settings = settings;
 					Global.CommandLineArguments = new CommandLineArguments(new string[0]);
 					MapValidation.Initialize();
-					Loading.AssemblyInit.AddAssembly(typeof(Connection).Assembly);
+					Global.AssemblyLoader.LoadAssembly(typeof(Connection).Assembly.Location, true);
 					string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "MySQL");
 					Directory.CreateDirectory(plugin);
 					foreach (string file in Directory.GetFiles(BuiltPluginFolder()))
@@ -185,6 +185,36 @@ namespace Quest.Toad.Commands.Tests
 			finally
 			{
 				File.WriteAllText(options, "<FormatterOptions><KeywordCase>Upper</KeywordCase></FormatterOptions>");
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>Edit > Find and Replace > Object Search opens the search on the current connection; searching for "fru" lists the table.</summary>
+		[Fact]
+		public void ObjectSearchListsTheTableWhoseNameMatches()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				MainWindow(connection);
+				connection.LastSchema = database;
+				Click("ObjectSearch.ObjectSearch");
+				Control search = Assert.IsType<ObjectSearch.ObjectSearchForm>(Global.MainForm.ActiveDocument);
+				List<Control> controls = All(search).ToList();
+				controls.First(c => c.Name == "memoSearchText").Text = "fru";
+				DevExpress.XtraTreeList.TreeList schemas = (DevExpress.XtraTreeList.TreeList)controls.First(c => c.Name == "treeListDatabases");
+				foreach (DevExpress.XtraTreeList.Nodes.TreeListNode node in schemas.Nodes)
+					node.Checked = (node.Tag as Trl.ITrl).Name == database;
+				((DevExpress.XtraEditors.SimpleButton)controls.First(c => c.Name == "simpleButtonSearch")).PerformClick();
+				DevExpress.XtraGrid.GridControl results = (DevExpress.XtraGrid.GridControl)controls.First(c => c.Name == "gridResults");
+				Func<List<string>> names = () => ((DataTable)results.DataSource).Rows.Cast<DataRow>().Select(r => r["Name"].ToString()).ToList();
+				Wait(() => names().Contains("fruit"));
+				Assert.Contains("fruit", names());
+			}
+			finally
+			{
 				connection.Execute("DROP DATABASE IF EXISTS " + database);
 				connection.Dispose();
 			}
