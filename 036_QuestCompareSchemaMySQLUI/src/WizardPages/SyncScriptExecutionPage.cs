@@ -16,6 +16,7 @@ namespace Quest.Compare.Schema.MySQL.UI.WizardPages
         private CNSCommander cnscmder;
         private object m_oEnvironment;
         private bool m_ScriptBeenExecuted;
+        private bool m_Executing;
         private string m_ErrMessage = string.Empty;
 
         public SyncScriptExecutionPage(Parameters link) : base(link)
@@ -59,6 +60,7 @@ namespace Quest.Compare.Schema.MySQL.UI.WizardPages
         public void StartScriptExecution(bool direction, ITreeSyncScript script)
         {
             m_ErrMessage = string.Empty;
+            m_Executing = true;
             cnscmder.ExecuteScript(direction, script, LogicalCommandArgs.Empty);
         }
 
@@ -67,6 +69,7 @@ namespace Quest.Compare.Schema.MySQL.UI.WizardPages
             if (typeCmd != typeof(CNSCmdExecuteScript) && !typeCmd.IsSubclassOf(typeof(CNSCmdExecuteScript)))
                 return;
             m_ScriptBeenExecuted = true;
+            m_Executing = false;
             if (e.ErrorException != null)
                 m_ErrMessage = e.ErrorException.Message;
             LinkParameters.State.Processing = false;
@@ -75,9 +78,13 @@ namespace Quest.Compare.Schema.MySQL.UI.WizardPages
                 AutoForwardCompleted(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// The wizard leaves this step once the script ran, or at once when Run was not chosen
+        /// and the step is skipped.
+        /// </summary>
         public override bool IsValid()
         {
-            return base.IsValid() && m_ScriptBeenExecuted;
+            return base.IsValid() && !m_Executing;
         }
     }
 }
