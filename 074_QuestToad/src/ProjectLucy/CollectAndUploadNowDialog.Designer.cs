@@ -7,7 +7,6 @@ using Quest.Toad.ConnectionManager;
 using Quest.Toad.Util;
 using Quest.Toad.Grouping;
 using Quest.Toad.Controls;
-using Quest.Toad.ExceptionHandling;
 
 namespace Quest.Toad.ProjectLucy
 {

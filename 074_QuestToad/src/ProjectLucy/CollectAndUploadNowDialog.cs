@@ -7,7 +7,6 @@ using Quest.Toad.ConnectionManager;
 using Quest.Toad.Util;
 using Quest.Toad.Grouping;
 using Quest.Toad.Controls;
-using Quest.Toad.ExceptionHandling;
 using Microsoft.Win32;
 
 namespace Quest.Toad.ProjectLucy
@@ -153,7 +152,7 @@ namespace Quest.Toad.ProjectLucy
         private void btnUpload_Click(object sender, EventArgs e)
         {
             ProgressDialog pd = new ProgressDialog();
-            Slider slider = new Slider(Parent.Parent, pd, false, true, true);
+            Slider slider = new Slider(Parent.Parent, pd);
             pd.Slider = slider;
             slider.Text = Global.GetString(typeof(CollectAndUploadNowDialog), "Performing Upload for Selected Servers..."); slider.Closed += new EventHandler(slider_Closed);
             slider.ShowCloseButton = false;

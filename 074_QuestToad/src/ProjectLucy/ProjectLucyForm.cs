@@ -218,7 +218,7 @@ namespace Quest.Toad.ProjectLucy
                 UserTokenDialog utd = new UserTokenDialog();
                 // The token slider is non-modal, so the tree below is still built right away. Its
                 // Closed handler copies the token the dialog saved back into the text box.
-                Slider slider = new Slider(this, utd, modal: false, showCloseButton: true, topMost: true);
+                Slider slider = new Slider(this, utd);
                 utd.Slider = slider;
                 slider.Text = Global.GetString(typeof(ProjectLucyForm), "Specify User Token");
                 slider.ShowCloseButton = false;
@@ -422,7 +422,7 @@ namespace Quest.Toad.ProjectLucy
         /// Appends one tree node per child of parentNode and recurses into child lists, so the tree
         /// mirrors the connection hierarchy. Groups get a null connection for their image.
         /// </summary>
-        internal static void FillConnectionTree(TreeList treeList, ConnListNode parentNode, TreeListNode parentTreeNode, Action<TreeListNode, ConnectMediator> setValues)
+        internal static void FillConnectionTree(DevExpress.XtraTreeList.TreeList treeList, ConnListNode parentNode, TreeListNode parentTreeNode, Action<TreeListNode, ConnectMediator> setValues)
         {
             for (int i = 0; i < parentNode.ChildCount; i++)
             {
@@ -511,7 +511,7 @@ namespace Quest.Toad.ProjectLucy
         /// <summary>
         /// Returns the new check state, or null when the click missed a checkbox glyph.
         /// </summary>
-        internal static bool? ToggleCheckBoxColumn(TreeList treeList, Point location, TreeListHitInfo hitInfo)
+        internal static bool? ToggleCheckBoxColumn(DevExpress.XtraTreeList.TreeList treeList, Point location, TreeListHitInfo hitInfo)
         {
             if (hitInfo.HitInfoType == HitInfoType.Column)
             {
@@ -538,7 +538,7 @@ namespace Quest.Toad.ProjectLucy
         /// Toggles only when the click lands on the checkbox glyph of a cell. Clicks elsewhere in
         /// the cell return null and change nothing.
         /// </summary>
-        private static bool? ToggleCheckBox(TreeList treeList, Point location, TreeListHitInfo hitInfo)
+        private static bool? ToggleCheckBox(DevExpress.XtraTreeList.TreeList treeList, Point location, TreeListHitInfo hitInfo)
         {
             // Allow check/uncheck only when a cell's checkbox is clicked
             if (hitInfo.HitInfoType != HitInfoType.Cell)
@@ -787,7 +787,7 @@ namespace Quest.Toad.ProjectLucy
         private void lblSetConfigurationForServers_OpenLink(object sender, OpenLinkEventArgs e)
         {
             m_selectServersDialog = new SelectServersDialog();
-            Slider slider = new Slider(this, m_selectServersDialog, modal: false, showCloseButton: true, topMost: true);
+            Slider slider = new Slider(this, m_selectServersDialog);
             m_selectServersDialog.Slider = slider;
             slider.Text = Global.GetString(typeof(ProjectLucyForm), "Select Servers to Set Configuration");
             slider.Closed += SelectServersDialogClosed;
@@ -844,7 +844,7 @@ namespace Quest.Toad.ProjectLucy
         private void btnApplyChamges_Click(object sender, EventArgs e)
         {
             m_progressDialog = new ProgressDialog();
-            Slider slider = new Slider(this, m_progressDialog, modal: false, showCloseButton: true, topMost: true);
+            Slider slider = new Slider(this, m_progressDialog);
             m_progressDialog.Slider = slider;
             slider.Text = Global.GetString(typeof(ProjectLucyForm), "Ready to Set Up Automatic Upload for Next Servers");
             slider.Closed += SetUpDialogClosed;
@@ -948,7 +948,7 @@ namespace Quest.Toad.ProjectLucy
         private void btnCollectAndUpload_Click(object sender, EventArgs e)
         {
             CollectAndUploadNowDialog d = new CollectAndUploadNowDialog();
-            Slider slider = new Slider(this, d, modal: false, showCloseButton: true, topMost: true);
+            Slider slider = new Slider(this, d);
             slider.Text = Global.GetString(typeof(ProjectLucyForm), "Select Servers for which to Collect and Upload Data");
             slider.Closed += slider_Closed;
             slider.Open();
@@ -1085,14 +1085,14 @@ namespace Quest.Toad.ProjectLucy
         }
 
 
-        internal static bool IsEvenNode(TreeList treeList, TreeListNode treeNode)
+        internal static bool IsEvenNode(DevExpress.XtraTreeList.TreeList treeList, TreeListNode treeNode)
         {
             // Rows with an odd index among their siblings are shaded. Group rows are never shaded.
             return !(treeNode.Tag is ConnGroupNode) && treeList.GetNodeIndex(treeNode) % 2 != 0;
         }
 
 
-        internal static Color GetEvenRowBackColor(TreeList treeList)
+        internal static Color GetEvenRowBackColor(DevExpress.XtraTreeList.TreeList treeList)
         {
             // A 3% mix of the fore color into the back color gives a faint stripe that follows the
             // current skin.

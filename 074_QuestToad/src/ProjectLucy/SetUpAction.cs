@@ -1,4 +1,3 @@
-using Quest.Toad.Dialogs;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.ProjectLucy

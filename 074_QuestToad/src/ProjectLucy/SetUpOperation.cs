@@ -1,5 +1,6 @@
 using System;
 using Quest.Toad.ConnectionManager;
+using Quest.Toad.Db;
 using Quest.Toad.Grouping;
 using Quest.Toad.Util;
 

@@ -40,6 +40,14 @@ namespace Quest.Toad.Properties
             }
         }
 
+        internal static Bitmap ProjectLucyWorkflow
+        {
+            get
+            {
+                return (Bitmap)ResourceManager.GetObject("ProjectLucyWorkflow", resourceCulture);
+            }
+        }
+
         internal static Bitmap QueryBuilderStartup
         {
             get

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -65,6 +66,10 @@ namespace Quest.Toad.Settings
 				// the dates it writes.
 				if (value is DateTime)
 					sinfo.AddValue(fi.Name, ((DateTime)value).ToBinary());
+				// Mono can't serialize a synchronized Hashtable's wrapper: its contents are written,
+				// and the deserializer wraps them again.
+				else if (value is Hashtable && ((Hashtable)value).IsSynchronized)
+					sinfo.AddValue(fi.Name, new Hashtable((Hashtable)value), fi.FieldType);
 				else if (value == null || value.GetType().IsSerializable)
 					sinfo.AddValue(fi.Name, value, fi.FieldType);
 			}
@@ -85,6 +90,8 @@ namespace Quest.Toad.Settings
 				{
 					if (fi.FieldType == typeof(DateTime))
 						fi.SetValue(obj, DateTime.FromBinary(sinfo.GetInt64(entry.Name)));
+					else if (fi.FieldType == typeof(Hashtable) && fi.GetValue(obj) is Hashtable && ((Hashtable)fi.GetValue(obj)).IsSynchronized)
+						fi.SetValue(obj, Hashtable.Synchronized((Hashtable)sinfo.GetValue(entry.Name, fi.FieldType)));
 					else
 						fi.SetValue(obj, sinfo.GetValue(entry.Name, fi.FieldType));
 				}
@@ -97,6 +104,20 @@ namespace Quest.Toad.Settings
 			}
 		}
 
+		/// <summary>
+		/// Saves this module's settings now, rather than at the program's exit.
+		/// </summary>
+		public void Save()
+		{
+			PluginImplementation.SaveModuleSettingsFetch(GetType());
+		}
+
+		private static bool IsBehindNonSerializedProperty(Type type, FieldInfo field)
+		{
+			PropertyInfo property = type.GetProperty(field.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly | BindingFlags.IgnoreCase);
+			return property != null && property.IsDefined(typeof(NonSerializedPropertyAttribute), true);
+		}
+
 		private static Dictionary<string, FieldInfo> SerializableFields(Type type)
 		{
 			Dictionary<string, FieldInfo> fields = new Dictionary<string, FieldInfo>();
@@ -104,7 +125,7 @@ namespace Quest.Toad.Settings
 			{
 				foreach (FieldInfo fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (fi.IsNotSerialized || typeof(Delegate).IsAssignableFrom(fi.FieldType) || fields.ContainsKey(fi.Name))
+					if (fi.IsNotSerialized || typeof(Delegate).IsAssignableFrom(fi.FieldType) || fields.ContainsKey(fi.Name) || IsBehindNonSerializedProperty(t, fi))
 						continue;
 					fields.Add(fi.Name, fi);
 				}

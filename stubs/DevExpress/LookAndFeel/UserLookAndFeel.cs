@@ -37,6 +37,10 @@ namespace DevExpress.LookAndFeel
         {
             this.style = style; this.useWindowsXPTheme = useWindowsXPTheme; useDefault = useDefaultLookAndFeel; OnChanged();
         }
+        public void SetStyle(LookAndFeelStyle style, bool useWindowsXPTheme, bool useDefaultLookAndFeel, string skinName)
+        {
+            this.skinName = skinName; SetStyle(style, useWindowsXPTheme, useDefaultLookAndFeel);
+        }
         public void Assign(UserLookAndFeel source)
         {
             style = source.style; skinName = source.skinName; useWindowsXPTheme = source.useWindowsXPTheme; useDefault = source.useDefault; OnChanged();

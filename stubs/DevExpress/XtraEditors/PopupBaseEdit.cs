@@ -72,6 +72,8 @@ namespace DevExpress.XtraEditors
             var size = Properties.PopupFormSize.IsEmpty ? new Size(Math.Max(Width, popupControl.Width), popupControl.Height) : Properties.PopupFormSize;
             if (Properties.PropertyStore["ComboPopupSize"] is Size stored) size = stored;
             popupControl.Size = size;
+            // A form's panel keeps the place the designer gave it on the form: in the drop-down it starts at the corner.
+            popupControl.Location = Point.Empty;
             dropDown.Items.Add(new ToolStripControlHost(popupControl) { AutoSize = false, Size = size, Margin = Padding.Empty, Padding = Padding.Empty });
             dropDown.Show(this, new Point(0, Height));
             popupControl.Focus();
@@ -94,9 +96,24 @@ namespace DevExpress.XtraEditors
             if (CanFocus) Focus();
         }
 
+        /// <summary>Whether the drop-down's control was made for this editor (else it is the form's, and outlives it).</summary>
+        protected virtual bool OwnsPopupControl => true;
+
         protected override void Dispose(bool disposing)
         {
-            if (disposing) { dropDown?.Dispose(); popupControl?.Dispose(); }
+            if (disposing)
+            {
+                // An editor closed with its drop-down open closes the drop-down first, taking its value.
+                if (IsPopupOpen) ClosePopup();
+                if (!OwnsPopupControl && popupControl != null)
+                {
+                    dropDown?.Items.Clear();
+                    popupControl.Parent?.Controls.Remove(popupControl);
+                    popupControl = null;
+                }
+                dropDown?.Dispose();
+                popupControl?.Dispose();
+            }
             base.Dispose(disposing);
         }
     }

@@ -14,6 +14,8 @@ namespace DevExpress.XtraEditors
         public event QueryResultValueEventHandler QueryResultValue { add => Properties.QueryResultValue += value; remove => Properties.QueryResultValue -= value; }
         public event QueryDisplayTextEventHandler QueryDisplayText { add => Properties.QueryDisplayText += value; remove => Properties.QueryDisplayText -= value; }
 
+        protected override bool OwnsPopupControl => false;
+
         protected override Control CreatePopupControl()
         {
             var c = Properties.PopupControl;

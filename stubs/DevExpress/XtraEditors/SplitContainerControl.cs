@@ -56,9 +56,33 @@ namespace DevExpress.XtraEditors
 
         int Length => horizontal ? ClientSize.Width : ClientSize.Height;
 
+        /// <summary>
+        /// While the designer fills the panels, their layout waits: at EndInit they take their sizes
+        /// first, so the anchored controls in them keep the places the designer gave them.
+        /// </summary>
+        public override void BeginInit()
+        {
+            base.BeginInit();
+            Panel1.SuspendLayout();
+            Panel2.SuspendLayout();
+        }
+
+        public override void EndInit()
+        {
+            base.EndInit();
+            LayoutPanels();
+            Panel1.ResumeLayout(false);
+            Panel2.ResumeLayout(false);
+        }
+
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);
+            LayoutPanels();
+        }
+
+        void LayoutPanels()
+        {
             if (Panel1 == null) return;
             var c = ClientRectangle;
             bool hide1 = visibility == SplitPanelVisibility.Panel2 || collapsed && CollapsePanel == SplitCollapsePanel.Panel1;

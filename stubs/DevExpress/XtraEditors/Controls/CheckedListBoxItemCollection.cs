@@ -10,6 +10,10 @@ namespace DevExpress.XtraEditors.Controls
     {
         public new CheckedListBoxItem this[int index] { get => (CheckedListBoxItem)base[index]; set => base[index] = value; }
 
+        /// <summary>The item whose value equals the given one, or null.</summary>
+        public CheckedListBoxItem this[object value] { get { foreach (CheckedListBoxItem i in this) if (Equals(i.Value, value)) return i; return null; } }
+
+        public void Add(object value, string description, CheckState state, bool enabled) => Add(new CheckedListBoxItem(value, description, state, enabled));
         public void Add(object value, bool isChecked) => Add(new CheckedListBoxItem(value, isChecked));
         public void Add(object value, string description) => Add(new CheckedListBoxItem(value, description));
         public void Add(object value, CheckState state, bool enabled) => Add(new CheckedListBoxItem(value, null, state, enabled));

@@ -13,6 +13,7 @@ namespace DevExpress.XtraTreeList.ViewInfo
         public DevExpress.XtraTreeList.Columns.TreeListColumn Column { get; }
         public Rectangle Bounds { get; }
         public object Value => Node.GetValue(Column);
-        public object EditorViewInfo => null;
+        /// <summary>For a check cell, where its check box is drawn; otherwise null.</summary>
+        public object EditorViewInfo { get; internal set; }
     }
 }

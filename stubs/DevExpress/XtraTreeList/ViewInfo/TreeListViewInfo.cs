@@ -41,6 +41,13 @@ namespace DevExpress.XtraTreeList.ViewInfo
             }
         }
 
+        /// <summary>The on-screen row that holds the point, or null.</summary>
+        public RowInfo GetRowInfoByPoint(Point point)
+        {
+            foreach (RowInfo row in treeList.GetScreenRows()) if (row.Bounds.Contains(point)) return row;
+            return null;
+        }
+
         public void CreateResources() { }
         public void CalcSummaryFooterInfo() => SummaryFooterInfo.NeedsRecalcAll = false;
     }
