@@ -13,7 +13,6 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using Quest.Toad.Controls;
 using Quest.Toad.Db;
-using Quest.Toad.Perf;
 using Quest.Toad.Processing;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;

@@ -1,7 +1,8 @@
 // Stand-in for DevExpress: the chart control. It keeps its series, diagram, titles and options and
-// draws a plain chart of the series' points (bars, lines, points or pie slices) with the titles; the
-// point under the mouse is reported through ObjectHotTracked and ObjectSelected. Exports go through a
-// printing system holding the chart's picture.
+// draws a plain chart of the series' points (bars, lines, points or pie slices; numerical arguments
+// lie by value within the X axis's range) with the titles; the point under the mouse is reported
+// through ObjectHotTracked and ObjectSelected. Exports go through a printing system holding the
+// chart's picture.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -84,13 +85,38 @@ namespace DevExpress.XtraCharts
             var args = drawn.SelectMany(x => x.Points.Select(p => p.Argument)).Distinct().ToList();
             double max = Math.Max(0, drawn.SelectMany(x => x.Points).Select(p => p.Values.FirstOrDefault()).DefaultIfEmpty(0).Max());
             double min = Math.Min(0, drawn.SelectMany(x => x.Points).Select(p => p.Values.FirstOrDefault()).DefaultIfEmpty(0).Min());
+            // Numerical arguments lie along the X axis by value, within the axis's range when one is set;
+            // a Y range that is set bounds the values.
+            var xy = Diagram as XYDiagram;
+            bool numeric = drawn.All(x => x.Series.ArgumentScaleType == ScaleType.Numerical && !(x.Series.View is BarSeriesView));
+            double xMin = 0, xMax = 1;
+            if (numeric)
+            {
+                var arguments = drawn.SelectMany(x => x.Points).Select(p => p.NumericalArgument).ToList();
+                bool ranged = xy != null && !xy.AxisX.Range.Auto;
+                xMin = ranged ? xy.AxisX.Range.MinValueInternal : arguments.Min();
+                xMax = ranged ? xy.AxisX.Range.MaxValueInternal : arguments.Max();
+                if (xMax - xMin < 1e-12) xMax = xMin + 1;
+            }
+            if (xy != null && !xy.AxisY.Range.Auto && xy.AxisY.Range.MinValue != null && xy.AxisY.Range.MaxValue != null)
+            {
+                min = Convert.ToDouble(xy.AxisY.Range.MinValue);
+                max = Convert.ToDouble(xy.AxisY.Range.MaxValue);
+            }
             if (max - min < 1e-12) max = min + 1;
             g.DrawRectangle(Pens.Gray, plot);
             float slot = plot.Width / (float)args.Count;
             Func<double, float> y = v => (float)(plot.Bottom - (v - min) / (max - min) * plot.Height);
             g.DrawString(max.ToString("G4"), Font, Brushes.Black, bounds.Left + 2, plot.Top);
             g.DrawString(min.ToString("G4"), Font, Brushes.Black, bounds.Left + 2, plot.Bottom - Font.Height);
-            for (int a = 0; a < args.Count; a += Math.Max(1, args.Count / 10)) g.DrawString(args[a], Font, Brushes.Black, plot.Left + a * slot, plot.Bottom + 2);
+            if (numeric)
+            {
+                g.DrawString(xMin.ToString("G6"), Font, Brushes.Black, plot.Left, plot.Bottom + 2);
+                string last = xMax.ToString("G6");
+                g.DrawString(last, Font, Brushes.Black, plot.Right - g.MeasureString(last, Font).Width, plot.Bottom + 2);
+            }
+            else
+                for (int a = 0; a < args.Count; a += Math.Max(1, args.Count / 10)) g.DrawString(args[a], Font, Brushes.Black, plot.Left + a * slot, plot.Bottom + 2);
             for (int si = 0; si < drawn.Count; si++)
             {
                 Series s = drawn[si].Series;
@@ -109,7 +135,9 @@ namespace DevExpress.XtraCharts
                     }
                     else
                     {
-                        var c = new PointF(plot.Left + (a + 0.5f) * slot, y(v));
+                        if (numeric && (p.NumericalArgument < xMin || p.NumericalArgument > xMax)) continue;
+                        var c = numeric ? new PointF((float)(plot.Left + (p.NumericalArgument - xMin) / (xMax - xMin) * plot.Width), y(v))
+                                        : new PointF(plot.Left + (a + 0.5f) * slot, y(v));
                         pts.Add(c);
                         r = new RectangleF(c.X - 4, c.Y - 4, 8, 8);
                         if (s.View.Kind == ViewType.Point || s.View.Kind == ViewType.Bubble) using (var b = new SolidBrush(color)) g.FillEllipse(b, r);

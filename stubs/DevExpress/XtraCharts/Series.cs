@@ -12,7 +12,7 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraCharts
 {
-    public class Series : ChartElement
+    public class Series : ChartElement, ISupportInitialize
     {
         public Series() : this("", ViewType.Bar) { }
         public Series(string name, ViewType viewType) { Name = name; View = SeriesViewBase.Create(viewType); }
@@ -37,6 +37,32 @@ namespace DevExpress.XtraCharts
         public bool Visible { get; set; } = true;
 
         public void ChangeView(ViewType viewType) { View = SeriesViewBase.Create(viewType); }
+        public void BeginInit() { }
+        public void EndInit() { }
+
+        /// <summary>The object a clone starts from; a derived series makes one of its own kind.</summary>
+        protected virtual ChartElement CreateObjectForClone() => new Series();
+
+        /// <summary>A copy of the series: its name, view, options and a copy of each point.</summary>
+        public object Clone()
+        {
+            var copy = (Series)CreateObjectForClone();
+            copy.Name = Name;
+            copy.Tag = Tag;
+            copy.View = View?.CloneView();
+            copy.ArgumentScaleType = ArgumentScaleType;
+            copy.ValueScaleType = ValueScaleType;
+            copy.Label = Label;
+            copy.LabelsVisibility = LabelsVisibility;
+            copy.Visible = Visible;
+            copy.DataSource = DataSource;
+            copy.ArgumentDataMember = ArgumentDataMember;
+            copy.ValueDataMembers.AddRange(ValueDataMembers.ToArray());
+            copy.SeriesPointsSorting = SeriesPointsSorting;
+            copy.SeriesPointsSortingKey = SeriesPointsSortingKey;
+            foreach (SeriesPoint p in Points) copy.Points.Add(new SeriesPoint(p.ArgumentValue, (double[])p.Values.Clone()));
+            return copy;
+        }
 
         /// <summary>The points to draw: from the data source when members are bound, else the given ones; sorted as asked.</summary>
         internal IEnumerable<SeriesPoint> GetDrawnPoints(object chartDataSource)

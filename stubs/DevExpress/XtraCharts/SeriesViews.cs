@@ -3,8 +3,12 @@ using System.Drawing;
 
 namespace DevExpress.XtraCharts
 {
-    public class SeriesViewBase : ChartElement
+    public class SeriesViewBase : ChartElement, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
+        internal SeriesViewBase CloneView() => (SeriesViewBase)MemberwiseClone();
+
         internal virtual ViewType Kind => ViewType.Bar;
         public Color Color { get; set; } = Color.Empty;
 
