@@ -6,7 +6,8 @@
  * and keywords in the case the options say: an options file or XML text with
  * <KeywordCase>Upper|Lower|Preserve</KeywordCase> (upper when none is given). Offsets map between
  * the last formatted statement's input and output token by token. Parse trees, messages, XPath and
- * the options dialog are not there (no messages, no items, no text).
+ * the options dialog are not there (no messages, no items, no text): a statement's or token's
+ * parse information is an empty PARSEINFO document, which its readers search and find nothing in.
  * Handles and returned text stay below 2 GB, since the managed wrapper keeps them in 32-bit ints. */
 #include <stdint.h>
 #include <stdio.h>
@@ -280,6 +281,7 @@ static int mapoffset(int off, int dir) {
 
 
 static const wch semicolon[] = { ';', 0 };
+static const wch parseinfo[] = { '<', 'P', 'A', 'R', 'S', 'E', 'I', 'N', 'F', 'O', '/', '>', 0 };
 
 intptr_t QP5Proc16(int op, void *a, void *b, void *c)
 {
@@ -312,6 +314,7 @@ intptr_t QP5Proc16(int op, void *a, void *b, void *c)
     case 5314: return o && o->kind == K_CHUNK ? (o->type == T_COMMENT ? retext(o->text, o->len) : format(o)) : -1;
     case 5321: return o && o->kind == K_CHUNK ? retext(o->text, o->len) : -1;
     case 5332: return o && o->kind == K_CHUNK && o->off + o->len < objs[o->owner].len ? retext(semicolon, 1) : -1;
+    case 5313: return o && o->kind == K_CHUNK ? retext(parseinfo, 12) : -1;
     case 5315: case 5326: return o ? o->type : 0;
     case 5324: return o ? o->lang : 0;
     case 5336: case 5397: return o && o->kind == K_CHUNK;
@@ -324,6 +327,7 @@ intptr_t QP5Proc16(int op, void *a, void *b, void *c)
     /* pieces */
     case 5701: return o && o->kind == K_PIECE ? handle(o->next) : 0;
     case 5721: return o && o->kind == K_PIECE ? retext(o->text, o->len) : -1;
+    case 5713: return o && o->kind == K_PIECE ? retext(parseinfo, 12) : -1;
     case 5703: case 5707: return o ? o->type : 0;
     /* formatter: offsets of the last formatted statement, input to output and back */
     case 5238: return mapoffset((int)(intptr_t)b, 0);

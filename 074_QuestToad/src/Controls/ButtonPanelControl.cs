@@ -127,11 +127,12 @@ namespace Quest.Toad.Controls {
             base.OnLoad(e);
         }
         /// <summary>
-        /// Only layout passes that name both a control and a property reposition the buttons. A
-        /// bare PerformLayout with no arguments leaves them where they are.
+        /// Only layout passes that name a property reposition the buttons. A bare PerformLayout
+        /// with no arguments leaves them where they are. (Mono names no control for the layout
+        /// of a size change, where .NET names the panel itself.)
         /// </summary>
         protected override void OnLayout(LayoutEventArgs e) {
-            if (e.AffectedControl != null && e.AffectedProperty != null) {
+            if (e.AffectedProperty != null) {
                 UpdateButtons();
             }
             base.OnLayout(e);
@@ -173,14 +174,12 @@ namespace Quest.Toad.Controls {
         }
 
         /// <summary>
-        /// When UpdateSize changes ClientSize it returns true and this pass is abandoned. The
-        /// resize is expected to raise another layout pass with a named control and property, and
-        /// that pass finishes the positioning.
+        /// The buttons are placed in the size UpdateSize gives the panel. (Under .NET the resize
+        /// also raises a layout pass of its own that places them; Mono raises none while a layout
+        /// pass is running, so they are placed here.)
         /// </summary>
         private void UpdateButtons() {
-            if (UpdateSize()) {
-                return;
-            }
+            UpdateSize();
 
             int nextLeft, nextRight;
 

@@ -55,6 +55,9 @@ namespace Quest.Toad.DatabaseBrowser
 				showIconItem, extraColumnItem });
 			toolbar.AddItem(optionsItem);
 			popupMenu.AddItem(detailsItem);
+			// The context menu of the list: the details item and the actions of the
+			// "DatabaseBrowser" module for the selected objects' type.
+			barManager.SetPopupContextMenu(list, popupMenu);
 			// The objects' names: the first column, which stays when the list is cleared; the
 			// details view adds its columns after it.
 			list.Columns.AddVisible("Name", Global.GetString(typeof(LeftListControl), "Name"));

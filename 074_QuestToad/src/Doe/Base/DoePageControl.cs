@@ -57,6 +57,12 @@ namespace Quest.Toad.Doe.Base
 			}
 		}
 
+		/// <summary>What the editor's page list shows for the page (its items hold the pages).</summary>
+		public override string ToString()
+		{
+			return Text;
+		}
+
 		/// <summary>The object editor the page is shown in.</summary>
 		public BaseDoeForm DoeForm
 		{
