@@ -4,6 +4,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using Quest.Toad.ActionManagement;
+using Quest.Toad.Cache;
 using Quest.Toad.Editor;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
@@ -40,6 +41,18 @@ namespace Toad.Tests
 			page.SaveConfig();
 			Assert.True(Global.Settings.OnlyShowCurrentConnectionDocuments);
 			Assert.True(Global.Settings.DocumentTabHeadersLocationLeft);
+		}
+
+		/// <summary>Environment > Cache keeps the object cache's limits in the cache settings.</summary>
+		[Fact]
+		public void TheCachePageSavesTheObjectCacheChoices()
+		{
+			IConfigControl page = Page("001Environment", "400Cache");
+			Find<CheckEdit>(page, "useDiskCacheCheckEdit").Checked = false;
+			Find<SpinEdit>(page, "maxCacheSizeEdit").Value = 64;
+			page.SaveConfig();
+			Assert.True(CacheSettings.Instance.DontUseDiskCache);
+			Assert.Equal(64L * 1024 * 1024, CacheSettings.Instance.MaxMemoryCacheSize);
 		}
 
 		/// <summary>
