@@ -56,6 +56,31 @@ namespace Toad.Tests
 		}
 
 		/// <summary>
+		/// Editor > Templates opens on the SQL code templates that ship with the program
+		/// (Templates\CodeTemplates), showing their Auto-replace category; without a licence its
+		/// OK keeps the user's templates file unwritten (the page's freeware rule).
+		/// </summary>
+		[Fact]
+		public void TheTemplatesPageShowsTheShippedAutoReplaceTemplates()
+		{
+			IConfigControl page = Page("200Editor", "200Templates");
+			Form host = new Form();
+			host.Controls.Add((Control)page);
+			host.Show();
+			try
+			{
+				TreeList list = Find<TreeList>(page, "treeList");
+				Assert.Equal("Auto-replace", list.Nodes.Cast<TreeListNode>().Single().GetValue(0));
+				page.SaveConfig();
+				Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Global.ApplicationDataDirectory, "Templates/CodeTemplates/CodeTemplate.SQL.merge.xml")));
+			}
+			finally
+			{
+				host.Close();
+			}
+		}
+
+		/// <summary>
 		/// Editor > Drop Actions lists, per object type, the browser's actions on the editor's drop
 		/// point (Core.actions.xml), starting at the default GenerateName; the choice made for a
 		/// type is what the editor looks up when an object of that type is dropped.

@@ -22,6 +22,7 @@ namespace Quest.Toad.Editor
 		{
 			private readonly string key;
 			private readonly Dictionary<string, List<string>> patterns = new Dictionary<string, List<string>>();
+			private readonly Dictionary<string, string> autoReplace = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 			private CodeSnippetFolder codeSnippetFolder;
 			private bool snippetsRead;
 
@@ -62,6 +63,12 @@ namespace Quest.Toad.Editor
 				codeSnippetFolder = null;
 			}
 
+			/// <summary>The words replaced as they are typed, with their replacements (RefreshAutoReplace).</summary>
+			public Dictionary<string, string> AutoReplace
+			{
+				get { return autoReplace; }
+			}
+
 			internal List<string> Patterns(string tokenKey)
 			{
 				List<string> list;
@@ -98,6 +105,18 @@ namespace Quest.Toad.Editor
 		public static SyntaxLanguage GetDefaultLanguage()
 		{
 			return LanguageForKey(DefaultKey);
+		}
+
+		/// <summary>
+		/// Reads the language's auto-replace words again: the "Auto-replace" templates of its key
+		/// (EditorTemplates), after Options > Editor > Templates saved them.
+		/// </summary>
+		public static void RefreshAutoReplace(string key)
+		{
+			LanguageKey languageKey = (LanguageKey)LanguageForKey(key).Tag;
+			languageKey.AutoReplace.Clear();
+			foreach (XmlElement template in EditorTemplates.Manager(key).Document.SelectNodes("CodeTemplate/Templates[@Category='Auto-replace']/Template"))
+				languageKey.AutoReplace[template.GetAttribute("Title")] = template.InnerText;
 		}
 
 		public static SyntaxLanguage LanguageForKey(string key)
