@@ -1095,6 +1095,12 @@ namespace Quest.Toad.ImportExport
           ofd.Filter = Global.GetString(typeof(OneClickActions), "{0} (*.{1})|*.{1}|All files (*.*)|*.*", fileFormatType.ToString(), fileExtensionAttribute.Value);
 
           DialogResult dialogResult = ofd.ShowDialog(Global.MainForm);
+          // Windows gives the focus back to the main window's active control as the dialog closes, Mono
+          // does not: the export's sources are found by that focus.
+          Control focused = Global.MainForm;
+          while (focused is ContainerControl && ((ContainerControl)focused).ActiveControl != null)
+            focused = ((ContainerControl)focused).ActiveControl;
+          focused.Focus();
           if (dialogResult == DialogResult.Cancel)
             return false;
 
