@@ -152,10 +152,11 @@ namespace Quest.Toad.ImportExport
 			else if (checkFileExists)
 			{
 				currentExport.FileName = beFolderFileName.Text;
-				// The text is split at the last backslash. For example, "C:\out\data.csv" gives
+				// The text is split at the last backslash (or the host's separator, which a path
+				// picked or typed here has). For example, "C:\out\data.csv" gives
 				// the folder "C:\out\", the name "data" and the extension "csv". Text with no
-				// backslash keeps the whole text as the name and leaves the folder unchanged.
-				int index = currentExport.FileName.LastIndexOf("\\");
+				// separator keeps the whole text as the name and leaves the folder unchanged.
+				int index = currentExport.FileName.LastIndexOfAny(new char[] { '\\', Path.DirectorySeparatorChar });
 				if (index != -1)
 				{
 					currentExport.Settings.FileFolder = currentExport.FileName.Substring(0, index + 1);

@@ -47,6 +47,10 @@ namespace Quest.Toad.ImportExport
             updating = true;
             try
             {
+                // The formats under the captions GetSelectedFileFormatType reads back.
+                if (cbFileFormat.Properties.Items.Count == 0)
+                    foreach (string format in new[] { "Comma Separated Values", "Fixed Column Width", "Tab Delimited Text", "Delimited Text", "Xml Data", "Html Table", "SQL Script", "Access Database File", "Excel", "SharePoint List" })
+                        cbFileFormat.Properties.Items.Add(Global.GetString(typeof(ExportWizard), format));
                 for (int i = 0; i < cbFileFormat.Properties.Items.Count; i++)
                 {
                     cbFileFormat.SelectedIndex = i;
