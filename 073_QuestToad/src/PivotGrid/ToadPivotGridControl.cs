@@ -51,6 +51,8 @@ namespace Quest.Toad.PivotGrid
         public ToadPivotGridControl()
         {
             InitializeComponent();
+            // A new pivot starts on an empty table: its query (Edit Query), refresh and save read it.
+            pivotGridControl.DataSource = new DataTable();
 
             // This sets the library-wide default decimal format, not just this grid's. Negatives
             // are shown in parentheses: -1234.5 is displayed as (1,234.50).

@@ -1,7 +1,8 @@
 // Stand-in for DevExpress: the pivot grid control. It keeps the data source, fields (by area),
 // groups, format conditions and options, saves and restores the field layout, and draws the areas
-// with their fields' captions. The pivot engine itself (the aggregated cells) is not rebuilt: the
-// cell counts are the distinct values of the row and column fields.
+// with their fields' captions, then the first row field's values with the data fields' summaries.
+// The pivot engine itself (column fields, totals, the cell grid) is not rebuilt: the cell counts
+// are the distinct values of the row and column fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -156,12 +157,35 @@ namespace DevExpress.XtraPivotGrid
                 e.Graphics.DrawString(area + ": " + fields, Font, Brushes.Black, 4, y);
                 y += Font.Height + 6;
             }
+            // Below the areas: each value of the first row field with the summaries of the data fields over its rows.
+            PivotGridField row = GetFieldsByArea(PivotArea.RowArea).FirstOrDefault();
+            var data = GetFieldsByArea(PivotArea.DataArea).ToList();
+            IList rows = Rows;
+            if (row == null || data.Count == 0 || rows == null) return;
+            PropertyDescriptorCollection props = ListBindingHelper.GetListItemProperties(rows);
+            void Line(IEnumerable<string> cells) { int x = 4; foreach (string c in cells) { e.Graphics.DrawString(c, Font, Brushes.Black, x, y); x += 140; } y += Font.Height + 4; }
+            Line(new[] { row.Caption.Length > 0 ? row.Caption : row.FieldName }.Concat(data.Select(f => f.Caption.Length > 0 ? f.Caption : f.FieldName)));
+            foreach (object value in Values(row))
+            {
+                var group = rows.Cast<object>().Where(r => Equals(props.Find(row.FieldName, true)?.GetValue(r), value)).ToList();
+                Line(new[] { Convert.ToString(value) }.Concat(data.Select(f => Summary(f, group.Select(r => props.Find(f.FieldName, true)?.GetValue(r)).Where(v => v != null && !(v is DBNull)).ToList()))));
+            }
+        }
+
+        static string Summary(PivotGridField field, List<object> values)
+        {
+            if (field.SummaryType == DevExpress.Data.PivotGrid.PivotSummaryType.Count) return values.Count.ToString();
+            var numbers = values.Select(v => { try { return Convert.ToDecimal(v); } catch (Exception) { return 0m; } }).ToList();
+            decimal result = numbers.Count == 0 ? 0m : field.SummaryType == DevExpress.Data.PivotGrid.PivotSummaryType.Min ? numbers.Min() : field.SummaryType == DevExpress.Data.PivotGrid.PivotSummaryType.Max ? numbers.Max()
+                : field.SummaryType == DevExpress.Data.PivotGrid.PivotSummaryType.Average ? numbers.Average() : numbers.Sum();
+            return result.ToString(string.IsNullOrEmpty(field.CellFormat.FormatString) ? PivotGridFieldBase.DefaultDecimalFormat.FormatString : field.CellFormat.FormatString);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            if (e.Button != MouseButtons.Right) return;
+            // Its own menu comes up over the cells; on the headers the control's owner shows its menu.
+            if (e.Button != MouseButtons.Right || CalcHitInfo(e.Location).HitTest != PivotGridHitTest.Cell) return;
             var menu = new Utils.Menu.DXPopupMenu();
             var args = new PopupMenuShowingEventArgs(menu, CalcHitInfo(e.Location));
             PopupMenuShowing?.Invoke(this, args);

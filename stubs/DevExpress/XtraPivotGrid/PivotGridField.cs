@@ -15,8 +15,11 @@ namespace DevExpress.XtraPivotGrid
         public string FieldName { get; set; } = "";
         public string Caption { get; set; } = "";
         public object Tag { get; set; }
-        public bool Visible { get; set; } = true;
-        public PivotArea Area { get; set; } = PivotArea.FilterArea;
+        bool visible = true;
+        PivotArea area = PivotArea.FilterArea;
+        public bool Visible { get => visible; set { visible = value; Changed(); } }
+        public PivotArea Area { get => area; set { area = value; Changed(); } }
+        protected virtual void Changed() { }
         public int AreaIndex { get; set; } = -1;
         public PivotGridAllowedAreas AllowedAreas { get; set; } = PivotGridAllowedAreas.All;
         public PivotSummaryType SummaryType { get; set; } = PivotSummaryType.Sum;
@@ -37,6 +40,7 @@ namespace DevExpress.XtraPivotGrid
         public PivotGridField(string fieldName, PivotArea area) { FieldName = fieldName; Area = area; }
 
         public PivotGridControl PivotGrid { get; internal set; }
+        protected override void Changed() => PivotGrid?.Invalidate();
         public PivotGridGroup Group { get; internal set; }
         public int Index => PivotGrid == null ? -1 : PivotGrid.Fields.IndexOf(this);
     }
