@@ -8,8 +8,14 @@ namespace Quest.Toad.Cache
 	/// </summary>
 	public sealed class PersistentCacheEventSink : IPersistentCacheEventSink
 	{
+		/// <summary>
+		/// The main window makes the sink as it starts: the cache is connected then, so a document
+		/// that keeps annotations in it (the query builder's notes, on save) finds it before any
+		/// database browser has opened.
+		/// </summary>
 		public PersistentCacheEventSink()
 		{
+			PersistentCache.Connect(CacheSettings.Instance.PersistentCacheDirectory, CacheSettings.Instance.PersistentCacheShare, CacheSettings.Instance.PersistentCacheShareHiddenColumns);
 			NotificationManager.AddSubscriber(this);
 		}
 

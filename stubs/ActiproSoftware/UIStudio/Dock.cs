@@ -1,6 +1,6 @@
 // Stand-in for Actipro UIStudio Dock: a plain docking manager. Tool windows and document windows
-// are panels placed in the host control (docked to a side or filling it); auto-hide, floating,
-// layouts and the renderers' colours are kept as settings.
+// are panels placed in the host control (docked to a side or filling it), the tool windows of one
+// container behind tabs; auto-hide, floating, layouts and the renderers' colours are kept as settings.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -321,7 +321,33 @@ namespace ActiproSoftware.UIStudio.Dock
 
     public class ToolWindowContainer : Panel
     {
+        readonly ToolStrip tabs = new ToolStrip { Dock = DockStyle.Bottom, GripStyle = ToolStripGripStyle.Hidden, Visible = false };
+
+        public ToolWindowContainer() { Controls.Add(tabs); }
+
         public DockManager DockManager { get; set; }
+
+        /// <summary>Tool windows that share a container are its tabs: each fills it, its tab at the bottom brings it to the front.</summary>
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            ToolWindow window = e.Control as ToolWindow;
+            if (window == null || (window.Dock != DockStyle.None && window.Dock != DockStyle.Fill)) return;
+            window.Dock = DockStyle.Fill;
+            var tab = new ToolStripButton(window.Text) { Tag = window };
+            window.TextChanged += (s, a) => tab.Text = window.Text;
+            tab.Click += (s, a) => window.Activate();
+            tabs.Items.Add(tab);
+            tabs.Visible = tabs.Items.Count > 1;
+            tabs.SendToBack();
+        }
+
+        protected override void OnControlRemoved(ControlEventArgs e)
+        {
+            base.OnControlRemoved(e);
+            foreach (ToolStripItem tab in tabs.Items) if (tab.Tag == e.Control) { tabs.Items.Remove(tab); break; }
+            tabs.Visible = tabs.Items.Count > 1;
+        }
 
         public System.Collections.Generic.List<ToolWindow> ToolWindows
         {
