@@ -712,6 +712,11 @@ namespace Quest.Toad.Automation
 
         public override void DoFileOpen(string file)
         {
+            // The designer is made as the form loads: a file opened before the form is shown
+            // (MainForm.OpenFile opens it, then adds the document) loads it first, after the
+            // Automation module's plug-ins (ToadCommon, whose types the steps name), as the action does.
+            Type automationType = Quest.Toad.ActionManagement.ActionManager.GetActionByGuid(new Guid("31a9390f-44c7-423d-bd9a-592ee4e440e9")).Invoker.ActionType;
+            CreateControl();
             // Sets loading before CheckForChanges runs. The early return and the missing-file path
             // both leave loading set to true.
             loading = true;

@@ -183,8 +183,9 @@ namespace Quest.Toad.Workflow.UI
                     tmpSelectedFile = ToadFile.GenerateRelativePath(text);
 
                 // When the path changed length, the caret moves by where the original text sits
-                // inside the new path.
-                if (text.Length != tmpSelectedFile.Length)
+                // inside the new path. A path that no longer holds the text (an absolute one being
+                // typed, made relative) is kept as typed; the script stores it relative on save.
+                if (text.Length != tmpSelectedFile.Length && tmpSelectedFile.LastIndexOf(text) >= 0)
                 {
                     selectionStart = selectionStart + tmpSelectedFile.LastIndexOf(text);
                     text = tmpSelectedFile;
