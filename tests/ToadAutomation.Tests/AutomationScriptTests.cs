@@ -312,6 +312,62 @@ namespace Quest.Toad.Automation.Tests
 			Assert.Equal("designed", File.ReadAllText(Path.Combine(folder, "out", "copy.txt")));
 		}
 
+		/// <summary>
+		/// A saved script (relative paths, as a new script has them) opened as the program opens
+		/// files (File > Open, recent files): its copy step's source typed key by key into the
+		/// step's file box stays as typed, the script saves it relative to its folder, and the
+		/// script run copies. Each key made the path relative as it was typed ('/tmp' became
+		/// '../..' and the caret went astray), and the file box ended in a path that did not exist.
+		/// </summary>
+		[Fact]
+		public void ACopyStepTypedIntoAScriptOpenedFromItsFileIsSavedRelativeAndCopies()
+		{
+			string source = Path.Combine(folder, "files", "a.txt");
+			Directory.CreateDirectory(Path.GetDirectoryName(source));
+			File.WriteAllText(source, "typed");
+			string script = Save(CopyStep("Copy_1", string.Empty, Path.Combine(folder, "out"), "copy.txt"));
+			Global.MainForm.Show();
+			Global.MainForm.OpenFile(script);
+			AutomationForm form = (AutomationForm)Global.MainForm.ActiveDocument;
+			try
+			{
+				Workflow.UI.Designer designer = (Workflow.UI.Designer)typeof(AutomationForm).GetField("uiDesigner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+				designer.View.Controls.OfType<ListBox>().Single().SelectedIndex = 1;
+				System.Windows.Forms.Application.DoEvents();
+				DevExpress.XtraEditors.TextEdit box = (DevExpress.XtraEditors.TextEdit)Descendants(form).Single(c => c.Name == "beSourceFile");
+				box.Focus();
+				foreach (char key in source)
+					box.SelectedText = key.ToString();
+				Assert.Equal(source, box.Text);
+				form.DoFileSave(script);
+			}
+			finally
+			{
+				form.IsModified = false;
+				form.Close();
+			}
+			ScriptDocument document;
+			using (FileStream fs = new FileStream(script, FileMode.Open))
+				document = (ScriptDocument)new XmlSerializer(typeof(ScriptDocument)).Deserialize(fs);
+			Assert.Contains("SourceFileName=\"" + Path.Combine("files", "a.txt") + "\"", document.Xoml.Source);
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(script, out service, out fault);
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.Equal("typed", File.ReadAllText(Path.Combine(folder, "out", "copy.txt")));
+		}
+
+		private static IEnumerable<Control> Descendants(Control control)
+		{
+			foreach (Control child in control.Controls)
+			{
+				yield return child;
+				foreach (Control descendant in Descendants(child))
+					yield return descendant;
+			}
+		}
+
 		[Fact]
 		public void ASavedScriptRunsItsQueryOnMariaDbIntoAResultFileAndCopiesAFile()
 		{
