@@ -1,6 +1,7 @@
 /* Stand-in for the native QP5 SQL parser and formatter (qp5.dll), behind its one entry point
- * QP5Proc16. It splits SQL text into statements (chunks) at ';' outside quotes and comments and
- * each statement into tokens (pieces); a statement that begins with SELECT is a query. Formatting
+ * QP5Proc16. It splits SQL text into statements (chunks) at ';' outside quotes and comments, a
+ * comment before a statement being a chunk of its own (a script's "-- TOAD:" commands), and each
+ * statement into tokens (pieces); a statement that begins with SELECT is a query. Formatting
  * puts each clause of a statement on a line of its own (SELECT, FROM, WHERE, GROUP BY, HAVING,
  * ORDER BY, LIMIT, UNION, VALUES, SET, the joins; outside parentheses), one space between tokens,
  * and keywords in the case the options say: an options file or XML text with
@@ -113,8 +114,10 @@ static intptr_t tochunks(int lang, const wch *text, int n) {
     while (i < n) {
         while (i < n && isspc(text[i])) i++;
         if (i >= n) break;
-        int start = i, code = 0, end;
-        while (i < n && text[i] != ';') {
+        int start = i, code = 0, end, alone = 0;
+        /* a comment before a statement is a chunk of its own (a script's "-- TOAD:" commands) */
+        if ((q = skipquoted(text, i, n, &t)) && t == T_COMMENT) { i += q; alone = 1; }
+        else while (i < n && text[i] != ';') {
             if ((q = skipquoted(text, i, n, &t))) { if (t != T_COMMENT) code = 1; i += q; }
             else { if (!isspc(text[i])) code = 1; i++; }
         }
@@ -135,7 +138,7 @@ static intptr_t tochunks(int lang, const wch *text, int n) {
         }
         if (prev < 0) objs[list].first = c; else objs[prev].next = c;
         objs[list].count++; prev = c;
-        if (i < n) i++;
+        if (i < n && !alone) i++;
     }
     if (!objs[list].count) { free(copy); objs[list].kind = 0; return 0; }
     return handle(list);

@@ -184,6 +184,47 @@ namespace Quest.Toad.Editor.Tests
 			}
 		}
 
+		private sealed class OutputSink : Quest.Toad.Notification.IOutputEventSink
+		{
+			public readonly List<string> Texts = new List<string>();
+
+			public void OutputNotification(object sender, Quest.Toad.Notification.OutputEventArgs args)
+			{
+				Texts.Add(args.Text);
+			}
+		}
+
+		/// <summary>
+		/// A script's "-- TOAD:" commands run as the script reaches them: ASK puts the question to
+		/// the user and keeps the answer in the variable, PRINT sends an expression (a text, the
+		/// variable) to the output windows, and the statement after them runs.
+		/// </summary>
+		[Fact]
+		public void AScriptAsksTheUserAndPrintsTheAnswer()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			OutputSink output = new OutputSink();
+			Quest.Toad.Notification.NotificationManager.AddSubscriber(output);
+			try
+			{
+				EditorForm editor = NewEditor(connection);
+				editor.Editor.Document.Text = "-- TOAD: ASK ok = 'Go on?'\n-- TOAD: PRINT 'answer'\n-- TOAD: PRINT ok\nSELECT note FROM " + database + ".notes WHERE id = 1;\n";
+				List<string> asked = new List<string>();
+				using (Answer(DialogResult.No, asked))
+					Run(() => ActionManager.GetActionByName("Editor.ExecuteScript").Invoker.Invoke(), () => Results(editor).Exists(r => r.Result is FastTable));
+				Assert.Contains("Go on?", Assert.Single(asked));
+				Assert.Equal(new[] { "answer", "False" }, output.Texts.Take(2).ToArray());
+				Assert.Equal("first", ((FastTable)Assert.Single(Results(editor)).Result).Rows[0][0].ToString());
+			}
+			finally
+			{
+				Quest.Toad.Notification.NotificationManager.RemoveSubscriber(output);
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
 		/// <summary>
 		/// New Connection on the main window opens the connection dialog; its New Connection, the
 		/// MySQL panel filled in and Connect make the connection the current one.
