@@ -12,9 +12,11 @@ public class ShellTests
         ChunkList chunks = shell.Chunks("select 'a;b' from t;\n-- note\ninsert into t values (1)", ParseInfoVersion.v33, ParseInfoFlag.Nil);
         var list = chunks.Cast<Chunk>().ToList();
 
-        Assert.Equal(new[] { "select 'a;b' from t", "-- note\ninsert into t values (1)" }, list.Select(c => c.Text));
-        Assert.Equal(ChunkTypes.Statement, list[1].ChunkType);
-        Assert.Equal(2, list[1].Line);
+        // The comment before a statement is a chunk of its own (a script's "-- TOAD:" commands).
+        Assert.Equal(new[] { "select 'a;b' from t", "-- note", "insert into t values (1)" }, list.Select(c => c.Text));
+        Assert.Equal(ChunkTypes.Comment, list[1].ChunkType);
+        Assert.Equal(ChunkTypes.Statement, list[2].ChunkType);
+        Assert.Equal(3, list[2].Line);
         Assert.Equal(";", list[0].Terminator);
         var pieces = new List<string>();
         foreach (Piece p in list[0].Pieces) pieces.Add(p.Text);
