@@ -65,7 +65,7 @@ namespace DevExpress.XtraBars
                 bool whole = bar.IsMainMenu || bar.IsStatusBar || bar.OptionsBar.UseWholeRow || bar.OptionsBar.MultiLine;
                 int key = bar.IsMainMenu ? -1 : bar.IsStatusBar ? int.MaxValue : bar.DockRow;
                 var pref = strip.GetPreferredSize(Size.Empty);
-                int len = Vertical ? pref.Height : pref.Width, thick = Vertical ? pref.Width : pref.Height;
+                int len = Vertical ? pref.Height : pref.Width, thick = Vertical ? pref.Width : Thickness(strip, pref);
                 if (key != row || whole || (along > 0 && along + len > limit))
                 {
                     across += rowSize;
@@ -85,6 +85,17 @@ namespace DevExpress.XtraBars
             if (this is StandaloneBarDockControl) return;
             if (Vertical) { if (Width != across) Width = across; }
             else if (Height != across) Height = across;
+        }
+
+        /// <summary>
+        /// The height of a horizontal strip: its tallest item. Mono's strips answer their own
+        /// height and padding as the preferred height, so a row sized from that grows at each layout.
+        /// </summary>
+        static int Thickness(ToolStrip strip, Size pref)
+        {
+            var items = strip.Items.Cast<ToolStripItem>().Where(i => i.Available).ToList();
+            return items.Count == 0 ? pref.Height
+                : items.Max(i => i.GetPreferredSize(Size.Empty).Height + i.Margin.Vertical) + strip.Padding.Vertical;
         }
 
         protected override void OnSizeChanged(EventArgs e)
