@@ -213,6 +213,7 @@ namespace Quest.Toad.Gui
 		public void ConnectionChangedHandler(object sender, ConnectionEventArgs e)
 		{
 			UpdateCurrentConnectionItem(ActiveDocument);
+			UpdateConnectionButtons(null);
 			UpdateCommitRollBackActions();
 			ConnectionChangedEventHandler handler = (ConnectionChangedEventHandler)Events[connectionChangedEvent];
 			if (handler != null)
@@ -222,6 +223,7 @@ namespace Quest.Toad.Gui
 		public void ConnectionCreatedHandler(object sender, ConnectionEventArgs e)
 		{
 			UpdateCurrentConnectionItem(ActiveDocument);
+			UpdateConnectionButtons(null);
 		}
 
 		public void ConnectionClosingHandler(object sender, ConnectionClosingEventArgs e)
@@ -232,6 +234,20 @@ namespace Quest.Toad.Gui
 		{
 			UpdateCurrentConnectionItem(ActiveDocument);
 			UpdateCommitRollBackActions();
+			UpdateConnectionButtons(e.Connection);
+		}
+
+		/// <summary>
+		/// File > Close Connection needs a current connection, Disconnect All an open one (the one
+		/// being closed, still listed while it closes, doesn't count).
+		/// </summary>
+		private void UpdateConnectionButtons(IConnection closing)
+		{
+			closeConnectionButton.Enabled = Global.CurrentConnection != null && Global.CurrentConnection != closing;
+			bool any = false;
+			foreach (Connection connection in Global.Connections)
+				any |= connection != closing;
+			disconnectAllButton.Enabled = any;
 		}
 
 		public void ReleaseConnectionLocksHandler(object sender, ConnectionEventArgs e)
@@ -328,6 +344,9 @@ namespace Quest.Toad.Gui
 			currentControl = control;
 			currentEditControl = editControl;
 			bool has = editControl != null;
+			// The control works its flags out when asked (an editor: from its text, selection and file).
+			if (has)
+				editControl.UpdateStatus();
 			undoButton.Enabled = has && editControl.CanUndo;
 			redoButton.Enabled = has && editControl.CanRedo;
 			cutButton.Enabled = has && editControl.CanCut;
