@@ -140,7 +140,8 @@ namespace DevExpress.XtraTreeList.Nodes
                 while (values.Count <= i) values.Add(null);
                 values[i] = value;
             }
-            TreeList?.OnCellValueChanged(this, col, value);
+            // Set from code: shown, no CellValueChanged (raised for the user's edits, PostEditor).
+            TreeList?.OnCellValueSet();
         }
 
         public string GetDisplayText(object column)
