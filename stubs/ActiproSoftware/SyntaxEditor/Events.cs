@@ -221,11 +221,15 @@ namespace ActiproSoftware.SyntaxEditor
         Smart
     }
 
+    /// <summary>
+    /// In the order the editor's LineEndStyle setting counts them: its default, 2, is the
+    /// Windows line end that generated scripts are written with.
+    /// </summary>
     public enum LineTerminator
     {
-        CarriageReturnNewline,
+        CarriageReturn,
         Newline,
-        CarriageReturn
+        CarriageReturnNewline
     }
 
     public enum ScrollBarType

@@ -185,8 +185,17 @@ namespace ActiproSoftware.UIStudio.Dock
         public bool Active { get { return ContainsFocus || (dockManager != null && dockManager.SelectedDocument == this); } }
         public ActiproSoftware.ComponentModel.DefaultableBoolean CanClose { get; set; }
 
+        /// <summary>Where the window was when it was closed: activating it puts it back there.</summary>
+        private Control closedFrom;
+
         public void Activate()
         {
+            if (Parent == null && closedFrom != null)
+            {
+                closedFrom.Controls.Add(this);
+                if (Dock != DockStyle.Fill) SendToBack();
+                closedFrom = null;
+            }
             Visible = true;
             BringToFront();
             Focus();
@@ -212,6 +221,7 @@ namespace ActiproSoftware.UIStudio.Dock
         public void Close()
         {
             Visible = false;
+            if (Parent != null) closedFrom = Parent;
             Parent?.Controls.Remove(this);
             dockManager?.Closed(this);
         }
