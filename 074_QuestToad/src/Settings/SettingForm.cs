@@ -28,7 +28,10 @@ namespace Quest.Toad.Settings
 			StartPosition = FormStartPosition.CenterParent;
 			ShowInTaskbar = false;
 			MinimizeBox = false;
-			ClientSize = new Size(760, 520);
+			// Wide and high enough for the largest pages (564 x 440 as designed) as they scale with
+			// the font (about 7/6 under Mono): a page docked smaller squeezes its right-anchored
+			// fields onto their labels.
+			ClientSize = new Size(860, 560);
 			tree.Dock = DockStyle.Left;
 			tree.Width = 200;
 			tree.HideSelection = false;
@@ -39,13 +42,13 @@ namespace Quest.Toad.Settings
 			buttons.Size = new Size(ClientSize.Width, 40);
 			Button ok = new Button();
 			ok.Text = Global.GetString(typeof(SettingForm), "OK");
-			ok.SetBounds(592, 8, 75, 25);
+			ok.SetBounds(ClientSize.Width - 168, 8, 75, 25);
 			ok.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			ok.Click += ok_Click;
 			Button cancel = new Button();
 			cancel.Text = Global.GetString(typeof(SettingForm), "Cancel");
 			cancel.DialogResult = DialogResult.Cancel;
-			cancel.SetBounds(673, 8, 75, 25);
+			cancel.SetBounds(ClientSize.Width - 87, 8, 75, 25);
 			cancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			buttons.Controls.AddRange(new Control[] { ok, cancel });
 			Controls.AddRange(new Control[] { pagePanel, tree, buttons });

@@ -12,6 +12,7 @@ namespace DevExpress.XtraEditors
     public class ButtonEdit : TextEdit
     {
         readonly List<Button> buttonControls = new List<Button>();
+        Panel spinColumn;
 
         public ButtonEdit() { CreateButtons(); }
 
@@ -37,6 +38,7 @@ namespace DevExpress.XtraEditors
             if (TextBox == null) return;
             foreach (var b in buttonControls) { Controls.Remove(b); b.Dispose(); }
             buttonControls.Clear();
+            if (spinColumn != null) { Controls.Remove(spinColumn); spinColumn.Dispose(); spinColumn = null; }
             foreach (var eb in Properties.Buttons)
             {
                 if (!eb.Visible) continue;
@@ -46,12 +48,31 @@ namespace DevExpress.XtraEditors
                     Enabled = eb.Enabled && !Properties.ReadOnly, Dock = eb.IsLeft ? DockStyle.Left : DockStyle.Right,
                     Width = eb.Width > 0 ? eb.Width : Math.Max(18, TextRenderer.MeasureText(eb.DisplayText, Font).Width + 8),
                 };
+                if (eb.Kind == ButtonPredefines.SpinUp || eb.Kind == ButtonPredefines.SpinDown)
+                {
+                    // A spin editor's up and down buttons share one narrow column, one above the
+                    // other, and leave the width to the number.
+                    if (spinColumn == null)
+                    {
+                        spinColumn = new Panel { Dock = DockStyle.Right, Width = 16 };
+                        spinColumn.Resize += (s, e) => { if (spinColumn.Controls.Count > 0) spinColumn.Controls[spinColumn.Controls.Count - 1].Height = spinColumn.ClientSize.Height / 2; };
+                        Controls.Add(spinColumn);
+                    }
+                    // Too low for a text arrow: drawn as a scroll button.
+                    var up = eb.Kind == ButtonPredefines.SpinUp;
+                    b.Text = string.Empty;
+                    b.Paint += (s, e) => ControlPaint.DrawScrollButton(e.Graphics, ((Control)s).ClientRectangle, up ? ScrollButton.Up : ScrollButton.Down, ((Control)s).Enabled ? ButtonState.Normal : ButtonState.Inactive);
+                    b.Dock = spinColumn.Controls.Count == 0 ? DockStyle.Top : DockStyle.Fill;
+                    b.Height = Math.Max(1, Height / 2);
+                    spinColumn.Controls.Add(b);
+                    if (b.Dock == DockStyle.Fill) b.BringToFront();
+                }
                 if (!string.IsNullOrEmpty(eb.ToolTip)) ActiveToolTipController.SetToolTip(b, eb.ToolTip);
                 var button = eb;
                 b.MouseDown += (s, e) => { if (e.Button == MouseButtons.Left) OnButtonPressed(button); };
                 b.Click += (s, e) => PerformClick(button);
                 buttonControls.Add(b);
-                Controls.Add(b);
+                if (b.Parent == null) Controls.Add(b);
             }
         }
 

@@ -57,6 +57,8 @@ namespace DevExpress.XtraEditors
             else if (CheckState == CheckState.Checked) next = Properties.AllowGrayed ? CheckState.Indeterminate : CheckState.Unchecked;
             else next = CheckState == CheckState.Indeterminate ? CheckState.Unchecked : CheckState.Checked;
             SetEditValueFromUser(Properties.GetValue(next));
+            // The box doesn't check itself (AutoCheck is off): it shows the new value.
+            RefreshDisplay();
         }
 
         protected override void OnEditValueChanged()

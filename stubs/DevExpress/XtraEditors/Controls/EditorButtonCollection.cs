@@ -8,7 +8,19 @@ namespace DevExpress.XtraEditors.Controls
     {
         public event EventHandler CollectionChanged;
 
-        public void AddRange(EditorButton[] buttons) { foreach (var b in buttons) Add(b); }
+        /// <summary>
+        /// Asked at the first AddRange: the buttons to put in place of those the editor starts
+        /// with, or null to add the given ones beside them.
+        /// </summary>
+        internal Func<EditorButton[], EditorButton[]> Replacing;
+
+        public void AddRange(EditorButton[] buttons)
+        {
+            var replacing = Replacing?.Invoke(buttons);
+            Replacing = null;
+            if (replacing != null) { Clear(); buttons = replacing; }
+            foreach (var b in buttons) Add(b);
+        }
         public int VisibleCount { get { int n = 0; foreach (var b in this) if (b.Visible) n++; return n; } }
         public void Assign(EditorButtonCollection source) { Clear(); foreach (var b in source) Add(b); }
 

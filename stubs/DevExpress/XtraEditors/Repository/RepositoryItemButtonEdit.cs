@@ -12,9 +12,15 @@ namespace DevExpress.XtraEditors.Repository
         {
             Buttons.CollectionChanged += (s, e) => OnPropertiesChanged();
             Buttons.Add(CreateDefaultButton());
+            // Buttons a designer adds while the item loads (BeginInit..EndInit) are the editor's
+            // own: they take the default button's place.
+            Buttons.Replacing = added => IsLoading ? DesignerButtons(added) : null;
         }
 
         protected virtual EditorButton CreateDefaultButton() => new EditorButton(ButtonPredefines.Ellipsis);
+
+        /// <summary>The buttons that stand for those a designer adds: the same ones.</summary>
+        protected virtual EditorButton[] DesignerButtons(EditorButton[] added) => added;
 
         public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
         public TextEditStyles TextEditStyle { get => textEditStyle; set { textEditStyle = value; OnPropertiesChanged(); } }

@@ -15,6 +15,14 @@ namespace DevExpress.XtraEditors.Repository
             Buttons.Add(new EditorButton(ButtonPredefines.SpinDown));
         }
 
+        /// <summary>The first button a designer gives a spin editor is its spin: the up and down buttons.</summary>
+        protected override EditorButton[] DesignerButtons(EditorButton[] added)
+        {
+            var buttons = new System.Collections.Generic.List<EditorButton> { new EditorButton(ButtonPredefines.SpinUp), new EditorButton(ButtonPredefines.SpinDown) };
+            for (int i = 1; i < added.Length; i++) buttons.Add(added[i]);
+            return buttons.ToArray();
+        }
+
         public decimal MinValue { get => minValue; set { minValue = value; OnPropertiesChanged(); } }
         public decimal MaxValue { get => maxValue; set { maxValue = value; OnPropertiesChanged(); } }
         public bool IsFloatValue { get => isFloatValue; set { isFloatValue = value; OnPropertiesChanged(); } }
