@@ -156,7 +156,9 @@ namespace RegisterFileAssociations
             WriteToLog("installDir after trim:" + installDir);
                                     
             // prepare for reflection
-            string toadcorefilepath = installDir + @"\toadcore.dll";
+            // Joined with the system's separator: under Mono an assembly loaded through a
+            // backslash path has no folder, so its native libraries beside it are not found.
+            string toadcorefilepath = Path.Combine(installDir, "toadcore.dll");
             string toadexeFilePath = installDir + @"\toad.exe";
 
             Assembly assembl = Assembly.LoadFrom(toadcorefilepath);
