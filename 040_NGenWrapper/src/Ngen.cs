@@ -112,10 +112,11 @@ namespace NGenWrapper
 				foreach(string file in files)
 				{
 					FileInfo info = new FileInfo(file);
-					// Only entries under a Plugins folder that exist on disk are compiled. Paths
-					// from description files may name missing assemblies, and those are skipped
-					// without a log line.
-					if(info.DirectoryName.IndexOf("\\Plugins\\",StringComparison.InvariantCultureIgnoreCase) < 0 || !File.Exists(info.FullName))
+					// Only entries under a Plugins folder (matched with the system's separator) that
+					// exist on disk are compiled. Paths from description files may name missing
+					// assemblies, and those are skipped without a log line.
+					string plugins = Path.DirectorySeparatorChar + "Plugins" + Path.DirectorySeparatorChar;
+					if(info.DirectoryName.IndexOf(plugins,StringComparison.InvariantCultureIgnoreCase) < 0 || !File.Exists(info.FullName))
 						continue;
 					
 					// On a change of directory the helper copies are removed from the old
@@ -152,7 +153,9 @@ namespace NGenWrapper
 				Process process;
 				// The tool is started last with -installinit=yes so it builds its plugin cache
 				// against the freshly compiled images. The wrapper blocks until it exits.
-				ProcessStartInfo startInfo = new ProcessStartInfo(Path.Combine(dirInfo.FullName, "toad.exe"),"-installinit=yes");
+				// The program's file is Toad.exe, as the rest of the wrapper names it (a file system
+				// that tells case apart finds no toad.exe).
+				ProcessStartInfo startInfo = new ProcessStartInfo(Path.Combine(dirInfo.FullName, "Toad.exe"),"-installinit=yes");
 				WriteToLog("Initialize toad : toad.exe -installinit=yes");
 				process =  Process.Start(startInfo);
 				try
@@ -223,9 +226,9 @@ namespace NGenWrapper
 			ProcessStartInfo startInfo = new ProcessStartInfo();
 			
 			startInfo.Arguments = args;
-			// The executable path is quoted itself because UseShellExecute is false and the
-			// runtime directory may contain spaces.
-			startInfo.FileName = '"' + path + '"';
+			// The executable path is given as it is: the runtime quotes it on the command line it
+			// builds (Mono took the quotes for part of the file name and found no ngen.exe).
+			startInfo.FileName = path;
 			startInfo.UseShellExecute = false;
 			startInfo.CreateNoWindow = true;
 			startInfo.WindowStyle = ProcessWindowStyle.Hidden;
@@ -599,7 +602,7 @@ namespace NGenWrapper
 				foreach(string file in ScanDirectory(subDir))
 				{
 					// List.Contains makes merging quadratic in the number of files found, and
-					// paths are compared as given, in lower case from ProcessFile.
+					// paths are compared as given.
 					if(!files.Contains(file))
 						files.Add(file);
 				}
@@ -673,9 +676,10 @@ namespace NGenWrapper
 			
 			doc.Load(reader);
 			
-			// Find all the normal Plugins
+			// Find all the normal Plugins (full paths in their own case: lower-cased, a file
+			// system that tells case apart finds none of them)
 			foreach(XmlElement xe in doc.SelectNodes("//Plugin"))
-				files.Add(new FileInfo(Path.Combine(Path.GetDirectoryName(filename), xe.GetAttribute("Assembly"))).FullName.ToLower());
+				files.Add(new FileInfo(Path.Combine(Path.GetDirectoryName(filename), xe.GetAttribute("Assembly"))).FullName);
 				
 			return files;
 		}
