@@ -10,6 +10,7 @@ using Quest.Toad.ConnectionManager;
 using Quest.Toad.Db;
 using Quest.Toad.Gui;
 using Quest.Toad.Map;
+using Quest.Toad.Notification;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
 using Xunit;
@@ -301,6 +302,49 @@ namespace Quest.Toad.Editor.Tests
 			{
 				connection.Execute("DROP DATABASE IF EXISTS " + database);
 				connection.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// File > Close Connection and Disconnect All are offered while a connection is open (the
+		/// main window hears of it as the program's start subscribes it); Close Connection closes
+		/// the current one, and with none left both are withdrawn.
+		/// </summary>
+		[Fact]
+		public void CloseConnectionIsOfferedWhileAConnectionIsOpenAndClosesIt()
+		{
+			string database;
+			Connection setup = Connect(out database);
+			setup.Execute("DROP DATABASE " + database);
+			NewEditor(setup);
+			NotificationManager.AddSubscriber(Global.MainForm);
+			Connection connection = null;
+			try
+			{
+				BarItem[] items = ((MainForm)Global.MainForm).BarManager.Items.Cast<BarItem>().ToArray();
+				BarItem close = items.Single(item => item.Name == "closeConnectionButton");
+				BarItem disconnectAll = items.Single(item => item.Name == "disconnectAllButton");
+				foreach (Connection other in Global.Connections.ToArray())
+					other.Dispose();
+				Assert.False(close.Enabled);
+				Assert.False(disconnectAll.Enabled);
+
+				connection = Connect(out database);
+				connection.Execute("DROP DATABASE " + database);
+				Global.CurrentConnection = connection;
+				Assert.True(close.Enabled);
+				Assert.True(disconnectAll.Enabled);
+				close.PerformClick();
+				Assert.False(connection.Open);
+				Assert.False(close.Enabled);
+				Assert.False(disconnectAll.Enabled);
+			}
+			finally
+			{
+				NotificationManager.RemoveSubscriber(Global.MainForm);
+				setup.Dispose();
+				if (connection != null)
+					connection.Dispose();
 			}
 		}
 	}
