@@ -46,7 +46,9 @@ namespace DevExpress.XtraBars
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);
-            if (inLayout || updateCount > 0) return;
+            // The bars are placed once the window exists (as its form is shown), not while the
+            // code that builds it is still setting their items up.
+            if (inLayout || updateCount > 0 || !IsHandleCreated) return;
             inLayout = true;
             try { Arrange(); }
             finally { inLayout = false; }
@@ -96,6 +98,12 @@ namespace DevExpress.XtraBars
             var items = strip.Items.Cast<ToolStripItem>().Where(i => i.Available).ToList();
             return items.Count == 0 ? pref.Height
                 : items.Max(i => i.GetPreferredSize(Size.Empty).Height + i.Margin.Vertical) + strip.Padding.Vertical;
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            PerformLayout();
         }
 
         protected override void OnSizeChanged(EventArgs e)
