@@ -13,14 +13,20 @@ namespace Quest.Toad.Dov
 	/// </summary>
 	public class BasePropertyViewControl : DovUserControl
 	{
-		private readonly VGridControl grid = new VGridControl();
+		protected VerticalGridControl verticalGridControl;
 		private readonly VerticalGridCategoryCollection categories = new VerticalGridCategoryCollection();
 		private readonly VerticalGridFieldCollection fields = new VerticalGridFieldCollection();
 
 		public BasePropertyViewControl()
 		{
-			grid.Dock = DockStyle.Fill;
-			Controls.Add(grid);
+			verticalGridControl = new VerticalGridControl();
+			verticalGridControl.Dock = DockStyle.Fill;
+			Controls.Add(verticalGridControl);
+		}
+
+		private VGridControl grid
+		{
+			get { return verticalGridControl.GridControl; }
 		}
 
 		/// <summary>The view shown before when it is one of these (emptied), else a new one.</summary>

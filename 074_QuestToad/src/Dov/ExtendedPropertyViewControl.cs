@@ -5,11 +5,8 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 
-using Quest.Toad.Dov.Controls;
-using Quest.Toad.Runtime;
 using Quest.Toad.Trl;
 
-using DataObjectMetadata = Quest.Toad.Dov.DataObjectMetadata;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.Dov
