@@ -282,6 +282,55 @@ namespace Quest.Toad.Editor.Tests
 			}
 		}
 
+		/// <summary>
+		/// Another program asks the running program (its command service, hosted by
+		/// ToadServiceHost) for an editor on a saved connection, named by its connect string: its
+		/// open connection is made current on the schema asked for and an editor opens on it.
+		/// </summary>
+		[Fact]
+		public void AnotherProgramOpensAnEditorOnASavedConnection()
+		{
+			string database;
+			Connection setup = Connect(out database);
+			Quest.Toad.Communication.ToadServiceHost<Quest.Toad.Communication.ToadExtCommandService, Torritix.Common.Communication.IToadExtCommandContract> host = null;
+			try
+			{
+				NewEditor(setup);
+				Global.ConnHierarchy = ConnectionHierarchy.Instance; // as the program's start does
+				Connection saved = Provider.Connect(setup.ConnectOptions);
+				string connectString = Provider.Instance("MySQL").ConnectString(saved.ConnectOptions);
+				System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+				probe.Start();
+				string address = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/toad";
+				probe.Stop();
+				host = new Quest.Toad.Communication.ToadServiceHost<Quest.Toad.Communication.ToadExtCommandService, Torritix.Common.Communication.IToadExtCommandContract>(address, "", new System.ServiceModel.BasicHttpBinding());
+				Torritix.Common.Communication.IToadExtCommandContract proxy = new System.ServiceModel.ChannelFactory<Torritix.Common.Communication.IToadExtCommandContract>(
+					new System.ServiceModel.BasicHttpBinding(), address).CreateChannel();
+				Exception error = null;
+				bool done = false;
+				System.Threading.Thread caller = new System.Threading.Thread(() =>
+				{
+					try { proxy.StartDBCommand(Torritix.Common.Communication.EnumToadExtCommands.NewEditor, connectString, database); }
+					catch (Exception e) { error = e; }
+					done = true;
+				});
+				Run(caller.Start, () => done);
+				Assert.Null(error);
+				Connection current = Global.CurrentConnection;
+				Assert.Equal(connectString, Provider.Instance("MySQL").ConnectString(current.ConnectOptions));
+				Assert.Equal(database, current.LastSchema);
+				Assert.Same(current, Assert.IsType<EditorForm>(Global.MainForm.ActiveDocument).Connection);
+				saved.Dispose();
+			}
+			finally
+			{
+				if (host != null)
+					host.StopAndClear();
+				setup.Execute("DROP DATABASE IF EXISTS " + database);
+				setup.Dispose();
+			}
+		}
+
 		/// <summary>A .sql file opened in the program (project manager, a file dropped on the editor) opens in an editor holding its text.</summary>
 		[Fact]
 		public void ASqlFileOpensInAnEditorHoldingItsText()
