@@ -6,9 +6,11 @@
  * ORDER BY, LIMIT, UNION, VALUES, SET, the joins; outside parentheses), one space between tokens,
  * and keywords in the case the options say: an options file or XML text with
  * <KeywordCase>Upper|Lower|Preserve</KeywordCase> (upper when none is given). Offsets map between
- * the last formatted statement's input and output token by token. Parse trees, messages, XPath and
- * the options dialog are not there (no messages, no items, no text): a statement's or token's
- * parse information is an empty PARSEINFO document, which its readers search and find nothing in.
+ * the last formatted statement's input and output token by token. Parse information asked with
+ * the lookup-tokens flag is the token list (PARSEINFO/CHUNK/TOKEN with value, cat and offset); parse
+ * trees, messages, XPath and the options dialog are not there (no messages, no items, no text):
+ * other parse information is an empty PARSEINFO document, which its readers search and find
+ * nothing in.
  * Handles and returned text stay below 2 GB, since the managed wrapper keeps them in 32-bit ints. */
 #include <stdint.h>
 #include <stdio.h>
@@ -21,6 +23,8 @@ typedef uint16_t wch;
 /* ChunkTypes values shared with 038_QuestQP5/src/ChunkTypes.cs */
 enum { T_UNKNOWN, T_BLANK, T_COMMENT, T_STATEMENT, T_IDENTIFIER, T_STRING, T_INTEGER, T_OPERATOR, T_DELIMITER, T_SELECT = 144 };
 enum { K_SHELL = 1, K_LIST, K_CHUNK, K_PIECE, K_FORMATTER };
+/* ParseInfoFlag.LookupTokens of 038_QuestQP5/src/ManagedQP5.3.cs */
+enum { PI_LOOKUP_TOKENS = 1 << 8 };
 
 typedef struct { int kind, type, owner, next, first, count, line, col, off, size, lang; wch *text; int len; } obj;
 static obj *objs; static int nobjs, cap;
@@ -283,8 +287,38 @@ static int mapoffset(int off, int dir) {
 }
 
 
+/* Parse information of a chunk or a piece: its tokens, each with its text, category and offset. */
+static intptr_t parseinfo(const obj *o) {
+    static const char head[] = "<PARSEINFO><CHUNK>", tail[] = "</CHUNK></PARSEINFO>";
+    int first = o->kind == K_CHUNK ? o->first : (int)(o - objs), cap = 64, n = 0;
+    wch *x = malloc(cap * sizeof(wch));
+#define PUT(c) do { if (n + 8 > cap) { cap *= 2; x = realloc(x, cap * sizeof(wch)); } x[n++] = (c); } while (0)
+#define PUTS(str) do { for (const char *q_ = (str); *q_; q_++) PUT(*q_); } while (0)
+    PUTS(head);
+    for (int i = first; i >= 0; i = o->kind == K_CHUNK ? objs[i].next : -1) {
+        const obj *p = &objs[i]; char num[16];
+        int word = p->type == T_IDENTIFIER && p->text[0] != '`' && p->text[0] != '"';
+        const char *cat = word && inlist(p->text, p->len, keywords) ? "keyword" : p->type == T_IDENTIFIER ? "identifier"
+            : p->type == T_STRING ? "string" : p->type == T_INTEGER ? "number" : p->type == T_COMMENT ? "comment" : "punctuation";
+        PUTS("<TOKEN value=\"");
+        for (int k = 0; k < p->len; k++) {
+            wch ch = p->text[k];
+            if (ch == '&') PUTS("&amp;"); else if (ch == '<') PUTS("&lt;"); else if (ch == '>') PUTS("&gt;");
+            else if (ch == '"') PUTS("&quot;"); else if (ch == '\n') PUTS("&#10;"); else if (ch == '\r') PUTS("&#13;"); else PUT(ch);
+        }
+        snprintf(num, sizeof num, "%d", p->off);
+        PUTS("\" cat=\""); PUTS(cat); PUTS("\" offset=\""); PUTS(num); PUTS("\"/>");
+    }
+    PUTS(tail);
+#undef PUT
+#undef PUTS
+    intptr_t r = retext(x, n);
+    free(x);
+    return r;
+}
+
 static const wch semicolon[] = { ';', 0 };
-static const wch parseinfo[] = { '<', 'P', 'A', 'R', 'S', 'E', 'I', 'N', 'F', 'O', '/', '>', 0 };
+static const wch emptyinfo[] = { '<', 'P', 'A', 'R', 'S', 'E', 'I', 'N', 'F', 'O', '/', '>', 0 };
 
 intptr_t QP5Proc16(int op, void *a, void *b, void *c)
 {
@@ -317,7 +351,7 @@ intptr_t QP5Proc16(int op, void *a, void *b, void *c)
     case 5314: return o && o->kind == K_CHUNK ? (o->type == T_COMMENT ? retext(o->text, o->len) : format(o)) : -1;
     case 5321: return o && o->kind == K_CHUNK ? retext(o->text, o->len) : -1;
     case 5332: return o && o->kind == K_CHUNK && o->off + o->len < objs[o->owner].len ? retext(semicolon, 1) : -1;
-    case 5313: return o && o->kind == K_CHUNK ? retext(parseinfo, 12) : -1;
+    case 5313: return o && o->kind == K_CHUNK ? ((intptr_t)b & PI_LOOKUP_TOKENS ? parseinfo(o) : retext(emptyinfo, 12)) : -1;
     case 5315: case 5326: return o ? o->type : 0;
     case 5324: return o ? o->lang : 0;
     case 5336: case 5397: return o && o->kind == K_CHUNK;
@@ -330,7 +364,7 @@ intptr_t QP5Proc16(int op, void *a, void *b, void *c)
     /* pieces */
     case 5701: return o && o->kind == K_PIECE ? handle(o->next) : 0;
     case 5721: return o && o->kind == K_PIECE ? retext(o->text, o->len) : -1;
-    case 5713: return o && o->kind == K_PIECE ? retext(parseinfo, 12) : -1;
+    case 5713: return o && o->kind == K_PIECE ? ((intptr_t)b & PI_LOOKUP_TOKENS ? parseinfo(o) : retext(emptyinfo, 12)) : -1;
     case 5703: case 5707: return o ? o->type : 0;
     /* formatter: offsets of the last formatted statement, input to output and back */
     case 5238: return mapoffset((int)(intptr_t)b, 0);
