@@ -82,6 +82,7 @@ namespace Quest.Toad.Commands.Tests
 			{
 				ActionManager.Init();
 				new MainForm().Show();
+				Global.ConnHierarchy = ConnectionHierarchy.Instance; // as the program's start does
 			}
 			Global.CurrentConnection = connection;
 		}
@@ -218,6 +219,100 @@ namespace Quest.Toad.Commands.Tests
 				connection.Execute("DROP DATABASE IF EXISTS " + database);
 				connection.Dispose();
 			}
+		}
+
+		/// <summary>
+		/// File > Import > Import Wizard reads a CSV file back into a table: the file added on the
+		/// Files page (through the file dialog), its comma-separated rows previewed, the existing
+		/// table chosen with its columns mapped to the file's fields by name, then Finish.
+		/// </summary>
+		[Fact]
+		public void TheImportWizardReadsACsvFileIntoATable()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			string file = Path.Combine(Global.ApplicationDataDirectory, database + ".csv");
+			try
+			{
+				connection.Execute("CREATE TABLE " + database + ".fruit_copy LIKE " + database + ".fruit");
+				File.WriteAllText(file, "id,name,qty\n1,apple,5\n2,banana,0\n3,cherry,7\n");
+				MainWindow(connection);
+				connection.LastSchema = database;
+				List<string> pages = new List<string>();
+				bool added = false, chosen = false;
+				using (Timer timer = new Timer() { Interval = 100 })
+				{
+					timer.Tick += delegate
+					{
+						// the form opened last (a dialog over the wizard) is answered first
+						foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).Reverse().ToList())
+						{
+							List<Control> controls = All(form).ToList();
+							if (form is ImportExport.ImportWizard)
+							{
+								Controls.Wizard.Wizard wizard = controls.OfType<Controls.Wizard.Wizard>().First();
+								string page = wizard.Page.PageTitle;
+								if (pages.Count == 0 || pages[pages.Count - 1] != page)
+									pages.Add(page);
+								SimpleButtonClick next = () => controls.OfType<DevExpress.XtraEditors.SimpleButton>().First(b => b.Text == "&Next >" || b.Text == "&Finish").PerformClick();
+								if (page == "Files" && !added)
+								{
+									added = true;
+									form.BeginInvoke((Action)controls.OfType<DevExpress.XtraEditors.SimpleButton>().First(b => b.Text == "Add File...").PerformClick);
+								}
+								else if (page == "Target Table" && !chosen)
+								{
+									Doe.Components.TrlComboBoxEdit table = controls.OfType<Doe.Components.TrlComboBoxEdit>().First();
+									table.SelectedIndex = table.Properties.Items.IndexOf(table.Properties.Items.Cast<object>().First(i => i.ToString() == "fruit_copy"));
+									chosen = true;
+								}
+								else if (page != "Files" || wizard.NextEnabled)
+								{
+									if (wizard.NextEnabled)
+										form.BeginInvoke((Action)(() => next()));
+								}
+								return;
+							}
+							if (form.GetType().Name == "DialogForm")
+							{
+								// the file dialog: the file's name typed, then Open
+								ComboBox name = controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+								name.Text = file;
+								form.BeginInvoke((Action)controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick);
+								return;
+							}
+							if (form is Gui.Confirmations.ConfirmationForm)
+							{
+								form.BeginInvoke((Action)controls.OfType<Button>().First(b => b.DialogResult == DialogResult.OK).PerformClick);
+								return;
+							}
+						}
+					};
+					timer.Start();
+					Click("ImportExport.ImportWizard");
+					Wait(() => Names(connection, database + ".fruit_copy").Count == 3);
+				}
+				Assert.Equal(new[] { "Import Wizard", "Files", "File Format", "Columns", "Target Table", "Files", "Finish" }, pages);
+				Assert.Equal(new[] { "apple", "banana", "cherry" }, Names(connection, database + ".fruit_copy"));
+			}
+			finally
+			{
+				File.Delete(file);
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		private delegate void SimpleButtonClick();
+
+		/// <summary>The names in the table, by id.</summary>
+		private static List<string> Names(Connection connection, string table)
+		{
+			List<string> names = new List<string>();
+			using (IDataReader reader = connection.Query("SELECT name FROM " + table + " ORDER BY id"))
+				while (reader.Read())
+					names.Add(reader.GetString(0));
+			return names;
 		}
 	}
 }

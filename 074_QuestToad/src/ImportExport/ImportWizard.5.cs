@@ -344,53 +344,243 @@ namespace Quest.Toad.ImportExport
             this.wizardImport.Pages.Add(this.wizardPageMultipleTables);
             this.wizardImport.Pages.Add(this.wizardPageSummary);
             this.wizardImport.Pages.Add(this.wizardPageSaveAsTemplate);
-            this.wizardPageFormatConversion.Controls.Add(this.spinEditFirstRow);
-            this.wizardPageFormatConversion.Controls.Add(this.spinEditFixed);
-            this.wizardPageFormatConversion.Controls.Add(this.ceHeaderRow);
-            this.wizardPageQuery.Controls.Add(this.imageListBoxSelectedFiles);
-            this.wizardPageFormatConversion.Controls.Add(this.checkEditBlankAsNull);
-            this.wizardPageTableData.Controls.Add(this.checkBoxTruncateTable);
+            foreach (WizardPage page in this.wizardImport.Pages)
+            {
+                page.Visible = false;
+                this.wizardImport.Controls.Add(page);
+            }
             this.wizardPageFixedColumns.Controls.Add(this.fixedHeaderPreview);
-            this.wizardPageSelectTable.Controls.Add(this.ceTargetNewTable);
-            this.wizardPageSelectTable.Controls.Add(this.ceTargetExistingTable);
             this.wizardPageFilePreviewMulti.Controls.Add(this.gridPreviewMulti);
             this.wizardPageFilePreviewMulti.Controls.Add(this.clbSourceNames);
             this.wizardPageFilePreviewMulti.Controls.Add(this.spinColumn);
             this.wizardPageFilePreviewMulti.Controls.Add(this.spinRow);
-            this.wizardPageSaveAsTemplate.Controls.Add(this.saveTemplateControl1);
-            this.wizardPageSaveAsTemplate.Controls.Add(this.beSaveDiscard);
-            this.wizardPageSaveAsTemplate.Controls.Add(this.ceSaveDiscard);
             this.wizardPageQuery.Controls.Add(this.editorControl1);
             this.wizardPageQuery.Controls.Add(this.cbeConnection);
             this.wizardPageQuery.Controls.Add(this.toadGridControlQueryPreview);
             this.wizardPageQuery.Controls.Add(this.connectionControlQuery);
             this.wizardPageAddFolder.Controls.Add(this.importFileBrowserControl1);
-            this.wizardPageFilePreview.Controls.Add(this.cbeEncodingFilePreview);
-            this.wizardPageFilePreview.Controls.Add(this.checkEditEmptyAsNull);
-            this.wizardPageFilePreview.Controls.Add(this.checkEditHeaderRow);
-            this.wizardPageFilePreview.Controls.Add(this.ceRegionalSettings);
-            this.wizardPageAddFolder.Controls.Add(this.checkEditComma);
-            this.wizardPageAddFolder.Controls.Add(this.checkEditTab);
-            this.wizardPageAddFolder.Controls.Add(this.checkEditSemicolon);
-            this.wizardPageAddFolder.Controls.Add(this.checkEditXml);
-            this.wizardPageFilePreview.Controls.Add(this.textEditQuote);
             this.wizardPageFixedColumns.Controls.Add(this.gridControlFixedWidthPreview);
             this.wizardPageFixedColumns.Controls.Add(this.cbeEncondingFixedWidth);
             this.wizardPageFixedColumns.Controls.Add(this.checkEditEmptyNullFixedWidth);
-            this.wizardPageFormatConversion.Controls.Add(this.gridFileDataPreview);
-            this.wizardPageTableData.Controls.Add(this.ceIgnoreDuplicate);
             this.wizardPageFilePreviewMulti.Controls.Add(this.rowHeadersCheckEdit);
             this.wizardPageFilePreviewMulti.Controls.Add(this.simpleButtonExcelSelectRange);
             this.wizardPageFilePreviewMulti.Controls.Add(this.transposeCheckEdit);
             this.wizardPageFilePreviewMulti.Controls.Add(this.spinRowCount);
             this.wizardPageFilePreviewMulti.Controls.Add(this.spinColumnCount);
-            this.wizardPageDefineColumns.Controls.Add(this.resetButton);
-            this.wizardPageFilePreview.Controls.Add(this.toadSpinEditFirstRow);
             this.wizardPageQuery.Controls.Add(this.ceLinkFile);
-            this.wizardPageSelectTable.Controls.Add(this.spinEditBlockInsertValue);
             this.wizardPageFilePreviewMulti.Controls.Add(this.btnTransposeColumns);
             this.wizardPageFilePreviewMulti.Controls.Add(this.ceAdvancedTranspose);
-            this.wizardPageSelectTable.Controls.Add(this.ceCreateSnapshot);
+            // The pages of a file's import into a table, laid out under each page's header: one panel
+            // fills the page, brought to the front so that it takes what the header leaves.
+            this.Text = Global.GetString(typeof(ImportWizard), "Import Wizard");
+            this.ClientSize = new Size(780, 560);
+            this.wizardPageIntroduction.PageTitle = Global.GetString(typeof(ImportWizard), "Import Wizard");
+            this.wizardPageIntroduction.Description = Global.GetString(typeof(ImportWizard), "Loads the rows of files into tables.");
+            // the files to import, and the buttons that add them
+            this.wizardPageFileLocation.PageTitle = Global.GetString(typeof(ImportWizard), "Files");
+            this.wizardPageFileLocation.Description = Global.GetString(typeof(ImportWizard), "Add the files whose rows are imported.");
+            this.labelSelectedFiles.Text = Global.GetString(typeof(ImportWizard), "Files to import:");
+            this.labelSelectedFiles.Dock = DockStyle.Top;
+            this.labelSelectedFiles.Height = 20;
+            this.imageListBoxSelectedFiles.Dock = DockStyle.Fill;
+            this.panelRightFile.Dock = DockStyle.Right;
+            this.panelRightFile.Width = 140;
+            SimpleButton[] fileButtons = { this.simpleButtonAddFile, this.simpleButtonAddFolder, this.simpleButtonAddQuery, this.simpleButtonSharePoint, this.simpleButtonEditImport, this.simpleButtonRemoveImport };
+            string[] fileButtonTexts = { "Add File...", "Add Folder...", "Add Query...", "SharePoint...", "Edit...", "Remove" };
+            for (int i = 0; i < fileButtons.Length; i++)
+            {
+                fileButtons[i].Text = Global.GetString(typeof(ImportWizard), fileButtonTexts[i]);
+                fileButtons[i].SetBounds(10, 22 + 32 * i, 120, 26);
+                this.panelRightFile.Controls.Add(fileButtons[i]);
+            }
+            this.simpleButtonAddFile.Click += this.simpleButtonAddImport_Click;
+            this.panelSelectedFiles.Dock = DockStyle.Fill;
+            this.panelSelectedFiles.Controls.Add(this.imageListBoxSelectedFiles);
+            this.panelSelectedFiles.Controls.Add(this.labelSelectedFiles);
+            this.panelSelectedFiles.Controls.Add(this.panelRightFile);
+            this.imageListBoxSelectedFiles.BringToFront();
+            this.wizardPageFileLocation.Controls.Add(this.panelSelectedFiles);
+            this.panelSelectedFiles.BringToFront();
+            // the file's format, and its rows as read with it
+            this.wizardPageFilePreview.PageTitle = Global.GetString(typeof(ImportWizard), "File Format");
+            this.wizardPageFilePreview.Description = Global.GetString(typeof(ImportWizard), "How the file's values are separated; its rows as they are read.");
+            this.groupControlFomatType.Text = Global.GetString(typeof(ImportWizard), "Delimiter");
+            this.groupControlFomatType.SetBounds(8, 4, 230, 122);
+            CheckEdit[] delimiters = { this.checkEditComma, this.checkEditTab, this.checkEditSemicolon, this.checkEditOther, this.checkEditXml };
+            string[] delimiterTexts = { "Comma", "Tab", "Semicolon", "Other:", "XML" };
+            for (int i = 0; i < delimiters.Length; i++)
+            {
+                delimiters[i].Properties.Caption = Global.GetString(typeof(ImportWizard), delimiterTexts[i]);
+                delimiters[i].SetBounds(i < 4 ? 10 : 130, i < 4 ? 24 + 22 * i : 24, 110, 20);
+                this.groupControlFomatType.Controls.Add(delimiters[i]);
+            }
+            this.textEditDelimiter.SetBounds(80, 90, 36, 20);
+            this.groupControlFomatType.Controls.Add(this.textEditDelimiter);
+            this.label4.Text = Global.GetString(typeof(ImportWizard), "Quote:");
+            this.label4.SetBounds(250, 10, 90, 18);
+            this.textEditQuote.SetBounds(340, 8, 36, 20);
+            this.label3.Text = Global.GetString(typeof(ImportWizard), "Encoding:");
+            this.label3.SetBounds(250, 36, 90, 18);
+            this.cbeEncodingFilePreview.SetBounds(340, 34, 200, 20);
+            this.label11.Text = Global.GetString(typeof(ImportWizard), "First row:");
+            this.label11.SetBounds(250, 62, 90, 18);
+            this.toadSpinEditFirstRow.SetBounds(340, 60, 70, 20);
+            this.checkEditHeaderRow.Properties.Caption = Global.GetString(typeof(ImportWizard), "The first row holds the column names");
+            this.checkEditHeaderRow.SetBounds(250, 86, 280, 20);
+            this.checkEditEmptyAsNull.Properties.Caption = Global.GetString(typeof(ImportWizard), "Empty values as NULL");
+            this.checkEditEmptyAsNull.SetBounds(560, 8, 200, 20);
+            this.ceRegionalSettings.Properties.Caption = Global.GetString(typeof(ImportWizard), "Use the regional settings");
+            this.ceRegionalSettings.SetBounds(560, 34, 200, 20);
+            this.panelFormatType.Dock = DockStyle.Top;
+            this.panelFormatType.Height = 132;
+            this.panelFormatType.Controls.AddRange(new Control[] { this.groupControlFomatType, this.label4, this.textEditQuote, this.label3, this.cbeEncodingFilePreview,
+                this.label11, this.toadSpinEditFirstRow, this.checkEditHeaderRow, this.checkEditEmptyAsNull, this.ceRegionalSettings });
+            this.gridFileDataPreview.Dock = DockStyle.Fill;
+            this.panelPreviewFileData.Dock = DockStyle.Fill;
+            this.panelPreviewFileData.Controls.Add(this.gridFileDataPreview);
+            this.panelPreviewFileData.Controls.Add(this.panelFormatType);
+            this.gridFileDataPreview.BringToFront();
+            this.wizardPageFilePreview.Controls.Add(this.panelPreviewFileData);
+            this.panelPreviewFileData.BringToFront();
+            // the columns read from the file, and the constant columns added to them
+            this.wizardPageDefineColumns.PageTitle = Global.GetString(typeof(ImportWizard), "Columns");
+            this.wizardPageDefineColumns.Description = Global.GetString(typeof(ImportWizard), "The columns imported from the file.");
+            this.defineColumnsTreeList.Dock = DockStyle.Fill;
+            this.treeListColumn1.Caption = Global.GetString(typeof(ImportWizard), "Column");
+            this.treeListColumn2.Caption = Global.GetString(typeof(ImportWizard), "First value");
+            this.defineColumnsTreeList.Columns.AddRange(new TreeListColumn[] { this.treeListColumn1, this.treeListColumn2, this.treeListColumn3 });
+            this.treeListColumn1.VisibleIndex = 0;
+            this.treeListColumn1.Width = 220;
+            this.treeListColumn2.VisibleIndex = 1;
+            this.treeListColumn2.Width = 280;
+            this.treeListColumn3.Visible = false;
+            this.panel3.Dock = DockStyle.Right;
+            this.panel3.Width = 140;
+            SimpleButton[] columnButtons = { this.addColumnButton, this.removeColumnButton, this.resetButton };
+            string[] columnButtonTexts = { "Add Column...", "Remove", "Reset" };
+            for (int i = 0; i < columnButtons.Length; i++)
+            {
+                columnButtons[i].Text = Global.GetString(typeof(ImportWizard), columnButtonTexts[i]);
+                columnButtons[i].SetBounds(10, 10 + 32 * i, 120, 26);
+                this.panel3.Controls.Add(columnButtons[i]);
+            }
+            this.panel4.Dock = DockStyle.Fill;
+            this.panel4.Controls.Add(this.defineColumnsTreeList);
+            this.panel4.Controls.Add(this.panel3);
+            this.defineColumnsTreeList.BringToFront();
+            this.wizardPageDefineColumns.Controls.Add(this.panel4);
+            this.panel4.BringToFront();
+            // How dates and empty values are converted. No choice leads here (the page is only ever
+            // disabled), and showing it clears the file's preview that the target table is mapped from.
+            this.wizardPageFormatConversion.Enabled = false;
+            this.wizardPageFormatConversion.PageTitle = Global.GetString(typeof(ImportWizard), "Conversion");
+            this.wizardPageFormatConversion.Description = Global.GetString(typeof(ImportWizard), "How the file's dates and empty values are read.");
+            this.groupBoxConversion.Text = Global.GetString(typeof(ImportWizard), "Values");
+            this.groupBoxConversion.SetBounds(8, 8, 360, 150);
+            this.label1.Text = Global.GetString(typeof(ImportWizard), "Date format:");
+            this.label1.SetBounds(10, 30, 110, 18);
+            this.teDateFormat.SetBounds(130, 28, 200, 20);
+            this.labelDateSep.Text = Global.GetString(typeof(ImportWizard), "Date separator:");
+            this.labelDateSep.SetBounds(10, 56, 110, 18);
+            this.teDateSep.SetBounds(130, 54, 36, 20);
+            this.labelTimeSep.Text = Global.GetString(typeof(ImportWizard), "Time separator:");
+            this.labelTimeSep.SetBounds(10, 82, 110, 18);
+            this.teTimeSep.SetBounds(130, 80, 36, 20);
+            this.checkEditBlankAsNull.Properties.Caption = Global.GetString(typeof(ImportWizard), "Empty values as NULL");
+            this.checkEditBlankAsNull.SetBounds(10, 110, 250, 20);
+            this.groupBoxConversion.Controls.AddRange(new Control[] { this.label1, this.teDateFormat, this.labelDateSep, this.teDateSep, this.labelTimeSep, this.teTimeSep, this.checkEditBlankAsNull });
+            this.groupBoxFileFormat.Text = Global.GetString(typeof(ImportWizard), "Rows");
+            this.groupBoxFileFormat.SetBounds(380, 8, 360, 150);
+            this.labelFirstRow.Text = Global.GetString(typeof(ImportWizard), "First data row:");
+            this.labelFirstRow.SetBounds(10, 30, 110, 18);
+            this.spinEditFirstRow.SetBounds(130, 28, 70, 20);
+            this.ceHeaderRow.Properties.Caption = Global.GetString(typeof(ImportWizard), "The first row holds the column names");
+            this.ceHeaderRow.SetBounds(10, 56, 300, 20);
+            this.groupBoxFileFormat.Controls.AddRange(new Control[] { this.labelFirstRow, this.spinEditFirstRow, this.ceHeaderRow });
+            this.panelLeftFormat.Dock = DockStyle.Fill;
+            this.panelLeftFormat.Controls.Add(this.groupBoxConversion);
+            this.panelLeftFormat.Controls.Add(this.groupBoxFileFormat);
+            this.wizardPageFormatConversion.Controls.Add(this.panelLeftFormat);
+            this.panelLeftFormat.BringToFront();
+            // the table the rows go to: an existing one, or a new one
+            this.wizardPageSelectTable.PageTitle = Global.GetString(typeof(ImportWizard), "Target Table");
+            this.wizardPageSelectTable.Description = Global.GetString(typeof(ImportWizard), "The table the rows are imported into.");
+            this.ceTargetExistingTable.Properties.Caption = Global.GetString(typeof(ImportWizard), "An existing table");
+            this.ceTargetExistingTable.SetBounds(8, 8, 220, 20);
+            this.ceTargetNewTable.Properties.Caption = Global.GetString(typeof(ImportWizard), "A new table");
+            this.ceTargetNewTable.SetBounds(8, 32, 220, 20);
+            this.ceCreateSnapshot.Properties.Caption = Global.GetString(typeof(ImportWizard), "A snapshot");
+            this.ceCreateSnapshot.SetBounds(240, 8, 200, 20);
+            this.label10.Text = Global.GetString(typeof(ImportWizard), "Rows per insert:");
+            this.label10.SetBounds(460, 10, 110, 18);
+            this.spinEditBlockInsertValue.SetBounds(580, 8, 80, 20);
+            this.panelTargetTop.Dock = DockStyle.Top;
+            this.panelTargetTop.Height = 58;
+            this.panelTargetTop.Controls.AddRange(new Control[] { this.ceTargetExistingTable, this.ceTargetNewTable, this.ceCreateSnapshot, this.label10, this.spinEditBlockInsertValue });
+            this.panelTargetBottom.Dock = DockStyle.Fill;
+            this.panelRightTable.Dock = DockStyle.Fill;
+            this.panelRightTable.Controls.Add(this.panelTargetBottom);
+            this.panelRightTable.Controls.Add(this.panelTargetTop);
+            this.panelTargetBottom.BringToFront();
+            this.wizardPageSelectTable.Controls.Add(this.panelRightTable);
+            this.panelRightTable.BringToFront();
+            // the target table's rows, and what happens to them
+            this.wizardPageTableData.PageTitle = Global.GetString(typeof(ImportWizard), "Table Data");
+            this.wizardPageTableData.Description = Global.GetString(typeof(ImportWizard), "The rows the target table holds now.");
+            this.checkBoxTruncateTable.Properties.Caption = Global.GetString(typeof(ImportWizard), "Delete the table's rows first");
+            this.checkBoxTruncateTable.SetBounds(8, 8, 260, 20);
+            this.ceIgnoreDuplicate.Properties.Caption = Global.GetString(typeof(ImportWizard), "Ignore duplicate rows");
+            this.ceIgnoreDuplicate.SetBounds(8, 32, 260, 20);
+            this.ceIdentityInsert.Properties.Caption = Global.GetString(typeof(ImportWizard), "Insert identity values");
+            this.ceIdentityInsert.SetBounds(280, 8, 260, 20);
+            this.checkBoxTruncateTable.CheckedChanged += this.TargetPreview_CheckChanged;
+            this.ceIgnoreDuplicate.CheckedChanged += this.TargetPreview_CheckChanged;
+            this.ceIdentityInsert.CheckedChanged += this.TargetPreview_CheckChanged;
+            this.toadGridControlTableData.Dock = DockStyle.Fill;
+            this.panelPreviewTable.Dock = DockStyle.Fill;
+            this.panelPreviewTable.Padding = new Padding(0, 58, 0, 0);
+            this.panelPreviewTable.Controls.AddRange(new Control[] { this.toadGridControlTableData, this.checkBoxTruncateTable, this.ceIgnoreDuplicate, this.ceIdentityInsert });
+            this.wizardPageTableData.Controls.Add(this.panelPreviewTable);
+            this.panelPreviewTable.BringToFront();
+            // which file field goes to which column
+            this.wizardPageColumnMapping.PageTitle = Global.GetString(typeof(ImportWizard), "Mapping");
+            this.wizardPageColumnMapping.Description = Global.GetString(typeof(ImportWizard), "Which file field goes to which column.");
+            this.simpleButtonAutoMap.Text = Global.GetString(typeof(ImportWizard), "Auto Map");
+            this.simpleButtonAutoMap.SetBounds(8, 6, 100, 24);
+            this.simpleButtonSmartMap.Text = Global.GetString(typeof(ImportWizard), "Smart Map");
+            this.simpleButtonSmartMap.SetBounds(116, 6, 100, 24);
+            this.panelTopMap.Dock = DockStyle.Top;
+            this.panelTopMap.Height = 36;
+            this.panelTopMap.Controls.Add(this.simpleButtonAutoMap);
+            this.panelTopMap.Controls.Add(this.simpleButtonSmartMap);
+            this.gridControlMapping.Dock = DockStyle.Fill;
+            this.panelGridMappings.Dock = DockStyle.Fill;
+            this.panelGridMappings.Controls.Add(this.gridControlMapping);
+            this.panelGridMappings.Controls.Add(this.panelTopMap);
+            this.gridControlMapping.BringToFront();
+            this.wizardPageColumnMapping.Controls.Add(this.panelGridMappings);
+            this.panelGridMappings.BringToFront();
+            // what will be imported where
+            this.wizardPageSummary.PageTitle = Global.GetString(typeof(ImportWizard), "Summary");
+            this.wizardPageSummary.Description = Global.GetString(typeof(ImportWizard), "The files and the tables they are imported into.");
+            this.treeListSummary.Dock = DockStyle.Fill;
+            this.panelSummaryPadding.Dock = DockStyle.Fill;
+            this.panelSummaryPadding.Controls.Add(this.treeListSummary);
+            this.wizardPageSummary.Controls.Add(this.panelSummaryPadding);
+            this.panelSummaryPadding.BringToFront();
+            // import now or save the choices as a template
+            this.wizardPageSaveAsTemplate.PageTitle = Global.GetString(typeof(ImportWizard), "Finish");
+            this.wizardPageSaveAsTemplate.Description = Global.GetString(typeof(ImportWizard), "Import now, or keep the choices as a template.");
+            this.saveTemplateControl1.Dock = DockStyle.Fill;
+            this.ceSaveDiscard.Properties.Caption = Global.GetString(typeof(ImportWizard), "Save the discarded rows to:");
+            this.ceSaveDiscard.SetBounds(8, 8, 220, 20);
+            this.beSaveDiscard.SetBounds(236, 8, 300, 20);
+            Panel savePanel = new Panel();
+            savePanel.Dock = DockStyle.Fill;
+            savePanel.Padding = new Padding(0, 36, 0, 0);
+            savePanel.Controls.AddRange(new Control[] { this.saveTemplateControl1, this.ceSaveDiscard, this.beSaveDiscard });
+            this.wizardPageSaveAsTemplate.Controls.Add(savePanel);
+            savePanel.BringToFront();
             this.Controls.Add(this.wizardImport);
             this.ResumeLayout(false);
         }

@@ -12,7 +12,7 @@ namespace Quest.Toad.Trl
 	/// first user creates the cache entry (EncapsulateData over GenerateData), later ones reuse
 	/// it, and the entry tells its subscribers when the data was refreshed.
 	/// </summary>
-	public abstract class CachedTrl : BaseTrl, ITrlCache, IDisposable
+	public abstract class CachedTrl : BaseTrl, ITrlCache, ITrlData, IDisposable
 	{
 		private ILiveCache liveCache;
 		private bool disposed;

@@ -8,8 +8,9 @@ namespace Quest.Toad.Controls.Wizard
 {
 	/// <summary>
 	/// Hosts wizard pages and the Back, Next (Finish on the last page), Cancel and Help buttons.
-	/// Pages decide where Next and Back lead through their CloseFromNext/CloseFromBack events;
-	/// going past the last page closes the form with OK, Cancel closes it with Cancel.
+	/// Pages decide where Next and Back lead through their CloseFromNext/CloseFromBack events, and
+	/// Next and Back pass over disabled pages; going past the last page closes the form with OK,
+	/// Cancel closes it with Cancel.
 	/// </summary>
 	public class Wizard : BaseUserControl
 	{
@@ -106,6 +107,11 @@ namespace Quest.Toad.Controls.Wizard
 				return;
 			}
 			int index = Page.OnCloseFromNext(this);
+			// Disabled pages are off the way (a wizard disables the pages its choices skip).
+			while (index >= 0 && index < pages.Count && !pages[index].Enabled)
+			{
+				index++;
+			}
 			if (index >= pages.Count)
 			{
 				Close(DialogResult.OK);
@@ -123,6 +129,10 @@ namespace Quest.Toad.Controls.Wizard
 				return;
 			}
 			int index = Page.OnCloseFromBack(this);
+			while (index >= 0 && index < pages.Count && !pages[index].Enabled)
+			{
+				index--;
+			}
 			if (index >= 0 && index < pages.Count)
 			{
 				ShowPage(index, false);
