@@ -97,6 +97,10 @@ namespace DevExpress.XtraBars
                 dock.Controls.Add(Strip);
                 old?.PerformLayout();
             }
+            // The main menu of an MDI window is its MenuStrip: a maximized document's window
+            // buttons go on it (Mono otherwise adds a menu band of its own above it).
+            if (IsMainMenu && dock.FindForm() is Form form && form.IsMdiContainer && form.MainMenuStrip == null)
+                form.MainMenuStrip = (MenuStrip)Strip;
             Rebuild();
         }
 
