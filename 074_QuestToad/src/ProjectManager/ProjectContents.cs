@@ -273,8 +273,11 @@ namespace Quest.Toad.ProjectManager
                     break;
                 }
             }
+            // A folder read back from the project file may not carry the label it was made with:
+            // it is also found by its location (adding it again threw a duplicate key).
+            string location = "project:///" + TrlParser.Encode(folderLabel);
             if (folder == null)
-                folder = AddItem(new ProjectTrl("project:///" + TrlParser.Encode(folderLabel), "Standard"), rootItem);
+                folder = ProjectLookup(location) ?? AddItem(new ProjectTrl(location, "Standard"), rootItem);
             ITrl fileTrl = TrlScheme.CreateTrl("file:///" + fileName, null);
             fileTrl.Description = Path.GetFileName(fileName);
             AddItem(fileTrl, folder);
