@@ -214,5 +214,34 @@ namespace ToadMySQL.Tests
 				Drop(connection, database);
 			}
 		}
+
+		/// <summary>
+		/// Rename... on a table opens the rename dialog with the table's row; the new name typed in
+		/// it makes the dialog's script (its SQL Script page) a RENAME TABLE to that name.
+		/// </summary>
+		[Fact]
+		public void RenameOpensTheRenameDialogWhoseScriptRenamesTheTable()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			Quest.Toad.Doe.RenameEditForm dialog = null;
+			try
+			{
+				ObjectPaletteControl palette = Palette(database, "TABLE", "basket");
+				ContextMenu(palette, "Rename...");
+				NoErrors();
+				dialog = Application.OpenForms.OfType<Quest.Toad.Doe.RenameEditForm>().Single();
+				System.Data.DataTable rows = (System.Data.DataTable)Find<DevExpress.XtraGrid.GridControl>(dialog, "gridControl").DataSource;
+				Assert.Equal("basket", Assert.Single(rows.Rows.Cast<System.Data.DataRow>())[1]);
+				rows.Rows[0][1] = "basket_old";
+				Assert.Equal("RENAME TABLE " + database + ".basket TO " + database + ".basket_old;", dialog.GetScript().ToString().Trim());
+			}
+			finally
+			{
+				if (dialog != null)
+					dialog.Close();
+				Drop(connection, database);
+			}
+		}
 	}
 }

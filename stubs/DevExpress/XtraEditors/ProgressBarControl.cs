@@ -31,8 +31,9 @@ namespace DevExpress.XtraEditors
         {
             base.ApplyProperties();
             if (Bar == null) return;
-            Bar.Minimum = Math.Min(Properties.Minimum, Properties.Maximum);
-            Bar.Maximum = Properties.Maximum;
+            // The WinForms bar takes no negative bounds (a script engine's unknown total is -1).
+            Bar.Minimum = Math.Max(0, Math.Min(Properties.Minimum, Properties.Maximum));
+            Bar.Maximum = Math.Max(Bar.Minimum, Properties.Maximum);
             Bar.Step = Properties.Step;
         }
     }
