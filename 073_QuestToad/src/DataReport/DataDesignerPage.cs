@@ -1,5 +1,6 @@
 using System.Data;
 using System.Windows.Forms;
+using DevExpress.XtraReports.UI;
 using Quest.FastData;
 using Quest.Toad.Db;
 using Quest.Toad.Grid;
@@ -53,11 +54,24 @@ namespace Quest.Toad.DataReport
 			Execute();
 		}
 
-		/// <summary>Runs the query and puts its rows into the report's table.</summary>
+		/// <summary>
+		/// Runs the query and puts its rows into the report's table. A report with no table yet (a new
+		/// one) gets its first table from the query, on the designer's connection.
+		/// </summary>
 		public void Execute()
 		{
-			if (table == null || string.IsNullOrEmpty(sqlControl.Sql))
+			if (string.IsNullOrEmpty(sqlControl.Sql))
 				return;
+			if (table == null)
+			{
+				XtraReport report = Form.Panel.Report;
+				DataSet set = report.DataSource as DataSet;
+				if (set == null)
+					report.DataSource = set = new DataSet();
+				table = set.Tables.Count > 0 ? set.Tables[0] : set.Tables.Add();
+				report.DataMember = table.TableName;
+				sqlControl.Connection = Form.Connection;
+			}
 			sqlControl.Execute();
 			sqlControl.EditorControl.IsModified = false;
 			DataTable result = ToadGridControl.ConvertToDataTable((FastTable)sqlControl.GridControl.DataSource, new SystemDatatypeConversion());
@@ -65,6 +79,7 @@ namespace Quest.Toad.DataReport
 			table.Merge(result, false, MissingSchemaAction.Add);
 			table.ExtendedProperties["AdapterSQL"] = sqlControl.Sql;
 			sqlControl.GridControl.DataSource = table;
+			Form.UpdateDataSource();
 		}
 	}
 }

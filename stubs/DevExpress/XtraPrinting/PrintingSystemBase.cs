@@ -1,5 +1,5 @@
 // Stand-in for DevExpress: holds a built document (table rows and images), prints it through a WinForms
-// PrintDocument (dialog, preview, printer) and exports it: text and CSV as delimited lines, XLS as
+// PrintDocument (dialog, preview, printer), draws its pages as pictures for a preview control and exports it: text and CSV as delimited lines, XLS as
 // tab-separated text, HTML and MHT as an HTML table with the images inlined, RTF as a table of lines,
 // PDF as the text of the table, images as the pictures drawn on one bitmap.
 using System;
@@ -126,31 +126,54 @@ namespace DevExpress.XtraPrinting
             pd.DefaultPageSettings.Landscape = Landscape;
             int row = 0, image = 0;
             pd.BeginPrint += (s, e) => { row = 0; image = 0; };
-            pd.PrintPage += (s, e) =>
-            {
-                Rectangle m = e.MarginBounds;
-                Font font = System.Windows.Forms.Control.DefaultFont;
-                int y = m.Top, lineH = font.Height + 4;
-                int cols = Document.Rows.Count == 0 ? 1 : Document.Rows.Max(r => r.Length);
-                float colW = m.Width / (float)Math.Max(1, cols);
-                while (row < Document.Rows.Count && y + lineH <= m.Bottom)
-                {
-                    string[] cells = Document.Rows[row];
-                    for (int c = 0; c < cells.Length; c++)
-                        e.Graphics.DrawString(cells[c], row == 0 ? new Font(font, FontStyle.Bold) : font, Brushes.Black, new RectangleF(m.Left + c * colW, y, colW - 2, lineH));
-                    y += lineH; row++;
-                }
-                while (row >= Document.Rows.Count && image < Document.Images.Count)
-                {
-                    Image img = Document.Images[image];
-                    float scale = Math.Min(1f, Math.Min(m.Width / (float)img.Width, (m.Bottom - y) / (float)img.Height));
-                    if (scale <= 0.1f && y > m.Top) break;
-                    e.Graphics.DrawImage(img, m.Left, y, img.Width * scale, img.Height * scale);
-                    y += (int)(img.Height * scale); image++;
-                }
-                e.HasMorePages = row < Document.Rows.Count || image < Document.Images.Count;
-            };
+            pd.PrintPage += (s, e) => e.HasMorePages = DrawPage(e.Graphics, e.MarginBounds, ref row, ref image);
             return pd;
+        }
+
+        /// <summary>Draws the rows from row, then the images from image, as far as the margins take them; true while more pages follow.</summary>
+        bool DrawPage(Graphics g, Rectangle m, ref int row, ref int image)
+        {
+            Font font = System.Windows.Forms.Control.DefaultFont;
+            int y = m.Top, lineH = font.Height + 4;
+            int cols = Document.Rows.Count == 0 ? 1 : Document.Rows.Max(r => r.Length);
+            float colW = m.Width / (float)Math.Max(1, cols);
+            while (row < Document.Rows.Count && y + lineH <= m.Bottom)
+            {
+                string[] cells = Document.Rows[row];
+                for (int c = 0; c < cells.Length; c++)
+                    g.DrawString(cells[c], row == 0 ? new Font(font, FontStyle.Bold) : font, Brushes.Black, new RectangleF(m.Left + c * colW, y, colW - 2, lineH));
+                y += lineH; row++;
+            }
+            while (row >= Document.Rows.Count && image < Document.Images.Count)
+            {
+                Image img = Document.Images[image];
+                float scale = Math.Min(1f, Math.Min(m.Width / (float)img.Width, (m.Bottom - y) / (float)img.Height));
+                if (scale <= 0.1f && y > m.Top) break;
+                g.DrawImage(img, m.Left, y, img.Width * scale, img.Height * scale);
+                y += (int)(img.Height * scale); image++;
+            }
+            return row < Document.Rows.Count || image < Document.Images.Count;
+        }
+
+        /// <summary>The pages as pictures (letter paper, one-inch margins): a preview that needs no printer.</summary>
+        internal List<Bitmap> RenderPages()
+        {
+            OnBeforeOutput();
+            var pages = new List<Bitmap>();
+            Size size = Landscape ? new Size(1100, 850) : new Size(850, 1100);
+            int row = 0, image = 0;
+            bool more;
+            do
+            {
+                var page = new Bitmap(size.Width, size.Height);
+                using (Graphics g = Graphics.FromImage(page))
+                {
+                    g.Clear(Color.White);
+                    more = DrawPage(g, new Rectangle(100, 100, size.Width - 200, size.Height - 200), ref row, ref image);
+                }
+                pages.Add(page);
+            } while (more);
+            return pages;
         }
 
         public void Print() => CreatePrintDocument().Print();

@@ -1,5 +1,7 @@
 // Stand-in for DevExpress: the report designer panel. It holds the open report and shows it on tabs:
-// a designer tab listing the bands and their controls, and a preview tab with the created document.
+// a designer tab listing the bands and their controls, and a preview tab with the created document
+// (the HTML view and scripts tabs keep their places and show nothing). A panel shown with no report
+// starts on a new blank one. A field dragged from the field list onto a band adds a label bound to it.
 // Commands go to the command handlers first; the panel itself runs the clipboard-free ones it can
 // (select all, delete, bring to front, send to back, font and colour of the selected control).
 using System;
@@ -11,6 +13,7 @@ using System.Windows.Forms;
 using DevExpress.XtraPrinting.Control;
 using DevExpress.XtraReports.Design;
 using DevExpress.XtraReports.UI;
+using DevExpress.XtraTreeList.Nodes;
 
 namespace DevExpress.XtraReports.UserDesigner
 {
@@ -31,8 +34,13 @@ namespace DevExpress.XtraReports.UserDesigner
         {
             tabs.AddPage(tree, "Designer");
             tabs.AddPage(preview, "Preview");
+            tabs.AddPage(new Panel(), "HTML View");
+            tabs.AddPage(new Panel(), "Scripts");
             tabs.SelectedIndexChanged += (s, e) => { if (tabs.SelectedIndex == 1) ShowPreview(); SelectedTabIndexChanged?.Invoke(this, EventArgs.Empty); };
-            tree.AfterSelect += (s, e) => SelectionChanged?.Invoke(this, EventArgs.Empty);
+            tree.AfterSelect += (s, e) => { tabs.Logic.Status.Caption = e.Node.Text; SelectionChanged?.Invoke(this, EventArgs.Empty); };
+            tree.AllowDrop = true;
+            tree.DragOver += (s, e) => e.Effect = e.Data.GetDataPresent(typeof(TreeListNode)) ? DragDropEffects.Copy : DragDropEffects.None;
+            tree.DragDrop += (s, e) => DropField((TreeListNode)e.Data.GetData(typeof(TreeListNode)), tree.GetNodeAt(tree.PointToClient(new Point(e.X, e.Y))));
             Controls.Add(tabs);
             services.AddService(typeof(ReportTabControl), tabs);
         }
@@ -60,6 +68,12 @@ namespace DevExpress.XtraReports.UserDesigner
             Activated?.Invoke(this, EventArgs.Empty);
         }
 
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (report == null) OpenReport(new XtraReport { Bands = { new DetailBand() } });
+        }
+
         public void CloseReport() { report = null; tree.Nodes.Clear(); ReportState = ReportState.None; }
 
         public void AddService(Type type, object service) { services.RemoveService(type); services.AddService(type, service); }
@@ -77,6 +91,18 @@ namespace DevExpress.XtraReports.UserDesigner
             band.Controls.Add(control);
             ComponentAdded?.Invoke(this, new ComponentEventArgs(control));
             Changed(control);
+        }
+
+        /// <summary>A field (a node of the field list under its table) dropped on a band: a label bound to it.</summary>
+        void DropField(TreeListNode field, TreeNode target)
+        {
+            if (field == null || field.HasChildren || report == null) return;
+            string member = Convert.ToString(field.GetValue(0));
+            if (field.ParentNode != null) member = field.ParentNode.GetValue(0) + "." + member;
+            if (target != null) tree.SelectedNode = target;
+            var label = new XRLabel { Name = Convert.ToString(field.GetValue(0)) };
+            label.DataBindings.Add(new XRBinding("Text", null, member));
+            AddControl(label);
         }
 
         public void ExecCommand(ReportCommand command) => ExecCommand(command, new object[0]);
@@ -123,7 +149,8 @@ namespace DevExpress.XtraReports.UserDesigner
 
         static void AddNode(TreeNode parent, XRControl c)
         {
-            TreeNode n = parent.Nodes.Add((string.IsNullOrEmpty(c.Name) ? c.GetType().Name : c.Name) + (string.IsNullOrEmpty(c.Text) ? "" : ": " + c.Text));
+            TreeNode n = parent.Nodes.Add((string.IsNullOrEmpty(c.Name) ? c.GetType().Name : c.Name) + (string.IsNullOrEmpty(c.Text) ? "" : ": " + c.Text)
+                + (c.DataBindings.Count == 0 ? "" : " [" + c.DataBindings[0].DataMember + "]"));
             n.Tag = c;
             if (c is XtraReportBase rb) foreach (Band b in rb.Bands) AddNode(n, b);
             foreach (XRControl child in c.Controls) AddNode(n, child);

@@ -14,7 +14,12 @@ namespace DevExpress.XtraReports.UserDesigner
     {
         readonly TreeList tree = new TreeList { Dock = DockStyle.Fill };
 
-        public XRDesignFieldList() { Controls.Add(tree); tree.FocusedNodeChanged += (s, e) => FocusedNodeChanged?.Invoke(this, e); }
+        public XRDesignFieldList()
+        {
+            tree.OptionsBehavior.DragNodes = true; // fields are dragged onto the design panel's bands
+            Controls.Add(tree);
+            tree.FocusedNodeChanged += (s, e) => FocusedNodeChanged?.Invoke(this, e);
+        }
 
         public XRDesignPanel XRDesignPanel { get; set; }
         public TreeListNode FocusedNode => tree.FocusedNode;
