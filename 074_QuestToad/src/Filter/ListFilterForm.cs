@@ -26,7 +26,7 @@ namespace Quest.Toad.Filter
 			ClientSize = new Size(420, 400);
 			FormBorderStyle = FormBorderStyle.Sizable;
 			buttons.Dock = DockStyle.Bottom;
-			buttons.Height = 40;
+			buttons.Size = new Size(ClientSize.Width, 40);
 			Button ok = new Button();
 			ok.Text = Global.GetString(typeof(ListFilterForm), "OK");
 			ok.SetBounds(252, 8, 75, 25);
