@@ -2,16 +2,25 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
 using Quest.Toad.ActionManagement;
+using Quest.Toad.CodeSnippets;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.DatabaseBrowser;
 using Quest.Toad.Db;
+using Quest.Toad.DocumentRecovery;
+using Quest.Toad.Editor;
 using Quest.Toad.Gui;
 using Quest.Toad.Map;
+using Quest.Toad.ObjectDetails;
+using Quest.Toad.ProjectManager;
 using Quest.Toad.Settings;
+using Quest.Toad.SQLRecall;
 using Quest.Toad.Util;
 using Xunit;
 
@@ -48,6 +57,12 @@ namespace Quest.Toad.ToolWindows.Tests
 				Directory.CreateDirectory(plugin);
 				foreach (string file in Directory.GetFiles(BuiltPluginFolder()))
 					File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
+				// the user's code snippets (Templates\Snippets\<language> of the application data)
+				string snippets = Path.Combine(Path.Combine(Path.Combine(data, "Templates"), "Snippets"), "SQL");
+				Directory.CreateDirectory(snippets);
+				File.WriteAllText(Path.Combine(snippets, "Count rows.snippet"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><CodeSnippets><CodeSnippet Format=\"1.0.0\">" +
+					"<Header><Title>Count rows</Title><Shortcut>cnt</Shortcut></Header><Snippet><Code Language=\"SQL\"><![CDATA[SELECT COUNT(*) FROM orders]]></Code></Snippet></CodeSnippet></CodeSnippets>");
+				Global.ConnHierarchy = ConnectionHierarchy.Instance;
 				ActionManager.Init();
 				new MainForm().Show();
 				laidOut = true;
@@ -91,10 +106,12 @@ namespace Quest.Toad.ToolWindows.Tests
 			return connection;
 		}
 
+		/// <summary>Drops the test's database; no connection is current after it.</summary>
 		private static void Drop(Connection connection, string database)
 		{
 			Global.CurrentConnection = null;
-			connection.Execute("DROP DATABASE IF EXISTS " + database);
+			using (Connection admin = Provider.Connect(Options()))
+				admin.Execute("DROP DATABASE IF EXISTS " + database);
 			connection.Dispose();
 		}
 
@@ -119,14 +136,21 @@ namespace Quest.Toad.ToolWindows.Tests
 			Application.DoEvents();
 		}
 
-		/// <summary>The tool window an action's panel holds, with the panel it is docked in.</summary>
-		private static T Window<T>(string action, out DockPanel panel) where T : Control
+		/// <summary>The tool window View opens for an action: docked in its panel, which shows the action's caption.</summary>
+		private static T Open<T>(string action, string caption) where T : Control
 		{
-			ActionEntry entry = ActionManager.GetActionByName(action);
-			T window = (T)Global.MainForm.FindOpenedToolWin(entry.Guid);
+			Click(action);
+			T window = (T)Global.MainForm.FindOpenedToolWin(ActionManager.GetActionByName(action).Guid);
 			Assert.NotNull(window);
-			panel = (DockPanel)window.Parent.Parent;
+			DockPanel panel = (DockPanel)window.Parent.Parent;
+			Assert.True(panel.Visible);
+			Assert.Equal(caption, panel.Text);
 			return window;
+		}
+
+		private static void Close(string action)
+		{
+			Global.MainForm.CloseToolWindow(ActionManager.GetActionByName(action).Guid);
 		}
 
 		/// <summary>The control of a window with the given name (as its designer names it).</summary>
@@ -143,6 +167,25 @@ namespace Quest.Toad.ToolWindows.Tests
 			return null;
 		}
 
+		/// <summary>A menu item of a window (its designer's field), as the user clicks it.</summary>
+		private static void ClickItem(Control window, string field)
+		{
+			BarItem item = (BarItem)window.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+			item.PerformClick();
+			Application.DoEvents();
+		}
+
+		private static string Texts(TreeListNodes nodes)
+		{
+			return string.Join(",", nodes.Cast<TreeListNode>().Select(n => n.GetDisplayText(0)).OrderBy(n => n));
+		}
+
+		/// <summary>The editor as File/New/Editor opens it in the main window, on the current connection.</summary>
+		private static EditorForm NewEditor()
+		{
+			return (EditorForm)ActionManager.GetActionByName("Editor.NewEditor").Invoker.Invoke((object)Global.MainForm);
+		}
+
 		[Fact]
 		public void TheObjectPaletteListsTheDatabasesAndTheTablesOfOne()
 		{
@@ -150,33 +193,27 @@ namespace Quest.Toad.ToolWindows.Tests
 			Connection connection = Connect(out database);
 			try
 			{
-				Click("DatabaseBrowser.ObjectPalette");
-				DockPanel panel;
-				ObjectPaletteControl palette = Window<ObjectPaletteControl>("DatabaseBrowser.ObjectPalette", out panel);
-				Assert.True(panel.Visible);
-				Assert.Equal("Object Palette", panel.Text);
+				ObjectPaletteControl palette = Open<ObjectPaletteControl>("DatabaseBrowser.ObjectPalette", "Object Palette");
 				DevExpress.XtraEditors.ImageComboBoxEdit schemas = Find<DevExpress.XtraEditors.ImageComboBoxEdit>(palette, "schemaList");
 				DevExpress.XtraTreeList.TreeList objects = Find<LeftListControl>(palette, "leftList").List;
 				Wait(() => schemas.Properties.Items.Count > 0);
 				Assert.Contains(database, schemas.Properties.Items.Cast<object>().Select(i => i.ToString()));
 				schemas.SelectedIndex = schemas.Properties.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf(database);
-				Func<string> shown = () => string.Join(",", objects.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0)).OrderBy(n => n));
-				Wait(() => shown() == "customers,orders");
-				Assert.Equal("customers,orders", shown());
+				Wait(() => Texts(objects.Nodes) == "customers,orders");
+				Assert.Equal("customers,orders", Texts(objects.Nodes));
 				// the focused table's columns below the list
 				DevExpress.XtraTreeList.TreeList columns = Find<DevExpress.XtraTreeList.TreeList>(Find<ColumnListControl>(palette, "columnList"), "columnList");
-				string focused = objects.FocusedNode.GetDisplayText(0);
-				string expected = focused == "customers" ? "id,name" : "id,note";
-				Func<string> columnsShown = () => string.Join(",", columns.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0)));
-				Wait(() => columnsShown() == expected);
-				Assert.Equal(expected, columnsShown());
-				Global.MainForm.CloseToolWindow(ActionManager.GetActionByName("DatabaseBrowser.ObjectPalette").Guid);
+				string expected = objects.FocusedNode.GetDisplayText(0) == "customers" ? "id,name" : "id,note";
+				Wait(() => Texts(columns.Nodes) == expected);
+				Assert.Equal(expected, Texts(columns.Nodes));
+				Close("DatabaseBrowser.ObjectPalette");
 			}
 			finally
 			{
 				Drop(connection, database);
 			}
 		}
+
 		[Fact]
 		public void TheDatabaseBrowserDocumentOpensOnTheCurrentConnection()
 		{
@@ -198,6 +235,264 @@ namespace Quest.Toad.ToolWindows.Tests
 			{
 				Drop(connection, database);
 			}
+		}
+		[Fact]
+		public void TheConnectionManagerListsTheSavedConnectionsAndConnectsOne()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				// connecting saved the connection; the user chose to save its password too
+				ConnectMediator saved = connection.ConnectOptions;
+				saved.SavePassword = true;
+				ConnectionManagerControl manager = Open<ConnectionManagerControl>("ConnectionManager.ShowConnectionManager", "Connection Manager");
+				ConnectionControl control = Find<ConnectionControl>(manager, "connectionControl1");
+				Wait(() => control.ConnectionTree.Nodes.Cast<TreeListNode>().Any(g => g.Nodes.Cast<TreeListNode>().Any(n => n.GetDisplayText(0) == saved.Name)));
+				Assert.Contains(control.ConnectionTree.Nodes.Cast<TreeListNode>().SelectMany(g => g.Nodes.Cast<TreeListNode>()), n => n.GetDisplayText(0) == saved.Name);
+				control.SelectTreeNode(saved);
+				ClickItem(control, "disconnectItem");
+				Assert.False(connection.Connected);
+				Wait(() => Global.CurrentConnection == null);
+				control.SelectTreeNode(saved);
+				ClickItem(control, "connectItem");
+				Wait(() => Global.CurrentConnection != null && Global.CurrentConnection.Connected);
+				Connection reconnected = Global.CurrentConnection;
+				Assert.NotNull(reconnected);
+				Assert.Equal(saved.Name, reconnected.ConnectOptions.Name);
+				Assert.Contains(database, Databases(reconnected));
+				Close("ConnectionManager.ShowConnectionManager");
+				connection = reconnected;
+			}
+			finally
+			{
+				Drop(connection, database);
+			}
+		}
+
+		private static List<string> Databases(Connection connection)
+		{
+			Quest.FastData.FastTable table = new Quest.FastData.FastTable();
+			connection.Adapter("SHOW DATABASES").Fill(table);
+			List<string> names = new List<string>();
+			for (int i = 0; i < table.Rows.Count; i++)
+				names.Add(table.Rows[i][0].ToString());
+			return names;
+		}
+
+		[Fact]
+		public void TheProjectManagerAddsASqlFileAndOpensItAgain()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			string file = Path.Combine(Global.ApplicationDataDirectory, "orders-" + database + ".sql");
+			File.WriteAllText(file, "SELECT note FROM " + database + ".orders");
+			try
+			{
+				ProjectManagerControl projects = Open<ProjectManagerControl>("ProjectManager.ShowProjectManager", "Project Manager");
+				// as a saved document adds itself (its Add to Project Manager)
+				ProjectManagerControl.Add(file, "SQL Scripts");
+				DevExpress.XtraTreeList.TreeList tree = Find<DevExpress.XtraTreeList.TreeList>(projects, "treeList");
+				Func<TreeListNode> node = () => All(tree.Nodes).FirstOrDefault(n => n.GetDisplayText(0) == Path.GetFileName(file));
+				Wait(() => node() != null);
+				Assert.NotNull(node());
+				tree.FocusedNode = node();
+				// a double click on the file opens it
+				typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] { EventArgs.Empty });
+				Wait(() => Global.MainForm.ActiveDocument is EditorForm && ((EditorForm)Global.MainForm.ActiveDocument).FileName == file);
+				EditorForm editor = Assert.IsType<EditorForm>(Global.MainForm.ActiveDocument);
+				Assert.Equal(file, editor.FileName);
+				Assert.Equal("SELECT note FROM " + database + ".orders", editor.Editor.Document.Text.Trim());
+				editor.Close();
+				Close("ProjectManager.ShowProjectManager");
+			}
+			finally
+			{
+				Drop(connection, database);
+				File.Delete(file);
+			}
+		}
+
+		private static IEnumerable<TreeListNode> All(TreeListNodes nodes)
+		{
+			foreach (TreeListNode node in nodes)
+			{
+				yield return node;
+				foreach (TreeListNode child in All(node.Nodes))
+					yield return child;
+			}
+		}
+
+		[Fact]
+		public void SqlRecallListsTheStatementsRunAndSendsOneBackToTheEditor()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				string statement = "SELECT id FROM " + database + ".customers";
+				EditorForm editor = NewEditor();
+				editor.Editor.Document.Text = statement;
+				ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke();
+				SQLRecallControl recall = Open<SQLRecallControl>("SQLRecall.ShowSQLRecall", "SQL Recall");
+				DevExpress.XtraGrid.Views.Grid.GridView executed = (DevExpress.XtraGrid.Views.Grid.GridView)Find<DevExpress.XtraGrid.GridControl>(recall, "gcSQLRecallExecuted").MainView;
+				Wait(() => Enumerable.Range(0, executed.RowCount).Count(r => statement.Equals(executed.GetRowCellValue(r, "SQLText"))) == 1);
+				Assert.Equal(1, Enumerable.Range(0, executed.RowCount).Count(r => statement.Equals(executed.GetRowCellValue(r, "SQLText"))));
+				executed.FocusedRowHandle = Enumerable.Range(0, executed.RowCount).First(r => statement.Equals(executed.GetRowCellValue(r, "SQLText")));
+				// Open sends the statement to the active editor
+				EditorForm other = NewEditor();
+				ClickItem(recall, "bbiOpen");
+				Assert.StartsWith(statement, other.Editor.Document.Text.Trim());
+				Close("SQLRecall.ShowSQLRecall");
+			}
+			finally
+			{
+				Drop(connection, database);
+			}
+		}
+
+		[Fact]
+		public void ASnippetGoesIntoTheEditor()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				EditorForm editor = NewEditor();
+				SnippetsManagerControl snippets = Open<SnippetsManagerControl>("CodeSnippets.ShowCodeSnippets", "Code Snippets");
+				DevExpress.XtraTreeList.TreeList tree = Find<DevExpress.XtraTreeList.TreeList>(snippets, "treeSnippets");
+				Func<TreeListNode> node = () => All(tree.Nodes).FirstOrDefault(n => n.GetDisplayText(0) == "Count rows");
+				Wait(() => node() != null);
+				Assert.NotNull(node());
+				tree.FocusedNode = node();
+				ClickItem(snippets, "bbiSendToEditor");
+				Assert.Same(editor, Global.MainForm.ActiveDocument);
+				Assert.Contains("SELECT COUNT(*) FROM orders", editor.Editor.Document.Text);
+				Close("CodeSnippets.ShowCodeSnippets");
+			}
+			finally
+			{
+				Drop(connection, database);
+			}
+		}
+
+		[Fact]
+		public void ObjectDetailsShowTheColumnsOfATableChosenInThePalette()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				ObjectPaletteControl palette = Open<ObjectPaletteControl>("DatabaseBrowser.ObjectPalette", "Object Palette");
+				DevExpress.XtraEditors.ImageComboBoxEdit schemas = Find<DevExpress.XtraEditors.ImageComboBoxEdit>(palette, "schemaList");
+				DevExpress.XtraTreeList.TreeList objects = Find<LeftListControl>(palette, "leftList").List;
+				Wait(() => schemas.Properties.Items.Cast<object>().Any(i => i.ToString() == database));
+				schemas.SelectedIndex = schemas.Properties.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf(database);
+				Wait(() => Texts(objects.Nodes) == "customers,orders");
+				objects.FocusedNode = objects.Nodes.Cast<TreeListNode>().First(n => n.GetDisplayText(0) == "customers");
+				// F4 shows the chosen objects in the Object Details window
+				typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(objects, new object[] { new KeyEventArgs(Keys.F4) });
+				ObjectDetailsControl details = (ObjectDetailsControl)Global.MainForm.FindOpenedToolWin(ActionManager.GetActionByName("ObjectDetails.ShowObjectDetails").Guid);
+				Assert.NotNull(details);
+				DevExpress.XtraTab.XtraTabControl tabs = Find<DevExpress.XtraTab.XtraTabControl>(details, "tabControl");
+				Assert.Equal("customers", tabs.SelectedTabPage.Text);
+				ActiproSoftware.UIStudio.Dock.DocumentWindow columnsTab = All(tabs.SelectedTabPage).OfType<ActiproSoftware.UIStudio.Dock.DocumentWindow>().First(w => w.Text == "Columns");
+				DevExpress.XtraGrid.Views.Base.ColumnView grid = All(columnsTab).OfType<Quest.Toad.Grid.ToadGridControl>().First().GridView;
+				Func<string> names = () => string.Join(",", Enumerable.Range(0, grid.RowCount).Select(r => Convert.ToString(grid.GetRowCellValue(r, grid.Columns[0]))));
+				Wait(() => names() == "id,name");
+				Assert.Equal("id,name", names());
+				Close("ObjectDetails.ShowObjectDetails");
+				Close("DatabaseBrowser.ObjectPalette");
+			}
+			finally
+			{
+				Drop(connection, database);
+			}
+		}
+
+		private static IEnumerable<Control> All(Control root)
+		{
+			foreach (Control child in root.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in All(child))
+					yield return grandChild;
+			}
+		}
+
+		[Fact]
+		public void TheRecoveryWindowListsTheDocumentsLeftByAnAbnormalExit()
+		{
+			// what an editor's auto save left behind when the program ended abnormally
+			string folder = DocumentRecoveryManager.DocumentsRecoveryFolder.Replace('\\', Path.DirectorySeparatorChar);
+			Start();
+			Directory.CreateDirectory(folder);
+			string copy = Path.Combine(folder, "Untitled1.sql");
+			File.WriteAllText(copy, "SELECT 1");
+			File.WriteAllText(Path.Combine(folder, "Manifest" + Guid.NewGuid().ToString("N") + ".xml"),
+				"<RecoveryManifest><RecoveryInfo RecoveryFileName=\"" + copy + "\" LastSaveTime=\"" + DateTime.Now.ToString("s") + "\" /></RecoveryManifest>");
+			try
+			{
+				// the start checks the recovery folder
+				DocumentRecoveryManager.Instance().CheckDocumentsForRecovery();
+				RecoveryControl recovery = (RecoveryControl)Global.MainForm.FindOpenedToolWin(ActionManager.GetActionByName("DocumentRecovery.ShowDocumentRecovery").Guid);
+				Assert.NotNull(recovery);
+				DevExpress.XtraGrid.Views.Base.ColumnView grid = All(recovery).OfType<DevExpress.XtraGrid.GridControl>().First().MainView as DevExpress.XtraGrid.Views.Base.ColumnView;
+				Assert.Equal(1, grid.RowCount);
+				Assert.Equal("Untitled", grid.GetRowCellValue(0, "DocumentFileName"));
+				Close("DocumentRecovery.ShowDocumentRecovery");
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+		[Fact]
+		public void TheSessionMonitorListsTheServersSessions()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			ConnectMediator options = Options();
+			options.Database = database;
+			Connection inDatabase = Provider.Connect(options);
+			try
+			{
+				Control sessions = Open<Control>("Session.ShowSessionMonitor", "Session Monitor");
+				DevExpress.XtraGrid.Views.Base.ColumnView grid = Find<Quest.Toad.Grid.ToadGridControl>(sessions, "sessionList").GridView;
+				// the session of the connection to the database shows with its user and database
+				Func<bool> listed = () => Enumerable.Range(0, grid.RowCount).Any(r => database.Equals(grid.GetRowCellValue(r, "Database")) && "toad".Equals(grid.GetRowCellValue(r, "User")));
+				Wait(listed);
+				Assert.True(listed());
+				Close("Session.ShowSessionMonitor");
+			}
+			finally
+			{
+				inDatabase.Dispose();
+				Drop(connection, database);
+			}
+		}
+
+		[Fact]
+		public void TheDebuggersWindowsOpenWithoutASession()
+		{
+			Start();
+			foreach (string[] window in new[] { new[] { "DebugWindows.ShowCallStack", "Call Stack" }, new[] { "DebugWindows.ShowWatches", "Watches" },
+				new[] { "DebugWindows.ShowBreakpoints", "Breakpoints" }, new[] { "DebugWindows.ShowDebugTraces", "Debug Traces" } })
+			{
+				Control control = Open<Control>(window[0], window[1]);
+				Assert.IsAssignableFrom<ToolWinControl>(control);
+				Close(window[0]);
+			}
+		}
+
+		[Fact]
+		public void TheServiceManagerAsksForServicesWhenItHasNone()
+		{
+			Start();
+			Assert.Empty(Quest.Toad.ServiceManager.ServiceManager.Instance.Services);
+			Quest.Toad.ServiceManager.ServiceManagerControl services = Open<Quest.Toad.ServiceManager.ServiceManagerControl>("ServiceManager.ShowServiceManager", "Service Manager");
+			Assert.Equal("Add services to manage from toolbar", Texts(Find<DevExpress.XtraTreeList.TreeList>(services, "treeList").Nodes));
+			Close("ServiceManager.ShowServiceManager");
 		}
 	}
 }

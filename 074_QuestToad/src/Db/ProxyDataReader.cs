@@ -68,7 +68,8 @@ namespace Quest.Toad.Db
 		public long GetInt64(int i) { return reader.GetInt64(i); }
 		public string GetName(int i) { return reader.GetName(i); }
 		public int GetOrdinal(string name) { return reader.GetOrdinal(name); }
-		public string GetString(int i) { return reader.GetString(i); }
+		/// <summary>A NULL column reads as null: callers test the strings they read for null (the session monitor's process list has NULL database, state and statement columns).</summary>
+		public string GetString(int i) { return reader.IsDBNull(i) ? null : reader.GetString(i); }
 		public object GetValue(int i) { return reader.GetValue(i); }
 		public int GetValues(object[] values) { return reader.GetValues(values); }
 		public bool IsDBNull(int i) { return reader.IsDBNull(i); }

@@ -7,9 +7,10 @@ namespace Quest.Toad.Dov
 {
 	/// <summary>
 	/// Base of the object detail views: shows one trl and refreshes whenever that trl reports
-	/// new data; MainControl, PopupMenu and BarManager are where the view's actions go.
+	/// new data; MainControl, PopupMenu and BarManager are where the view's actions go (its
+	/// context menu takes the actions of its invocation point, see SimpleExtensible).
 	/// </summary>
-	public class DovUserControl : Quest.Toad.Controls.BaseUserControl
+	public class DovUserControl : Quest.Toad.Controls.BaseUserControl, ActionManagement.ISimpleExtensible
 	{
 		private ITrl trl;
 
@@ -56,6 +57,12 @@ namespace Quest.Toad.Dov
 
 		/// <summary>The name of the action invocation point the view's actions extend.</summary>
 		public string InvocationPoint { get; set; }
+
+		/// <summary>The module whose actions the view's context menu offers, as the browser's other views.</summary>
+		public virtual string ModuleName
+		{
+			get { return "DatabaseBrowser"; }
+		}
 
 		public virtual Control MainControl
 		{

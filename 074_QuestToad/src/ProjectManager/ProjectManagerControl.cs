@@ -1011,7 +1011,8 @@ namespace Quest.Toad.ProjectManager
         if (scheme == "file")
         {
           var path = TrlParser.GetPath(selected.TrlPath);
-          var ind = path.LastIndexOf("/") + 1;
+          // A path that exists as given keeps its own slashes (an absolute path outside Windows).
+          var ind = File.Exists(path) || Directory.Exists(path) ? 0 : path.LastIndexOf("/") + 1;
 
           //remove '/' if it was added
           path = path.Substring(ind);
@@ -1039,7 +1040,8 @@ namespace Quest.Toad.ProjectManager
 
             foreach (FileAssociation fa in FileAssociations.Instance)
             {
-              if (fa.Extension.Equals(fileType, StringComparison.CurrentCultureIgnoreCase))
+              // An association may name several extensions ("sql,tef").
+              if (Array.Exists(fa.Extension.Split(','), ext => ext.Equals(fileType, StringComparison.CurrentCultureIgnoreCase)))
               {
                 Global.MainForm.OpenFile(path);
                 return;

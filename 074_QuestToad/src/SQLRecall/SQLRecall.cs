@@ -96,18 +96,39 @@ namespace Quest.Toad.SQLRecall
 			}
 		}
 
+		/// <summary>
+		/// A statement that ran again on the same connection is the most recent use of the one
+		/// already listed, which takes the new time (the script engine reports a fetched statement
+		/// more than once); named statements are always added.
+		/// </summary>
 		private SQLRecallDataset.SQLRecallTableRow Add(CommandResult result, bool named)
 		{
 			lock (dataSet)
 			{
-				SQLRecallDataset.SQLRecallTableRow row = dataSet.SQLRecallTable.NewSQLRecallTableRow();
+				string connection = result.Connection != null ? result.Connection.Name : null;
+				SQLRecallDataset.SQLRecallTableRow row = null;
+				if (!named)
+				{
+					foreach (SQLRecallDataset.SQLRecallTableRow existing in dataSet.SQLRecallTable.Rows)
+					{
+						if (!existing.NamedSQL && existing.SQLText == result.Command && existing.Connection == connection)
+						{
+							row = existing;
+							break;
+						}
+					}
+				}
+				bool added = row == null;
+				if (added)
+					row = dataSet.SQLRecallTable.NewSQLRecallTableRow();
 				row.SQLText = result.Command;
-				row.Connection = result.Connection != null ? result.Connection.Name : null;
+				row.Connection = connection;
 				row.ExecutionDate = result.ExecutionTime;
 				row.ExecutionDuration = result.ExecutionDuration;
 				row.NamedSQL = named;
 				row.Name = named ? Global.GetString(typeof(SQLRecall), "New SQL") : null;
-				dataSet.SQLRecallTable.Rows.Add(row);
+				if (added)
+					dataSet.SQLRecallTable.Rows.Add(row);
 				dataSet.SQLRecallTable.AcceptChanges();
 				return row;
 			}

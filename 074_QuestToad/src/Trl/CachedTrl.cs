@@ -10,7 +10,8 @@ namespace Quest.Toad.Trl
 	/// <summary>
 	/// A trl whose data is kept in a live cache shared by every trl of the same location: the
 	/// first user creates the cache entry (EncapsulateData over GenerateData), later ones reuse
-	/// it, and the entry tells its subscribers when the data was refreshed.
+	/// it, and the entry tells its subscribers when the data was refreshed. Views show its Data
+	/// (ITrlData).
 	/// </summary>
 	public abstract class CachedTrl : BaseTrl, ITrlCache, ITrlData, IDisposable
 	{

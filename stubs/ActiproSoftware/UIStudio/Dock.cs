@@ -1,6 +1,7 @@
 // Stand-in for Actipro UIStudio Dock: a plain docking manager. Tool windows and document windows
 // are panels placed in the host control (docked to a side or filling it), the tool windows of one
-// container behind tabs; auto-hide, floating, layouts and the renderers' colours are kept as settings.
+// container behind tabs, the documents that fill it under a strip of their titles that brings one
+// to the front; auto-hide, floating, layouts and the renderers' colours are kept as settings.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -113,6 +114,7 @@ namespace ActiproSoftware.UIStudio.Dock
         internal void Activated(TabbedMdiWindow window)
         {
             if (window is DocumentWindow) SelectedDocument = window;
+            RefreshTabs();
             WindowActivated?.Invoke(this, new TabbedMdiWindowEventArgs(window));
             WindowFocused?.Invoke(this, new TabbedMdiWindowEventArgs(window));
         }
@@ -122,7 +124,35 @@ namespace ActiproSoftware.UIStudio.Dock
             ToolWindows.Remove(window);
             DocumentWindows.Remove(window);
             if (SelectedDocument == window) SelectedDocument = DocumentWindows.Count > 0 ? (TabbedMdiWindow)DocumentWindows[DocumentWindows.Count - 1] : null;
+            RefreshTabs();
             WindowClosed?.Invoke(this, new TabbedMdiWindowEventArgs(window));
+        }
+
+        /// <summary>A disposed document window leaves the manager without being closed.</summary>
+        internal void Discarded(TabbedMdiWindow window)
+        {
+            DocumentWindows.Remove(window);
+            if (SelectedDocument == window) SelectedDocument = null;
+            RefreshTabs();
+        }
+
+        private FlowLayoutPanel tabs;
+
+        /// <summary>The titles of the documents filling the host, the selected one pressed; a click activates one.</summary>
+        private void RefreshTabs()
+        {
+            if (tabs == null || tabs.IsDisposed) return;
+            tabs.SuspendLayout();
+            tabs.Controls.Clear();
+            foreach (DocumentWindow window in DocumentWindows)
+            {
+                if (window.IsDisposed || window.Parent != host || window.Dock != DockStyle.Fill) continue;
+                DocumentWindow target = window;
+                CheckBox tab = new CheckBox { Appearance = Appearance.Button, AutoSize = true, Text = window.Text, Checked = window == SelectedDocument, Margin = new Padding(0), FlatStyle = FlatStyle.Flat };
+                tab.Click += delegate { target.Activate(); };
+                tabs.Controls.Add(tab);
+            }
+            tabs.ResumeLayout();
         }
 
         internal void Place(Control window, DockStyle dock)
@@ -131,6 +161,13 @@ namespace ActiproSoftware.UIStudio.Dock
             window.Dock = dock;
             if (window.Parent != host) host.Controls.Add(window);
             if (dock == DockStyle.Fill) window.BringToFront(); else window.SendToBack();
+            if (window is DocumentWindow && tabs == null)
+            {
+                tabs = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, WrapContents = true };
+                host.Controls.Add(tabs);
+                tabs.SendToBack();
+            }
+            RefreshTabs();
         }
 
         /// <summary>Writes the tool windows' keys, states and sizes (document windows are not part of a layout).</summary>
@@ -237,6 +274,7 @@ namespace ActiproSoftware.UIStudio.Dock
         public DocumentWindow(DockManager dockManager, string key, string title, Image image, Control child) : this()
         {
             DockManager = dockManager;
+            Disposed += delegate { dockManager.Discarded(this); };
             Key = key;
             Text = title;
             if (child != null)

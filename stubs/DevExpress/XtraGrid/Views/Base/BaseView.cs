@@ -78,7 +78,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool Focus() { if (GridControl == null) return false; GridControl.FocusedView = this; return GridControl.Focus(); }
 
         public void BeginInit() { IsLoading = true; BeginUpdate(); }
-        public void EndInit() { IsLoading = false; EndUpdate(); }
+        public void EndInit() { IsLoading = false; OnEndInit(); EndUpdate(); }
+        protected virtual void OnEndInit() { }
 
         public virtual void SaveLayoutToStream(Stream stream) { }
         public virtual void RestoreLayoutFromStream(Stream stream) { }

@@ -102,12 +102,19 @@ namespace DevExpress.XtraGrid.Views.Base
             focusedRow = GridControl.InvalidRowHandle;
             unboundValues.Clear();
             DataController.SetDataSource(dataSource, dataMember);
-            if (Columns.Count == 0 && dataSource != null) PopulateColumns();
+            // While the designer code builds the view (BeginInit), its own columns may still follow.
+            if (Columns.Count == 0 && dataSource != null && !IsLoading) PopulateColumns();
             RaiseDataSourceChanged();
             LayoutChanged();
         }
 
         protected virtual Controls.FindControl CreateFindPanel(object findPanelProperties) => new Controls.FindControl(this, findPanelProperties);
+
+        /// <summary>A view given a data source but no columns while it was built shows the source's columns.</summary>
+        protected override void OnEndInit()
+        {
+            if (Columns.Count == 0 && DataSource != null) PopulateColumns();
+        }
 
         public override void PopulateColumns()
         {
