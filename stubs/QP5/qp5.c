@@ -17,6 +17,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <sys/mman.h>
+#include <pthread.h>
 #include "qp5ops.h"
 
 typedef uint16_t wch;
@@ -132,6 +133,7 @@ static intptr_t tochunks(int lang, const wch *text, int n) {
         o->text = copy + start; o->len = o->size = end - start; o->off = start;
         position(copy, start, &o->line, &o->col);
         tokenize(c);
+        o = &objs[c]; /* the pieces' objects may have moved the table */
         /* a statement whose first word is SELECT is a query */
         for (int p = o->first; p >= 0 && o->type == T_STATEMENT; p = objs[p].next) {
             if (objs[p].type == T_COMMENT) continue;
@@ -320,7 +322,19 @@ static intptr_t parseinfo(const obj *o) {
 static const wch semicolon[] = { ';', 0 };
 static const wch emptyinfo[] = { '<', 'P', 'A', 'R', 'S', 'E', 'I', 'N', 'F', 'O', '/', '>', 0 };
 
+/* The objects' table is shared by every caller: the editor's thread and the background threads
+ * that run statements (an export's query) call at once, so one call runs at a time. */
+static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
+static intptr_t proc(int op, void *a, void *b, void *c);
 intptr_t QP5Proc16(int op, void *a, void *b, void *c)
+{
+    pthread_mutex_lock(&lock);
+    intptr_t r = proc(op, a, b, c);
+    pthread_mutex_unlock(&lock);
+    return r;
+}
+
+static intptr_t proc(int op, void *a, void *b, void *c)
 {
     obj *o = get(a); int n;
     (void)c;

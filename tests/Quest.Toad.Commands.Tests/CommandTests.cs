@@ -222,39 +222,90 @@ namespace Quest.Toad.Commands.Tests
 		}
 
 		/// <summary>
-		/// File > Import > Import Wizard reads a CSV file back into a table: the file added on the
-		/// Files page (through the file dialog), its comma-separated rows previewed, the existing
-		/// table chosen with its columns mapped to the file's fields by name, then Finish.
+		/// File > Export > Export Wizard writes the table to a CSV file (an export added on the
+		/// Exports page, the Tables category with fruit checked, comma-separated with a header row, the
+		/// file named on the Output page, then Finish), and File > Import > Import Wizard reads that
+		/// file back into a table: the file added on the Files page (through the file dialog), its
+		/// comma-separated rows previewed, the existing table chosen with its columns mapped to the
+		/// file's fields by name, then Finish.
 		/// </summary>
 		[Fact]
-		public void TheImportWizardReadsACsvFileIntoATable()
+		public void TheExportWizardWritesATableToACsvFileAndTheImportWizardReadsItBack()
 		{
 			string database;
 			Connection connection = Connect(out database);
-			string file = Path.Combine(Global.ApplicationDataDirectory, database + ".csv");
+			string folder = Path.Combine(Global.ApplicationDataDirectory, database);
+			string file = null;
 			try
 			{
+				Directory.CreateDirectory(folder);
 				connection.Execute("CREATE TABLE " + database + ".fruit_copy LIKE " + database + ".fruit");
-				File.WriteAllText(file, "id,name,qty\n1,apple,5\n2,banana,0\n3,cherry,7\n");
 				MainWindow(connection);
 				connection.LastSchema = database;
-				List<string> pages = new List<string>();
-				bool added = false, chosen = false;
+				List<string> exportPages = new List<string>(), importPages = new List<string>();
+				bool exportAdded = false, fruitChecked = false, headers = false, named = false, added = false, chosen = false;
+				DateTime giveUp = DateTime.Now.AddMinutes(3);
+				List<string> said = new List<string>();
 				using (Timer timer = new Timer() { Interval = 100 })
 				{
 					timer.Tick += delegate
 					{
+						if (DateTime.Now > giveUp)
+						{
+							// a wizard stuck on a page is closed, so that the test fails instead of waiting
+							foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+								form.BeginInvoke((Action)(() => form.DialogResult = DialogResult.Cancel));
+							return;
+						}
 						// the form opened last (a dialog over the wizard) is answered first
 						foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).Reverse().ToList())
 						{
 							List<Control> controls = All(form).ToList();
+							Controls.Wizard.Wizard wizard = controls.OfType<Controls.Wizard.Wizard>().FirstOrDefault();
+							Action next = () =>
+							{
+								if (wizard.NextEnabled)
+									form.BeginInvoke((Action)controls.OfType<DevExpress.XtraEditors.SimpleButton>().First(b => b.Text == "&Next >" || b.Text == "&Finish").PerformClick);
+							};
+							if (form is ImportExport.ExportWizard)
+							{
+								string page = wizard.Page.PageTitle;
+								if (exportPages.Count == 0 || exportPages[exportPages.Count - 1] != page)
+									exportPages.Add(page);
+								if (page == "Exports" && !exportAdded)
+								{
+									exportAdded = true;
+									form.BeginInvoke((Action)controls.OfType<DevExpress.XtraEditors.SimpleButton>().First(b => b.Name == "simpleButtonAddFile").PerformClick);
+								}
+								else if (page == "Objects to export" && !fruitChecked)
+								{
+									DevExpress.XtraEditors.CheckedListBoxControl objects = (DevExpress.XtraEditors.CheckedListBoxControl)controls.First(c => c.Name == "clbChildren");
+									for (int i = 0; i < objects.Items.Count; i++)
+										if (objects.Items[i].ToString() == "fruit")
+										{
+											objects.SetItemChecked(i, true);
+											fruitChecked = true;
+										}
+								}
+								else if (page == "Format" && !headers)
+								{
+									((DevExpress.XtraEditors.CheckEdit)controls.First(c => c.Name == "ceHeaderRow")).Checked = true;
+									headers = true;
+								}
+								else if (page == "Output" && !named)
+								{
+									controls.First(c => c.Name == "beFolderFileName").Text = Path.Combine(folder, "fruit.csv");
+									named = true;
+								}
+								else
+									next();
+								return;
+							}
 							if (form is ImportExport.ImportWizard)
 							{
-								Controls.Wizard.Wizard wizard = controls.OfType<Controls.Wizard.Wizard>().First();
 								string page = wizard.Page.PageTitle;
-								if (pages.Count == 0 || pages[pages.Count - 1] != page)
-									pages.Add(page);
-								SimpleButtonClick next = () => controls.OfType<DevExpress.XtraEditors.SimpleButton>().First(b => b.Text == "&Next >" || b.Text == "&Finish").PerformClick();
+								if (importPages.Count == 0 || importPages[importPages.Count - 1] != page)
+									importPages.Add(page);
 								if (page == "Files" && !added)
 								{
 									added = true;
@@ -267,10 +318,7 @@ namespace Quest.Toad.Commands.Tests
 									chosen = true;
 								}
 								else if (page != "Files" || wizard.NextEnabled)
-								{
-									if (wizard.NextEnabled)
-										form.BeginInvoke((Action)(() => next()));
-								}
+									next();
 								return;
 							}
 							if (form.GetType().Name == "DialogForm")
@@ -283,21 +331,33 @@ namespace Quest.Toad.Commands.Tests
 							}
 							if (form is Gui.Confirmations.ConfirmationForm)
 							{
+								said.Add(string.Join(" ", controls.Where(c => c is Label || c.GetType().Name.Contains("Label")).Select(c => c.Text)));
 								form.BeginInvoke((Action)controls.OfType<Button>().First(b => b.DialogResult == DialogResult.OK).PerformClick);
 								return;
 							}
 						}
 					};
 					timer.Start();
+					// the server's database list is cached from the tests before, without this test's database
+					Cache.LiveCache.InvalidateCache(connection.SchemaTrl.Location, false);
+					Click("ImportExport.ExportWizard");
+					// the output file's name ends in the date suffix of the Output page
+					Func<string> written = () => Directory.GetFiles(folder, "fruit*.csv").FirstOrDefault(f => File.ReadAllText(f).Contains("cherry"));
+					Wait(() => written() != null && Application.OpenForms.Cast<Form>().All(f => !(f is ImportExport.ExportWizard)));
+					file = written();
+					Assert.True(file != null, "no file written; the export wizard showed " + string.Join(", ", exportPages) + "; said: " + string.Join(" | ", said));
+					Assert.Equal(new[] { "\"id\",\"name\",\"qty\"", "1,\"apple\",5", "2,\"banana\",0", "3,\"cherry\",7" }, File.ReadAllLines(file).Select(l => l.TrimStart('\uFEFF')).ToArray());
+
 					Click("ImportExport.ImportWizard");
 					Wait(() => Names(connection, database + ".fruit_copy").Count == 3);
 				}
-				Assert.Equal(new[] { "Import Wizard", "Files", "File Format", "Columns", "Target Table", "Files", "Finish" }, pages);
+				Assert.Equal(new[] { "Welcome to the Export Wizard", "Exports", "Objects to export", "Format", "Columns", "Output", "Exports", "Finish" }, exportPages);
+				Assert.Equal(new[] { "Import Wizard", "Files", "File Format", "Columns", "Target Table", "Files", "Finish" }, importPages);
 				Assert.Equal(new[] { "apple", "banana", "cherry" }, Names(connection, database + ".fruit_copy"));
 			}
 			finally
 			{
-				File.Delete(file);
+				Directory.Delete(folder, true);
 				connection.Execute("DROP DATABASE IF EXISTS " + database);
 				connection.Dispose();
 			}

@@ -69,6 +69,44 @@ namespace Quest.Toad.ImportExport
       }
     }
 
+    /// <summary>
+    /// A new export has no category box checked (the boxes are radio buttons and none starts
+    /// checked); the box of the last category used is checked, which sets the category up through
+    /// its CheckedChanged handler, and the parent list is loaded. Returns false when a box was
+    /// already checked.
+    /// </summary>
+    private bool CheckLastCategory()
+    {
+      DevExpress.XtraEditors.CheckEdit[] boxes = { this.ceTables, this.ceViews, this.ceSnapshot, this.ceSynonyms, this.cePublicSyn, this.ceDatabases, this.ceTextList, this.ceQuery, this.ceQryFile };
+      foreach (DevExpress.XtraEditors.CheckEdit box in boxes)
+      {
+        if (box.Checked)
+          return false;
+      }
+      DevExpress.XtraEditors.CheckEdit last;
+      switch (this.settings.LastCategory)
+      {
+        case "Views": last = this.ceViews; break;
+        case "Snapshots": last = this.ceSnapshot; break;
+        case "Synonyms": last = this.ceSynonyms; break;
+        case "Public Synonyms":
+        case "Pubic Synonyms": last = this.cePublicSyn; break;
+        case "Databases": last = this.ceDatabases; break;
+        case "TextList": last = this.ceTextList; break;
+        case "Query": last = this.ceQuery; break;
+        case "QueryFile": last = this.ceQryFile; break;
+        default: last = this.ceTables; break;
+      }
+      if (!last.Enabled)
+        last = this.ceTables;
+      last.Checked = true;
+      // The category's handler reloads the parent list only when coming from another group of
+      // categories; a new export has none loaded yet.
+      if (this.cbParent.Properties.Items.Count == 0 && this.cbParent.Enabled)
+        this.UpdateParentList(true);
+      return true;
+    }
+
     private void SetExportCategory()
     {
       this.clbChildren.Visible = true;
@@ -522,7 +560,7 @@ namespace Quest.Toad.ImportExport
             item.CheckState = System.Windows.Forms.CheckState.Checked;
         }
       }
-      else
+      else if (!this.CheckLastCategory())
       {
         this.UpdateCategory();
       }

@@ -203,13 +203,13 @@ namespace Quest.Toad.ImportExport
                     (schemeTrl as ITrlUpdate).Updated += new EventHandler(ExportWizard_Updated_Schemas);
                 }
 
-                // Fall back to the connection's default schema only when none was set, so an
-                // earlier choice is kept.
+                // Fall back to the connection's current schema (the one last chosen on it, else its
+                // default) only when none was set, so an earlier choice is kept.
                 if (defaultDatabase == null || defaultDatabase.Length == 0)
                 {
                     if (connection != null)
                     {
-                        defaultDatabase = connection.DefaultSchema;
+                        defaultDatabase = connection.LastSchema;
                     }
                 }
 
@@ -373,6 +373,9 @@ namespace Quest.Toad.ImportExport
                             }
                         }
 
+                        // The list may have loaded while it was read, and its Updated handler has then
+                        // filled the box already: cleared again so each object is listed once.
+                        clbChildren.Items.Clear();
                         for (int i = 0; i < trls.Length; i++)
                         {
                             string name = trls[i] is ITrlObject ? ((ITrlObject)trls[i]).DisplayName : trls[i].Name;

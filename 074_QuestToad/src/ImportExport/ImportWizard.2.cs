@@ -470,6 +470,8 @@ namespace Quest.Toad.ImportExport
             AddedTargetTableControlBySelection();
             // The later pages are disabled until a target has been chosen again.
             wizardPageColumnMapping.Enabled = wizardPageTableData.Enabled = false;
+            // A table the control chose by itself (the current schema's first) is a choice too.
+            CheckNextSelectTable();
         }
 
         private void wizardPageTableData_ShowFromNext(object sender, EventArgs e)

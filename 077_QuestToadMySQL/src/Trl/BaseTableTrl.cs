@@ -80,6 +80,8 @@ namespace Quest.Toad.MySQL.Trl {
     /// </summary>
     public static void Init() {
       CommonSql.TruncateTable.Add("TRUNCATE TABLE {0}", "MySQL", "0.0");
+      // The whole table, by schema and name: an export's rows and an unlimited data tab.
+      CommonSql.SelectTableData.Add("SELECT * FROM {{Quote(?)}}.{{Quote(?)}}", "MySQL", "0.0");
       CommonSql.SelectTableDataLimited.Add("SELECT * FROM {{Quote(?)}}.{{Quote(?)}} LIMIT {{Unquote(?)}}", "MySQL", "0.0");
       CommonSql.TableRowCount.Add("SELECT COUNT(1) FROM {{Quote(?)}}.{{Quote(?)}}", "MySQL", "0.0");
 
