@@ -9,8 +9,9 @@
  * the last formatted statement's input and output token by token. Parse information asked with
  * the lookup-tokens flag is the token list (PARSEINFO/CHUNK/TOKEN with value, cat and offset); parse
  * trees, messages, XPath and the options dialog are not there (no messages, no items, no text):
- * other parse information is an empty PARSEINFO document, which its readers search and find
- * nothing in.
+ * other parse information of a statement holds only what the MySQL object editors read of a
+ * CREATE TABLE / PROCEDURE / FUNCTION (see parseinfo_of), and is otherwise an empty PARSEINFO
+ * document, which its readers search and find nothing in.
  * Handles and returned text stay below 2 GB, since the managed wrapper keeps them in 32-bit ints. */
 #include <stdint.h>
 #include <stdio.h>
@@ -288,6 +289,223 @@ static int mapoffset(int off, int dir) {
     return to[best] + (d < maplen[best] ? d : maplen[best]);
 }
 
+/* ---- parse information: CREATE TABLE (columns, keys, foreign keys, table options) and the
+ * parameters of CREATE PROCEDURE / FUNCTION, in the shape their readers (the MySQL table, index
+ * and constraint views and editors, the routines' parameter lists) select; any other statement
+ * gives an empty PARSEINFO. Names are given as written: a QNAME's value, with one IDENTIFIER a part. */
+typedef struct { wch *b; int n, cap; } xbuf;
+static void xgrow(xbuf *x, int k) { if (x->n + k + 1 > x->cap) { x->cap = (x->n + k + 1) * 2; x->b = realloc(x->b, x->cap * sizeof(wch)); } }
+static void xs(xbuf *x, const char *s) { int k = (int)strlen(s); xgrow(x, k); for (int i = 0; i < k; i++) x->b[x->n++] = (wch)s[i]; }
+static void xw(xbuf *x, const wch *s, int k) {
+    for (int i = 0; i < k; i++) {
+        const char *e = s[i] == '&' ? "&amp;" : s[i] == '<' ? "&lt;" : s[i] == '>' ? "&gt;" : s[i] == '"' ? "&quot;" : NULL;
+        if (e) xs(x, e); else { xgrow(x, 1); x->b[x->n++] = s[i]; }
+    }
+}
+
+static const obj **tk; static int ntk;   /* the statement's tokens, comments left out */
+static int is(int i, const char *w) { return i < ntk && tk[i]->type == T_IDENTIFIER && wordis(tk[i]->text, tk[i]->len, w); }
+static int op(int i, char ch) { return i < ntk && tk[i]->type == T_OPERATOR && tk[i]->len == 1 && tk[i]->text[0] == ch; }
+/* The token after a closing parenthesis matching the one at i. */
+static int skipparens(int i) { int d = 0; for (; i < ntk; i++) { if (op(i, '(')) d++; else if (op(i, ')') && --d <= 0) return i + 1; } return i; }
+/* <TAG value="token"/> */
+static void xval(xbuf *x, const char *tag, int i) { xs(x, "<"); xs(x, tag); xs(x, " value=\""); xw(x, tk[i]->text, tk[i]->len); xs(x, "\"/>"); }
+/* A name (parts joined by dots) as a QNAME; returns the token after it. */
+static int qname(xbuf *x, int i) {
+    int j = i;
+    while (j < ntk && tk[j]->type == T_IDENTIFIER && (j == i || op(j - 1, '.'))) { j++; if (op(j, '.')) j++; else break; }
+    if (j == i) return i;
+    const wch *s = tk[i]->text; int len = (int)(tk[j - 1]->text + tk[j - 1]->len - s);
+    xs(x, "<QNAME value=\""); xw(x, s, len); xs(x, "\">");
+    for (int k = i; k < j; k++) if (tk[k]->type == T_IDENTIFIER) xval(x, "IDENTIFIER", k);
+    xs(x, "</QNAME>");
+    return j;
+}
+/* (a, b(10) DESC, ...) as <LIST><ITEM order="desc"><QNAME/></ITEM>...</LIST>; returns the token after it. */
+static int columns(xbuf *x, int i, const char *list, const char *item) {
+    if (!op(i, '(')) return i;
+    xs(x, "<"); xs(x, list); xs(x, ">");
+    for (i++; i < ntk && !op(i, ')'); ) {
+        xs(x, "<"); xs(x, item);
+        int j = i + 1; if (op(j, '(')) j = skipparens(j);
+        if (is(j, "DESC")) xs(x, " order=\"desc\"");
+        xs(x, ">"); qname(x, i); xs(x, "</"); xs(x, item); xs(x, ">");
+        while (j < ntk && !op(j, ',') && !op(j, ')')) j++;
+        i = op(j, ',') ? j + 1 : j;
+    }
+    xs(x, "</"); xs(x, list); xs(x, ">");
+    return i + 1;
+}
+/* A data type: <TYPE><QNAME value="varchar"/><SIZE value="40"/>...</TYPE>, or cat="enum" with its literals. */
+static int datatype(xbuf *x, int i, int end) {
+    int list = is(i, "ENUM") || is(i, "SET");
+    xs(x, "<TYPE");
+    if (list) { xs(x, " cat=\""); xw(x, tk[i]->text, tk[i]->len); xs(x, "\">"); } else { xs(x, ">"); xval(x, "QNAME", i); }
+    i++;
+    if (op(i, '(')) {
+        int n = 0;
+        for (i++; i < end && !op(i, ')'); i++)
+            if (list && tk[i]->type == T_STRING) xval(x, "LITERAL", i);
+            else if (!list && tk[i]->type == T_INTEGER) xval(x, n++ ? "SCALE" : "SIZE", i);
+        i++;
+    }
+    for (; i < end && (is(i, "UNSIGNED") || is(i, "ZEROFILL") || is(i, "BINARY") || is(i, "SIGNED")); i++) {
+        xs(x, "<TOKEN value=\"");
+        for (int k = 0; k < tk[i]->len; k++) { wch ch = tk[i]->text[k]; xgrow(x, 1); x->b[x->n++] = ch >= 'A' && ch <= 'Z' ? ch + 32 : ch; }
+        xs(x, "\"/>");
+    }
+    xs(x, "</TYPE>");
+    return i;
+}
+/* A default value: a string or number (a sign kept), NULL as the literal null, else a name (a call with its parentheses). */
+static void defvalue(xbuf *x, int i, int end) {
+    if (i >= end) return;
+    xs(x, "<DEFAULT>");
+    if (is(i, "NULL")) xs(x, "<LITERAL value=\"null\"/>");
+    else if (tk[i]->type == T_STRING || tk[i]->type == T_INTEGER || ((op(i, '-') || op(i, '+')) && i + 1 < end)) {
+        int j = tk[i]->type == T_OPERATOR ? i + 1 : i;
+        const wch *s = tk[i]->text; int len = (int)(tk[j]->text + tk[j]->len - s);
+        xs(x, "<LITERAL value=\""); xw(x, s, len); xs(x, "\"/>");
+    } else {
+        int j = op(i + 1, '(') ? skipparens(i + 1) : i + 1; if (j > end) j = end;
+        const wch *s = tk[i]->text; int len = (int)(tk[j - 1]->text + tk[j - 1]->len - s);
+        xs(x, "<QNAME value=\""); xw(x, s, len); xs(x, "\"/>");
+    }
+    xs(x, "</DEFAULT>");
+}
+/* The column definition or key between i and end. */
+static void tableitem(xbuf *x, int i, int end) {
+    int named = 0;
+    if (is(i, "CONSTRAINT")) { i++; if (!is(i, "PRIMARY") && !is(i, "UNIQUE") && !is(i, "FOREIGN") && !is(i, "CHECK")) named = i++; }
+    if (is(i, "PRIMARY") || is(i, "FOREIGN") || (is(i, "UNIQUE") && named)) {
+        int fk = is(i, "FOREIGN"), uq = is(i, "UNIQUE");
+        xs(x, fk ? "<CONSTRAINT type=\"foreign_key\">" : uq ? "<CONSTRAINT type=\"unique\">" : "<CONSTRAINT type=\"primary_key\">");
+        if (named) qname(x, named);
+        i++; if (is(i, "KEY") || is(i, "INDEX")) i++;
+        while (i < end && !op(i, '(')) i++;
+        i = columns(x, i, "COLUMN_LIST", "COLUMN");
+        if (fk && is(i, "REFERENCES")) {
+            xs(x, "<REFERENCES>"); i = qname(x, i + 1); i = columns(x, i, "COLUMN_LIST", "COLUMN");
+            while (is(i, "ON") && i + 2 < end) {
+                const char *tag = is(i + 1, "DELETE") ? "ON_DELETE" : "ON_UPDATE"; int j = i + 2, k = j;
+                while (k < end && !is(k, "ON")) k++;
+                xs(x, "<"); xs(x, tag); xs(x, " mode=\"");
+                for (int m = j; m < k; m++) { if (m > j) xs(x, "_"); for (int c = 0; c < tk[m]->len; c++) { wch ch = tk[m]->text[c]; xgrow(x, 1); x->b[x->n++] = ch >= 'A' && ch <= 'Z' ? ch + 32 : ch; } }
+                xs(x, "\"/>"); i = k;
+            }
+            xs(x, "</REFERENCES>");
+        }
+        xs(x, "</CONSTRAINT>");
+        return;
+    }
+    if (is(i, "KEY") || is(i, "INDEX") || is(i, "UNIQUE") || is(i, "FULLTEXT") || is(i, "SPATIAL")) {
+        xs(x, is(i, "UNIQUE") ? "<INDEX type=\"unique\">" : is(i, "FULLTEXT") ? "<INDEX type=\"fulltext\">" : is(i, "SPATIAL") ? "<INDEX type=\"spatial\">" : "<INDEX type=\"index\">");
+        if (!is(i, "KEY") && !is(i, "INDEX")) i++;
+        if (is(i, "KEY") || is(i, "INDEX")) i++;
+        if (!op(i, '(') && !is(i, "USING")) i = qname(x, i);
+        for (; i < end; i++) {
+            if (is(i, "USING") && i + 1 < end) { xs(x, "<USING_INDEX_TYPE>"); qname(x, i + 1); xs(x, "</USING_INDEX_TYPE>"); i++; }
+            else if (op(i, '(')) { i = columns(x, i, "INDEX_ON", "INDEX_ITEM") - 1; }
+        }
+        xs(x, "</INDEX>");
+        return;
+    }
+    if (named || is(i, "CHECK") || i >= end) return;
+    xs(x, "<COLUMN_SPEC>");
+    i = qname(x, i);
+    if (i < end) i = datatype(x, i, end);
+    for (; i < end; i++) {
+        if (is(i, "NOT") && is(i + 1, "NULL")) { xs(x, "<CONSTRAINT type=\"not_null\"/>"); i++; }
+        else if (is(i, "AUTO_INCREMENT")) xs(x, "<IDENTITY auto_increment=\"true\"/>");
+        else if (is(i, "DEFAULT")) { defvalue(x, i + 1, end); i++; if (op(i + 1, '(')) i = skipparens(i + 1) - 1; }
+        else if (is(i, "ON") && is(i + 1, "UPDATE")) { xs(x, "<ON_COLUMN_UPDATE/>"); i += 2; if (op(i + 1, '(')) i = skipparens(i + 1) - 1; }
+        else if (is(i, "COMMENT") && i + 1 < end && tk[i + 1]->type == T_STRING) { xs(x, "<COMMENT_CLAUSE>"); xval(x, "LITERAL", i + 1); xs(x, "</COMMENT_CLAUSE>"); i++; }
+        else if (op(i, '(')) i = skipparens(i) - 1;
+    }
+    xs(x, "</COLUMN_SPEC>");
+}
+/* Table options after the definitions: ENGINE=InnoDB DEFAULT CHARSET=utf8 COMMENT='...' ... */
+static void tableoptions(xbuf *x, int i) {
+    static const char *const plain[][2] = { { "AVG_ROW_LENGTH", "AVERAGE_LENGTH" }, { "MAX_ROWS", "MAX_ROWS" }, { "MIN_ROWS", "MIN_ROWS" },
+        { "CHECKSUM", "CHECKSUM" }, { "DELAY_KEY_WRITE", "DELAY_KEY_WRITE" }, { "PACK_KEYS", "PACK_KEYS" }, { "ROW_FORMAT", "ROW_FORMAT" },
+        { "PASSWORD", "PASSWORD" }, { "INSERT_METHOD", "INSERT_METHOD" } };
+    for (; i < ntk; i++) {
+        int v = i + 1; if (op(v, '=')) v++;
+        if (v >= ntk) break;
+        if (is(i, "ENGINE") || is(i, "TYPE")) { xs(x, "<TABLE_ENGINE type=\""); xw(x, tk[v]->text, tk[v]->len); xs(x, "\"/>"); i = v; continue; }
+        if (is(i, "CHARSET") || is(i, "COLLATE") || (is(i, "CHARACTER") && is(i + 1, "SET"))) {
+            if (is(i, "CHARACTER")) { v = i + 2; if (op(v, '=')) v++; if (v >= ntk) break; }
+            const char *tag = is(i, "COLLATE") ? "COLLATION" : "CHARACTER_SET";
+            xs(x, "<"); xs(x, tag); xs(x, ">"); xval(x, "QNAME", v); xs(x, "</"); xs(x, tag); xs(x, ">"); i = v; continue;
+        }
+        if (is(i, "COMMENT") && tk[v]->type == T_STRING) { xs(x, "<COMMENT_CLAUSE>"); xval(x, "LITERAL", v); xs(x, "</COMMENT_CLAUSE>"); i = v; continue; }
+        if ((is(i, "DATA") || is(i, "INDEX")) && is(i + 1, "DIRECTORY")) {
+            v = i + 2; if (op(v, '=')) v++; if (v >= ntk) break;
+            xval(x, is(i, "DATA") ? "DATA_DIRECTORY" : "INDEX_DIRECTORY", v); i = v; continue;
+        }
+        if (is(i, "UNION") && op(v, '(')) {
+            xs(x, "<TABLE_UNION>");
+            for (v++; v < ntk && !op(v, ')'); v++) if (tk[v]->type == T_IDENTIFIER) v = qname(x, v) - 1;
+            xs(x, "</TABLE_UNION>"); i = v; continue;
+        }
+        for (int k = 0; k < (int)(sizeof(plain) / sizeof(plain[0])); k++)
+            if (is(i, plain[k][0])) { xval(x, plain[k][1], v); i = v; break; }
+    }
+}
+/* A routine's parameters: (IN a INT, OUT b VARCHAR(20)) */
+static void parameters(xbuf *x, int i) {
+    if (!op(i, '(')) return;
+    int end = skipparens(i) - 1;
+    xs(x, "<PARAM_SPEC_LIST>");
+    for (i++; i < end; ) {
+        int j = i, d = 0;
+        while (j < end && !(d == 0 && op(j, ','))) { if (op(j, '(')) d++; if (op(j, ')')) d--; j++; }
+        int in = !is(i, "OUT"), out = is(i, "OUT") || is(i, "INOUT");
+        if (is(i, "IN") || is(i, "OUT") || is(i, "INOUT")) i++;
+        xs(x, "<PARAM_SPEC"); xs(x, in ? " in=\"true\"" : ""); xs(x, out ? " out=\"true\"" : ""); xs(x, ">");
+        i = qname(x, i); if (i < j) datatype(x, i, j);
+        xs(x, "</PARAM_SPEC>");
+        i = j + 1;
+    }
+    xs(x, "</PARAM_SPEC_LIST>");
+}
+static intptr_t parseinfo_of(const obj *c) {
+    xbuf x = { 0 }; int i = 0;
+    tk = malloc((c->count + 1) * sizeof(*tk)); ntk = 0;
+    for (int p = c->first; p >= 0; p = objs[p].next) if (objs[p].type != T_COMMENT) tk[ntk++] = &objs[p];
+    xs(&x, "<PARSEINFO><CHUNK>");
+    if (is(0, "CREATE")) {
+        for (i = 1; i < ntk && !is(i, "TABLE") && !is(i, "PROCEDURE") && !is(i, "FUNCTION") && !op(i, '('); i++)
+            ;
+        if (is(i, "TABLE")) {
+            xs(&x, "<CREATE><TABLE>");
+            i++; if (is(i, "IF")) i += 3;
+            i = qname(&x, i);
+            if (op(i, '(')) {
+                int end = skipparens(i) - 1;
+                for (i++; i < end; ) {
+                    int j = i, d = 0;
+                    while (j < end && !(d == 0 && op(j, ','))) { if (op(j, '(')) d++; if (op(j, ')')) d--; j++; }
+                    tableitem(&x, i, j);
+                    i = j + 1;
+                }
+                tableoptions(&x, end + 1);
+            }
+            xs(&x, "</TABLE></CREATE>");
+        } else if (is(i, "PROCEDURE") || is(i, "FUNCTION")) {
+            const char *tag = is(i, "PROCEDURE") ? "PROCEDURE" : "FUNCTION";
+            xs(&x, "<CREATE><"); xs(&x, tag); xs(&x, ">");
+            i = qname(&x, i + 1);
+            parameters(&x, i);
+            xs(&x, "</"); xs(&x, tag); xs(&x, "></CREATE>");
+        }
+    }
+    xs(&x, "</CHUNK></PARSEINFO>");
+    intptr_t r = retext(x.b, x.n);
+    free(x.b); free(tk); tk = NULL; ntk = 0;
+    return r;
+}
+
 
 /* Parse information of a chunk or a piece: its tokens, each with its text, category and offset. */
 static intptr_t parseinfo(const obj *o) {
@@ -365,7 +583,7 @@ static intptr_t proc(int op, void *a, void *b, void *c)
     case 5314: return o && o->kind == K_CHUNK ? (o->type == T_COMMENT ? retext(o->text, o->len) : format(o)) : -1;
     case 5321: return o && o->kind == K_CHUNK ? retext(o->text, o->len) : -1;
     case 5332: return o && o->kind == K_CHUNK && o->off + o->len < objs[o->owner].len ? retext(semicolon, 1) : -1;
-    case 5313: return o && o->kind == K_CHUNK ? ((intptr_t)b & PI_LOOKUP_TOKENS ? parseinfo(o) : retext(emptyinfo, 12)) : -1;
+    case 5313: return o && o->kind == K_CHUNK ? ((intptr_t)b & PI_LOOKUP_TOKENS ? parseinfo(o) : parseinfo_of(o)) : -1;
     case 5315: case 5326: return o ? o->type : 0;
     case 5324: return o ? o->lang : 0;
     case 5336: case 5397: return o && o->kind == K_CHUNK;
