@@ -26,8 +26,16 @@ namespace ToadMySQL.Tests
 	/// database of the MariaDB of .ci/servers (127.0.0.1:3306, toad/toad), an object focused, its
 	/// context menu shown and an item of it clicked.
 	/// </summary>
-	public class BrowserActionsTests
+	public class BrowserActionsTests : IClassFixture<BrowserActionsTests.Fruit>
 	{
+		private readonly Fruit fruit;
+
+		public BrowserActionsTests(Fruit fruit)
+		{
+			this.fruit = fruit;
+			lock (errors)
+				errors.Clear();
+		}
 		private static readonly object layoutLock = new object();
 		private static bool laidOut;
 		private static readonly List<Exception> errors = new List<Exception>();
@@ -84,37 +92,48 @@ namespace ToadMySQL.Tests
 		/// <summary>
 		/// The current connection, to a database of its own made with the statements a user runs in
 		/// the mysql client: tables fruit and basket (a foreign key to fruit), a view, a procedure
-		/// and a trigger.
+		/// and a trigger. The tests only read it; it is dropped after the last.
 		/// </summary>
-		private static Connection Connect(out string database)
+		public sealed class Fruit : IDisposable
 		{
-			Start();
-			database = "toadba_" + Guid.NewGuid().ToString("N").Substring(0, 8);
-			using (Connection setup = Provider.Connect(Options()))
+			public readonly string Database = "toadba_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			public readonly Connection Connection;
+
+			public Fruit()
 			{
-				setup.Execute("CREATE DATABASE " + database);
-				setup.Execute("CREATE TABLE " + database + ".fruit (id INT PRIMARY KEY, name VARCHAR(40) NOT NULL, color VARCHAR(20), KEY ix_fruit_name (name))");
-				setup.Execute("CREATE TABLE " + database + ".basket (id INT PRIMARY KEY, fruit_id INT NOT NULL, qty INT, CONSTRAINT fk_basket_fruit FOREIGN KEY (fruit_id) REFERENCES " + database + ".fruit (id))");
-				setup.Execute("INSERT INTO " + database + ".fruit VALUES (1, 'apple', 'red'), (2, 'banana', 'yellow')");
-				setup.Execute("CREATE VIEW " + database + ".red_fruit AS SELECT id, name FROM " + database + ".fruit WHERE color = 'red'");
-				setup.Execute("CREATE PROCEDURE " + database + ".fruit_count(OUT n INT) BEGIN SELECT COUNT(*) INTO n FROM " + database + ".fruit; END");
-				setup.Execute("CREATE TRIGGER " + database + ".basket_qty BEFORE INSERT ON " + database + ".basket FOR EACH ROW SET NEW.qty = IFNULL(NEW.qty, 1)");
+				Start();
+				using (Connection setup = Provider.Connect(Options()))
+				{
+					setup.Execute("CREATE DATABASE " + Database);
+					setup.Execute("CREATE TABLE " + Database + ".fruit (id INT PRIMARY KEY, name VARCHAR(40) NOT NULL, color VARCHAR(20), KEY ix_fruit_name (name))");
+					setup.Execute("CREATE TABLE " + Database + ".basket (id INT PRIMARY KEY, fruit_id INT NOT NULL, qty INT, CONSTRAINT fk_basket_fruit FOREIGN KEY (fruit_id) REFERENCES " + Database + ".fruit (id))");
+					setup.Execute("INSERT INTO " + Database + ".fruit VALUES (1, 'apple', 'red'), (2, 'banana', 'yellow')");
+					setup.Execute("CREATE VIEW " + Database + ".red_fruit AS SELECT id, name FROM " + Database + ".fruit WHERE color = 'red'");
+					setup.Execute("CREATE PROCEDURE " + Database + ".fruit_count(OUT n INT) BEGIN SELECT COUNT(*) INTO n FROM " + Database + ".fruit; END");
+					setup.Execute("CREATE TRIGGER " + Database + ".basket_qty BEFORE INSERT ON " + Database + ".basket FOR EACH ROW SET NEW.qty = IFNULL(NEW.qty, 1)");
+				}
+				Connection = Provider.Connect(Options());
+				Global.CurrentConnection = Connection;
 			}
-			Connection connection = Provider.Connect(Options());
-			Global.CurrentConnection = connection;
-			lock (errors)
-				errors.Clear();
-			return connection;
+
+			public void Dispose()
+			{
+				Global.CurrentConnection = null;
+				Connection.Execute("DROP DATABASE IF EXISTS " + Database);
+				Connection.Dispose();
+			}
 		}
 
-		private static void Drop(Connection connection, string database)
+		/// <summary>Closes what a test opened: documents, editors and dialogs, the palette.</summary>
+		private static void Close()
 		{
-			foreach (Form document in Global.MainForm.MdiChildren)
-				document.Close();
+			// (changed documents are closed without saving)
+			using (Answer(DialogResult.No, new List<string>()))
+				foreach (DocumentForm document in Global.MainForm.Documents.ToArray())
+					document.Close();
+			foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != Global.MainForm).ToArray())
+				form.Close();
 			Global.MainForm.CloseToolWindow(ActionManager.GetActionByName("DatabaseBrowser.ObjectPalette").Guid);
-			Global.CurrentConnection = null;
-			connection.Execute("DROP DATABASE IF EXISTS " + database);
-			connection.Dispose();
 		}
 
 		/// <summary>Lets the main window work (idle, timers, background loads) until done says so.</summary>
@@ -156,7 +175,11 @@ namespace ToadMySQL.Tests
 			ObjectPaletteControl palette = (ObjectPaletteControl)Global.MainForm.FindOpenedToolWin(entry.Guid);
 			DevExpress.XtraEditors.ImageComboBoxEdit schemas = Find<DevExpress.XtraEditors.ImageComboBoxEdit>(palette, "schemaList");
 			Wait(() => schemas.Properties.Items.Cast<object>().Any(i => i.ToString() == database));
-			schemas.SelectedIndex = schemas.Properties.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf(database);
+			int index = schemas.Properties.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf(database);
+			// (a palette opened again may still have that position chosen, for a database gone since)
+			if (schemas.SelectedIndex == index)
+				schemas.SelectedIndex = -1;
+			schemas.SelectedIndex = index;
 			if (type != "TABLE")
 				palette.CurrentType = type;
 			TreeList objects = Find<LeftListControl>(palette, "leftList").List;
@@ -196,22 +219,194 @@ namespace ToadMySQL.Tests
 				Assert.True(errors.Count == 0, string.Join("\n\n", errors.Select(e => e.ToString())));
 		}
 
-		[Fact]
-		public void AlterTableOpensTheTableEditorWithTheTablesColumns()
+		/// <summary>Answers the confirmations the program asks while the timer runs, keeping their text.</summary>
+		private static Timer Answer(DialogResult answer, List<string> asked)
 		{
-			string database;
-			Connection connection = Connect(out database);
+			Timer timer = new Timer() { Interval = 100 };
+			timer.Tick += delegate
+			{
+				foreach (Form dialog in Application.OpenForms)
+				{
+					if (!(dialog is Quest.Toad.Gui.Confirmations.ConfirmationForm) || !dialog.Visible || dialog.DialogResult != DialogResult.None)
+						continue;
+					List<Control> all = new List<Control> { dialog };
+					for (int i = 0; i < all.Count; i++)
+						foreach (Control c in all[i].Controls)
+							all.Add(c);
+					asked.Add(string.Join("\n", all.FindAll(c => c is Label).ConvertAll(c => c.Text)));
+					((Button)all.Find(c => c is Button && ((Button)c).DialogResult == answer)).PerformClick();
+					return;
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		/// <summary>The main window's active document, of the type an action opened.</summary>
+		private static T Document<T>() where T : class
+		{
+			return Global.MainForm.ActiveDocument as T;
+		}
+
+		private static List<Control> All(Control root)
+		{
+			List<Control> all = new List<Control> { root };
+			for (int i = 0; i < all.Count; i++)
+				foreach (Control c in all[i].Controls)
+					all.Add(c);
+			return all;
+		}
+
+		private static string Texts(Control root)
+		{
+			List<string> texts = new List<string>();
+			List<Control> all = new List<Control> { root };
+			for (int i = 0; i < all.Count; i++)
+			{
+				texts.Add(all[i].GetType().Name + ":" + all[i].Name + ":" + all[i].Text);
+				foreach (Control c in all[i].Controls)
+					all.Add(c);
+			}
+			return string.Join("\n", texts);
+		}
+
+		[Fact]
+		public void AlterTableShowsTheTablesColumnsAndItsScriptAndApplyingIsRefusedReadOnly()
+		{
+			string database = fruit.Database;
+			Connection connection = fruit.Connection;
 			try
 			{
 				ObjectPaletteControl palette = Palette(database, "TABLE", "fruit");
 				ContextMenu(palette, "Alter Table...");
 				NoErrors();
-				Form editor = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().FullName == "Quest.Toad.MySQL.Doe.Table.TableEditForm");
-				Assert.NotNull(editor);
+				Form editor = Application.OpenForms.Cast<Form>().Last(f => f.GetType().FullName == "Quest.Toad.MySQL.Doe.Table.TableEditForm");
+				Assert.Contains("id,name,color", string.Join(",", Texts(Find<Quest.Toad.TreeList.ToadTreeList>(editor, "columnList").Nodes)));
+				// a new name: the editor's script renames the table; OK runs it, and the unlicensed
+				// (read-only) program refuses it
+				Find<DevExpress.XtraEditors.TextEdit>(editor, "nameEdit").Text = "fruit2";
+				// the SQL Script page, picked in the editor's page list
+				Quest.Toad.Doe.DoeSelectionList pages = Find<Quest.Toad.Doe.DoeSelectionList>(editor, null);
+				pages.SelectedIndex = pages.Items.Cast<DevExpress.XtraEditors.Controls.ImageListBoxItem>().ToList().FindIndex(i => i.Value is Quest.Toad.Doe.Base.ScriptPageControl);
+				Quest.Toad.Doe.Base.ScriptPageControl script = Find<Quest.Toad.Doe.Base.ScriptPageControl>(editor, null);
+				Wait(() => script.Script != null && script.Script.Contains("RENAME"));
+				Assert.Equal("ALTER TABLE " + database + ".fruit RENAME " + database + ".fruit2;", script.Script.Trim());
+				Find<Quest.Toad.Controls.ButtonPanelControl>(editor, null).Buttons.Cast<DevExpress.XtraEditors.SimpleButton>().First(b => b.Text == "OK").PerformClick();
+				// the editor shows the refusal under its page list (the error sign's hint)
+				Func<string> shownError = () =>
+				{
+					List<Control> all = new List<Control> { editor };
+					for (int i = 0; i < all.Count; i++)
+						foreach (Control c in all[i].Controls)
+							all.Add(c);
+					return string.Join("\n", all.OfType<DevExpress.XtraEditors.LabelControl>().Select(l => l.ToolTipTitle).Where(t => !string.IsNullOrEmpty(t)));
+				};
+				Wait(() => shownError().Length > 0);
+				Assert.Equal("This command is not allowed in read only mode", shownError());
+				// the table keeps its name (a missing table would throw here)
+				connection.Execute("SELECT COUNT(*) FROM " + database + ".fruit");
+				editor.Close();
 			}
 			finally
 			{
-				Drop(connection, database);
+				Close();
+			}
+		}
+
+		[Fact]
+		public void CheckTableRunsInAnEditorWhereTheReadOnlyProgramRefusesIt()
+		{
+			string database = fruit.Database;
+			Connection connection = fruit.Connection;
+			try
+			{
+				ObjectPaletteControl palette = Palette(database, "TABLE", "fruit");
+				List<string> asked = new List<string>();
+				using (Answer(DialogResult.Yes, asked))
+				{
+					ContextMenu(palette, "Check Table");
+					// the statement goes to the server only through the editor, which refuses it
+					// while the program is unlicensed (read-only)
+					Wait(() => { lock (errors) return errors.Count > 0; });
+				}
+				lock (errors)
+					Assert.Equal("This command is not allowed in read only mode", Assert.Single(errors).Message);
+				Assert.Contains("Before processing the check operation", Assert.Single(asked));
+				Quest.Toad.Editor.EditorForm editor = Document<Quest.Toad.Editor.EditorForm>();
+				Assert.Equal("CHECK TABLE " + database + ".fruit", editor.Editor.Text.Trim());
+			}
+			finally
+			{
+				Close();
+			}
+		}
+
+		[Fact]
+		public void GenerateSelectWritesTheStatementIntoANewEditorWhereItRuns()
+		{
+			string database = fruit.Database;
+			Connection connection = fruit.Connection;
+			try
+			{
+				ObjectPaletteControl palette = Palette(database, "TABLE", "fruit");
+				ContextMenu(palette, "Generate SQL", "SELECT to Editor");
+				NoErrors();
+				Quest.Toad.Editor.EditorForm editor = Document<Quest.Toad.Editor.EditorForm>();
+				Assert.Matches(@"^SELECT id, name, color\s+FROM " + database + @"\.fruit;", editor.Editor.Text.Trim());
+				editor.ExecuteSqlScript();
+				Wait(() => editor.ScriptResultControl != null && editor.ScriptResultControl.GetCommandResults().Exists(r => r.Result is Quest.FastData.FastTable));
+				Quest.FastData.FastTable rows = (Quest.FastData.FastTable)editor.ScriptResultControl.GetCommandResults().First(r => r.Result is Quest.FastData.FastTable).Result;
+				Assert.Equal(2, rows.Rows.Count);
+				Assert.Equal("apple", rows.Rows[0][1].ToString());
+			}
+			finally
+			{
+				Close();
+			}
+		}
+
+		[Fact]
+		public void TheObjectViewerShowsTheColumnsAndIndexesAndSendToQueryBuilderSelectsFromTheTable()
+		{
+			string database = fruit.Database;
+			Connection connection = fruit.Connection;
+			try
+			{
+				ObjectPaletteControl palette = Palette(database, "TABLE", "fruit");
+				ContextMenu(palette, "Object Viewer");
+				NoErrors();
+				ObjectViewerForm viewer = Document<ObjectViewerForm>();
+				Assert.NotNull(viewer);
+				Func<string, string> tab = caption =>
+				{
+					Control window = All(viewer).First(c => c.GetType().Name == "DocumentWindow" && c.Text == caption);
+					Quest.Toad.Grid.ToadGridControl grid = All(window).OfType<Quest.Toad.Grid.ToadGridControl>().First();
+					DevExpress.XtraGrid.Views.Base.ColumnView view = (DevExpress.XtraGrid.Views.Base.ColumnView)grid.GridView;
+					return string.Join("\n", Enumerable.Range(0, view.RowCount).Select(r =>
+						string.Join("|", view.Columns.Cast<DevExpress.XtraGrid.Columns.GridColumn>().Where(c => c.Visible).Select(c => Convert.ToString(view.GetRowCellValue(r, c))))));
+				};
+				// each row of the Columns tab starts with the column's name; the Indexes tab has a row a key column
+				Wait(() => tab("Columns").Length > 0);
+				Assert.Equal(new[] { "id", "name", "color" }, tab("Columns").Split('\n').Select(r => r.Split('|')[0]));
+				Wait(() => tab("Indexes").Length > 0);
+				Assert.Equal(new[] { "PRIMARY|id", "ix_fruit_name|name" }, tab("Indexes").Split('\n').Select(r => r.Split('|')[2] + "|" + r.Split('|')[4]));
+
+				ContextMenu(palette, "Send to Query Builder");
+				NoErrors();
+				Quest.Toad.QueryBuilder.QueryBuilder builder = Document<Quest.Toad.QueryBuilder.QueryBuilder>();
+				Assert.NotNull(builder);
+				// the table in the diagram with its columns; a column checked goes into the query
+				Wait(() => All(builder).OfType<CheckedListBox>().Any(l => l.Items.Count > 2));
+				CheckedListBox columns = All(builder).OfType<CheckedListBox>().First();
+				Assert.Equal(new[] { "id", "name", "color" }, columns.Items.Cast<object>().Skip(2).Select(c => c.ToString()));
+				columns.SetItemChecked(3, true);
+				columns.SetItemChecked(4, true);
+				Wait(() => !string.IsNullOrEmpty(builder.EditorText));
+				Assert.Matches(@"^SELECT .+\s+FROM " + database + @"\.fruit$", builder.EditorText.Trim());
+			}
+			finally
+			{
+				Close();
 			}
 		}
 

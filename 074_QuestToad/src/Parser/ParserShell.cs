@@ -45,9 +45,15 @@ namespace Quest.Toad.Parser
 			new Shell(QP5DefaultLanguage).SetProductExtensions(ProductExtensions.Toad);
 		}
 
+		/// <summary>The text's statements; none for a text without any (the shell gives no list then).</summary>
 		public IEnumerable<IParserChunk> Chunks(string text)
 		{
-			foreach (Chunk chunk in shell.Chunks(text))
+			ChunkList chunks = shell.Chunks(text);
+			if (chunks == null)
+			{
+				yield break;
+			}
+			foreach (Chunk chunk in chunks)
 			{
 				yield return new ParserChunk(chunk);
 			}
