@@ -417,8 +417,7 @@ namespace ToadMySQL.Tests
 		[Fact]
 		public void RenameOpensTheRenameDialogWhoseScriptRenamesTheTable()
 		{
-			string database;
-			Connection connection = Connect(out database);
+			string database = fruit.Database;
 			Quest.Toad.Doe.RenameEditForm dialog = null;
 			try
 			{
@@ -435,7 +434,7 @@ namespace ToadMySQL.Tests
 			{
 				if (dialog != null)
 					dialog.Close();
-				Drop(connection, database);
+				Close();
 			}
 		}
 	}
