@@ -215,6 +215,35 @@ namespace Quest.Toad.ToolWindows.Tests
 		}
 
 		[Fact]
+		public void TheObjectPaletteOpenedBeforeAnyConnectionFillsWhenOneIsMade()
+		{
+			Start();
+			Global.CurrentConnection = null;
+			// as the default layout opens it at a first start, before anything is connected
+			ObjectPaletteControl palette = Open<ObjectPaletteControl>("DatabaseBrowser.ObjectPalette", "Object Palette");
+			DevExpress.XtraEditors.ImageComboBoxEdit schemas = Find<DevExpress.XtraEditors.ImageComboBoxEdit>(palette, "schemaList");
+			Application.DoEvents();
+			Assert.False(schemas.Parent.Visible);
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				DevExpress.XtraTreeList.TreeList objects = Find<LeftListControl>(palette, "leftList").List;
+				Wait(() => schemas.Properties.Items.Cast<object>().Any(i => i.ToString() == database));
+				Assert.True(schemas.Parent.Visible);
+				Assert.Contains(database, schemas.Properties.Items.Cast<object>().Select(i => i.ToString()));
+				schemas.SelectedIndex = schemas.Properties.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf(database);
+				Wait(() => Texts(objects.Nodes) == "customers,orders");
+				Assert.Equal("customers,orders", Texts(objects.Nodes));
+				Close("DatabaseBrowser.ObjectPalette");
+			}
+			finally
+			{
+				Drop(connection, database);
+			}
+		}
+
+		[Fact]
 		public void TheDatabaseBrowserDocumentOpensOnTheCurrentConnection()
 		{
 			string database;
@@ -493,6 +522,82 @@ namespace Quest.Toad.ToolWindows.Tests
 			Quest.Toad.ServiceManager.ServiceManagerControl services = Open<Quest.Toad.ServiceManager.ServiceManagerControl>("ServiceManager.ShowServiceManager", "Service Manager");
 			Assert.Equal("Add services to manage from toolbar", Texts(Find<DevExpress.XtraTreeList.TreeList>(services, "treeList").Nodes));
 			Close("ServiceManager.ShowServiceManager");
+		}
+
+		private static DockManager Docks()
+		{
+			return (DockManager)typeof(MainForm).GetField("dockManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Global.MainForm);
+		}
+
+		/// <summary>What the main window does as it is first shown: the saved tool windows, else the default ones.</summary>
+		private static void ShowAtStart()
+		{
+			typeof(MainForm).GetMethod("RestoreStartupLayout", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Global.MainForm, null);
+			Application.DoEvents();
+		}
+
+		private static DockPanel Panel(string action)
+		{
+			return Docks().Panels[ActionManager.GetActionByName(action).Guid];
+		}
+
+		[Fact]
+		public void TheDefaultLayoutAtAFirstStartAndTheSavedOneAfter()
+		{
+			Start();
+			Global.CurrentConnection = null;
+			DockManager docks = Docks();
+			foreach (DockPanel panel in docks.Panels.ToList())
+				docks.RemovePanel(panel);
+			string session = Global.Settings.CurrentSession.FileName.Replace('\\', Path.DirectorySeparatorChar);
+			File.Delete(session);
+			try
+			{
+				// a first start: the connection manager with the palette beside it, snippets made hidden (and SQL recall, but
+				// not in the freeware the unlicensed program is)
+				ShowAtStart();
+				DockPanel manager = Panel("ConnectionManager.ShowConnectionManager"), palette = Panel("DatabaseBrowser.ObjectPalette");
+				Assert.True(manager.Visible && palette.Visible);
+				Assert.Equal(DockingStyle.Left, palette.Dock);
+				Assert.Equal(266, palette.Width);
+				Assert.True(palette.Left > manager.Right, "the palette is beside the connection manager, on its inner side");
+				Assert.IsType<ObjectPaletteControl>(Global.MainForm.FindOpenedToolWin(palette.ID));
+				Assert.IsType<ConnectionManagerControl>(Global.MainForm.FindOpenedToolWin(manager.ID));
+				DockPanel recall = Panel("SQLRecall.ShowSQLRecall");
+				Assert.True(recall == null || !recall.Visible);
+				Assert.False(Panel("CodeSnippets.ShowCodeSnippets").Visible);
+
+				// the user's changes: the palette wider, the connection manager closed, the project manager opened
+				palette.Width = 300;
+				manager.Close();
+				Click("ProjectManager.ShowProjectManager");
+				Global.MainForm.SaveSession(Global.Settings.CurrentSession);
+				Assert.True(File.Exists(session));
+
+				// the next start
+				foreach (DockPanel panel in docks.Panels.ToList())
+					docks.RemovePanel(panel);
+				ShowAtStart();
+				palette = Panel("DatabaseBrowser.ObjectPalette");
+				Assert.True(palette.Visible);
+				Assert.Equal(300, palette.Width);
+				Assert.Equal("Object Palette", palette.Text);
+				Assert.IsType<ObjectPaletteControl>(Global.MainForm.FindOpenedToolWin(palette.ID));
+				Assert.False(Panel("ConnectionManager.ShowConnectionManager").Visible);
+				DockPanel projects = Panel("ProjectManager.ShowProjectManager");
+				Assert.True(projects.Visible);
+				Assert.Equal(DockingStyle.Right, projects.Dock);
+				Assert.IsType<Quest.Toad.ProjectManager.ProjectManagerControl>(Global.MainForm.FindOpenedToolWin(projects.ID));
+				// the closed one comes back from the View menu
+				Open<ConnectionManagerControl>("ConnectionManager.ShowConnectionManager", "Connection Manager");
+			}
+			finally
+			{
+				File.Delete(session);
+				Close("DatabaseBrowser.ObjectPalette");
+				Close("ProjectManager.ShowProjectManager");
+				Close("ConnectionManager.ShowConnectionManager");
+			}
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using System.Xml;
 using DevExpress.XtraBars;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Editor;
@@ -435,16 +436,158 @@ namespace Quest.Toad.Gui
 			return true;
 		}
 
-		/// <summary>Restores the documents of a saved session.</summary>
+		/// <summary>
+		/// Restores a saved session: its tool windows (when the session includes them) and its
+		/// documents. The session file is XML: &lt;Session&gt; holds &lt;ToolWindows&gt; (the dock
+		/// manager's layout) and &lt;Documents&gt; (one &lt;Document&gt; a file name); a file of plain
+		/// lines is read as file names.
+		/// </summary>
 		public void LoadSession(SessionSettings session)
 		{
-			if (session == null || string.IsNullOrEmpty(session.FileName) || !File.Exists(session.FileName))
+			string fileName = SessionFileName(session);
+			if (fileName == null || !File.Exists(fileName))
 				return;
-			foreach (string line in File.ReadAllLines(session.FileName))
+			XmlDocument doc = ReadSessionFile(session);
+			if (doc == null)
 			{
-				if (File.Exists(line))
-					OpenFile(line);
+				foreach (string line in File.ReadAllLines(fileName))
+				{
+					if (File.Exists(line))
+						OpenFile(line);
+				}
+				return;
 			}
+			RestoreToolWindowLayout(session, doc);
+			foreach (XmlNode file in doc.SelectNodes("/Session/Documents/Document"))
+			{
+				if (File.Exists(file.InnerText))
+					OpenFile(file.InnerText);
+			}
+		}
+
+		/// <summary>
+		/// Writes the session file: the dock manager's layout of the tool windows (when the
+		/// session includes them) and the file names of the open documents.
+		/// </summary>
+		public void SaveSession(SessionSettings session)
+		{
+			string fileName = SessionFileName(session);
+			if (fileName == null)
+				return;
+			try
+			{
+				XmlDocument doc = new XmlDocument();
+				XmlElement root = doc.CreateElement("Session");
+				doc.AppendChild(root);
+				if (session.IncludeToolWindows)
+				{
+					XmlElement toolWindows = doc.CreateElement("ToolWindows");
+					root.AppendChild(toolWindows);
+					using (MemoryStream layout = new MemoryStream())
+					{
+						dockManager.SaveLayoutToStream(layout);
+						layout.Position = 0;
+						XmlDocument layoutDoc = new XmlDocument();
+						layoutDoc.Load(layout);
+						toolWindows.AppendChild(doc.ImportNode(layoutDoc.DocumentElement, true));
+					}
+				}
+				XmlElement documentsElement = doc.CreateElement("Documents");
+				root.AppendChild(documentsElement);
+				foreach (DocumentForm form in documents)
+				{
+					if (!form.IsDisposed && !string.IsNullOrEmpty(form.FileName))
+						documentsElement.AppendChild(doc.CreateElement("Document")).InnerText = form.FileName;
+				}
+				Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+				doc.Save(fileName);
+			}
+			catch (Exception ex)
+			{
+				NotificationManager.PreProcessException(ex);
+			}
+		}
+
+		/// <summary>The session's file, its folder separators those of this system; null without a session.</summary>
+		private static string SessionFileName(SessionSettings session)
+		{
+			if (session == null || string.IsNullOrEmpty(session.FileName))
+				return null;
+			return session.FileName.Replace('\\', Path.DirectorySeparatorChar);
+		}
+
+		/// <summary>The session file as XML; null when it is missing or not XML.</summary>
+		private static XmlDocument ReadSessionFile(SessionSettings session)
+		{
+			string fileName = SessionFileName(session);
+			if (fileName == null || !File.Exists(fileName))
+				return null;
+			try
+			{
+				// Whitespace is kept so the layout reads as it was written (one property a line).
+				XmlDocument doc = new XmlDocument { PreserveWhitespace = true };
+				doc.Load(fileName);
+				return doc.DocumentElement != null && doc.DocumentElement.Name == "Session" ? doc : null;
+			}
+			catch (XmlException)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Brings back the tool windows of a saved session (image indexes are left out: they are
+		/// given again as the panels are bound to their actions); panels whose action is not
+		/// registered are taken away. False when the session holds no tool windows.
+		/// </summary>
+		private bool RestoreToolWindowLayout(SessionSettings session, XmlDocument doc)
+		{
+			if (!session.IncludeToolWindows || doc == null)
+				return false;
+			XmlElement layout = doc.SelectSingleNode("/Session/ToolWindows/*") as XmlElement;
+			if (layout == null)
+				return false;
+			try
+			{
+				string xml = stripImageIndex.Replace(layout.OuterXml, Environment.NewLine);
+				using (MemoryStream stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
+					dockManager.RestoreLayoutFromStream(stream);
+				foreach (DevExpress.XtraBars.Docking.DockPanel panel in new List<DevExpress.XtraBars.Docking.DockPanel>(dockManager.Panels))
+				{
+					if (ActionManager.GetActionByGuid(panel.ID) == null)
+						dockManager.RemovePanel(panel);
+				}
+				RefreshToolWindows();
+				return true;
+			}
+			catch (Exception ex)
+			{
+				NotificationManager.PreProcessException(ex);
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// The tool windows at start: the current session's saved ones, else (a first start, or a
+		/// session that keeps no tool windows) the default layout.
+		/// </summary>
+		private void RestoreStartupLayout()
+		{
+			SessionSettings session = Global.Settings.CurrentSession;
+			if (session != null && RestoreToolWindowLayout(session, ReadSessionFile(session)))
+				return;
+			SetPlatformSpecificDefaultLayout();
+		}
+
+		/// <summary>Saves the current session at exit when it asks to be.</summary>
+		protected override void OnFormClosing(FormClosingEventArgs e)
+		{
+			base.OnFormClosing(e);
+			if (e.Cancel || Global.BatchMode || Global.InDesignMode)
+				return;
+			SessionSettings session = Global.Settings.CurrentSession;
+			if (session != null && session.SaveOnExit)
+				SaveSession(session);
 		}
 
 		#endregion
@@ -467,6 +610,10 @@ namespace Quest.Toad.Gui
 			if (Global.Settings.StartupState != FormWindowState.Minimized)
 				WindowState = Global.Settings.StartupState;
 			nonBatchStartup();
+			RestoreStartupLayout();
+			// Documents left by a run that ended abnormally are offered back, and the periodic
+			// saving for recovery starts.
+			Global.DocumentRecoveryManager.CheckDocumentsForRecovery();
 			if (Global.Settings.StartupAction == ToadSettings.StartupEnum.Editor)
 			{
 				ActionEntry editor = ActionManager.GetActionByName("Editor.NewEditor");
@@ -486,9 +633,18 @@ namespace Quest.Toad.Gui
 			NotificationManager.ApplicationDeactivated(this);
 		}
 
-		/// <summary>Passes the idle time on, at most once per idle span.</summary>
+		/// <summary>
+		/// Passes the idle time on, at most once per idle span; no more once the window is gone
+		/// (the message loop still idles after it closes, and the tool windows' idle updates then
+		/// rebuilt its bars under a disposed form: ObjectDisposedException, again and again).
+		/// </summary>
 		private void Application_Idle(object sender, EventArgs e)
 		{
+			if (IsDisposed || Disposing)
+			{
+				Application.Idle -= new EventHandler(Application_Idle);
+				return;
+			}
 			DateTime now = DateTime.Now;
 			if (now - lastIdleCall < minimumIdleSpan)
 				return;

@@ -133,7 +133,9 @@ namespace DevExpress.XtraBars
         /// <summary>Refills the strip from the links.</summary>
         internal void Rebuild()
         {
-            if (Strip == null || manager == null || !manager.CanRealize) return;
+            // A strip gone with its form (idle updates still come after the main window closed) is not
+            // filled again: its new drop-downs would take the disposed form as owner and throw.
+            if (Strip == null || Strip.IsDisposed || Strip.Disposing || manager == null || !manager.CanRealize) return;
             Strip.SuspendLayout();
             ItemLinks.Fill(Strip.Items, false);
             Strip.ResumeLayout();

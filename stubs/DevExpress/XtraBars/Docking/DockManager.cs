@@ -3,8 +3,11 @@
 using System;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using DevExpress.XtraBars.Docking.Helpers;
 
 namespace DevExpress.XtraBars.Docking
@@ -57,6 +60,108 @@ namespace DevExpress.XtraBars.Docking
             panel.Size = new System.Drawing.Size(200, 200);
             RootPanels.Add(panel);
             return panel;
+        }
+
+        /// <summary>Takes a panel off the form and out of the manager.</summary>
+        public void RemovePanel(DockPanel panel)
+        {
+            if (panel == null) return;
+            Panels.Remove(panel);
+            RootPanels.Remove(panel);
+            panel.Splitter?.Dispose();
+            panel.Dispose();
+        }
+
+        public void SaveLayoutToXml(string xmlFile)
+        {
+            using (var stream = File.Create(xmlFile)) SaveLayoutToStream(stream);
+        }
+
+        public void RestoreLayoutFromXml(string xmlFile)
+        {
+            using (var stream = File.OpenRead(xmlFile)) RestoreLayoutFromStream(stream);
+        }
+
+        /// <summary>
+        /// Writes each panel (id, caption, edge, visibility, size, image) as DevExpress's layout XML does,
+        /// the panels on the form first, from the outermost one of each edge inwards.
+        /// </summary>
+        public void SaveLayoutToStream(Stream stream)
+        {
+            var ordered = Panels.Where(p => form != null && p.Parent == form).OrderByDescending(p => form.Controls.GetChildIndex(p))
+                .Concat(Panels.Where(p => form == null || p.Parent != form)).ToList();
+            var settings = new XmlWriterSettings { Indent = true, CloseOutput = false };
+            using (var w = XmlWriter.Create(stream, settings))
+            {
+                w.WriteStartElement("XtraSerializer");
+                w.WriteAttributeString("version", "1.0");
+                w.WriteAttributeString("application", "DockManager");
+                w.WriteStartElement("property");
+                w.WriteAttributeString("name", "Panels");
+                w.WriteAttributeString("iskey", "true");
+                w.WriteAttributeString("value", ordered.Count.ToString(CultureInfo.InvariantCulture));
+                for (int i = 0; i < ordered.Count; i++)
+                {
+                    var p = ordered[i];
+                    w.WriteStartElement("property");
+                    w.WriteAttributeString("name", "Item" + (i + 1).ToString(CultureInfo.InvariantCulture));
+                    w.WriteAttributeString("isnull", "true");
+                    w.WriteAttributeString("iskey", "true");
+                    Property(w, "ID", p.ID.ToString());
+                    Property(w, "Text", p.Text);
+                    Property(w, "Dock", p.Dock.ToString());
+                    Property(w, "Visibility", p.Visibility.ToString());
+                    Property(w, "Size", string.Format(CultureInfo.InvariantCulture, "{0}, {1}", p.Width, p.Height));
+                    Property(w, "ImageIndex", p.ImageIndex.ToString(CultureInfo.InvariantCulture));
+                    w.WriteEndElement();
+                }
+                w.WriteEndElement();
+                w.WriteEndElement();
+            }
+        }
+
+        static void Property(XmlWriter w, string name, string value)
+        {
+            w.WriteStartElement("property");
+            w.WriteAttributeString("name", name);
+            w.WriteString(value ?? string.Empty);
+            w.WriteEndElement();
+        }
+
+        /// <summary>
+        /// Brings back the panels of a saved layout: a panel whose id exists is reused, others are added;
+        /// each goes to its edge in the saved order with its size and visibility. Panels the layout does
+        /// not name stay as they are.
+        /// </summary>
+        public void RestoreLayoutFromStream(Stream stream)
+        {
+            var doc = new XmlDocument();
+            doc.Load(stream);
+            var items = doc.SelectNodes("/XtraSerializer/property[@name='Panels']/property");
+            var lastOnEdge = new System.Collections.Generic.Dictionary<DockingStyle, DockPanel>();
+            foreach (XmlElement item in items)
+            {
+                string Value(string name) => (item.SelectSingleNode("property[@name='" + name + "']") as XmlElement)?.InnerText;
+                if (!Guid.TryParse(Value("ID"), out Guid id)) continue;
+                DockingStyle style;
+                if (!Enum.TryParse(Value("Dock"), out style) || style == DockingStyle.Float) style = DockingStyle.Left;
+                var panel = Panels[id];
+                if (panel == null)
+                {
+                    panel = new DockPanel { ID = id, Dock = style };
+                    RootPanels.Add(panel);
+                }
+                if (!string.IsNullOrEmpty(Value("Text"))) panel.Text = Value("Text");
+                if (int.TryParse(Value("ImageIndex"), NumberStyles.Integer, CultureInfo.InvariantCulture, out int image)) panel.ImageIndex = image;
+                var size = (Value("Size") ?? string.Empty).Split(',');
+                if (size.Length == 2 && int.TryParse(size[0].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int width)
+                    && int.TryParse(size[1].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int height))
+                    panel.Size = new System.Drawing.Size(width, height);
+                if (lastOnEdge.TryGetValue(style, out DockPanel outer)) panel.DockTo(outer);
+                else panel.DockTo(style);
+                lastOnEdge[style] = panel;
+                if (Enum.TryParse(Value("Visibility"), out DockVisibility visibility)) panel.Visibility = visibility;
+            }
         }
 
         /// <summary>The dock manager that docks on a form, if any.</summary>
