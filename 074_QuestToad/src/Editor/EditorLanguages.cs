@@ -85,9 +85,13 @@ namespace Quest.Toad.Editor
 
 		private static readonly Dictionary<string, SyntaxLanguage> languages = new Dictionary<string, SyntaxLanguage>(StringComparer.OrdinalIgnoreCase);
 
-		/// <summary>The languages read so far and those the languages folder holds.</summary>
+		/// <summary>
+		/// The default language, the languages read so far and those the languages folder holds
+		/// (the snippets window, made at start before any editor, listed no language otherwise).
+		/// </summary>
 		public static SyntaxLanguage[] GetLanguages()
 		{
+			GetDefaultLanguage();
 			if (Directory.Exists(Global.LanguagesDirectory))
 			{
 				foreach (string file in Directory.GetFiles(Global.LanguagesDirectory, "Language.*.xml"))
