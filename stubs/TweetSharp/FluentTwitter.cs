@@ -1,5 +1,5 @@
 // Stand-in for TweetSharp: builds requests for the Twitter v1 API. That service is gone, so a
-// request keeps what it was given and answers with no response.
+// request keeps what it was given and answers with no response (an error, no statuses).
 using TweetSharp.Model;
 
 namespace TweetSharp.Fluent
@@ -33,14 +33,24 @@ namespace TweetSharp.Fluent
             return this;
         }
 
+        public IFluentTwitter OnHomeTimeline()
+        {
+            return this;
+        }
+
+        public IFluentTwitter Update(string status)
+        {
+            return this;
+        }
+
         public IFluentTwitter AsJson()
         {
             return this;
         }
 
-        public string Request()
+        public TwitterResult Request()
         {
-            return null;
+            return new TwitterResult();
         }
     }
 }

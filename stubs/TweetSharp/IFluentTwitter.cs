@@ -6,7 +6,9 @@ namespace TweetSharp.Fluent
         IFluentTwitter AuthenticateWith(string consumerKey, string consumerSecret, string token, string tokenSecret);
         IFluentTwitter Statuses();
         IFluentTwitter Retweet(TweetSharp.Model.TwitterStatus status, RetweetMode mode);
+        IFluentTwitter OnHomeTimeline();
+        IFluentTwitter Update(string status);
         IFluentTwitter AsJson();
-        string Request();
+        TwitterResult Request();
     }
 }
