@@ -402,7 +402,9 @@ namespace ToadMySQL.Tests
 				columns.SetItemChecked(3, true);
 				columns.SetItemChecked(4, true);
 				Wait(() => !string.IsNullOrEmpty(builder.EditorText));
-				Assert.Matches(@"^SELECT .+\s+FROM " + database + @"\.fruit$", builder.EditorText.Trim());
+				// both checked columns, the first one too (it was taken for the criteria grid's caption column)
+				Wait(() => builder.EditorText.Contains("color"));
+				Assert.Matches(@"^SELECT \S*name, \S*color\s+FROM " + database + @"\.fruit$", builder.EditorText.Trim());
 			}
 			finally
 			{
