@@ -224,6 +224,14 @@ namespace Quest.Toad.QueryBuilder
 		}
 
 		/// <summary>
+		/// Models the query typed in the shown query's editor (its context menu's Visualize Query).
+		/// </summary>
+		public void VisualizeQuery()
+		{
+			(activeModel ?? initialModel).VisualizeQuery();
+		}
+
+		/// <summary>
 		/// Sends the query's result on to a report.
 		/// </summary>
 		public void ReportResults()
