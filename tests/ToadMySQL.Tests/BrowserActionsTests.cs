@@ -61,6 +61,7 @@ namespace ToadMySQL.Tests
 				Directory.CreateDirectory(plugin);
 				foreach (string file in Directory.GetFiles(BuiltPluginFolder()))
 					File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
+				Global.ConnHierarchy = Quest.Toad.ConnectionManager.ConnectionHierarchy.Instance; // as the program's start does (the default layout shows the connection manager)
 				ActionManager.Init();
 				new MainForm().Show();
 				// what an action throws comes here instead of the exception dialog
