@@ -406,6 +406,13 @@ namespace ToadMySQL.Tests
 				// both checked columns, the first one too (it was taken for the criteria grid's caption column)
 				Wait(() => builder.EditorText.Contains("color"));
 				Assert.Matches(@"^SELECT \S*name, \S*color\s+FROM " + database + @"\.fruit$", builder.EditorText.Trim());
+
+				// the query's editor opens its context menu with Visualize Query (QueryBuilder.VisualizeQuery), enabled for a query with columns
+				PopupMenu menu = builder.EditorControl.PopupMenu;
+				menu.ShowPopup(System.Drawing.Point.Empty);
+				menu.HidePopup();
+				BarItem visualize = menu.ItemLinks.Cast<BarItemLink>().Select(l => l.Item).Single(i => i.Caption.Replace("&", "") == "Visualize Query");
+				Assert.True(visualize.Enabled);
 			}
 			finally
 			{
