@@ -138,6 +138,12 @@ namespace DevExpress.XtraBars
             if (Strip == null || Strip.IsDisposed || Strip.Disposing || manager == null || !manager.CanRealize) return;
             Strip.SuspendLayout();
             ItemLinks.Fill(Strip.Items, false);
+            // A menu bar never shows an overflow, yet Mono moves the items that don't fit (as a
+            // maximized document's window buttons come and go) onto its hidden overflow strip and
+            // back: an editor moved so left and re-entered the window, which activated a document
+            // in the middle of the layout, and its bars were refilled under it ("Collection was
+            // modified" on closing a document). Never-overflow items are just left out.
+            if (IsMainMenu) foreach (ToolStripItem item in Strip.Items) item.Overflow = ToolStripItemOverflow.Never;
             Strip.ResumeLayout();
             UpdateStripVisible();
         }
