@@ -74,9 +74,12 @@ namespace Quest.Toad.Common.Tests
 				XRLabel region = new XRLabel();
 				region.DataBindings.Add(new XRBinding("Text", null, report.DataMember + ".region"));
 				panel.AddControl(region);
+				designer.UpdateStatus(); // as the main window asks when the focus moves
+				Assert.True(designer.IsModified);
 				designer.DoFileSaveAs(file);
-				designer.UpdateStatus();
+				Global.MainForm.UpdateEditControlCaption(designer); // as File/Save As does after saving
 				Assert.False(designer.IsModified);
+				Assert.DoesNotContain("*", designer.Parent.Text);
 				Assert.True(Global.MainForm.CloseDocument(designer));
 
 				DataSet saved = new DataSet();

@@ -171,6 +171,9 @@ namespace Quest.Toad.Gui
 			MdiDocumentForm parent = editControl == null ? null : editControl.Parent as MdiDocumentForm;
 			if (parent != null)
 			{
+				// The document works its flags out when asked (a report designer its modified state,
+				// from its panel): right after a save it still counted as modified and kept its "*".
+				editControl.UpdateStatus();
 				parent.Text = editControl.DocumentCaption();
 				UpdateDocumentHeader(parent);
 			}
