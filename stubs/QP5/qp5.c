@@ -147,7 +147,7 @@ static intptr_t tochunks(int lang, const wch *text, int n) {
         objs[list].count++; prev = c;
         if (i < n && !alone) i++;
     }
-    if (!objs[list].count) { free(copy); objs[list].kind = 0; return 0; }
+    /* a text with no statement is an empty list: the engine's callers enumerate it as it comes */
     return handle(list);
 }
 
