@@ -1776,15 +1776,11 @@ namespace Quest.Toad.Util
 			}
 			clipboardCheckType = data;
 			Monitor.Pulse(clipboardCheckThread);
-			// After a timeout, Wait returns false and the lock is not released here, so later
-			// calls fail TryEnter and return false. A false result means either no data or no
-			// answer within 50 ms.
-			if (Monitor.Wait(clipboardCheckThread, 50)) {
-				Monitor.Exit(clipboardCheckThread);
-				return clipboardHasData;
-			} else {
-				return false;
-			}
+			// Wait takes the lock back even after a timeout, so it is released on both paths. A
+			// false result means either no data or no answer within 50 ms.
+			bool answered = Monitor.Wait(clipboardCheckThread, 50);
+			Monitor.Exit(clipboardCheckThread);
+			return answered && clipboardHasData;
 		}
 
         /// <summary>
