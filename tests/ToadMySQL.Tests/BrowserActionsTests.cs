@@ -354,7 +354,8 @@ namespace ToadMySQL.Tests
 				NoErrors();
 				Quest.Toad.Editor.EditorForm editor = Document<Quest.Toad.Editor.EditorForm>();
 				Assert.Matches(@"^SELECT id, name, color\s+FROM " + database + @"\.fruit;", editor.Editor.Text.Trim());
-				editor.ExecuteSqlScript();
+				// Execute Statement runs the statement at the cursor, whole over its two lines (a character a line was cut off)
+				editor.ExecuteSqlStatement();
 				Wait(() => editor.ScriptResultControl != null && editor.ScriptResultControl.GetCommandResults().Exists(r => r.Result is Quest.FastData.FastTable));
 				Quest.FastData.FastTable rows = (Quest.FastData.FastTable)editor.ScriptResultControl.GetCommandResults().First(r => r.Result is Quest.FastData.FastTable).Result;
 				Assert.Equal(2, rows.Rows.Count);

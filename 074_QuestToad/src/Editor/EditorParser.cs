@@ -317,10 +317,10 @@ namespace Quest.Toad.Editor {
 			stream.Offset = cursorOffset;
 			stream.GoToNextTokenWithKey("StatementDelimiterToken");
 			stmt.EndOffset = stream.Offset;
-			// When the bounds are valid the text is cut from a CR LF copy of the document;
-			// otherwise Text is left unset.
+			// When the bounds are valid the text is cut at the document's offsets, with CR LF line
+			// ends; otherwise Text is left unset.
 			if (stmt.StartOffset >= 0 && stmt.EndOffset >= stmt.StartOffset) {
-				stmt.Text = syntaxEditor.Document.GetText(LineTerminator.CarriageReturnNewline).Substring(stmt.StartOffset, (stmt.EndOffset - stmt.StartOffset));
+				stmt.Text = syntaxEditor.Document.GetSubstring(stmt.StartOffset, (stmt.EndOffset - stmt.StartOffset), LineTerminator.CarriageReturnNewline);
 			}
 			return stmt;
 		}
@@ -346,7 +346,7 @@ namespace Quest.Toad.Editor {
 				stmt.EndOffset = node.Offset + node.Length - 1;
 			}
 			if (stmt.StartOffset >= 0 && stmt.EndOffset >= stmt.StartOffset) {
-				stmt.Text = syntaxEditor.Document.GetText(LineTerminator.CarriageReturnNewline).Substring(stmt.StartOffset, (stmt.EndOffset - stmt.StartOffset + 1));
+				stmt.Text = syntaxEditor.Document.GetSubstring(stmt.StartOffset, (stmt.EndOffset - stmt.StartOffset + 1), LineTerminator.CarriageReturnNewline);
 			}
 			return stmt;
 		}
