@@ -23,8 +23,10 @@ namespace Quest.Toad.ActionManagement.Commands
 				if (node == null)
 					throw new InformationException(Global.GetString(typeof(CommandService), "No saved connection has the connect string {0}", connectionString));
 				Connection connection = ConnectionFacade.GetConnection(node.ConnectOptions, false);
-				connection.LastSchema = schemaName;
 				Global.CurrentConnection = connection;
+				// The schema is set once the connection is current: the windows told of the change
+				// (the object palette) choose a schema of their own list for it.
+				connection.LastSchema = schemaName;
 				string action = command == EnumToadExtCommands.ShowDatabaseBrowser ? "DatabaseBrowser.ShowDatabaseBrowser"
 					: command == EnumToadExtCommands.NewEditor ? "Editor.NewEditor" : null;
 				if (action != null)
