@@ -266,6 +266,25 @@ namespace Quest.Toad.ToolWindows.Tests
 			}
 		}
 		[Fact]
+		public void AnEditorDocumentOpensByNameOnTheCurrentConnection()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				// as the analyst start page opens one (Editor.ShowEditor)
+				Quest.Toad.Analyst.AnalystActionManager.OpenSqlEditorDocument();
+				EditorForm editor = Assert.IsType<EditorForm>(Global.MainForm.ActiveDocument);
+				Assert.Same(connection, editor.Connection);
+				editor.Close();
+			}
+			finally
+			{
+				Drop(connection, database);
+			}
+		}
+
+		[Fact]
 		public void TheConnectionManagerListsTheSavedConnectionsAndConnectsOne()
 		{
 			string database;
