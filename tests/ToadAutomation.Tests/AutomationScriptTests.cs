@@ -98,7 +98,20 @@ namespace Quest.Toad.Automation.Tests
 			mariaDb.HostName = "127.0.0.1";
 			mariaDb.UserName = "toad";
 			mariaDb.Password = "toad";
+			// kept (as with Save password ticked): the connection manager of the start's layout
+			// tracks the tests' connections, and closing one forgets an unsaved password
+			mariaDb.SavePassword = true;
 			Global.ConnHierarchy.FindGroup(provider.ConnectMediatorType).Add(new ConnHostNode(mariaDb));
+		}
+
+		/// <summary>
+		/// The main window shown, without the object palette of the start's layout: it refreshes the
+		/// current connection on a timer, and a step's closed connection made it throw in the waits.
+		/// </summary>
+		private static void ShowMainWindow()
+		{
+			Global.MainForm.Show();
+			Global.MainForm.CloseToolWindow(ActionManager.GetActionByName("DatabaseBrowser.ObjectPalette").Guid);
 		}
 
 		/// <summary>out/Plugins/&lt;name&gt; of the checkout the tests were built in.</summary>
@@ -275,7 +288,7 @@ namespace Quest.Toad.Automation.Tests
 			File.WriteAllText(source, "designed");
 			string saved = Path.Combine(folder, "designed.tas");
 			ActionEntry entry = ActionManager.GetActionByName("Automation.ToadAutomation");
-			Global.MainForm.Show();
+			ShowMainWindow();
 			AutomationForm form = (AutomationForm)DocumentForm.CreateDocument(entry.Invoker.ActionType, null);
 			try
 			{
@@ -326,7 +339,7 @@ namespace Quest.Toad.Automation.Tests
 			Directory.CreateDirectory(Path.GetDirectoryName(source));
 			File.WriteAllText(source, "typed");
 			string script = Save(CopyStep("Copy_1", string.Empty, Path.Combine(folder, "out"), "copy.txt"));
-			Global.MainForm.Show();
+			ShowMainWindow();
 			Global.MainForm.OpenFile(script);
 			AutomationForm form = (AutomationForm)Global.MainForm.ActiveDocument;
 			try

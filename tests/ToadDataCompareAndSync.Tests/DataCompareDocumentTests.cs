@@ -33,7 +33,7 @@ namespace ToadDataCompareAndSync.Tests
             string file = db.SaveProject("document", "toad");
             ActionEntry action = ActionManager.GetActionByName("ToadDataCompareAndSync.ToadDataCompareAndSync");
             Assert.NotNull(action);
-            Global.MainForm.Show();
+            Databases.ShowMainWindow();
             action.Invoker.Invoke(action);
             Assert.IsType<PluginForm>(Global.MainForm.ActiveDocument);
 

@@ -91,6 +91,17 @@ namespace ToadDataCompareAndSync.Tests
             Quest.Toad.ActionManagement.ActionManager.Init();
         }
 
+        /// <summary>
+        /// The main window shown, without the object palette of the start's layout: its background
+        /// list of the current connection's databases waited on the window after the last test, and
+        /// the runner hung unloading the tests.
+        /// </summary>
+        public static void ShowMainWindow()
+        {
+            Global.MainForm.Show();
+            Global.MainForm.CloseToolWindow(Quest.Toad.ActionManagement.ActionManager.GetActionByName("DatabaseBrowser.ObjectPalette").Guid);
+        }
+
         /// <summary>The project the wizard saves: both connections, named, in a folder.</summary>
         public string SaveProject(string name, string password)
         {

@@ -64,7 +64,7 @@ namespace ToadDataCompareAndSync.Tests
         {
             db.Fill();
             db.LayOutPlugin();
-            Global.MainForm.Show();
+            Databases.ShowMainWindow();
             AddConnections();
             Run("ToadDataCompareAndSync");
             var document = Assert.IsType<PluginForm>(Global.MainForm.ActiveDocument);
