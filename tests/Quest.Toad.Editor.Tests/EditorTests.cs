@@ -113,6 +113,9 @@ namespace Quest.Toad.Editor.Tests
 			{
 				ActionManager.Init();
 				new MainForm().Show();
+				// without the object palette of the start's layout: its refresh timer fired inside the
+				// tests' own statements (their waits pump messages) and opened the connection again
+				Global.MainForm.CloseToolWindow(ActionManager.GetActionByName("DatabaseBrowser.ObjectPalette").Guid);
 			}
 			Global.CurrentConnection = connection;
 			ActionEntry action = ActionManager.GetActionByName("Editor.NewEditor");
