@@ -227,9 +227,9 @@ namespace Quest.Toad.Collaborate
 		{
 			string list = CollaborateSettings.Instance.TwitterList;
 			sendButton.Text = string.IsNullOrEmpty(list) ? string.Empty : list + " ";
+			collaborateControl.SetInlineEditControl(sendButton);
 			sendButton.Focus();
 			sendButton.SelectionStart = sendButton.Text.Length;
-			collaborateControl.SetInlineEditControl(sendButton);
 		}
 		
 		public bool CanPost
