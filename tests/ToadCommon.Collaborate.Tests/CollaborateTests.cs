@@ -7,22 +7,58 @@ using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraTreeList.Nodes;
 using Quest.Toad.ActionManagement;
+using Quest.Toad.ConnectionManager;
+using Quest.Toad.Gui;
+using Quest.Toad.Map;
+using Quest.Toad.Settings;
 using Quest.Toad.Util;
 using Xunit;
 
-namespace Quest.Toad.Common.Tests
+namespace Quest.Toad.Common.Collaborate.Tests
 {
 	/// <summary>
-	/// The collaboration window as View > Collaborate opens it: its feeds come from the
-	/// Collaboration facilities of the plug-in's facilities file.
+	/// The collaboration window as View > Collaborate opens it in the main window: its feeds come
+	/// from the Collaboration facilities of the plug-in's facilities file.
 	/// </summary>
-	[Collection("Plug-in")] // one main window and plug-in layout: not in parallel
 	public class CollaborateTests
 	{
+		/// <summary>The analyst plug-in laid out as the build does (Plugins/Core), the settings of a first start and the main window.</summary>
+		private static string Start()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "CollaborateTests-" + Guid.NewGuid().ToString("N"));
+			Global.ApplicationDataDirectory = data;
+			Global.CommandLineArguments = new CommandLineArguments(new string[0]);
+			ToadSettings settings = new ToadSettings();
+			settings.SetupDefaults();
+			Global.Settings = settings;
+			MapValidation.Initialize();
+			string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "Core");
+			Directory.CreateDirectory(plugin);
+			foreach (string file in new[] { "ToadCommon.dll", "ToadCommon.actions.xml", "ToadCommon.facilities.xml", "Antlr3.Runtime.dll" })
+				File.Copy(Path.Combine(BuiltPluginFolder(), file), Path.Combine(plugin, file), true);
+			Global.ConnHierarchy = ConnectionHierarchy.Instance;
+			ActionManager.Init();
+			new MainForm().Show();
+			return data;
+		}
+
+		/// <summary>out/Plugins/Core of the checkout the tests were built in.</summary>
+		private static string BuiltPluginFolder()
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string folder = Path.Combine(Path.Combine(Path.Combine(dir.FullName, "out"), "Plugins"), "Core");
+				if (File.Exists(Path.Combine(folder, "ToadCommon.actions.xml")))
+					return folder;
+			}
+			throw new DirectoryNotFoundException("out/Plugins/Core");
+		}
+
 		[Fact]
 		public void ViewCollaborateListsTheItemsOfTheRssFeedOfTheSettings()
 		{
-			ActionEntry entry = ToadCommonPluginTests.Action("Collaborate.ShowCollaborate");
+			string data = Start();
+			ActionEntry entry = ActionManager.GetActionByName("Collaborate.ShowCollaborate");
 			Assert.NotNull(entry);
 			Assembly plugin = entry.Invoker.ActionType.Assembly;
 			string feed = Path.Combine(Path.GetTempPath(), "collaborate-" + Guid.NewGuid().ToString("N") + ".xml");
@@ -40,13 +76,13 @@ namespace Quest.Toad.Common.Tests
 				Global.Settings.NoInternet = false;
 
 				// View > Collaborate, as the main window's menu item runs it
-				Global.MainForm.Show();
 				BarItem item = Global.MainForm.BarManager.Items.Cast<BarItem>().First(i =>
 				{
 					UIActionEntry ui = UIActionEntry.GetUIActionEntry(i);
 					return ui != null && ui.InvocationPoint.Action == entry;
 				});
 				item.PerformClick();
+				// the panel makes its window when it is first painted
 				Control window = null;
 				for (DateTime until = DateTime.Now.AddSeconds(30); DateTime.Now < until && (window = Global.MainForm.FindOpenedToolWin(entry.Guid)) == null; System.Threading.Thread.Sleep(50))
 					Application.DoEvents();
@@ -65,6 +101,7 @@ namespace Quest.Toad.Common.Tests
 			{
 				Global.Settings.NoInternet = true;
 				File.Delete(feed);
+				Directory.Delete(data, true);
 			}
 		}
 	}
