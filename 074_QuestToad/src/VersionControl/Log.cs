@@ -263,8 +263,8 @@ namespace Quest.Toad.VersionControl
 		public static string GetTrlPathForLog( Toad.Trl.ITrl trl )
 		{
 			string trlPathForLog = trl.Parser.Path;
-			if( (trl is ChangeHistory.SqlScript.SqlScriptFolderTrl) ||
-				(trl is ChangeHistory.SqlScript.SqlScriptTrl) )
+			if( (trl is SqlScript.SqlScriptFolderTrl) ||
+				(trl is SqlScript.SqlScriptTrl) )
 			{
 				if( IsScriptInServer( trl ) )
 				{

@@ -809,6 +809,116 @@ namespace Quest.Toad.VersionControl
 
 		#endregion
 
+		#region Log and examined histories
+
+		private Log _log;
+
+		/// <summary>The managers of the trls, each with the trls it covers; trls no setting covers are left out.</summary>
+		internal static Dictionary<RepositoryManager, List<ITrl>> GetManagerDictionary(List<ITrl> trls, bool create)
+		{
+			Dictionary<RepositoryManager, List<ITrl>> result = new Dictionary<RepositoryManager, List<ITrl>>();
+			foreach (ITrl trl in trls)
+			{
+				RepositoryManager manager = GetManager(trl, create);
+				if (manager == null)
+					continue;
+				if (!result.ContainsKey(manager))
+					result[manager] = new List<ITrl>();
+				result[manager].Add(trl);
+			}
+			return result;
+		}
+
+		/// <summary>The histories of the schema's controlled objects.</summary>
+		internal SortedList<ITrl, TrlHistory> ExamineSchema(ITrl schemaTrl)
+		{
+			return ExamineObjects(GetAllControlledTrls(schemaTrl.Connection).Keys.Where(trl => trl.Parser.Schema == schemaTrl.Name).ToList());
+		}
+
+		internal SortedList<ITrl, TrlHistory> ExamineObjects(ITrl trl)
+		{
+			return ExamineObjects(new List<ITrl> { trl });
+		}
+
+		/// <summary>
+		/// Each controlled trl with its entries of the repository log, newest first, so that its
+		/// target is the latest logged version.
+		/// </summary>
+		internal SortedList<ITrl, TrlHistory> ExamineObjects(List<ITrl> trls)
+		{
+			SortedList<ITrl, TrlHistory> result = new SortedList<ITrl, TrlHistory>(new Actions.TrlComparer());
+			if (_log == null)
+				_log = new Log(this);
+			foreach (ITrl trl in trls)
+			{
+				string folder, path;
+				IDatabaseObject dbObject = GetHandledObject(trl);
+				if (dbObject == null || !GetTrlLocation(trl, out folder, out path, false) || result.ContainsKey(trl))
+					continue;
+				List<LogEntry> entries = _log.FindLogEntries(Log.GetTrlPathForLog(trl), folder);
+				entries.Reverse();
+				result.Add(trl, new TrlHistory(trl, dbObject, entries));
+			}
+			return result;
+		}
+
+		/// <summary>The repository folder of the setting files (the project setting's and the log's): the root folder.</summary>
+		public string GetSettingsFolder()
+		{
+			return _setting.ProviderSetting.RootFolder;
+		}
+
+		/// <summary>Where the settings folder is checked out; null without a working directory.</summary>
+		public string GetSettingsPath()
+		{
+			return string.IsNullOrEmpty(_setting.ProviderSetting.WorkingDirectory) ? null : GetWorkingFolder(GetSettingsFolder());
+		}
+
+		/// <summary>Brings the working copy of one file of the folder up to date.</summary>
+		public void Update(string folder, string file)
+		{
+			Provider.UpdateFiles(folder, new List<string> { Path.Combine(GetWorkingFolder(folder), file) });
+		}
+
+		public bool FileExists(string folder, string file)
+		{
+			return Provider.FileExists(Path.Combine(GetWorkingFolder(folder), file));
+		}
+
+		public IRevisionInfo NewFolder(string folder)
+		{
+			return Provider.NewFolder(folder, _setting.ProviderSetting);
+		}
+
+		public List<IRevisionInfo> AddFiles(string folder, List<string> files, bool keepCheckedOut, ref IActionOptions options)
+		{
+			options.KeepCheckedOut = keepCheckedOut;
+			return Provider.Add(folder, files, options);
+		}
+
+		public List<IRevisionInfo> CheckOutFiles(string folder, List<string> files, ref IActionOptions options)
+		{
+			return Provider.CheckOut(folder, files, null, options);
+		}
+
+		public List<IRevisionInfo> CheckInFiles(string folder, List<string> files, bool keepCheckedOut, ref IActionOptions options)
+		{
+			options.KeepCheckedOut = keepCheckedOut;
+			return Provider.CheckIn(folder, files, options);
+		}
+
+		public List<IRevisionInfo> UndoCheckOutFiles(string folder, List<string> files)
+		{
+			return Provider.UndoCheckOut(folder, files);
+		}
+
+		public bool GetIsDifferent(string folder, string filename, IRevisionInfo revision, string localFile, out bool isDifferent)
+		{
+			return Provider.GetIsDifferent(folder, filename, revision, localFile, out isDifferent);
+		}
+
+		#endregion
+
 		#region Setup
 
 		/// <summary>

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Quest.Toad.Db;
 using Quest.Toad.Dov;
-using Quest.Toad.Dov.UpdateLib;
 using Quest.Toad.Trl;
-using Quest.Toad.Trl.General;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.VersionControl
@@ -36,7 +34,7 @@ namespace Quest.Toad.VersionControl
             {
                 // Scripts skip the existence check. droppedFromDatabase stays false and currentCRC
                 // stays 0.
-                if (!(trl is ChangeHistory.SqlScript.SqlScriptTrl))
+                if (!(trl is SqlScript.SqlScriptTrl))
                 {
                     IDataReader reader = null;
                     IDbConnection dbConn = ((Connection)trl.Connection).Db(ConnectionType.Object, false);
@@ -92,7 +90,7 @@ namespace Quest.Toad.VersionControl
         public void FindLogVersions()
         {
             // Scripts and script folders never get a target or database version.
-            if (trl is ChangeHistory.SqlScript.SqlScriptTrl || trl is ChangeHistory.SqlScript.SqlScriptFolderTrl)
+            if (trl is SqlScript.SqlScriptTrl || trl is SqlScript.SqlScriptFolderTrl)
             {
                 return;
             }

@@ -62,6 +62,8 @@ namespace Quest.Toad.Db
 		Standard = Foreground,
 		None = Foreground,
 		Adhoc = Long,
+		// Reads of an object aside from the user's work (whether it still exists).
+		Object = Long,
 		// A code object's script run by the script debugger: on the user's connection.
 		TrlExecute = Foreground,
 		// Data cleansing: its query on the user's connection, its reference reads on a long one.

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Text;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using Quest.Toad.ChangeHistory.SqlScript;
+using Quest.Toad.VersionControl.SqlScript;
 using Toad = Quest.Toad;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
