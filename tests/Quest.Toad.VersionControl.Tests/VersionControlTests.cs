@@ -264,6 +264,59 @@ namespace Quest.Toad.VersionControl.Tests
 		}
 
 		[Fact]
+		public void GetObjectFromTheRepositoryLogOffersTheLoggedRevisionAsADropAndCreate()
+		{
+			ITrl orders = ControlWithGit();
+			RepositoryManager manager = RepositoryManager.GetManager(orders, true);
+			manager.SubmitChanges(connection, new[] { orders }, null, null, new ActionOptions { Comment = "Orders table" }, null, null);
+			string revision = Git("rev-parse HEAD");
+			uint crc = CRC32.GetCRC32(RepositoryManager.PrepTextForCRC(((ITrlSource)orders).RecreateSource));
+			string folder, file;
+			Assert.True(manager.GetTrlLocation(orders, out folder, out file, false));
+
+			// The repository log of the lock-and-log generation beside the project setting: the
+			// check-in of the table with the checksum of its script then.
+			File.WriteAllText(Path.Combine(manager.GetSettingsPath(), "ToadRepositoryLog.log"), string.Join("\t", orders.Parser.Path, folder, crc, 0, "Tester", "Orders table", revision, "",
+				DateTime.UtcNow.ToString("yyyy'-'MM'-'dd HH':'mm':'ss'Z'fff")) + Environment.NewLine);
+			Git("add ToadRepositoryLog.log");
+			Git("commit -q -m Log");
+
+			// The table changes in the database: the logged revision is the target, no logged
+			// one is the database's, so the table is dropped and created as logged.
+			connection.Execute("ALTER TABLE " + database + ".orders ADD total DECIMAL(10,2)");
+			LiveCache.InvalidateCache(orders.Location + "/SCRIPT", false);
+
+			string script = null, allowedScript = null;
+			int errors = -1, allowedErrors = -1;
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+			timer.Tick += delegate
+			{
+				Quest.Toad.VersionControl.Forms.ExamineHistoryDoe doe = System.Windows.Forms.Application.OpenForms.OfType<Quest.Toad.VersionControl.Forms.ExamineHistoryDoe>().FirstOrDefault();
+				if (doe == null)
+					return;
+				timer.Stop();
+				Quest.Toad.Doe.ScriptInfo info = doe.GetScript();
+				script = info.ToString();
+				errors = info.Errors.Count;
+				All(doe).OfType<DevExpress.XtraEditors.CheckEdit>().Single(c => c.Name == "ceAllowDrop").Checked = true;
+				info = doe.GetScript();
+				allowedScript = info.ToString();
+				allowedErrors = info.Errors.Count;
+				doe.Close();
+			};
+			timer.Start();
+			Assert.False(Quest.Toad.VersionControl.Forms.ExamineHistoryDoe.ShowObject(orders));
+
+			Assert.Contains("DROP TABLE", script, StringComparison.OrdinalIgnoreCase);
+			Assert.Contains("CREATE TABLE", script, StringComparison.OrdinalIgnoreCase);
+			Assert.DoesNotContain("total", script);
+			// A drop waits for Allow drops.
+			Assert.Equal(1, errors);
+			Assert.Equal(script, allowedScript);
+			Assert.Equal(0, allowedErrors);
+		}
+
+		[Fact]
 		public void TheOptionsDialogsVersionControlPageShowsTheStoredSettingAndTheProviders()
 		{
 			ControlWithGit();
