@@ -138,6 +138,12 @@ namespace Quest.Toad.MySQL
         "SELECT count({1}) AS cnt, {1} FROM {2} GROUP BY {1} ORDER BY 1 LIMIT {0}",
         "MySQL", "4.0"
       );
+      // The privileges a table the program creates on the server (the debugger's) can be granted
+      // to others, as the server-side objects' dialog offers them.
+      Quest.Toad.Db.CommonSql.TableManipulationPrivileges.Add(
+        "SELECT,INSERT,UPDATE,DELETE",
+        "MySQL", "3.12"
+      );
     }
 
     public override string DefaultSchema

@@ -1,9 +1,13 @@
 /* Stand-in for the native QP5 SQL parser and formatter (qp5.dll), behind its one entry point
  * QP5Proc16. It splits SQL text into statements (chunks) at ';' outside quotes and comments, a
- * comment before a statement being a chunk of its own (a script's "-- TOAD:" commands), and each
- * statement into tokens (pieces); a statement that begins with SELECT is a query. Formatting
+ * comment before a statement being a chunk of its own (a script's "-- TOAD:" commands), the body
+ * of a CREATE PROCEDURE, FUNCTION, TRIGGER or EVENT (BEGIN ... END, its own ';' included) staying
+ * in its statement, and each statement into tokens (pieces); a statement that begins with SELECT
+ * is a query, a CREATE PROCEDURE, FUNCTION or TRIGGER a routine of that type with its name (the
+ * navigator's and the debugger's code objects). Formatting
  * puts each clause of a statement on a line of its own (SELECT, FROM, WHERE, GROUP BY, HAVING,
- * ORDER BY, LIMIT, UNION, VALUES, SET, the joins; outside parentheses), one space between tokens,
+ * ORDER BY, LIMIT, UNION, VALUES, SET, the joins; outside parentheses; a routine's BEGIN and
+ * END and each statement of its blocks, indented), one space between tokens,
  * and keywords in the case the options say: an options file or XML text with
  * <KeywordCase>Upper|Lower|Preserve</KeywordCase> (upper when none is given). Offsets map between
  * the last formatted statement's input and output token by token. Parse information asked with
@@ -23,12 +27,14 @@
 
 typedef uint16_t wch;
 /* ChunkTypes values shared with 038_QuestQP5/src/ChunkTypes.cs */
-enum { T_UNKNOWN, T_BLANK, T_COMMENT, T_STATEMENT, T_IDENTIFIER, T_STRING, T_INTEGER, T_OPERATOR, T_DELIMITER, T_SELECT = 144 };
+enum { T_UNKNOWN, T_BLANK, T_COMMENT, T_STATEMENT, T_IDENTIFIER, T_STRING, T_INTEGER, T_OPERATOR, T_DELIMITER,
+       T_FUNCTION = 69, T_PROCEDURE = 135, T_SELECT = 144, T_TRIGGER = 194 };
 enum { K_SHELL = 1, K_LIST, K_CHUNK, K_PIECE, K_FORMATTER };
 /* ParseInfoFlag.LookupTokens of 038_QuestQP5/src/ManagedQP5.3.cs */
 enum { PI_LOOKUP_TOKENS = 1 << 8 };
 
-typedef struct { int kind, type, owner, next, first, count, line, col, off, size, lang; wch *text; int len; } obj;
+/* nameoff, namelen: a routine chunk's name in its text */
+typedef struct { int kind, type, owner, next, first, count, line, col, off, size, lang, nameoff, namelen; wch *text; int len; } obj;
 static obj *objs; static int nobjs, cap;
 
 /* Handles are small numbers (index + 1, times 8): nothing outside here reads through them. */
@@ -71,6 +77,26 @@ static intptr_t retext(const wch *s, int len) {
 static int wlen(const wch *s) { int n = 0; while (s && s[n]) n++; return n; }
 static int isspc(wch c) { return c == ' ' || c == '\t' || c == '\r' || c == '\n'; }
 static int isword(wch c) { return c == '_' || c == '$' || c == '@' || (c >= '0' && c <= '9') || (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || c > 127; }
+static int wordis(const wch *s, int n, const char *w);
+static int inlist(const wch *s, int n, const char *const *list);
+
+/* Words whose END closes no block of its own (END IF, END LOOP...). */
+static const char *const loopends[] = { "IF", "LOOP", "WHILE", "REPEAT", NULL };
+/* The statements with a body: CREATE ... of one of them. */
+static const char *const routinewords[] = { "PROCEDURE", "FUNCTION", "TRIGGER", "EVENT", NULL };
+static int wordlen(const wch *s, int i, int n) { int j = i; while (j < n && isword(s[j])) j++; return j - i; }
+static int skipquoted(const wch *s, int i, int n, int *type);
+/* Where the next word after s[i] starts, past blanks and comments; its length (0: no word there). */
+static int nextword(const wch *s, int i, int n, int *len) {
+    int t, q;
+    while (i < n) {
+        if (isspc(s[i])) i++;
+        else if ((q = skipquoted(s, i, n, &t)) && t == T_COMMENT) i += q;
+        else break;
+    }
+    *len = i < n && isword(s[i]) ? wordlen(s, i, n) : 0;
+    return i;
+}
 
 /* Length of the comment or quoted text at s[i], or 0. */
 static int skipquoted(const wch *s, int i, int n, int *type) {
@@ -113,6 +139,35 @@ static void tokenize(int chunk) {
     }
 }
 
+/* A CREATE PROCEDURE, FUNCTION or TRIGGER statement is a routine of that type, named by the
+ * (qualified) name after the word: the editor's navigator and debugger find routines by them. */
+static const char *const notroutines[] = { "TABLE", "VIEW", "INDEX", "DATABASE", "SCHEMA", "EVENT", "USER", "ROLE",
+    "SERVER", "TABLESPACE", "SEQUENCE", "UNIQUE", "TEMPORARY", "FULLTEXT", "SPATIAL", "PACKAGE", NULL };
+static int isname(int p) { return p >= 0 && objs[p].type == T_IDENTIFIER; }
+static int isdot(int p) { return p >= 0 && objs[p].type == T_OPERATOR && objs[p].len == 1 && objs[p].text[0] == '.'; }
+static void routine(int c) {
+    int p = objs[c].first, k = 0;
+    while (p >= 0 && objs[p].type == T_COMMENT) p = objs[p].next;
+    if (p < 0 || !wordis(objs[p].text, objs[p].len, "CREATE")) return;
+    for (p = objs[p].next; p >= 0 && k < 16; p = objs[p].next, k++) {
+        const obj *w = &objs[p];
+        if (w->type != T_IDENTIFIER) continue;
+        int type = wordis(w->text, w->len, "PROCEDURE") ? T_PROCEDURE : wordis(w->text, w->len, "FUNCTION") ? T_FUNCTION
+                 : wordis(w->text, w->len, "TRIGGER") ? T_TRIGGER : 0;
+        if (!type) { if (inlist(w->text, w->len, notroutines)) return; continue; }
+        int q = w->next;
+        if (isname(q) && wordis(objs[q].text, objs[q].len, "IF")) /* IF NOT EXISTS */
+            for (int j = 0; j < 3 && q >= 0; j++) q = objs[q].next;
+        if (!isname(q)) return;
+        int first = q, last = q;
+        while (isdot(objs[last].next) && isname(objs[objs[last].next].next)) last = objs[objs[last].next].next;
+        objs[c].type = type;
+        objs[c].nameoff = objs[first].off - objs[c].off;
+        objs[c].namelen = objs[last].off + objs[last].len - objs[first].off;
+        return;
+    }
+}
+
 static intptr_t tochunks(int lang, const wch *text, int n) {
     int list = newobj(K_LIST), prev = -1, i = 0, t, q;
     wch *copy = malloc((n + 1) * sizeof(wch)); memcpy(copy, text, n * sizeof(wch)); copy[n] = 0;
@@ -120,12 +175,24 @@ static intptr_t tochunks(int lang, const wch *text, int n) {
     while (i < n) {
         while (i < n && isspc(text[i])) i++;
         if (i >= n) break;
-        int start = i, code = 0, end, alone = 0;
+        int start = i, code = 0, end, alone = 0, words = 0, create = 0, compound = 0, depth = 0;
         /* a comment before a statement is a chunk of its own (a script's "-- TOAD:" commands) */
         if ((q = skipquoted(text, i, n, &t)) && t == T_COMMENT) { i += q; alone = 1; }
-        else while (i < n && text[i] != ';') {
-            if ((q = skipquoted(text, i, n, &t))) { if (t != T_COMMENT) code = 1; i += q; }
-            else { if (!isspc(text[i])) code = 1; i++; }
+        else while (i < n && (text[i] != ';' || depth > 0)) {
+            if ((q = skipquoted(text, i, n, &t))) { if (t != T_COMMENT) code = 1; i += q; continue; }
+            if (isspc(text[i])) { i++; continue; }
+            code = 1;
+            if (!isword(text[i])) { i++; continue; }
+            /* the body of a routine (CREATE ... BEGIN ... END) or of MariaDB's BEGIN NOT ATOMIC
+             * block is part of its statement, its own ';' included */
+            int m = wordlen(text, i, n), nm, nw = nextword(text, i + m, n, &nm);
+            const wch *w = text + i;
+            if (words++ == 0) { create = wordis(w, m, "CREATE"); compound = wordis(w, m, "BEGIN") && wordis(text + nw, nm, "NOT"); }
+            else if (create && depth == 0 && inlist(w, m, routinewords)) compound = 1;
+            if (compound && wordis(w, m, "BEGIN")) depth++;
+            else if (depth > 0 && wordis(w, m, "CASE")) depth++;
+            else if (depth > 0 && wordis(w, m, "END") && !inlist(text + nw, nm, loopends)) depth--;
+            i += m;
         }
         end = i;
         while (end > start && isspc(text[end - 1])) end--;
@@ -143,6 +210,7 @@ static intptr_t tochunks(int lang, const wch *text, int n) {
             if (k == 6 && objs[p].len == 6) o->type = T_SELECT;
             break;
         }
+        routine(c);
         if (prev < 0) objs[list].first = c; else objs[prev].next = c;
         objs[list].count++; prev = c;
         if (i < n && !alone) i++;
@@ -234,31 +302,50 @@ static int *mapin, *mapout, *maplen, nmap, mapcap;
 
 static int ispiece(const obj *p, char c) { return p && p->type == T_OPERATOR && p->len == 1 && p->text[0] == c; }
 
+static int isat(const obj *p) { return p->len == 1 && p->text[0] == '@'; }
+static int isroutine(const obj *c) { return c->type == T_PROCEDURE || c->type == T_FUNCTION || c->type == T_TRIGGER; }
+
+/* A routine's body puts BEGIN on a line, each statement of a block on a line indented by its
+ * depth, and the block's END under its BEGIN. */
 static intptr_t format(const obj *c) {
-    wch *out = malloc((2 * c->len + 2) * sizeof(wch)); int n = 0, depth = 0, first = 1, nospace = 0;
+    int cap = 2 * c->len + 64, n = 0, depth = 0, first = 1, nospace = 0, block = 0, routine = isroutine(c), newline = 0;
+    char opens[64]; int nopen = 0; /* BEGIN ('B') and CASE ('C') still open in a routine */
+    wch *out = malloc(cap * sizeof(wch));
+#define OUT(ch) do { if (n + 2 > cap) { cap *= 2; out = realloc(out, cap * sizeof(wch)); } out[n++] = (ch); } while (0)
     const obj *prev = NULL;
     nmap = 0;
     for (int i = c->first; i >= 0; i = objs[i].next) {
         const obj *p = &objs[i], *next = p->next >= 0 ? &objs[p->next] : NULL;
         int word = p->type == T_IDENTIFIER && p->text[0] != '`' && p->text[0] != '"';
         int keyword = word && inlist(p->text, p->len, keywords);
+        int closes = 0; /* an END that closes a BEGIN */
+        if (routine && word && wordis(p->text, p->len, "BEGIN") && nopen < 64) opens[nopen++] = 'B';
+        else if (routine && word && nopen > 0 && wordis(p->text, p->len, "CASE") && !(prev && prev->type == T_IDENTIFIER && wordis(prev->text, prev->len, "END")) && nopen < 64) opens[nopen++] = 'C';
+        else if (routine && word && nopen > 0 && wordis(p->text, p->len, "END") && !(next && next->type == T_IDENTIFIER && inlist(next->text, next->len, loopends)))
+            closes = opens[--nopen] == 'B';
         const char *sep = " ";
         if (first) sep = "";
         else if (prev->type == T_COMMENT && (prev->text[0] == '#' || prev->text[0] == '-')) sep = "\n";
+        else if (newline || closes || (routine && block == 0 && word && wordis(p->text, p->len, "BEGIN"))) sep = "\n";
         else if (depth == 0 && word && inlist(p->text, p->len, clauses)
                  && !(inlist(p->text, p->len, joins) && prev->type == T_IDENTIFIER && inlist(prev->text, prev->len, joins))
                  && !((wordis(p->text, p->len, "LEFT") || wordis(p->text, p->len, "RIGHT")) && ispiece(next, '(')))
             sep = "\n";
         else if (ispiece(p, ',') || ispiece(p, ')') || ispiece(p, '.') || p->type == T_DELIMITER) sep = "";
         else if (ispiece(prev, '(') || ispiece(prev, '.') || nospace) sep = "";
-        /* an opening parenthesis keeps the input's spacing: a call, or a list after a name */
-        else if (ispiece(p, '(')) sep = p->off > prev->off + prev->size ? " " : "";
-        nospace = 0;
+        /* an opening parenthesis keeps the input's spacing: a call, or a list after a name; so do
+         * a user's @ and its host */
+        else if (ispiece(p, '(') || isat(p) || isat(prev)) sep = p->off > prev->off + prev->size ? " " : "";
+        if (closes) block--;
+        nospace = 0; newline = 0;
         /* a sign after an operator, a parenthesis, a comma or a keyword is unary */
         if ((ispiece(p, '-') || ispiece(p, '+')) && (first || (prev->type == T_OPERATOR && !ispiece(prev, ')'))
                 || (prev->type == T_IDENTIFIER && inlist(prev->text, prev->len, keywords))))
             nospace = 1;
-        for (; *sep; sep++) out[n++] = *sep;
+        for (; *sep; sep++) {
+            OUT(*sep);
+            if (*sep == '\n') for (int k = 0; k < 2 * block; k++) OUT(' ');
+        }
         if (nmap == mapcap) {
             mapcap = mapcap ? mapcap * 2 : 64;
             mapin = realloc(mapin, mapcap * sizeof(int)); mapout = realloc(mapout, mapcap * sizeof(int)); maplen = realloc(maplen, mapcap * sizeof(int));
@@ -268,12 +355,16 @@ static intptr_t format(const obj *c) {
             wch ch = p->text[k];
             if (keyword && keywordcase == KC_UPPER && ch >= 'a' && ch <= 'z') ch -= 32;
             if (keyword && keywordcase == KC_LOWER && ch >= 'A' && ch <= 'Z') ch += 32;
-            out[n++] = ch;
+            OUT(ch);
         }
         if (ispiece(p, '(')) depth++;
         if (ispiece(p, ')') && depth > 0) depth--;
+        /* inside a routine's blocks a statement begins on a line of its own */
+        if (routine && word && wordis(p->text, p->len, "BEGIN") && nopen > 0 && opens[nopen - 1] == 'B') { block++; newline = 1; }
+        if (block > 0 && p->type == T_DELIMITER) newline = 1;
         prev = p; first = 0;
     }
+#undef OUT
     intptr_t r = retext(out, n);
     free(out);
     return r;
@@ -582,6 +673,7 @@ static intptr_t proc(int op, void *a, void *b, void *c)
     case 5301: return o && o->kind == K_CHUNK ? handle(o->next) : 0;
     case 5314: return o && o->kind == K_CHUNK ? (o->type == T_COMMENT ? retext(o->text, o->len) : format(o)) : -1;
     case 5321: return o && o->kind == K_CHUNK ? retext(o->text, o->len) : -1;
+    case 5333: return o && o->kind == K_CHUNK && o->namelen ? retext(o->text + o->nameoff, o->namelen) : -1;
     case 5332: return o && o->kind == K_CHUNK && o->off + o->len < objs[o->owner].len ? retext(semicolon, 1) : -1;
     case 5313: return o && o->kind == K_CHUNK ? ((intptr_t)b & PI_LOOKUP_TOKENS ? parseinfo(o) : parseinfo_of(o)) : -1;
     case 5315: case 5326: return o ? o->type : 0;

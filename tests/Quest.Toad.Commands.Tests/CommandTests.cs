@@ -363,6 +363,35 @@ namespace Quest.Toad.Commands.Tests
 			}
 		}
 
+		/// <summary>
+		/// Debug > Toggle Breakpoint on a line of a routine in the editor.
+		/// </summary>
+		[Fact]
+		public void TheDebugMenuSetsABreakpointInARoutine()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				MainWindow(connection);
+				connection.LastSchema = database;
+				connection.Execute("CREATE PROCEDURE " + database + ".add_fruit(IN p_id INT)\nBEGIN\n  DECLARE v INT DEFAULT 0;\n  SET v = p_id * 2;\nEND");
+				EditorForm editor = NewEditor(connection, "CREATE PROCEDURE add_fruit(IN p_id INT)\nBEGIN\n  DECLARE v INT DEFAULT 0;\n  SET v = p_id * 2;\nEND");
+				editor.Editor.Caret.Offset = editor.Editor.Document.Lines[3].StartOffset;
+				System.Reflection.FieldInfo list = typeof(EditorForm).GetField("navigatorList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+				Func<List<NavigatorNode>> nodes = () => (List<NavigatorNode>)list.GetValue(editor);
+				Wait(() => nodes() != null && nodes().Any(n => n.Trl != null));
+				string seen = string.Join("; ", nodes().Select(n => n.ChunkType + " " + n.Name + " " + n.Trl + " " + (n.Indicator != null)));
+				Click("Debugger.ToggleBreakpoint");
+				Assert.True(Debugger.DebugClient.GetBreakpoints().Length == 1, seen);
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
 		private delegate void SimpleButtonClick();
 
 		/// <summary>The names in the table, by id.</summary>

@@ -41,6 +41,12 @@ namespace Quest.Toad.ServerSideObject
             Controls.Add(granteeLabel);
         }
 
+        /// <summary>The object's quoted name.</summary>
+        public string Target
+        {
+            get { return target; }
+        }
+
         /// <summary>One GRANT of the checked privileges for each grantee; empty without either.</summary>
         public string GetScript()
         {

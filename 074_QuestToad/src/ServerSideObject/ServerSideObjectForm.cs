@@ -25,11 +25,12 @@ namespace Quest.Toad.ServerSideObject
             this.connection = connection;
             Collect(serverSideObject);
             Text = Global.GetString(typeof(ServerSideObjectForm), "Create Server-Side Objects");
-            ClientSize = new Size(560, 420);
+            ClientSize = new Size(640, 480);
             StartPosition = FormStartPosition.CenterParent;
             scriptBox.Multiline = true;
             scriptBox.ReadOnly = true;
             scriptBox.ScrollBars = ScrollBars.Both;
+            scriptBox.WordWrap = false;
             scriptBox.Dock = DockStyle.Fill;
             Panel buttons = new Panel();
             buttons.Dock = DockStyle.Bottom;
@@ -37,32 +38,46 @@ namespace Quest.Toad.ServerSideObject
             Button ok = new Button();
             ok.Text = Global.GetString(typeof(ServerSideObjectForm), "OK");
             ok.DialogResult = DialogResult.OK;
-            ok.SetBounds(390, 6, 75, 24);
+            ok.SetBounds(470, 6, 75, 24);
+            ok.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             Button cancel = new Button();
             cancel.Text = Global.GetString(typeof(ServerSideObjectForm), "Cancel");
             cancel.DialogResult = DialogResult.Cancel;
-            cancel.SetBounds(475, 6, 75, 24);
+            cancel.SetBounds(555, 6, 75, 24);
+            cancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             buttons.Controls.Add(ok);
             buttons.Controls.Add(cancel);
             AcceptButton = ok;
             CancelButton = cancel;
-            Controls.Add(scriptBox);
+            // The script on its page, and each object's choices (whom to grant what) on one of
+            // their own: a group of objects has many.
+            TabControl pages = new TabControl();
+            pages.Dock = DockStyle.Fill;
+            TabPage scriptPage = new TabPage(Global.GetString(typeof(ServerSideObjectForm), "Script"));
+            scriptPage.Controls.Add(scriptBox);
+            pages.TabPages.Add(scriptPage);
             foreach (object customization in customizations)
             {
                 Control control = customization as Control;
                 if (control != null)
                 {
-                    control.Dock = DockStyle.Top;
-                    control.Height = 120;
-                    control.Leave += delegate { scriptBox.Text = Script(); };
-                    Controls.Add(control);
+                    PermissionControl permissions = control as PermissionControl;
+                    TabPage page = new TabPage(permissions != null ? permissions.Target : control.Text);
+                    control.Dock = DockStyle.Fill;
+                    page.Controls.Add(control);
+                    pages.TabPages.Add(page);
                 }
             }
+            pages.SelectedIndexChanged += delegate { if (pages.SelectedTab == scriptPage) scriptBox.Text = Script(); };
+            Controls.Add(pages);
             Controls.Add(buttons);
             scriptBox.Text = Script();
         }
 
-        /// <summary>The missing or older objects, each after the ones it depends on.</summary>
+        /// <summary>
+        /// The missing or older objects, each after the ones it depends on; a group of objects
+        /// (the debugger's tables and routines) before its own missing or older members.
+        /// </summary>
         private void Collect(IServerSideObject serverSideObject)
         {
             if (objects.Contains(serverSideObject) || !serverSideObject.CanHandle(connection))
@@ -74,6 +89,9 @@ namespace Quest.Toad.ServerSideObject
             {
                 objects.Add(serverSideObject);
                 customizations.Add(serverSideObject.GetCustomizationObject(connection));
+                if (serverSideObject.ChildObjects != null)
+                    foreach (IServerSideObject child in serverSideObject.ChildObjects)
+                        Collect(child);
             }
         }
 
