@@ -222,6 +222,63 @@ namespace Quest.Toad.Commands.Tests
 		}
 
 		/// <summary>
+		/// Edit > Find and Replace > Find in Files searches the .sql files of a folder for a word and
+		/// lists each matching line, and how many there are, in the output window.
+		/// </summary>
+		[Fact]
+		public void FindInFilesListsTheMatchesOfTheFolderSqlFiles()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			string folder = Path.Combine(Global.ApplicationDataDirectory, database);
+			try
+			{
+				Directory.CreateDirectory(folder);
+				File.WriteAllText(Path.Combine(folder, "a.sql"), "select * from fruit;\n-- banana count\nselect count(*) from fruit where name = 'banana';\n");
+				File.WriteAllText(Path.Combine(folder, "b.sql"), "update fruit set qty = 1;\n");
+				File.WriteAllText(Path.Combine(folder, "c.txt"), "banana\n");
+				MainWindow(connection);
+				Global.MainForm.BarManager.Items.Cast<BarItem>().First(i => i.Name == "findInFilesButton").PerformClick();
+				Form find = Application.OpenForms.OfType<FindReplaceFilesForm>().First(f => f.Visible);
+				List<Control> controls = All(find).ToList();
+				controls.First(c => c.Name == "cbFind").Text = "banana";
+				controls.First(c => c.Name == "cbFolder").Text = folder;
+				controls.First(c => c.Name == "cbFiles").Text = "*.sql";
+				((DevExpress.XtraEditors.SimpleButton)controls.First(c => c.Name == "findButton")).PerformClick();
+				ScriptResults.OutputControl output = Assert.IsType<ScriptResults.OutputControl>(Global.MainForm.FindOpenedToolWin(typeof(ScriptResults.OutputControl)));
+				Func<List<string>> lines = () => All(output).OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.SubItems[2].Text).ToList();
+				Wait(() => lines().Count == 3);
+				Assert.Equal(new[] { "-- banana count", "select count(*) from fruit where name = 'banana';", "2 matches of 'banana' found." }, lines());
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>Help > Home Page opens the web page document on the home page's address (no network here: the address is all it gets).</summary>
+		[Fact]
+		public void TheHelpMenuOpensTheHomePage()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				MainWindow(connection);
+				Click("Help.OpenHomePage");
+				WebBrowser.BrowserForm browser = Assert.IsType<WebBrowser.BrowserForm>(Global.MainForm.ActiveDocument);
+				Assert.Equal(string.IsNullOrEmpty(Global.Settings.StartupLocation) ? ToadSettings.ToadStudioOnlineURL : Global.Settings.StartupLocation, browser.FileName);
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>
 		/// File > Export > Export Wizard writes the table to a CSV file (an export added on the
 		/// Exports page, the Tables category with fruit checked, comma-separated with a header row, the
 		/// file named on the Output page, then Finish), and File > Import > Import Wizard reads that
@@ -349,7 +406,8 @@ namespace Quest.Toad.Commands.Tests
 					Assert.Equal(new[] { "\"id\",\"name\",\"qty\"", "1,\"apple\",5", "2,\"banana\",0", "3,\"cherry\",7" }, File.ReadAllLines(file).Select(l => l.TrimStart('\uFEFF')).ToArray());
 
 					Click("ImportExport.ImportWizard");
-					Wait(() => Names(connection, database + ".fruit_copy").Count == 3);
+					// the import's summary comes after its rows: answered here, not in a later test's wait
+					Wait(() => Names(connection, database + ".fruit_copy").Count == 3 && said.Any(s => s.Contains("Import data summary")));
 				}
 				Assert.Equal(new[] { "Welcome to the Export Wizard", "Exports", "Objects to export", "Format", "Columns", "Output", "Exports", "Finish" }, exportPages);
 				Assert.Equal(new[] { "Import Wizard", "Files", "File Format", "Columns", "Target Table", "Files", "Finish" }, importPages);
@@ -364,10 +422,13 @@ namespace Quest.Toad.Commands.Tests
 		}
 
 		/// <summary>
-		/// Debug > Toggle Breakpoint on a line of a routine in the editor.
+		/// Debug > Toggle Breakpoint on a line of a routine in the editor: the debugger finds the
+		/// routine and, its tables and routines not being on the server yet, offers to create them
+		/// (the server-side objects' dialog with their script); declined, the breakpoint is kept on
+		/// the routine's line, not set on the server.
 		/// </summary>
 		[Fact]
-		public void TheDebugMenuSetsABreakpointInARoutine()
+		public void TheDebugMenuOffersTheDebuggerObjectsForABreakpointInARoutine()
 		{
 			string database;
 			Connection connection = Connect(out database);
@@ -378,12 +439,27 @@ namespace Quest.Toad.Commands.Tests
 				connection.Execute("CREATE PROCEDURE " + database + ".add_fruit(IN p_id INT)\nBEGIN\n  DECLARE v INT DEFAULT 0;\n  SET v = p_id * 2;\nEND");
 				EditorForm editor = NewEditor(connection, "CREATE PROCEDURE add_fruit(IN p_id INT)\nBEGIN\n  DECLARE v INT DEFAULT 0;\n  SET v = p_id * 2;\nEND");
 				editor.Editor.Caret.Offset = editor.Editor.Document.Lines[3].StartOffset;
-				System.Reflection.FieldInfo list = typeof(EditorForm).GetField("navigatorList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-				Func<List<NavigatorNode>> nodes = () => (List<NavigatorNode>)list.GetValue(editor);
-				Wait(() => nodes() != null && nodes().Any(n => n.Trl != null));
-				string seen = string.Join("; ", nodes().Select(n => n.ChunkType + " " + n.Name + " " + n.Trl + " " + (n.Indicator != null)));
-				Click("Debugger.ToggleBreakpoint");
-				Assert.True(Debugger.DebugClient.GetBreakpoints().Length == 1, seen);
+				// the editor finds the routine it shows when it parses its text (its parse shortcut; opening a file or choosing a database parse too)
+				editor.Parse();
+				string script = null;
+				using (Timer timer = new Timer() { Interval = 100 })
+				{
+					timer.Tick += delegate
+					{
+						Form form = Application.OpenForms.OfType<ServerSideObject.ServerSideObjectForm>().FirstOrDefault(f => f.Visible);
+						if (form != null && script == null)
+						{
+							script = All(form).OfType<TextBox>().First(t => t.Multiline).Text;
+							form.BeginInvoke((Action)(() => form.DialogResult = DialogResult.Cancel));
+						}
+					};
+					timer.Start();
+					Click("Debugger.ToggleBreakpoint");
+					Wait(() => script != null);
+				}
+				Assert.Contains("CREATE TABLE lorlefen.DEBUGBREAKPOINTS", script);
+				Debugger.Breakpoint breakpoint = Assert.Single(Debugger.DebugClient.GetBreakpoints());
+				Assert.Equal(new object[] { "add_fruit", 3, Debugger.BreakpointState.Unset }, new object[] { breakpoint.Location.CodeTrl.Name, breakpoint.Location.Line, breakpoint.BreakpointState });
 			}
 			finally
 			{

@@ -404,8 +404,9 @@ namespace Quest.Toad.Debugger
         public void Cancel()
         {
             // Waits at most 5000 ms for the thread's lock; if it stays busy the cancel is silently
-            // skipped.
-            if (Monitor.TryEnter(inspectingThread, 5000))
+            // skipped. A provider whose initialization was refused (the debugger's server objects
+            // not created) has no thread and nothing to cancel.
+            if (inspectingThread != null && Monitor.TryEnter(inspectingThread, 5000))
             {
                 try
                 {

@@ -40,13 +40,10 @@ namespace Quest.Toad.Editor
 
 		private int Run(FindReplaceOptions options, string folder, string filePattern, SearchOption searchOption, MarkType markType, bool openFiles, bool replace)
 		{
-			if (!append)
-			{
-				// Without append, the output window starts empty.
-				ScriptResults.OutputControl output = Global.MainForm.FindOpenedToolWin(typeof(ScriptResults.OutputControl)) as ScriptResults.OutputControl;
-				if (output != null)
-					output.Clear();
-			}
+			// The matches are listed in the output window, shown for them; without append, it starts empty.
+			ScriptResults.OutputControl output = Global.MainForm.GetToolWin(typeof(ScriptResults.OutputControl), true) as ScriptResults.OutputControl;
+			if (output != null && !append)
+				output.Clear();
 			int total = 0;
 			string pattern = string.IsNullOrEmpty(filePattern) ? "*.*" : filePattern;
 			foreach (string part in pattern.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
