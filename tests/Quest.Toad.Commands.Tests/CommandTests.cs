@@ -223,7 +223,8 @@ namespace Quest.Toad.Commands.Tests
 
 		/// <summary>
 		/// Edit > Find and Replace > Find in Files searches the .sql files of a folder for a word and
-		/// lists each matching line, and how many there are, in the output window.
+		/// lists each matching line, and how many there are, in the output window; a match opens its
+		/// file with the word selected.
 		/// </summary>
 		[Fact]
 		public void FindInFilesListsTheMatchesOfTheFolderSqlFiles()
@@ -249,6 +250,11 @@ namespace Quest.Toad.Commands.Tests
 				Func<List<string>> lines = () => All(output).OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.SubItems[2].Text).ToList();
 				Wait(() => lines().Count == 3);
 				Assert.Equal(new[] { "-- banana count", "select count(*) from fruit where name = 'banana';", "2 matches of 'banana' found." }, lines());
+				// a match double-clicked opens its file with the word selected
+				Notification.OutputEventArgs match = (Notification.OutputEventArgs)All(output).OfType<ListView>().Single().Items[1].Tag;
+				match.LinkHandler(output, new Notification.OutputLinkArgs(match.Text, match.LinkLocation, match.Tag));
+				EditorForm opened = Assert.IsType<EditorForm>(Global.MainForm.ActiveDocument);
+				Assert.Equal(new object[] { "a.sql", 2, "banana" }, new object[] { Path.GetFileName(opened.FileName), opened.Editor.Caret.DocumentPosition.Line, opened.Editor.SelectedView.SelectedText });
 			}
 			finally
 			{

@@ -216,7 +216,8 @@ namespace ActiproSoftware.SyntaxEditor
 
         private TextBoxBase Box { get { return view.Box; } }
         public EditorView View { get { return view; } }
-        public int StartOffset { get { return Box.SelectionStart; } set { SelectRange(value, EndOffset - value); } }
+        // A start past the end leaves the caret there, so that the end set next selects from it.
+        public int StartOffset { get { return Box.SelectionStart; } set { SelectRange(value, Math.Max(0, EndOffset - value)); } }
         public int EndOffset { get { return Box.SelectionStart + Box.SelectionLength; } set { SelectRange(StartOffset, value - StartOffset); } }
         public int FirstOffset { get { return StartOffset; } }
         public int LastOffset { get { return EndOffset; } }
