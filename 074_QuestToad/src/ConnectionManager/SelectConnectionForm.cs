@@ -14,6 +14,7 @@ namespace Quest.Toad.ConnectionManager
 	{
 		private readonly TreeView tree = new TreeView();
 		private readonly Button ok = new Button();
+		private Node chosen;
 
 		public SelectConnectionForm()
 		{
@@ -23,7 +24,12 @@ namespace Quest.Toad.ConnectionManager
 			tree.SetBounds(12, 12, 336, 346);
 			tree.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			AddNodes(tree.Nodes, Global.ConnHierarchy.Root);
-			tree.AfterSelect += delegate { ok.Enabled = ConnectNode != null; };
+			tree.AfterSelect += delegate
+			{
+				Node node = tree.SelectedNode == null ? null : tree.SelectedNode.Tag as Node;
+				chosen = node != null && !node.IsGroup ? node : null;
+				ok.Enabled = chosen != null;
+			};
 			tree.DoubleClick += delegate { if (ConnectNode != null) DialogResult = DialogResult.OK; };
 			ok.Text = Global.GetString(typeof(SelectConnectionForm), "OK");
 			ok.DialogResult = DialogResult.OK;
@@ -40,14 +46,14 @@ namespace Quest.Toad.ConnectionManager
 			CancelButton = cancel;
 		}
 
-		/// <summary>The connection chosen; null while a folder or nothing is selected.</summary>
+		/// <summary>
+		/// The connection chosen; null while a folder or nothing is selected. Kept as it is chosen:
+		/// the tree has no selection any more once the dialog has closed (the project manager's
+		/// Add > Database Connection got none and threw).
+		/// </summary>
 		public Node ConnectNode
 		{
-			get
-			{
-				Node node = tree.SelectedNode == null ? null : tree.SelectedNode.Tag as Node;
-				return node != null && !node.IsGroup ? node : null;
-			}
+			get { return chosen; }
 		}
 
 		private static void AddNodes(TreeNodeCollection nodes, ConnListNode parent)
