@@ -31,6 +31,8 @@ namespace Quest.Toad.MasterDetail
 		public RelationDefinitionControl()
 		{
 			diagramControl.Dock = DockStyle.Fill;
+			// relations are drawn by dragging a column onto another table's column
+			diagramControl.AllowDragDrop = true;
 			Controls.Add(diagramControl);
 			diagramControl.TablesChanged += delegate { Changed(); };
 			diagramControl.RelationsChanged += delegate { Changed(); };

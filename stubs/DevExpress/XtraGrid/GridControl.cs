@@ -1,5 +1,6 @@
 // Stand-in for DevExpress: the grid control. It holds a data source, the views (the main view is
-// shown in a WinForms DataGridView that fills the control), the master-detail level tree and the
+// shown in a WinForms DataGridView that fills the control), the master-detail level tree (the
+// detail rows of the main view's focused row in a second DataGridView below) and the
 // repository items of its cells. Mouse and key events of the cells are raised as the control's own.
 using System;
 using System.ComponentModel;
@@ -22,6 +23,8 @@ namespace DevExpress.XtraGrid
         object dataSource;
         string dataMember = "";
         BaseView mainView, focusedView;
+        GridDataGridView detailGrid;
+        ColumnView detailView;
         int initializing;
 
         public GridControl()
@@ -51,6 +54,25 @@ namespace DevExpress.XtraGrid
         }
 
         internal GridDataGridView Grid { get; }
+
+        /// <summary>Shows a detail view with its rows below the main view; a null view hides it.</summary>
+        internal void ShowDetail(ColumnView view, System.Collections.IList rows)
+        {
+            if (view == null) { if (detailGrid != null) detailGrid.Visible = false; return; }
+            if (detailGrid == null)
+            {
+                detailGrid = new GridDataGridView(this) { Dock = DockStyle.Bottom, Height = Height / 2 };
+                Controls.Add(detailGrid);
+            }
+            if (detailView != view)
+            {
+                detailView?.Detach();
+                detailView = view;
+                view.Attach(detailGrid);
+            }
+            view.SetDataSource(rows, "");
+            detailGrid.Visible = true;
+        }
         /// <summary>The column header the mouse pressed, while it is held.</summary>
         internal Dragging.DragController DragController { get; } = new Dragging.DragController();
 

@@ -1,6 +1,7 @@
 // Stand-in for DevExpress: the grid view: rows and columns with a header and an indicator, cell
 // styles and custom drawing, hit tests, context menus, cell selection and group summaries. Grouped
-// columns sort the rows; group rows and master-detail rows are not drawn (each row is a data row).
+// columns sort the rows; group rows are not drawn (each row is a data row). A main view with a
+// detail level shows the detail rows of its focused row in the grid control's detail grid.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -23,8 +24,38 @@ namespace DevExpress.XtraGrid.Views.Grid
         int leftCoord;
         GridViewInfo viewInfo;
 
-        public GridView() { }
-        public GridView(GridControl ownerGrid) { ownerGrid?.ViewCollection.Add(this); }
+        GridView visibleDetail;
+
+        public GridView() { FocusedRowChanged += (s, e) => ShowDetail(); }
+        public GridView(GridControl ownerGrid) : this() { ownerGrid?.ViewCollection.Add(this); }
+
+        /// <summary>
+        /// The first detail level's view, with the rows of the focused row's first relation (the
+        /// list MasterRowGetChildList gives, or the source's own detail list), once
+        /// MasterRowExpanding allows it; no detail level hides the detail grid.
+        /// </summary>
+        void ShowDetail()
+        {
+            GridControl control = GridControl;
+            if (control == null || control.MainView != this) return;
+            GridView detail = control.LevelTree.Nodes.Count > 0 ? control.LevelTree.Nodes[0].LevelTemplate as GridView : null;
+            System.Collections.IList list = null;
+            int row = FocusedRowHandle;
+            if (detail != null && IsValidRowHandle(row))
+            {
+                var expanding = new MasterRowCanExpandEventArgs(row, 0, true);
+                MasterRowExpanding?.Invoke(this, expanding);
+                if (expanding.Allow)
+                {
+                    var child = new MasterRowGetChildListEventArgs(row, 0);
+                    MasterRowGetChildList?.Invoke(this, child);
+                    list = child.ChildList ?? (DataController.ListSource as IRelationList)?.GetDetailList(GetDataSourceRowIndex(row), 0);
+                }
+            }
+            visibleDetail = list == null ? null : detail;
+            control.ShowDetail(visibleDetail, list);
+            if (visibleDetail != null) MasterRowExpanded?.Invoke(this, new CustomMasterRowEventArgs(row, 0));
+        }
 
         public new GridViewAppearances Appearance => (GridViewAppearances)base.Appearance;
         protected override BaseAppearanceCollection CreateAppearance() => new GridViewAppearances();
@@ -92,9 +123,9 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int GetParentRowHandle(int rowHandle) => GridControl.InvalidRowHandle;
         public int GetRowLevel(int rowHandle) => 0;
         public string GetGroupRowDisplayText(int rowHandle) => "";
-        public BaseView GetDetailView(int rowHandle, int relationIndex) => null;
-        public BaseView GetVisibleDetailView(int rowHandle) => null;
-        public bool GetMasterRowExpanded(int rowHandle) => false;
+        public BaseView GetDetailView(int rowHandle, int relationIndex) => relationIndex == 0 ? GetVisibleDetailView(rowHandle) : null;
+        public BaseView GetVisibleDetailView(int rowHandle) => rowHandle == FocusedRowHandle ? visibleDetail : null;
+        public bool GetMasterRowExpanded(int rowHandle) => GetVisibleDetailView(rowHandle) != null;
         public void SetMasterRowExpanded(int rowHandle, bool expand) { }
         public int GetDataRowHandleByGroupRowHandle(int groupRowHandle) => groupRowHandle;
         public int PreviewLineCount { get; set; } = -1;
