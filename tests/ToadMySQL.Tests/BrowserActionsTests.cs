@@ -109,6 +109,7 @@ namespace ToadMySQL.Tests
 					setup.Execute("CREATE TABLE " + Database + ".fruit (id INT PRIMARY KEY, name VARCHAR(40) NOT NULL, color VARCHAR(20), KEY ix_fruit_name (name))");
 					setup.Execute("CREATE TABLE " + Database + ".basket (id INT PRIMARY KEY, fruit_id INT NOT NULL, qty INT, CONSTRAINT fk_basket_fruit FOREIGN KEY (fruit_id) REFERENCES " + Database + ".fruit (id))");
 					setup.Execute("INSERT INTO " + Database + ".fruit VALUES (1, 'apple', 'red'), (2, 'banana', 'yellow')");
+					setup.Execute("INSERT INTO " + Database + ".basket VALUES (1, 1, 5), (2, 1, 7), (3, 2, 2)");
 					setup.Execute("CREATE VIEW " + Database + ".red_fruit AS SELECT id, name FROM " + Database + ".fruit WHERE color = 'red'");
 					setup.Execute("CREATE PROCEDURE " + Database + ".fruit_count(OUT n INT) BEGIN SELECT COUNT(*) INTO n FROM " + Database + ".fruit; END");
 					setup.Execute("CREATE TRIGGER " + Database + ".basket_qty BEFORE INSERT ON " + Database + ".basket FOR EACH ROW SET NEW.qty = IFNULL(NEW.qty, 1)");
@@ -414,6 +415,56 @@ namespace ToadMySQL.Tests
 				menu.HidePopup();
 				BarItem visualize = menu.ItemLinks.Cast<BarItemLink>().Select(l => l.Item).Single(i => i.Caption.Replace("&", "") == "Visualize Query");
 				Assert.True(visualize.Enabled);
+			}
+			finally
+			{
+				Close();
+			}
+		}
+
+		/// <summary>
+		/// Master Detail Browser on fruit and then on basket puts both in the browser's relation
+		/// diagram; with fruit.id joined to basket.fruit_id (as a column dragged onto the other
+		/// makes it), Query > Start Browsing fills the master grid with fruit's rows, and the focused
+		/// fruit's baskets show in its detail view.
+		/// </summary>
+		[Fact]
+		public void MasterDetailBrowserStartBrowsingShowsTheFocusedMastersDetailRows()
+		{
+			string database = fruit.Database;
+			try
+			{
+				ObjectPaletteControl palette = Palette(database, "TABLE", "fruit");
+				ContextMenu(palette, "Master Detail Browser");
+				Quest.Toad.MasterDetail.MasterDetailForm browser = Document<Quest.Toad.MasterDetail.MasterDetailForm>();
+				palette = Palette(database, "TABLE", "basket");
+				ContextMenu(palette, "Master Detail Browser");
+				NoErrors();
+				Quest.Toad.ModelerDrawing.DrawingControls.DiagramControl diagram = Find<Quest.Toad.MasterDetail.RelationDefinitionControl>(browser, null).DiagramControl;
+				Func<string, Quest.Toad.ModelerDrawing.DrawingControls.TableObject> table = name => diagram.Tables.Cast<Quest.Toad.ModelerDrawing.DrawingControls.TableObject>().Single(t => t.Name.EndsWith("." + name));
+				Quest.Toad.ModelerDrawing.DrawingControls.TableObject fruits = table("fruit"), baskets = table("basket");
+				diagram.Relations.Add(new Quest.Toad.ModelerDrawing.DrawingControls.RelationObject(fruits, baskets,
+					new[] { fruits.Columns.Find("id") }, new[] { baskets.Columns.Find("fruit_id") }));
+
+				ActionEntry start = ActionManager.GetActionByName("MasterDetail.StartBrowsing");
+				Global.MainForm.BarManager.Items.Cast<BarItem>().First(i =>
+				{
+					UIActionEntry ui = UIActionEntry.GetUIActionEntry(i);
+					return ui != null && ui.InvocationPoint.Action == start;
+				}).PerformClick();
+				DevExpress.XtraGrid.Views.Grid.GridView master = (DevExpress.XtraGrid.Views.Grid.GridView)Find<Quest.Toad.Grid.ToadGridControl>(browser, null).GridView;
+				Wait(() => master.RowCount == 2);
+				NoErrors();
+				Assert.Equal("apple", master.GetRowCellValue(0, "name"));
+				Func<int, string> detail = row =>
+				{
+					master.FocusedRowHandle = row;
+					DevExpress.XtraGrid.Views.Grid.GridView rows = (DevExpress.XtraGrid.Views.Grid.GridView)master.GetVisibleDetailView(row);
+					return string.Join(",", Enumerable.Range(0, rows.RowCount).Select(r => rows.GetRowCellValue(r, "qty")));
+				};
+				Assert.Equal("2", detail(1));
+				Assert.Equal("5,7", detail(0));
+				NoErrors();
 			}
 			finally
 			{
