@@ -448,6 +448,7 @@ namespace Quest.Toad.Commands.Tests
 				// the editor finds the routine it shows when it parses its text (its parse shortcut; opening a file or choosing a database parse too)
 				editor.Parse();
 				string script = null;
+				bool okShown = false;
 				using (Timer timer = new Timer() { Interval = 100 })
 				{
 					timer.Tick += delegate
@@ -456,6 +457,9 @@ namespace Quest.Toad.Commands.Tests
 						if (form != null && script == null)
 						{
 							script = All(form).OfType<TextBox>().First(t => t.Multiline).Text;
+							// the OK button shows within its row (it was placed right of the row's edge)
+							Button ok = All(form).OfType<Button>().First(b => b.DialogResult == DialogResult.OK);
+							okShown = ok.Parent.ClientRectangle.Contains(ok.Bounds);
 							form.BeginInvoke((Action)(() => form.DialogResult = DialogResult.Cancel));
 						}
 					};
@@ -464,6 +468,7 @@ namespace Quest.Toad.Commands.Tests
 					Wait(() => script != null);
 				}
 				Assert.Contains("CREATE TABLE lorlefen.DEBUGBREAKPOINTS", script);
+				Assert.True(okShown);
 				Debugger.Breakpoint breakpoint = Assert.Single(Debugger.DebugClient.GetBreakpoints());
 				Assert.Equal(new object[] { "add_fruit", 3, Debugger.BreakpointState.Unset }, new object[] { breakpoint.Location.CodeTrl.Name, breakpoint.Location.Line, breakpoint.BreakpointState });
 			}

@@ -34,7 +34,7 @@ namespace Quest.Toad.ServerSideObject
             scriptBox.Dock = DockStyle.Fill;
             Panel buttons = new Panel();
             buttons.Dock = DockStyle.Bottom;
-            buttons.Height = 36;
+            buttons.Size = new Size(ClientSize.Width, 36); // the buttons are placed and anchored to its right edge at this width
             Button ok = new Button();
             ok.Text = Global.GetString(typeof(ServerSideObjectForm), "OK");
             ok.DialogResult = DialogResult.OK;
