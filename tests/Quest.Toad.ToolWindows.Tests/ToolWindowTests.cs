@@ -46,6 +46,11 @@ namespace Quest.Toad.ToolWindows.Tests
 				string data = Path.Combine(Path.GetTempPath(), "ToolWindowTests-" + Guid.NewGuid().ToString("N"));
 				Directory.CreateDirectory(data);
 				Global.ApplicationDataDirectory = data;
+				// the plug-in is installed before the start: the licence check reads the installed platforms once
+				string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "MySQL");
+				Directory.CreateDirectory(plugin);
+				foreach (string file in Directory.GetFiles(BuiltPluginFolder()))
+					File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
 				Quest.Toad.Plugin.Plugin.UnitTesting = true;
 				ToadSettings settings = new ToadSettings();
 				settings.SetupDefaults();
@@ -53,10 +58,6 @@ namespace Quest.Toad.ToolWindows.Tests
 				Global.CommandLineArguments = new CommandLineArguments(new string[0]);
 				MapValidation.Initialize();
 				Global.AssemblyLoader.LoadAssembly(typeof(Connection).Assembly.Location, true);
-				string plugin = Path.Combine(Global.LazyLoadedPluginDirectory.Replace('\\', Path.DirectorySeparatorChar), "MySQL");
-				Directory.CreateDirectory(plugin);
-				foreach (string file in Directory.GetFiles(BuiltPluginFolder()))
-					File.Copy(file, Path.Combine(plugin, Path.GetFileName(file)), true);
 				// the user's code snippets (Templates\Snippets\<language> of the application data)
 				string snippets = Path.Combine(Path.Combine(Path.Combine(data, "Templates"), "Snippets"), "SQL");
 				Directory.CreateDirectory(snippets);
