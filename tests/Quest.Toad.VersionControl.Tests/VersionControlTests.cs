@@ -228,7 +228,9 @@ namespace Quest.Toad.VersionControl.Tests
 				dialog.DialogResult = System.Windows.Forms.DialogResult.OK;
 			}));
 
-			WaitFor(() => Git("rev-list --all --count") != "0" && Git("log --format=%s").Contains("Orders from the browser") ? "committed" : null);
+			// The check-in task shows in the main window's background tasks until it has ended.
+			WaitFor(() => Global.MainForm.GetBackgroundTasks().Count == 0 ? "ended" : null);
+			Assert.Contains("Orders from the browser", Git("log --format=%s"));
 			Assert.Contains("CREATE TABLE", File.ReadAllText(RepositoryManager.GetManager(orders, true).GetTrlLocation(orders)), StringComparison.OrdinalIgnoreCase);
 		}
 
@@ -459,6 +461,19 @@ namespace Quest.Toad.VersionControl.Tests
 			LiveCache.InvalidateCache(orders.Location + "/SCRIPT", false);
 			manager.SubmitChanges(connection, null, objects, null, new ActionOptions { Comment = "Orders total" }, null, null);
 			Assert.All(objects, trl => Assert.Equal(VersionControlStatus.UpToDate, RefreshedStatus(manager, trl)));
+		}
+
+		[Fact]
+		public void ADatabaseDroppedByAnotherSessionAfterTheListWasReadIsLeftOutOfTheStates()
+		{
+			ITrl orders = ControlWithGit();
+			RepositoryManager manager = RepositoryManager.GetManager(orders, true);
+			connection.Execute("CREATE DATABASE " + database + "_gone");
+			LiveCache.InvalidateCache(connection.SchemaTrl.Location, false);
+			Assert.Contains(((ITrlList)connection.SchemaTrl).GetTrls().Cast<ITrl>(), s => s.Name == database + "_gone");
+			connection.Execute("DROP DATABASE " + database + "_gone");
+
+			Assert.Equal(VersionControlStatus.Untracked, RefreshedStatus(manager, orders));
 		}
 
 		[Fact]

@@ -53,7 +53,7 @@ namespace Quest.Toad.VersionControl
 			if (schemas == null)
 				return result;
 			List<string> types = GetVCTypes().Cast<FolderSetting>().Select(location => location.Type).Where(type => type != "SQL").Distinct().ToList();
-			foreach (ITrl schema in schemas.GetTrls())
+			foreach (ITrl schema in schemas.GetTrls().Cast<ITrl>().ToList())
 			{
 				if (IsSystemObject(schema) || (scopeTrl != null && schema.Name != TrlParser.Decode(scopeTrl.Location.TrimEnd('/').Split('/').Last())))
 					continue;
@@ -64,7 +64,23 @@ namespace Quest.Toad.VersionControl
 					ITrlList list = TrlScheme.CreateTrl(_connection.TypeTrl.Location + type + "/" + TrlParser.Encode(schema.Name), _connection) as ITrlList;
 					if (list == null)
 						continue;
-					foreach (ITrl trl in list.GetTrls())
+					TrlCollection objects;
+					try
+					{
+						objects = list.GetTrls();
+					}
+					catch
+					{
+						// The database list may be older than a drop by another session: such a
+						// database is left out; any other failure stands.
+						Quest.Toad.Cache.LiveCache.InvalidateCache(_connection.SchemaTrl.Location, false);
+						if (schemas.GetTrls().Cast<ITrl>().Any(s => s.Name == schema.Name))
+							throw;
+						foreach (ITrl gone in result.Keys.Where(t => t == schema || t.Parser.Schema == schema.Name).ToList())
+							result.Remove(gone);
+						break;
+					}
+					foreach (ITrl trl in objects)
 						if (!IsSystemObject(trl) && GetVCSupported(trl))
 							result[trl] = null;
 				}
