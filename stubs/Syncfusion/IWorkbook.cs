@@ -42,7 +42,10 @@ namespace Syncfusion.XlsIO
 
         public void SaveAs(string fileName)
         {
-            Book.SaveAs(fileName);
+            // ClosedXML names only .xlsx/.xlsm files; a workbook asked for under another name (the
+            // 97-2003 .xls of a machine without Excel 2007) is written in the 2007 format under it.
+            using (System.IO.FileStream stream = System.IO.File.Create(fileName))
+                Book.SaveAs(stream);
         }
 
         public void Close()
