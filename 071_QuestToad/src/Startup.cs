@@ -236,6 +236,9 @@ namespace Quest.Toad
             {
                 Global.Settings = new ToadSettings();
                 Global.Settings.SetupDefaults();
+                // Stored at once: the passwords saved in Connections.xml from now on are encrypted
+                // with this settings' EncryptionIV, which a run that never exits cleanly would lose.
+                Global.Settings.SaveSettings();
             }
             Global.Settings.ApplyLookAndFeel();
 
