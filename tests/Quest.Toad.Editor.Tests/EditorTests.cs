@@ -357,6 +357,33 @@ namespace Quest.Toad.Editor.Tests
 			}
 		}
 
+		/// <summary>A saved file with CR LF line ends (and a byte order mark), opened as File > Open opens it: Execute Statement runs its two lines whole.</summary>
+		[Fact]
+		public void AStatementOfTwoLinesInAFileWithCrLfEndsRunsWhole()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				NewEditor(connection);
+				string file = Path.Combine(Global.ApplicationDataDirectory, database + "-crlf.sql");
+				File.WriteAllText(file, "SELECT note\r\nFROM " + database + ".notes WHERE id>0 ORDER BY id", new System.Text.UTF8Encoding(true));
+				Global.MainForm.OpenFile(file);
+				EditorForm editor = Assert.IsType<EditorForm>(Global.MainForm.ActiveDocument);
+				Run(() => ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke(), () => Results(editor).Exists(r => r.Exception != null || r.Result is FastTable && ((FastTable)r.Result).Rows.Count > 0));
+				CommandResult result = Assert.Single(Results(editor));
+				Assert.Null(result.Exception);
+				FastTable table = Assert.IsType<FastTable>(result.Result);
+				Assert.Equal(2, table.Rows.Count);
+				Assert.Equal("second", table.Rows[1][0].ToString());
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
 		/// <summary>
 		/// File > Close Connection and Disconnect All are offered while a connection is open (the
 		/// main window hears of it as the program's start subscribes it); Close Connection closes

@@ -206,7 +206,7 @@ namespace ActiproSoftware.SyntaxEditor
         public void LoadFile(string path, System.Text.Encoding encoding)
         {
             Filename = path;
-            Text = System.IO.File.ReadAllText(path, encoding);
+            Text = NewlineOnly(System.IO.File.ReadAllText(path, encoding));
             Modified = false;
         }
 
@@ -226,8 +226,14 @@ namespace ActiproSoftware.SyntaxEditor
         public void LoadFile(string path)
         {
             Filename = path;
-            Text = System.IO.File.ReadAllText(path);
+            Text = NewlineOnly(System.IO.File.ReadAllText(path));
             Modified = false;
+        }
+
+        /// <summary>A loaded file's line ends are held as newlines, so its offsets agree with GetText(LineTerminator.Newline).</summary>
+        private static string NewlineOnly(string s)
+        {
+            return s.Replace("\r\n", "\n").Replace("\r", "\n");
         }
 
         public void SaveFile(string path, LineTerminator terminator)
