@@ -619,5 +619,33 @@ namespace Quest.Toad.ToolWindows.Tests
 				Close("ConnectionManager.ShowConnectionManager");
 			}
 		}
+
+		/// <summary>A document open at exit (its file in the session) opens again at the next start.</summary>
+		[Fact]
+		public void TheLastSessionsDocumentsOpenAgainAtTheNextStart()
+		{
+			Start();
+			string session = Global.Settings.CurrentSession.FileName.Replace('\\', Path.DirectorySeparatorChar);
+			string file = Path.Combine(Global.ApplicationDataDirectory, "session-" + Guid.NewGuid().ToString("N") + ".sql");
+			File.WriteAllText(file, "SELECT 1");
+			try
+			{
+				Global.MainForm.OpenFile(file);
+				EditorForm editor = Assert.IsType<EditorForm>(Global.MainForm.ActiveDocument);
+				// File > Exit saves the session; the window then goes with its documents
+				Global.MainForm.SaveSession(Global.Settings.CurrentSession);
+				Global.MainForm.CloseDocument(editor);
+				Assert.DoesNotContain(Global.MainForm.Documents, d => d.FileName == file);
+				ShowAtStart();
+				EditorForm again = Assert.IsType<EditorForm>(Global.MainForm.Documents.Single(d => d.FileName == file));
+				Assert.Equal("SELECT 1", again.Editor.Document.Text);
+				Global.MainForm.CloseDocument(again);
+			}
+			finally
+			{
+				File.Delete(session);
+				File.Delete(file);
+			}
+		}
 	}
 }

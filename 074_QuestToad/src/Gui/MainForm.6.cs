@@ -572,14 +572,21 @@ namespace Quest.Toad.Gui
 
 		/// <summary>
 		/// The tool windows at start: the current session's saved ones, else (a first start, or a
-		/// session that keeps no tool windows) the default layout.
+		/// session that keeps no tool windows) the default layout; then the session's documents.
 		/// </summary>
 		private void RestoreStartupLayout()
 		{
 			SessionSettings session = Global.Settings.CurrentSession;
-			if (session != null && RestoreToolWindowLayout(session, ReadSessionFile(session)))
+			XmlDocument doc = ReadSessionFile(session);
+			if (session == null || !RestoreToolWindowLayout(session, doc))
+				SetPlatformSpecificDefaultLayout();
+			if (doc == null)
 				return;
-			SetPlatformSpecificDefaultLayout();
+			foreach (XmlNode file in doc.SelectNodes("/Session/Documents/Document"))
+			{
+				if (File.Exists(file.InnerText))
+					OpenFile(file.InnerText);
+			}
 		}
 
 		/// <summary>Saves the current session at exit when it asks to be.</summary>
