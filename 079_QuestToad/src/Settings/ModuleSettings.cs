@@ -70,6 +70,10 @@ namespace Quest.Toad.Settings
 				// and the deserializer wraps them again.
 				else if (value is Hashtable && ((Hashtable)value).IsSynchronized)
 					sinfo.AddValue(fi.Name, new Hashtable((Hashtable)value), fi.FieldType);
+				// An enum is written as its name: Mono's SOAP formatter reads an enum back as its
+				// first member.
+				else if (fi.FieldType.IsEnum)
+					sinfo.AddValue(fi.Name, value.ToString());
 				else if (value == null || value.GetType().IsSerializable)
 					sinfo.AddValue(fi.Name, value, fi.FieldType);
 			}
@@ -92,6 +96,8 @@ namespace Quest.Toad.Settings
 						fi.SetValue(obj, DateTime.FromBinary(sinfo.GetInt64(entry.Name)));
 					else if (fi.FieldType == typeof(Hashtable) && fi.GetValue(obj) is Hashtable && ((Hashtable)fi.GetValue(obj)).IsSynchronized)
 						fi.SetValue(obj, Hashtable.Synchronized((Hashtable)sinfo.GetValue(entry.Name, fi.FieldType)));
+					else if (fi.FieldType.IsEnum)
+						fi.SetValue(obj, Enum.Parse(fi.FieldType, sinfo.GetString(entry.Name)));
 					else
 						fi.SetValue(obj, sinfo.GetValue(entry.Name, fi.FieldType));
 				}
