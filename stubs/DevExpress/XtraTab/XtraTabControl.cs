@@ -111,6 +111,9 @@ namespace DevExpress.XtraTab
             for (int i = base.TabPages.Count - 1; i >= 0; i--)
                 if (!(base.TabPages[i] is XtraTabPage xp) || !TabPages.Contains(xp)) base.TabPages.RemoveAt(i);
             if (selected != null && base.TabPages.Contains(selected)) SelectedTab = selected;
+            // Mono leaves the selected page hidden when a page before it or in its place was removed
+            // (TabPage.Visible sets nothing: the control's own does).
+            if (SelectedTab != null) ((Control)SelectedTab).Visible = true;
             ResumeLayout();
             updating = false;
             if (SelectedTabPage != lastPage) OnSelected(new TabControlEventArgs(SelectedTab, SelectedIndex, TabControlAction.Selected));
