@@ -185,8 +185,10 @@ namespace ToadMySQL.Tests
 			if (type != "TABLE")
 				palette.CurrentType = type;
 			TreeList objects = Find<LeftListControl>(palette, "leftList").List;
-			Wait(() => Texts(objects.Nodes).Contains(focus));
-			TreeListNode node = objects.Nodes.Cast<TreeListNode>().First(n => n.GetDisplayText(0) == focus);
+			// (the list may still show a database of that name chosen before)
+			Func<TreeListNode, bool> named = n => n.GetDisplayText(0) == focus && n.Tag is Quest.Toad.Trl.ITrl && ((Quest.Toad.Trl.ITrl)n.Tag).Parser.Schema == database;
+			Wait(() => objects.Nodes.Cast<TreeListNode>().Any(named));
+			TreeListNode node = objects.Nodes.Cast<TreeListNode>().First(named);
 			objects.FocusedNode = node;
 			objects.Selection.Set(node);
 			Application.DoEvents();
@@ -497,6 +499,44 @@ namespace ToadMySQL.Tests
 				if (dialog != null)
 					dialog.Close();
 				Close();
+			}
+		}
+
+		/// <summary>
+		/// A query made from Send to Query Builder (fruit's id and name checked), saved as a .tsm
+		/// file and closed, opens again from File > Open with its table and the same SELECT.
+		/// </summary>
+		[Fact]
+		public void AQueryBuilderFileSavedFromSendToQueryBuilderOpensAgain()
+		{
+			string database = fruit.Database;
+			string file = Path.Combine(Path.GetTempPath(), "q1-" + Guid.NewGuid().ToString("N") + ".tsm");
+			try
+			{
+				ObjectPaletteControl palette = Palette(database, "TABLE", "fruit");
+				ContextMenu(palette, "Send to Query Builder");
+				Quest.Toad.QueryBuilder.QueryBuilder builder = Document<Quest.Toad.QueryBuilder.QueryBuilder>();
+				Wait(() => All(builder).OfType<CheckedListBox>().Any(l => l.Items.Count > 3));
+				CheckedListBox columns = All(builder).OfType<CheckedListBox>().First();
+				columns.SetItemChecked(2, true);
+				columns.SetItemChecked(3, true);
+				Wait(() => builder.EditorText.Contains("name"));
+				string sql = builder.EditorText.Trim();
+				builder.DoFileSave(file);
+				Close();
+
+				Global.MainForm.OpenFile(file);
+				NoErrors();
+				builder = Document<Quest.Toad.QueryBuilder.QueryBuilder>();
+				Assert.NotNull(builder);
+				Wait(() => !string.IsNullOrEmpty(builder.EditorText));
+				Assert.Equal(sql, builder.EditorText.Trim());
+				Assert.Same(fruit.Connection, builder.Connection);
+			}
+			finally
+			{
+				Close();
+				File.Delete(file);
 			}
 		}
 	}

@@ -171,13 +171,17 @@ namespace Quest.Toad.QueryBuilder
 		#endregion
 
 		#region Document
+		/// <summary>
+		/// A connection given to the document goes to its query. The query clears the document's
+		/// connection while it loads a saved file and keeps its own, so a null is not passed on.
+		/// </summary>
 		public override IConnection Connection
 		{
 			get { return base.Connection; }
 			set
 			{
 				base.Connection = value;
-				if (initialModel != null && initialModel.Connection != base.Connection)
+				if (initialModel != null && value != null && initialModel.Connection != base.Connection)
 					initialModel.Connection = base.Connection;
 			}
 		}

@@ -702,7 +702,9 @@ namespace Quest.Toad.QueryBuilder
 			dataColumnCriteria.Caption = "Field";
 			dataColumnCriteria.ColumnMapping = MappingType.Attribute;
 			dataColumnCriteria.ColumnName = "columnCriteria";
-			dataColumnCriteria.Namespace = "http://schemas.vendor.example/2005/07/05/ToadSqlModeler/";
+			// The data set's namespace, as the designer gives it: the table's element and this
+			// attribute share the tsm prefix, so a saved file reads its criteria rows back.
+			dataColumnCriteria.Namespace = "http://www.vendor.example/2005/07/05/ToadSqlModeler/";
 			dataColumnCriteria.Prefix = "tsm";
 			dataColumnCriteria.ReadOnly = true;
 
