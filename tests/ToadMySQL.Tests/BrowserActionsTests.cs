@@ -539,5 +539,103 @@ namespace ToadMySQL.Tests
 				File.Delete(file);
 			}
 		}
+
+		[System.Runtime.InteropServices.DllImport("libX11.so.6")]
+		private static extern IntPtr XOpenDisplay(string name);
+		[System.Runtime.InteropServices.DllImport("libX11.so.6")]
+		private static extern int XFlush(IntPtr display);
+		[System.Runtime.InteropServices.DllImport("libXtst.so.6")]
+		private static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, UIntPtr delay);
+		[System.Runtime.InteropServices.DllImport("libXtst.so.6")]
+		private static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, UIntPtr delay);
+
+		/// <summary>
+		/// Drags the palette's node to the control with the X server's mouse, as a user's hand does:
+		/// press on the node, move past the drag distance, move over the control, release.
+		/// </summary>
+		private static void Drag(TreeList list, TreeListNode node, Control target)
+		{
+			int y = Enumerable.Range(0, list.Height).First(p => list.CalcHitInfo(new System.Drawing.Point(40, p)).Node == node);
+			System.Drawing.Point from = list.PointToScreen(new System.Drawing.Point(40, y + 2));
+			System.Drawing.Point to = target.PointToScreen(new System.Drawing.Point(target.Width / 3, target.Height / 3));
+			IntPtr display = XOpenDisplay(null);
+			Queue<Action> steps = new Queue<Action>(new Action[] {
+				() => XTestFakeMotionEvent(display, -1, from.X, from.Y, UIntPtr.Zero),
+				() => XTestFakeButtonEvent(display, 1, true, UIntPtr.Zero),
+				() => XTestFakeMotionEvent(display, -1, from.X + 10, from.Y + 10, UIntPtr.Zero),
+				() => XTestFakeMotionEvent(display, -1, from.X + 20, from.Y + 20, UIntPtr.Zero),
+				() => XTestFakeMotionEvent(display, -1, to.X, to.Y, UIntPtr.Zero),
+				() => XTestFakeMotionEvent(display, -1, to.X + 5, to.Y + 5, UIntPtr.Zero),
+				() => XTestFakeButtonEvent(display, 1, false, UIntPtr.Zero) });
+			// the steps go on while the drag runs its own loop
+			using (Timer hand = new Timer { Interval = 150 })
+			{
+				hand.Tick += delegate
+				{
+					if (steps.Count > 0)
+					{
+						steps.Dequeue()();
+						XFlush(display);
+					}
+				};
+				hand.Start();
+				Wait(() => steps.Count == 0);
+				for (DateTime until = DateTime.Now.AddSeconds(1); DateTime.Now < until; System.Threading.Thread.Sleep(50))
+					Application.DoEvents();
+			}
+		}
+
+		/// <summary>Clicks the main window's item of the action (File > New).</summary>
+		private static void Menu(string action)
+		{
+			ActionEntry entry = ActionManager.GetActionByName(action);
+			Global.MainForm.BarManager.Items.Cast<BarItem>().First(i =>
+			{
+				UIActionEntry ui = UIActionEntry.GetUIActionEntry(i);
+				return ui != null && ui.InvocationPoint.Action == entry;
+			}).PerformClick();
+			Application.DoEvents();
+		}
+
+		/// <summary>
+		/// fruit and basket dragged from the palette onto a new ER diagram show there with their
+		/// columns and basket's foreign key to fruit; fruit dragged onto a new query builder shows in
+		/// its diagram with its columns.
+		/// </summary>
+		[Fact]
+		public void TablesDraggedFromThePaletteLandInTheErDiagramAndTheQueryBuilder()
+		{
+			string database = fruit.Database;
+			try
+			{
+				ObjectPaletteControl palette = Palette(database, "TABLE", "fruit");
+				TreeList objects = Find<LeftListControl>(palette, "leftList").List;
+				Menu("Diagrammer.Diagrammer");
+				Quest.Toad.Diagramming.DiagramForm diagram = Document<Quest.Toad.Diagramming.DiagramForm>();
+				Quest.Toad.ModelerDrawing.DrawingControls.DiagramControl canvas = All(diagram).OfType<Quest.Toad.ModelerDrawing.DrawingControls.DiagramControl>().Single();
+				Application.DoEvents();
+				Drag(objects, objects.FocusedNode, canvas);
+				Drag(objects, objects.Nodes.Cast<TreeListNode>().First(n => n.GetDisplayText(0) == "basket"), canvas);
+				NoErrors();
+				Assert.Equal(new[] { "basket", "fruit" }, canvas.Tables.Cast<Quest.Toad.ModelerDrawing.DrawingControls.TableObject>().Select(t => t.Name).OrderBy(n => n));
+				Quest.Toad.ModelerDrawing.DrawingControls.TableObject fruitTable = canvas.Tables.Cast<Quest.Toad.ModelerDrawing.DrawingControls.TableObject>().Single(t => t.Name == "fruit");
+				Assert.Equal(new[] { "id", "name", "color" }, fruitTable.Columns.Cast<Quest.Toad.ModelerDrawing.DrawingControls.ColumnObject>().Select(c => c.Name));
+				Assert.Equal(1, canvas.Relations.Count);
+
+				Menu("QueryBuilder.QueryBuilder");
+				Quest.Toad.QueryBuilder.QueryBuilder builder = Document<Quest.Toad.QueryBuilder.QueryBuilder>();
+				canvas = All(builder).OfType<Quest.Toad.ModelerDrawing.DrawingControls.DiagramControl>().First(c => c.Visible);
+				Application.DoEvents();
+				Drag(objects, objects.Nodes.Cast<TreeListNode>().First(n => n.GetDisplayText(0) == "fruit"), canvas);
+				NoErrors();
+				Wait(() => All(builder).OfType<CheckedListBox>().Any(l => l.Items.Count > 4));
+				Assert.Equal("fruit", canvas.Tables.Cast<Quest.Toad.ModelerDrawing.DrawingControls.TableObject>().Single().Name);
+				Assert.Equal(new[] { "id", "name", "color" }, All(builder).OfType<CheckedListBox>().First().Items.Cast<object>().Skip(2).Select(c => c.ToString()));
+			}
+			finally
+			{
+				Close();
+			}
+		}
 	}
 }
