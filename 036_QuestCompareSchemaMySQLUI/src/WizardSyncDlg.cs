@@ -645,10 +645,9 @@ namespace Quest.Compare.Schema.MySQL.UI
                     LinkWizardForm.SetButtonEnabled(WizardButtonType.Cancel, false);
 
                 // A null or empty ErrMessage counts as success. This includes the case where the
-                // script was never run.
+                // script was never run; then the page keeps its own TopText.
                 if (PageScriptExecution.ErrMessage == String.Empty || PageScriptExecution.ErrMessage == null)
                 {
-                    PageCompleted.TopText = My_UI_SyncWizard_ScriptSuccess;
                     if (PageGenerationCompleted.ceOpenScript.Checked)
                     {
                         if (LinkWizardArgs.LinkParameters.UsedBy == WhoUseIt.TOAD)
@@ -658,6 +657,7 @@ namespace Quest.Compare.Schema.MySQL.UI
                     }
                     else
                     {
+                        PageCompleted.TopText = My_UI_SyncWizard_ScriptSuccess;
                         // The summary names the server that received the script, using the same
                         // direction rule as the Run check.
                         if (!PageDirection.IsSourceToTarget)

@@ -723,6 +723,9 @@ namespace Quest.Windows.UI
 			m_padding.Bottom = Defaults.FormVerticalPadding;
 
 			Activated += new System.EventHandler(this.WizardForm_Activated);
+			// A form shown where nothing activates it (X without a window manager) selects its
+			// first step when it shows; whichever comes first does it.
+			Shown += new System.EventHandler(this.WizardForm_Activated);
 		}
 
 		/// <summary>

@@ -143,6 +143,7 @@ namespace DevExpress.XtraGrid.Views.Base
             Type type = c.ColumnType;
             DataGridViewColumn gc = c.ColumnEdit is RepositoryItemCheckEdit || c.ColumnEdit == null && (type == typeof(bool) || type == typeof(bool?))
                 ? (DataGridViewColumn)new DataGridViewCheckBoxColumn { ThreeState = true, TrueValue = true, FalseValue = false, IndeterminateValue = null }
+                : c.ColumnEdit is RepositoryItemPictureEdit ? new DataGridViewImageColumn { DefaultCellStyle = { NullValue = null } }
                 : new DataGridViewTextBoxColumn();
             gc.Tag = c;
             gc.Name = c.Name;
@@ -312,7 +313,7 @@ namespace DevExpress.XtraGrid.Views.Base
             GridColumn c = ColumnAt(e.ColumnIndex);
             if (c == null || !IsValidRowHandle(e.RowIndex)) return;
             object value = GetRowCellValue(e.RowIndex, c);
-            if (!(Grid.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn))
+            if (!(Grid.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn || Grid.Columns[e.ColumnIndex] is DataGridViewImageColumn))
             {
                 e.Value = GetDisplayText(GetDataSourceRowIndex(e.RowIndex), c, value);
                 e.FormattingApplied = true;
