@@ -314,8 +314,8 @@ namespace Quest.Compare.Schema.MySQL.Tests
 						timer.Stop();
 						return;
 					}
-					// The generation page goes on by itself, however long the tick finds it there.
-					if (!next.Enabled || step is SyncGenerationScriptPage || (steps.Count > 0 && steps[steps.Count - 1] == step.GetType().Name && !(step is SyncFinishPage)))
+					// The generation and execution pages go on by themselves, however long the tick finds them there.
+					if (!next.Enabled || step is SyncGenerationScriptPage || step is SyncScriptExecutionPage || (steps.Count > 0 && steps[steps.Count - 1] == step.GetType().Name && !(step is SyncFinishPage)))
 						return;
 					steps.Add(step.GetType().Name);
 					if (step is SyncDirectionPage)
