@@ -1,6 +1,7 @@
 // Stand-in for the Internet Explorer browser control host (AxSHDocVw). No browser engine is here:
-// Navigate raises the control's events in order, keeps the address and shows it, and a page
-// that the code cancels in BeforeNavigate2 is not "loaded".
+// Navigate raises the control's events in order, keeps the address and shows it (with the text of
+// a page on this machine, its tags left out), and a page that the code cancels in BeforeNavigate2
+// is not "loaded".
 using System;
 using System.Windows.Forms;
 
@@ -54,9 +55,11 @@ namespace AxSHDocVw
     public class AxWebBrowser : Control, System.ComponentModel.ISupportInitialize
     {
         private readonly Label address = new Label { Dock = DockStyle.Top, AutoSize = false, Height = 20 };
+        private readonly TextBox page = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
 
         public AxWebBrowser()
         {
+            Controls.Add(page);
             Controls.Add(address);
         }
 
@@ -85,6 +88,7 @@ namespace AxSHDocVw
             DownloadBegin?.Invoke(this, EventArgs.Empty);
             LocationURL = url;
             address.Text = url;
+            page.Text = PageText(url);
             StatusTextChange?.Invoke(this, new DWebBrowserEvents2_StatusTextChangeEvent { text = url });
             ProgressChange?.Invoke(this, new DWebBrowserEvents2_ProgressChangeEvent { progress = 1, progressMax = 1 });
             NavigateComplete2?.Invoke(this, new DWebBrowserEvents2_NavigateComplete2Event { uRL = url });
@@ -92,6 +96,15 @@ namespace AxSHDocVw
             DownloadComplete?.Invoke(this, EventArgs.Empty);
             ReadyState = SHDocVw.tagREADYSTATE.READYSTATE_COMPLETE;
             DocumentComplete?.Invoke(this, new DWebBrowserEvents2_DocumentCompleteEvent { uRL = url });
+        }
+
+        /// <summary>The text of a page on this machine, a line a paragraph, its tags left out; empty for any other address.</summary>
+        private static string PageText(string url)
+        {
+            string file = url.StartsWith("file://") ? new Uri(url).LocalPath : url;
+            if (!System.IO.File.Exists(file)) return "";
+            string text = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(file), "<[^>]*>", ""));
+            return string.Join(Environment.NewLine, Array.FindAll(Array.ConvertAll(text.Split('\n'), l => l.Trim()), l => l.Length > 0));
         }
 
         /// <summary>Loads the current address again (level: normal, if expired or completely).</summary>

@@ -143,7 +143,8 @@ namespace Quest.Toad.WebBrowser
 				if (!String.IsNullOrEmpty(locationURL))
 				{
 					browser.NavigateComplete2 += new AxSHDocVw.DWebBrowserEvents2_NavigateComplete2EventHandler(browser_NavigateComplete2);
-					if (Internet.IsConnectedToInternet() || locationURL.StartsWith("file://"))
+					// A page on this machine (a help page, ShowHtml's file) needs no internet.
+					if (Internet.IsConnectedToInternet() || locationURL.StartsWith("file://") || File.Exists(locationURL))
 						browser.Navigate(value, ref Nothing, ref Nothing, ref Nothing, ref Nothing);
 				}
 			}
