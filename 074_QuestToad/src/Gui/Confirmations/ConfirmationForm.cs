@@ -147,6 +147,9 @@ namespace Quest.Toad.Gui.Confirmations
 				height += c is TextBoxBase || !c.AutoSize ? c.Height : preferred.Height;
 			}
 			ClientSize = new Size(width, height);
+			// Mono draws an auto-sized label on one line, cut at its width; filling the room it was
+			// measured for, the text wraps.
+			label.AutoSize = false;
 		}
 
 		/// <summary>
