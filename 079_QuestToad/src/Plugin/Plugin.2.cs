@@ -396,7 +396,9 @@ namespace Quest.Toad.ActionManagement
             }
             catch( Exception ex )
             {
-                Quest.Toad.Plugin.Plugin.Exception( this, ex );
+                // The action's own exception is handled as if the method had been called directly,
+                // not the reflection wrapper around it.
+                Quest.Toad.Plugin.Plugin.Exception( this, ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex );
                 return null;
             }
         }
