@@ -42,7 +42,10 @@ namespace Quest.Toad.Editor
 				get { return key.Split('.')[0]; }
 			}
 
-			/// <summary>The language's snippet folder, or null when there is none.</summary>
+			/// <summary>
+			/// The language's snippet folder, made when missing (a first start has none), so the
+			/// snippets window offers it to add snippets and folders to.
+			/// </summary>
 			public CodeSnippetFolder CodeSnippetFolder
 			{
 				get
@@ -51,7 +54,8 @@ namespace Quest.Toad.Editor
 					{
 						snippetsRead = true;
 						string path = Path.Combine(EditorSettings.Instance.SnippetsDirectory, CodeLanguage);
-						codeSnippetFolder = Directory.Exists(path) ? new CodeSnippetFolder(CodeLanguage, path) : null;
+						Directory.CreateDirectory(path);
+						codeSnippetFolder = new CodeSnippetFolder(CodeLanguage, path);
 					}
 					return codeSnippetFolder;
 				}
