@@ -17,7 +17,9 @@ namespace Quest.VersionControl.CommandTemplate {
 	/// template operation of the same name; one the template leaves out throws NotImplementedException.
 	/// </summary>
 	/// <remarks>
-	/// Folders are local paths in the working copy. Every command gets Server, Username, Password,
+	/// Folders are the repository's, "/" its top (as CombineFolderPaths joins them), found at the same
+	/// place below the working copy's top, the WorkingDirectory; a local path in the working copy (a
+	/// status result's Folder) stands for itself. Every command gets Server, Username, Password,
 	/// WorkingDirectory and RootFolder from the setting, and per operation Folder (the local folder),
 	/// File (names relative to Folder), Revision, Comment and Count. Results are read from the mappings
 	/// File, Folder, Server, Status (a StatusType name), Revision, Author, Date, Comment and Content.
@@ -221,11 +223,17 @@ namespace Quest.VersionControl.CommandTemplate {
 		}
 
 		public string GetWorkingFolder(string folder, IProviderSetting settings) {
-			return Path.Combine(settings.WorkingDirectory ?? string.Empty, folder ?? string.Empty);
+			string workingDirectory = settings.WorkingDirectory ?? string.Empty;
+			if (folder != null && workingDirectory.Length > 0 && folder.StartsWith(workingDirectory, StringComparison.OrdinalIgnoreCase))
+				return folder;
+			return Path.Combine(workingDirectory, (folder ?? string.Empty).TrimStart('/'));
 		}
 
+		/// <summary>
+		/// A working directory is the working copy's top: the repository folder set, else the top.
+		/// </summary>
 		public string GetFolder(IProviderSetting setting, string workingDirectory) {
-			return workingDirectory;
+			return string.IsNullOrEmpty(setting.RootFolder) ? "/" : setting.RootFolder;
 		}
 
 		public string FixFilename(string file, IProviderSetting settings) {
@@ -237,14 +245,19 @@ namespace Quest.VersionControl.CommandTemplate {
 		}
 
 		public string SetVCFolderWorkingFolder(string folder, string workingPath, IProviderSetting settings) {
-			return GetWorkingFolder(folder, settings);
+			return workingPath;
 		}
 
 		public List<string> GetFileList(string folder) {
 			return Values(Query(Definition.FileList, "FileList", "Folder", GetWorkingFolder(folder, settings)), "File");
 		}
 
+		/// <summary>
+		/// The repository's top "/" is the one folder at the top.
+		/// </summary>
 		public List<string> GetFolderList(string folder) {
+			if (folder == null)
+				return new List<string> { "/" };
 			return Values(Query(Definition.FolderList, "FolderList", "Folder", GetWorkingFolder(folder, settings)), "Folder");
 		}
 
@@ -318,7 +331,7 @@ namespace Quest.VersionControl.CommandTemplate {
 		}
 
 		public string CombineFolderPaths(string root, string append, IProviderSetting providerSetting) {
-			return Path.Combine(root, append);
+			return root == null ? append : root.TrimEnd('/') + "/" + append;
 		}
 
 		/// <summary>
@@ -418,12 +431,15 @@ namespace Quest.VersionControl.CommandTemplate {
 		}
 
 		/// <summary>
-		/// Checks that the working directory is a working copy; the root folder defaults to it.
+		/// Checks that the working directory is a working copy; one missing or empty is made a working
+		/// copy of the server first. The root folder defaults to the repository's top.
 		/// </summary>
 		public void ValidateWorkingDirectory(IProviderSetting settings) {
 			Use(settings);
 			if (string.IsNullOrEmpty(settings.RootFolder))
-				settings.RootFolder = settings.WorkingDirectory;
+				settings.RootFolder = "/";
+			if (Definition.InitializeWorkingDirectory != null && (!Directory.Exists(settings.WorkingDirectory) || !Directory.EnumerateFileSystemEntries(settings.WorkingDirectory).Any()))
+				InitializeWorkingDirectory(settings);
 			if (Definition.ValidateWorkingDirectory != null)
 				Query(Definition.ValidateWorkingDirectory, "ValidateWorkingDirectory", "Folder", settings.WorkingDirectory);
 		}
