@@ -46,16 +46,27 @@ namespace DevExpress.Data
             dataMember = member ?? "";
             list = source == null ? null : ListBindingHelper.GetList(source, dataMember) as IList;
             if (list == null && source is IEnumerable e && !(source is string)) list = e.Cast<object>().ToList();
-            Columns = list == null ? PropertyDescriptorCollection.Empty : ListBindingHelper.GetListItemProperties(list);
+            Columns = list == null ? PropertyDescriptorCollection.Empty : ItemProperties(list);
             if (list is IBindingList bl) bl.ListChanged += OnListChanged;
             DoRefresh(false);
+        }
+
+        /// <summary>
+        /// A list typed by an interface binds the interface's properties, as on .NET (Mono takes those
+        /// of the first row's class, which leaves out members it implements explicitly).
+        /// </summary>
+        static PropertyDescriptorCollection ItemProperties(IList list)
+        {
+            IList items = list is BindingSource bs ? bs.List : list;
+            Type type = items is ITypedList ? null : items.GetType().GetProperty("Item", new[] { typeof(int) })?.PropertyType;
+            return type != null && type.IsInterface ? TypeDescriptor.GetProperties(type) : ListBindingHelper.GetListItemProperties(list);
         }
 
         void OnListChanged(object sender, ListChangedEventArgs e)
         {
             if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted
                 || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
-                Columns = ListBindingHelper.GetListItemProperties(list);
+                Columns = ItemProperties(list);
             ListSourceChanged?.Invoke(this, e);
             DoRefresh(true);
         }
