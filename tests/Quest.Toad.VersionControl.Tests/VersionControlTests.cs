@@ -182,6 +182,103 @@ namespace Quest.Toad.VersionControl.Tests
 			}
 		}
 
+		/// <summary>A private field of the form, as its own handlers reach it.</summary>
+		private static T Field<T>(object form, string name)
+		{
+			return (T)form.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+		}
+
+		/// <summary>Clicks the wizard's Next (Finish on the last page).</summary>
+		private static void Next(Quest.Toad.Controls.Wizard.Wizard wizard)
+		{
+			All(wizard).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Text == "&Next >" || b.Text == "&Finish").PerformClick();
+		}
+
+		[Fact]
+		public void GitIsSetUpFromTheWizardAloneAndACheckInListsTheTableAndReachesTheServer()
+		{
+			// A new empty repository as Server, a new empty folder as working folder.
+			string server = Path.Combine(repo, "server.git");
+			string working = Path.Combine(repo, "working");
+			Git("init -q --bare \"" + server + "\"");
+			Directory.CreateDirectory(working);
+			ITrl orders = ((ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection)).GetTrls().Cast<ITrl>().Single(t => t.Name == "orders");
+
+			try
+			{
+				SetUpGitWithTheWizardAndCheckIn(orders, server, working);
+			}
+			finally
+			{
+				// The database's own setting would stand before the connection's of the other tests.
+				Quest.Toad.VersionControl.ConfigurationControl.Configuration.RemoveSetting(RepositoryManager.GetManager(orders, true).Setting);
+			}
+		}
+
+		private void SetUpGitWithTheWizardAndCheckIn(ITrl orders, string server, string working)
+		{
+			using (Quest.Toad.VersionControl.UI.SetupWizardForm form = new Quest.Toad.VersionControl.UI.SetupWizardForm(connection, orders))
+			{
+				form.Show();
+				Quest.Toad.Controls.Wizard.Wizard wizard = Field<Quest.Toad.Controls.Wizard.Wizard>(form, "wizardSetup");
+				Next(wizard);
+				Field<DevExpress.XtraEditors.CheckEdit>(form, "ceServerLevel").Checked = false;
+				Field<DevExpress.XtraEditors.ComboBoxEdit>(form, "cbeDatabaseLevelServer").SelectedItem = connection;
+				Next(wizard);
+				DevExpress.XtraEditors.ComboBoxEdit type = Field<DevExpress.XtraEditors.ComboBoxEdit>(form, "cbType");
+				type.SelectedItem = type.Properties.Items.Cast<object>().Single(item => item.ToString() == "Git");
+				Field<DevExpress.XtraEditors.ComboBoxEdit>(form, "cbeServer").Text = server;
+				Next(wizard);
+				Assert.Equal("wpRepository", wizard.Page.Name);
+
+				// The working folder as the folder browser fills it; the repository folder's "..." lists the top.
+				Field<DevExpress.XtraEditors.ButtonEdit>(form, "beWorkingFolder").Text = working;
+				string[] folders = null;
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+				timer.Tick += delegate
+				{
+					Quest.VersionControl.Controls.SelectFolderDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<Quest.VersionControl.Controls.SelectFolderDialog>().FirstOrDefault();
+					if (dialog == null)
+						return;
+					timer.Stop();
+					folders = All(dialog).OfType<DevExpress.XtraTreeList.TreeList>().Single().Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0)).ToArray();
+					dialog.DialogResult = System.Windows.Forms.DialogResult.OK;
+				};
+				timer.Start();
+				DevExpress.XtraEditors.ButtonEdit folder = Field<DevExpress.XtraEditors.ButtonEdit>(form, "beFolder");
+				folder.PerformClick(folder.Properties.Buttons[0]);
+				Assert.Equal(new[] { "/" }, folders);
+				Assert.Equal("/", folder.Text);
+
+				// Next makes the empty working folder a clone of the server; Finish stores the setting.
+				Next(wizard);
+				Assert.Equal("wpFinished", wizard.Page.Name);
+				Next(wizard);
+				Assert.Equal(System.Windows.Forms.DialogResult.OK, form.DialogResult);
+			}
+			Assert.True(Directory.Exists(Path.Combine(working, ".git")));
+			foreach (string config in new[] { "user.name Tester", "user.email tester@example.com" })
+				Git("-C \"" + working + "\" config " + config);
+
+			// Check In: the commit dialog lists the table with its type, name and status.
+			RepositoryManager.GetManager(orders, true).GetAllControlledTrls(connection);
+			Actions.Commit(null, new[] { orders });
+			System.Windows.Forms.Form commit = WaitFor(() => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.GetType().Name == "CommitDialog"));
+			string[] row = null;
+			commit.Invoke(new Action(() =>
+			{
+				DevExpress.XtraGrid.Views.Grid.GridView view = (DevExpress.XtraGrid.Views.Grid.GridView)All(commit).OfType<DevExpress.XtraGrid.GridControl>().Single().MainView;
+				row = new[] { "Type", "Name", "Status" }.Select(c => view.GetRowCellDisplayText(0, view.Columns[c])).ToArray();
+				commit.Controls.Find("meComment", true).Single().Text = "Orders from the wizard";
+				commit.DialogResult = System.Windows.Forms.DialogResult.OK;
+			}));
+			Assert.Equal(new[] { "TABLE", database + ".orders", "Untracked" }, row);
+
+			// The commit reaches the repository named as Server.
+			WaitFor(() => Global.MainForm.GetBackgroundTasks().Count == 0 ? "ended" : null);
+			Assert.Equal("Orders from the wizard", Git("--git-dir=\"" + server + "\" log -1 --format=%s"));
+		}
+
 		[Fact]
 		public void ANewTableIsUntrackedUntilCheckedInThenUpToDate()
 		{
