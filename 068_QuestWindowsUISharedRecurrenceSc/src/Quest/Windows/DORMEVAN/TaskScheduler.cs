@@ -59,33 +59,59 @@ namespace Quest.Windows.DORMEVAN
 		}
 
 		/// <summary>
-		/// The task's schedule in the recurrence editor; OK writes the edited schedule back and saves
-		/// the task.
+		/// The task's properties: what it runs (program, parameters, start folder, comment) and its
+		/// schedule in the recurrence editor; OK writes them back and saves the task.
 		/// </summary>
 		public static DialogResult EditTask(Task task)
 		{
 			using (Form form = new Form())
 			{
 				Quest.Windows.UI.Shared.RecurrenceScheduler.RecurrenceScheduler editor = new Quest.Windows.UI.Shared.RecurrenceScheduler.RecurrenceScheduler();
+				string[] labels = { "&Run:", "&Parameters:", "S&tart in:", "&Comments:" };
+				string[] names = { "txtRun", "txtParameters", "txtStartIn", "txtComments" };
+				string[] values = { task.AppName, task.Parameters, task.WorkDir, task.Comment };
+				TextBox[] boxes = new TextBox[labels.Length];
+				Panel fields = new Panel();
+				fields.Height = labels.Length * 26 + 8;
+				fields.Dock = DockStyle.Top;
+				for (int i = 0; i < labels.Length; i++)
+				{
+					fields.Controls.Add(new Label() { Text = labels[i], Location = new System.Drawing.Point(8, 11 + i * 26), AutoSize = true });
+					boxes[i] = new TextBox() { Name = names[i], Text = values[i], Location = new System.Drawing.Point(90, 8 + i * 26), Width = editor.Width - 98 };
+					fields.Controls.Add(boxes[i]);
+				}
 				form.Text = task.Name;
-				form.ClientSize = new System.Drawing.Size(editor.Width, editor.Height + 36);
+				form.FormBorderStyle = FormBorderStyle.FixedDialog;
+				form.MaximizeBox = form.MinimizeBox = false;
+				form.ClientSize = new System.Drawing.Size(editor.Width, fields.Height + editor.Height + 36);
 				editor.Dock = DockStyle.Top;
 				editor.TaskName = task.Name;
+				editor.IsAdvanced = true;
 				editor.IsMultiply = task.GetTriggers().Count > 1;
 				editor.Schedules = Converter.GetTaskSchedulerTimes(task);
 				Button ok = new Button(), cancel = new Button();
 				ok.Text = "OK";
 				ok.DialogResult = DialogResult.OK;
-				ok.Location = new System.Drawing.Point(form.ClientSize.Width - 170, editor.Height + 6);
+				ok.Location = new System.Drawing.Point(form.ClientSize.Width - 170, fields.Height + editor.Height + 6);
 				cancel.Text = "Cancel";
 				cancel.DialogResult = DialogResult.Cancel;
-				cancel.Location = new System.Drawing.Point(form.ClientSize.Width - 85, editor.Height + 6);
-				form.Controls.AddRange(new Control[] { editor, ok, cancel });
+				cancel.Location = new System.Drawing.Point(form.ClientSize.Width - 85, fields.Height + editor.Height + 6);
+				form.Controls.AddRange(new Control[] { editor, fields, ok, cancel });
 				form.AcceptButton = ok;
 				form.CancelButton = cancel;
+				// The editor tells what is wrong with its schedule; the dialog then stays open.
+				form.FormClosing += delegate(object sender, FormClosingEventArgs e)
+				{
+					if (form.DialogResult == DialogResult.OK && !editor.IsValid)
+						e.Cancel = true;
+				};
 				DialogResult result = form.ShowDialog();
 				if (result == DialogResult.OK)
 				{
+					task.AppName = boxes[0].Text;
+					task.Parameters = boxes[1].Text;
+					task.WorkDir = boxes[2].Text;
+					task.Comment = boxes[3].Text;
 					Converter.FillTaskWithSchedulerTimes(task, editor.Schedules);
 					task.Save();
 				}
