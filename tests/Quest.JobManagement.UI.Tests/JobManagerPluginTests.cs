@@ -229,6 +229,50 @@ namespace Quest.JobManagement.UI.Tests
 			Assert.DoesNotContain("jmui old", TaskNames(form));
 		}
 
+		private static string CrontabLine()
+		{
+			System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo("crontab", "-l") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+			using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(psi))
+			{
+				string lines = p.StandardOutput.ReadToEnd();
+				p.WaitForExit();
+				return lines.Split('\n').SingleOrDefault(l => l.EndsWith("# mstask " + m_folder));
+			}
+		}
+
+		[Fact]
+		public void TaskCreatedFromTheComputersMenuIsScheduledRunAndDeleted()
+		{
+			string ran = Path.Combine(m_windir, "ran.txt");
+			PluginForm form = ShowLocalTasks();
+			TreeView computers = Descendants(form.ConcoleToad.winServersTree).OfType<TreeView>().Single();
+			Assert.True(computers.Visible);
+			computers.SelectedNode = computers.Nodes.Cast<TreeNode>().Single(n => n.Text == Environment.MachineName);
+
+			// The computer's Create New Task...: the task's dialog takes the command it runs.
+			WhenShown(dialog =>
+			{
+				foreach (Control field in Descendants(dialog).Where(c => c.Name == "txtRun" || c.Name == "txtParameters"))
+					field.Text = field.Name == "txtRun" ? "sh" : "-c \"echo ran > '" + ran + "'\"";
+				dialog.AcceptButton.PerformClick();
+			});
+			computers.ContextMenuStrip.Items[0].PerformClick();
+			Assert.Contains("New Task", TaskNames(form));
+			Assert.NotNull(CrontabLine());
+
+			// Start Task from the list's menu runs it now.
+			ClickMenu(form, "tsmiStartJob", "New Task");
+			for (int i = 0; i < 50 && !File.Exists(ran); i++)
+				System.Threading.Thread.Sleep(100);
+			Assert.Equal("ran", File.ReadAllText(ran).Trim());
+
+			WhenShown(dialog => Press(dialog, "Yes"));
+			ClickMenu(form, "tsmiDeleteJob", "New Task");
+			form.ConsoleTaskDer.RefreshAll();
+			Assert.DoesNotContain("New Task", TaskNames(form));
+			Assert.Null(CrontabLine());
+		}
+
 		[Fact]
 		public void ServerAddedFromTheLinkIsKeptInTheSettingsOnce()
 		{
