@@ -1,6 +1,11 @@
 // Stand-in for DevExpress: the scheduler control. It keeps its storage, views, start date, selection
-// and options and raises its events; it lays out its views (Drawing) but draws no calendar itself.
+// and options and raises its events; it lays out its views (Drawing) and draws each visible day as a
+// column listing its appointments; a click selects an appointment, a right click asks for its menu, a
+// double click for its edit form.
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
@@ -15,11 +20,14 @@ namespace DevExpress.XtraScheduler
         SchedulerViewType activeViewType = SchedulerViewType.Day;
         DateTime start = DateTime.Today;
         int updating;
+        readonly List<KeyValuePair<Rectangle, Appointment>> drawn = new List<KeyValuePair<Rectangle, Appointment>>();
 
         public SchedulerControl()
         {
             Views = new SchedulerViewRepository(this);
             LookAndFeel = new UserLookAndFeel(this);
+            SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint, true);
+            BackColor = SystemColors.Window;
         }
 
         public SchedulerStorage Storage
@@ -84,6 +92,50 @@ namespace DevExpress.XtraScheduler
         {
             if (storage != null) SelectedAppointments.RemoveAll(a => !storage.Appointments.Items.Contains(a));
             if (updating == 0) Invalidate();
+        }
+
+        /// <summary>One column a visible day (as the view's hit test divides the control): its date, then its appointments by start.</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            drawn.Clear();
+            TimeIntervalCollection days = ActiveView.GetVisibleIntervals();
+            if (days.Count == 0) return;
+            int w = Math.Max(1, ClientSize.Width / days.Count), line = Font.Height + 4;
+            for (int i = 0; i < days.Count; i++)
+            {
+                e.Graphics.DrawRectangle(SystemPens.ControlDark, i * w, 0, w - 1, ClientSize.Height - 1);
+                TextRenderer.DrawText(e.Graphics, days[i].Start.ToShortDateString(), Font, new Rectangle(i * w, 0, w, line), ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+                if (storage == null) continue;
+                // Below the day's header and the corner the console's navigator and zoom controls take.
+                int y = 3 * line;
+                foreach (Appointment a in storage.Appointments.Items.Where(a => a.Start < days[i].End && a.End > days[i].Start).OrderBy(a => a.Start))
+                {
+                    Rectangle r = new Rectangle(i * w + 2, y, w - 4, line);
+                    bool selected = SelectedAppointments.Contains(a);
+                    e.Graphics.FillRectangle(selected ? SystemBrushes.Highlight : SystemBrushes.Info, r);
+                    TextRenderer.DrawText(e.Graphics, a.Start.ToShortTimeString() + " " + a.Subject, Font, r, selected ? SystemColors.HighlightText : SystemColors.InfoText, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+                    drawn.Add(new KeyValuePair<Rectangle, Appointment>(r, a));
+                    y += line;
+                }
+            }
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            Appointment hit = drawn.Where(d => d.Key.Contains(e.Location)).Select(d => d.Value).FirstOrDefault();
+            SelectedAppointments.Clear();
+            if (hit != null) SelectedAppointments.Add(hit);
+            Invalidate();
+            if (e.Button == MouseButtons.Right)
+                PreparePopupMenu?.Invoke(this, new PreparePopupMenuEventArgs(new SchedulerPopupMenu(hit != null ? SchedulerMenuItemId.AppointmentMenu : SchedulerMenuItemId.DefaultMenu)));
+            base.OnMouseDown(e);
+        }
+
+        protected override void OnDoubleClick(EventArgs e)
+        {
+            if (SelectedAppointments.Count > 0) EditAppointmentFormShowing?.Invoke(this, new AppointmentFormEventArgs(SelectedAppointments[0]));
+            base.OnDoubleClick(e);
         }
 
         void OnVisibleIntervalChanged()
