@@ -1,11 +1,17 @@
 using System;
 using System.Data;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using MySql.Data.MySqlClient;
 using Quest.FastData;
+using Quest.Toad.ActionManagement;
+using Quest.Toad.ConnectionManager;
+using Quest.Toad.Db;
 using Quest.Toad.Grid;
 using Quest.Toad.Gui;
+using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Xunit;
 
@@ -161,6 +167,72 @@ namespace Quest.Toad.Common.Tests
 			Type visualization = ToadCommonPluginTests.Action("Visualization.CreateStarSchema").Invoker.ActionType;
 			Assert.NotNull(visualization.GetMethod("VisualizeData", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.ExactBinding, null, new[] { typeof(FastTable), typeof(Quest.Toad.Db.ToadDataAdapter) }, null));
 			Assert.NotNull(ToadCommonPluginTests.Action("DataCleansing.DataBrowsing").Invoker.ActionType.GetMethod("GetQuickExportTrl"));
+		}
+
+		/// <summary>
+		/// The object palette's context menu on a table (the actions' TABLE points): Data Browsing and
+		/// Data Cleansing open their windows on the table's rows.
+		/// </summary>
+		[Fact]
+		public void DataBrowsingAndDataCleansingOnATableOpenItsRows()
+		{
+			ActionEntry browsing = ToadCommonPluginTests.Action("DataCleansing.DataBrowsing");
+			ActionEntry cleansing = ActionManager.GetActionByName("DataCleansing.DataCleansing");
+			string database = "dcb_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			ConnectMediator options = ConnectMediator.CreateInstance(Provider.Instance("MySQL").ConnectMediatorType);
+			options.HostName = "127.0.0.1";
+			options.UserName = "toad";
+			options.Password = "toad";
+			Connection connection = Provider.Connect(options);
+			try
+			{
+				connection.Execute("CREATE DATABASE " + database);
+				connection.Execute("CREATE TABLE " + database + ".sale (id INT PRIMARY KEY, region VARCHAR(10), amount INT)");
+				connection.Execute("INSERT INTO " + database + ".sale VALUES (1, 'east', 10), (2, 'west', 20), (3, 'east', 30)");
+				ITrlList tables = (ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
+				ITrl[] sale = { tables.GetTrls().ToArray().Single(t => t.Name == "sale") };
+				// in the shown main window (the active document is its active tab), on the palette's
+				// connection: the current one
+				Global.CurrentConnection = connection;
+				Global.MainForm.Show();
+				Application.DoEvents();
+
+				// (a new document takes the current connection, as in the program)
+				Quest.Toad.Plugin.Plugin.UnitTesting = true;
+				browsing.Invoker.Invoke((object)null, sale);
+				DocumentForm browser = Global.MainForm.ActiveDocument;
+				Assert.Equal(browsing.Invoker.ActionType, browser.GetType());
+				Stopwatch wait = Stopwatch.StartNew();
+				while (browser.GetType().GetProperty("SourceData").GetValue(browser) == null && wait.Elapsed < TimeSpan.FromSeconds(30))
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(20);
+				}
+				FastTable browsed = (FastTable)browser.GetType().GetProperty("SourceData").GetValue(browser);
+				Assert.Equal(new[] { "id", "region", "amount" }, browsed.Columns.Cast<FastColumn>().Select(c => c.ColumnName));
+				Assert.Equal(3, browsed.Rows.Count);
+
+				cleansing.Invoker.Invoke((object)null, sale);
+				Quest.Toad.Plugin.Plugin.UnitTesting = false;
+				DocumentForm form = Global.MainForm.ActiveDocument;
+				Assert.Equal(cleansing.Invoker.ActionType, form.GetType());
+				Assert.Equal(new[] { "east", "west", "east" }, Output(form).Rows.Cast<FastRow>().Select(r => (string)r["region"]).ToArray());
+			}
+			finally
+			{
+				foreach (DocumentForm document in Global.MainForm.Documents.Cast<DocumentForm>().Where(d => d.GetType().Namespace == "Quest.Toad.DataCleansing").ToArray())
+				{
+					document.IsModified = false;
+					Global.MainForm.CloseDocument(document);
+				}
+				Quest.Toad.Plugin.Plugin.UnitTesting = false;
+				// (the palette the shown window opened on the connection is closed before it is)
+				Global.MainForm.CloseToolWindow(ActionManager.GetActionByName("DatabaseBrowser.ObjectPalette").Guid);
+				Global.MainForm.Hide();
+				Global.CurrentConnection = null;
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
 		}
 	}
 }
