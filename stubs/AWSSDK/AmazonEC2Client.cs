@@ -20,7 +20,7 @@ namespace Amazon.EC2
         public AmazonEC2Client(string awsAccessKeyId, string awsSecretAccessKey, AmazonEC2Config config)
         {
             client = new EC2v4::Amazon.EC2.AmazonEC2Client(new BasicAWSCredentials(awsAccessKeyId, awsSecretAccessKey),
-                new EC2v4::Amazon.EC2.AmazonEC2Config { ServiceURL = config.ServiceURL });
+                new EC2v4::Amazon.EC2.AmazonEC2Config { ServiceURL = config.ServiceURL, AuthenticationRegion = config.RegionName });
         }
 
         private T Call<T>(Func<EC2v4::Amazon.EC2.AmazonEC2Client, T> call)

@@ -16,5 +16,18 @@ namespace Amazon.EC2
             get { return Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL") ?? serviceURL; }
             set { serviceURL = value; }
         }
+
+        /// <summary>
+        /// The region of the endpoint the caller gave (ec2.REGION.amazonaws.com; ec2.amazonaws.com
+        /// is us-east-1): requests are made for it also where AWS_ENDPOINT_URL stands for the endpoint.
+        /// </summary>
+        internal string RegionName
+        {
+            get
+            {
+                string[] host = new Uri(serviceURL).Host.Split('.');
+                return host.Length == 4 && host[0] == "ec2" ? host[1] : "us-east-1";
+            }
+        }
     }
 }

@@ -155,6 +155,38 @@ namespace Toad.EC2.Console.Tests
 		}
 
 		/// <summary>
+		/// A region chosen in the credentials dialog is the region requests are made for: a key pair
+		/// and an instance made at ap-northeast-1's endpoint are listed by the console opened there,
+		/// and us-east-1 holds neither.
+		/// </summary>
+		[Fact]
+		public void ConsoleOfTheChosenRegionListsWhatWasMadeThereOnly()
+		{
+			string name = "ec2test-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			AmazonAccount account = AmazonAccount.AddNewAccount(name, "AKIDREGION", "secret");
+			try
+			{
+				List<TelroRia.ModelExtensions.Region> regions = TelroRia.ModelExtensions.Region.GetRegions(account).ToList();
+				string tokyo = regions.Single(r => r.RegionName == "ap-northeast-1").EndPoint;
+				string virginia = regions.Single(r => r.RegionName == "us-east-1").EndPoint;
+				string image = MachineImage.GetAllImages(account, tokyo).First().ImageId;
+				KeyPair.CreateKeyPair(account, name, tokyo);
+				string launched = MachineInstance.RunInstance(account, tokyo, image, name, new List<string>(), "m1.small", 1, 1).Single().InstanceId;
+
+				EC2ManagementForm form = OpenConsole(name, "ap-northeast-1");
+				GridView rows = (GridView)Find<DevExpress.XtraGrid.GridControl>(form, "gcInstances").MainView;
+				Assert.Contains(launched, Enumerable.Range(0, rows.RowCount).Select(i => (string)rows.GetRowCellValue(i, "InstanceID")));
+				CloseConsole(form);
+				Assert.DoesNotContain(launched, MachineInstance.GetInstances(account, virginia).Select(i => i.InstanceId));
+				Assert.DoesNotContain(name, KeyPair.GetKeyPairs(account, virginia).Select(k => k.KeyName));
+			}
+			finally
+			{
+				AmazonAccount.RemoveAccount(account);
+			}
+		}
+
+		/// <summary>
 		/// The console's "launch new instance" link: the image, key pair, group and instance type
 		/// chosen in its dialog, confirmed, start one instance of that type.
 		/// </summary>

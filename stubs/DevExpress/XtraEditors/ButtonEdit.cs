@@ -27,8 +27,8 @@ namespace DevExpress.XtraEditors
             base.ApplyProperties();
             if (TextBox == null) return;
             var style = Properties.TextEditStyle;
-            TextBox.Visible = style != TextEditStyles.HideTextEditor;
-            TextBox.ReadOnly = Properties.ReadOnly || style == TextEditStyles.DisableTextEditor;
+            // HideTextEditor still shows the text; only typing is off.
+            TextBox.ReadOnly = Properties.ReadOnly || style != TextEditStyles.Standard;
             CreateButtons();
         }
 
