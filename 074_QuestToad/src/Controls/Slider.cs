@@ -676,6 +676,14 @@ namespace Quest.Toad.Controls
 
         private void setSize(bool centerLocation)
         {
+            if (centerLocation)
+            {
+                // A client larger than the parent is first fitted into it, so that what it anchors
+                // to its right and bottom edges (its buttons) is not cut off.
+                ClientControl.Width -= Math.Max(0, ClientControl.Width + RESIZE_WIDTH * 2 - m_parent.ClientSize.Width);
+                ClientControl.Height -= Math.Max(0, clientHeight - m_parent.ClientSize.Height);
+            }
+
             // The guard stops recursion with OnSizeChanged, which would otherwise write the
             // slider's size back into ClientControl. The shadow sizing below still runs even when
             // re-entered.

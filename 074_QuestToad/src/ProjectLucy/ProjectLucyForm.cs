@@ -352,9 +352,13 @@ namespace Quest.Toad.ProjectLucy
             // tree showing its previous values.
             try
             {
-                treeListConnections.BeginUpdate();
-                treeListConnections.NodesIterator.DoOperation(RefreshValues);
-                treeListConnections.EndUpdate();
+                // Built again from the hierarchy, so a connection made since is listed; each row
+                // shows its working copy, so pending edits stay.
+                treeListConnections.BeginUnboundLoad();
+                treeListConnections.Nodes.Clear();
+                FillConnectionTree(treeListConnections, Global.ConnHierarchy.Root, null, SetValues);
+                treeListConnections.ExpandAll();
+                treeListConnections.EndUnboundLoad();
             }
             catch
             {
@@ -362,32 +366,6 @@ namespace Quest.Toad.ProjectLucy
             }
         }
 
-
-        private void RefreshValues(TreeListNode treeNode)
-        {
-            Node node = (Node)treeNode.Tag;
-            if (node is ConnGroupNode)
-            {
-                return;
-            }
-
-            ProjectLucyServerSettings settings = ProjectLucySettings.GetSettings(node.ConnectOptions);
-            string key = ProjectLucySettings.GetKey(node.ConnectOptions);
-            // A key is seeded only once, so a pending edit is never overwritten by the stored
-            // value during a refresh.
-            if (!m_tempConfig.ContainsKey(key))
-            {
-                // The clone is what the user edits. The stored configuration stays untouched until
-                // the changes are applied, and CheckIsModified compares the two.
-                m_tempConfig[key] = settings.Configuration.Clone();
-            }
-
-            // Only the name, last upload and report columns are refreshed. Auto-upload and
-            // configuration cells keep the user's pending edits.
-            treeNode[connectionNameCol] = node.Name;
-            treeNode[lastUploadCol] = FormatLastUploadDisplayText(settings);
-            treeNode[reportsCol] = settings.LastUpload > DateTime.MinValue ? Global.GetString(typeof(ProjectLucyForm), "Open") : "";
-        }
 
         private void SetValues(TreeListNode treeNode, ConnectMediator mediator)
         {
@@ -399,8 +377,8 @@ namespace Quest.Toad.ProjectLucy
             {
                 m_tempConfig[key] = settings.Configuration.Clone();
             }
-            treeNode[autoUploadCol] = settings.Configuration.AutoUpload;
-            treeNode[configCol] = FormatConfigurationDisplayText(settings.Configuration);
+            treeNode[autoUploadCol] = m_tempConfig[key].AutoUpload;
+            treeNode[configCol] = FormatConfigurationDisplayText(m_tempConfig[key]);
             treeNode[lastUploadCol] = FormatLastUploadDisplayText(settings);
             treeNode[reportsCol] = settings.LastUpload > DateTime.MinValue ? Global.GetString(typeof(ProjectLucyForm), "Open") : "";
         }
@@ -413,7 +391,7 @@ namespace Quest.Toad.ProjectLucy
             {
                 return null;
             }
-            // Assumes the key was seeded by SetValues or RefreshValues. An unseeded key throws
+            // Assumes the key was seeded by SetValues. An unseeded key throws
             // KeyNotFoundException. Group nodes return null.
             return m_tempConfig[ProjectLucySettings.GetKey(node.ConnectOptions)];
         }

@@ -29,6 +29,13 @@ namespace Quest.Toad.ProjectLucy
       // follow every later key change or connection edit.
       ToadSettings.ConvertPasswordEvent += ToadSettings_ConvertPasswordEvent;
       NotificationManager.ConnectionModifiedEvent += NotificationManager_ConnectionModifiedEvent;
+      NotificationManager.ConnectionCreatedEvent += NotificationManager_ConnectionCreatedEvent;
+    }
+
+    private static void NotificationManager_ConnectionCreatedEvent(object sender, ConnectionEventArgs e)
+    {
+      // An open Project Lucy document lists a connection made after it opened.
+      ProjectLucyForm.RefreshData();
     }
 
     private static void NotificationManager_ConnectionModifiedEvent(object sender, ConnectHierarchyEventArgs e)
