@@ -184,6 +184,7 @@ namespace Quest.Toad.Common.Tests
 			options.UserName = "toad";
 			options.Password = "toad";
 			Connection connection = Provider.Connect(options);
+			Connection current = Global.CurrentConnection;
 			try
 			{
 				connection.Execute("CREATE DATABASE " + database);
@@ -191,16 +192,13 @@ namespace Quest.Toad.Common.Tests
 				connection.Execute("INSERT INTO " + database + ".sale VALUES (1, 'east', 10), (2, 'west', 20), (3, 'east', 30)");
 				ITrlList tables = (ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
 				ITrl[] sale = { tables.GetTrls().ToArray().Single(t => t.Name == "sale") };
-				// in the shown main window (the active document is its active tab), on the palette's
-				// connection: the current one
+				// on the palette's connection: the current one
 				Global.CurrentConnection = connection;
-				Global.MainForm.Show();
-				Application.DoEvents();
 
 				// (a new document takes the current connection, as in the program)
 				Quest.Toad.Plugin.Plugin.UnitTesting = true;
 				browsing.Invoker.Invoke((object)null, sale);
-				DocumentForm browser = Global.MainForm.ActiveDocument;
+				DocumentForm browser = Global.MainForm.Documents.Cast<DocumentForm>().Last();
 				Assert.Equal(browsing.Invoker.ActionType, browser.GetType());
 				Stopwatch wait = Stopwatch.StartNew();
 				while (browser.GetType().GetProperty("SourceData").GetValue(browser) == null && wait.Elapsed < TimeSpan.FromSeconds(30))
@@ -214,22 +212,18 @@ namespace Quest.Toad.Common.Tests
 
 				cleansing.Invoker.Invoke((object)null, sale);
 				Quest.Toad.Plugin.Plugin.UnitTesting = false;
-				DocumentForm form = Global.MainForm.ActiveDocument;
+				DocumentForm form = Global.MainForm.Documents.Cast<DocumentForm>().Last();
 				Assert.Equal(cleansing.Invoker.ActionType, form.GetType());
 				Assert.Equal(new[] { "east", "west", "east" }, Output(form).Rows.Cast<FastRow>().Select(r => (string)r["region"]).ToArray());
 			}
 			finally
 			{
-				foreach (DocumentForm document in Global.MainForm.Documents.Cast<DocumentForm>().Where(d => d.GetType().Namespace == "Quest.Toad.DataCleansing").ToArray())
-				{
-					document.IsModified = false;
-					Global.MainForm.CloseDocument(document);
-				}
 				Quest.Toad.Plugin.Plugin.UnitTesting = false;
-				// (the palette the shown window opened on the connection is closed before it is)
-				Global.MainForm.CloseToolWindow(ActionManager.GetActionByName("DatabaseBrowser.ObjectPalette").Guid);
-				Global.MainForm.Hide();
-				Global.CurrentConnection = null;
+				// (the windows' reads on the connection end before it is closed; the windows stay open,
+				// as the grid's cleansing window above does)
+				for (Stopwatch wait = Stopwatch.StartNew(); wait.Elapsed < TimeSpan.FromSeconds(1); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				Global.CurrentConnection = current;
 				connection.Execute("DROP DATABASE IF EXISTS " + database);
 				connection.Dispose();
 			}
