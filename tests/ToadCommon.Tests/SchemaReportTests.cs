@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Quest.Toad.ActionManagement;
@@ -86,6 +87,20 @@ namespace Quest.Toad.Common.Tests
 				Assert.StartsWith("varchar(30)", ((string)customers[1]["DATATYPE"]).ToLowerInvariant());
 				DataRow[] romans = objects[1].GetChildRows("ObjectPropertyGroups")[0].GetChildRows("ObjectPropertyContentsCOLUMNS");
 				Assert.Equal(new[] { "id", "name" }, romans.Select(c => (string)c["ID"]).ToArray());
+
+				// the report the viewer shows lists each object under its category, with its columns'
+				// rows (name, type, key, nullable, default)
+				string text = Path.Combine(Path.GetTempPath(), "schrpt-" + Guid.NewGuid().ToString("N") + ".txt");
+				((DevExpress.XtraReports.UI.XtraReport)report).ExportToText(text);
+				string[] lines = File.ReadAllLines(text);
+				File.Delete(text);
+				int table = Array.FindIndex(lines, l => l.Contains("\t1.1.\tTable schrpt.customers"));
+				int view = Array.FindIndex(lines, l => l.Contains("\t1.2.\tView schrpt.romans"));
+				Assert.True(table > 0 && view > table, string.Join("\n", lines));
+				Assert.Equal("Name\tType\tPrimary Key\tNullable\tDefault", lines[table + 3]);
+				Assert.Equal("name\tvarchar(30)\t\tNo\t", lines[table + 5]);
+				Assert.Equal("city\tvarchar(20)\t\tYes\tRome", lines[table + 6]);
+				Assert.Equal("name\tvarchar(30)\t\tNo\t", lines[view + 5]);
 			}
 			finally
 			{

@@ -1,6 +1,6 @@
 // Stand-in for DevExpress: a report or detail report: bands over a data source. Rendering writes the
 // bands' label texts and one row a data row (the detail band's bound labels, or every data member),
-// raising DataSourceRowChanged for each row.
+// raising DataSourceRowChanged for each row; a detail report on a relation of the rows follows each.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,6 +29,13 @@ namespace DevExpress.XtraReports.UI
 
         IList GetList()
         {
+            // a detail report on a relation of its master's rows: the current master row's child rows
+            XtraReportBase master = Parent as XtraReportBase;
+            if (master != null && master.IsMasterOf(this))
+            {
+                object row = master.GetCurrentRow();
+                return row == null ? null : TypeDescriptor.GetProperties(row).Find(DataMember.Substring(master.DataMember.Length + 1), true)?.GetValue(row) as IList;
+            }
             object ds = EffectiveDataSource;
             if (ds == null) return null;
             try { return ListBindingHelper.GetList(ds, DataMember ?? "") as IList; }
@@ -60,13 +67,17 @@ namespace DevExpress.XtraReports.UI
                     rows.Add(bound.Count > 0
                         ? bound.Select(c => Format(props, row, c.DataBindings[0])).ToArray()
                         : props.Cast<PropertyDescriptor>().Where(p => !typeof(IList).IsAssignableFrom(p.PropertyType)).Select(p => Convert.ToString(p.GetValue(row), CultureInfo.CurrentCulture)).ToArray());
+                    foreach (XtraReportBase sub in Bands.OfType<XtraReportBase>().Where(b => b.Visible && IsMasterOf(b))) sub.Render(rows);
                 }
                 currentRow = -1;
             }
             else if (detail != null && detail.Visible) RenderStatic(detail, rows);
-            foreach (XtraReportBase sub in Bands.OfType<XtraReportBase>().Where(b => b.Visible)) sub.Render(rows);
+            foreach (XtraReportBase sub in Bands.OfType<XtraReportBase>().Where(b => b.Visible && !IsMasterOf(b))) sub.Render(rows);
             foreach (Band b in Bands.Where(b => b.Visible && (b is ReportFooterBand || b is PageFooterBand))) RenderStatic(b, rows);
         }
+
+        /// <summary>A detail report whose data member goes on from this one's (master.relation) is rendered for each of its rows.</summary>
+        bool IsMasterOf(XtraReportBase detail) => detail.DataSource == null && !string.IsNullOrEmpty(DataMember) && (detail.DataMember ?? "").StartsWith(DataMember + ".");
 
         static string Format(PropertyDescriptorCollection props, object row, XRBinding binding)
         {
