@@ -95,12 +95,12 @@ namespace Quest.JobManagement.UI.Tests
 		}
 
 		/// <summary>Runs the answer once a modal window shows.</summary>
-		internal static void WhenShown(Action<Form> answer)
+		internal static void WhenShown(Action<Form> answer, Func<Form, bool> which = null)
 		{
 			Timer timer = new Timer() { Interval = 100 };
 			timer.Tick += delegate
 			{
-				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && (which == null || which(f)));
 				if (dialog == null)
 					return;
 				timer.Stop();
@@ -244,7 +244,8 @@ namespace Quest.JobManagement.UI.Tests
 		public void TaskCreatedFromTheComputersMenuIsScheduledRunAndDeleted()
 		{
 			string ran = Path.Combine(m_windir, "ran.txt");
-			PluginForm form = ShowLocalTasks();
+			// The computer is not checked yet: its menu connects it first.
+			PluginForm form = OpenJobManager();
 			TreeView computers = Descendants(form.ConcoleToad.winServersTree).OfType<TreeView>().Single();
 			Assert.True(computers.Visible);
 			computers.SelectedNode = computers.Nodes.Cast<TreeNode>().Single(n => n.Text == Environment.MachineName);
@@ -255,7 +256,7 @@ namespace Quest.JobManagement.UI.Tests
 				foreach (Control field in Descendants(dialog).Where(c => c.Name == "txtRun" || c.Name == "txtParameters"))
 					field.Text = field.Name == "txtRun" ? "sh" : "-c \"echo ran > '" + ran + "'\"";
 				dialog.AcceptButton.PerformClick();
-			});
+			}, f => Descendants(f).Any(c => c.Name == "txtRun"));
 			computers.ContextMenuStrip.Items[0].PerformClick();
 			Assert.Contains("New Task", TaskNames(form));
 			Assert.NotNull(CrontabLine());

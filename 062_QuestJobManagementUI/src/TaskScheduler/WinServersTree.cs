@@ -31,8 +31,11 @@ namespace Quest.JobManagement.UI.TaskScheduler
 			ContextMenuStrip menu = new ContextMenuStrip();
 			menu.Items.Add(Quest.JobManagement.UI.Resources.Resource.mnuCreateNewTask, null, delegate
 			{
-				if (m_tree.SelectedNode != null && CreateNewJob != null)
-					CreateNewJob(this, ((JMServer)m_tree.SelectedNode.Tag).Server.Name);
+				if (m_tree.SelectedNode == null || CreateNewJob == null)
+					return;
+				// A task is made on a connected computer: checking it connects and shows its tasks.
+				m_tree.SelectedNode.Checked = true;
+				CreateNewJob(this, ((JMServer)m_tree.SelectedNode.Tag).Server.Name);
 			});
 			m_tree.ContextMenuStrip = menu;
 			Controls.Add(m_tree);
