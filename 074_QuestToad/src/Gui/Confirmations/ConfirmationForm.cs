@@ -131,8 +131,10 @@ namespace Quest.Toad.Gui.Confirmations
 			label.Padding = new Padding(icon != null ? 42 : 0, 4, 0, 8);
 			if (icon != null)
 			{
-				label.Image = icon.ToBitmap();
-				label.ImageAlign = ContentAlignment.TopLeft;
+				// Drawn in the room the padding leaves: Mono draws a label's Image inside the padding,
+				// over the text.
+				Bitmap image = icon.ToBitmap();
+				label.Paint += delegate(object sender, PaintEventArgs e) { e.Graphics.DrawImage(image, 0, 4); };
 			}
 			Controls.Add(label);
 			label.BringToFront();
