@@ -56,6 +56,10 @@ namespace Quest.Toad.Util
 			PluginImplementation.RemoveNotificationSubscriberFetch = pars => { NotificationManager.RemoveSubscriber(pars[0]); return null; };
 			PluginImplementation.ApplicationDataDirectoryFetch = pars => Global.ApplicationDataDirectory;
 			PluginImplementation.ApplicationDirectoryFetch = pars => Global.ApplicationDirectory;
+			// Version control finds its templates and keeps its data in the program's folders, already
+			// while the saved settings are read at start.
+			Quest.VersionControl.Common.Util.ApplicationDirectoryCallback = () => Global.ApplicationDirectory;
+			Quest.VersionControl.Common.Util.ApplicationDataDirectoryCallback = () => Global.ApplicationDataDirectory;
 			PluginImplementation.ApplicationTitleFetch = pars => Global.ApplicationTitle;
 			PluginImplementation.LoadAssemblyFetch = pars => Global.AssemblyLoader.LoadAssembly((string)pars[0], (bool)pars[1]);
 			PluginImplementation.ModuleSettingsFetch = pars =>

@@ -33,13 +33,6 @@ namespace Quest.Toad.VersionControl
 		/// <summary>Raised when cached states are dropped; status processors clear theirs.</summary>
 		internal static event EventHandler ClearCacheEvent;
 
-		/// <summary>The providers find their templates and keep their data in the program's folders.</summary>
-		static RepositoryManager()
-		{
-			Quest.VersionControl.Common.Util.ApplicationDirectoryCallback = () => Global.ApplicationDirectory;
-			Quest.VersionControl.Common.Util.ApplicationDataDirectoryCallback = () => Global.ApplicationDataDirectory;
-		}
-
 		public RepositoryManager(RepositorySetting setting)
 		{
 			if (setting == null)
