@@ -249,6 +249,15 @@ namespace Quest.Toad.MySQL.Trl {
 
     #endregion
 
+    /// <summary>
+    /// Refresh Object reads the table again with its script, so that a change made elsewhere is
+    /// in the script a check-in writes.
+    /// </summary>
+    public override void InvalidateCache() {
+      Cache.LiveCache.InvalidateCache(Location + "/SCRIPT", false);
+      base.InvalidateCache();
+    }
+
     #region ITrlRelation Members
 
     protected abstract ITrl OtherTableTrl(string refLocation);
