@@ -277,6 +277,12 @@ namespace Quest.Toad.VersionControl.Tests
 			// The commit reaches the repository named as Server.
 			WaitFor(() => Global.MainForm.GetBackgroundTasks().Count == 0 ? "ended" : null);
 			Assert.Equal("Orders from the wizard", Git("--git-dir=\"" + server + "\" log -1 --format=%s"));
+
+			// A change made elsewhere, Refresh Object on the table: the next check-in reaches the Server with it.
+			connection.Execute("ALTER TABLE " + database + ".orders ADD total INT");
+			((ITrlCache)orders).InvalidateCache();
+			RepositoryManager.GetManager(orders, true).SubmitChanges(connection, null, new[] { orders }, null, new ActionOptions { Comment = "Orders total" }, null, null);
+			Assert.Contains("`total`", Git("--git-dir=\"" + server + "\" show HEAD:Table/" + database + ".orders.sql"));
 		}
 
 		[Fact]
