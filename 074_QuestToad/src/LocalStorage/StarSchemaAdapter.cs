@@ -23,6 +23,7 @@ namespace Quest.Toad.LocalStorage
 		private object[] dimensionObjects = new object[0];
 		private FastTable measurementTable;
 		private bool disposed;
+		private bool finished;
 
 		public event EventHandler Done;
 
@@ -42,7 +43,8 @@ namespace Quest.Toad.LocalStorage
 
 		/// <summary>
 		/// Creates the dimension, distinct and measurement objects in the local storage, then
-		/// adds each row the source reads and finishes the load when the source is done.
+		/// adds the rows the source has read and each row it reads, and finishes the load when the
+		/// source is done (at once when it has ended already).
 		/// </summary>
 		public void CreateObject()
 		{
@@ -66,19 +68,42 @@ namespace Quest.Toad.LocalStorage
 			}
 			measurementTable = provider.CreateStarMeasurementTable(dimensions, Measurements, MeasurementTypes);
 			measurementIdentifier = provider.CreateObject(provider.Connection, measurementTable, schema.Name ?? schemaTable.TableName);
-			source.PrePostProcess += source_PrePostProcess;
+			// The rows read already are added under the table's lock, which the row handler takes
+			// too, so that no row is missed or added twice.
+			lock (schemaTable)
+			{
+				FastTable table = (FastTable)schemaTable;
+				foreach (FastRow row in table.Rows)
+					AddMeasurement(table, row.ItemArray);
+				source.PrePostProcess += source_PrePostProcess;
+			}
 			source.Done += source_Done;
+			if (!source.IsAlive)
+				source_Done(source, EventArgs.Empty);
 		}
 
 		private void source_PrePostProcess(object sender, ToadDataAdapter.PrePostProcessArgs args)
 		{
 			if (disposed || args.Data == null)
 				return;
-			provider.AddMeasurement(this, args.Table, Values(args, schema.Dimensions), Values(args, schema.Measurements), Values(args, schema.DistinctMeasurements));
+			lock (schemaTable)
+				AddMeasurement(args.Table, args.Data);
+		}
+
+		private void AddMeasurement(FastTable table, object[] data)
+		{
+			provider.AddMeasurement(this, table, Values(table, data, schema.Dimensions), Values(table, data, schema.Measurements), Values(table, data, schema.DistinctMeasurements));
 		}
 
 		private void source_Done(object sender, EventArgs e)
 		{
+			// Once only: the source may end between the check in CreateObject and its event.
+			lock (this)
+			{
+				if (finished)
+					return;
+				finished = true;
+			}
 			source.PrePostProcess -= source_PrePostProcess;
 			source.Done -= source_Done;
 			try
@@ -143,14 +168,14 @@ namespace Quest.Toad.LocalStorage
 		}
 
 		/// <summary>The row's values of the columns, found by name in the row's table.</summary>
-		private static object[] Values(ToadDataAdapter.PrePostProcessArgs row, FastColumn[] columns)
+		private static object[] Values(FastTable table, object[] data, FastColumn[] columns)
 		{
 			columns = columns ?? new FastColumn[0];
 			object[] values = new object[columns.Length];
 			for (int i = 0; i < columns.Length; i++)
 			{
-				int index = row.Table.Columns.IndexOf(columns[i].ColumnName);
-				values[i] = index >= 0 && index < row.Data.Length ? row.Data[index] : null;
+				int index = table.Columns.IndexOf(columns[i].ColumnName);
+				values[i] = index >= 0 && index < data.Length ? data[index] : null;
 			}
 			return values;
 		}
