@@ -76,6 +76,7 @@ namespace Quest.Toad.DataCleansing
             ActionEntry actionEntry=ActionManager.GetActionByName("DataCleansing.DataCleansing");
     base.Guid=actionEntry.Guid;
             InitializeComponent();
+            DocumentGroup=Gui.DocumentGroup.DocumentGroupEnum.Understand;
             this.Caption=Global.GetString(typeof(CleansingForm),"Transform and Cleanse");
     helpTopicProvider.SetHelpTopic(this,"Data_Grid/Cleanse_and_Transform_Data.htm");
 

@@ -62,6 +62,7 @@ namespace Quest.Toad.DataCleansing
       ActionEntry action = ActionManager.GetActionByName("DataCleansing.DataBrowsing");
       Guid = action.Guid;
       InitializeComponent();
+      DocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.Understand;
       Caption = Global.GetString(typeof(CleansingForm), "Data Browser");
       progressBarControl1.Properties.Stopped = true;
       ruleProgressLabel.Text = Global.GetString(typeof(DataBrowsingForm), "Processing rule(s). Please wait...");

@@ -223,6 +223,7 @@ namespace Quest.Toad.Visualization
             this.Guid = ae.Guid;
 
             InitializeComponent();
+            DocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.Understand;
             this.CanSaveFile = true;
             CanSaveFileAs = true;
             CanPrint = true;

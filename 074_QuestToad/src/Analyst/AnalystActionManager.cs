@@ -40,7 +40,8 @@ namespace Quest.Toad.Analyst
 
         public static void UnderstandDocumentGroup()
         {
-            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.Understand;
+            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.UnderstandGroup;
+            Gui.DocumentGroup.DocumentGroupMonitor.OpenFormForGroup(Gui.DocumentGroup.DocumentGroupEnum.UnderstandGroup);
         }
 
         public static void QueryDocumentGroup()

@@ -1,0 +1,95 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Quest.FastData;
+using Quest.Toad.ActionManagement;
+using Quest.Toad.ConnectionManager;
+using Quest.Toad.Db;
+using Quest.Toad.Gui;
+using Quest.Toad.Gui.DocumentGroup;
+using Quest.Toad.Trl;
+using Quest.Toad.Util;
+using Xunit;
+
+namespace Quest.Toad.Common.Tests
+{
+	/// <summary>
+	/// Visualize on the object palette's table (the action's TABLE point): the table's rows go into
+	/// the local storage database (the Local Storage provider of the MySQL plug-in's facilities) and
+	/// a visualization document opens on them; Window > Understand brings it to the front.
+	/// </summary>
+	[Collection("Plug-in")] // one main window and plug-in layout: not in parallel
+	public class VisualizationTests
+	{
+		private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+		[Fact]
+		public void VisualizeOnATableOpensItsDocumentAndUnderstandShowsIt()
+		{
+			ActionEntry visualize = ToadCommonPluginTests.Action("Visualization.CreateStarSchema");
+			string database = "vis_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			ConnectMediator options = ConnectMediator.CreateInstance(Provider.Instance("MySQL").ConnectMediatorType);
+			options.HostName = "127.0.0.1";
+			options.UserName = "toad";
+			options.Password = "toad";
+			Connection connection = Provider.Connect(options);
+			Connection current = Global.CurrentConnection;
+			DocumentForm form = null;
+			try
+			{
+				connection.Execute("CREATE DATABASE " + database);
+				connection.Execute("CREATE TABLE " + database + ".sale (id INT PRIMARY KEY, region VARCHAR(10), product VARCHAR(10), amount INT)");
+				connection.Execute("INSERT INTO " + database + ".sale VALUES (1, 'east', 'tea', 10), (2, 'west', 'tea', 20), (3, 'east', 'coffee', 30), (4, 'west', 'coffee', 40), (5, 'east', 'tea', 50), (6, 'north', 'milk', 60)");
+				ITrlList tables = (ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
+				ITrl[] sale = { tables.GetTrls().ToArray().Single(t => t.Name == "sale") };
+				Global.CurrentConnection = connection;
+
+				// in the shown main window (the active document is its active tab)
+				Global.MainForm.Show();
+				Application.DoEvents();
+				int before = Global.MainForm.Documents.Count;
+				visualize.Invoker.Invoke((object)null, sale);
+				Stopwatch wait = Stopwatch.StartNew();
+				while (Global.MainForm.Documents.Count == before && wait.Elapsed < TimeSpan.FromSeconds(60))
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(20);
+				}
+				form = Global.MainForm.Documents.Cast<DocumentForm>().Last();
+				Assert.Equal(visualize.Invoker.ActionType, form.GetType());
+				object setup = form.GetType().GetField("visualizationSetup", Any).GetValue(form);
+				dynamic schema = ((dynamic)setup.GetType().GetProperty("Document").GetValue(setup)).StarSchema;
+				Assert.Equal("sale", (string)schema.Name);
+				Assert.Equal(new[] { "id", "region", "product", "amount" }, ((FastColumn[])schema.Columns).Select(c => c.ColumnName));
+				// its measurements in the local storage: amount's count and total by region and product
+				using (IDataReader sums = connection.Query("SELECT SUM(camount), SUM(tamount), COUNT(*) FROM _TOADLS." + (string)schema.MeasurementIdentifier))
+				{
+					Assert.True(sums.Read());
+					Assert.Equal(new[] { 6.0, 210.0, 5.0 }, new[] { sums.GetDouble(0), sums.GetDouble(1), Convert.ToDouble(sums.GetValue(2)) });
+				}
+
+				// an editor in front, then Window > Understand
+				ActionManager.GetActionByName("Editor.NewEditor").Invoker.Invoke((object)Global.MainForm);
+				Application.DoEvents();
+				Assert.IsNotType(form.GetType(), Global.MainForm.ActiveDocument);
+				ActionManager.GetActionByName("Layout.UnderstandDocumentGroup").Invoker.Invoke((object)Global.MainForm);
+				Assert.Same(form, Global.MainForm.ActiveDocument);
+			}
+			finally
+			{
+				DocumentGroupMonitor.Instance.Notify(DocumentGroupEnum.None);
+				// (disposing the document drops its tables from the local storage)
+				if (form != null)
+					form.Dispose();
+				for (Stopwatch wait = Stopwatch.StartNew(); wait.Elapsed < TimeSpan.FromSeconds(1); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				Global.CurrentConnection = current;
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+	}
+}
