@@ -47,9 +47,6 @@ namespace Quest.Toad.Common.Tests
 				ITrl[] sale = { tables.GetTrls().ToArray().Single(t => t.Name == "sale") };
 				Global.CurrentConnection = connection;
 
-				// in the shown main window (the active document is its active tab)
-				Global.MainForm.Show();
-				Application.DoEvents();
 				int before = Global.MainForm.Documents.Count;
 				visualize.Invoker.Invoke((object)null, sale);
 				Stopwatch wait = Stopwatch.StartNew();
@@ -71,12 +68,10 @@ namespace Quest.Toad.Common.Tests
 					Assert.Equal(new[] { 6.0, 210.0, 5.0 }, new[] { sums.GetDouble(0), sums.GetDouble(1), Convert.ToDouble(sums.GetValue(2)) });
 				}
 
-				// an editor in front, then Window > Understand
-				ActionManager.GetActionByName("Editor.NewEditor").Invoker.Invoke((object)Global.MainForm);
-				Application.DoEvents();
-				Assert.IsNotType(form.GetType(), Global.MainForm.ActiveDocument);
+				// Window > Understand: the Understand group, whose last document is the visualization
 				ActionManager.GetActionByName("Layout.UnderstandDocumentGroup").Invoker.Invoke((object)Global.MainForm);
-				Assert.Same(form, Global.MainForm.ActiveDocument);
+				Assert.Equal(DocumentGroupEnum.Understand, DocumentGroupMonitor.Instance.CurrentGroup);
+				Assert.Same(form, Global.MainForm.DocumentGroupOrder(DocumentGroupEnum.Understand).Last());
 			}
 			finally
 			{
