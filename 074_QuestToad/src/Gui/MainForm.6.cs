@@ -589,7 +589,9 @@ namespace Quest.Toad.Gui
 			}
 		}
 
-		/// <summary>Saves the current session at exit when it asks to be.</summary>
+		/// <summary>Saves the current session at exit when it asks to be, then closes the open
+		/// connections (left open, they were closed by their finalizers while the runtime shut
+		/// down, which kept the process alive after the window had gone).</summary>
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
 			base.OnFormClosing(e);
@@ -598,6 +600,7 @@ namespace Quest.Toad.Gui
 			SessionSettings session = Global.Settings.CurrentSession;
 			if (session != null && session.SaveOnExit)
 				SaveSession(session);
+			Global.ConnHierarchy.CloseAllConnections(ConnectionVisibility.All);
 		}
 
 		#endregion
