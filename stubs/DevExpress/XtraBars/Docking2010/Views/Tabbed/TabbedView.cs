@@ -52,7 +52,8 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
             foreach (var doc in Documents.ToArray())
             {
                 var d = doc;
-                var button = new ToolStripButton(d.Caption, d.Image) { Checked = d == active, ToolTipText = (d as Document)?.Tooltip };
+                // The active document's tab never goes into the overflow: the header shows its title.
+                var button = new ToolStripButton(d.Caption, d.Image) { Checked = d == active, ToolTipText = (d as Document)?.Tooltip, Overflow = d == active ? ToolStripItemOverflow.Never : ToolStripItemOverflow.AsNeeded };
                 button.MouseUp += (s, e) =>
                 {
                     if (e.Button == MouseButtons.Middle) d.Form?.Close();
