@@ -188,7 +188,7 @@ namespace Quest.Toad.Gui
 		// The list holds the processes' tasks: LazyIdle reads it as IBackgroundTask.
 		public void AddBackgroundTask(BackgroundProcess process)
 		{
-			lock (backgroundTasks)
+			lock (backgroundTasks.SyncRoot)
 			{
 				if (!backgroundTasks.Contains(process.Task))
 					backgroundTasks.Add(process.Task);
@@ -198,7 +198,7 @@ namespace Quest.Toad.Gui
 
 		public void RemoveBackgroundTask(BackgroundProcess process)
 		{
-			lock (backgroundTasks)
+			lock (backgroundTasks.SyncRoot)
 				backgroundTasks.Remove(process.Task);
 			OnBackgroundTasksChanged();
 		}
@@ -291,7 +291,7 @@ namespace Quest.Toad.Gui
 		public List<IBackgroundTask> GetBackgroundTasks()
 		{
 			List<IBackgroundTask> tasks = new List<IBackgroundTask>();
-			lock (backgroundTasks)
+			lock (backgroundTasks.SyncRoot)
 			{
 				foreach (IBackgroundTask task in backgroundTasks)
 					tasks.Add(task);
