@@ -188,7 +188,7 @@ namespace Quest.Toad.Gui
 		// The list holds the processes' tasks: LazyIdle reads it as IBackgroundTask.
 		public void AddBackgroundTask(BackgroundProcess process)
 		{
-			lock (backgroundTasks)
+			lock (backgroundTasks.SyncRoot)
 			{
 				if (!backgroundTasks.Contains(process.Task))
 					backgroundTasks.Add(process.Task);
@@ -198,7 +198,7 @@ namespace Quest.Toad.Gui
 
 		public void RemoveBackgroundTask(BackgroundProcess process)
 		{
-			lock (backgroundTasks)
+			lock (backgroundTasks.SyncRoot)
 				backgroundTasks.Remove(process.Task);
 			OnBackgroundTasksChanged();
 		}
@@ -291,7 +291,7 @@ namespace Quest.Toad.Gui
 		public List<IBackgroundTask> GetBackgroundTasks()
 		{
 			List<IBackgroundTask> tasks = new List<IBackgroundTask>();
-			lock (backgroundTasks)
+			lock (backgroundTasks.SyncRoot)
 			{
 				foreach (IBackgroundTask task in backgroundTasks)
 					tasks.Add(task);
@@ -589,7 +589,9 @@ namespace Quest.Toad.Gui
 			}
 		}
 
-		/// <summary>Saves the current session at exit when it asks to be.</summary>
+		/// <summary>Saves the current session at exit when it asks to be, then closes the open
+		/// connections (left open, they were closed by their finalizers while the runtime shut
+		/// down, which kept the process alive after the window had gone).</summary>
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
 			base.OnFormClosing(e);
@@ -598,6 +600,7 @@ namespace Quest.Toad.Gui
 			SessionSettings session = Global.Settings.CurrentSession;
 			if (session != null && session.SaveOnExit)
 				SaveSession(session);
+			Global.ConnHierarchy.CloseAllConnections(ConnectionVisibility.All);
 		}
 
 		#endregion
