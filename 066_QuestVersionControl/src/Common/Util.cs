@@ -8,6 +8,7 @@ namespace Quest.VersionControl.Common
     using System.Threading;
     using System.Windows.Forms;
     using System.Runtime.Serialization;
+    using System.Runtime.ExceptionServices;
 
     /// <summary>
     /// Central hub for UI-thread marshalling and process-wide notifications. Each kind of
@@ -127,16 +128,33 @@ namespace Quest.VersionControl.Common
         {
             if (mainForm != null && mainForm.Created)
             {
-                return mainForm.Invoke(handler, args);
+                return FormInvoke(mainForm, handler, args);
             }
             foreach (Form o in Application.OpenForms)
             {
                 if (o.Created)
-                    return o.Invoke(handler, args);
+                    return FormInvoke(o, handler, args);
             }
             // DynamicInvoke wraps any exception thrown by the delegate in
             // TargetInvocationException.
             return handler.DynamicInvoke(args);
+        }
+
+        /// <summary>
+        /// Form.Invoke throwing the delegate's own exception, as on .NET; Mono's wraps it in
+        /// TargetInvocationException.
+        /// </summary>
+        private static object FormInvoke(Form form, Delegate handler, object[] args)
+        {
+            try
+            {
+                return form.Invoke(handler, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
         }
 
         public static void SetHelpTopic(Control control, string helpFile, string helpTopic)
