@@ -260,8 +260,43 @@ namespace Quest.Toad.VersionControl.Tests
 			foreach (string config in new[] { "user.name Tester", "user.email tester@example.com" })
 				Git("-C \"" + working + "\" config " + config);
 
-			// Check In: the commit dialog lists the table with its type, name and status.
 			RepositoryManager.GetManager(orders, true).GetAllControlledTrls(connection);
+
+			// Cancel in the commit dialog, shown on the window's thread as in the program: the check-in
+			// ends with its message, no error, nothing committed.
+			List<Exception> errors = new List<Exception>();
+			Quest.Toad.Notification.ExceptionHandler report = (sender, args) => { errors.Add(args.Exception); args.Handled = true; };
+			string[] message = null;
+			Quest.Toad.Notification.NotificationManager.OverrideExceptionEvent += report;
+			using (System.Windows.Forms.Form window = new System.Windows.Forms.Form())
+			using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 200 })
+			{
+				window.Show();
+				answer.Tick += delegate
+				{
+					System.Windows.Forms.Form open = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.GetType().Name == "CommitDialog" || f is Quest.Toad.Gui.Confirmations.ConfirmationForm);
+					if (open is Quest.Toad.Gui.Confirmations.ConfirmationForm)
+						message = All(open).Select(c => c.Text).ToArray();
+					if (open != null)
+						open.DialogResult = message != null ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
+				};
+				answer.Start();
+				try
+				{
+					Actions.Commit(null, new[] { orders });
+					WaitFor(() => (message != null || errors.Count > 0) && Global.MainForm.GetBackgroundTasks().Count == 0 ? "ended" : null);
+				}
+				finally
+				{
+					answer.Stop();
+					Quest.Toad.Notification.NotificationManager.OverrideExceptionEvent -= report;
+				}
+			}
+			Assert.Empty(errors);
+			Assert.Contains("No objects were updated", message);
+			Assert.Equal("0", Git("--git-dir=\"" + server + "\" rev-list --all --count"));
+
+			// Check In: the commit dialog lists the table with its type, name and status.
 			Actions.Commit(null, new[] { orders });
 			System.Windows.Forms.Form commit = WaitFor(() => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.GetType().Name == "CommitDialog"));
 			string[] row = null;
