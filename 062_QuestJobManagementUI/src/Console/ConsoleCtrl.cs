@@ -1574,8 +1574,9 @@ namespace Quest.JobManagement.UI.Console
         {
             var isRefreshRequired = false;
             // Running job statuses are polled every 2000 ms; the list is updated only when at
-            // least one server reports a change.
-            if (m_servers != null && Options.Instance.RefreshStartedJobStatues)
+            // least one server reports a change. Not while the servers are read (the console is
+            // disabled then): the reading threads fill the job lists this walks.
+            if (m_servers != null && Options.Instance.RefreshStartedJobStatues && Enabled)
             {
                 foreach (var server in m_servers)
                 {
