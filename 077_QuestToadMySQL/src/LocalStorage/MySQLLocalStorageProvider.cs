@@ -634,7 +634,7 @@ namespace Quest.Toad.MySQL.LocalStorage
                         {
                             sql.AppendFormat(", MIN(m.{0}) AS b{1}", Quote("i" + measurement.ColumnName), ++aliasIdx);
                         }
-                        if ((mtype & MeasurementTypeEnum.RawValue) == MeasurementTypeEnum.RawValue)
+                        if ((mtype & MeasurementTypeEnum.Sum) == MeasurementTypeEnum.Sum)
                         {
                             sql.AppendFormat(", SUM(m.{0}) AS b{1}", Quote("t" + measurement.ColumnName), ++aliasIdx);
                         }
