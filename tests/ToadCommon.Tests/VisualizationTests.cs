@@ -68,6 +68,25 @@ namespace Quest.Toad.Common.Tests
 					Assert.Equal(new[] { 6.0, 210.0, 5.0 }, new[] { sums.GetDouble(0), sums.GetDouble(1), Convert.ToDouble(sums.GetValue(2)) });
 				}
 
+				// the chart: its query on the local storage runs when the document's change timer ticks
+				// (the runner's loop fires no Windows Forms timer: the tick is raised as the timer raises it)
+				Timer updated = (Timer)form.GetType().GetField("updatedTimer", Any).GetValue(form);
+				Assert.True(updated.Enabled);
+				typeof(Timer).GetMethod("OnTick", Any).Invoke(updated, new object[] { EventArgs.Empty });
+				DevExpress.XtraCharts.ChartControl chart = null;
+				for (wait = Stopwatch.StartNew(); chart == null && wait.Elapsed < TimeSpan.FromSeconds(60); System.Threading.Thread.Sleep(20))
+				{
+					Application.DoEvents();
+					chart = Descendants(form).OfType<DevExpress.XtraCharts.ChartControl>().FirstOrDefault();
+				}
+				Assert.NotNull(chart);
+				// amount's sums by region (the regions grouped by their first character, as a text
+				// dimension of many distinct values starts out)
+				MethodInfo drawn = typeof(DevExpress.XtraCharts.Series).GetMethod("GetDrawnPoints", Any);
+				DevExpress.XtraCharts.Series amounts = chart.Series["amount (Sum)"];
+				Assert.NotNull(amounts);
+				Assert.Equal(new[] { "e=90", "n=60", "w=60" }, ((System.Collections.Generic.IEnumerable<DevExpress.XtraCharts.SeriesPoint>)drawn.Invoke(amounts, new[] { chart.DataSource })).Select(p => p.Argument + "=" + p.Values[0]).OrderBy(p => p));
+
 				// Window > Understand: the Understand group, whose last document is the visualization
 				ActionManager.GetActionByName("Layout.UnderstandDocumentGroup").Invoker.Invoke((object)Global.MainForm);
 				Assert.Equal(DocumentGroupEnum.Understand, DocumentGroupMonitor.Instance.CurrentGroup);
@@ -84,6 +103,16 @@ namespace Quest.Toad.Common.Tests
 				Global.CurrentConnection = current;
 				connection.Execute("DROP DATABASE IF EXISTS " + database);
 				connection.Dispose();
+			}
+		}
+
+		private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+		{
+			foreach (Control c in parent.Controls)
+			{
+				yield return c;
+				foreach (Control d in Descendants(c))
+					yield return d;
 			}
 		}
 	}

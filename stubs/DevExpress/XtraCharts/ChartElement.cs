@@ -84,7 +84,8 @@ namespace DevExpress.XtraCharts
     }
 
     public class AxisX : Axis { }
-    public class AxisY : Axis { }
+    /// <summary>The value axis: its automatic range reads as numbers (0 to 0 until bounds are set).</summary>
+    public class AxisY : Axis { public AxisY() { Range.MinValue = Range.MaxValue = 0D; } }
 
     public class Diagram : ChartElement { }
 
