@@ -150,7 +150,7 @@ namespace Quest.VersionControl.Common
             {
                 return form.Invoke(handler, args);
             }
-            catch (TargetInvocationException e)
+            catch (TargetInvocationException e) when (e.InnerException != null)
             {
                 ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 throw;
