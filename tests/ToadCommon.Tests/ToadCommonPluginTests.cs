@@ -60,6 +60,7 @@ namespace Quest.Toad.Common.Tests
 					Directory.CreateDirectory(mySql);
 					foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(BuiltPluginFolder()), "MySQL")))
 						File.Copy(file, Path.Combine(mySql, Path.GetFileName(file)), true);
+					Global.ConnHierarchy = ConnectionHierarchy.Instance; // as the program's start does
 					ActionManager.Init();
 					if (Global.MainForm == null)
 						new MainForm();

@@ -19,7 +19,8 @@ namespace Quest.Toad.Common.Tests
 	/// <summary>
 	/// Visualize on the object palette's table (the action's TABLE point): the table's rows go into
 	/// the local storage database (the Local Storage provider of the MySQL plug-in's facilities) and
-	/// a visualization document opens on them; Window > Understand brings it to the front.
+	/// a visualization document opens on them, while the user's connection stays the current one;
+	/// Window > Understand brings it to the front.
 	/// </summary>
 	[Collection("Plug-in")] // one main window and plug-in layout: not in parallel
 	public class VisualizationTests
@@ -35,6 +36,8 @@ namespace Quest.Toad.Common.Tests
 			options.HostName = "127.0.0.1";
 			options.UserName = "toad";
 			options.Password = "toad";
+			// (on a database: the local storage, whose options name none, then opens its own connection)
+			options.Database = "mysql";
 			Connection connection = Provider.Connect(options);
 			Connection current = Global.CurrentConnection;
 			DocumentForm form = null;
@@ -57,6 +60,9 @@ namespace Quest.Toad.Common.Tests
 				}
 				form = Global.MainForm.Documents.Cast<DocumentForm>().Last();
 				Assert.Equal(visualize.Invoker.ActionType, form.GetType());
+				// the local storage's connection is the program's own: not listed nor made current
+				Assert.Same(connection, Global.CurrentConnection);
+				Assert.DoesNotContain((Connection)Provider.GetHeterogeneousConnection(), Global.Connections);
 				object setup = form.GetType().GetField("visualizationSetup", Any).GetValue(form);
 				dynamic schema = ((dynamic)setup.GetType().GetProperty("Document").GetValue(setup)).StarSchema;
 				Assert.Equal("sale", (string)schema.Name);

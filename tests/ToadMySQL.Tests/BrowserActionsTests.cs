@@ -637,5 +637,35 @@ namespace ToadMySQL.Tests
 				Close();
 			}
 		}
+
+		/// <summary>
+		/// Tools > Project Lucy, Collect & Upload Now on the palette's server, as its progress dialog
+		/// starts it: the run's own connection is not listed nor made current, so the palette stays
+		/// on the user's connection after the run closed its own; the run ends in its collecting
+		/// step's error (no platform here has a Project Lucy adapter).
+		/// </summary>
+		[Fact]
+		public void CollectAndUploadNowEndsInItsErrorWhileThePaletteStaysOnTheUsersConnection()
+		{
+			try
+			{
+				ObjectPaletteControl palette = Palette(fruit.Database, "TABLE", "fruit");
+				int listed = Global.Connections.Count;
+				Quest.Toad.Grouping.Node node = Global.ConnHierarchy.Find(fruit.Connection.ConnectOptions);
+				var upload = new Quest.Toad.ProjectLucy.CollectAndUploadOperationInfo(node, Quest.Toad.ProjectLucy.ProjectLucySettings.GetSettings(node.ConnectOptions), false);
+				var controller = new Quest.Toad.ProjectLucy.CollectAndUploadController();
+				controller.StartOperations(new List<Quest.Toad.ProjectLucy.OperationInfo> { upload });
+				Wait(() => controller.IsAllOperationsEnded);
+				Assert.Equal(Quest.Toad.ProjectLucy.OperationState.Error, upload.CollectState);
+				Assert.Equal("ProjectLucy Adapter is not set for this database platform.", upload.CollectErrorText);
+				Assert.Equal(listed, Global.Connections.Count);
+				Assert.Same(fruit.Connection, Global.CurrentConnection);
+				Assert.Same(fruit.Connection, palette.Connection);
+			}
+			finally
+			{
+				Close();
+			}
+		}
 	}
 }

@@ -162,8 +162,9 @@ namespace Quest.Toad.Db
 		}
 
 		/// <summary>
-		/// Opens a connection on the calling thread; a visible one joins the connection list and
-		/// becomes the current connection.
+		/// Opens a connection on the calling thread; one with notifications on joins the connection
+		/// list and becomes the current connection (one the program opens for its own work has them
+		/// off).
 		/// </summary>
 		public static Connection Connect(ConnectMediator mediator)
 		{
@@ -195,7 +196,7 @@ namespace Quest.Toad.Db
 
 		private static void Register(Connection connection)
 		{
-			if (connection.ConnectOptions.Visible)
+			if (connection.ConnectOptions.Notification)
 				ConnectionHierarchy.Instance.AddConnection(null, connection);
 		}
 
