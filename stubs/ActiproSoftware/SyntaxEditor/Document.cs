@@ -208,6 +208,8 @@ namespace ActiproSoftware.SyntaxEditor
             Filename = path;
             Text = NewlineOnly(System.IO.File.ReadAllText(path, encoding));
             Modified = false;
+            UndoStack.Clear();
+            RedoStack.Clear();
         }
 
         public void SaveFile(string path, System.Text.Encoding encoding, LineTerminator terminator)
@@ -228,6 +230,8 @@ namespace ActiproSoftware.SyntaxEditor
             Filename = path;
             Text = NewlineOnly(System.IO.File.ReadAllText(path));
             Modified = false;
+            UndoStack.Clear();
+            RedoStack.Clear();
         }
 
         /// <summary>A loaded file's line ends are held as newlines, so its offsets agree with GetText(LineTerminator.Newline).</summary>
