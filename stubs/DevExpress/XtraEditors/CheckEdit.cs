@@ -1,6 +1,7 @@
 // Stand-in for DevExpress: a check box (or radio button, by check style or radio group index) over a
 // WinForms CheckBox; its edit value is the checked, unchecked or grayed value.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
@@ -65,15 +66,33 @@ namespace DevExpress.XtraEditors
         {
             base.OnEditValueChanged();
             var state = CheckState;
-            if (state == CheckState.Checked && Properties.RadioGroupIndex >= 0 && Parent != null)
-                foreach (Control c in Parent.Controls)
-                    if (c != this && c is CheckEdit other && other.Properties.RadioGroupIndex == Properties.RadioGroupIndex && other.Checked)
-                        other.Checked = false;
+            if (state == CheckState.Checked && Properties.RadioGroupIndex >= 0)
+                foreach (CheckEdit other in GroupMates())
+                    if (other.Checked) other.Checked = false;
             if (state == lastState) return;
             bool checkedChanged = (state == CheckState.Checked) != (lastState == CheckState.Checked);
             lastState = state;
             if (checkedChanged) Properties.Raise(nameof(CheckedChanged), this, EventArgs.Empty);
             Properties.Raise(nameof(CheckStateChanged), this, EventArgs.Empty);
+        }
+
+        /// <summary>The other radios of this one's group index under the nearest container that holds any
+        /// (a page's radios may each sit in a panel of their own; another page's are another group).</summary>
+        List<CheckEdit> GroupMates()
+        {
+            var mates = new List<CheckEdit>();
+            for (Control container = Parent; container != null && mates.Count == 0; container = container.Parent)
+                AddRadios(container, mates);
+            return mates;
+        }
+
+        void AddRadios(Control container, List<CheckEdit> mates)
+        {
+            foreach (Control c in container.Controls)
+            {
+                if (c != this && c is CheckEdit other && other.Properties.RadioGroupIndex == Properties.RadioGroupIndex) mates.Add(other);
+                AddRadios(c, mates);
+            }
         }
 
         protected override void UpdateDisplay()
