@@ -52,7 +52,7 @@ namespace Quest.Toad.Common.Tests
 			{
 				connection.Execute("DROP DATABASE IF EXISTS schrpt");
 				connection.Execute("CREATE DATABASE schrpt");
-				connection.Execute("CREATE TABLE schrpt.customers (id INT PRIMARY KEY, name VARCHAR(30) NOT NULL, city VARCHAR(20) DEFAULT 'Rome')");
+				connection.Execute("CREATE TABLE schrpt.customers (id INT PRIMARY KEY, name VARCHAR(30) NOT NULL, city VARCHAR(20) DEFAULT 'Rome') COMMENT 'stock'");
 				connection.Execute("CREATE VIEW schrpt.romans AS SELECT id, name FROM schrpt.customers WHERE city = 'Rome'");
 
 				// the browser's context menu on the two objects, in the shown main window (the
@@ -77,6 +77,8 @@ namespace Quest.Toad.Common.Tests
 				DataRow[] objects = data.Tables["DatabaseObject"].Select("", "Enumeration");
 				Assert.Equal(new[] { "Table schrpt.customers", "View schrpt.romans" }, objects.Select(o => (string)o["Caption"]).ToArray());
 				Assert.Equal(new[] { "1.1.", "1.2." }, objects.Select(o => (string)o["Enumeration"]).ToArray());
+				// the table's comment (SHOW TABLE STATUS has columns after Comment on MariaDB)
+				Assert.Equal("stock", objects[0]["Comment"]);
 				Assert.Equal(objects[0]["CategoryID"], data.Tables["Category"].Rows.Cast<DataRow>().Single()["CategoryID"]);
 				foreach (DataRow o in objects)
 					Assert.Single(o.GetChildRows("ObjectPropertyGroups"));

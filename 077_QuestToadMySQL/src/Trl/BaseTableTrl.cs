@@ -93,7 +93,7 @@ namespace Quest.Toad.MySQL.Trl {
 
     /// <summary>
     /// Runs SHOW TABLE STATUS for this object on every read; the result holds the table type and,
-    /// from 4.1 on, the comment in its last column.
+    /// from 4.1 on, the comment in its Comment column.
     /// </summary>
     protected override object GenerateData {
       get {
@@ -141,10 +141,10 @@ namespace Quest.Toad.MySQL.Trl {
       if ((dt != null) && (dt.Rows.Count > 0)) {
         FastRow row = dt.Rows[0];
         ImageIndex = TableListTrl.DecodeType(Connection, row);
-        // The comment is taken from the last column only from 4.1 on, so older servers keep their
-        // cached comment.
+        // The comment is taken from the Comment column only from 4.1 on, so older servers keep
+        // their cached comment.
         if (Connection.Version >= new DatabaseVersion("4.1")) {
-          CachedComment = row[row.ItemArray.Length - 1] as string;
+          CachedComment = row["Comment"] as string;
         }
       } else {
         ImageIndex = 111;
