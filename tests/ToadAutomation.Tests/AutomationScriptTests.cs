@@ -73,6 +73,7 @@ namespace Quest.Toad.Automation.Tests
 			string data = Path.Combine(Path.GetTempPath(), "AutoTests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(data);
 			Global.ApplicationDataDirectory = data;
+			Global.CommandLineArguments = new CommandLineArguments(new string[0]);
 			ToadSettings settings = new ToadSettings();
 			settings.SetupDefaults();
 			Global.Settings = settings;
@@ -323,6 +324,36 @@ namespace Quest.Toad.Automation.Tests
 			string result = Run(saved, out service, out fault);
 			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
 			Assert.Equal("designed", File.ReadAllText(Path.Combine(folder, "out", "copy.txt")));
+		}
+
+		/// <summary>
+		/// Window > Query, Report and Automate with an editor, a report designer and an automation
+		/// window open: each brings its group's document to the front.
+		/// </summary>
+		[Fact]
+		public void WindowQueryReportAndAutomateBringTheirGroupsDocumentToTheFront()
+		{
+			ShowMainWindow();
+			ActionEntry report = ActionManager.GetActionByName("DataReport.DataReport");
+			DocumentForm editor = (DocumentForm)ActionManager.GetActionByName("Editor.NewEditor").Invoker.Invoke((object)Global.MainForm);
+			DocumentForm designer = (DocumentForm)report.Invoker.Invoke(report);
+			DocumentForm automation = DocumentForm.CreateDocument(ActionManager.GetActionByName("Automation.ToadAutomation").Invoker.ActionType, null);
+			try
+			{
+				foreach (Tuple<string, DocumentForm> window in new[] { Tuple.Create("Query", editor), Tuple.Create("Automate", automation), Tuple.Create("Report", designer), Tuple.Create("Query", editor) })
+				{
+					ActionManager.GetActionByName("Layout." + window.Item1 + "DocumentGroup").Invoker.Invoke((object)Global.MainForm);
+					Assert.Same(window.Item2, Global.MainForm.ActiveDocument);
+				}
+			}
+			finally
+			{
+				foreach (DocumentForm document in new[] { editor, designer, automation })
+				{
+					document.IsModified = false;
+					Global.MainForm.CloseDocument(document);
+				}
+			}
 		}
 
 		/// <summary>

@@ -46,17 +46,20 @@ namespace Quest.Toad.Analyst
 
         public static void QueryDocumentGroup()
         {
-            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.Query;
+            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.QueryGroup;
+            Gui.DocumentGroup.DocumentGroupMonitor.OpenFormForGroup(Gui.DocumentGroup.DocumentGroupEnum.QueryGroup);
         }
 
         public static void ReportDocumentGroup()
         {
-            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.Report;
+            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.ReportGroup;
+            Gui.DocumentGroup.DocumentGroupMonitor.OpenFormForGroup(Gui.DocumentGroup.DocumentGroupEnum.ReportGroup);
         }
 
         public static void AutomateDocumentGroup()
         {
-            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.Automate;
+            Global.MainForm.CurrentDocumentGroup = Gui.DocumentGroup.DocumentGroupEnum.AutomateGroup;
+            Gui.DocumentGroup.DocumentGroupMonitor.OpenFormForGroup(Gui.DocumentGroup.DocumentGroupEnum.AutomateGroup);
         }
 
         #endregion

@@ -640,12 +640,15 @@ namespace Quest.Toad.Gui
         switch (documentGroup)
         {
             case DocumentGroupEnum.Automation:
+            case DocumentGroupEnum.Startup:
                 return documentAutomation;
             case DocumentGroupEnum.Tools:
                 return documentTool;
             case DocumentGroupEnum.Query:
+            case DocumentGroupEnum.SqlDocument:
                 return documentQuery;
             case DocumentGroupEnum.Report:
+            case DocumentGroupEnum.ReportDesigner:
                 return documentReport;
             case DocumentGroupEnum.Understand:
                 return documentUnderstand;
