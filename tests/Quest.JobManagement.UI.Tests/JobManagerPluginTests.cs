@@ -336,6 +336,26 @@ namespace Quest.JobManagement.UI.Tests
 			DevExpress.XtraScheduler.SchedulerControl calendar = Descendants(form.ConsoleTaskDer.Scheduler).OfType<DevExpress.XtraScheduler.SchedulerControl>().Single();
 			Assert.Equal(DevExpress.XtraScheduler.SchedulerViewType.Day, calendar.ActiveViewType);
 		}
+
+		[Fact]
+		public void CalendarShowsTheRunsLeftTodayOfATaskRepeatedEveryMinute()
+		{
+			// Daily from midnight, repeated every minute for 24 hours: the schedule as the task
+			// dialog's editor and its Advanced dialog hand it to the server.
+			ISTServer server = JMFactory.Factory.STServerCreate(Environment.MachineName);
+			server.TestConnection();
+			var editor = (Quest.Windows.UI.Shared.RecurrenceScheduler.RecurrenceScheduler)server.GetSchedulerEditorControl();
+			var advanced = new Quest.Windows.UI.Shared.RecurrenceScheduler.Controls.AdvancedSettings { StartDate = DateTime.Today, IsRepeatTask = true, RepeatTime = 1, RepeatTimeIsMinutes = true, Duration = 24 * 60 };
+			editor.Schedules = new System.Collections.ArrayList { new Quest.Windows.UI.Shared.RecurrenceScheduler.SchedulerTime(DateTime.Today, new Quest.Windows.UI.Shared.RecurrenceScheduler.Daily(1), advanced) };
+			server.CreateTask("jmui minutely", editor, "true", "", m_folder);
+			PluginForm form = ShowLocalTasks();
+			form.ConcoleToad.ActivateWinTab();
+
+			DevExpress.XtraScheduler.Appointment[] runs = form.ConsoleTaskDer.Scheduler.Storage.Appointments.Items.Cast<DevExpress.XtraScheduler.Appointment>()
+				.Where(a => a.Subject.Contains("jmui minutely")).ToArray();
+			Assert.NotEmpty(runs);
+			Assert.All(runs, a => Assert.True(a.Start.Date == DateTime.Today && a.End > DateTime.Now, a.Start + " - " + a.End));
+		}
 	
 		[Fact]
 		public void AdvancedOptionsPageOfTheOptionsDialogChangesTheConsolesOptions()

@@ -37,9 +37,11 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Jobs.Scheduler {
                                         ScheduleFrequencySubDay freqSubDay = m_sch.FrequencySubDay;
 
                                         // Only the minute case is replaced. Other sub-day
-                                        // frequencies use the base implementation.
+                                        // frequencies use the base implementation. The base
+                                        // constructor calls this before m_stSch is set: the
+                                        // schedule is read from m_sch, which it sets first.
                                         if (freqSubDay == ScheduleFrequencySubDay.Minute) {
-                                                d = new MinuteFreqSubDayWT(m_stSch);
+                                                d = new MinuteFreqSubDayWT((ISTSchedule)m_sch);
                                                 return d;
                                         }
                                         return base.CreateFreqSubDayBase();
