@@ -83,5 +83,47 @@ namespace Quest.JobManagement.Tests
             Assert.Equal(15, monthly.FrequencyInterval);
             Assert.Equal(new DateTime(2030, 1, 1, 7, 45, 0), monthly.ActiveStartDateTime);
         }
+
+        [Fact]
+        public void AdvancedDialogStaysOpenWithWhatWasTypedWhenTheDurationIsNotLongerThanTheRepetition()
+        {
+            ISTServer server = JMFactory.Factory.STServerCreate(Environment.MachineName);
+            server.TestConnection();
+            Form shownAgain = null;
+            DialogDriver.OnNextDialog(task =>
+            {
+                DialogDriver.OnNextDialog(advanced =>
+                {
+                    // Every 10 minutes for 5 minutes: the check's message, answered OK.
+                    Get<CheckBox>(advanced, "m_chkRepeatTask").Checked = true;
+                    Get<NumericUpDown>(advanced, "m_numUDEvery").Value = 10;
+                    Get<NumericUpDown>(advanced, "m_numUDHours").Value = 0;
+                    Get<NumericUpDown>(advanced, "m_numUDMinutes").Value = 5;
+                    DialogDriver.OnNextDialog(message =>
+                    {
+                        DialogDriver.OnNextDialog(again =>
+                        {
+                            shownAgain = again;
+                            if (again == advanced)
+                            {
+                                Get<NumericUpDown>(again, "m_numUDMinutes").Value = 30;
+                                DialogDriver.OnNextDialog(t => t.AcceptButton.PerformClick());
+                            }
+                            again.AcceptButton.PerformClick();
+                        });
+                        DialogDriver.Find<Button>(message).PerformClick();
+                    });
+                    advanced.AcceptButton.PerformClick();
+                });
+                Get<Button>(task, "btnAdvanced").PerformClick();
+            });
+            Assert.True(server.CallCreateJobForm("jm repeat", "true", "", m_folder, new DateTime(2030, 1, 1, 8, 0, 0)));
+
+            Assert.Equal("BtnAdvancedDialog", shownAgain.Name);
+            var schedule = (Quest.JobManagement.ScheduledTasks.ISTSchedule)Schedule(server);
+            Assert.Equal(ScheduleFrequencySubDay.Minute, schedule.FrequencySubDay);
+            Assert.Equal(10, schedule.FrequencySubDayInterval);
+            Assert.Equal(30, schedule.Duration);
+        }
     }
 }

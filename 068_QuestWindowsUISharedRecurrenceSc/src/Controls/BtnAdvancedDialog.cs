@@ -739,7 +739,6 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
             this.m_btnOK.AccessibleName = resources.GetString("m_btnOK.AccessibleName");
             this.m_btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("m_btnOK.Anchor")));
             this.m_btnOK.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("m_btnOK.BackgroundImage")));
-            this.m_btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.m_btnOK.Dock = ((System.Windows.Forms.DockStyle)(resources.GetObject("m_btnOK.Dock")));
             this.m_btnOK.Enabled = ((bool)(resources.GetObject("m_btnOK.Enabled")));
             this.m_btnOK.FlatStyle = ((System.Windows.Forms.FlatStyle)(resources.GetObject("m_btnOK.FlatStyle")));
@@ -947,14 +946,15 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
             }
             if (!IsValid)
             {
-                // The OK button carries DialogResult.OK; None keeps the dialog open after a failed
-                // check.
+                // None keeps the dialog open after a failed check. The OK button carries no result
+                // of its own: under Mono a button's result closes the modal form before its Click
+                // handler runs.
                 DialogResult = DialogResult.None;
             }
             else
             {
-                // Hiding a modal form ends ShowDialog with the button's result.
-                Visible = false;
+                // Ends ShowDialog with OK.
+                DialogResult = DialogResult.OK;
             }
         }
 
