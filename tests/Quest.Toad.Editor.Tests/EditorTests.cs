@@ -156,6 +156,56 @@ namespace Quest.Toad.Editor.Tests
 		}
 
 		/// <summary>
+		/// A statement with a bind variable asks for its value in the bind variables dialog; the
+		/// value typed in its Value cell and OK run the statement with it.
+		/// </summary>
+		[Fact]
+		public void ABindVariableIsAskedForAndTheStatementRunsWithItsValue()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				connection.Execute("CREATE TABLE " + database + ".fruit (id INT PRIMARY KEY, name VARCHAR(20), qty INT)");
+				connection.Execute("INSERT INTO " + database + ".fruit VALUES (1, 'apple', 5), (2, 'banana', 3), (3, 'cherry', 7)");
+				EditorForm editor = NewEditor(connection);
+				editor.Editor.Document.Text = "select * from " + database + ".fruit where id = :id";
+				List<string> asked = new List<string>();
+				using (Timer timer = new Timer() { Interval = 100 })
+				{
+					timer.Tick += delegate
+					{
+						BindVariablesForm dialog = Application.OpenForms.OfType<BindVariablesForm>().FirstOrDefault(f => f.Visible);
+						if (dialog == null || dialog.DialogResult != DialogResult.None)
+							return;
+						DevExpress.XtraGrid.Views.Grid.GridView view = dialog.ParameterControl.GridView;
+						asked.Add(view.GetRowCellValue(0, view.Columns.ColumnByFieldName("Name")).ToString());
+						view.FocusedColumn = view.Columns.ColumnByFieldName("Value");
+						view.ShowEditor();
+						view.ActiveEditor.EditValue = "3";
+						List<Control> all = new List<Control> { dialog };
+						for (int i = 0; i < all.Count; i++)
+							all.AddRange(all[i].Controls.Cast<Control>());
+						((IButtonControl)all.Find(c => c.Name == "okButton")).PerformClick();
+					};
+					timer.Start();
+					Run(() => ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke(), () => Results(editor).Exists(r => r.Exception != null || r.Result is FastTable && ((FastTable)r.Result).Rows.Count > 0));
+				}
+				Assert.Equal(new[] { "@id" }, asked.ToArray());
+				CommandResult result = Assert.Single(Results(editor));
+				Assert.Null(result.Exception);
+				FastTable table = Assert.IsType<FastTable>(result.Result);
+				Assert.Equal(1, table.Rows.Count);
+				Assert.Equal("3 cherry 7", string.Join(" ", table.Rows[0].ItemArray));
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>
 		/// Unlicensed, the editor is read-only: the UPDATE is refused and the user asked whether to
 		/// go on; the query runs; the last statement's error is the server's, on the status bar.
 		/// </summary>
