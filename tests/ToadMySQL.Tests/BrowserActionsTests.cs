@@ -503,6 +503,33 @@ namespace ToadMySQL.Tests
 		}
 
 		/// <summary>
+		/// Drop... on a table opens the drop dialog with the table; its OK is refused by the
+		/// unlicensed (read-only) program, and the table stays.
+		/// </summary>
+		[Fact]
+		public void DropOpensTheDropDialogWhoseOkIsRefusedReadOnly()
+		{
+			string database = fruit.Database;
+			try
+			{
+				ObjectPaletteControl palette = Palette(database, "TABLE", "basket");
+				ContextMenu(palette, "Drop...");
+				NoErrors();
+				Quest.Toad.Doe.DropEditForm dialog = Application.OpenForms.OfType<Quest.Toad.Doe.DropEditForm>().Single();
+				Assert.Equal("DROP TABLE `" + database + "`.`basket`;", dialog.GetScript().ToString().Trim());
+				List<string> asked = new List<string>();
+				using (Answer(DialogResult.OK, asked))
+					Find<Quest.Toad.Controls.ButtonPanelControl>(dialog, null).Buttons.Cast<DevExpress.XtraEditors.SimpleButton>().First(b => b.Text == "OK").PerformClick();
+				Assert.Contains("This command is not allowed in read only mode", Assert.Single(asked));
+				fruit.Connection.Execute("SELECT COUNT(*) FROM " + database + ".basket");
+			}
+			finally
+			{
+				Close();
+			}
+		}
+
+		/// <summary>
 		/// A query made from Send to Query Builder (fruit's id and name checked), saved as a .tsm
 		/// file and closed, opens again from File > Open with its table and the same SELECT.
 		/// </summary>

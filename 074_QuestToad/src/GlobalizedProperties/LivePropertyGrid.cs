@@ -10,6 +10,15 @@ namespace Quest.Toad.GlobalizedProperties
 	public class LivePropertyGrid : System.Windows.Forms.PropertyGrid
 	{
 		/// <summary>
+		/// The drop dialog's designer gives the grid a transparent background, which Mono's
+		/// PropertyGrid refuses without this style.
+		/// </summary>
+		public LivePropertyGrid()
+		{
+			SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+		}
+
+		/// <summary>
 		/// Selects the row of the property with this name (nothing happens when there is none).
 		/// </summary>
 		public string SelectedProperty
