@@ -294,16 +294,9 @@ namespace Quest.Toad.Automation.Tests
 			{
 				form.Show();
 				System.Windows.Forms.Application.DoEvents();
-				BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
-				Workflow.UI.Designer designer = (Workflow.UI.Designer)typeof(AutomationForm).GetField("uiDesigner", own).GetValue(form);
-				Workflow.UI.Toolbox toolbox = (Workflow.UI.Toolbox)typeof(AutomationForm).GetField("toolbox", own).GetValue(form);
-				ToolboxItem item = (ToolboxItem)typeof(Workflow.UI.Toolbox).GetMethod("GetToolboxItem", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(Type) }, null)
-					.Invoke(null, new object[] { typeof(CopyFileActivity) });
+				CopyFileActivity step = (CopyFileActivity)Drop(form, typeof(CopyFileActivity));
+				Workflow.UI.Designer designer = Designer(form);
 				ListBox view = designer.View.Controls.OfType<ListBox>().Single();
-				System.Drawing.Point below = view.PointToScreen(new System.Drawing.Point(5, view.Height - 5));
-				typeof(Control).GetMethod("OnDragDrop", own).Invoke(view, new object[] { new DragEventArgs((IDataObject)toolbox.SerializeToolboxItem(item), 0, below.X, below.Y, DragDropEffects.Copy, DragDropEffects.Copy) });
-
-				CopyFileActivity step = (CopyFileActivity)designer.PropertyGrid.SelectedObject;
 				Assert.Equal(new[] { "Script", step.Name }, view.Items.Cast<string>().ToArray());
 				TypeDescriptor.GetProperties(step)["SourceFileName"].SetValue(step, source);
 				TypeDescriptor.GetProperties(step)["DestinationFolder"].SetValue(step, Path.Combine(folder, "out"));
@@ -323,6 +316,104 @@ namespace Quest.Toad.Automation.Tests
 			string result = Run(saved, out service, out fault);
 			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
 			Assert.Equal("designed", File.ReadAllText(Path.Combine(folder, "out", "copy.txt")));
+		}
+
+		private static Workflow.UI.Designer Designer(AutomationForm form)
+		{
+			return (Workflow.UI.Designer)typeof(AutomationForm).GetField("uiDesigner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+		}
+
+		/// <summary>A step dragged from the toolbox and dropped below the designer's last one: it is selected.</summary>
+		private static Activity Drop(AutomationForm form, Type activity)
+		{
+			BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
+			Workflow.UI.Toolbox toolbox = (Workflow.UI.Toolbox)typeof(AutomationForm).GetField("toolbox", own).GetValue(form);
+			ToolboxItem item = (ToolboxItem)typeof(Workflow.UI.Toolbox).GetMethod("GetToolboxItem", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(Type) }, null)
+				.Invoke(null, new object[] { activity });
+			ListBox view = Designer(form).View.Controls.OfType<ListBox>().Single();
+			System.Drawing.Point below = view.PointToScreen(new System.Drawing.Point(5, view.Height - 5));
+			typeof(Control).GetMethod("OnDragDrop", own).Invoke(view, new object[] { new DragEventArgs((IDataObject)toolbox.SerializeToolboxItem(item), 0, below.X, below.Y, DragDropEffects.Copy, DragDropEffects.Copy) });
+			return (Activity)Designer(form).PropertyGrid.SelectedObject;
+		}
+
+		/// <summary>
+		/// Two Execute Script steps dropped on the designer take their SQL in their Properties tab:
+		/// one from a .sql file whose path is typed with "Link SQL file" ticked (the path stays when
+		/// the step is shown again), one typed key by key into the SQL editor once its link is taken
+		/// off (the editor stayed read-only from the linked file). The SQL part keeps the room its
+		/// panel's designer gave it (Mono left its size in designer units while the panel grew with
+		/// the font, and the editor shrank to a sliver). The script saved and run executes both.
+		/// </summary>
+		[Fact]
+		public void ExecuteScriptStepsTakeSqlTypedIntoTheirEditorOrFromALinkedFileAndRun()
+		{
+			Sql("CREATE TABLE " + database + ".fruit (name VARCHAR(20))");
+			Sql("INSERT INTO " + database + ".fruit VALUES ('apple'), ('pear'), ('plum')");
+			string linkedSql = Path.Combine(folder, "fruit.sql");
+			File.WriteAllText(linkedSql, "select count(*) from " + database + ".fruit");
+			string typedSql = "select count(*) from " + database + ".fruit where name <> 'pear'";
+			string saved = Path.Combine(folder, "fruit.tas");
+			ShowMainWindow();
+			AutomationForm form = (AutomationForm)DocumentForm.CreateDocument(ActionManager.GetActionByName("Automation.ToadAutomation").Invoker.ActionType, null);
+			try
+			{
+				form.Show();
+				System.Windows.Forms.Application.DoEvents();
+				ListBox view = Designer(form).View.Controls.OfType<ListBox>().Single();
+				Control tab = (Control)typeof(AutomationForm).GetField("tabProperties", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+				SelectDataActivity linked = (SelectDataActivity)Drop(form, typeof(SelectDataActivity));
+				SelectDataActivity typed = (SelectDataActivity)Drop(form, typeof(SelectDataActivity));
+				foreach (SelectDataActivity step in new[] { linked, typed })
+				{
+					view.SelectedIndex = view.Items.IndexOf(step.Name);
+					System.Windows.Forms.Application.DoEvents();
+					TypeDescriptor.GetProperties(step)["ConnectionDescription"].SetValue(step, MariaDbDescription());
+					((CheckBox)Descendants(tab).Single(c => c.Name == "chkeLinkFile")).Checked = true;
+					DevExpress.XtraEditors.TextEdit file = (DevExpress.XtraEditors.TextEdit)Descendants(tab).Single(c => c.Name == "cmbeeSqlFile");
+					file.Focus();
+					foreach (char key in linkedSql)
+						file.SelectedText = key.ToString();
+					Until(() => step.SqlScript == linkedSql);
+				}
+				view.SelectedIndex = 0;
+				view.SelectedIndex = view.Items.IndexOf(typed.Name);
+				System.Windows.Forms.Application.DoEvents();
+				Control panel = tab.Controls[0];
+				Assert.Equal(linkedSql, Descendants(panel).Single(c => c.Name == "cmbeeSqlFile").Text);
+				((CheckBox)Descendants(panel).Single(c => c.Name == "chkeLinkFile")).Checked = false;
+				Control editor = Descendants(panel).Single(c => c.Name == "ecSqlText");
+				RichTextBox box = Descendants(editor).OfType<RichTextBox>().Single();
+				box.Focus();
+				box.SelectAll();
+				foreach (char key in typedSql)
+					typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { Message.Create(box.Handle, 0x0102 /* WM_CHAR */, (IntPtr)key, IntPtr.Zero) });
+				Until(() => typed.SqlScript == typedSql);
+				// designed at a font 6 pixels wide: the panel 742 wide, its SQL part the first 374 of it
+				Control sqlPart = editor.Parent;
+				float scale = ((ContainerControl)panel).CurrentAutoScaleDimensions.Width / 6;
+				Assert.InRange(panel.ClientSize.Width - sqlPart.Right, (742 - 374) * scale - 2, (742 - 374) * scale + 2);
+				form.DoFileSave(saved);
+			}
+			finally
+			{
+				form.IsModified = false;
+				form.Close();
+			}
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(saved, out service, out fault);
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.Equal(2, service.GetMessages().Count(m => m.Contains("Script execution complete")));
+		}
+
+		/// <summary>Waits, the window's messages running, until the condition holds (the steps' SQL is saved a second after the last key).</summary>
+		private static void Until(Func<bool> condition)
+		{
+			DateTime end = DateTime.Now.AddSeconds(20);
+			while (!condition() && DateTime.Now < end)
+				System.Windows.Forms.Application.DoEvents();
+			Assert.True(condition());
 		}
 
 		/// <summary>

@@ -47,7 +47,8 @@ namespace ActiproSoftware.SyntaxEditor
             Box.KeyDown += (s, e) => OnBoxKeyDown(e);
             Box.KeyPress += (s, e) => OnBoxKeyPress(e);
             Box.KeyUp += (s, e) => OnKeyUp(e);
-            Box.GotFocus += (s, e) => OnGotFocus(e);
+            // The document's read-only switch (a step's linked SQL file) holds from the next entry.
+            Box.GotFocus += (s, e) => { Box.ReadOnly = document.ReadOnly; OnGotFocus(e); };
             Box.LostFocus += (s, e) => OnLostFocus(e);
             margin.Paint += PaintMargin;
             margin.MouseDown += (s, e) => OnViewMouse(ViewMouseDown, e, e.X < IndicatorMarginWidth ? SyntaxEditorHitTestTarget.IndicatorMargin : SyntaxEditorHitTestTarget.LineNumberMargin);

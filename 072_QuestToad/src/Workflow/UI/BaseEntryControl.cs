@@ -81,6 +81,16 @@ namespace Quest.Toad.Workflow.UI
         }
 
         /// <summary>
+        /// An entry control inside another (the SQL box of a step's panel) has its size in the outer
+        /// designer's units: it scales with the outer one's font as .NET does. Mono moved it only,
+        /// and the SQL editor shrank to nothing.
+        /// </summary>
+        protected override void ScaleControl(System.Drawing.SizeF factor, BoundsSpecified specified)
+        {
+            base.ScaleControl(factor, specified | BoundsSpecified.Size);
+        }
+
+        /// <summary>
         /// Get the current PropertyDescriptorCollection.
         /// </summary>
         public PropertyDescriptorCollection ActivityProperties
