@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
@@ -13,6 +14,7 @@ namespace DevExpress.XtraEditors
     {
         readonly List<Button> buttonControls = new List<Button>();
         Panel spinColumn;
+        object[] shownButtons;
 
         public ButtonEdit() { CreateButtons(); }
 
@@ -36,6 +38,11 @@ namespace DevExpress.XtraEditors
         void CreateButtons()
         {
             if (TextBox == null) return;
+            // Rebuilt only when what they show changed: a rebuild for another setting (a combo box
+            // filling its list as it is entered) disposed the button being clicked.
+            var shown = Properties.Buttons.Where(eb => eb.Visible).SelectMany(eb => new object[] { eb, eb.Kind, eb.DisplayText, eb.Image, eb.Enabled, eb.IsLeft, eb.Width, eb.ToolTip }).Concat(new object[] { Properties.ReadOnly, Font }).ToArray();
+            if (shownButtons != null && shown.SequenceEqual(shownButtons)) return;
+            shownButtons = shown;
             foreach (var b in buttonControls) { Controls.Remove(b); b.Dispose(); }
             buttonControls.Clear();
             if (spinColumn != null) { Controls.Remove(spinColumn); spinColumn.Dispose(); spinColumn = null; }
