@@ -1764,8 +1764,8 @@ namespace Quest.Toad.Util
 				clipboardCheckThread = Plugin.Plugin.CreateThread(CheckClipboard);
 				clipboardCheckThread.SetApartmentState(ApartmentState.STA);	// Needed for access to the clipboard
 				// The lock is taken before Start. Because of this, the worker's Monitor.Enter
-				// blocks until the caller's Wait releases the lock, by which point the first Pulse
-				// has already been sent.
+				// blocks until the caller's Wait releases the lock; the worker then checks at once
+				// (the first Pulse has already been sent, and no one waited for it).
 				Monitor.Enter(clipboardCheckThread);
 				clipboardCheckThread.Start();
 
@@ -1785,14 +1785,14 @@ namespace Quest.Toad.Util
 
         /// <summary>
         /// This loop runs for the life of the thread while holding the monitor, and releases it
-        /// only inside Wait. Each Pulse it receives triggers exactly one check and one reply Pulse.
+        /// only inside Wait. The first check answers the call that started the thread; each Pulse
+        /// it receives after that triggers exactly one check and one reply Pulse.
         /// </summary>
         private static void CheckClipboard()
         {
             Monitor.Enter(clipboardCheckThread);
             while (true)
             {
-                Monitor.Wait(clipboardCheckThread);
                 try
                 {
                     // When the type is null, the check tests for text instead of a named format.
@@ -1811,6 +1811,7 @@ namespace Quest.Toad.Util
                 }
 
                 Monitor.Pulse(clipboardCheckThread);
+                Monitor.Wait(clipboardCheckThread);
             }
         }
         //END Task 270744
