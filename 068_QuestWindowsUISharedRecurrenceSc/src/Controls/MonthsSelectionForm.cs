@@ -343,7 +343,6 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
             // m_OKBtn
             // 
             resources.ApplyResources(this.m_OKBtn, "m_OKBtn");
-            this.m_OKBtn.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.m_OKBtn.Name = "m_OKBtn";
             // 
             // MonthsSelectionForm
@@ -428,13 +427,15 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
             {
                 MessageBox.Show(m_sSelectionError, "Task Scheduler",
                     MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                // None overrides the button's OK result and keeps the dialog open.
+                // None keeps the dialog open (the OK button carries no result: under Mono a
+                // button's result closes the modal form before its Click handler runs).
                 this.DialogResult = System.Windows.Forms.DialogResult.None;
             }
             else
             {
                 // Only a choice with at least one month is stored for Cancel to restore.
                 m_CheckBits = checkBits;
+                this.DialogResult = System.Windows.Forms.DialogResult.OK;
             }
         }
 

@@ -332,8 +332,6 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
 					= ((System.Windows.Forms.AnchorStyles)(resources.GetObject("m_btnOK.Anchor")));
             	this.m_btnOK.BackgroundImage
 					= ((System.Drawing.Image)(resources.GetObject("m_btnOK.BackgroundImage")));
-            	this.m_btnOK.DialogResult
-					= System.Windows.Forms.DialogResult.OK;
             	this.m_btnOK.Dock
 					= ((System.Windows.Forms.DockStyle)(resources.GetObject("m_btnOK.Dock")));
            	 	this.m_btnOK.Enabled
@@ -430,7 +428,8 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
 			if  (m_txtPwd.Text != m_txtConfPwd.Text)
 			{ 
 				MessageBox.Show("The password do not match.Please try again");
-				// None keeps the modal dialog open; the OK button would otherwise close it.
+				// None keeps the modal dialog open (the OK button carries no result: under Mono a
+				// button's result closes the modal form before its Click handler runs).
 				this.DialogResult = DialogResult.None;
 			}
 			else
