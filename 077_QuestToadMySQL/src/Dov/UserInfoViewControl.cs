@@ -223,21 +223,21 @@ namespace Quest.Toad.MySQL.Dov {
 							sslCipher.Visible = true;
 							sslCipherLabel.Visible = true;
 							if (u != null) {
-								sslCipher.EditValue = System.Text.Encoding.ASCII.GetString((byte[]) u[c]);
+								sslCipher.EditValue = ColumnText(u[c]);
 							}
 							break;
 						case "x509_issuer":
 							issuer.Visible = true;
 							issuerLabel.Visible = true;
 							if (u != null) {
-								issuer.EditValue = System.Text.Encoding.ASCII.GetString((byte[]) u[c]);
+								issuer.EditValue = ColumnText(u[c]);
 							}
 							break;
 						case "x509_subject":
 							subject.Visible = true;
 							subjectLabel.Visible = true;
 							if (u != null) {
-								subject.EditValue = System.Text.Encoding.ASCII.GetString((byte[]) u[c]);
+								subject.EditValue = ColumnText(u[c]);
 							}
 							break;
 						case "password":
@@ -249,6 +249,14 @@ namespace Quest.Toad.MySQL.Dov {
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// An SSL column of the account: a blob in MySQL's mysql.user, text in MariaDB's (a view).
+		/// </summary>
+		private static string ColumnText(object value) {
+			byte[] bytes = value as byte[];
+			return bytes != null ? System.Text.Encoding.ASCII.GetString(bytes) : Convert.ToString(value);
 		}
 
 		#region Component Designer generated code

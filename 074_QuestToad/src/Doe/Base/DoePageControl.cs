@@ -25,6 +25,13 @@ namespace Quest.Toad.Doe.Base
 			Controls.Add(titleLabel);
 		}
 
+		/// <summary>The title docks before the controls the page is given, so it stays at the page's top.</summary>
+		protected override void OnControlAdded(ControlEventArgs e)
+		{
+			base.OnControlAdded(e);
+			titleLabel.SendToBack();
+		}
+
 		/// <summary>False to leave the page out of the editor.</summary>
 		public bool ShowPage { get; set; }
 
