@@ -5,6 +5,8 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Cache;
+using Quest.Toad.Debugger;
+using Quest.Toad.Diagramming;
 using Quest.Toad.Editor;
 using Quest.Toad.Settings;
 using Quest.Toad.Util;
@@ -97,6 +99,50 @@ namespace Toad.Tests
 			page.SaveConfig();
 			Assert.Equal("DatabaseBrowser.GenerateSelectStatement", EditorSettings.Instance.DropAction["TABLE"]);
 			Assert.Equal("DatabaseBrowser.GenerateName", EditorSettings.Instance.DropAction["VIEW"]);
+		}
+
+		/// <summary>
+		/// The pages of the database, editor and environment settings that were in no manifest:
+		/// each is found under its category, a value changed on it is kept by OK (SaveConfig) in
+		/// the settings the program reads, and the page opened again shows it.
+		/// </summary>
+		[Fact]
+		public void TheDatabaseEditorAndDiagramPagesSaveTheirSettings()
+		{
+			IConfigControl page = Page("300Database", "100General");
+			string folder = System.IO.Path.GetTempPath().TrimEnd(System.IO.Path.DirectorySeparatorChar);
+			bool closeEditors = !DebuggerSettings.Instance.CloseEditors;
+			bool showDependencies = !DefaultDiagramSettings.Instance.ShowDependencies;
+			Find<SpinEdit>(page, "prefetch").Value = 300;
+			page.SaveConfig();
+			page = Page("300Database", "200Timeouts");
+			Find<SpinEdit>(page, "edCommandTimeout").Value = 30;
+			page.SaveConfig();
+			page = Page("300Database", "300Connections");
+			Find<ComboBoxEdit>(page, "connectionDirectoryEdit").Text = folder;
+			page.SaveConfig();
+			page = Page("200Editor", "100Tools");
+			Find<SpinEdit>(page, "speMaxObjPaletteObjs").Value = 7;
+			page.SaveConfig();
+			page = Page("200Editor", "400Debugger");
+			Find<CheckEdit>(page, "chkCloseEditors").Checked = closeEditors;
+			page.SaveConfig();
+			page = Page("001Environment", "500Diagrams");
+			Find<CheckEdit>(page, "showDependencies").Checked = showDependencies;
+			page.SaveConfig();
+
+			Assert.Equal(300, Global.Settings.InitialQueryFetch);
+			Assert.Equal(30, Global.Settings.CommandTimeout);
+			Assert.Equal(folder, Global.Settings.ConnectionImportExportDir);
+			Assert.Equal(7, EditorSettings.Instance.MaxObjectDetailsObjects);
+			Assert.Equal(closeEditors, DebuggerSettings.Instance.CloseEditors);
+			Assert.Equal(showDependencies, DefaultDiagramSettings.Instance.ShowDependencies);
+			Assert.Equal(300m, Find<SpinEdit>(Page("300Database", "100General"), "prefetch").Value);
+			Assert.Equal(30m, Find<SpinEdit>(Page("300Database", "200Timeouts"), "edCommandTimeout").Value);
+			Assert.Equal(folder, Find<ComboBoxEdit>(Page("300Database", "300Connections"), "connectionDirectoryEdit").Text);
+			Assert.Equal(7m, Find<SpinEdit>(Page("200Editor", "100Tools"), "speMaxObjPaletteObjs").Value);
+			Assert.Equal(closeEditors, Find<CheckEdit>(Page("200Editor", "400Debugger"), "chkCloseEditors").Checked);
+			Assert.Equal(showDependencies, Find<CheckEdit>(Page("001Environment", "500Diagrams"), "showDependencies").Checked);
 		}
 	}
 }

@@ -91,7 +91,8 @@ namespace DevExpress.XtraEditors
             var a = Properties.GlyphAlignment;
             box.CheckAlign = a == Utils.HorzAlignment.Far ? ContentAlignment.MiddleRight : a == Utils.HorzAlignment.Center ? ContentAlignment.MiddleCenter : ContentAlignment.MiddleLeft;
             box.TextAlign = box.CheckAlign == ContentAlignment.MiddleRight ? ContentAlignment.MiddleRight : ContentAlignment.MiddleLeft;
-            if (Properties.AutoWidth) Width = box.PreferredSize.Width;
+            // Mono's CheckBox answers its default size as PreferredSize: the width is the caption's and the glyph's.
+            if (Properties.AutoWidth) Width = TextRenderer.MeasureText(box.Text, box.Font).Width + 24;
         }
     }
 }
