@@ -32,6 +32,7 @@ namespace DevExpress.XtraEditors
             List.DoubleClick += (s, e) => OnDoubleClick(e);
             List.MouseDown += (s, e) => OnMouseDown(e);
             List.MouseUp += (s, e) => OnMouseUp(e);
+            List.MouseClick += (s, e) => OnMouseClick(e);
             List.MouseMove += (s, e) => OnMouseMove(e);
             List.KeyDown += (s, e) => OnKeyDown(e);
             List.KeyPress += (s, e) => OnKeyPress(e);
