@@ -653,8 +653,10 @@ namespace Quest.Toad.ImportExport
             lock (wait)
                 Monitor.Pulse(wait);
 
-            if (onTableDone != null)
-                onTableDone(this, null);
+            // Read once: the waiting Begin drops the handlers as soon as the Pulse wakes it.
+            EventHandler done = onTableDone;
+            if (done != null)
+                done(this, null);
         }
 
         /// <summary>

@@ -31,7 +31,12 @@ namespace System.Workflow.ComponentModel
             activity.ExecutionStatus = ActivityExecutionStatus.Executing;
             scheduler.Schedule(() =>
             {
-                if (activity.Execute(new ActivityExecutionContext(scheduler, activity)) == ActivityExecutionStatus.Closed)
+                ActivityExecutionStatus status;
+                try { status = activity.Execute(new ActivityExecutionContext(scheduler, activity)); }
+                // A faulting activity closes too (its OnClosed lets go of what it holds, such as a
+                // step's connection), then the fault ends the run.
+                catch { scheduler.CloseFaulted(activity); throw; }
+                if (status == ActivityExecutionStatus.Closed)
                     scheduler.Close(activity);
             });
         }
@@ -119,6 +124,12 @@ namespace System.Workflow.ComponentModel
                 done = true;
                 Monitor.PulseAll(work);
             }
+        }
+
+        internal void CloseFaulted(Activity activity)
+        {
+            activity.ExecutionStatus = ActivityExecutionStatus.Closed;
+            activity.RaiseOnClosed(services);
         }
 
         internal void Close(Activity activity)
