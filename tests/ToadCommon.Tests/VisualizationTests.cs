@@ -109,6 +109,8 @@ namespace Quest.Toad.Common.Tests
 				Global.CurrentConnection = current;
 				connection.Execute("DROP DATABASE IF EXISTS " + database);
 				connection.Dispose();
+				// the local storage's own connection is in no list that the runner's end closes
+				((Connection)Provider.GetHeterogeneousConnection()).Close();
 			}
 		}
 
