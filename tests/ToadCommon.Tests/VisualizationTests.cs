@@ -110,7 +110,7 @@ namespace Quest.Toad.Common.Tests
 				connection.Execute("DROP DATABASE IF EXISTS " + database);
 				connection.Dispose();
 				// the local storage's own connection is in no list that the runner's end closes
-				((Connection)Provider.GetHeterogeneousConnection()).Close();
+				(Provider.GetHeterogeneousConnection() as Connection)?.Close();
 			}
 		}
 
