@@ -151,6 +151,8 @@ namespace Quest.JobManagement.UI.Tests
 				.GetValue(form.ConsoleTaskDer.TaskList)).PerformClick();
 			Assert.Equal("jmui nightly.job", title);
 			Assert.True(form.Enabled);
+			// No untitled window stays behind the editor.
+			Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.Visible && f.Text == "");
 		}
 
 		[Fact]

@@ -47,10 +47,12 @@ namespace Quest.JobManagement.UI.TaskScheduler
 
 		protected void CreateFakeForm()
 		{
-			// The form is owned by ParentForm and closes itself when first activated.
+			// The form is owned by ParentForm and closes itself when first shown or activated
+			// (Mono raises no Activated for it without a window manager).
 			Form frmFake = new Form();
 			frmFake.Visible = false;
 			frmFake.Activated += new EventHandler(frmFake_Activated);
+			frmFake.Shown += new EventHandler(frmFake_Activated);
 			frmFake.Show(ParentForm);
 		}
 
