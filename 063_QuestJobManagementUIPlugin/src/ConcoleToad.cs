@@ -176,6 +176,10 @@ namespace Quest.JobManagement.UI.Plugin
              splitContainerSQL.PanelVisibility = SplitPanelVisibility.Both;
              splitContainerWIN.PanelVisibility = SplitPanelVisibility.Both;
              base.ShowSheduler();
+             // ShowSheduler shows the SQL console's calendar; the Windows tab shows the tasks'
+             // calendar, which moves the Windows day view.
+             m_monthCalendar.Visible = (m_WhatType != Tasks.WinSchedulerTask);
+             consoleTasks.Calendar.Visible = !m_monthCalendar.Visible;
          }
          else
          {

@@ -340,6 +340,26 @@ namespace Quest.JobManagement.UI.Tests
 		}
 
 		[Fact]
+		public void DayClickedInTheWindowsTabsMonthCalendarShowsInItsDayView()
+		{
+			PluginForm form = ShowLocalTasks();
+			form.ConcoleToad.ActivateWinTab();
+			DevExpress.XtraTab.XtraTabControl pages = Descendants(form.ConcoleToad).OfType<DevExpress.XtraTab.XtraTabControl>().Single(t => t.Name == "tcMain");
+			pages.SelectedTabPageIndex = 1;
+
+			// The last day cell of the calendar shown, clicked.
+			DevExpress.XtraScheduler.DateNavigator month = Descendants(form.ConcoleToad).OfType<DevExpress.XtraScheduler.DateNavigator>().Single(d => d.Visible);
+			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(month, new object[] { new MouseEventArgs(MouseButtons.Left, 1, month.Width - 2, month.Height - 2, 0) });
+			Assert.NotEqual(DateTime.Today, month.DateTime);
+			DevExpress.XtraScheduler.SchedulerControl dayView = Descendants(form.ConsoleTaskDer.Scheduler).OfType<DevExpress.XtraScheduler.SchedulerControl>().Single();
+			Assert.Equal(month.DateTime, dayView.Start);
+			// The document stays open for the next test: back to today's list.
+			dayView.Start = DateTime.Today;
+			pages.SelectedTabPageIndex = 0;
+		}
+
+		[Fact]
 		public void CalendarShowsTheRunsLeftTodayOfATaskRepeatedEveryMinute()
 		{
 			// Daily from midnight, repeated every minute for 24 hours: the schedule as the task
