@@ -104,7 +104,7 @@ namespace Toad.Tests
 		/// <summary>
 		/// The pages of the database, editor and environment settings that were in no manifest:
 		/// each is found under its category, a value changed on it is kept by OK (SaveConfig) in
-		/// the settings the program reads, and the page opened again shows it.
+		/// the settings the program reads, and the page opened again after the next start shows it.
 		/// </summary>
 		[Fact]
 		public void TheDatabaseEditorAndDiagramPagesSaveTheirSettings()
@@ -129,7 +129,10 @@ namespace Toad.Tests
 			page.SaveConfig();
 			page = Page("001Environment", "500Diagrams");
 			Find<CheckEdit>(page, "showDependencies").Checked = showDependencies;
+			Find<SpinEdit>(page, "toadSpinEditMaxObjects").Value = 7;
 			page.SaveConfig();
+			Global.Settings.SaveSettings();
+			Global.Settings = ToadSettings.LoadSettings();
 
 			Assert.Equal(300, Global.Settings.InitialQueryFetch);
 			Assert.Equal(30, Global.Settings.CommandTimeout);
@@ -143,6 +146,7 @@ namespace Toad.Tests
 			Assert.Equal(7m, Find<SpinEdit>(Page("200Editor", "100Tools"), "speMaxObjPaletteObjs").Value);
 			Assert.Equal(closeEditors, Find<CheckEdit>(Page("200Editor", "400Debugger"), "chkCloseEditors").Checked);
 			Assert.Equal(showDependencies, Find<CheckEdit>(Page("001Environment", "500Diagrams"), "showDependencies").Checked);
+			Assert.Equal(7m, Find<SpinEdit>(Page("001Environment", "500Diagrams"), "toadSpinEditMaxObjects").Value);
 		}
 	}
 }

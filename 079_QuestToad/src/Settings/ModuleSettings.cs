@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Runtime.Serialization;
 using Quest.Toad.Plugin;
@@ -74,6 +75,9 @@ namespace Quest.Toad.Settings
 				// first member.
 				else if (fi.FieldType.IsEnum)
 					sinfo.AddValue(fi.Name, value.ToString());
+				// A decimal is written as text: Mono's SOAP formatter reads a decimal back as 0.
+				else if (fi.FieldType == typeof(decimal))
+					sinfo.AddValue(fi.Name, ((decimal)value).ToString(CultureInfo.InvariantCulture));
 				else if (value == null || value.GetType().IsSerializable)
 					sinfo.AddValue(fi.Name, value, fi.FieldType);
 			}
@@ -98,6 +102,8 @@ namespace Quest.Toad.Settings
 						fi.SetValue(obj, Hashtable.Synchronized((Hashtable)sinfo.GetValue(entry.Name, fi.FieldType)));
 					else if (fi.FieldType.IsEnum)
 						fi.SetValue(obj, Enum.Parse(fi.FieldType, sinfo.GetString(entry.Name)));
+					else if (fi.FieldType == typeof(decimal))
+						fi.SetValue(obj, decimal.Parse(sinfo.GetString(entry.Name), CultureInfo.InvariantCulture));
 					else
 						fi.SetValue(obj, sinfo.GetValue(entry.Name, fi.FieldType));
 				}
