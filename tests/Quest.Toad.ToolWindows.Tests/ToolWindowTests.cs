@@ -508,6 +508,8 @@ namespace Quest.Toad.ToolWindows.Tests
 			{
 				Control sessions = Open<Control>("Session.ShowSessionMonitor", "Session Monitor");
 				DevExpress.XtraGrid.Views.Base.ColumnView grid = Find<Quest.Toad.Grid.ToadGridControl>(sessions, "sessionList").GridView;
+				// the monitor opens at its designed height, which leaves the list under the header room for its rows
+				Assert.Equal(400, sessions.Height);
 				// the session of the connection to the database shows with its user and database
 				Func<bool> listed = () => Enumerable.Range(0, grid.RowCount).Any(r => database.Equals(grid.GetRowCellValue(r, "Database")) && "toad".Equals(grid.GetRowCellValue(r, "User")));
 				Wait(listed);

@@ -53,11 +53,12 @@ namespace DevExpress.XtraBars.Docking
         public void BeginInit() => initCount++;
         public void EndInit() { if (initCount > 0) initCount--; }
 
-        /// <summary>Makes a panel docked at the given edge of the form.</summary>
+        /// <summary>Makes a panel docked at the given edge of the form; it grows to its control's designed size.</summary>
         public DockPanel AddPanel(DockingStyle style)
         {
             var panel = new DockPanel { Dock = style };
             panel.Size = new System.Drawing.Size(200, 200);
+            panel.FitToContent = true;
             RootPanels.Add(panel);
             return panel;
         }

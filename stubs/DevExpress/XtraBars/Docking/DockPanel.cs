@@ -31,6 +31,23 @@ namespace DevExpress.XtraBars.Docking
         public DockManager DockManager { get; internal set; }
         internal Splitter Splitter { get; set; }
 
+        /// <summary>Set by AddPanel: the panel grows to the size its control was designed at, until a size is set.</summary>
+        internal bool FitToContent { get; set; }
+
+        /// <summary>Grows, across the edge it is docked at, to the designed size of the control put in the panel.</summary>
+        internal void FitTo(Size content)
+        {
+            if (!FitToContent || content.IsEmpty) return;
+            if (base.Dock == DockStyle.Top || base.Dock == DockStyle.Bottom) Height = Math.Max(Height, content.Height + CaptionHeight);
+            else if (base.Dock != DockStyle.Fill) Width = Math.Max(Width, content.Width);
+        }
+
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            if ((specified & BoundsSpecified.Size) != 0) FitToContent = false;
+            base.SetBoundsCore(x, y, width, height, specified);
+        }
+
         /// <summary>The client area; made on first use unless the designer adds one.</summary>
         public ControlContainer ControlContainer
         {
