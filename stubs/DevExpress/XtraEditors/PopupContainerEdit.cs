@@ -16,6 +16,13 @@ namespace DevExpress.XtraEditors
 
         protected override bool OwnsPopupControl => false;
 
+        // Its panel is all it offers: the action button drops it down even as a plain "..." button.
+        protected override void OnClickButton(EditorButton button)
+        {
+            base.OnClickButton(button);
+            if (button.Kind == ButtonPredefines.Ellipsis && button.Index == Properties.ActionButtonIndex) { if (IsPopupOpen) ClosePopup(); else ShowPopup(); }
+        }
+
         protected override Control CreatePopupControl()
         {
             var c = Properties.PopupControl;
