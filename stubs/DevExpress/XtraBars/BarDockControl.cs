@@ -106,6 +106,14 @@ namespace DevExpress.XtraBars
             PerformLayout();
         }
 
+        // A layout while its window was hidden (a closed drop-down) left its strips out, as they
+        // were not visible then: laid out again as it shows.
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible) PerformLayout();
+        }
+
         protected override void OnSizeChanged(EventArgs e)
         {
             base.OnSizeChanged(e);

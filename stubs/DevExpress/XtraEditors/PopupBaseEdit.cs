@@ -68,7 +68,7 @@ namespace DevExpress.XtraEditors
                 dropDown = new ToolStripDropDown { AutoClose = true, Padding = Padding.Empty };
                 dropDown.Closed += (s, e) => OnDropDownClosed(e.CloseReason);
             }
-            dropDown.Items.Clear();
+            ClearDropDown();
             var size = Properties.PopupFormSize.IsEmpty ? new Size(Math.Max(Width, popupControl.Width), popupControl.Height) : Properties.PopupFormSize;
             if (Properties.PropertyStore["ComboPopupSize"] is Size stored) size = stored;
             popupControl.Size = size;
@@ -80,6 +80,16 @@ namespace DevExpress.XtraEditors
             Properties.Raise(nameof(Popup), this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Empties the drop-down. Mono's control host, finalized, disposes the control it held (on the finalizer
+        /// thread, where that threw as a test domain unloaded): a host let go leaves its control to the owner.
+        /// </summary>
+        void ClearDropDown()
+        {
+            foreach (ToolStripItem host in dropDown.Items) GC.SuppressFinalize(host);
+            dropDown.Items.Clear();
+        }
+
         /// <summary>Closes the drop-down taking its value.</summary>
         public void ClosePopup() { accepting = true; dropDown?.Close(ToolStripDropDownCloseReason.CloseCalled); }
         /// <summary>Closes the drop-down leaving the value as it was.</summary>
@@ -89,6 +99,9 @@ namespace DevExpress.XtraEditors
         {
             bool accept = accepting;
             accepting = false;
+            // Mono keeps a closed drop-down with no owner item as its keyboard capture until a click lands outside
+            // where it was: the keys typed into a control there went to it. Released here (.NET has no such property).
+            typeof(ToolStrip).GetProperty("KeyboardActive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.SetValue(dropDown, false);
             var e = new CloseUpEventArgs(GetPopupValue(popupControl), accept) { CloseMode = accept ? PopupCloseMode.Normal : PopupCloseMode.Cancel };
             Properties.Raise(nameof(CloseUp), this, e);
             if (e.AcceptValue) SetEditValueFromUser(e.Value, true);
@@ -107,7 +120,7 @@ namespace DevExpress.XtraEditors
                 if (IsPopupOpen) ClosePopup();
                 if (!OwnsPopupControl && popupControl != null)
                 {
-                    dropDown?.Items.Clear();
+                    if (dropDown != null) ClearDropDown();
                     popupControl.Parent?.Controls.Remove(popupControl);
                     popupControl = null;
                 }
