@@ -40,12 +40,11 @@ namespace Quest.Toad.Grouping
 		}
 
 		/// <summary>
-		/// The path of this node's own group: the group path with this group's name added.
+		/// The path of this node: the group path with this node's name added (a connection's tells
+		/// it from the others of its group).
 		/// </summary>
 		public string GroupPathFull {
 			get {
-				if (!IsGroup)
-					return GroupPath;
 				if (parent == null)
 					return null;
 				string path = GroupPath;
