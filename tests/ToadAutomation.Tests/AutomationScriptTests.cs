@@ -408,6 +408,56 @@ namespace Quest.Toad.Automation.Tests
 			Assert.Equal(2, service.GetMessages().Count(m => m.Contains("Script execution complete")));
 		}
 
+		/// <summary>
+		/// An Execute Script step's connection picker: its "..." button drops down the connection
+		/// tree (it opened nothing), and the second connection of the group chosen there becomes
+		/// the step's connection, which the saved script runs on (the run took the group's first).
+		/// </summary>
+		[Fact]
+		public void AStepsConnectionChosenInItsPickerIsSavedAndRunOn()
+		{
+			Sql("CREATE TABLE " + database + ".fruit (name VARCHAR(20))");
+			ConnectMediator second = ConnectMediator.CreateInstance(mariaDb.GetType());
+			second.HostName = "127.0.0.1";
+			second.UserName = second.Password = "toad";
+			second.SavePassword = true;
+			second.Database = database;
+			Grouping.Node node = new ConnHostNode(second);
+			Global.ConnHierarchy.FindGroup(second.GetType()).Add(node);
+			string saved = Path.Combine(folder, "picked.tas");
+			ShowMainWindow();
+			AutomationForm form = (AutomationForm)DocumentForm.CreateDocument(ActionManager.GetActionByName("Automation.ToadAutomation").Invoker.ActionType, null);
+			try
+			{
+				form.Show();
+				System.Windows.Forms.Application.DoEvents();
+				SelectDataActivity step = (SelectDataActivity)Drop(form, typeof(SelectDataActivity));
+				System.Windows.Forms.Application.DoEvents();
+				TypeDescriptor.GetProperties(step)["SqlScript"].SetValue(step, "select count(*) from fruit");
+				Control tab = (Control)typeof(AutomationForm).GetField("tabProperties", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+				DevExpress.XtraEditors.PopupContainerEdit box = Descendants(Descendants(tab).Single(c => c.Name == "DBConnectionComboBox")).OfType<DevExpress.XtraEditors.PopupContainerEdit>().Single();
+				Descendants(box).OfType<Button>().Single().PerformClick();
+				Assert.True(box.IsPopupOpen);
+				DevExpress.XtraTreeList.TreeList tree = Descendants(box.Properties.PopupControl).OfType<DevExpress.XtraTreeList.TreeList>().Single();
+				tree.FocusedNode = ConnectionFormUtils.FindTreeNode(tree.Nodes, node);
+				Assert.False(box.IsPopupOpen);
+				Assert.Equal(second.DescriptionLong, step.ConnectionDescription.Description);
+				form.DoFileSave(saved);
+			}
+			finally
+			{
+				form.IsModified = false;
+				form.Close();
+			}
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(saved, out service, out fault);
+			node.Parent.Remove(node);
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.Contains("Connection to: " + second.DescriptionLong, service.GetMessages());
+		}
+
 		/// <summary>Waits, the window's messages running, until the condition holds (the steps' SQL is saved a second after the last key).</summary>
 		private static void Until(Func<bool> condition)
 		{
