@@ -356,7 +356,11 @@ namespace Quest.Toad.Editor.Tests
 				probe.Start();
 				string address = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/toad";
 				probe.Stop();
-				host = new Quest.Toad.Communication.ToadServiceHost<Quest.Toad.Communication.ToadExtCommandService, Torritix.Common.Communication.IToadExtCommandContract>(address, "", new System.ServiceModel.BasicHttpBinding());
+				// opened on a thread of its own: Mono's WCF leaves a transaction scope on the thread that opens the host,
+				// and the MySQL connections that later tests open on theirs would enlist in it (sharing one server session)
+				System.Threading.Thread opener = new System.Threading.Thread(() => host = new Quest.Toad.Communication.ToadServiceHost<Quest.Toad.Communication.ToadExtCommandService, Torritix.Common.Communication.IToadExtCommandContract>(address, "", new System.ServiceModel.BasicHttpBinding()));
+				opener.Start();
+				opener.Join();
 				Torritix.Common.Communication.IToadExtCommandContract proxy = new System.ServiceModel.ChannelFactory<Torritix.Common.Communication.IToadExtCommandContract>(
 					new System.ServiceModel.BasicHttpBinding(), address).CreateChannel();
 				Exception error = null;
