@@ -438,6 +438,31 @@ namespace Quest.Toad.Editor.Tests
 			}
 		}
 
+		/// <summary>An editor showing its explain plan, the plan focused, closes (Ctrl+F4, File > Exit close it so).</summary>
+		[Fact]
+		public void AnEditorWithAnExplainPlanCloses()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				EditorForm editor = NewEditor(connection);
+				editor.Editor.Document.Text = "SELECT note FROM " + database + ".notes WHERE id > 1";
+				Control plans = null;
+				Run(() => ActionManager.GetActionByName("Editor.ExplainPlan").Invoker.Invoke(), () => editor.ScriptResultControl != null && editor.ScriptResultControl.InnerTabControl.TabPages.Count == 3
+					&& (plans = editor.ScriptResultControl.InnerTabControl.TabPages[2].Controls.Find("explaintabControl", true)[0]).Controls.Count > 0 && plans.Controls[0].Text == "Explain Plan 1");
+				plans.Controls[0].Select();
+				editor.Close();
+				Application.DoEvents();
+				Assert.True(editor.IsDisposed);
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
 		/// <summary>
 		/// File > Close Connection and Disconnect All are offered while a connection is open (the
 		/// main window hears of it as the program's start subscribes it); Close Connection closes

@@ -280,6 +280,8 @@ namespace Quest.Toad.ScriptResults
         {
             if (this.explainPage != null)
             {
+                // the results tab first: Mono's TabControl, removing the selected last tab, reads it at its old index, past the end
+                this.innerTabControl.SelectedTab = this.resultsPage;
                 this.innerTabControl.TabPages.Remove(this.explainPage);
                 this.explainPage.Dispose();
                 this.explainPage = null;
