@@ -356,7 +356,11 @@ namespace Quest.Toad.Editor.Tests
 				probe.Start();
 				string address = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/toad";
 				probe.Stop();
-				host = new Quest.Toad.Communication.ToadServiceHost<Quest.Toad.Communication.ToadExtCommandService, Torritix.Common.Communication.IToadExtCommandContract>(address, "", new System.ServiceModel.BasicHttpBinding());
+				// opened on a thread of its own: Mono's WCF leaves a transaction scope on the thread that opens the host,
+				// and the MySQL connections that later tests open on theirs would enlist in it (sharing one server session)
+				System.Threading.Thread opener = new System.Threading.Thread(() => host = new Quest.Toad.Communication.ToadServiceHost<Quest.Toad.Communication.ToadExtCommandService, Torritix.Common.Communication.IToadExtCommandContract>(address, "", new System.ServiceModel.BasicHttpBinding()));
+				opener.Start();
+				opener.Join();
 				Torritix.Common.Communication.IToadExtCommandContract proxy = new System.ServiceModel.ChannelFactory<Torritix.Common.Communication.IToadExtCommandContract>(
 					new System.ServiceModel.BasicHttpBinding(), address).CreateChannel();
 				Exception error = null;
@@ -426,6 +430,31 @@ namespace Quest.Toad.Editor.Tests
 				FastTable table = Assert.IsType<FastTable>(result.Result);
 				Assert.Equal(2, table.Rows.Count);
 				Assert.Equal("second", table.Rows[1][0].ToString());
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>An editor showing its explain plan, the plan focused, closes (Ctrl+F4, File > Exit close it so).</summary>
+		[Fact]
+		public void AnEditorWithAnExplainPlanCloses()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				EditorForm editor = NewEditor(connection);
+				editor.Editor.Document.Text = "SELECT note FROM " + database + ".notes WHERE id > 1";
+				Control plans = null;
+				Run(() => ActionManager.GetActionByName("Editor.ExplainPlan").Invoker.Invoke(), () => editor.ScriptResultControl != null && editor.ScriptResultControl.InnerTabControl.TabPages.Count == 3
+					&& (plans = editor.ScriptResultControl.InnerTabControl.TabPages[2].Controls.Find("explaintabControl", true)[0]).Controls.Count > 0 && plans.Controls[0].Text == "Explain Plan 1");
+				plans.Controls[0].Select();
+				editor.Close();
+				Application.DoEvents();
+				Assert.True(editor.IsDisposed);
 			}
 			finally
 			{
