@@ -438,7 +438,7 @@ namespace Quest.Toad.Editor.Tests
 			}
 		}
 
-		/// <summary>An editor showing its explain plan, the plan focused, closes (Ctrl+F4, File > Exit close it so).</summary>
+		/// <summary>An edited editor showing its explain plan, the plan focused, is still modified and closes (Ctrl+F4, File > Exit close it so).</summary>
 		[Fact]
 		public void AnEditorWithAnExplainPlanCloses()
 		{
@@ -452,7 +452,9 @@ namespace Quest.Toad.Editor.Tests
 				Run(() => ActionManager.GetActionByName("Editor.ExplainPlan").Invoker.Invoke(), () => editor.ScriptResultControl != null && editor.ScriptResultControl.InnerTabControl.TabPages.Count == 3
 					&& (plans = editor.ScriptResultControl.InnerTabControl.TabPages[2].Controls.Find("explaintabControl", true)[0]).Controls.Count > 0 && plans.Controls[0].Text == "Explain Plan 1");
 				plans.Controls[0].Select();
-				editor.Close();
+				Assert.True(editor.IsModified);
+				using (Answer(DialogResult.No, new List<string>()))
+					editor.Close();
 				Application.DoEvents();
 				Assert.True(editor.IsDisposed);
 			}

@@ -216,7 +216,6 @@ namespace ActiproSoftware.SyntaxEditor
         {
             System.IO.File.WriteAllText(path, GetText(terminator), encoding);
             Filename = path;
-            Modified = false;
         }
 
         public void SaveFile(System.IO.Stream stream, System.Text.Encoding encoding, LineTerminator terminator)
@@ -244,7 +243,6 @@ namespace ActiproSoftware.SyntaxEditor
         {
             System.IO.File.WriteAllText(path, GetText(terminator));
             Filename = path;
-            Modified = false;
         }
     }
 
