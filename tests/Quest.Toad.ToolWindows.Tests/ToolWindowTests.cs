@@ -514,6 +514,9 @@ namespace Quest.Toad.ToolWindows.Tests
 				Func<bool> listed = () => Enumerable.Range(0, grid.RowCount).Any(r => database.Equals(grid.GetRowCellValue(r, "Database")) && "toad".Equals(grid.GetRowCellValue(r, "User")));
 				Wait(listed);
 				Assert.True(listed());
+				// a refresh keeps selected only the rows selected before it (here the first one), not every row
+				sessions.GetType().GetMethod("updateTimer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sessions, new object[] { null, null });
+				Assert.Equal(1, grid.SelectedRowsCount);
 				Close("Session.ShowSessionMonitor");
 			}
 			finally

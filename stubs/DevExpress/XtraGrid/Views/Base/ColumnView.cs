@@ -355,8 +355,15 @@ namespace DevExpress.XtraGrid.Views.Base
                 : Grid.SelectedCells.Cast<DataGridViewCell>().Select(c => c.RowIndex);
             return rows.Where(IsValidRowHandle).Distinct().OrderBy(r => r).ToArray();
         }
-        public void SelectRow(int rowHandle) { if (Grid != null && IsValidRowHandle(rowHandle)) Grid.Rows[rowHandle].Selected = true; }
-        public void UnselectRow(int rowHandle) { if (Grid != null && IsValidRowHandle(rowHandle)) Grid.Rows[rowHandle].Selected = false; }
+        public void SelectRow(int rowHandle) => SetRowSelected(rowHandle, true);
+        public void UnselectRow(int rowHandle) => SetRowSelected(rowHandle, false);
+        /// <summary>A row's Selected only counts in full-row mode; in cell mode the row's cells are (un)selected.</summary>
+        void SetRowSelected(int rowHandle, bool value)
+        {
+            if (Grid == null || !IsValidRowHandle(rowHandle)) return;
+            if (Grid.SelectionMode == DataGridViewSelectionMode.FullRowSelect) Grid.Rows[rowHandle].Selected = value;
+            else foreach (DataGridViewCell c in Grid.Rows[rowHandle].Cells) c.Selected = value;
+        }
         public void SelectRows(int startRowHandle, int endRowHandle)
         {
             for (int r = Math.Min(startRowHandle, endRowHandle); r <= Math.Max(startRowHandle, endRowHandle); r++) SelectRow(r);
