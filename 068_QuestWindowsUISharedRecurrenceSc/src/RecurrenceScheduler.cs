@@ -400,6 +400,9 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler
 				{
 					components.Dispose();
 				}
+				// The Advanced dialog is owned by the task form once shown: left to its finalizer,
+				// Mono's Form.Dispose(false) detaches it from that (disposed) owner and throws there.
+				m_dlgAdvanced.Dispose();
 			}
 			base.Dispose( disposing );
 		}

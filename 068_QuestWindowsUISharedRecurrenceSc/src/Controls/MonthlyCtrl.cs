@@ -214,7 +214,8 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
 				{
 					components.Dispose();
 				}
-			
+				// Owned by the task form once shown (see RecurrenceScheduler.Dispose).
+				m_MonthsSelectionDialog.Dispose();
 			}
 			base.Dispose( disposing );
 		}

@@ -156,6 +156,9 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
             {
                 components.Dispose();
             }
+            // Owned by the task form once shown (see RecurrenceScheduler.Dispose).
+            if( disposing )
+                m_dlgSetPwd.Dispose();
             base.Dispose( disposing );
         }
         #endregion
