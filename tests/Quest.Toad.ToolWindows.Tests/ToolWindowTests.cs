@@ -216,6 +216,38 @@ namespace Quest.Toad.ToolWindows.Tests
 		}
 
 		[Fact]
+		public void TheObjectPaletteAtAFirstStartOffersTheObjectTypesAndListsTheChosenOnes()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			connection.Execute("CREATE VIEW " + database + ".open_orders AS SELECT id FROM " + database + ".orders");
+			try
+			{
+				// the settings of a first start: no layout chosen (Default)
+				Assert.Equal(BrowserSettings.LeftPaneType.Default, BrowserSettings.Instance.PaneType);
+				ObjectPaletteControl palette = Open<ObjectPaletteControl>("DatabaseBrowser.ObjectPalette", "Object Palette");
+				DevExpress.XtraEditors.ImageComboBoxEdit schemas = Find<DevExpress.XtraEditors.ImageComboBoxEdit>(palette, "schemaList");
+				DevExpress.XtraEditors.ImageComboBoxEdit types = Find<DevExpress.XtraEditors.ImageComboBoxEdit>(palette, "typeList");
+				DevExpress.XtraTreeList.TreeList objects = Find<LeftListControl>(palette, "leftList").List;
+				Wait(() => schemas.Properties.Items.Cast<object>().Any(i => i.ToString() == database));
+				schemas.SelectedIndex = schemas.Properties.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf(database);
+				Wait(() => Texts(objects.Nodes) == "customers,orders");
+				List<string> offered = types.Properties.Items.Cast<object>().Select(i => i.ToString()).ToList();
+				Assert.True(types.Visible);
+				Assert.Equal("Tables", types.Text);
+				Assert.Subset(new HashSet<string>(offered), new HashSet<string> { "Databases", "Procedures", "Tables", "Triggers", "Views" });
+				types.SelectedIndex = offered.IndexOf("Views");
+				Wait(() => Texts(objects.Nodes) == "open_orders");
+				Assert.Equal("open_orders", Texts(objects.Nodes));
+				Close("DatabaseBrowser.ObjectPalette");
+			}
+			finally
+			{
+				Drop(connection, database);
+			}
+		}
+
+		[Fact]
 		public void TheObjectPaletteOpenedBeforeAnyConnectionFillsWhenOneIsMade()
 		{
 			Start();

@@ -236,10 +236,6 @@ namespace Quest.Toad.DatabaseBrowser
                     {
                         switch (PaneType)
                         {
-                            // The settings' Default (nothing chosen yet) is the drop-down of types
-                            // the designer lays out; without this case a palette emptied while no
-                            // connection was open kept its lists hidden once one was made.
-                            case BrowserSettings.LeftPaneType.Default:
                             case BrowserSettings.LeftPaneType.Dropdown:
                                 {
                                     // The schema selector also needs at least one type that lives

@@ -761,10 +761,11 @@ namespace Quest.Toad.DatabaseBrowser
 				{
 					return BrowserSettings.LeftPaneType.ConnectionTreeview;
 				}
-				// Default is resolved from the browser settings on first read and then kept.
+				// Default is resolved from the browser settings on first read and then kept; settings
+				// that never chose a layout give the drop-down of types the designer lays out.
 				if (this.paneType == BrowserSettings.LeftPaneType.Default)
 				{
-					this.paneType = BrowserSettings.Instance.PaneType;
+					this.paneType = BrowserSettings.Instance.PaneType == BrowserSettings.LeftPaneType.Default ? BrowserSettings.LeftPaneType.Dropdown : BrowserSettings.Instance.PaneType;
 				}
 				return this.paneType;
 			}

@@ -116,6 +116,7 @@ namespace DevExpress.XtraBars
             strip.ShowItemToolTips = true;
             if (BarAppearance.Normal.Font != null) strip.Font = BarAppearance.Normal.Font;
             strip.ImageList = null;
+            strip.Renderer = new BarStripRenderer();
             return strip;
         }
 

@@ -81,11 +81,14 @@ namespace DevExpress.XtraEditors
         protected override void OnPopupShowing(Control popup)
         {
             var list = (ListBox)popup;
+            list.Font = Properties.AppearanceDropDown.Options.UseFont ? Properties.AppearanceDropDown.Font : Font;
+            // libgdiplus draws text lower than the height it measures (mono/libgdiplus#736): rows of that height cut off '_'.
+            list.ItemHeight = list.Font.Height + 2;
+            // Sized before it is filled: Mono's list keeps the first row that selecting scrolled to in its old height.
+            list.Height = Math.Max(1, Math.Min(ListItems.Count, Properties.DropDownRows)) * list.ItemHeight + 4;
             list.Items.Clear();
             foreach (var i in ListItems) list.Items.Add(i ?? "");
             list.SelectedIndex = SelectedIndex;
-            list.Font = Properties.AppearanceDropDown.Options.UseFont ? Properties.AppearanceDropDown.Font : Font;
-            list.Height = Math.Max(1, Math.Min(list.Items.Count, Properties.DropDownRows)) * list.ItemHeight + 4;
         }
 
         protected override object GetPopupValue(Control popup)

@@ -74,7 +74,8 @@ namespace DevExpress.XtraEditors
             popupControl.Size = size;
             // A form's panel keeps the place the designer gave it on the form: in the drop-down it starts at the corner.
             popupControl.Location = Point.Empty;
-            dropDown.Items.Add(new ToolStripControlHost(popupControl) { AutoSize = false, Size = size, Margin = Padding.Empty, Padding = Padding.Empty });
+            // At the top left: Mono's hosts of earlier openings still move the control to their middle when it resizes.
+            dropDown.Items.Add(new ToolStripControlHost(popupControl) { AutoSize = false, Size = size, Margin = Padding.Empty, Padding = Padding.Empty, ControlAlign = ContentAlignment.TopLeft });
             dropDown.Show(this, new Point(0, Height));
             popupControl.Focus();
             Properties.Raise(nameof(Popup), this, EventArgs.Empty);
