@@ -108,7 +108,12 @@ namespace DevExpress.XtraGrid.Views.Base
         void OnGridMouseLeave(object s, EventArgs e) => RaiseMouseLeave(e);
         void OnGridKeyDown(object s, KeyEventArgs e) => RaiseKeyDown(e);
         void OnGridKeyUp(object s, KeyEventArgs e) => RaiseKeyUp(e);
-        void OnGridKeyPress(object s, KeyPressEventArgs e) => RaiseKeyPress(e);
+        void OnGridKeyPress(object s, KeyPressEventArgs e)
+        {
+            RaiseKeyPress(e);
+            // A key's key down opens an in-place editor; its character comes after, to the grid: it is typed into the editor.
+            if (!e.Handled && hostedEditor is TextEdit t && !char.IsControl(e.KeyChar)) { t.SelectedText = e.KeyChar.ToString(); e.Handled = true; }
+        }
         void OnGridGotFocus(object s, EventArgs e) => RaiseGotFocus(e);
         void OnGridLostFocus(object s, EventArgs e) => RaiseLostFocus(e);
         void OnGridScroll(object s, ScrollEventArgs e) { RemoveHostedEditor(); OnScroll(e); }
@@ -413,7 +418,9 @@ namespace DevExpress.XtraGrid.Views.Base
             else if (e.KeyCode == Keys.Escape) { e.Handled = true; RemoveHostedEditor(); Grid?.Focus(); }
         }
 
-        void OnHostedEditorLeave(object sender, EventArgs e) { if (hostedEditor != null && hostedEditor == sender) CloseEditor(); }
+        // Mono raises Leave while it moves the focus: an editor disposed then takes the focus with it, and the control
+        // clicked gets no keys. It is closed once the focus has moved.
+        void OnHostedEditorLeave(object sender, EventArgs e) { if (hostedEditor != null && hostedEditor == sender) Grid.BeginInvoke(new Action(() => { if (hostedEditor == sender) CloseEditor(); })); }
 
         bool PostHostedEditor()
         {
