@@ -278,6 +278,8 @@ namespace Quest.Compare.Schema.MySQL.Tests
 			SyncTreeNode table = tree.Nodes.Cast<TreeNode>().SelectMany(Flatten).OfType<SyncTreeNode>()
 				.First(n => n.RefNode != null && n.RefNode.Name == "t_common");
 			CompareEditorPanel editors = Find<CompareEditorPanel>(panel);
+			// The scripts lie beside the docked result pane, not under it.
+			Assert.False(editors.Bounds.IntersectsWith(Find<DevExpress.XtraBars.Docking.DockPanel>(panel).Bounds));
 			tree.SelectedNode = table;
 			WaitFor(() => editors.DualSyntaxEditor.SyntaxEditor1.Text.Contains("extra"));
 			Assert.DoesNotContain("extra", editors.DualSyntaxEditor.SyntaxEditor2.Text);

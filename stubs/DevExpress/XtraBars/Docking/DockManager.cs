@@ -174,7 +174,15 @@ namespace DevExpress.XtraBars.Docking
             base.Dispose(disposing);
         }
 
-        void OnFormControlAdded(object sender, ControlEventArgs e) => FixSplitters();
+        /// <summary>
+        /// A control that fills the form goes first, as Attach puts it: the designer adds it after the panels
+        /// that its dock manager attached already (Mono's Controls.Add leaves a panel added again in place).
+        /// </summary>
+        void OnFormControlAdded(object sender, ControlEventArgs e)
+        {
+            FixSplitters();
+            if (e.Control.Dock == DockStyle.Fill || e.Control is MdiClient) form.Controls.SetChildIndex(e.Control, 0);
+        }
 
         /// <summary>Keeps each panel's splitter just after the panel in layout order (one index below it).</summary>
         void FixSplitters()
