@@ -466,6 +466,37 @@ namespace Quest.Toad.Editor.Tests
 		}
 
 		/// <summary>
+		/// With the result grid focused, Edit > Select All and Edit > Copy go to the grid: the rows
+		/// are copied tab separated after the copy-format question is answered.
+		/// </summary>
+		[Fact]
+		public void SelectedRowsOfTheResultGridAreCopiedWithEditCopy()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				EditorForm editor = NewEditor(connection);
+				editor.Editor.Document.Text = "SELECT id, note FROM " + database + ".notes ORDER BY id";
+				Run(() => ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke(), () => editor.ScriptResultControl != null
+					&& editor.ScriptResultControl.GetResultGrids().Exists(g => g.GridView.RowCount > 0));
+				Assert.Single(editor.ScriptResultControl.GetResultGrids()).GridControl.Select();
+				editor.UpdateStatus();
+				editor.DoSelectAll();
+				List<string> asked = new List<string>();
+				using (Answer(DialogResult.OK, asked))
+					editor.DoCopy();
+				Assert.Contains("How do you want to format copied grid data?", Assert.Single(asked));
+				Assert.Equal("1\tfirst\r\n2\tsecond", Clipboard.GetText());
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>
 		/// File > Close Connection and Disconnect All are offered while a connection is open (the
 		/// main window hears of it as the program's start subscribes it); Close Connection closes
 		/// the current one, and with none left both are withdrawn.

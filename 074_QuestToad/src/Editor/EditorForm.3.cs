@@ -196,7 +196,7 @@ namespace Quest.Toad.Editor
 			if (control != this)
 			{
 				editControl = control as IEditControl;
-				if (control != null && editControl != null)
+				if (control != null && editControl == null)
 				{
 					editControl = EditControlProxy.FindProxy(control);
 				}

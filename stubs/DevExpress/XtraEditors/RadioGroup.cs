@@ -48,8 +48,7 @@ namespace DevExpress.XtraEditors
             foreach (var b in buttons) b.Dispose();
             buttons.Clear();
             var items = Properties.Items;
-            int cols = Properties.Columns > 0 ? Properties.Columns : Math.Max(1, items.Count);
-            if (Properties.Columns <= 0 && Height > Width) cols = 1;
+            int cols = ColumnsAt(Size);
             table.ColumnCount = cols;
             table.RowCount = Math.Max(1, (items.Count + cols - 1) / cols);
             table.ColumnStyles.Clear();
@@ -63,6 +62,47 @@ namespace DevExpress.XtraEditors
                 table.Controls.Add(b, i % cols, i / cols);
             }
             table.ResumeLayout();
+        }
+
+        /// <summary>
+        /// Without a column count the items stand side by side, but one a row where the size is
+        /// taller than wide, or where their whole texts don't fit side by side and the height holds
+        /// one a row.
+        /// </summary>
+        int ColumnsAt(Size size)
+        {
+            if (Properties.Columns > 0) return Properties.Columns;
+            int count = Math.Max(1, Properties.Items.Count);
+            Size item = ItemSize();
+            return size.Height > size.Width || item.Width * count > size.Width && size.Height >= item.Height * count ? 1 : count;
+        }
+
+        /// <summary>The room of the widest item: its text, the radio glyph and the button's margins.</summary>
+        Size ItemSize()
+        {
+            Size size = Size.Empty;
+            foreach (var item in Properties.Items)
+            {
+                Size text = TextRenderer.MeasureText(item.Description ?? "", Font) + new Size(30, 16);
+                size = new Size(Math.Max(size.Width, text.Width), Math.Max(size.Height, text.Height));
+            }
+            return size;
+        }
+
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            Size item = ItemSize();
+            int count = Math.Max(1, Properties.Items.Count);
+            int cols = ColumnsAt(new Size(proposedSize.Width > 0 ? proposedSize.Width : int.MaxValue, item.Height * count));
+            return new Size(item.Width * cols, item.Height * ((count + cols - 1) / cols));
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (table == null || ColumnsAt(Size) == table.ColumnCount) return;
+            ApplyProperties();
+            RefreshDisplay();
         }
 
         protected override void UpdateDisplay()

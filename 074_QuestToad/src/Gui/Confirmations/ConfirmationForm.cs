@@ -116,6 +116,8 @@ namespace Quest.Toad.Gui.Confirmations
 				}
 				if (extraControl != null)
 				{
+					// A control that needs more height than it has (choices one a row) gets it.
+					extraControl.Height = Math.Max(extraControl.Height, extraControl.GetPreferredSize(new Size(460, 0)).Height);
 					extraControl.Dock = DockStyle.Bottom;
 					Controls.Add(extraControl);
 					// Docked after the buttons, so it stands above them.
