@@ -9,7 +9,7 @@ namespace Quest.Toad.MySQL
     /// <summary>
     /// The "Local Storage" database: the MySQL database that holds the analyst features' working
     /// tables (schema _TOADLS). Where it runs is read from LocalStorage.xml beside this assembly.
-    /// It shows as MySQL: its connections are MySQL ones, kept with the MySQL connections.
+    /// Its folder in the connection tree is "Local Storage", beside the MySQL one.
     /// </summary>
     public class LocalStorageProvider : MySQLProvider
     {
@@ -30,6 +30,16 @@ namespace Quest.Toad.MySQL
             mediator.Password = storage.GetAttribute("Password");
             mediator.SavePassword = true;
             return mediator;
+        }
+
+        public override string DisplayName
+        {
+            get { return LOCALSTORAGE; }
+        }
+
+        public override Type ConnectMediatorType
+        {
+            get { return typeof(LocalStorageConnectMediator); }
         }
 
         public override string Type

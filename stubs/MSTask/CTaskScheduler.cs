@@ -84,11 +84,10 @@ namespace MSTask
 
 		public void Delete(string name)
 		{
-			string file = Path.Combine(Folder, Strip(name));
-			if (!File.Exists(file + ".job"))
+			if (!File.Exists(Path.Combine(Folder, Strip(name) + ".job")))
 				throw new FileNotFoundException("The task does not exist: " + name);
-			File.Delete(file + ".job");
-			File.Delete(file + ".exit");
+			File.Delete(Path.Combine(Folder, Strip(name) + ".job"));
+			File.Delete(Path.Combine(Folder, Strip(name) + ".exit"));
 			SyncCron(Folder);
 		}
 

@@ -100,9 +100,10 @@ namespace MSTask
 			MostRecentRunTime = DateTime.Now;
 			Save();
 			File.Delete(PathOf(".exit"));
-			ProcessStartInfo psi = new ProcessStartInfo("setsid", "sh -c 'echo $$ > \"$MSTASK_STATE.pid\"; (cd \"$MSTASK_DIR\" && sh -c \"$MSTASK_CMD\"); echo $? > \"$MSTASK_STATE.exit\"; rm -f \"$MSTASK_STATE.pid\"'");
+			ProcessStartInfo psi = new ProcessStartInfo("setsid", "sh -c 'echo $$ > \"$MSTASK_PID\"; (cd \"$MSTASK_DIR\" && sh -c \"$MSTASK_CMD\"); echo $? > \"$MSTASK_EXIT\"; rm -f \"$MSTASK_PID\"'");
 			psi.UseShellExecute = false;
-			psi.EnvironmentVariables["MSTASK_STATE"] = Path.Combine(Folder, Name);
+			psi.EnvironmentVariables["MSTASK_PID"] = PathOf(".pid");
+			psi.EnvironmentVariables["MSTASK_EXIT"] = PathOf(".exit");
 			psi.EnvironmentVariables["MSTASK_DIR"] = WorkingDirectory.Length > 0 ? WorkingDirectory : Folder;
 			psi.EnvironmentVariables["MSTASK_CMD"] = ApplicationName + " " + Parameters;
 			Process.Start(psi).WaitForExit(200);

@@ -87,9 +87,13 @@ namespace Quest.JobManagement.Tests
             IJob renamed = Job(server, "jm nightly");
             Assert.Equal(ScheduleFrequencyType.Daily, renamed.Schedules.Cast<ISchedule>().Single().FrequencyType);
 
-            server.DeleteJobFromServer(renamed);
+            // a name cleared in Rename Job: the task is kept as ".job" and deleted by that name
+            renamed.RenameJob("");
+            server.FillFromServer();
+            server.DeleteJobFromServer(Job(server, ""));
             server.FillFromServer();
             Assert.Empty(server.Jobs.Cast<IJob>());
+            Assert.Empty(Directory.GetFiles(m_folder, "*.job"));
             Assert.DoesNotContain(m_folder, Crontab());
         }
     }

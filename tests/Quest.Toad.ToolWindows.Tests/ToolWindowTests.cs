@@ -319,6 +319,38 @@ namespace Quest.Toad.ToolWindows.Tests
 			}
 		}
 
+		[Fact]
+		public void AGroupOfConnectionsIsLoadedOnceUnderOneMySQLNodeAfterTwoRestarts()
+		{
+			Start();
+			string file = Global.ApplicationDataDirectory + @"\Connections.xml";
+			try
+			{
+				// a group in the MySQL folder with a connection in it, saved at exit and loaded at the next two starts
+				ConnectionHierarchy hierarchy = new ConnectionHierarchy(file + ".none");
+				ConnectMediator options = Options();
+				options.Database = "grp6_two";
+				hierarchy.FindGroup(options.GetType()).AddGroup("grp6", "").Add(new ConnHostNode(options));
+				ConnectionHierarchyStorage.Instance.Save(hierarchy);
+				for (int start = 0; start < 2; start++)
+				{
+					hierarchy = new ConnectionHierarchy(file);
+					ConnectionHierarchyStorage.Instance.Save(hierarchy);
+				}
+				ConnGroupNode mysql = (ConnGroupNode)Assert.Single(hierarchy.Root, n => n.Name == "MySQL");
+				ConnGroupNode group = (ConnGroupNode)Assert.Single(hierarchy.Root.SelectMany(n => (ConnGroupNode)n), n => n.Name == "grp6");
+				Assert.Same(mysql, group.Parent);
+				Assert.Equal("grp6_two", Assert.Single(group).ConnectOptions.Database);
+				System.Xml.XmlDocument saved = new System.Xml.XmlDocument();
+				saved.Load(file);
+				Assert.Equal(1, saved.SelectNodes("//DbPlatform[@name='MySQL']").Count);
+			}
+			finally
+			{
+				ConnectionHierarchyStorage.Instance.Save(ConnectionHierarchy.Instance);
+			}
+		}
+
 		private static List<string> Databases(Connection connection)
 		{
 			Quest.FastData.FastTable table = new Quest.FastData.FastTable();

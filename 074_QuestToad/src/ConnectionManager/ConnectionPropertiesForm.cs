@@ -75,7 +75,8 @@ namespace Quest.Toad.ConnectionManager
 		}
 
 		/// <summary>
-		/// Asks for a new connection of the current connection's provider, else of the first one.
+		/// Asks for a new connection of the current connection's provider, else of the first one
+		/// other than the local storage.
 		/// </summary>
 		public static Connection ShowDialog()
 		{
@@ -91,7 +92,7 @@ namespace Quest.Toad.ConnectionManager
 			{
 				Provider provider = Global.CurrentConnection != null
 					? Global.CurrentConnection.Provider
-					: Provider.Instance(Provider.GetProviders()[0]);
+					: Provider.Instance(Array.Find(Provider.GetProviders(), f => f.Name != Provider.LOCALSTORAGE));
 				mediator = ConnectMediator.CreateInstance(provider.ConnectMediatorType);
 			}
 			using (ConnectionPropertiesForm form = new ConnectionPropertiesForm(mediator, style))
