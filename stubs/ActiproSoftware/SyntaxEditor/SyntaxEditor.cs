@@ -40,7 +40,9 @@ namespace ActiproSoftware.SyntaxEditor
             Box.SelectionChanged += (s, e) => { if (!syncing) SelectionChanged?.Invoke(this, new SelectionEventArgs(SelectedView.Selection)); margin.Invalidate(); };
             Box.VScroll += (s, e) => { margin.Invalidate(); ViewVerticalScroll?.Invoke(this, new EditorViewEventArgs(SelectedView)); };
             Box.HScroll += (s, e) => ViewHorizontalScroll?.Invoke(this, new EditorViewEventArgs(SelectedView));
-            Box.MouseDown += (s, e) => { OnViewMouse(ViewMouseDown, e, SyntaxEditorHitTestTarget.TextArea); OnMouseDown(e); };
+            // A click takes the keyboard: Mono's click only selects the box, which gets the focus only while its form holds
+            // it, and after a modal dialog (no window manager re-activates the owner) no control does.
+            Box.MouseDown += (s, e) => { if (!Box.Focused) Box.Focus(); OnViewMouse(ViewMouseDown, e, SyntaxEditorHitTestTarget.TextArea); OnMouseDown(e); };
             Box.MouseUp += (s, e) => OnMouseUp(e);
             Box.MouseMove += (s, e) => OnMouseMove(e);
             Box.MouseHover += (s, e) => OnViewMouse(ViewMouseHover, new MouseEventArgs(MouseButtons.None, 0, Box.PointToClient(Cursor.Position).X, Box.PointToClient(Cursor.Position).Y, 0), SyntaxEditorHitTestTarget.TextArea);
