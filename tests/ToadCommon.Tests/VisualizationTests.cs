@@ -114,6 +114,61 @@ namespace Quest.Toad.Common.Tests
 			}
 		}
 
+		[Fact]
+		public void VisualizeOnATableWithoutRepeatedTextTellsNoDiagramAndRunsOn()
+		{
+			ActionEntry visualize = ToadCommonPluginTests.Action("Visualization.CreateStarSchema");
+			string database = "vis_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			ConnectMediator options = ConnectMediator.CreateInstance(Provider.Instance("MySQL").ConnectMediatorType);
+			options.HostName = "127.0.0.1";
+			options.UserName = "toad";
+			options.Password = "toad";
+			options.Database = "mysql";
+			Connection connection = Provider.Connect(options);
+			Connection current = Global.CurrentConnection;
+			bool batch = Global.BatchMode;
+			Exception told = null;
+			System.Threading.ThreadExceptionEventHandler tell = (s, e) => told = e.Exception;
+			DocumentForm form = null;
+			try
+			{
+				connection.Execute("CREATE DATABASE " + database);
+				connection.Execute("CREATE TABLE " + database + ".fruit (id INT PRIMARY KEY, name VARCHAR(20), qty INT)");
+				connection.Execute("INSERT INTO " + database + ".fruit VALUES (1, 'apple', 5), (2, 'banana', 0), (3, 'cherry', 7)");
+				ITrlList tables = (ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
+				ITrl[] fruit = { tables.GetTrls().ToArray().Single(t => t.Name == "fruit") };
+				Global.CurrentConnection = connection;
+				Global.BatchMode = true; // ("unable to visualize" is not asked)
+				Application.ThreadException += tell;
+
+				int before = Global.MainForm.Documents.Count;
+				visualize.Invoker.Invoke((object)null, fruit);
+				for (Stopwatch wait = Stopwatch.StartNew(); Global.MainForm.Documents.Count == before && wait.Elapsed < TimeSpan.FromSeconds(60); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				form = Global.MainForm.Documents.Cast<DocumentForm>().Last();
+				Assert.Equal(visualize.Invoker.ActionType, form.GetType());
+				// the tick raised as Mono's message loop raises it: its exception goes to the program's
+				// handler, as on Windows, and the empty document stays
+				Timer updated = (Timer)form.GetType().GetField("updatedTimer", Any).GetValue(form);
+				typeof(Timer).GetMethod("OnTick", Any).Invoke(updated, new object[] { EventArgs.Empty });
+				Assert.StartsWith("No diagram to show", told.Message);
+				Assert.Contains(form, Global.MainForm.Documents.Cast<DocumentForm>());
+			}
+			finally
+			{
+				Application.ThreadException -= tell;
+				Global.BatchMode = batch;
+				if (form != null)
+					form.Dispose();
+				for (Stopwatch wait = Stopwatch.StartNew(); wait.Elapsed < TimeSpan.FromSeconds(1); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				Global.CurrentConnection = current;
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+				(Provider.GetHeterogeneousConnection() as Connection)?.Close();
+			}
+		}
+
 		private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
 		{
 			foreach (Control c in parent.Controls)

@@ -437,6 +437,21 @@ namespace Quest.Toad.Visualization
 
         void updatedTimer_Tick(object sender, EventArgs e)
         {
+            // Windows hands an exception of a timer's Tick ("No diagram to show") to
+            // Application.ThreadException, which tells it, and the program runs on; Mono's message
+            // loop raises Tick outside that, so the exception is handed there here.
+            try
+            {
+                UpdateDocument();
+            }
+            catch (Exception ex)
+            {
+                Application.OnThreadException(ex);
+            }
+        }
+
+        private void UpdateDocument()
+        {
             updatedTimer.Stop();
             if (activeAdapter != null)
                 activeAdapter.Dispose();
