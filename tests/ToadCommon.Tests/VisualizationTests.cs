@@ -86,6 +86,11 @@ namespace Quest.Toad.Common.Tests
 					chart = Descendants(form).OfType<DevExpress.XtraCharts.ChartControl>().FirstOrDefault();
 				}
 				Assert.NotNull(chart);
+				// the chart fills the document beside its Define panel
+				System.Drawing.Rectangle bounds = chart.Bounds;
+				for (Control parent = chart.Parent; parent != form; parent = parent.Parent)
+					bounds.Offset(parent.Location);
+				Assert.Equal(new[] { form.ClientSize.Width, form.ClientSize.Height }, new[] { bounds.Right, bounds.Bottom });
 				// amount's sums by region (the regions grouped by their first character, as a text
 				// dimension of many distinct values starts out)
 				MethodInfo drawn = typeof(DevExpress.XtraCharts.Series).GetMethod("GetDrawnPoints", Any);

@@ -1,14 +1,15 @@
 // Stand-in for DevExpress: the chart control. It keeps its series, diagram, titles and options and
 // draws a plain chart of the series' points (bars, lines, points or pie slices; numerical arguments
-// lie by value within the X axis's range) with the titles; the point under the mouse is reported
-// through ObjectHotTracked and ObjectSelected. Exports go through a printing system holding the
-// chart's picture.
+// lie by value within the X axis's range) with the titles (text in <b> and <i> tags bold and
+// italic); the point under the mouse is reported through ObjectHotTracked and ObjectSelected.
+// Exports go through a printing system holding the chart's picture.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraPrinting;
@@ -73,9 +74,23 @@ namespace DevExpress.XtraCharts
             foreach (ChartTitle t in Titles.Where(t => t.Visible && !string.IsNullOrEmpty(t.Text)))
             {
                 Font f = t.Font ?? new Font(Font.FontFamily, 12f);
-                SizeF s = g.MeasureString(t.Text, f);
-                g.DrawString(t.Text, f, Brushes.Black, bounds.Left + (bounds.Width - s.Width) / 2, top);
-                top += (int)s.Height + 2;
+                // <b> and <i> make the text they enclose bold and italic; the title's parts are drawn in a row.
+                var parts = new List<KeyValuePair<string, Font>>();
+                FontStyle style = f.Style;
+                foreach (string part in Regex.Split(t.Text, "(</?[bi]>)"))
+                {
+                    FontStyle tag = part.EndsWith("b>") ? FontStyle.Bold : FontStyle.Italic;
+                    if (Regex.IsMatch(part, "^</?[bi]>$")) style = part[1] == '/' ? style & ~tag : style | tag;
+                    else if (part.Length > 0) parts.Add(new KeyValuePair<string, Font>(part, new Font(f, style)));
+                }
+                var typographic = new StringFormat(StringFormat.GenericTypographic) { FormatFlags = StringFormatFlags.MeasureTrailingSpaces };
+                float x = bounds.Left + (bounds.Width - parts.Sum(p => g.MeasureString(p.Key, p.Value, PointF.Empty, typographic).Width)) / 2;
+                foreach (var p in parts)
+                {
+                    g.DrawString(p.Key, p.Value, Brushes.Black, x, top, typographic);
+                    x += g.MeasureString(p.Key, p.Value, PointF.Empty, typographic).Width;
+                }
+                top += f.Height + 2;
             }
             var drawn = Series.Where(s => s.Visible).Select(s => new { Series = s, Points = s.GetDrawnPoints(DataSource).ToList() }).Where(x => x.Points.Count > 0).ToList();
             if (drawn.Count == 0) return;
