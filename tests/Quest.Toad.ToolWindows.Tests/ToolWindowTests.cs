@@ -309,6 +309,17 @@ namespace Quest.Toad.ToolWindows.Tests
 				Quest.Toad.Analyst.AnalystActionManager.OpenSqlEditorDocument();
 				EditorForm editor = Assert.IsType<EditorForm>(Global.MainForm.ActiveDocument);
 				Assert.Same(connection, editor.Connection);
+				// under two windows docked at the bottom, which leave it less height than its results pane has,
+				// the editor still shows its text, and has its height back once they are closed
+				Open<Control>("Session.ShowSessionMonitor", "Session Monitor");
+				Open<Control>("Output.ShowOutput", "Output");
+				Wait(() => editor.EditorControl.Height > 0);
+				int height = editor.EditorControl.Height;
+				Assert.True(height > 0);
+				Close("Output.ShowOutput");
+				Close("Session.ShowSessionMonitor");
+				Wait(() => editor.EditorControl.Height > height);
+				Assert.True(editor.EditorControl.Height > height);
 				editor.Close();
 			}
 			finally

@@ -375,6 +375,31 @@ namespace ActiproSoftware.UIStudio.Dock
 
         public DockManager DockManager { get; set; }
 
+        private Control host;
+        private int extent, fitted = -1;
+
+        protected override void OnParentChanged(EventArgs e)
+        {
+            base.OnParentChanged(e);
+            if (host != null) host.Layout -= FitInHost;
+            host = Parent;
+            if (host != null) host.Layout += FitInHost;
+        }
+
+        /// <summary>
+        /// Docked at an edge, the container takes its given size but at most half of its host, so that the
+        /// windows filling the host keep the rest; in a larger host it has its given size back.
+        /// </summary>
+        private void FitInHost(object sender, LayoutEventArgs e)
+        {
+            bool across = Dock == DockStyle.Top || Dock == DockStyle.Bottom;
+            if (!across && Dock != DockStyle.Left && Dock != DockStyle.Right) return;
+            int size = across ? Height : Width;
+            if (size != fitted) extent = size;
+            fitted = Math.Min(extent, (across ? host.DisplayRectangle.Height : host.DisplayRectangle.Width) / 2);
+            if (across) Height = fitted; else Width = fitted;
+        }
+
         /// <summary>Tool windows that share a container are its tabs: each fills it, its tab at the bottom brings it to the front.</summary>
         protected override void OnControlAdded(ControlEventArgs e)
         {
