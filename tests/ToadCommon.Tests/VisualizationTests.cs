@@ -27,18 +27,30 @@ namespace Quest.Toad.Common.Tests
 	{
 		private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-		[Fact]
-		public void VisualizeOnATableOpensItsDocumentAndUnderstandShowsIt()
+		private static Connection Connect()
 		{
-			ActionEntry visualize = ToadCommonPluginTests.Action("Visualization.CreateStarSchema");
-			string database = "vis_" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			ConnectMediator options = ConnectMediator.CreateInstance(Provider.Instance("MySQL").ConnectMediatorType);
 			options.HostName = "127.0.0.1";
 			options.UserName = "toad";
 			options.Password = "toad";
 			// (on a database: the local storage, whose options name none, then opens its own connection)
 			options.Database = "mysql";
-			Connection connection = Provider.Connect(options);
+			return Provider.Connect(options);
+		}
+
+		/// <summary>The object palette's node of the database's table.</summary>
+		private static ITrl Table(Connection connection, string database, string name)
+		{
+			ITrlList tables = (ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
+			return tables.GetTrls().ToArray().Single(t => t.Name == name);
+		}
+
+		[Fact]
+		public void VisualizeOnATableOpensItsDocumentAndUnderstandShowsIt()
+		{
+			ActionEntry visualize = ToadCommonPluginTests.Action("Visualization.CreateStarSchema");
+			string database = "vis_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Connection connection = Connect();
 			Connection current = Global.CurrentConnection;
 			DocumentForm form = null;
 			try
@@ -46,8 +58,7 @@ namespace Quest.Toad.Common.Tests
 				connection.Execute("CREATE DATABASE " + database);
 				connection.Execute("CREATE TABLE " + database + ".sale (id INT PRIMARY KEY, region VARCHAR(10), product VARCHAR(10), amount INT)");
 				connection.Execute("INSERT INTO " + database + ".sale VALUES (1, 'east', 'tea', 10), (2, 'west', 'tea', 20), (3, 'east', 'coffee', 30), (4, 'west', 'coffee', 40), (5, 'east', 'tea', 50), (6, 'north', 'milk', 60)");
-				ITrlList tables = (ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
-				ITrl[] sale = { tables.GetTrls().ToArray().Single(t => t.Name == "sale") };
+				ITrl[] sale = { Table(connection, database, "sale") };
 				Global.CurrentConnection = connection;
 
 				int before = Global.MainForm.Documents.Count;
@@ -124,12 +135,7 @@ namespace Quest.Toad.Common.Tests
 		{
 			ActionEntry visualize = ToadCommonPluginTests.Action("Visualization.CreateStarSchema");
 			string database = "vis_" + Guid.NewGuid().ToString("N").Substring(0, 8);
-			ConnectMediator options = ConnectMediator.CreateInstance(Provider.Instance("MySQL").ConnectMediatorType);
-			options.HostName = "127.0.0.1";
-			options.UserName = "toad";
-			options.Password = "toad";
-			options.Database = "mysql";
-			Connection connection = Provider.Connect(options);
+			Connection connection = Connect();
 			Connection current = Global.CurrentConnection;
 			bool batch = Global.BatchMode;
 			Exception told = null;
@@ -140,8 +146,7 @@ namespace Quest.Toad.Common.Tests
 				connection.Execute("CREATE DATABASE " + database);
 				connection.Execute("CREATE TABLE " + database + ".fruit (id INT PRIMARY KEY, name VARCHAR(20), qty INT)");
 				connection.Execute("INSERT INTO " + database + ".fruit VALUES (1, 'apple', 5), (2, 'banana', 0), (3, 'cherry', 7)");
-				ITrlList tables = (ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
-				ITrl[] fruit = { tables.GetTrls().ToArray().Single(t => t.Name == "fruit") };
+				ITrl[] fruit = { Table(connection, database, "fruit") };
 				Global.CurrentConnection = connection;
 				Global.BatchMode = true; // ("unable to visualize" is not asked)
 				Application.ThreadException += tell;
