@@ -7,7 +7,8 @@ namespace Quest.Toad.Exceptions
 {
 	/// <summary>
 	/// Writes every exception reported through the notification manager into Exceptions.log in
-	/// the application data folder. It handles none of them: it is a pre-process sink.
+	/// the application data folder, but those of threads that the runtime stops once the program
+	/// has ended. It handles none of them: it is a pre-process sink.
 	/// </summary>
 	public sealed class ExceptionLogger : IExceptionEventSink
 	{
@@ -20,7 +21,7 @@ namespace Quest.Toad.Exceptions
 
 		public void HandleException(object sender, ExceptionEventArgs args)
 		{
-			if (args.Exception == null || args.Exception is IgnoredException)
+			if (args.Exception == null || args.Exception is IgnoredException || Environment.HasShutdownStarted)
 				return;
 			try
 			{

@@ -5,7 +5,8 @@ namespace Quest.Toad.Exceptions
 {
 	/// <summary>
 	/// The last handler of every exception: shows it in the error dialog, unless it is an
-	/// IgnoredException or the report asks for no dialog.
+	/// IgnoredException, the report asks for no dialog, or the program has ended (Mono then
+	/// aborts the background threads, where Windows stops them without raising anything).
 	/// </summary>
 	public sealed class ExceptionSink : IExceptionEventSink
 	{
@@ -17,7 +18,7 @@ namespace Quest.Toad.Exceptions
 		public void HandleException(object sender, ExceptionEventArgs args)
 		{
 			args.Handled = true;
-			if (args.Exception == null || args.Exception is IgnoredException || args.DialogForce == ExceptionDialogForce.Suppress)
+			if (args.Exception == null || args.Exception is IgnoredException || args.DialogForce == ExceptionDialogForce.Suppress || Environment.HasShutdownStarted)
 				return;
 			ExceptionForm.ShowDialog(args.Exception);
 		}
