@@ -70,9 +70,13 @@ namespace ToadDataCompareAndSync.Tests
             var document = Assert.IsType<PluginForm>(Global.MainForm.ActiveDocument);
             ComparisonWizardControl wizard = null;
             WaitFor(() => (wizard = Find<ComparisonWizardControl>(document)) != null);
-            var sides = wizard.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<ComboBox>()).ToList();
+            // Both sides as wide (within the odd pixel) at the width the document gives the wizard.
+            var panels = wizard.Controls.OfType<Panel>().Where(p => p.Controls.OfType<ComboBox>().Any()).ToList();
+            Assert.InRange(panels[0].Width, panels[1].Width, panels[1].Width + 1);
+            var sides = panels.SelectMany(p => p.Controls.OfType<ComboBox>()).ToList();
             foreach (var side in sides.Zip(new[] { Databases.Target, Databases.Source }, (combo, database) => new { combo, database }))
                 side.combo.SelectedItem = side.combo.Items.Cast<IConnectMediator>().Single(c => c.Database == side.database);
+            Assert.Equal("toad@127.0.0.1 (" + Databases.Target + ")", sides[0].Text);
             wizard.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Finish").PerformClick();
 
             DataGridView grid = Find<DataGridView>(document);

@@ -39,7 +39,9 @@ namespace Quest.DataCompare.UI
             buttons.Controls.AddRange(new Control[] { cancel, finish });
             Panel source = Side("Source", m_sourceConnection, m_source, delegate(ConnectParams p) { m_args.Project.SourceParams = p; });
             source.Dock = DockStyle.Left;
-            source.Width = 375;
+            // The Source side takes half of the width that the Slider gives the wizard, Target the rest.
+            source.Width = Width / 2;
+            Resize += delegate { source.Width = ClientSize.Width / 2; };
             Label pairs = new Label { Dock = DockStyle.Bottom, Text = "Tables to compare (names separated by ';'; empty: all tables of the same name)", AutoSize = false, Height = 20 };
             Panel target = Side("Target", m_targetConnection, m_target, delegate(ConnectParams p) { m_args.Project.TargetParams = p; });
             target.Dock = DockStyle.Fill;
@@ -58,7 +60,7 @@ namespace Quest.DataCompare.UI
                 choose(chosen);
                 grid.SelectedObject = chosen;
             };
-            connections.Format += delegate(object sender, ListControlConvertEventArgs e) { e.Value = ((IConnectMediator)e.ListItem).Name; };
+            connections.Format += delegate(object sender, ListControlConvertEventArgs e) { e.Value = ((IConnectMediator)e.ListItem).DescriptionLong; };
             panel.Controls.AddRange(new Control[] { grid, connections, new Label { Dock = DockStyle.Top, Text = caption, Height = 20 } });
             return panel;
         }
