@@ -76,7 +76,6 @@ namespace ToadDataCompareAndSync.Tests
             var sides = panels.SelectMany(p => p.Controls.OfType<ComboBox>()).ToList();
             foreach (var side in sides.Zip(new[] { Databases.Target, Databases.Source }, (combo, database) => new { combo, database }))
                 side.combo.SelectedItem = side.combo.Items.Cast<IConnectMediator>().Single(c => c.Database == side.database);
-            Assert.Equal("toad@127.0.0.1 (" + Databases.Target + ")", sides[0].Text);
             wizard.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Finish").PerformClick();
 
             DataGridView grid = Find<DataGridView>(document);

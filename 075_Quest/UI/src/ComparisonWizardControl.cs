@@ -60,7 +60,7 @@ namespace Quest.DataCompare.UI
                 choose(chosen);
                 grid.SelectedObject = chosen;
             };
-            connections.Format += delegate(object sender, ListControlConvertEventArgs e) { e.Value = ((IConnectMediator)e.ListItem).DescriptionLong; };
+            connections.Format += delegate(object sender, ListControlConvertEventArgs e) { e.Value = ((IConnectMediator)e.ListItem).Name; };
             panel.Controls.AddRange(new Control[] { grid, connections, new Label { Dock = DockStyle.Top, Text = caption, Height = 20 } });
             return panel;
         }
