@@ -17,6 +17,7 @@ namespace Torritix.NamedPipeRPC
         private Queue<MessageRequest> outputQueue = new Queue<MessageRequest>();
         private Dictionary<int, MessageResponse> pendingResponses = new Dictionary<int, MessageResponse>();
         private int pendingMessages = 0;
+        private Dictionary<int, KeyValuePair<MessageRequest, Process>> outstandingRequests = new Dictionary<int, KeyValuePair<MessageRequest, Process>>();
         private int idleTimeout = 0;
         private object otherProcessRunning = new object();
         private int startCounter = 0;
@@ -37,6 +38,7 @@ namespace Torritix.NamedPipeRPC
 
         internal void EnqueueRequest(MessageRequest request)
         {
+            Process target;
             lock (otherProcessRunning)
             {
                 if (otherProcess == null || otherProcess.HasExited)
@@ -68,11 +70,13 @@ namespace Torritix.NamedPipeRPC
                     timeoutTimer.Dispose();
                     timeoutTimer = null;
                 }
+                target = otherProcess;
             }
 
             lock (pendingResponses)
             {
                 pendingMessages++;
+                outstandingRequests[request.MessageId] = new KeyValuePair<MessageRequest, Process>(request, target);
             }
 
             lock (outputQueue)
@@ -151,8 +155,15 @@ namespace Torritix.NamedPipeRPC
                             MemoryStream lengthStream = new MemoryStream();
                             BinaryWriter lengthWriter = new BinaryWriter(lengthStream);
                             lengthWriter.Write((int)0);
-                            stream.Write(lengthStream.ToArray(), 0, (int)lengthStream.Length);
-                            stream.Flush();
+                            try
+                            {
+                                stream.Write(lengthStream.ToArray(), 0, (int)lengthStream.Length);
+                                stream.Flush();
+                            }
+                            catch (IOException)
+                            {
+                                // the helper is gone already, there is nobody left to tell
+                            }
                         }
 
                         lock (otherProcessRunning)
@@ -190,6 +201,10 @@ namespace Torritix.NamedPipeRPC
         {
             lock (pendingResponses)
             {
+                if (!outstandingRequests.Remove(response.MessageId))
+                {
+                    return;
+                }
                 pendingResponses.Add(response.MessageId, response);
                 Monitor.PulseAll(pendingResponses);
                 pendingMessages--;
@@ -224,23 +239,26 @@ namespace Torritix.NamedPipeRPC
                 }
             }
 
-            lock (otherProcessRunning)
+            Process kill;
+            lock (outputQueue)
             {
-                if (timeoutTimer != null)
+                lock (otherProcessRunning)
                 {
+                    // a request that came in after the timer was set has cleared it: keep the process
+                    if (timeoutTimer == null)
+                    {
+                        return;
+                    }
                     timeoutTimer.Dispose();
                     timeoutTimer = null;
-                }           
 
-                var kill = otherProcess;
-                otherProcess = null;
-                lock (outputQueue)
-                {
-                    Monitor.PulseAll(outputQueue);
+                    kill = otherProcess;
+                    otherProcess = null;
                 }
-
-                kill.WaitForExit();
+                Monitor.PulseAll(outputQueue);
             }
+
+            kill.WaitForExit();
         }
 
         private void InputStreamThread(object obj)
@@ -263,8 +281,9 @@ namespace Torritix.NamedPipeRPC
                     size = inputStream.ReadInt32();
                     memStream = new MemoryStream(inputStream.ReadBytes(size));
                 }
-                catch (IOException)
+                catch (IOException e)
                 {
+                    FailOutstandingRequests(myOtherProcess, e);
                     break;
                 }
 
@@ -282,6 +301,20 @@ namespace Torritix.NamedPipeRPC
                     if ((object)otherProcess != (object)myOtherProcess || myOtherProcess.HasExited)
                     {
                         break;
+                    }
+                }
+            }
+        }
+
+        private void FailOutstandingRequests(Process process, Exception error)
+        {
+            lock (pendingResponses)
+            {
+                foreach (KeyValuePair<MessageRequest, Process> entry in new List<KeyValuePair<MessageRequest, Process>>(outstandingRequests.Values))
+                {
+                    if ((object)entry.Value == (object)process)
+                    {
+                        SaveResponse(new MessageResponse(entry.Key, error));
                     }
                 }
             }
