@@ -215,6 +215,7 @@ namespace Quest.FastData
 			{
 				DontSerialize();
 				list.Insert( index, item );
+				item.PropertyChanged += item_PropertyChanged;
 				if( listChanged != null )
 					listChanged( this, new ListChangedEventArgs( ListChangedType.ItemAdded, index ) );
 			}
@@ -300,6 +301,7 @@ namespace Quest.FastData
 			{
 				DontSerialize();
 				list.Add(column);
+				column.PropertyChanged += item_PropertyChanged;
 				if( listChanged != null )
 					listChanged( this, new ListChangedEventArgs( ListChangedType.ItemAdded, list.Count - 1 ) );
 			}
