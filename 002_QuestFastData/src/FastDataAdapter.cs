@@ -312,7 +312,8 @@ namespace Quest.FastData {
         }
 
         private void CheckCancel() {
-            new FastDataException(Resources.CommandCancelled);
+            if(cancel)
+                throw new FastDataException(Resources.CommandCancelled);
         }
 
         /// <summary>
@@ -322,6 +323,8 @@ namespace Quest.FastData {
         private void InternalFillBackground() {
             try {
                 InternalReadBackground();
+            } catch(Exception) {
+                // A background read ends with Done; the thread must not end the process.
             } finally {
                 RaiseDone(this, new EventArgs());
                 lock(this) {
