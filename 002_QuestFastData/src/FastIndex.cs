@@ -70,7 +70,7 @@ namespace Quest.FastData
                 {
                     // Comparing against keys of another type can throw, and the exception is
                     // swallowed so that the lookup reports no match.
-                    containsKey = this.indexRows.ContainsKey(value);  //throws an exception (warned but has the return value) for a comparison error.
+                    containsKey = value != null && this.indexRows.ContainsKey(value);  //throws an exception (warned but has the return value) for a comparison error.
                 }
                 catch (InvalidOperationException) { }
                 // Null and DBNull are never indexed, so they always return an empty list.
@@ -94,7 +94,7 @@ namespace Quest.FastData
             bool containsKey = false;
             try
             {
-                containsKey = this.indexRows.ContainsKey(value);  //throws an exception (warned but has the return value) for a comparison error.
+                containsKey = value != null && this.indexRows.ContainsKey(value);  //throws an exception (warned but has the return value) for a comparison error.
             }
             catch (InvalidOperationException) { }
             if (value != null && !(value is System.DBNull))
