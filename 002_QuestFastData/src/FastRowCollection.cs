@@ -37,7 +37,7 @@ namespace Quest.FastData {
             get { return this[index]; }
         }
 
-        public int Count { get { return List.Count; } }
+        public virtual int Count { get { return List.Count; } }
 
         protected abstract IEnumerator GetTableEnumerator();
 
@@ -130,8 +130,23 @@ namespace Quest.FastData {
             CheckDeleted();
             base.RemoveAt(index);
         }
+        public override int Count { get {
+            if(!deleted) return base.Count;
+            IEnumerator e = GetTableEnumerator();
+            int n = 0;
+            while(e.MoveNext()) n++;
+            return n;
+        } }
+
         public override FastRow this[int index] { 
-            get { return (FastRow)List[index]; }
+            get {
+                if(deleted) {
+                    IEnumerator e = ((FastTable)List).GetDeletedRows();
+                    for(int i = 0; e.MoveNext(); i++) if(i == index) return (FastRow)e.Current;
+                    throw new ArgumentOutOfRangeException("index");
+                }
+                return (FastRow)List[index];
+            }
         }
     }
 }
