@@ -296,12 +296,25 @@ namespace Quest.FastData
                         Thread.Sleep(100);
                     }
 
+                    bool signal;
                     lock (signalThreadLock)
                     {
                         if (listChanged == null)
+                        {
+                            signalThread = null;
                             break;
+                        }
+                        signal = pendingUpdate != UpdateTypeEnum.Nothing && !suspendNotification;
+                    }
+                    // raise outside the lock, handlers may need the row lock
+                    if (signal)
+                        SignalChanged();
+
+                    lock (signalThreadLock)
+                    {
+                        // a change signalled while we raised the last one has pulsed nobody, go round again
                         if (pendingUpdate != UpdateTypeEnum.Nothing && !suspendNotification)
-                            SignalChanged();
+                            continue;
                         // wait for a set amount of time, 
                         if (!Monitor.Wait(signalThreadLock, 10000))
                         {
@@ -419,6 +432,9 @@ namespace Quest.FastData
                                 var data = currentRows[i];
                                 for (var j = e.NewIndex + 1; j <= count; j++)
                                     data[j - 1] = data[j];
+                                var newData = new object[count];
+                                Array.Copy(data, newData, count);
+                                currentRows[i] = newData;
 
                                 if (editingRows != null)
                                 {
@@ -427,13 +443,18 @@ namespace Quest.FastData
                                         var chdata = editingRows[j];
                                         if (chdata.Data == data)
                                         {
-                                            data = chdata.OriginalData;
+                                            chdata.Data = newData;
+                                            var original = chdata.OriginalData;
                                             // have to update the original row as well
                                             for (var k = e.NewIndex + 1; k <= count; k++)
-                                                data[k - 1] = data[k];
+                                                original[k - 1] = original[k];
+                                            chdata.OriginalData = new object[count];
+                                            Array.Copy(original, chdata.OriginalData, count);
+                                            editingRows[j] = chdata;
                                         }
                                     }
                                 }
+                                OnRowChanged(new FastRowChangedArgs(FastRowChangedArgs.RowOperation.RowMoved, newData, data));
                             }
 
                             // fix the sort index, make sure we've got the right one
@@ -1046,8 +1067,10 @@ namespace Quest.FastData
                         {
                             if (row.OriginalData == null)
                             {
+                                newRows.Remove(row.Data);
                                 if (filterPredicate == null || filterPredicate(row.Data, FastRowState.Added))
                                     conversion.LoadDataRow(table, this, null, row.Data);
+                                convert.FinishedSteps++;
                             }
                             else
                             {
@@ -1260,18 +1283,21 @@ namespace Quest.FastData
             currentRows.RemoveAt(index);
 
             // see if we've got a modified set and move it there
+            var deleted = current;
             foreach (var data in originalRows)
             {
-                if (data.OriginalData == current)
+                if (data.Data == current)
                 {
-                    deletedRows.Add(data.Data);
+                    // a new row was never stored, a modified one is deleted with its original values
+                    deleted = data.OriginalData;
                     originalRows.Remove(data);
-                    return;
+                    break;
                 }
             }
 
             // we should be at the end
-            deletedRows.Add(current);
+            if (deleted != null)
+                deletedRows.Add(deleted);
             OnRowChanged(new FastRowChangedArgs(FastRowChangedArgs.RowOperation.RowRemoved, current));
         }
 
@@ -1401,7 +1427,7 @@ namespace Quest.FastData
 
                 // sort insert
                 var index = currentRows.BinarySearch(added,
-                                                     new TableComparer(columns.IndexOf(sortProperty.Name),
+                                                     new TableComparer(sortProperty.index,
                                                                        sortDirection));
                 // we got not found but a real index
                 if (index < 0)
@@ -1454,9 +1480,12 @@ namespace Quest.FastData
                     }
 
                     // sort insert
-                    var index = Math.Abs(currentRows.BinarySearch(data,
-                                                                  new TableComparer(columns.IndexOf(sortProperty.Name),
-                                                                                    sortDirection)));
+                    var index = currentRows.BinarySearch(data,
+                                                         new TableComparer(sortProperty.index,
+                                                                           sortDirection));
+                    // we got not found but a real index
+                    if (index < 0)
+                        index = ~index;
                     currentRows.Insert(index, data);
                     OnRowChanged(new FastRowChangedArgs(FastRowChangedArgs.RowOperation.RowAddAccepted, data));
                     InternalSignalChanged(true, false);
@@ -1682,7 +1711,7 @@ namespace Quest.FastData
             {
                 sortProperty = (TableProperty) property;
                 sortDirection = direction;
-                currentRows.Sort(new TableComparer(columns.IndexOf(property.Name), direction));
+                currentRows.Sort(new TableComparer(sortProperty.index, direction));
                 InternalSignalChanged(true, false);
             }
         }
@@ -1722,9 +1751,9 @@ namespace Quest.FastData
             public int Compare(object[] x, object[] y)
             {
                 if (direction == ListSortDirection.Ascending)
-                    return ((IComparable) y[column]).CompareTo(x[column]);
-                else
                     return ((IComparable) x[column]).CompareTo(y[column]);
+                else
+                    return ((IComparable) y[column]).CompareTo(x[column]);
             }
         }
 
@@ -2068,7 +2097,7 @@ namespace Quest.FastData
             }
 
             // we can't recreate reference, by just copying the list, so we'll do it differently
-            ret.originalRows = new OriginalRowsCollection(ret, originalRows);
+            ret.originalRows = new OriginalRowsCollection(ret, ret.originalRows);
 
             // deleted rows
             foreach (var row in deletedRows)
@@ -2762,6 +2791,11 @@ namespace Quest.FastData
 
             public void Insert(int index, object[] item)
             {
+                if (list.Count == 0)
+                {
+                    Add(item);
+                    return;
+                }
                 var lookIndex = index / InitialChunkSize;
                 // happens when we're inserted at the end
                 if (lookIndex >= list.Count)
@@ -2777,12 +2811,12 @@ namespace Quest.FastData
                         chunk = list[--lookIndex];
                     } while (chunk.FirstIndex > index);
                 }
-                else if ((chunk.FirstIndex + chunk.Length) <= index)
+                else if ((chunk.FirstIndex + chunk.Length) <= index && lookIndex + 1 < list.Count)
                 {
                     do
                     {
                         chunk = list[++lookIndex];
-                    } while ((chunk.FirstIndex + chunk.Length) <= index);
+                    } while ((chunk.FirstIndex + chunk.Length) <= index && lookIndex + 1 < list.Count);
                 }
 
                 // row data might not be set if it's a partial restore
