@@ -257,9 +257,9 @@ namespace Quest.FastData
 
 		void ICollection.CopyTo(Array array, int index)
 		{
-			// The cast throws InvalidCastException unless the target really is a FastTable[] (or a
-			// compatible array), not just any Array.
-			list.CopyTo((FastTable[])array, index);
+			// The target may be any array whose element type can hold a FastTable, such as an
+			// object[].
+			((ICollection)list).CopyTo(array, index);
 		}
 
 		object ICollection.SyncRoot { get { return this; } }
