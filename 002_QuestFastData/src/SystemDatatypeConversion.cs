@@ -308,7 +308,7 @@ namespace Quest.FastData {
 		
 				if (hasAutoInc) {
 					object value = srow["IsAutoIncrement"];
-					if (value != null && (bool)value) {
+					if (value != null && !(value is DBNull) && (bool)value) {
 						column.AutoIncrement = true;
 					}
 				}
