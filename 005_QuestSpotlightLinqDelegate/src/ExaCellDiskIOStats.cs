@@ -88,7 +88,7 @@ namespace Quest.Spotlight.LinqDelegate
                 from requests in (
                     from r in q1
                     select new { r = r, cellDisk = r[1] })
-                join w in q2 on requests.cellDisk equals w[1]
+                join w in q2 on new { host = requests.r[0], disk = requests.cellDisk } equals new { host = w[0], disk = w[1] }
                 select new object[] { requests.r[0], requests.r[1], requests.r[2], w[2] };
 
             // CD_IO_BY_W_LG_SEC
@@ -118,7 +118,7 @@ namespace Quest.Spotlight.LinqDelegate
                 from requests in (
                     from r in q5
                     select new { r = r, cellDisk = r[1] })
-                join w in q4 on requests.cellDisk equals w[1]
+                join w in q4 on new { host = requests.r[0], disk = requests.cellDisk } equals new { host = w[0], disk = w[1] }
                 select new object[] { requests.r[0], requests.r[1], requests.r[2], w[2] };
 
             // CD_IO_BY_W_LG
@@ -148,7 +148,7 @@ namespace Quest.Spotlight.LinqDelegate
                 from requests in (
                     from r in q12
                     select new { r = r, cellDisk = r[1] })
-                join w in q11 on requests.cellDisk equals w[1]
+                join w in q11 on new { host = requests.r[0], disk = requests.cellDisk } equals new { host = w[0], disk = w[1] }
                 select new object[] { requests.r[0], requests.r[1], requests.r[2], w[2] };
 
             // CD_IO_RQ_R_LG
@@ -178,7 +178,7 @@ namespace Quest.Spotlight.LinqDelegate
                 from requests in (
                     from r in q21
                     select new { r = r, cellDisk = r[1] })
-                join w in q22 on requests.cellDisk equals w[1]
+                join w in q22 on new { host = requests.r[0], disk = requests.cellDisk } equals new { host = w[0], disk = w[1] }
                 select new object[] { requests.r[0], requests.r[1], requests.r[2], w[2] };
 
 
@@ -186,21 +186,21 @@ namespace Quest.Spotlight.LinqDelegate
             var q30 =
                 from requests in q3
                 join mb in q6
-                    on requests[1] equals mb[1]
+                    on new { host = requests[0], disk = requests[1] } equals new { host = mb[0], disk = mb[1] }
                 select new object[] { requests[0], requests[1], requests[2], requests[3], mb[2], mb[3] };
 
             // combine totals with totals
             var q31 =
                 from TotalMb in q13
                 join TotalRequests in q23
-                    on TotalMb[1] equals TotalRequests[1]
+                    on new { host = TotalMb[0], disk = TotalMb[1] } equals new { host = TotalRequests[0], disk = TotalRequests[1] }
                 select new object[] { TotalMb[0], TotalMb[1], TotalMb[2], TotalMb[3], TotalRequests[2], TotalRequests[3] };
 
             // combine rates and totals with rates and totals
             var q32 =
                 from RWRates in q30
                 join RWTotals in q31
-                    on RWRates[1] equals RWTotals[1]
+                    on new { host = RWRates[0], disk = RWRates[1] } equals new { host = RWTotals[0], disk = RWTotals[1] }
                 select new object[] { RWRates[0], RWRates[1], RWRates[2], RWRates[3], RWRates[4], RWRates[5], RWTotals[2], RWTotals[3], RWTotals[4], RWTotals[5] };
 
 
