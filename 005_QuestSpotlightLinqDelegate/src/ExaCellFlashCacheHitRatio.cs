@@ -52,7 +52,7 @@ namespace Quest.Spotlight.LinqDelegate
                         new
                         {
                             metricRow = a,
-                            metricValue = Convert.ToDouble(a.rowArray[2])
+                            metricValue = ToDouble(a.rowArray[2])
                         }
                     ).Where(a =>
                      a.metricRow.MetricObjectName != "" && a.metricRow.MetricObjectName == "FC_IO_RQ_R_SEC"
@@ -75,7 +75,7 @@ namespace Quest.Spotlight.LinqDelegate
                                  new
                                  {
                                      metricRow = a,
-                                     metricValue = Convert.ToDouble(a.rowArray[2])
+                                     metricValue = ToDouble(a.rowArray[2])
                                  }
                              ).Where(a =>
                               a.metricRow.MetricObjectName != "" && a.metricRow.MetricObjectName == "FC_IO_RQ_R_MISS_SEC"
