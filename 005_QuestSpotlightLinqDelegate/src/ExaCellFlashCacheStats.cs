@@ -48,7 +48,7 @@ namespace Quest.Spotlight.LinqDelegate
             var summaryResult = data.Select(rowArray => new { rowArray, cellHost = Convert.ToString(rowArray[0] ?? "") })
                 .Select(a => new { a, metricDef = Convert.ToString(a.rowArray[1] ?? "") })
                 .Select(a => new { a, description = Convert.ToString(a.a.rowArray[11] ?? "") })
-                .Select(a => new { a, statValue = Convert.ToDouble(a.a.a.rowArray[2]) })
+                .Select(a => new { a, statValue = ToDouble(a.a.a.rowArray[2]) })
                 .Select( a => new { a, statUnit = Convert.ToString(a.a.a.a.rowArray[12] ?? "") }) 
                 .Where(a => a.a.a.a.metricDef != "" && a.a.a.a.metricDef.StartsWith("FC"))
                 .Select(a => new object[] {
