@@ -44,8 +44,8 @@ namespace Quest.Spotlight.LinqDelegate
         {
             object[][] retVal = null;
 
-            // The value is converted for every row before the name filter, so a non-numeric value
-            // in a row of any metric throws.
+            // The value is converted only for CD_IO_TM_R_SM_RQ rows, so values of other metrics
+            // are never read.
             var results = data.Select(rowArray =>
                                        new
                                        {
@@ -56,7 +56,7 @@ namespace Quest.Spotlight.LinqDelegate
                                         new
                                         {
                                             metricRow = a,
-                                            metricValue = Convert.ToDouble(a.rowArray[2])
+                                            metricValue = a.metricName == "CD_IO_TM_R_SM_RQ" ? Convert.ToDouble(a.rowArray[2]) : 0
                                         }
                                 ).Select(a =>
                                         new
