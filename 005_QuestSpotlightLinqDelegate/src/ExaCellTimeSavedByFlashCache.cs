@@ -46,53 +46,53 @@ namespace Quest.Spotlight.LinqDelegate
         {
             object[][] result = null;
             var fdMisses = data
-                .Select(rowArray => new { rowArray, cellMetricDef = (string)rowArray[1] })
-                .Select(a => new { a, cellFDisk = (string)a.rowArray[6] })
+                .Select(rowArray => new { rowArray, cellMetricDef = ToString(rowArray[1]) })
+                .Select(a => new { a, cellFDisk = ToString(a.rowArray[6]) })
                 .Where(a => a.a.cellMetricDef != null && a.a.cellMetricDef == "CD_IO_TM_R_SM" &&
                     a.cellFDisk.StartsWith("FD_"))
                 .GroupBy(a => a.a.cellMetricDef, a => a.a.rowArray)
                 .Select(g => new object[] { "Results",
                     "FlashDisk " + Convert.ToString(g.Key),
-                    g.Sum(ra => Convert.ToDouble(ra[10]))
+                    g.Sum(ra => ToDouble(ra[10]))
                 });
 
-            // The Substring(0, 2) projection runs on every row before the filter, so any column 6
-            // value shorter than two characters throws even when the row would be dropped.
+            // The two-character prefix projection runs on every row before the filter, so it has
+            // to accept column 6 values shorter than two characters.
             var fdRequests = data
-                .Select(rowArray => new { rowArray, cellMetricDef = (string)rowArray[1] })
-                .Select(a => new { a, cellFDisk = (string)a.rowArray[6] })
-                .Select(a => new { a, cellFD = a.cellFDisk.Substring(0, 2) })
+                .Select(rowArray => new { rowArray, cellMetricDef = ToString(rowArray[1]) })
+                .Select(a => new { a, cellFDisk = ToString(a.rowArray[6]) })
+                .Select(a => new { a, cellFD = a.cellFDisk.Length < 2 ? a.cellFDisk : a.cellFDisk.Substring(0, 2) })
                 .Where(a => a.a.a.cellMetricDef != null && a.a.a.cellMetricDef == "CD_IO_RQ_R_SM" &&
                     a.a.cellFDisk.StartsWith("FD_"))
                 .GroupBy(a => a.a.a.cellMetricDef, a => a.a.a.rowArray)
                 .Select(g => new object[] { "Results",
                     "FlashDisk " + Convert.ToString(g.Key),
-                    g.Sum(ra => Convert.ToDouble(ra[10]))
+                    g.Sum(ra => ToDouble(ra[10]))
                 });
 
             // Hard-disk rows are told apart from flash-disk rows only by the "CD_" prefix in
             // column 6, so a row with neither prefix is left out of both totals.
             var hdMisses = data
-                .Select(rowArray => new { rowArray, cellMetricDef = (string)rowArray[1] })
-                .Select(a => new { a, cellHDisk = (string)a.rowArray[6] })
+                .Select(rowArray => new { rowArray, cellMetricDef = ToString(rowArray[1]) })
+                .Select(a => new { a, cellHDisk = ToString(a.rowArray[6]) })
                 .Where(a => a.a.cellMetricDef != null && a.a.cellMetricDef == "CD_IO_TM_R_SM" &&
                     a.cellHDisk.StartsWith("CD_"))
                 .GroupBy(a => a.a.cellMetricDef, a => a.a.rowArray)
                 .Select(g => new object[] { "Results",
                     "HardDisk " + Convert.ToString(g.Key),
-                    g.Sum(ra => Convert.ToDouble(ra[10]))
+                    g.Sum(ra => ToDouble(ra[10]))
                 });
 
             var hdRequests = data
-                .Select(rowArray => new { rowArray, cellMetricDef = (string)rowArray[1] })
-                .Select(a => new { a, cellHDisk = (string)a.rowArray[6] })
-                .Select(a => new { a, cellHD = a.cellHDisk.Substring(0, 2) })
+                .Select(rowArray => new { rowArray, cellMetricDef = ToString(rowArray[1]) })
+                .Select(a => new { a, cellHDisk = ToString(a.rowArray[6]) })
+                .Select(a => new { a, cellHD = a.cellHDisk.Length < 2 ? a.cellHDisk : a.cellHDisk.Substring(0, 2) })
                 .Where(a => a.a.a.cellMetricDef != null && a.a.a.cellMetricDef == "CD_IO_RQ_R_SM" &&
                     a.a.cellHDisk.StartsWith("CD_"))
                 .GroupBy(a => a.a.a.cellMetricDef, a => a.a.a.rowArray)
                 .Select(g => new object[] { "Results",
                     "HardDisk " + Convert.ToString(g.Key),
-                    g.Sum(ra => Convert.ToDouble(ra[10]))
+                    g.Sum(ra => ToDouble(ra[10]))
                 });
 
             // Each side of the join has at most one row, because grouping by the metric name that
