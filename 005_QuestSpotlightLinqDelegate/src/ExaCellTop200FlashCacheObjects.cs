@@ -57,7 +57,7 @@ namespace Quest.Spotlight.LinqDelegate
             var z = (from rowArray in data
                      let dbUniqueName = Convert.ToString(rowArray[5] != null ? rowArray[5] : "")
                      let objectID = Convert.ToString(rowArray[1] != null ? rowArray[1] : "")
-                     let hitCount = Convert.ToDouble(rowArray[6])
+                     let hitCount = ToDouble(rowArray[6])
                      where dbUniqueName != "" && objectID != ""
                      let ContentKey = string.Format("{0}:{1}", dbUniqueName, objectID)
                      group rowArray by ContentKey into g
