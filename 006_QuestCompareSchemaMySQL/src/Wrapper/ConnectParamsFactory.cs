@@ -239,10 +239,10 @@ namespace Quest.Compare.Schema.MySQL.Wrapper
                                 pinfo.SetValue(iconnectMediatorTo, intVal, null);
                             break;
                         case MySQLConnectMediatorProperty_Protocol:
-                            // This looks up a different type name than CreateFrom does. If it is
+                            // This looks up the same type name as CreateFrom does. If it is
                             // not found, the protocol is never written and protocolType stays TCP,
                             // so no tunnel fields are written either.
-                            Type tProtocolType = tConnectMediator.Assembly.GetType("Quest.Toad.ConnectionManager.MySqlProtocolType", false);
+                            Type tProtocolType = tConnectMediator.Assembly.GetType("Quest.Toad.MySQL.MySqlProtocolType", false);
                             if (tProtocolType != null && typeof(Enum).IsAssignableFrom(tProtocolType))
                                 {
                                 // Matches Protocol against each enum value's script string,
@@ -260,6 +260,8 @@ namespace Quest.Compare.Schema.MySQL.Wrapper
                                 // --- secure protocol ---
                                 if (String.Compare(connectionOptionsFrom.Security, AttributesUtils.GetScriptString(MySqlProtocolType.SslTunnelIntegratedSecurity), false) == 0)
                                     protocolType = MySqlProtocolType.SslTunnelIntegratedSecurity;
+                                if (String.Compare(connectionOptionsFrom.Security, AttributesUtils.GetScriptString(MySqlProtocolType.SshTunnel), false) == 0)
+                                    protocolType = MySqlProtocolType.SshTunnel;
                                 // --- secure protocol ---
 
                                 pinfo.SetValue(iconnectMediatorTo, (int)protocolType, null);
