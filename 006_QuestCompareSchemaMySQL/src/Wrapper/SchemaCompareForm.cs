@@ -146,6 +146,10 @@ namespace Quest.Compare.Schema.MySQL.Wrapper
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                SchemaComparePanel.ExceptionRaised -= new DevExpress.XtraEditors.Controls.ExceptionEventHandler(m_cSchemaCompare_ExceptionRaised);
+            }
             base.Dispose(disposing);
         }
 
