@@ -178,8 +178,8 @@ namespace LorleFen.Ppcm.WinControls
         }
 
         /// <summary>
-        /// The cached image is reused while the range and renderer match and the new rectangle is
-        /// no larger than the cached one; a shrink keeps the old bitmap.
+        /// The cached image is reused while the range and renderer match and the new rectangle has
+        /// the same size as the cached one.
         /// </summary>
         internal void Paint(Graphics graphics, Rectangle rectangle)
         {
@@ -188,7 +188,7 @@ namespace LorleFen.Ppcm.WinControls
                 bufferedImage = new BufferedImageProperties(StartX, FinishX, HeaderRenderer, rectangle);
                 using (Graphics fromImageGraphics = bufferedImage.CreateGraphics())
                 {
-                    PaintDashboardBar(fromImageGraphics, rectangle);
+                    PaintDashboardBar(fromImageGraphics, new Rectangle(Point.Empty, rectangle.Size));
                 }
             }
             bufferedImage.PaintTo(graphics, rectangle);
@@ -225,9 +225,9 @@ namespace LorleFen.Ppcm.WinControls
 
         internal bool Equals(double startX, double finishX, PpcmDashboardBarHeaderRenderer headerRenderer, Rectangle rectangle)
         {
-            // A cached bitmap at least as large as the requested area is accepted, because PaintTo
-            // only draws from its top-left corner.
-            if (startX != this.startX || finishX != this.finishX || bitmap == null || this.rectangle.Height < rectangle.Height || this.rectangle.Width < rectangle.Width)
+            // Only a cached bitmap of the same size as the requested area is accepted, because the
+            // content is laid out for that size.
+            if (startX != this.startX || finishX != this.finishX || bitmap == null || this.rectangle.Height != rectangle.Height || this.rectangle.Width != rectangle.Width)
                 return false;
 
             if (headerRenderer.GetHashCode() != this.headerRendererHash)
