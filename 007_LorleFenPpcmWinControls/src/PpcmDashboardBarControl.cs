@@ -54,10 +54,14 @@ namespace LorleFen.Ppcm.WinControls
                 BufferedGraphics bufferedGraphics = bufferedGraphicsContext.Allocate(graphics, rectangle);
                 try
                 {
-                    // The brush is made once from the BackColor at first paint; a later
-                    // SetBackColor does not change this brush.
-                    if (backgroundBrush == null)
+                    // The brush is made from the BackColor at first paint and remade
+                    // whenever the BackColor has changed since.
+                    if (backgroundBrush == null || backgroundBrush.Color != BackColor)
+                    {
+                        if (backgroundBrush != null)
+                            backgroundBrush.Dispose();
                         backgroundBrush = new SolidBrush(BackColor);
+                    }
 
                     bufferedGraphics.Graphics.FillRectangle(backgroundBrush, rectangle);
                     DashboardBar.Paint(bufferedGraphics.Graphics, rectangle);
