@@ -184,10 +184,11 @@ namespace LorleFen.Ppcm.WinControls
                 else
                 {
                     // Find returns null when the value is below every threshold, or no thresholds
-                    // exist, and .Color then throws.
+                    // exist, and that column is then left unpainted.
                     ThresholdColor thresholdColor = thresholds.Find(newYValues[currentDataItem]);
-                    using (Pen pen = new Pen(thresholdColor.Color))
-                        graphics.DrawLine(pen, i, rectangle.Top, i, rectangle.Bottom);
+                    if (thresholdColor != null)
+                        using (Pen pen = new Pen(thresholdColor.Color))
+                            graphics.DrawLine(pen, i, rectangle.Top, i, rectangle.Bottom);
 
                     if (headerRenderer != null)
                         headerRenderer.Paint(graphics, newXValues[currentDataItem], i, headerRectangle);
