@@ -369,7 +369,12 @@ namespace TelroRia.ModelExtensions
                 GetConsoleOutputResponse response = service.GetConsoleOutput(request);
                 // The console output is base64 UTF-8 text. It is lowercased so the marker phrases
                 // match regardless of case.
-                string xml = Encoding.UTF8.GetString(Convert.FromBase64String(response.GetConsoleOutputResult.ConsoleOutput.Output)).ToLower ();
+                string output = response.GetConsoleOutputResult.ConsoleOutput.Output;
+                if (output == null)
+                {
+                    return false;
+                }
+                string xml = Encoding.UTF8.GetString(Convert.FromBase64String(output)).ToLower ();
 
                 // The instance counts as ready when either marker phrase appears anywhere in the
                 // console log seen so far.
@@ -389,7 +394,12 @@ namespace TelroRia.ModelExtensions
                 request.InstanceId = InstanceId;
 
                 GetConsoleOutputResponse response = service.GetConsoleOutput(request);
-                string xml = Encoding.UTF8.GetString(Convert.FromBase64String(response.GetConsoleOutputResult.ConsoleOutput.Output));
+                string output = response.GetConsoleOutputResult.ConsoleOutput.Output;
+                if (output == null)
+                {
+                    return null;
+                }
+                string xml = Encoding.UTF8.GetString(Convert.FromBase64String(output));
                 return xml;
             }
             catch (AmazonEC2Exception ex)
