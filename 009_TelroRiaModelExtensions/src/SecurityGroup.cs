@@ -83,10 +83,17 @@ namespace TelroRia.ModelExtensions
 
         public void DeleteSecurityGroup(string regionEndPoint)
         {
+            try
+            {
                 AmazonEC2 client = AmazonAccount.GetAmazonAPIClient(regionEndPoint);
                 DeleteSecurityGroupRequest req = new DeleteSecurityGroupRequest();
                 req.GroupName = this.GroupName;
                 client.DeleteSecurityGroup(req);
+            }
+            catch (AmazonEC2Exception e)
+            {
+                throw new TelroRiaException(e);
+            }
         }
 
 
@@ -122,6 +129,7 @@ namespace TelroRia.ModelExtensions
                 req.GroupName = securityGroupName;
                 req.GroupDescription = description;
                 client.CreateSecurityGroup(req);
+                ClearCache();
             }
             catch (AmazonEC2Exception e)
             {
@@ -194,6 +202,7 @@ namespace TelroRia.ModelExtensions
                     req.GroupName = HubSecName;
                     req.GroupDescription = "Security Group for use with Quest Data Hub";
                     client.CreateSecurityGroup(req);
+                    ClearCache();
 
 
                     AuthorizeSecurityGroupIngressRequest authReq = new AuthorizeSecurityGroupIngressRequest();
