@@ -718,13 +718,17 @@ namespace LorleFen.Spotlight.Reporting
                 case FilterStyle.Selected:
                     {
                         formula.Append("{" + SeriesName + "} in [");
-                        // With no selected details, only the opening bracket is written.
+                        // With no selected details, the list is closed straight after the opening bracket.
                         int inClauseLength = currentFilter.Details.Count();
                         count = 0;
                         foreach (string detail in currentFilter.Details)
                         {
                             formula.AppendFormat("\"{0}\"", EscapeFormulaString(detail));
                             formula.Append(count++ < inClauseLength - 1 ? "," : "]");
+                        }
+                        if (inClauseLength == 0)
+                        {
+                            formula.Append("]");
                         }
                         report.RecordSelectionFormula = formula.ToString();
                     }
@@ -735,7 +739,7 @@ namespace LorleFen.Spotlight.Reporting
                         // all records.
                         if (orderedlist.Count() != 0)
                         {
-                            // topmany is decremented on every comparison. Example: with TopNCount
+                            // topmany is compared with the count of items written. Example: with TopNCount
                             // 5, commas follow items 1 to 4 and the fifth item closes the list. A
                             // shorter list closes after its last item.
                             decimal topmany = currentFilter.TopNCount;
@@ -745,7 +749,7 @@ namespace LorleFen.Spotlight.Reporting
                             {
                                 formula.AppendFormat("\"{0}\"", EscapeFormulaString(detail));
                                 count++;
-                                if (count < orderedlist.Count() && count <= --topmany)
+                                if (count < orderedlist.Count() && count < topmany)
                                 {
                                     formula.Append(",");
                                 }
