@@ -106,7 +106,7 @@ namespace LorleFen.Spotlight.Reporting
                         // closing bracket.
                         recordSelection.Append(i++ < (count - 1) ? "," : "]");
                     }
-                    report.RecordSelectionFormula = recordSelection.ToString();
+                    report.RecordSelectionFormula = recordSelection.ToString() + (count == 0 ? "]" : "");
                     break;
                 default:
                     // Total wait per series, ordered largest first.
