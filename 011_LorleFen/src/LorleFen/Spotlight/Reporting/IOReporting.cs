@@ -383,7 +383,7 @@ namespace LorleFen.Spotlight.Reporting
                         // appends ",", ",", "]".
                         recordSelectionFormulaBuilder.Append(count++ < detailsCount - 1 ? "," : "]");
                     }
-                    report.RecordSelectionFormula = recordSelectionFormulaBuilder.ToString();
+                    report.RecordSelectionFormula = recordSelectionFormulaBuilder.ToString() + (detailsCount == 0 ? "]" : "");
                     break;
                 
                 default:
