@@ -92,13 +92,11 @@ namespace LorleFen.Spotlight.Reporting
                     case 1:
                                 if (e.Node.Parent.Text == "Report Parameters")
                                 {
-                                    // Reads CurrentValues[0], so the parameter must hold a current
-                                    // value. The grid is given the value itself, not the field.
-                                    prpGridReport.SelectedObject = ((SpotlightReport.DataDefinition.ParameterFields[e.Node.Text].CurrentValues[0] as ParameterDiscreteValue).Value);
-
-                                    //testing dynamic assignment
-                                    (SpotlightReport.DataDefinition.ParameterFields[e.Node.Text].CurrentValues[0] as ParameterDiscreteValue).Value = "Test";
-                                    SpotlightReport.Refresh();
+                                    // Reads CurrentValues[0] when it is a discrete value; otherwise the grid
+                                    // is cleared. The grid is given the value itself, not the field.
+                                    var currentValues = SpotlightReport.DataDefinition.ParameterFields[e.Node.Text].CurrentValues;
+                                    ParameterDiscreteValue discreteValue = currentValues.Count > 0 ? currentValues[0] as ParameterDiscreteValue : null;
+                                    prpGridReport.SelectedObject = discreteValue != null ? discreteValue.Value : null;
                                     
                                 }
                                 else
