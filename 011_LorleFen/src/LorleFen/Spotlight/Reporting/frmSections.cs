@@ -32,8 +32,6 @@ namespace LorleFen.Spotlight.Reporting
                 sectionsFileName = @".\ReportSections.xml";
             }
 
-            sectionsFileName = @"C:\Temp\spotlight\internal\ReportSettings SoO  2010-Jul-30 10-57-59.xml";
-
             XmlDocument doc = new XmlDocument();
             // With no resolver, external DTDs and entities in the settings file are not fetched.
             doc.XmlResolver = null;
