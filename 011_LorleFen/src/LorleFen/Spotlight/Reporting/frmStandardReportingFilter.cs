@@ -78,11 +78,10 @@ namespace LorleFen.Spotlight.Reporting
         {
             get
             {
-                // Details is a lazy iterator over the list box, so it yields the checks present
-                // when it is enumerated, not when this getter ran.
+                // Details is a snapshot of the checks present when this getter ran.
                 return new FilterSettings()
                 {
-                    Details = CheckedItems,
+                    Details = CheckedItems.ToList(),
                     Type = Filter,
                     TopNCount = FilterValueCount
                 };
