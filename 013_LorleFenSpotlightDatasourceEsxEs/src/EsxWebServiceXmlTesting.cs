@@ -245,12 +245,12 @@ namespace LorleFen.Spotlight.DatasourceEsx.EsxWebService
                     // relies on this to find the node again by name.
                     XmlNode node = doc.CreateElement(propertyName);
 
-                    AddTypeInformationToXmlNode(node, objPropInfo.PropertyType);
-
-                    xmlNodeObj.AppendChild(node);
-
                     // Get the value of the current object property
                     object objValue = objPropInfo.GetValue(obj, null);
+
+                    AddTypeInformationToXmlNode(node, objValue != null ? objValue.GetType() : objPropInfo.PropertyType);
+
+                    xmlNodeObj.AppendChild(node);
                     // Now, add this property value to the XML document
                     if (objValue == null)
                     {
@@ -282,7 +282,9 @@ namespace LorleFen.Spotlight.DatasourceEsx.EsxWebService
                         {
                             AddAttributeToNode(node, "IsArray", "true");
 
-                            bool isPrimitiveArray = objPropInfo.PropertyType.GetElementType().IsPrimitive;
+                            Type elementType = objPropInfo.PropertyType.GetElementType();
+                            bool isPrimitiveArray = elementType.IsPrimitive || elementType.IsEnum ||
+                                (elementType == typeof(DateTime)) || (elementType == typeof(System.String));
                             Array nodeValueArray = objValue as Array;
                             // Each element is written as a child that has the same name as the
                             // array node; reading picks the elements out by that shared name.
@@ -296,8 +298,8 @@ namespace LorleFen.Spotlight.DatasourceEsx.EsxWebService
 
                                 if (isPrimitiveArray == true)
                                 {
-                                    // DateTime is not a primitive type, so this branch cannot run,
-                                    // and DateTime arrays go through the recursive path instead.
+                                    // DateTime elements are stored as OLE Automation dates, as
+                                    // single DateTime values are.
                                     if (objPropInfo.PropertyType.GetElementType() == typeof(DateTime))
                                     {
                                         currentItemNode.InnerText = ((DateTime)currentItem).ToOADate().ToString();
@@ -349,7 +351,9 @@ namespace LorleFen.Spotlight.DatasourceEsx.EsxWebService
                     {
                         if (pi.PropertyType.IsArray) // Handle Array Properties
                         {
-                            bool isPrimitiveArray = pi.PropertyType.GetElementType().IsPrimitive;
+                            Type elementType = pi.PropertyType.GetElementType();
+                            bool isPrimitiveArray = elementType.IsPrimitive ||
+                                (elementType == typeof(DateTime)) || (elementType == typeof(System.String));
 
                             // The element nodes share their parent's name, so a relative select by
                             // that name returns the child items in document order.
@@ -365,17 +369,22 @@ namespace LorleFen.Spotlight.DatasourceEsx.EsxWebService
                                 // that setting gives the default value.
                                 if (subNode.InnerXml != "[null]")
                                 {
-                                    // This tests the array type itself, which is never an enum, so
-                                    // enum arrays fall through to the primitive or recursive
-                                    // branch.
-                                    if (pi.PropertyType.IsEnum)
+                                    // Enum elements are stored by their member names.
+                                    if (elementType.IsEnum)
                                     {
                                         // Convert the value that is stored as a string to an enumeration.
-                                        value = Enum.Parse(pi.PropertyType, subNode.InnerText);
+                                        value = Enum.Parse(elementType, subNode.InnerText);
                                     }
                                     else if (isPrimitiveArray==true)
                                     {
-                                        value = Convert.ChangeType(subNode.InnerText, pi.PropertyType.GetElementType());
+                                        if (elementType == typeof(DateTime))
+                                        {
+                                            value = DateTime.FromOADate(Double.Parse(subNode.InnerText));
+                                        }
+                                        else
+                                        {
+                                            value = Convert.ChangeType(subNode.InnerText, pi.PropertyType.GetElementType());
+                                        }
                                     }
                                     else
                                     {
@@ -419,7 +428,7 @@ namespace LorleFen.Spotlight.DatasourceEsx.EsxWebService
                         {
                             // Nested objects are read recursively, using the type stored in the
                             // child node's own attributes.
-                            object value = XmlToObjectProperties(tempNode);
+                            object value = tempNode.InnerXml != "[null]" ? XmlToObjectProperties(tempNode) : null;
                             pi.SetValue(obj, value, null);
                         }
                     }
