@@ -204,6 +204,8 @@ namespace LorleFen.Shared.Common
         private string fileName = "";
         FileStream fileStream;
         object o = new Object();
+        // Shared by every trace file object, since several of them may write to the same file.
+        private static readonly object sharedFileLock = new object();
         #endregion
 
         #region Public Constructor
@@ -220,9 +222,9 @@ namespace LorleFen.Shared.Common
         {
             if (enabled)
             {
-                // The per-file lock covers opening and appending; the file is reopened and closed
+                // The lock shared by all trace files covers opening and appending; the file is reopened and closed
                 // for each message, so every line goes straight to disk.
-                lock (o)
+                lock (sharedFileLock)
                 {
                     // Get an exclusive lock on the output file and get the FileStream object
                     // Open the FileStream with 'append' option
