@@ -313,7 +313,7 @@ namespace LorleFen.Spotlight.DatasourceEsx.EsxWebService
                             }
                             catch (Exception exc)
                             {
-                                WriteTrace(string.Format("Error in {0} when calling the ExternalEventHandler (to process the newly generated XML).\r\n" + exc.GetFullExceptionText(), EsxWebServiceUtilities.GetCurrentMethodName()));
+                                WriteTrace(string.Format("Error in {0} when calling the ExternalEventHandler (to process the newly generated XML).\r\n", EsxWebServiceUtilities.GetCurrentMethodName()) + exc.GetFullExceptionText());
                             }
                         }
 
@@ -358,7 +358,7 @@ namespace LorleFen.Spotlight.DatasourceEsx.EsxWebService
                     }
                     catch (Exception exc)
                     {
-                        WriteTrace(string.Format("Error in {0} during loop.\r\n" + exc.GetFullExceptionText(), EsxWebServiceUtilities.GetCurrentMethodName()));
+                        WriteTrace(string.Format("Error in {0} during loop.\r\n", EsxWebServiceUtilities.GetCurrentMethodName()) + exc.GetFullExceptionText());
                         if (ExternalEventHandler != null)
                         {
                             try
@@ -368,7 +368,7 @@ namespace LorleFen.Spotlight.DatasourceEsx.EsxWebService
                             }
                             catch (Exception exc2)
                             {
-                                WriteTrace(string.Format("Error in {0} when calling the ExternalEventHandler.OnError(1).\r\n" + exc2.GetFullExceptionText(), EsxWebServiceUtilities.GetCurrentMethodName()));
+                                WriteTrace(string.Format("Error in {0} when calling the ExternalEventHandler.OnError(1).\r\n", EsxWebServiceUtilities.GetCurrentMethodName()) + exc2.GetFullExceptionText());
                             }
                         }
                         Thread.Sleep(5 * 1000); // 5 seconds
@@ -386,8 +386,8 @@ namespace LorleFen.Spotlight.DatasourceEsx.EsxWebService
                 {
                     // Clearing the field lets StopMonitoringVMs treat the monitor as already
                     // stopped.
-                    this.MonitoringThread = null;
-                    WriteTrace(string.Format("Error in {0}.\r\n" + exc.GetFullExceptionText(), EsxWebServiceUtilities.GetCurrentMethodName()));
+                    if (this.MonitoringThread == Thread.CurrentThread) this.MonitoringThread = null;
+                    WriteTrace(string.Format("Error in {0}.\r\n", EsxWebServiceUtilities.GetCurrentMethodName()) + exc.GetFullExceptionText());
                     if (ExternalEventHandler != null)
                     {
                         try
@@ -396,7 +396,7 @@ namespace LorleFen.Spotlight.DatasourceEsx.EsxWebService
                         }
                         catch (Exception exc2)
                         {
-                            WriteTrace(string.Format("Error in {0} when calling the ExternalEventHandler.OnError(2).\r\n" + exc2.GetFullExceptionText(), EsxWebServiceUtilities.GetCurrentMethodName()));
+                            WriteTrace(string.Format("Error in {0} when calling the ExternalEventHandler.OnError(2).\r\n", EsxWebServiceUtilities.GetCurrentMethodName()) + exc2.GetFullExceptionText());
                         }
                     }
                 }
