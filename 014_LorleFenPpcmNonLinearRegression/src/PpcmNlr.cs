@@ -531,6 +531,9 @@ namespace LorleFen.Ppcm.NonLinearRegression
 					ochisq = chisq;
 					mrqmin(this, x, y, sig, y.Length, ref a, ParameterCount, lista, mfit, ref covar, ref alpha, ParameterCount, ref chisq, ref alamda);
 
+					if (double.IsNaN(chisq))
+						throw new ENlrException("Chi-square is not a number.");
+
 					// itst counts consecutive non-worsening steps, such as a drop below 0.1; a
 					// worse step resets it, so the loop only ends after IterationLimit of them.
 					if (chisq > ochisq)
