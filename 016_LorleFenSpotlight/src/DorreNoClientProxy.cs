@@ -37,10 +37,11 @@ namespace LorleFen.Spotlight
         }
 
         /// <summary>
-        /// Holds no disposal logic; the service client and support channel are not closed here.
+        /// Closes the support channel. The service client closes its channel after each request.
         /// </summary>
         public void Dispose()
         {
+            support.Close();
         }
 
         public Shared.IDorreNoCommonResult CreateSession(Shared.IDorreNoSessionDetails connectionData)
