@@ -56,6 +56,7 @@ namespace LorleFen.Spotlight
             // Set before the service call so a completion callback arriving early is not
             // overwritten afterwards.
             pendingResponse = true;
+            supportBundle.Clear();
 
             results.AppendLine(string.Format("Client process information:\n{0}", Shared.QuestUtilities.GetProcessInformation()));
             results.AppendLine(string.Format("Client module information:\n{0}", Shared.QuestUtilities.GetModuleInformation()));
@@ -64,14 +65,16 @@ namespace LorleFen.Spotlight
             this.results.ErrorType = Shared.DorreNoErrorType.Client;
             if (BuildSupportBundleWithExceptionHandling())
             {
-                // Pumps the message loop until the completion callback clears the flag; there is
-                // no timeout, so a callback that never arrives blocks here.
-                while (pendingResponse)
+                // Pumps the message loop until the completion callback clears the flag or the
+                // channel faults or closes; there is no timeout otherwise.
+                while (pendingResponse
+                    && ((ICommunicationObject)supportService).State != CommunicationState.Faulted
+                    && ((ICommunicationObject)supportService).State != CommunicationState.Closed)
                 {
                     System.Windows.Forms.Application.DoEvents();
                 }
-                // Text from earlier calls is kept, because supportBundle is never cleared between
-                // calls.
+                // Only text from this call is returned, because supportBundle is cleared before
+                // each call.
                 results.AppendLine(supportBundle.ToString());
             }
             // The client process and module text is returned even when the service call failed.
