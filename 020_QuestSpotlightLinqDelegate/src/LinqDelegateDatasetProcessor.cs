@@ -65,7 +65,7 @@ namespace Quest.Spotlight.LinqDelegate
 		{
 			if(this.PrecompiledLinqAssemblies.Count > 0)
 			{
-				throw new ApplicationException("The Dispose() method of LinqDelegateDatasetProcessor must be called before it is destroyed.");
+				Debug.WriteLine("The Dispose() method of LinqDelegateDatasetProcessor must be called before it is destroyed.");
 			}
 		}
 
