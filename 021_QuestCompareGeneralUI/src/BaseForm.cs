@@ -42,6 +42,7 @@ namespace Quest.Compare.General.UI
 		{
 			if( disposing )
 			{
+				LookAndFeelEx.Instance.StyleChanged -= new EventHandler(Instance_StyleChanged);
 				if( components != null )
 				{
 					components.Dispose();
