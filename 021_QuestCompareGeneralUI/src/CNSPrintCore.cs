@@ -222,7 +222,10 @@ namespace Quest.Compare.General.UI
                                       SeparatorsChar;
 
                 }
-                sSeparatorsChar.TrimEnd(SeparatorsChar.ToCharArray());
+                if (sSeparatorsChar.EndsWith(SeparatorsChar, StringComparison.Ordinal))
+                {
+                    sSeparatorsChar = sSeparatorsChar.Substring(0, sSeparatorsChar.Length - SeparatorsChar.Length);
+                }
                 sSeparatorsChar = sSeparatorsChar + "\n";
                 // Rows are read by row handle from 0 to RowCount-1. A null cell concatenates as
                 // empty text.
@@ -230,13 +233,16 @@ namespace Quest.Compare.General.UI
                 {
                     for (int J = 0; J <= TargetView.Columns.Count - 1; J++)
                     {
-                        sSeparatorsChar = sSeparatorsChar + TargetView.GetRowCellValue(I, TargetView.Columns[J]) +
+                        sSeparatorsChar = sSeparatorsChar + CsvField(TargetView.GetRowCellValue(I, TargetView.Columns[J]), SeparatorsChar) +
                                           SeparatorsChar;
                     }
-                    sSeparatorsChar.TrimEnd(SeparatorsChar.ToCharArray());
+                    if (sSeparatorsChar.EndsWith(SeparatorsChar, StringComparison.Ordinal))
+                    {
+                        sSeparatorsChar = sSeparatorsChar.Substring(0, sSeparatorsChar.Length - SeparatorsChar.Length);
+                    }
                     sSeparatorsChar = sSeparatorsChar + "\n";
                 }
-                sSeparatorsChar.TrimEnd("\n".ToCharArray());
+                sSeparatorsChar = sSeparatorsChar.TrimEnd("\n".ToCharArray());
                 // Encoding.ASCII writes any character outside ASCII as '?'.
                 StreamWriter FileWriter = new StreamWriter(FileName, false, System.Text.Encoding.ASCII);
                 FileWriter.Write(sSeparatorsChar);
@@ -250,6 +256,20 @@ namespace Quest.Compare.General.UI
                 DevExpress.XtraGrid.Export.BaseExportLink link = Grid.DefaultView.CreateExportLink(provider);
                 link.ExportTo(true);
             }
+        }
+
+        /// <summary>
+        /// Returns the cell text, enclosed in double quotes when it holds the separator, a quote or
+        /// a line break.
+        /// </summary>
+        private static string CsvField(object value, string separator)
+        {
+            string s = value == null ? string.Empty : value.ToString();
+            if (s.IndexOf(separator, StringComparison.Ordinal) >= 0 || s.IndexOf('"') >= 0 || s.IndexOf('\n') >= 0 || s.IndexOf('\r') >= 0)
+            {
+                return "\"" + s.Replace("\"", "\"\"") + "\"";
+            }
+            return s;
         }
 
         /// <summary>
