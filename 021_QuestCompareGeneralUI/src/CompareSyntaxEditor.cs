@@ -257,7 +257,7 @@ namespace Quest.Compare.General.UI
 			SyntaxLanguage syntaxLanguage2 = SyntaxEditor2.Document.Language;
 			// Both languages must be null, or both present with equal keys; otherwise this throws.
 			if (((syntaxLanguage1 == null || syntaxLanguage2 == null) && syntaxLanguage1 != syntaxLanguage2) ||
-				(syntaxLanguage1.Key != syntaxLanguage2.Key))
+				(syntaxLanguage1 != null && syntaxLanguage1.Key != syntaxLanguage2.Key))
 					throw new System.ApplicationException("Quest.Compare.General.UI.CompareSyntaxEditor.SyntaxLanguage: Illegal using of the language.");
 
 			return syntaxLanguage1;
@@ -481,7 +481,6 @@ namespace Quest.Compare.General.UI
 				{
 					m_textscomparer = new TextsComparerByTokens(tokenstreamFirst, tokenstreamSecond);
 				}
-				else
 				{
 					if (SyntaxEditor1.Text.Length > 0)
 					{
@@ -671,7 +670,8 @@ namespace Quest.Compare.General.UI
 
 			if( disposing )
 			{
-				this.ComparedDocs.Dispose();
+				if (this.ComparedDocs != null)
+					this.ComparedDocs.Dispose();
 				if(components != null)
 				{
 					components.Dispose();
@@ -1037,7 +1037,7 @@ namespace Quest.Compare.General.UI
 					}
 					else if (n2 >= 0)
 					{
-						if (n2 > anCoincidentPosTarget[n - 1])
+						if (n2 > anCoincidentPosTarget[n - 1] + 1)
 							bString = true;
 					}
 					else if (anCoincidentPosTarget[n - 1] + 1 != anCoincidentPosTarget[n])
