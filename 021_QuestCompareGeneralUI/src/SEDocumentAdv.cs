@@ -351,7 +351,7 @@ namespace Quest.Compare.General.UI
             }
             // If no such token exists, the block is treated as all whitespace and collapses to
             // zero length at nStart.
-            if (nTokenIndex < 0 || t.EndOffset <= nStart)
+            if (t == null || t.IsWhitespace || t.EndOffset <= nStart)
             { //all is whitespace
                 nTrimmedStart = nTrimmedEnd = nStart;
                 return 0;
@@ -609,7 +609,7 @@ namespace Quest.Compare.General.UI
                 if (m_bSetText)
                     SetText(m_sbuilderCashe.ToString());
                 else
-                    AddText(m_sbuilderCashe.ToString());
+                    AddText(m_sbuilderCashe.ToString(Text.Length, m_sbuilderCashe.Length - Text.Length));
                 m_sbuilderCashe = null;
             }
             return UpdateLockCount;
