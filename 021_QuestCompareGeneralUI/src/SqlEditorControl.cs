@@ -157,6 +157,7 @@ namespace Quest.Compare.General.UI
 					finally
 					{
 						m_text=null;
+						base.OnTextChanged(EventArgs.Empty);
 					}
 				}
 			}
@@ -169,6 +170,9 @@ namespace Quest.Compare.General.UI
 		private void ParseXML(XmlNode node)
 		{
 			string name=String.Empty;
+
+			if(node.Attributes==null)
+				return;
 
 			if(node.Attributes["name"]!=null)
 				name=node.Attributes["name"].Value;
