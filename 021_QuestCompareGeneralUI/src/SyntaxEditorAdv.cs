@@ -224,7 +224,14 @@ namespace Quest.Compare.General.UI
 			}
 			set
 			{
-				AddParameter((value ? Parameters.LineNumberMargin : Parameters.None), false, null, null); 
+				if (value)
+				{
+					AddParameter(Parameters.LineNumberMargin, false, null, null);
+				}
+				else
+				{
+					RemoveParameter(Parameters.LineNumberMargin, false, this.LineNumberMarginWidth, null);
+				}
 			}
 		}
 
