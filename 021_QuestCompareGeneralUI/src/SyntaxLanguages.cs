@@ -251,6 +251,7 @@ namespace Quest.Compare.General.UI
                     language = Language.Plain;
                     break;
                 case "SQL":
+                case "SQL (General)":
                     language = Language.SQL;
                     break;
                 case "XML (General)":
@@ -273,6 +274,15 @@ namespace Quest.Compare.General.UI
                     break;
                 case "SQL (SQLServer)":
                     language = Language.SQL_MS;
+                    break;
+                case "SQL Common (MySQL)":
+                    language = Language.SQL_My_General;
+                    break;
+                case "SQL Common (DB2)":
+                    language = Language.SQL_DB2_General;
+                    break;
+                case "SQL Common (Oracle)":
+                    language = Language.SQL_ORACLE_General;
                     break;
                 case "SQL (MySQL)":
                     language = Language.SQL_My;
