@@ -30,7 +30,7 @@ namespace Quest.Compare.General.UI
         /// Field order must match the Win32 TVHITTESTINFO layout: a point, then the flags, then the
         /// item handle.
         /// </summary>
-        [StructLayout(LayoutKind.Sequential, Pack = 1)]
+        [StructLayout(LayoutKind.Sequential)]
         public struct TV_HITTESTINFO
         {
             public Point pt;
@@ -94,7 +94,7 @@ namespace Quest.Compare.General.UI
         {
             int index = -1;
             if (node.IconIndex >= 0)
-                index = node.IconIndex * (this.TotalChecks + 1) + (int)(node.CheckState) + 1;
+                index = this.m_checkImages == null ? node.IconIndex : node.IconIndex * (this.TotalChecks + 1) + (int)(node.CheckState) + 1;
 
             node.ImageIndex = index;
             node.SelectedImageIndex = index;
@@ -130,7 +130,8 @@ namespace Quest.Compare.General.UI
             hitTestInfoIcon = new TV_HITTESTINFO();
             hitTestInfo.pt = this.PointToClient(Control.MousePosition);
             hitTestInfoIcon.pt = hitTestInfo.pt;
-            // CheckBoxImages must already be set when a click arrives; a null list throws here.
+            // Without CheckBoxImages there is no check image to click.
+            if (this.m_checkImages == null) return;
             hitTestInfoIcon.pt.X += this.m_checkImages.ImageSize.Width;
             SendMessage(this.Handle, TreeViewMessages.TVM_HITTEST, 0, ref hitTestInfo);
             SendMessage(this.Handle, TreeViewMessages.TVM_HITTEST, 0, ref hitTestInfoIcon);
@@ -383,7 +384,7 @@ namespace Quest.Compare.General.UI
             get
             {
                 int result = 0;
-                // Returns 0 without check images, so SetNodeIcon then uses IconIndex + state + 1.
+                // Returns 0 without check images; SetNodeIcon then uses IconIndex directly.
                 if (m_checkImages != null) result = m_checkImages.Images.Count;
                 return result;
             }
