@@ -31,6 +31,7 @@ namespace Quest.Compare.General.UI
 		{
 			if (disposing)
 			{
+				LookAndFeelEx.Instance.StyleChanged -=new EventHandler(Instance_StyleChanged);
 				if (components != null) 
 					components.Dispose();
 			}
@@ -50,8 +51,8 @@ namespace Quest.Compare.General.UI
 
 
 		/// <summary>
-		/// Subscribes to the shared style instance; the handler is not removed in Dispose, so the
-		/// singleton keeps this control referenced.
+		/// Subscribes to the shared style instance; the handler is removed in Dispose, so the
+		/// singleton does not keep this control referenced.
 		/// </summary>
 		private void MyInitializeComponent()
 		{
