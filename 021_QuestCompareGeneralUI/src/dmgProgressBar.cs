@@ -259,6 +259,8 @@ namespace Quest.Compare.General.UI
 			m_exception = null;
 			m_data = data;
 			m_isCanceled = false;
+			Activated -= new EventHandler(Progressbar_Activated);
+			Activated += new EventHandler(Progressbar_Activated);
 			ShowDialog();
 			m_data = null;
 			m_executor = null;
