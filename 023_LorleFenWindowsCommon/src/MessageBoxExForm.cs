@@ -321,7 +321,7 @@ namespace LorleFen.Windows.Common
 		private void LayoutControls()
 		{
 			// Position the message label
-			if (iconSize.Width == 0)
+			if (icon == null)
 			{
 				rtbText.Location = new Point(LEFT_PADDING, 12);
 			}
