@@ -32,8 +32,12 @@ namespace LorleFen.Windows.Common
 
         public void Dispose()
         {
-            // This only drops the reference. The handle is not released, so the subclass stays
-            // attached to the window.
+            // Releases the handle so that the subclass is detached from the window, then drops
+            // the reference.
+            if (subclassHWnd != null)
+            {
+                subclassHWnd.ReleaseHandle();
+            }
             subclassHWnd = null;
         }
     }
