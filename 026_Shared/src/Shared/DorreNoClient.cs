@@ -31,6 +31,10 @@ namespace Shared
         /// Only one request can be outstanding at a time.
         /// </summary>
         private bool pendingResponse = false;
+        /// <summary>
+        /// The channel of the request in progress; once it has faulted or closed, no response comes.
+        /// </summary>
+        private ICommunicationObject requestChannel;
         private DorreNoTrace.IDorreNoTraceFile traceFile = DorreNoTrace.DorreNoServiceTraceManager.GetTraceFileByName("DorreNoClient.txt");
 
         private delegate void WorkDelegate(IDorreNoService oracleService);
@@ -128,6 +132,7 @@ namespace Shared
             // Must be set before the call is made, in case the callback fires before work returns.
             pendingResponse = true;
             IDorreNoService oracleService = CreateOracleServiceProxy();
+            requestChannel = (ICommunicationObject)oracleService;
             work(oracleService);
 
             // Closing the channel before the callback arrives would lose the response.
@@ -145,8 +150,15 @@ namespace Shared
         {
             while (pendingResponse)
             {
+                // Read before the pump, so that a response received before the channel went down
+                // is still handled.
+                bool channelDown = requestChannel.State == CommunicationState.Faulted || requestChannel.State == CommunicationState.Closed;
                 Thread.Sleep(50);
                 Application.DoEvents();
+                if (channelDown && pendingResponse)
+                {
+                    throw new CommunicationException("The channel to the service closed before the response arrived.");
+                }
             }
         }
 
@@ -187,6 +199,11 @@ namespace Shared
                         // the caller of Hello.
                         pendingResponse = false;
                         System.Threading.Thread.Sleep(100);
+                    }
+                    catch (Exception)
+                    {
+                        pendingResponse = false;
+                        throw;
                     }
                 }
                 if (!serviceConnected)
