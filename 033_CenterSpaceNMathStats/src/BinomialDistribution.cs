@@ -234,10 +234,23 @@ public class BinomialDistribution
       // probability 0. For example, x = 2.5 gives 0.
       if ( k != x ) return 0.0;
 
-      // This multiplies the binomial coefficient by the two powers directly. For large n the
-      // coefficient can overflow before the small powers bring the product back down.
-      return StatsFunctions.Binomial( n_, k ) * Math.Pow( p_, k ) * 
-         Math.Pow( 1 - p_, n_ - k );
+      // This sums the logarithms of the binomial coefficient and the two powers, so large n
+      // neither overflows the coefficient nor underflows the powers.
+      double logPdf = LogBinomial( n_, k ) +
+         ( k == 0 ? 0.0 : k * Math.Log( p_ ) ) +
+         ( n_ - k == 0 ? 0.0 : ( n_ - k ) * Math.Log( 1 - p_ ) );
+      return Math.Exp( logPdf );
+   }
+
+   private static double LogBinomial( int n, int k )
+   {
+      int m = Math.Min( k, n - k );
+      double sum = 0.0;
+      for ( int i = 1; i <= m; i++ )
+      {
+         sum += Math.Log( n - m + i ) - Math.Log( i );
+      }
+      return sum;
    }
 
    /// <summary>
@@ -267,8 +280,9 @@ public class BinomialDistribution
       // Returning 1 at x = N avoids a second beta parameter of n - x = 0, which would be invalid.
       if ( x == n_ ) return 1.0;
 
-      // This uses the identity P(X <= k) = 1 - Ibeta(k+1, n-k, p). A non-integer x goes straight
-      // into the formula without being floored first.
+      // This uses the identity P(X <= k) = 1 - Ibeta(k+1, n-k, p). A non-integer x is
+      // floored first.
+      x = Math.Floor( x );
       return 1.0 - StatsFunctions.IncompleteBeta( x + 1.0, n_ - x, p_ );
    }
 
