@@ -185,9 +185,9 @@ public class CORegressionCalculation : IRegressionCalculation, ISerializable,
         si.AddValue( toleranceName_, tolerance_ );
         si.AddValue( rankName_, rank_ );
         si.AddValue( pivotsName_, pivots_ );
-        // decomp_ is null until CalculateParameters has run. Before that, decomp_.GetType()
-        // throws.
-        si.AddValue( decompName_, decomp_, decomp_.GetType() );
+        // decomp_ is null until CalculateParameters has run. Before that, the declared type is
+        // recorded.
+        si.AddValue( decompName_, decomp_, decomp_ == null ? typeof(DoubleMatrix) : decomp_.GetType() );
     }
 
    public object Clone()
