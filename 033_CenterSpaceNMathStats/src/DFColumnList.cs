@@ -19,9 +19,12 @@ namespace CenterSpace.NMath.Stats {
 
 		internal IDFColumn[] ToArray()
 		{
-			IDFColumn[] array = new IDFColumn[Count];
-			CopyTo( array );
-			return array;
+			lock ( SyncRoot )
+			{
+				IDFColumn[] array = new IDFColumn[Count];
+				CopyTo( array );
+				return array;
+			}
 		}
 
 	  private IDFColumn[] m_array;
@@ -95,7 +98,7 @@ namespace CenterSpace.NMath.Stats {
 
 		public virtual object SyncRoot
 		{
-			get { return m_array.SyncRoot; }
+			get { return this; }
 		}
  
         internal virtual IDFColumn this[int index] {
@@ -135,9 +138,11 @@ namespace CenterSpace.NMath.Stats {
 
 		public virtual object Clone()
 		{
-			DFColumnList na = new DFColumnList(m_count);
-			Array.Copy(m_array, 0, na.m_array, 0, m_count);
-			na.m_count = m_count;
+			IDFColumn[] items;
+			lock ( SyncRoot ) { items = ToArray(); }
+			DFColumnList na = new DFColumnList(items.Length);
+			Array.Copy(items, 0, na.m_array, 0, items.Length);
+			na.m_count = items.Length;
 			// The clone copies the version too; its enumerators are separate because they read the
 			// clone's own version.
 			na.m_version = m_version;
@@ -253,12 +258,13 @@ namespace CenterSpace.NMath.Stats {
 		{
 			// Growth is requested also when the result exactly fills the array, so the array
 			// always keeps at least one free slot afterwards.
-			if ( m_count + x.Count >= m_array.Length )
-				EnsureCapacity( m_count + x.Count );
-			// Only the first x.Count elements of the source array are copied; its unused tail is
+			IDFColumn[] items = x.ToArray();
+			if ( m_count + items.Length >= m_array.Length )
+				EnsureCapacity( m_count + items.Length );
+			// Only the first x.Count elements of the source are copied; its unused tail is
 			// ignored.
-			Array.Copy( x.m_array, 0, m_array, m_count, x.Count );
-			m_count += x.Count;
+			Array.Copy( items, 0, m_array, m_count, items.Length );
+			m_count += items.Length;
 			m_version++;
 			return m_count;
 		}
