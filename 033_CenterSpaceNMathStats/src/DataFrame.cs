@@ -833,7 +833,7 @@ namespace CenterSpace.NMath.Stats
       }
       else {
         foreach (DFColumn col in df.columns_)
-          this.AddColumn(col.SubColumn(new Subset(0)));
+          this.AddColumn(col.SubColumn(new Subset(IntArray.Index(col.Count))));
       }
       return this;
     }
