@@ -233,7 +233,9 @@ internal class Dictionary :SortedList {
    }
    public override object Clone() {
       // The clone is shallow: values are shared, not copied.
-      return this.MemberwiseClone();
+      Dictionary dic = new Dictionary();
+      for(int i=0; i <Count; i++) dic.Add(GetKey(i),GetByIndex(i));
+      return dic;
    }
    public Dictionary() {}
 }
