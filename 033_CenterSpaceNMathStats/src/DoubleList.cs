@@ -34,9 +34,11 @@ internal class DoubleList : IList, ICloneable {
    #region Array functions
    /// <summary>Creates a new array from a DoubleList.</summary>
 	internal double[] ToArray() {
-      double[] a = new double[Count];
-      CopyTo(a);
-      return (a);
+      lock (SyncRoot) {
+         double[] a = new double[Count];
+         CopyTo(a);
+         return (a);
+      }
    }
  
    #endregion
@@ -137,7 +139,7 @@ internal class DoubleList : IList, ICloneable {
   
    public virtual object SyncRoot {
       get {
-         return m_array.SyncRoot; 
+         return this; 
       }
    }
    #endregion
@@ -185,9 +187,10 @@ internal class DoubleList : IList, ICloneable {
    #region Clone()
    
    public virtual object Clone() {
-      DoubleList la = new DoubleList(m_count);
-      Array.Copy(m_array, 0, la.m_array, 0, m_count);
-      la.m_count = m_count;
+      double[] a = ToArray();
+      DoubleList la = new DoubleList(a.Length);
+      Array.Copy(a, 0, la.m_array, 0, a.Length);
+      la.m_count = a.Length;
       // The clone copies the version but not the identity, so enumerators over the original do not
       // track the clone.
       la.m_version = m_version;
@@ -324,12 +327,13 @@ internal class DoubleList : IList, ICloneable {
    #region AddRange()
    
    internal virtual int AddRange(DoubleList x) {
+      double[] a = x.ToArray();
       // The >= test also grows the array when the new elements would fill it exactly.
-      if (m_count + x.Count >= m_array.Length)        
-         EnsureCapacity(m_count + x.Count);
-      // This reads x.m_array directly. That throws if x is a wrapper list, whose m_array is null.
-      Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
-      m_count += x.Count;
+      if (m_count + a.Length >= m_array.Length)        
+         EnsureCapacity(m_count + a.Length);
+      // The elements are read through ToArray, so x may also be a wrapper list.
+      Array.Copy(a, 0, m_array, m_count, a.Length);
+      m_count += a.Length;
       m_version++;
       return m_count;
    }
