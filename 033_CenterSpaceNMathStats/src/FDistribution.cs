@@ -251,7 +251,10 @@ namespace CenterSpace.NMath.Stats
         // Working in logs avoids overflow of df^(df/2) for large degrees of freedom. Only the
         // final result is taken out of log space with Exp.
         double num = halfdf2*Math.Log(df2) + halfdf1*Math.Log(df1) + (halfdf1-1)*Math.Log(x);
-        double denom = (halfdf1+halfdf2)*Math.Log(df2+df1*x) + Math.Log(StatsFunctions.Beta(halfdf1,halfdf2));
+        // ln B(a,b) is taken from log-gamma directly, since B itself underflows for large
+        // degrees of freedom.
+        double logBeta = StatsFunctions.GammaLn(halfdf1) + StatsFunctions.GammaLn(halfdf2) - StatsFunctions.GammaLn(halfdf1+halfdf2);
+        double denom = (halfdf1+halfdf2)*Math.Log(df2+df1*x) + logBeta;
         double logPDF = num - denom;
         return Math.Exp(logPDF);
       }
