@@ -305,6 +305,7 @@ namespace CenterSpace.NMath.Stats
 			}
 		}
 
+		[Serializable]
 		internal class StringLTOrEq : FOsTob
 		{
 			private string d;
