@@ -435,7 +435,7 @@ namespace CenterSpace.NMath.Stats
 
       for (int i = 0; i < n; i++)
       {
-        int j = rng.Next(i, n);
+        int j = rng.Next(i, n - 1);
         // A temporary block buffer is needed because a block swap cannot be done element by
         // element in one Array.Copy.
         int[] temp = new int[preserveNo];
