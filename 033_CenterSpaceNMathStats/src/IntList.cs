@@ -118,7 +118,7 @@ namespace CenterSpace.NMath.Stats
     {
       get
       {
-        return m_array.SyncRoot;
+        return this;
       }
     }
 
@@ -170,9 +170,9 @@ namespace CenterSpace.NMath.Stats
 
     public virtual object Clone()
     {
-      IntList newColl = new IntList(m_count);  
-      Array.Copy (m_array, 0, newColl.m_array, 0, m_count);
-      newColl.m_count = m_count;
+      IntList newColl = new IntList(Count);  
+      CopyTo(newColl.m_array, 0);
+      newColl.m_count = newColl.m_array.Length;
       // Copying the version is harmless since enumerators of the original never see the clone.
       newColl.m_version = m_version;
       return newColl;
@@ -296,7 +296,7 @@ namespace CenterSpace.NMath.Stats
       // is always at least one spare slot.
       if (m_count + x.Count >= m_array.Length)
         EnsureCapacity( m_count + x.Count );
-      Array.Copy ( x.m_array, 0, m_array, m_count, x.Count );
+      x.CopyTo ( m_array, m_count );
       m_count += x.Count;
       m_version ++;
       return m_count;
@@ -608,9 +608,12 @@ namespace CenterSpace.NMath.Stats
     
     internal int[] ToArray()
     {
-      int[] array = new int[this.Count];
-      this.CopyTo(array);
-      return array;
+      lock (SyncRoot)
+      {
+        int[] array = new int[this.Count];
+        this.CopyTo(array);
+        return array;
+      }
     }
 
     #region Utility Methods
