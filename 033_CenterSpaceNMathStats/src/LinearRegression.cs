@@ -1136,9 +1136,9 @@ namespace CenterSpace.NMath.Stats
         regressionData_.ResizeAndClear( rows, cols );
       }
 
-      // The observation workspace is sized exactly to the row count, with no increment added.
-      if( A.Rows > observationData_.Length )
-        observationData_.ResizeAndClear( A.Rows );
+      // The observation workspace is sized to match the rows of the regression workspace.
+      if( regressionData_.Rows > observationData_.Length )
+        observationData_.ResizeAndClear( regressionData_.Rows );
 
       isGood_ = true;
       errorMessage_ = "There is no error message.";
@@ -1183,6 +1183,11 @@ namespace CenterSpace.NMath.Stats
         regressionMatrix_ = new DoubleMatrix( 0, 0 );
         observations_ = new DoubleVector( 0 );
         parameters_ = new DoubleVector( 0 );
+        regMatRowSlice_ = new Slice( 0, 0, 1 );
+        regMatColSlice_ = new Slice( 0, 0, 1 );
+        yHat_ = new DoubleVector( 0 );
+        residuals_ = new DoubleVector( 0 );
+        indStdDev_ = new DoubleVector( 0 );
         isGood_ = false;
       }
 
@@ -1281,11 +1286,11 @@ namespace CenterSpace.NMath.Stats
 
       // Two-sided split of the tail probability. Example: confidenceLevel 0.95 gives prob 0.025.
       double prob = ( 1.0 - confidenceLevel ) / 2.0;
-      double ppf = td.InverseCDF( prob );
+      double ppf = td.InverseCDF( 1.0 - prob );
 
       // Half-width is sqrt(Variance) * sqrt(x' (X'X)^-1 x) * t quantile. The quantile is taken at
-      // the lower tail, so ppf is negative and plusMinus comes out negative; the bounds are then
-      // written as val - plusMinus and val + plusMinus, which still spans the value.
+      // the upper tail, so ppf is positive and plusMinus comes out positive; the bounds are then
+      // written as val - plusMinus and val + plusMinus, which spans the value.
       double plusMinus = Math.Sqrt( Variance ) * term * ppf;
       double val = PredictedObservation( x );
 
