@@ -16,7 +16,7 @@ namespace CenterSpace.NMath.Stats
 	/// <para>
 	/// A coin that has probability <c>P</c> of "heads" is tossed repeatedly until it 
 	/// comes up "heads" <c>N</c> for the n<superscript>th</superscript> time, <c>N </c>
-	/// being an integer. The number of tosses it takes to reach <c>N</c> heads is 
+	/// being an integer. The number of tails tossed before the <c>N</c>th head is 
 	/// designated by the discrete random variable <c>x</c>. The negative binomial 
 	/// distribution is the probability distribution of <c>x</c>.
 	/// </para>
@@ -197,7 +197,7 @@ namespace CenterSpace.NMath.Stats
 		/// given by:
 		/// </para>
 		/// <para>
-		/// f(k) = Binomial(k - 1, n - 1) * p<superscript>n</superscript> * (1 - p)<superscript>k - n</superscript>
+		/// f(k) = Binomial(k + n - 1, k) * p<superscript>n</superscript> * (1 - p)<superscript>k</superscript>
 		/// </para>
 		/// </remarks>
 		/// <returns>The probability distribution value</returns>
@@ -212,15 +212,16 @@ namespace CenterSpace.NMath.Stats
 			
 			int iX = (int)Math.Floor(x);
 			
-			// Non-integer x has zero mass. When p is 1 and x is below n, returning 0 here avoids
-			// Math.Pow(0, negative), which would give infinity.
+			// Non-integer x has zero mass. When p is 1 all mass is at 0, so any x above 0
+			// returns 0 here.
 			if (iX != x) return 0.0;
-			else if (p_ == 1 && n_ > iX) return 0.0;
+			else if (p_ == 1 && iX > 0) return 0.0;
 			else 
 			{
-				// p^n and (1 - p)^(x - n) come from the formula in the remarks.
-				return StatsFunctions.Binomial(iX - 1, n_ - 1) * Math.Pow(p_, n_) * 
-					   Math.Pow(1 - p_, iX - n_);
+				// p^n and (1 - p)^x come from the formula in the remarks. The coefficient is 1
+				// at x = 0 for every n; StatsFunctions.Binomial would give 0 there when n < 2.
+				return (iX == 0 ? 1.0 : StatsFunctions.Binomial(iX + n_ - 1, iX)) * Math.Pow(p_, n_) * 
+					   Math.Pow(1 - p_, iX);
 			}
 		}
 		
@@ -291,6 +292,8 @@ namespace CenterSpace.NMath.Stats
                 // The search starts at the mean, which may be fractional; CDF floors it. It walks
                 // up one unit at a time until the CDF reaches p. If the CDF at the mean already
                 // reaches p, the mean itself becomes the upper bound.
+                if (p_ == 0)
+                    return n_ == 0 ? 0 : Double.PositiveInfinity;
                 double xi = Mean;
                 double tmpp = CDF(xi);
                 while (tmpp < p)
