@@ -497,12 +497,12 @@ namespace CenterSpace.NMath.Stats
       int i = 0;
       // This counts the components whose cumulative proportion stays below the target. The + 1
       // then includes the first component that reaches it.
-      while ( i < NumberOfVariables && CumulativeVarianceProportions[i] <
+      while ( i < d_.Length - 1 && CumulativeVarianceProportions[i] <
         varianceProportion )
         ++i;
 
       // A target of 0 returns 1. If rounding keeps the final cumulative value below the target,
-      // the result can exceed NumberOfVariables.
+      // the result is capped at the number of singular values.
       return i + 1;
     }
 
