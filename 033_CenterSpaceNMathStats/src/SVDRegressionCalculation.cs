@@ -46,7 +46,9 @@ namespace CenterSpace.NMath.Stats
         public SVDRegressionCalculation(SerializationInfo si, StreamingContext ctx)
         {
             soln_ = (DoubleVector)si.GetValue(SolutionName, typeof(DoubleVector));
-            // The tolerance is not restored, so a deserialized object reads Tolerance as zero.
+            // Data saved without a tolerance reads Tolerance as zero.
+            foreach (SerializationEntry entry in si)
+                if (entry.Name == ToleranceName) tolerance_ = Convert.ToDouble(entry.Value);
             decomp_ = (SVDecomp)si.GetValue(SVDecompName, typeof(SVDecomp));
         }
         #endregion
@@ -177,7 +179,7 @@ namespace CenterSpace.NMath.Stats
 		{
 			SVDRegressionCalculation result = new SVDRegressionCalculation();
 			result.decomp_ = (SVDecomp)decomp_.Clone();
-			// Clone does not copy the tolerance.
+			result.tolerance_ = tolerance_;
 			if( soln_.Length > 0)
 				result.soln_ = (DoubleVector)soln_.Clone();
 			else
@@ -188,6 +190,7 @@ namespace CenterSpace.NMath.Stats
         public void GetObjectData(SerializationInfo si, StreamingContext ctx)
         {
             si.AddValue(SVDecompName, decomp_, decomp_.GetType());
+            si.AddValue(ToleranceName, tolerance_);
             if (soln_ == null)
                 soln_ = new DoubleVector(0);
             si.AddValue(SolutionName, soln_, soln_.GetType());
