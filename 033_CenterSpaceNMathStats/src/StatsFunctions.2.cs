@@ -127,7 +127,7 @@ namespace CenterSpace.NMath.Stats
 				{
 					DFIntColumn sumCol = (DFIntColumn)sum;
 					for( int i = 0; i < dataCol.Count; i++ )
-						if ( !sumCol.IsMissing(i) )
+						if ( !dataCol.IsMissing(i) )
 							if ( function( dataCol[i] ) )
 								result += sumCol[i];
 				}
@@ -208,7 +208,7 @@ namespace CenterSpace.NMath.Stats
 				{
 					DFNumericColumn sumCol = (DFNumericColumn) sum;
 					for (int i = 0; i < dataCol.Count; i++)
-						if (!sumCol.IsMissing(i))
+						if (!dataCol.IsMissing(i))
 							if (function(dataCol[i]))
 								result += sumCol[i];
 				}
@@ -216,7 +216,7 @@ namespace CenterSpace.NMath.Stats
 				{
 					DFIntColumn sumCol = (DFIntColumn) sum;
 					for (int i = 0; i < dataCol.Count; i++)
-						if (!sumCol.IsMissing(i))
+						if (!dataCol.IsMissing(i))
 							if (function(dataCol[i]))
 								result += sumCol[i];
 				}
