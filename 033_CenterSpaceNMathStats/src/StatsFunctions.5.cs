@@ -710,9 +710,8 @@ namespace CenterSpace.NMath.Stats
             else if (data is DFIntColumn)
             {
                 DFIntColumn temp = (DFIntColumn)data;
-                // Int entries are summed in an int accumulator here and widened to double only
-                // afterwards.
-                int sum2 = 0;
+                // Int entries are summed in a double accumulator here, so the total cannot wrap.
+                double sum2 = 0;
                 for (int i = 0; i < temp.Count; i++)
                 {
                     sum2 += temp[i];
