@@ -1301,12 +1301,12 @@ namespace CenterSpace.NMath.Stats {
 
         /// <summary>
         /// Recursive bisection over a sorted vector. It narrows [lower, upper] until the two
-        /// indices are adjacent and returns them as {lower, upper}. The range must span at least
-        /// two elements, because upper == lower never meets the stop test.
+        /// indices are adjacent and returns them as {lower, upper}. A range of a single element
+        /// returns {lower, lower}.
         /// </summary>
         private static int[] Bounds( DoubleVector data, int lower, int upper, double val )
         {
-			if ( upper == lower + 1 ) {
+			if ( upper <= lower + 1 ) {
                 int[] bnds = new int[2];
                 bnds[0] = lower;
                 bnds[1] = upper;
@@ -1357,7 +1357,7 @@ namespace CenterSpace.NMath.Stats {
 
         private static int[] Bounds( double[] data, int lower, int upper, double val )
         {
-			if ( upper == lower + 1 ) {
+			if ( upper <= lower + 1 ) {
                 int[] bnds = new int[2];
                 bnds[0] = lower;
                 bnds[1] = upper;
@@ -1406,7 +1406,7 @@ namespace CenterSpace.NMath.Stats {
 
         private static int[] Bounds( int[] data, int lower, int upper, double val )
         {
-			if ( upper == lower + 1 ) {
+			if ( upper <= lower + 1 ) {
                 int[] bnds = new int[2];
                 bnds[0] = lower;
                 bnds[1] = upper;
@@ -1494,7 +1494,7 @@ namespace CenterSpace.NMath.Stats {
 
 		private static int[] Bounds( DFNumericColumn data, int lower, int upper, double val )
 		{
-			if ( upper == lower + 1 ) {
+			if ( upper <= lower + 1 ) {
                 int[] bnds = new int[2];
                 bnds[0] = lower;
                 bnds[1] = upper;
@@ -1510,7 +1510,7 @@ namespace CenterSpace.NMath.Stats {
 
         private static int[] Bounds( DFIntColumn data, int lower, int upper, double val )
         {
-			if ( upper == lower + 1 ) {
+			if ( upper <= lower + 1 ) {
                 int[] bnds = new int[2];
                 bnds[0] = lower;
                 bnds[1] = upper;
