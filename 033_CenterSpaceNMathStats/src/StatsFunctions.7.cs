@@ -342,7 +342,7 @@ namespace CenterSpace.NMath.Stats {
       // result is the 1-based position where val would be placed before any equal values. Values
       // at or above data[lower] take rank lower+1, and values below data[upper] take rank upper+2,
       // which can be N+1.
-      if ( upper == lower + 1 ) {
+      if ( upper <= lower + 1 ) {
         if ( val >= data[lower] ) {
           return lower + 1;
         }
@@ -372,7 +372,7 @@ namespace CenterSpace.NMath.Stats {
       // keeps lower and upper as candidates. The rank is one more than the number of elements
       // smaller than val. For example, with {1, 3, 5}: val 3 gives 2, val 4 gives 3, and val 6
       // gives 4, which is N+1.
-      if ( upper == lower + 1 ) {
+      if ( upper <= lower + 1 ) {
         if ( val <= data[lower] ) {
           return lower + 1;
         }
@@ -401,7 +401,7 @@ namespace CenterSpace.NMath.Stats {
     //----------------------
     private static int DescendingRankSearch( double[] data, int lower, 
       int upper, double val )  {
-      if ( upper == lower + 1 ) {
+      if ( upper <= lower + 1 ) {
         if ( val >= data[lower] ) {
           return lower + 1;
         }
@@ -425,7 +425,7 @@ namespace CenterSpace.NMath.Stats {
 
     private static int AscendingRankSearch( double[] data, int lower, 
       int upper, double val )  {
-      if ( upper == lower + 1 ) {
+      if ( upper <= lower + 1 ) {
         if ( val <= data[lower] ) {
           return lower + 1;
         }
@@ -452,7 +452,7 @@ namespace CenterSpace.NMath.Stats {
     //---------------------
     private static int DescendingRankSearch( int[] data, int lower, int upper, 
       double val ) {
-      if ( upper == lower + 1 ) {
+      if ( upper <= lower + 1 ) {
         if ( val >= data[lower] ) {
           return lower + 1;
         }
@@ -476,7 +476,7 @@ namespace CenterSpace.NMath.Stats {
 
     private static int AscendingRankSearch( int[] data, int lower, int upper, 
       double val ) {
-      if ( upper == lower + 1 ) {
+      if ( upper <= lower + 1 ) {
         if ( val <= data[lower] ) {
           return lower + 1;
         }
@@ -503,7 +503,7 @@ namespace CenterSpace.NMath.Stats {
     //----------------------
     private static int DescendingRankSearch( DFNumericColumn data, int lower, 
       int upper, double val ) {
-      if ( upper == lower + 1 ) {
+      if ( upper <= lower + 1 ) {
         if ( val >= data[ lower ] ) {
           return lower + 1;
         }
@@ -527,7 +527,7 @@ namespace CenterSpace.NMath.Stats {
 
     private static int AscendingRankSearch( DFNumericColumn data, int lower, 
       int upper, double val ) {
-      if ( upper == lower + 1 ) {
+      if ( upper <= lower + 1 ) {
         if ( val <= data[ lower ] ) {
           return lower + 1;
         }
@@ -554,7 +554,7 @@ namespace CenterSpace.NMath.Stats {
     //---------------------
     private static int DescendingRankSearch( DFIntColumn data, int lower, 
       int upper, double val ) {
-      if ( upper == lower + 1 ) {
+      if ( upper <= lower + 1 ) {
         if ( val >= data[ lower ] ) {
           return lower + 1;
         }
@@ -578,7 +578,7 @@ namespace CenterSpace.NMath.Stats {
 
     private static int AscendingRankSearch( DFIntColumn data, int lower, 
       int upper, double val ) {
-      if ( upper == lower + 1 ) {
+      if ( upper <= lower + 1 ) {
         if ( val <= data[ lower ] ) {
           return lower + 1;
         }
@@ -609,7 +609,7 @@ namespace CenterSpace.NMath.Stats {
       // about log N elements are ever converted. A FormatException from any of them is rewrapped
       // with "Rank" as the context.
       try {
-        if ( upper == lower + 1 ) {
+        if ( upper <= lower + 1 ) {
           if ( val >= ConvertToDouble( data[ lower ] ) ) {
             return lower + 1;
           }
@@ -638,7 +638,7 @@ namespace CenterSpace.NMath.Stats {
     private static int AscendingRankSearch( IDFColumn data, int lower, 
       int upper, double val ) {
       try {
-        if ( upper == lower + 1 ) {
+        if ( upper <= lower + 1 ) {
           if ( val <= ConvertToDouble( data[ lower ] ) ) {
             return lower + 1;
           }
