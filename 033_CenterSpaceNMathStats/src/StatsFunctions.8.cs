@@ -468,11 +468,11 @@ public partial class StatsFunctions : NMathFunctions
   #endregion
 
   /// <summary>
-  /// For a vector this delegates to SumOfSquares.
+  /// For a vector this delegates to the array overload.
   /// </summary>
   public static double SumOfSquaredErrors(DoubleVector data)
   {
-    return SumOfSquares(data);
+    return SumOfSquaredErrors(data.ToArray());
   }
 
   /// <summary>
