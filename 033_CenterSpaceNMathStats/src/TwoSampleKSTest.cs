@@ -281,6 +281,7 @@ namespace CenterSpace.NMath.Stats
     /// The data sets must be sorted before computing the statistic. 
     private double ComputeKSStatistic(double[] sorted1, double[] sorted2)
     {
+      bool wasDone1 = false;
       int N1Pts = 0, N2Pts = 0;
       double d1 = 0, d2 = 0;
       double dt;
@@ -318,7 +319,7 @@ namespace CenterSpace.NMath.Stats
             done1 = true;
         }
 
-        if ( ( !done2 && d2 <= d1 ) || done1 )
+        if ( ( !done2 && d2 <= d1 ) || wasDone1 )
         {
           N2Pts++;
           fn2 = (double)N2Pts/(double)N2_;
@@ -335,6 +336,7 @@ namespace CenterSpace.NMath.Stats
           D = dt;
         if ( done1 && done2 )
           break;
+        wasDone1 = done1;
       }
       return D;
     }
@@ -364,6 +366,7 @@ namespace CenterSpace.NMath.Stats
     /// The data sets must be sorted before computing the statistic. 
     private double ComputeKSStatistic(int[] sorted1, int[] sorted2)
     {
+      bool wasDone1 = false;
       int N1Pts = 0, N2Pts = 0;
       double d1 = 0, d2 = 0;
       double dt;
@@ -395,7 +398,7 @@ namespace CenterSpace.NMath.Stats
             done1 = true;
         }
 
-        if ((!done2 && d2 <= d1) || done1)
+        if ((!done2 && d2 <= d1) || wasDone1)
         {
           N2Pts++;
           fn2 = (double)N2Pts / (double)N2_;
@@ -410,6 +413,7 @@ namespace CenterSpace.NMath.Stats
           D = dt;
         if (done1 && done2)
           break;
+        wasDone1 = done1;
       }
       return D;
     }
@@ -425,6 +429,7 @@ namespace CenterSpace.NMath.Stats
     }
     private double ComputeKSStatistic(DoubleVector sorted1, DoubleVector sorted2)
     {
+      bool wasDone1 = false;
       int N1Pts = 0, N2Pts = 0;
       double d1 = 0, d2 = 0;
       double dt;
@@ -456,7 +461,7 @@ namespace CenterSpace.NMath.Stats
             done1 = true;
         }
 
-        if ((!done2 && d2 <= d1) || done1)
+        if ((!done2 && d2 <= d1) || wasDone1)
         {
           N2Pts++;
           fn2 = (double)N2Pts / (double)N2_;
@@ -471,6 +476,7 @@ namespace CenterSpace.NMath.Stats
           D = dt;
         if (done1 && done2)
           break;
+        wasDone1 = done1;
       }
       return D;
     }
@@ -487,6 +493,7 @@ namespace CenterSpace.NMath.Stats
 
     double ComputeKSStatistic(DFNumericColumn sorted1, DFNumericColumn sorted2)
     {
+      bool wasDone1 = false;
       int N1Pts = 0, N2Pts = 0;
       double d1 = 0, d2 = 0;
       double dt;
@@ -518,7 +525,7 @@ namespace CenterSpace.NMath.Stats
             done1 = true;
         }
 
-        if ((!done2 && d2 <= d1) || done1)
+        if ((!done2 && d2 <= d1) || wasDone1)
         {
           N2Pts++;
           fn2 = (double)N2Pts / (double)N2_;
@@ -533,6 +540,7 @@ namespace CenterSpace.NMath.Stats
           D = dt;
         if (done1 && done2)
           break;
+        wasDone1 = done1;
       }
       return D;
     }
