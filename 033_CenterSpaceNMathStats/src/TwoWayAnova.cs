@@ -91,7 +91,7 @@ namespace CenterSpace.NMath.Stats
         // and finally the table.
         ComputeAnova(data, factorAColIndex, factorBColIndex, dataColIndex);
       }
-      catch (InvalidArgumentException)
+      catch (InvalidArgumentException e) when (e.Message != unbalancedDataMessage_)
       {
         throw new InvalidArgumentException("Data in column \"" + data[dataColIndex].Label + "\" could not be converted to floating-point values.");
       }
@@ -598,6 +598,11 @@ namespace CenterSpace.NMath.Stats
     private static readonly string anovaTableName_ = "anovaTable";
 
     /// <summary>
+    /// The message used when the cells do not all hold the same number of observations.
+    /// </summary>
+    private static readonly string unbalancedDataMessage_ = "Data has missing elements.";
+
+    /// <summary>
     /// Serialization constructor.
     /// </summary>
     public TwoWayAnova(SerializationInfo si, StreamingContext ctx)
@@ -946,7 +951,7 @@ namespace CenterSpace.NMath.Stats
           if (cellSubset[a, b].Length == 0 ||
             (cellSubset[a, b].Length != cellSubset[0, 0].Length))
           {
-            throw new InvalidArgumentException("Data has missing elements.");
+            throw new InvalidArgumentException(unbalancedDataMessage_);
           }
 
           // Non-numeric columns are converted into a new numeric column. A conversion failure
