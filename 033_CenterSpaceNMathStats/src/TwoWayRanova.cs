@@ -115,7 +115,7 @@ namespace CenterSpace.NMath.Stats
           // Subjects row.
           int curCol = 1;
           int paramIndex = 0;
-          for (int i = factorB_.NumberOfLevels - 1; i >= 0; i--)
+          for (int i = 0; i < factorB_.NumberOfLevels; i++)
           {
             varName = factorB_.Levels[i];
             for (int j = 0; j < (nonRepeatedSubjectCounts_[i] - 1); j++)
