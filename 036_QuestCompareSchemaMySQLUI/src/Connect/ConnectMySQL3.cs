@@ -375,8 +375,9 @@ namespace Quest.Compare.Schema.MySQL.UI.Connect
                 Password = connectParams.Password;
                 Port = connectParams.Port;
                 Protocol = connectParams.Protocol;
-                // Security is not loaded from the selected parameters, so the options panel keeps
-                // its previous security value.
+                // Security is loaded from the selected parameters, so the options panel takes
+                // their security value; the "none" of a new ConnectParams is the panel's "None".
+                Security = String.Compare(connectParams.Security, "none", true) == 0 ? "None" : connectParams.Security;
                 Database = connectParams.Database;
                 Timeout = connectParams.Timeout;
             }
@@ -418,8 +419,9 @@ namespace Quest.Compare.Schema.MySQL.UI.Connect
                 DevExpress.XtraEditors.ComboBoxEdit te_connames = (DevExpress.XtraEditors.ComboBoxEdit)sender;
                 // Each ConnectionList item is cast to ConnectParams, so the list must hold only
                 // that type; with no selection a fresh empty set is loaded.
-                m_ConnectParameters = te_connames.SelectedIndex >= 0 ? (ConnectParams)te_connames.SelectedItem : new ConnectParams();
-                LoadParameters(m_ConnectParameters);
+                ConnectParams selectedParams = te_connames.SelectedIndex >= 0 ? (ConnectParams)te_connames.SelectedItem : new ConnectParams();
+                m_ConnectParameters = (ConnectParams)selectedParams.Clone();
+                LoadParameters(selectedParams);
             }
            #endregion
 
