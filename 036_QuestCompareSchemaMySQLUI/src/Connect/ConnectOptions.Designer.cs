@@ -102,7 +102,7 @@ namespace Quest.Compare.Schema.MySQL.UI.Connect
             // 
             this.sePort.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.sePort.EditValue = 1;
+            this.sePort.EditValue = 3306;
             this.sePort.Location = new System.Drawing.Point(86, 26);
             this.sePort.Name = "sePort";
             this.sePort.Size = new System.Drawing.Size(176, 20);
