@@ -514,6 +514,8 @@ public static void RaiseOptionsChangedNotify(object sender, OptionsEventArgs arg
         /// </summary>
         public static void SaveOptions( )
         { 
+                // Load the instance before the file below is created or truncated.
+                Options current = Options.Instance;
                 // This creates or overwrites the file immediately. The folder must already exist,
                 // which Save ensures.
                 System.Xml.XmlTextWriter textWriter = new System.Xml.XmlTextWriter( FileName, System.Text.Encoding.UTF8);
