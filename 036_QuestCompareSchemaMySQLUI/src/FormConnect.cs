@@ -606,8 +606,18 @@ namespace Quest.Compare.Schema.MySQL.UI { //Schema.MySQL.UI
 				// If the commander cannot switch to sync mode, nothing is queued. The outer
 				// finally still clears DBListsBtnsDisable and re-enables the list buttons.
 				if (cmder.CanChangeThreadMode() == false ||
-					cmder.TrySetSycnThreadMode() == false)
+					cmder.TrySetSycnThreadMode() == false) {
+					States	state = (ConnectMySQL3 == dualMySQLConnect1.ConnectSource) ? States.ConnectEditingFirst
+						: (ConnectMySQL3 == dualMySQLConnect1.ConnectTarget) ? States.ConnectEditingSecond : States.None;
+
+					if ((m_states & state) != 0) {
+						ConnectMySQL3.Enabled = true;
+						btnCompare.Enabled = true;
+
+						m_states &= ~state;
+					}
 					return;
+				}
 
 				try {
 					if (ConnectMySQL3 == dualMySQLConnect1.ConnectSource) {
