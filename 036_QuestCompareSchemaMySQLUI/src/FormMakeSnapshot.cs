@@ -637,8 +637,8 @@ namespace Quest.Compare.Schema.MySQL.UI
           try
           {
             // The selected combo index decides between source and target. Any index that is not
-            // the source index is treated as the target.
-            instCommander.SaveSnapshot(IsSource(cbxDBList.SelectedIndex), textEditFile1.Text, LogicalCommandArgs.Empty);
+            // the source index is treated as the target, when there is one.
+            instCommander.SaveSnapshot(IsSource(cbxDBList.SelectedIndex) || m_TargetIdx < 0, textEditFile1.Text, LogicalCommandArgs.Empty);
           }
           catch (Exception ex)
           {
@@ -674,7 +674,7 @@ namespace Quest.Compare.Schema.MySQL.UI
       // Neither option checked returns the bare format string, with its placeholders unfilled.
       if (rbOptionConnected.Checked)
       {
-        return this.IsSource(cbxDBList.SelectedIndex) ?
+        return (this.IsSource(cbxDBList.SelectedIndex) || m_TargetIdx < 0) ?
           String.Format(format, Link.SourceServer.Connection.Parameters.DataSource, Link.SourceServer.Connection.Parameters.CurrentDB, nowTime) :
           String.Format(format, Link.TargetServer.Connection.Parameters.DataSource, Link.TargetServer.Connection.Parameters.CurrentDB, nowTime);
       }
