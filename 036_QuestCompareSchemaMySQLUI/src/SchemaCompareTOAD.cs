@@ -96,7 +96,8 @@ namespace Quest.Compare.Schema.MySQL.UI
             MessageBox.Show(null, sMsg, ExceptionCore.My_UI_ExceptionCore_Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
             // Logging happens after the dialog closes, because MessageBox.Show blocks until the
             // user confirms.
-            Settings.Logger.Write(ProgException.My_UI_ExceptionProg_Message + sMsg + ProgException.My_UI_ExceptionProg_Trace + e.StackTrace, LogInfoLevel.Debug3);
+            if (Settings.Logger != null)
+                Settings.Logger.Write(ProgException.My_UI_ExceptionProg_Message + sMsg + ProgException.My_UI_ExceptionProg_Trace + e.StackTrace, LogInfoLevel.Debug3);
         }
         public ProgException(string message, Exception inner) : base(message, inner) { }
         /// <summary>
