@@ -495,7 +495,7 @@ namespace Quest.Compare.Schema.MySQL.UI
 		/// <summary>
 		/// Hidden first-level collections move into FilteredNodes, keyed by type. Then every
 		/// collection is re-added in fixed order: tables, views, procedures, functions, triggers.
-		/// Types outside that order are not re-added. SortedList.Add throws on a duplicate type
+		/// Types outside that order are re-added after them. SortedList.Add throws on a duplicate type
 		/// key.
 		/// </summary>
 		private void ApplyFilterFirstLevel()
@@ -521,6 +521,12 @@ namespace Quest.Compare.Schema.MySQL.UI
             TryToShowFirstLevelEx(toBeAdded, SQLObject.otSP);
             TryToShowFirstLevelEx(toBeAdded, SQLObject.otFunction);
             TryToShowFirstLevelEx(toBeAdded, SQLObject.otTrigger);
+
+			foreach (SyncTreeNode node in toBeAdded.Values)
+			{
+				if (node.TreeView == null)
+					TryToShowFirstLevelEx(toBeAdded, node.NodeType);
+			}
 		}
 
 		private bool IsShowedFirstLevel(SQLObject otKey)
@@ -1143,10 +1149,12 @@ namespace Quest.Compare.Schema.MySQL.UI
                     {
 
                         // The command manager is recreated and the tree built only when parameters
-                        // for both sides were obtained; if either failed, nothing further happens.
+                        // for both sides were obtained; if either failed, only the processing state is cleared.
                         if ((m_states & (States.ConnectParamsGotFirst | States.ConnectParamsGotSecond)) !=
                             (States.ConnectParamsGotFirst | States.ConnectParamsGotSecond))
                         {
+                            LinkParameters.State.Processing = false;
+                            LinkParameters.RaiseRefreshStates();
                         }
                         else
                         {							  
@@ -1163,6 +1171,13 @@ namespace Quest.Compare.Schema.MySQL.UI
                 else
                 {
                     m_states |= bFirst ? States.ConnectParamsNotGotFirst : States.ConnectParamsNotGotSecond;
+
+                    if ((m_states & (States.ConnectParamsGotFirst | States.ConnectParamsNotGotFirst)) != 0 &&
+                        (m_states & (States.ConnectParamsGotSecond | States.ConnectParamsNotGotSecond)) != 0)
+                    {
+                        LinkParameters.State.Processing = false;
+                        LinkParameters.RaiseRefreshStates();
+                    }
 
                     if (e.ErrorException != null)
                     {
