@@ -535,7 +535,14 @@ namespace Quest.Compare.Schema.MySQL.UI
             if (dlg.ShowDialog() !=  DialogResult.OK)
                 return;
 
-            SaveScriptToFile(dlg.FileName, PageScriptGeneration.ScriptText);
+            try
+            {
+                SaveScriptToFile(dlg.FileName, PageScriptGeneration.ScriptText);
+            }
+            catch (Exception exc1)
+            {
+                ExceptionCore.SendException(exc1);
+            }
         }
 
         private void DoOpenWithQA(string file, string script)
