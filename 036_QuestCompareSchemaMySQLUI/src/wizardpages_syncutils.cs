@@ -204,7 +204,7 @@ namespace Quest.Compare.Schema.MySQL.UI
             }
             set
             {
-                value = base.SelectedImageIndex = System.Convert.ToInt32(base.IconIndex.ToString() + base.CheckState.ToString());
+                base.ImageIndex = base.SelectedImageIndex = System.Convert.ToInt32(base.IconIndex.ToString() + base.CheckState.ToString());
             }
         }
 
