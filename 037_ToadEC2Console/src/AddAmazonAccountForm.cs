@@ -26,8 +26,11 @@ namespace Toad.EC2.Console
          AccountName = name;
          AccessKey = accessKey;
          SecretKey = secretKey;
+         originalName = name;
          this.Text = "Edit Credentials";
       }
+
+      private String originalName;
 
       /// <summary>
       /// Reads the text box directly, so callers should read it after ShowDialog returns OK.
@@ -60,8 +63,8 @@ namespace Toad.EC2.Console
          if (!(String.IsNullOrEmpty(AccountName) || String.IsNullOrEmpty(AccessKey) || String.IsNullOrEmpty(SecretKey)))
          {
             AmazonAccount acct = new AmazonAccount(AccountName, AccessKey, SecretKey);
-            // The name match is exact and case-sensitive, against every stored account.
-            if (!AmazonAccount.GetAllAccounts().Where(o => o.AccountName == acct.AccountName).Any())
+            // The name match is exact and case-sensitive, against every stored account other than the one being edited.
+            if (acct.AccountName == originalName || !AmazonAccount.GetAllAccounts().Where(o => o.AccountName == acct.AccountName).Any())
             {
                // Runs only after the local checks have passed.
                if (acct.ValidateAccount())
