@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Windows.Forms;
 using TelroRia.ModelExtensions;
+using Quest.Toad.Gui.Confirmations;
+using Quest.Toad.Util;
 
 namespace Toad.EC2.Console
 {
@@ -104,8 +107,15 @@ namespace Toad.EC2.Console
 
             worker.RunWorkerCompleted += (sender, e) =>
             {
-                // RunWorkerCompleted fires even when DoWork threw, so the flag is set and the
-                // event raised even if Images was never replaced.
+                // RunWorkerCompleted fires even when DoWork threw; in that case the error is shown,
+                // the cache stays unfilled and no event is raised.
+                if (e.Error != null)
+                {
+                    string msg = Global.GetString(typeof(EC2ImageCache), "{0}", e.Error.Message);
+                    ConfirmationForm.Show(msg, new ConfCaption(Global.GetString(typeof(EC2ImageCache), "EC2 Error")),
+                        new ConfButtons(ConfirmationButtons.OK), new ConfIcon(MessageBoxIcon.Error));
+                    return;
+                }
                 ImageCacheFilled = true;
                 Ec2ConsoleObserver.FireCachedImagesRefreshed(this, this);
             };
