@@ -89,6 +89,10 @@ namespace Toad.EC2.Console
                   // If the change arrives before any refresh, the list is loaded here so the
                   // instance can be merged into it; this needs an account and region to have been
                   // selected.
+                  if (!CredentialsSelected())
+                  {
+                      return;
+                  }
                   _currentInstances = MachineInstance.GetInstances(_account, _region.EndPoint).ToList();
               }
 
