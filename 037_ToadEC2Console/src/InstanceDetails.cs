@@ -23,7 +23,7 @@ namespace Toad.EC2.Console {
       InitializeComponent();
 
       // Every InstanceDetails subscribes to the shared observer, so an instance change fired by
-      // any form (including this one) redraws this dialog with the event's instance.
+      // any form (including this one) redraws this dialog when it concerns the shown instance.
       Ec2ConsoleObserver.InstanceChanged += new EventHandler<InstanceDetailsChangedEventArgs>(Ec2ConsoleObserver_InstanceChanged);
     }
 
@@ -37,6 +37,9 @@ namespace Toad.EC2.Console {
     }
 
     private void Ec2ConsoleObserver_InstanceChanged(object sender, InstanceDetailsChangedEventArgs e) {
+      if ((object)e.Instance != null && (object)_instance != null && e.Instance.InstanceId != _instance.InstanceId) {
+        return;
+      }
       DisplayInstanceDetails(e.Instance);
     }
 
@@ -91,6 +94,12 @@ namespace Toad.EC2.Console {
       };
 
       bworker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs args) {
+        if (args.Error != null) {
+          var msg = Global.GetString(typeof(InstanceDetails), "{0}", args.Error.Message);
+          ConfirmationForm.Show(msg, new ConfCaption(Global.GetString(typeof(InstanceDetails), "EC2 Error")),
+            new ConfButtons(ConfirmationButtons.OK), new ConfIcon(MessageBoxIcon.Error));
+          return;
+        }
         var allCategories = args.Result as IEnumerable<string>;
         lstAllCategories.Items.Clear();
         lstAllCategories.BeginUpdate();
@@ -216,6 +225,12 @@ namespace Toad.EC2.Console {
       };
 
       bworker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs args) {
+        if (args.Error != null) {
+          var msg = Global.GetString(typeof(InstanceDetails), "{0}", args.Error.Message);
+          ConfirmationForm.Show(msg, new ConfCaption(Global.GetString(typeof(InstanceDetails), "EC2 Error")),
+            new ConfButtons(ConfirmationButtons.OK), new ConfIcon(MessageBoxIcon.Error));
+          return;
+        }
         var sgroups = args.Result as List<SecurityGroup>;
         if (sgroups != null) {
           // Keeps only rules of groups this instance belongs to, then flattens to one row per
@@ -306,6 +321,12 @@ namespace Toad.EC2.Console {
             args.Result = Volume.GetVolumes(_instance.AmazonAccount, _region.EndPoint);
           };
           bg.RunWorkerCompleted += delegate(object obj, RunWorkerCompletedEventArgs args) {
+            if (args.Error != null) {
+              var msgErr = Global.GetString(typeof(InstanceDetails), "{0}", args.Error.Message);
+              ConfirmationForm.Show(msgErr, new ConfCaption(Global.GetString(typeof(InstanceDetails), "EC2 Error")),
+                new ConfButtons(ConfirmationButtons.OK), new ConfIcon(MessageBoxIcon.Error));
+              return;
+            }
             var vs = args.Result as IEnumerable<Volume>;
             if (vs != null) {
               vs.AvailableToInstance(_instance).RenderUnassignedTreeList(ttlUnattachedVolumes);
@@ -397,9 +418,16 @@ namespace Toad.EC2.Console {
           var bg = new System.ComponentModel.BackgroundWorker();
           bg.DoWork += delegate(object obj, DoWorkEventArgs args) {
             // The delete runs after the same fixed 20 second wait, so the detach issued above has
-            // time to complete first. Nothing on screen reports whether the delete succeeded.
+            // time to complete first. A failed delete is reported when the worker completes.
             System.Threading.Thread.Sleep(TimeSpan.FromSeconds(20));
             Volume.DeleteVolume(_instance.AmazonAccount, _region.EndPoint, v.VolumeId);
+          };
+          bg.RunWorkerCompleted += delegate(object obj, RunWorkerCompletedEventArgs args) {
+            if (args.Error != null) {
+              var msgErr = Global.GetString(typeof(InstanceDetails), "{0}", args.Error.Message);
+              ConfirmationForm.Show(msgErr, new ConfCaption(Global.GetString(typeof(InstanceDetails), "EC2 Error")),
+                new ConfButtons(ConfirmationButtons.OK), new ConfIcon(MessageBoxIcon.Error));
+            }
           };
           bg.RunWorkerAsync();
         }
