@@ -287,11 +287,22 @@ namespace Toad.EC2.Console
                         , new ConfIcon(MessageBoxIcon.Question));
                     if (result == DialogResult.Yes)
                     {
-                        grouo.RevokePermission(_regionEndPoint, p, allowedCidrIP);
-                        // Cleared only after the revoke succeeds; an exception from
-                        // RevokePermission propagates out of the click handler.
-                        SecurityGroup.ClearCache();
-                        RefreshGroups();
+                        try
+                        {
+                            grouo.RevokePermission(_regionEndPoint, p, allowedCidrIP);
+                            // Cleared only after the revoke succeeds; an exception from
+                            // RevokePermission is shown in an error dialog.
+                            SecurityGroup.ClearCache();
+                            RefreshGroups();
+                        }
+                        catch (TelroRiaException ex)
+                        {
+                            string msg = Global.GetString(typeof(ManageSecurityGroupsDialog), "{0}", ex.Message);
+                            ConfirmationForm.Show(msg
+                                , new ConfCaption(Global.GetString(typeof(ManageSecurityGroupsDialog), "EC2 Error"))
+                                , new ConfButtons(ConfirmationButtons.OK)
+                                , new ConfIcon(MessageBoxIcon.Error));
+                        }
                     }
                 }
             }
