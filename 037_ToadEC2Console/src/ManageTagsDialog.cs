@@ -139,10 +139,21 @@ namespace Toad.EC2.Console {
 					if (!String.IsNullOrEmpty(form.ResourceID)) {
 						if (!String.IsNullOrEmpty(form.Key)) {
 							// Edit is delete-then-add: if adding the new tag fails, the old tag is
-							// already gone.
+							// added back.
 							ResourceTag.DeleteTag(_acct, _endPoint, tag);
-							var newTag = TelroRia.ModelExtensions.Tag.NewTag(_acct, form.Key, form.Value);
-							TelroRia.ModelExtensions.Tag.AddTags(_acct, _endPoint, new List<String> { form.ResourceID }, new List<TelroRia.ModelExtensions.Tag> { newTag });
+							try {
+								var newTag = TelroRia.ModelExtensions.Tag.NewTag(_acct, form.Key, form.Value);
+								TelroRia.ModelExtensions.Tag.AddTags(_acct, _endPoint, new List<String> { form.ResourceID }, new List<TelroRia.ModelExtensions.Tag> { newTag });
+							}
+							catch (TelroRiaException qEx1) {
+								var oldTag = TelroRia.ModelExtensions.Tag.NewTag(_acct, tag.Key, tag.Value);
+								TelroRia.ModelExtensions.Tag.AddTags(_acct, _endPoint, new List<String> { tag.ResourceId }, new List<TelroRia.ModelExtensions.Tag> { oldTag });
+								string text = Global.GetString(typeof(ManageTagsDialog), "{0}", qEx1.Message);
+								ConfirmationForm.Show(text, new ConfParam[] {
+								new ConfCaption(Global.GetString(typeof(ManageTagsDialog), "EC2 Error")),
+								new ConfButtons(ConfirmationButtons.OK),
+								new ConfIcon(MessageBoxIcon.Hand)});
+							}
 							using (new Busy()) {
 								PopulateGrid();
 							};
