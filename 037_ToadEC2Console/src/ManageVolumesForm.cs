@@ -137,9 +137,9 @@ namespace Toad.EC2.Console
           // thread, so it can show dialogs and touch the tree.
           worker.RunWorkerCompleted += (object obj, RunWorkerCompletedEventArgs args) =>
             {
-              if (args.Result != null)
+              if (args.Error != null || args.Result != null)
               {
-                TelroRiaException e = args.Result as TelroRiaException;
+                Exception e = args.Error ?? args.Result as Exception;
                 string message = Global.GetString(this.GetType(), "{0}", e.Message);
                 ConfirmationForm.Show(message, new ConfCaption(Global.GetString(this.GetType(), "EC2 Error")),
                               new ConfIcon(MessageBoxIcon.Error), new ConfButtons(ConfirmationButtons.OK));
