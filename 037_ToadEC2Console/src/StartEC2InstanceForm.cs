@@ -53,9 +53,9 @@ namespace Toad.EC2.Console
         private void BackgroundFillImages()
         {
             // The image cache is static and shared by every instance of this dialog. It is built
-            // from the account and region of the first dialog that finds it null; later dialogs
-            // reuse it as it is.
-            if (EC2ImageCache.Cache == null)
+            // from the account and region of this dialog when it is null or was built for another
+            // account or region; otherwise later dialogs reuse it as it is.
+            if (EC2ImageCache.Cache == null || EC2ImageCache.Cache.Account.AccountName != _acct.AccountName || EC2ImageCache.Cache.Region.EndPoint != _region.EndPoint)
             {
                 EC2ImageCache.Cache = new EC2ImageCache(_acct, _region);
             }
