@@ -1543,11 +1543,12 @@ namespace Quest.QP5
         }
 
         /// <summary>
-        /// Returns this list rather than a new enumerator, so the position is not reset by a new
-        /// enumeration.
+        /// Returns this list rather than a new enumerator, and rewinds the cursor so each new
+        /// enumeration starts from the first piece.
         /// </summary>
         public virtual System.Collections.IEnumerator GetEnumerator()
         {
+            m_currentPiece = null;
             return (IEnumerator)this;
         }
 
@@ -1561,12 +1562,12 @@ namespace Quest.QP5
 
 
         /// <summary>
-        /// Reset sets the cursor to the first piece. A MoveNext after it then steps to the second
-        /// piece, unlike the very first MoveNext, which starts from null.
+        /// Reset clears the cursor, so the next MoveNext yields the first piece again, just like
+        /// the very first MoveNext, which starts from null.
         /// </summary>
         public virtual void Reset()
         {
-            m_currentPiece = m_firstPiece;
+            m_currentPiece = null;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1817,7 +1818,7 @@ namespace Quest.QP5
 
         public virtual void Reset()
         { 
-            m_currentSnippet = m_firstSnippet; 
+            m_currentSnippet = null; 
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1831,20 +1832,19 @@ namespace Quest.QP5
             }
             else
             { 
-                // The next snippet's handle comes back as an int and is cast to a pointer. That
-                // only round-trips when pointers fit in 32 bits.
-                int nxt = (int)NativeMethods.QP5Proc16(
+                // The next snippet's handle comes back as a full-width pointer.
+                QP5S_SNIPPET* nxt = (QP5S_SNIPPET*)NativeMethods.QP5Proc16(
                     (int)QP5_SnippetProcs.QP5_SNIPPET_NEXT_SNIPPET
                     , m_currentSnippet.Handle
                     , null
                     , null
                 );
 
-                // 0 marks the end of the list; the last snippet stays as Current after this
-                // returns false.
-                if (nxt != 0)
+                // A null handle marks the end of the list; the last snippet stays as Current
+                // after this returns false.
+                if (nxt != null)
                 { 
-                    m_currentSnippet = new Snippet((QP5S_SNIPPET*)nxt); 
+                    m_currentSnippet = new Snippet(nxt); 
                     return true; 
                 } 
                 else
