@@ -262,9 +262,11 @@ namespace Quest.QP5
             ushort* retval_as_string;
             String r_retval;
             XmlDocument doc;
-            // There is no null check here, unlike the property getters, so a disposed or not-found
-            // item passes null to native code.
-            retval_as_string = (ushort*)Module1.QP5Proc16(5285, this.m_item, 0, 0);
+            // Like the property getters, a disposed or not-found item reads as having no parse info.
+            QP5S_PI_ITEM* local_m_item = this.m_item;
+            if (local_m_item == null)
+                return null;
+            retval_as_string = (ushort*)Module1.QP5Proc16(5285, local_m_item, 0, 0);
             if (retval_as_string == ((ushort*)(-1)))
                 r_retval = "";
             else
@@ -295,7 +297,10 @@ namespace Quest.QP5
         {
             ushort* retval_as_string;
             String r_retval;
-            retval_as_string = (ushort*)Module1.QP5Proc16(5285, this.m_item, 0, 0);
+            QP5S_PI_ITEM* local_m_item = this.m_item;
+            if (local_m_item == null)
+                return "";
+            retval_as_string = (ushort*)Module1.QP5Proc16(5285, local_m_item, 0, 0);
             if (retval_as_string == ((ushort*)(-1)))
                 r_retval = "";
             else
