@@ -89,9 +89,9 @@ namespace Quest.QP5
             }
             else
             {
-                // Later calls pass the iterator handle to code 5198, whereas XPathIterEnumerator
-                // passes the current item's handle.
-                nextItem = (QP5S_PI_ITEM*)Module1.QP5Proc16(5198, m_parent.Handle, 0, 0);
+                // Later calls pass the current item's handle to code 5198, as XPathIterEnumerator
+                // does.
+                nextItem = (QP5S_PI_ITEM*)Module1.QP5Proc16(5198, m_currentPiItem.Handle, 0, 0);
             }
             if (nextItem != null)
             {
