@@ -1111,10 +1111,14 @@ WHERE `trigger_schema` = '{0}';
 					{
 						// Servers without an ENGINE column also gave no engine list, so an engine
 						// node is made from the table's TYPE. A second table with the same TYPE
-						// will likely fail on the duplicate key, and that table is then skipped.
-						CNSMEngine engine = (CNSMEngine)NewDBNode(typeof(CNSMEngine), (string)temp.Rows[ii]["TYPE"]);
-						engine.Supported = true;
-						ServerEngines.Add(engine.FullName, engine);
+						// reuses the engine node made for the first one.
+						CNSMEngine engine = (CNSMEngine)ServerEngines[(string)temp.Rows[ii]["TYPE"]];
+						if (engine == null)
+						{
+							engine = (CNSMEngine)NewDBNode(typeof(CNSMEngine), (string)temp.Rows[ii]["TYPE"]);
+							engine.Supported = true;
+							ServerEngines.Add(engine.FullName, engine);
+						}
 						table.Engine = engine;
 					}
 
@@ -2085,8 +2089,8 @@ WHERE `trigger_schema` = '{0}';
 	
 		/// <summary>
 		/// Writes the DataSet to path. The DataSet is renamed after the database first, because
-		/// DeserializeSnapshot reads the database name back from it. Errors are logged and not
-		/// passed on.
+		/// DeserializeSnapshot reads the database name back from it. Errors are logged and passed
+		/// on to the caller.
 		/// </summary>
 		private void SerializeDataSet(DataSet dsWorkSet, string path)
 		{
@@ -2110,6 +2114,7 @@ WHERE `trigger_schema` = '{0}';
 					
 				Settings.LogWarningRes("Log__SerializationError");
 				Settings.LogException(e);
+				throw;
 			}
 			finally
 			{
