@@ -23,7 +23,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
             var targetConstraint = (CNSMConstraint)GetTarget(scriptBuilder.Direction);
 
             // Primary keys are skipped only outside alter mode when SkipPrimariKeys is on.
-            // Everything else is scripted as a FOREIGN KEY.
+            // Primary keys are scripted as a PRIMARY KEY; everything else as a FOREIGN KEY.
             if (targetConstraint == null ||
                 (targetConstraint.ItemType == SQLObject.dbPrimaryKey
                  && scriptBuilder.GenerationMode != ScriptGenerationMode.scgmAlter
@@ -34,7 +34,8 @@ namespace Quest.Compare.Schema.MySQL.DBModel
             // In alter mode the database name is taken from the opposite direction's source.
             // Otherwise it comes from the current direction.
             var dbName = Parent.Parent.GetSource(scriptBuilder.GenerationMode != ScriptGenerationMode.scgmAlter ? scriptBuilder.Direction : !scriptBuilder.Direction).NameQuoted;
-            scriptBuilder.BlockAppend(string.Format("ALTER TABLE {0}.{1} ADD CONSTRAINT {2}\r\n\tFOREIGN KEY ( ", dbName, targetConstraint.Parent.NameQuoted,
+            var isPrimaryKey = targetConstraint.ItemType == SQLObject.dbPrimaryKey;
+            scriptBuilder.BlockAppend(string.Format(isPrimaryKey ? "ALTER TABLE {0}.{1} ADD PRIMARY KEY ( " : "ALTER TABLE {0}.{1} ADD CONSTRAINT {2}\r\n\tFOREIGN KEY ( ", dbName, targetConstraint.Parent.NameQuoted,
                                                       targetConstraint.NameQuoted));
 
             for (var i = 0; i < targetConstraint.IndexedColumns.Count; i++)
@@ -45,6 +46,13 @@ namespace Quest.Compare.Schema.MySQL.DBModel
                     scriptBuilder.BlockAppend(", ");
 
                 scriptBuilder.BlockAppend(strCol.NameQuoted);
+            }
+
+            if (isPrimaryKey)
+            {
+                scriptBuilder.BlockAppend(" )");
+                scriptBuilder.BlockAppend(Settings.s_sBlockEnd);
+                return scriptBuilder.BuiltScript;
             }
 
             scriptBuilder.BlockAppend(" ) REFERENCES ");
@@ -96,7 +104,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
                 return string.Empty;
 
             var dbName = Parent.Parent.GetSource(scriptBuilder.Direction).NameQuoted;
-            scriptBuilder.BlockAppend(string.Format("ALTER TABLE {0}.{1} DROP FOREIGN KEY {2}", dbName, srcNode.Parent.NameQuoted,
+            scriptBuilder.BlockAppend(string.Format(srcNode.ItemType == SQLObject.dbPrimaryKey ? "ALTER TABLE {0}.{1} DROP PRIMARY KEY" : "ALTER TABLE {0}.{1} DROP FOREIGN KEY {2}", dbName, srcNode.Parent.NameQuoted,
                                                       srcNode.NameQuoted));
 
             scriptBuilder.BlockAppend(Settings.s_sBlockEnd);
