@@ -53,7 +53,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 
         public override void Fill()
         {
-            this.Fill(null);
+            this.Fill(new PLProgress(RootManager));
         }
 
         /// <summary>
