@@ -28,9 +28,10 @@ namespace Quest.Compare.Schema.MySQL.DBModel
       CNSMIndex idxTarget = (CNSMIndex)(CNSMNode)GetTarget(scriptBuilder.Direction);
       // With no target-side index there is nothing to create, and an empty string means no script.
       if (idxTarget == null) return string.Empty;
-      // When the IgnoreFullText option is set, no index of any type is scripted, except in
+      // When the IgnoreFullText option is set, fulltext indexes are not scripted, except in
       // BulkCopy mode.
       if (scriptBuilder.GenerationMode != ScriptGenerationMode.BulkCopy
+          && idxTarget.Type == MySQLIndexType.Fulltext
           && RootManager.PlSettings.GetBoolean(PlOptionIdx.IgnoreFullText) == true) return string.Empty;
 
       string sTargetColumns = string.Empty;
@@ -114,9 +115,9 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 
       // Get object from source server
       CNSMIndex idxSource = (CNSMIndex)(CNSMNode)GetSource(scriptBuilder.Direction);
-      // With IgnoreFullText set, drops are suppressed for every index type, including in BulkCopy
+      // With IgnoreFullText set, drops are suppressed for fulltext indexes, including in BulkCopy
       // mode.
-      if (idxSource == null || (bool)RootManager.PlSettings.GetBoolean(PlOptionIdx.IgnoreFullText) == true) return string.Empty;
+      if (idxSource == null || (idxSource.Type == MySQLIndexType.Fulltext && (bool)RootManager.PlSettings.GetBoolean(PlOptionIdx.IgnoreFullText) == true)) return string.Empty;
       else
       {
         string targetUseDB = ((CNSPairNode)Parent.Parent).GetSource(scriptBuilder.Direction).NameQuoted;
