@@ -90,7 +90,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 					sOn = permission.Parent.Parent.NameQuoted + "." + permission.Parent.NameQuoted;
 					break;
 				case 2:
-					sOn = permission.Parent.Parent.NameQuoted + "." + permission.Parent.NameQuoted;
+					sOn = permission.Parent.Parent.Parent.NameQuoted + "." + permission.Parent.Parent.NameQuoted;
 					break;
 			}
 			scriptBuilder.BlockAppend(string.Format("REVOKE {0} ON {1} FROM {2}",
