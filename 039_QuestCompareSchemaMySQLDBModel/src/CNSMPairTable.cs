@@ -41,7 +41,7 @@ namespace Quest.Compare.Schema.MySQL.DBModel
         {
             get
             {
-                if (RootManager.PlSettings.GetBoolean(PlOptionIdx.IndexesIgnoreNames))
+                if (RootManager.PlSettings.GetBoolean(PlOptionIdx.ConstraintsIgnoreNames))
                 {
                     if (m_icnsopaircolKeysForeignNoNames == null)
                         FillWithNoNames();
@@ -481,7 +481,8 @@ namespace Quest.Compare.Schema.MySQL.DBModel
             }
 
             // create indexes inside of CREATE TABLE
-            if (tblTgt.Indexes.Count > 0)
+            if (tblTgt.Indexes.Count > 0 &&
+                !RootManager.PlSettings.GetBoolean(PlOptionIdx.IgnoreIndexes))
             {
                 // Indexes are rendered into a cloned builder with alter mode turned off. This
                 // keeps their comma handling and mode changes away from the main builder.
