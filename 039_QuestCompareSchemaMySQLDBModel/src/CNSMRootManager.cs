@@ -170,10 +170,10 @@ namespace Quest.Compare.Schema.MySQL.DBModel
 
                 CNSMScriptMachine cnsmScriptMachine = new CNSMScriptMachine(this);
                 // The split ignores ';' that falls inside the quote characters returned by
-                // GetQuotasList, with 'b' added to that list. The keys of the returned list are
+                // GetQuotasList, with '`' added to that list. The keys of the returned list are
                 // the character positions of the separators.
                 System.Collections.ArrayList arrQuotas = cnsmScriptMachine.GetQuotasList();
-                arrQuotas.Add('b');
+                arrQuotas.Add('`');
                 TreeSyncScriptBlock tempScriptBlock = (TreeSyncScriptBlock)tmpTreeSyncScr.Blocks[0];
                 System.Collections.SortedList sl = tempScriptBlock.Split(";", arrQuotas);
                 System.Collections.ArrayList arrStatements = new System.Collections.ArrayList();
@@ -182,8 +182,8 @@ namespace Quest.Compare.Schema.MySQL.DBModel
                     string tmpText;
                     // Each statement runs from just after the previous separator up to the current
                     // one. For "A;B;" the keys are 1 and 3, which gives "A" from Substring(0, 1)
-                    // and "B" from Substring(2, 3 - 2). Text that comes after the last key does
-                    // not become a statement.
+                    // and "B" from Substring(2, 3 - 2). Non-blank text after the last key becomes
+                    // a final statement.
                     if (i > 0)
                     {
                         tmpText = tempScriptBlock.BlockText.Substring((int)sl.GetKey(i - 1) + ";".Length,
@@ -194,6 +194,15 @@ namespace Quest.Compare.Schema.MySQL.DBModel
                         tmpText = tempScriptBlock.BlockText.Substring(0, (int)sl.GetKey(i));
                     }
                     arrStatements.Add(tmpText);
+                }
+                int nTailStart = sl.Count > 0 ? (int)sl.GetKey(sl.Count - 1) + ";".Length : 0;
+                if (nTailStart < tempScriptBlock.BlockText.Length)
+                {
+                    string tailText = tempScriptBlock.BlockText.Substring(nTailStart);
+                    if (tailText.Trim().Length > 0)
+                    {
+                        arrStatements.Add(tailText);
+                    }
                 }
                 tmpTreeSyncScr = new TreeSyncScript();
                 tmpTreeSyncScr.AddBlock(null, arrStatements);
