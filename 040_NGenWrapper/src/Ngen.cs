@@ -422,12 +422,12 @@ namespace NGenWrapper
 			codeBase.SetAttribute("href", file);
 			binding.AppendChild(codeBase);
 
-			// track the versions of each assembly
-			if(!nameVersionElements.ContainsKey(name.Name))
-				nameVersionElements.Add(name.Name, new SortedDictionary<Version, XmlElement>());
-			// SortedDictionary.Add throws on a repeated version. The full-name check above only
-			// lets the same name and version through when culture or token differ.
-			nameVersionElements[name.Name].Add(name.Version, binding);
+			// track the versions of each assembly identity (name, culture and token)
+			string versionKey = String.Format("{0}, {1}, {2}", name.Name, identityElem.GetAttribute("culture"), sb.ToString());
+			if(!nameVersionElements.ContainsKey(versionKey))
+				nameVersionElements.Add(versionKey, new SortedDictionary<Version, XmlElement>());
+			// The full-name check above guarantees each version appears once per identity key.
+			nameVersionElements[versionKey].Add(name.Version, binding);
 
 			// This assembly causes a crash on startup if it is NGened, in the rare case or running the AseClient 15.0.3.
 			if(name.Name.Equals("Sybase.AdoNet2.AseClient", StringComparison.InvariantCultureIgnoreCase))
