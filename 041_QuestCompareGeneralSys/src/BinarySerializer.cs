@@ -45,7 +45,7 @@ namespace Quest.Compare.General.Sys
             {
                 sFullPath = Path.GetDirectoryName(assembly.Location);
             }
-            SerializeObjects(sFullPath, ienumerable);
+            SerializeObjects(Path.ChangeExtension(sFullPath + '\\', "bin"), ienumerable);
         }
 
         public static IEnumerable DeserializeObjects(string sFullFilename)
@@ -71,7 +71,7 @@ namespace Quest.Compare.General.Sys
             {
                 sFullPath = Path.GetDirectoryName(assembly.Location);
             }
-            return DeserializeObjects(sFullPath);
+            return DeserializeObjects(Path.ChangeExtension(sFullPath + '\\', "bin"));
         }
         #endregion
     }
