@@ -92,7 +92,7 @@ namespace Quest.Compare.General.Sys
 					CancelCurrentCommand();
 					// In asynchronous mode a CloseCommand is queued so the worker leaves its loop
 					// and frees its own resources.
-					if(!IsSyncThreadMode())
+					if(!IsSyncThreadMode() && m_thread != null)
 						Enqueue( new CloseCommand() );
 				}
         
@@ -277,13 +277,15 @@ namespace Quest.Compare.General.Sys
 		public void CancelCurrentCommand()
 		{
 			if(IsSyncThreadMode())	return;
-			lock(m_thread)
+			Thread thread = m_thread;
+			if(thread == null) return;
+			lock(thread)
 			{
-				if( (m_thread.ThreadState & (ThreadState.StopRequested | ThreadState.Unstarted | ThreadState.Stopped | ThreadState.AbortRequested | ThreadState.Aborted)) == 0)
+				if( (thread.ThreadState & (ThreadState.StopRequested | ThreadState.Unstarted | ThreadState.Stopped | ThreadState.AbortRequested | ThreadState.Aborted)) == 0)
 				{
 					// The abort carries typeof(CommandQueue) so the worker can tell a cancel from
 					// a real shutdown abort.
-					m_thread.Abort(typeof(CommandQueue));
+					thread.Abort(typeof(CommandQueue));
 				}
 			}
 		}
