@@ -301,6 +301,10 @@ namespace Quest.Compare.General.Sys
 											}
 
 										}
+										else
+										{
+											throw new ApplicationException("Intolerable value type: "+val.GetType().ToString());
+										}
 										break;
 								}
 								break;
