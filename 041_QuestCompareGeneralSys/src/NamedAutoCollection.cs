@@ -96,6 +96,7 @@ namespace Quest.Compare.General.Sys
 			Element element = oValue as Element;
             
 			int nReturn = element.SetID(base.Add(element));
+			m_hashtableNames[element.Name] = nReturn;
 			return nReturn;
 		}
 
