@@ -173,7 +173,7 @@ namespace Quest.Compare.General.Sys
 				ISafeState issInstance1 = m_ilogicalstate as ISafeState;
 				ISafeState issInstance2 = ilogicalstate as ISafeState;
 				
-				m_ilogicalstate = ipsInstance2;
+				m_ilogicalstate = ilogicalstate;
 				
 				if(issInstance1 != null && issInstance2 != null)
 				{
@@ -183,7 +183,7 @@ namespace Quest.Compare.General.Sys
 					issInstance2.SetCanceled(bCanceled);
 				}
 				
-				m_ilogicalstate = issInstance2;
+				m_ilogicalstate = ilogicalstate;
 
 				OnStateChanged();
 
