@@ -69,7 +69,7 @@ namespace Quest.Compare.General.Sys
 					issInstance2.SetCanceled(bCanceled);
 				}
 
-				m_ilogicalstate = issInstance2;
+				m_ilogicalstate = ilogicalstate;
 
 				OnStateChanged();
 
