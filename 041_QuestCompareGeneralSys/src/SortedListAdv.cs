@@ -24,7 +24,10 @@ namespace Quest.Compare.General.Sys
 					{
 						if (oValue.Equals(this.GetByIndex(nIndex)))
 						{
-							++nDoubleIndex;
+							if (++nDoubleIndex == nOrderNumber)
+							{
+								break;
+							}
 						}
 					}
 				}
@@ -64,7 +67,7 @@ namespace Quest.Compare.General.Sys
 			if (isortedlistadv.Contains(oKey))
 			{
 				int nReqIndex = isortedlistadv.IndexOfKey(oKey);
-				if (nReqIndex < nIndexStart || nReqIndex > nIndexStart + nLength)
+				if (nReqIndex < nIndexStart || nReqIndex >= nIndexStart + nLength)
 					return -(++nReqIndex);
 				else
 					return nReqIndex;
