@@ -27,7 +27,7 @@ namespace Quest.Compare.General.SysInterfaces
             public static int Int64Size = 8;
             public static int UInt64Size = 8;
             public static int DoubleSize = 8;
-            public static int DecimalSize = 12;
+            public static int DecimalSize = 16;
         }
 
         /// <summary>
