@@ -193,6 +193,7 @@ namespace Quest.Compare.Schema.Common.Pl
 			{
 				PLHelperCommonPL.PLLogger.LogWarningRes("Log__SerializationError");
 				PLHelperCommonPL.PLLogger.LogException(ex);
+				throw;
 			}
 		}
 		#endregion
