@@ -146,12 +146,12 @@ namespace Quest.Compare.Schema.Common.Pl
 					return;
 				}
 				
-				// sSource is put into the pattern without escaping, so any regex metacharacters in
-				// a name act as pattern syntax. The lookarounds need a non-word character on each
-				// side, so a name at the very start or end of the text is never replaced.
+				// sSource is escaped before it goes into the pattern, so regex metacharacters in
+				// a name match literally. The lookarounds only forbid a word character on each
+				// side, so a name at the very start or end of the text is also replaced.
 				Regex rOldRegex =
 					new Regex(
-						string.Format(@"((?<=\W){0}(?=\W))", sSource), 
+						string.Format(@"((?<!\w){0}(?!\w))", Regex.Escape(sSource)), 
 						RegexOptions.IgnoreCase | RegexOptions.Compiled);
 				// Matching ignores case, so "Foo", "FOO" and "foo" are all replaced with sTarget
 				// exactly as given.
@@ -178,7 +178,7 @@ namespace Quest.Compare.Schema.Common.Pl
 				// without setting the "match" group. The schema alternative records an optional
 				// preceding word ("prev"), any whitespace, comments, "(" or "=" before it, an
 				// optional opening quote, and an optional following dot.
-				string regexTextPart = regexCommentsPart + @"|(?<prev>[\w]+){0,1}([\s]*((--[^\n]*?(\n|\z))|(/\*.*?\*/))*[\s\(=]*)(?<quot>""){0,1}(?<match>(?<=\W)" + sSource + @"(?=\W))""{0,1}(?<dot>\.){0,1}";
+				string regexTextPart = regexCommentsPart + @"|(?<prev>[\w]+){0,1}([\s]*((--[^\n]*?(\n|\z))|(/\*.*?\*/))*[\s\(=]*)(?<quot>""){0,1}(?<match>(?<!\w)" + Regex.Escape(sSource) + @"(?!\w))""{0,1}(?<dot>\.){0,1}";
 
 				Regex regex = new Regex(regexTextPart, regexOptions);
 				MatchCollection mColl = regex.Matches(sText);
