@@ -881,8 +881,8 @@ namespace Quest.Compare.Schema.Common.Pl {
         
         protected virtual bool IsInList(Steps step, INamedObject inamedObj) {
             
-            // The lookup uses the object's Name as the key.
-            return m_arSteps[(int)step].ContainsKey(inamedObj.Name);
+            // The lookup uses the pair node's FullName as the key, or the Name for other objects.
+            return m_arSteps[(int)step].ContainsKey((inamedObj is ICNSPairNode) ? ((ICNSPairNode)inamedObj).FullName : inamedObj.Name);
             
         }
         
