@@ -248,13 +248,15 @@ namespace Quest.Compare.Schema.Common.Pl
 											break;
 										default:
 											// Arrays are written as a long length plus one byte
-											// per element; other values write only the type code.
+											// per element; other values cannot be written.
 											if (value is Array)
 											{
 												bw.Write((long)((Array)value).Length);
 												for (long y = 0; y < ((Array)value).Length; y++)
 													bw.Write((Byte)((Array)value).GetValue(y));
 											}
+											else
+												throw(new ApplicationException("Intolerable value type: " + value.GetType().ToString()));
 											break;
 									}
 									break;
