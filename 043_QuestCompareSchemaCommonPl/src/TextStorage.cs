@@ -98,6 +98,8 @@ namespace Quest.Compare.Schema.Common.Pl
 				catch
 				{
 					m_StorageType = StorageType.Memory;
+					if(sPath != null)
+						m_sPath = null;
 				}
 			}
 		}
