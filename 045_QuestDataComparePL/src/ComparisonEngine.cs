@@ -640,8 +640,8 @@ namespace Quest.DataCompare.PL
             // A negative rowLimit means no limit; zero still adds TOP 0.
             var extractRowLimit = rowLimit >= 0 ? " TOP " + rowLimit : ""; 
             var sqlBase = "SELECT" + extractRowLimit + " {0} FROM {1}.{2}";
-            var sql1 = sqlBase + sourceWhere;
-            var sql2 = sqlBase + targetWhere;
+            var sql1 = string.Format(sqlBase, sourceColumns, tableSource.Container.NameQuoted, tableSource.NameQuoted) + sourceWhere;
+            var sql2 = string.Format(sqlBase, targetColumns, tableTarget.Container.NameQuoted, tableTarget.NameQuoted) + targetWhere;
             // Extraction skips ORDER BY because the merge, which needs the order, does not run.
             if (!extractDataOnly)
             {
@@ -649,8 +649,8 @@ namespace Quest.DataCompare.PL
                 sql2 +=	" ORDER BY " + targetOrderBy;
             }
 
-            querySource = string.Format(sql1, sourceColumns, tableSource.Container.NameQuoted, tableSource.NameQuoted);
-            queryTarget = string.Format(sql2, targetColumns, tableTarget.Container.NameQuoted, tableTarget.NameQuoted);
+            querySource = sql1;
+            queryTarget = sql2;
         }
 
         private IList<ColumnPairWithUniqueNames> CreateUniqueNamesForColumns(IList<ColumnPair> list)
