@@ -84,6 +84,7 @@ namespace Quest.DataCompare.PL
         // used while sorting is in progress
         private int m_tempSortFileId = 0;
         private List<MergeReader> m_tempSortFiles;
+        private readonly object m_orderLock = new object();
 
         public ComparisonKeeper(string storagePath, Guid sessionId, int keyColumnCount, int columnCount, ConfirmRetryHandler confirmRetryHandler, Func<object, Column, int> setValueLength)
         {
@@ -419,7 +420,7 @@ namespace Quest.DataCompare.PL
             Dictionary<int, Row> prevCashedRows = s_rowCashPage1;
             s_rowCashPage1 = new Dictionary<int, Row>();
             // Rows from the previous page are reused only when it belongs to this same keeper.
-            this.ReadRows(s_rowCashPage1, rowIndex, oldActiveKeeper == this, prevCashedRows);
+            lock (m_orderLock) this.ReadRows(s_rowCashPage1, rowIndex, oldActiveKeeper == this, prevCashedRows);
             return s_rowCashPage1[rowIndex];
         }
         /// <summary>
@@ -444,7 +445,7 @@ namespace Quest.DataCompare.PL
                         cashedRows.Add(rowIndex, row);
                         cashedRowsSize += fs.Position - nextRowPos;
                         rowIndex++;
-                        nextRowPos = this.ActiveDataOrder.GetNextRowPosition();
+                        nextRowPos = rowIndex < this.RowCountCurrent ? this.ActiveDataOrder.GetNextRowPosition() : -1;
                         // Once the read reaches rows that the previous page already holds, those
                         // rows are copied across and reading stops, so pages do not overlap on
                         // disk reads.
@@ -726,14 +727,15 @@ namespace Quest.DataCompare.PL
             bool ascending = (bool)args[1];
             Action sortingFinishedHandler = (Action)args[2];
 
+            m_sortByColumn = ascending ? SortOrder.Ascending : SortOrder.Descending;
             CreateTempSortFiles(column);
             MergeTempSortFiles();
 
             m_sortColumn = column;
-            m_sortByColumn = ascending ? SortOrder.Ascending : SortOrder.Descending;
             // A column sort replaces any status sort. Otherwise GetActiveFile would keep walking
             // the single-status pointer files instead of the merged order.
             m_sortByStatus = SortOrder.Unspecified;
+            ClearRowCash();
             if (sortingFinishedHandler != null)
                 sortingFinishedHandler();
         }
@@ -749,11 +751,26 @@ namespace Quest.DataCompare.PL
             do
             {
                 SortEnumerable sourceValues = new SortEnumerable(this, column, rowsProcessed);
-                IEnumerable<SortItem> sorted = from x in sourceValues orderby x.Value select x;
+                // The chunk is read under the order lock, so that a GetRow meanwhile cannot move
+                // the active order's read cursor. OrderBy keeps rows with equal values in their
+                // current order.
+                List<SortItem> sorted;
+                lock (m_orderLock)
+                    sorted = sourceValues.OrderBy(x => x.Value, Comparer<object>.Create(CompareSortValues)).ToList();
                 SaveTempSortFile(sorted);
                 rowsProcessed += sourceValues.RowsProcessed;
             }
             while (rowsProcessed < this.RowCountCurrent);
+        }
+        /// <summary>
+        /// Nulls sort first; descending order reverses the result.
+        /// </summary>
+        private int CompareSortValues(object a, object b)
+        {
+            bool aNull = a == null || a is DBNull;
+            bool bNull = b == null || b is DBNull;
+            int result = (aNull || bNull) ? (aNull ? 0 : 1) - (bNull ? 0 : 1) : ((IComparable)a).CompareTo(b);
+            return m_sortByColumn == SortOrder.Descending ? -result : result;
         }
         /// <summary>
         /// A previous sorted order is disposed, which deletes its pointer files. The initial
@@ -761,22 +778,19 @@ namespace Quest.DataCompare.PL
         /// </summary>
         private void MergeTempSortFiles()
         {
-            if (m_activeDataOrder != m_initialDataOrder)
-                m_activeDataOrder.Dispose();
             // The new order gets a fresh set of pointer files. Each merged row position is written
             // to every file whose status bits match, just as in AddRow.
-            m_activeDataOrder = new DataOrderInfo(this);
+            DataOrderInfo newDataOrder = new DataOrderInfo(this);
             foreach (MergeReader r in m_tempSortFiles)
                 r.Read();
             do
             {
                 int minIndex = 0;
-                // A linear scan picks the smallest current value across all temp files. Values are
-                // compared through IComparable, so every value in the column must be comparable
-                // with the others.
+                // A linear scan picks the smallest current value across all temp files, compared
+                // as in the chunk sort.
                 SortItem minValue = m_tempSortFiles[0].Current;
                 for (int i = 1; i < m_tempSortFiles.Count; i++)
-                    if (((IComparable)minValue.Value).CompareTo(m_tempSortFiles[i].Current.Value) > 0)
+                    if (CompareSortValues(minValue.Value, m_tempSortFiles[i].Current.Value) > 0)
                     {
                         minIndex = i;
                         minValue = m_tempSortFiles[i].Current;
@@ -785,9 +799,16 @@ namespace Quest.DataCompare.PL
                 // it reaches end of stream.
                 if (!m_tempSortFiles[minIndex].Read())
                     m_tempSortFiles.RemoveAt(minIndex);
-                m_activeDataOrder.WritePosition(minValue.RowPosition, minValue.RowStatus);
+                newDataOrder.WritePosition(minValue.RowPosition, minValue.RowStatus);
             }
             while (m_tempSortFiles.Count > 0);
+            newDataOrder.SwitchToReadMode();
+            lock (m_orderLock)
+            {
+                if (m_activeDataOrder != m_initialDataOrder)
+                    m_activeDataOrder.Dispose();
+                m_activeDataOrder = newDataOrder;
+            }
         }
         private void SaveTempSortFile(IEnumerable<SortItem> sorted)
         {
@@ -835,7 +856,14 @@ namespace Quest.DataCompare.PL
                     long pos = m_reader.ReadInt64();
                     this.Current = new SortItem(cell.Value, status, pos);
                 }
-                catch (EndOfStreamException) { return false; }
+                catch (EndOfStreamException)
+                {
+                    string path = m_stream.Name;
+                    m_stream.Close();
+                    try { File.Delete(path); }
+                    catch { Settings.LogError(Settings.Log__CannotDeleteTempFile); }
+                    return false;
+                }
                 return true;
             }
         }
@@ -1230,7 +1258,9 @@ namespace Quest.DataCompare.PL
             }
             public void SwitchToReadMode()
             {
+                // Dropped once closed, so that Dispose does not close it a second time.
                 closeStream(m_writeStream);
+                m_writeStream = null;
             }
             public void Deactivate()
             {
