@@ -123,6 +123,7 @@ namespace Quest.DataCompare.PL
             clone.FirstRow = this.m_firstRow;
             clone.LastRow = this.m_lastRow;
             clone.Excluded = this._excluded;
+            clone._originalDataSheet = this._originalDataSheet;
             clone.KeyColumnsIndexes = new List<int>();
             
             foreach (int i in m_keyColumnsIndexes)
