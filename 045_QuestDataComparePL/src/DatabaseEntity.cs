@@ -109,9 +109,12 @@ namespace Quest.DataCompare.PL
         /// </returns>
         public override int GetHashCode()
         {
-            // Keeps reference-based hashing while Equals compares by value, so two equal entities
-            // can hash differently and be missed in hash-based collections.
-            return base.GetHashCode();
+            // Combines the same values Equals compares; the parent contributes its reference hash.
+            string sFullName = this.FullName;
+            int hash = this.ItemType.GetHashCode();
+            hash = hash * 31 + (sFullName != null ? sFullName.GetHashCode() : 0);
+            hash = hash * 31 + System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this.Parent);
+            return hash;
         }
 
         /// <summary>
