@@ -281,13 +281,17 @@ namespace Quest.DataCompare.PL
             this.m_canceling = true;
             try
             {
-                if (this.m_sourceCountArgs != null)
+                CountArgs sourceArgs = this.m_sourceCountArgs;
+                DbCommand sourceCommand = sourceArgs != null ? sourceArgs.Command : null;
+                if (sourceCommand != null)
                 {
-                    this.m_sourceCountArgs.Command.Cancel();
+                    sourceCommand.Cancel();
                 }
-                if (this.m_targetCountArgs != null)
+                CountArgs targetArgs = this.m_targetCountArgs;
+                DbCommand targetCommand = targetArgs != null ? targetArgs.Command : null;
+                if (targetCommand != null)
                 {
-                    this.m_targetCountArgs.Command.Cancel();
+                    targetCommand.Cancel();
                 }
 
                 m_comparisonEngine.CancelCompare();
