@@ -54,11 +54,10 @@ namespace Quest.DataCompare.PLDB2
         {
             get
             {
-                // DataType is a raw byte, so this test passes only when the type code itself is 1.
-                // When it does, the switch below maps code 1 through CNSDB2DataType. A stored
+                // The switch below maps the type code through CNSDB2DataType. A stored
                 // length of zero or less then returns that type's fallback maximum, and every
                 // other case returns the stored value unchanged.
-                if (m_length <= 0 && DataType == 1)
+                if (m_length <= 0)
                 {
                     switch ((CNSDB2DataType)m_XType)
                     {
