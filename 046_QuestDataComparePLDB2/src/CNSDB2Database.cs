@@ -683,7 +683,7 @@ namespace Quest.DataCompare.PLDB2
                                     // the sign of the next column. Minus one turns that position
                                     // into the length of the name. With no further sign the rest
                                     // of the string, less the leading sign, is the name.
-                                    int nextPlus = strColNames.IndexOf('+', 1) - 1;
+                                    int nextPlus = strColNames.IndexOfAny(new char[] { '+', '-' }, 1) - 1;
                                     if (nextPlus < 0)
                                         nextPlus = strColNames.Length - 1;
                                     string Column = strColNames.Substring(1, nextPlus);
@@ -754,9 +754,8 @@ namespace Quest.DataCompare.PLDB2
                     if (constraint.ConstraintType == SQLObject.UniqueKey)
                         ((CNSDB2Column)tParent.Columns[strColName]).Unique = true;
 
-                    // DataRow values are DBNull rather than null, so on LUW this marks every
-                    // constraint as unnamed.
-                    if (!bZIsServerOs && dr["indschema"] != null)
+                    // On LUW a constraint whose index schema is present is marked as unnamed.
+                    if (!bZIsServerOs && dr["indschema"] != DBNull.Value)
                         constraint.Unnamed = true;
 
                     // Later rows with column sequence above 1 belong to the same constraint. They
