@@ -172,7 +172,7 @@ namespace Quest.DataCompare.PLDB2
 
       script.Append(checkForRefOrStructColumn(false, null));
       if (m_useImport && m_xmlPresent)
-        m_ScriptImportInsertFilePath = syncOptions.TempFilesFolder.TrimEnd(new char[] { '\\' }) + "\\ImportXml_" + DateTime.Now.ToString("yy_MM_dd_hh_mm_ff") + ".del";
+        m_ScriptImportInsertFilePath = syncOptions.TempFilesFolder.TrimEnd(new char[] { '\\' }) + "\\ImportXml_" + DateTime.Now.ToString("yy_MM_dd_HH_mm_ss_ff") + "_" + Guid.NewGuid() + ".del";
 
       return script.ToString();
     }
@@ -234,7 +234,7 @@ namespace Quest.DataCompare.PLDB2
       if (m_useImport && m_xmlPresent)
       {
         m_TempFilesFolder = syncOptions.TempFilesFolder;
-        m_ScriptImportReplaceFilePath = syncOptions.TempFilesFolder.TrimEnd(new char[] { '\\' }) + "\\ImportXml_" + DateTime.Now.ToString("yy_MM_dd_hh_mm_ff") + ".del";
+        m_ScriptImportReplaceFilePath = syncOptions.TempFilesFolder.TrimEnd(new char[] { '\\' }) + "\\ImportXml_" + DateTime.Now.ToString("yy_MM_dd_HH_mm_ss_ff") + "_" + Guid.NewGuid() + ".del";
       }
       return script.ToString();
     }
