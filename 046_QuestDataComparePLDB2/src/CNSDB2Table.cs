@@ -188,12 +188,12 @@ namespace Quest.DataCompare.PLDB2
                         if (i <= item.Columns.Count - 2)
                             script.Append(", ");
                     }
-                    // The referenced schema, table and column names are appended as stored, with
-                    // no quoting.
-                    script.Append(") REFERENCES " + item.RefTableSchemaName + "." + item.RefTableName + "(");
+                    // The referenced schema, table and column names are appended as delimited
+                    // identifiers.
+                    script.Append(") REFERENCES " + Quote(item.RefTableSchemaName) + "." + Quote(item.RefTableName) + "(");
                     for (int i = 0; i < item.RefColumns.Count; i++)
                     {
-                        script.Append(item.RefColumns[i]);
+                        script.Append(Quote(Convert.ToString(item.RefColumns[i])));
                         // The separator test uses the count of the local columns, so the
                         // referenced list is punctuated correctly only while both lists have the
                         // same length.
@@ -222,12 +222,15 @@ namespace Quest.DataCompare.PLDB2
                             script.Append("RESTRICT ");
                     }
 
-                    // When these flags are false nothing is written, and the server's default for
-                    // enforcement and query optimisation applies.
+                    // Enforcement and query optimisation are always written explicitly.
                     if (item.Enforced)
                         script.Append("ENFORCED ");
+                    else
+                        script.Append("NOT ENFORCED ");
                     if (item.EnableQueryOpt)
                         script.Append("ENABLE QUERY OPTIMIZATION ");
+                    else
+                        script.Append("DISABLE QUERY OPTIMIZATION ");
 
                     script.Append(";" + Environment.NewLine);
                     retval.Add(script.ToString());
