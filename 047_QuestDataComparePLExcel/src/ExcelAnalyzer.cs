@@ -83,9 +83,9 @@ namespace Quest.DataCompare.PLExcel
                 // Each cell type sets one bit: number 1, double 2, datetime 4, timespan 8, string
                 // 16. Empty cells set nothing.
                 BitVector32 TypeConverted = new BitVector32(0);
-                // The scan starts at sheet row 2 and runs to the sheet's row count, not from the
-                // block's header row.
-                for (int i = 2; i <= Sheet.RowCount; i++)
+                // The scan runs over the block's data rows, from the row below the header row to
+                // maxRow.
+                for (int i = minRow + 1; i <= maxRow; i++)
                 {
                     switch (Sheet.Cell[i, _minCol].Type.ToLowerInvariant())
                     {
