@@ -64,6 +64,7 @@ namespace Quest.DataCompare.PLExcel
             if (m_Analyzer != null)
             {
                 m_Analyzer.Disconnect();
+                m_Analyzer = null;
             }
            base.Disconnect();
         }
@@ -219,6 +220,7 @@ namespace Quest.DataCompare.PLExcel
 
         public void Dispose()
         {
+            Disconnect();
         }
 
         #endregion
