@@ -67,9 +67,9 @@ namespace Quest.DataCompare.PLExcel
 
             List<DataSheet> sheets = this.Server.ExtraParameters != null ? (List<DataSheet>)((object[])(this.Server.ExtraParameters))[0] : null;
 
-            // Sheets cached in ExtraParameters are reused unless absent or their first entry has
-            // no data. An empty cached list makes sheets[0] throw.
-            bool toRead = sheets == null || sheets[0].Data == null;
+            // Sheets cached in ExtraParameters are reused unless absent, empty or their first entry has
+            // no data.
+            bool toRead = sheets == null || sheets.Count == 0 || sheets[0].Data == null;
 
             List<string> shNames = analyzer.GetSheetsNames();
             plProgress.CurrentIndex += 10;
