@@ -93,6 +93,7 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
 				if(xFile.ActiveSheetByName != SheetName)
 				{
                     setActiveSheet(SheetName);
+                    m_colCount = -1;
 				}
 				return this;
 			}
@@ -105,6 +106,7 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
 				if(xFile.ActiveSheet != SheetId)
 				{
 					xFile.ActiveSheet = SheetId;
+					m_colCount = -1;
 				}
 				return this;
 			}
@@ -478,8 +480,10 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
                         {
                             case "int32":
                             case "int16":
-                            case "int64":
                                 rowValue[locTargetTableColIndex] = Convert.ToInt32(strValue);
+                                break;
+                            case "int64":
+                                rowValue[locTargetTableColIndex] = Convert.ToInt64(strValue);
                                 break;
                             case "string":
                                 rowValue[locTargetTableColIndex] = strValue.ToString();
@@ -610,9 +614,9 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
         
         public override int FirstRow()
 		{
-            // The bound is exclusive, so the last row is never checked, and 0 means no non-empty
+            // Rows are checked from 1 up to and including RowCount, and 0 means no non-empty
             // row was found.
-            for (int rowIndex = 1; rowIndex < xFile.RowCount; rowIndex++)
+            for (int rowIndex = 1; rowIndex <= xFile.RowCount; rowIndex++)
             {
                 if (!xFile.IsEmptyRow(rowIndex))
                     return rowIndex;
@@ -627,7 +631,7 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
                 for (int rowIdx = 0; rowIdx < xFile.RowCount; rowIdx++)
                 {
                     if (xFile.GetCellValue(rowIdx + 1, cellIdx + 1) != null)
-                        return cellIdx;
+                        return cellIdx + 1;
                 }
             }
             return 0;
@@ -663,7 +667,7 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
                 if (xFile.IsEmptyRow(row))
                     break;
 
-				for(int col=1; col <= xFile.ColCountInRow(row); col++)
+				for(int col=1; col <= xFile.ColFromIndex(row, xFile.ColCountInRow(row)); col++)
 				{
 					object strValue;
                     strValue = xFile.GetCellValue(row, col, ref formatId);
@@ -701,7 +705,7 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
             if (xFile.IsEmptyRow(row))
                 return null;
 
-            for (int i = startCol; i <= xFile.ColCountInRow(row); i++)
+            for (int i = startCol; i <= xFile.ColFromIndex(row, xFile.ColCountInRow(row)); i++)
 			{
 				object cellVal = null;
                 cellVal = xFile.GetCellValue(row, i, ref formatId);
