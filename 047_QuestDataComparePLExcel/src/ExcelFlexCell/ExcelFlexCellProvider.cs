@@ -60,9 +60,9 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
             }
             set
             {
-                // Only the FlexCel active sheet changes; m_ActiveSheetname is updated only by
-                // LoadStructure.
+                // The FlexCel active sheet changes and LoadStructure refreshes m_ActiveSheetname.
                 xFile.ActiveSheetByName = value;
+                LoadStructure();
             }
         }
 
@@ -126,13 +126,13 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
             xFile = new XlsFile(AllowOverwrite);
         }
 
-        public ExcelFlexCellProvider(FileInfo fInfo, bool Open, bool AllowOverwrite) : base(fInfo, Open, AllowOverwrite)
+        public ExcelFlexCellProvider(FileInfo fInfo, bool Open, bool AllowOverwrite) : base(fInfo, false, AllowOverwrite)
         {
             m_fileInfo = fInfo;
 
             m_fileName = m_fileInfo.FullName;
 
-            if (!m_fileName.ToLowerInvariant().EndsWith(".xlsx"))
+            if (xFile == null)
             {
                 xFile = new XlsFile(AllowOverwrite);
             }
@@ -142,11 +142,11 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
             }
         }              
 
-        public ExcelFlexCellProvider(string fName, bool Open, bool AllowOverwrite) : base(fName, Open, AllowOverwrite)
+        public ExcelFlexCellProvider(string fName, bool Open, bool AllowOverwrite) : base(fName, false, AllowOverwrite)
         {
             m_fileName = fName;
 
-            if (!m_fileName.ToLowerInvariant().EndsWith(".xlsx"))
+            if (xFile == null)
             {
                 xFile = new XlsFile(AllowOverwrite);
             }
@@ -166,8 +166,8 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
             }
 
             TFileFormats format;
-            // Any path containing "xlsx" anywhere is opened as Xlsx; all others are opened as Xls.
-            if (fName.Contains("xlsx"))
+            // Any path ending in ".xlsx" is opened as Xlsx; all others are opened as Xls.
+            if (fName.ToLowerInvariant().EndsWith(".xlsx"))
             {
                 format = TFileFormats.Xlsx;
             }
@@ -204,6 +204,7 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
         public override void LoadStructure()
         {
             m_ActiveSheetname = xFile.SheetName;
+            m_ActiveSheetId = xFile.ActiveSheet;
             m_rowcount = xFile.RowCount;
             m_colcount = xFile.ColCount;
         }
