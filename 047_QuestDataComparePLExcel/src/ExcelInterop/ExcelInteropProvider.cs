@@ -139,7 +139,7 @@ namespace Quest.DataCompare.PLExcel.ExcelInterop
                         // Count.
                         for (int i = 1; i <= wb.Sheets.Count; i++)
                         {
-                            Microsoft.Office.Interop.Excel.Worksheet wt = (Microsoft.Office.Interop.Excel.Worksheet)wb.Sheets[i];
+                            object wt = wb.Sheets[i];
                             try
                             {
                                 // ReleaseComObject returns the remaining reference count; looping
@@ -311,7 +311,7 @@ namespace Quest.DataCompare.PLExcel.ExcelInterop
 
             Microsoft.Office.Interop.Excel.Worksheet wt = (Microsoft.Office.Interop.Excel.Worksheet)wb.Sheets[tableName];
             Microsoft.Office.Interop.Excel.Range rg = wt.UsedRange;
-            object[,] arr = (object[,])rg.Value2;
+            object[,] arr = rg.Value2 as object[,];
             // Columns are counted from column 1 up to the last used column, so blank leading
             // columns are kept. For example, a used range starting at column C and 4 columns wide
             // gives columns "1" to "6".
@@ -366,9 +366,8 @@ namespace Quest.DataCompare.PLExcel.ExcelInterop
             {
                 m_sheets.Clear();
             }
-            // Sized from Sheets.Count, which also counts chart sheets; only worksheets fill it, so
-            // unused slots stay null.
-            string[] strTableNames = new string[wb.Sheets.Count];
+            // Sized from Worksheets.Count, so every slot is filled with a worksheet name.
+            string[] strTableNames = new string[wb.Worksheets.Count];
             Microsoft.Office.Interop.Excel.Sheets sts = wb.Worksheets;
             int i = 0;
             foreach (Microsoft.Office.Interop.Excel.Worksheet wt in sts)
