@@ -163,7 +163,7 @@ namespace Quest.DataCompare.PLExcel.ExcelInterop
             if (targetTable == null || targetTable.Columns.Count == 0)
                 return;
 
-            object[] rowArray = new object[maxCol - minCol + 1];
+            object[] rowArray = new object[Math.Max(maxCol - minCol + 1, targetTable.Columns.Count)];
 
             int row = minRow;
             int col = minCol;
@@ -191,8 +191,8 @@ namespace Quest.DataCompare.PLExcel.ExcelInterop
                             cellValue = dtSource.Rows[row - 1][col - 1].ToString();
                         }
                         // Each value is placed in the target column whose name matches its header,
-                        // falling back to its position in the range; the position must stay below
-                        // maxCol - minCol + 1 or the write throws.
+                        // falling back to its position in the range; rowArray is sized to hold
+                        // either index.
                         int arrayIndex = getColumnIndex(i, targetTable.Columns, columns);
                         rowArray[arrayIndex] = cellValue;
                         i++;
@@ -206,11 +206,13 @@ namespace Quest.DataCompare.PLExcel.ExcelInterop
         }
 
         /// <summary>
-        /// Exact, case-sensitive match on column name; returns oldIndex when no target column has
-        /// that name.
+        /// Exact, case-sensitive match on column name; returns oldIndex when there is no header at
+        /// that position or no target column has that name.
         /// </summary>
         private int getColumnIndex(int oldIndex, System.Data.DataColumnCollection dtColumns, List<string> Columns)
         {
+            if (Columns == null || oldIndex >= Columns.Count)
+                return oldIndex;
             string columnName = Columns[oldIndex];
             for (int j = 0; j < dtColumns.Count; j++)
             {
@@ -250,9 +252,9 @@ namespace Quest.DataCompare.PLExcel.ExcelInterop
                 {
                     for (int i = 0; i < dtSource.Rows.Count; i++)
                     {
-                        // A DataTable cell holds DBNull rather than null, so this returns 1
-                        // whenever the table has a row.
-                        if (dtSource.Rows[i][j] != null)
+                        // A DataTable cell holds DBNull rather than null, so empty cells are
+                        // detected through their text.
+                        if (dtSource.Rows[i][j].ToString() != String.Empty)
                             return j + 1;
                     }
                 }
@@ -266,9 +268,10 @@ namespace Quest.DataCompare.PLExcel.ExcelInterop
             Microsoft.Office.Interop.Excel.Sheets Sheets = wb.Worksheets;
             foreach (Microsoft.Office.Interop.Excel.Worksheet ws in Sheets)
             {
-                // ShowAllData is called on every worksheet in the workbook, not only the active
-                // one.
-                ws.ShowAllData();
+                // ShowAllData is called on every filtered worksheet in the workbook, not only the
+                // active one.
+                if (ws.FilterMode)
+                    ws.ShowAllData();
                 Microsoft.Office.Interop.Excel.Names ns = ws.Names;
                 if (ws.Name == m_provider.ActiveSheet)
                 {
@@ -284,13 +287,12 @@ namespace Quest.DataCompare.PLExcel.ExcelInterop
             if (row < 1)
                 throw new ArgumentOutOfRangeException("parameter should not be less than 1");
             DataTable dtSource = m_provider.ActiveSheetTable;
-            // row is used as a 0-based index here, so row 1 checks the second table row, unlike
-            // GetRow which treats row as 1-based.
-            if (dtSource != null && row < dtSource.Rows.Count)
+            // row is 1-based here, as in GetRow.
+            if (dtSource != null && row <= dtSource.Rows.Count)
             {
                 for (int j = 0; j < dtSource.Columns.Count; j++)
                 {
-                    if (dtSource.Rows[row][j].ToString() != String.Empty)
+                    if (dtSource.Rows[row - 1][j].ToString() != String.Empty)
                         return j + 1;
                 }
             }
@@ -325,7 +327,7 @@ namespace Quest.DataCompare.PLExcel.ExcelInterop
                 throw new ArgumentOutOfRangeException("parameter should not be less than 1");
             List<string> rows = new List<string>();
             int i = startCol;
-            // The loop only ends when i passes the column count; it never ends if ActiveSheetTable
+            // The loop ends when i passes the column count, or at once if ActiveSheetTable
             // is null.
             for (; ; i++)
             {
@@ -340,6 +342,8 @@ namespace Quest.DataCompare.PLExcel.ExcelInterop
                         obj = dtSource.Rows[row - 1][i - 1].ToString();
                     }
                 }
+                else
+                    break;
                 if (obj != null)
                 {
                     rows.Add(obj.ToString());
