@@ -219,6 +219,10 @@ namespace Quest.DataCompare.PLExcel.ExcelOleDb
 
         public override bool SaveFile()
         {
+            if (this.xFile == null)
+            {
+                return false;
+            }
             this.xFile.Save(this.xFile.ActiveFileName);
             return true;
         }
@@ -347,7 +351,7 @@ namespace Quest.DataCompare.PLExcel.ExcelOleDb
 
             foreach (DataRow dr in sheetNames.Rows)
             {
-                string table_name = dr["TABLE_NAME"].ToString();
+                string table_name = dr["TABLE_NAME"].ToString().Trim('\'');
                 // remove the sheetname suffix ___$
                 sheetnames[count] = table_name.Remove(table_name.Length -1);
                 count++;
