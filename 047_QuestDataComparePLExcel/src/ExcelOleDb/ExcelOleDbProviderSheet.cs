@@ -303,9 +303,9 @@ namespace Quest.DataCompare.PLExcel.ExcelOleDb
                 {
                     for (int j = 0; j < activesheet.Rows.Count; j++)
                     {
-                        // Cells read through OLE DB hold DBNull rather than null, so this check is
-                        // true for any existing cell and returns 1 for any non-empty table.
-                        if (activesheet.Rows[j][i] != null)
+                        // Cells read through OLE DB hold DBNull rather than null, so empty cells
+                        // are recognised by their empty text.
+                        if (activesheet.Rows[j][i] != null && activesheet.Rows[j][i].ToString() != string.Empty)
                         {
                             return i + 1;
                         }
@@ -323,12 +323,12 @@ namespace Quest.DataCompare.PLExcel.ExcelOleDb
                 throw new ArgumentOutOfRangeException("parameter should not be less than 1");
             }
             DataTable activesheet = this.m_provider.ActiveSheetTable;
-            // Row is compared and used as a 0-based index here, unlike the other row methods.
-            if (activesheet != null && row < activesheet.Rows.Count)
+            // Row is 1-based here, like the other row methods.
+            if (activesheet != null && row <= activesheet.Rows.Count)
             {
                 for (int i = 0; i < activesheet.Columns.Count; i++)
                 {
-                    if (activesheet.Rows[row][i].ToString() != string.Empty)
+                    if (activesheet.Rows[row - 1][i].ToString() != string.Empty)
                     {
                         return i + 1;
                     }
@@ -383,13 +383,17 @@ namespace Quest.DataCompare.PLExcel.ExcelOleDb
             }
             List<string> rowitems = new List<string>();
             int curCol = startCol;
-            // The loop stops at the table width; with no active sheet, the break is never reached
-            // and this never returns.
+            // The loop stops at the table width; with no active sheet, it stops at once and
+            // returns an empty list.
             while (true)
             {
                 object itemValue = null;
                 DataTable activesheet = this.m_provider.ActiveSheetTable;
                
+                if (activesheet == null)
+                {
+                    break;
+                }
                 if (activesheet != null)
                 {
                     if (curCol > activesheet.Columns.Count)
