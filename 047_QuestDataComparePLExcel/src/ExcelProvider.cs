@@ -274,10 +274,10 @@ namespace Quest.DataCompare.PLExcel
             int index = 0;
             foreach (DataRow dr in sheetsTable.Rows)
             {
-                string sheetName = dr["TABLE_NAME"].ToString();
-                // Drops the last character of the schema name, the trailing "$" that getExcelTable
-                // adds back.
-                sheetsNames[index] = sheetName.Remove(sheetName.Length - 1);
+                string sheetName = dr["TABLE_NAME"].ToString().Trim('\'');
+                // Drops the surrounding quotes and the trailing "$" of the schema name; getExcelTable
+                // adds the "$" back.
+                sheetsNames[index] = sheetName.EndsWith("$") ? sheetName.Remove(sheetName.Length - 1) : sheetName;
                 index++;
             }
 
