@@ -455,8 +455,8 @@ CAST(INDEXPROPERTY(i.object_id, i.name, N'IsPadIndex') AS bit) AS [PadIndex],
 	CASE when(i.fill_factor = 0) then 100 else i.fill_factor end AS [FillFactor],
 	i.ignore_dup_key AS [IgnoreDuplKeys],
 	s.no_recompute AS [StatsNorecompute],
-  i.allow_page_locks AS [DisallowPageLocks],
-	i.allow_row_locks AS [DisallowRowLocks],
+  CONVERT(bit, CASE WHEN i.allow_page_locks = 1 THEN 0 ELSE 1 END) AS [DisallowPageLocks],
+	CONVERT(bit, CASE WHEN i.allow_row_locks = 1 THEN 0 ELSE 1 END) AS [DisallowRowLocks],
  {0} 
 {1}
 ik.is_descending_key as [desc],
