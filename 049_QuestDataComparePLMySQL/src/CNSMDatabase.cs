@@ -421,8 +421,8 @@ WHERE `trigger_schema` = '{0}'
                         TmpEngine = new CNSMEngine();
                         InitEntity(TmpEngine, (string)tmpDataTable.Rows[i]["ENGINE"]);
                         m_itreecollServerEngines.Add(TmpEngine);
-                        // Only SUPPORT values starting with 'Y' count as supported.
-                        TmpEngine.Supported = ((string)tmpDataTable.Rows[i]["SUPPORT"])[0] == 'Y';
+                        // SUPPORT values starting with 'Y', and the default engine's marker, count as supported.
+                        TmpEngine.Supported = ((string)tmpDataTable.Rows[i]["SUPPORT"])[0] == 'Y' || string.Equals((string)tmpDataTable.Rows[i]["SUPPORT"], "DEFAULT", StringComparison.OrdinalIgnoreCase);
                         TmpEngine.Comment = (string)tmpDataTable.Rows[i]["COMMENT"];
                     }
                     catch (Exception e)
