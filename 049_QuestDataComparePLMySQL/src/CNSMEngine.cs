@@ -75,12 +75,11 @@ namespace Quest.DataCompare.PLMySQL
         }
 
         /// <summary>
-        /// Uses the base hash while Equals compares m_Type, so two equal engines can hash
-        /// differently in hashed collections.
+        /// Hashes m_Type, the same field that Equals compares, so equal engines hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return m_Type.GetHashCode();
         }
 
         public override bool Equals(object obj)
