@@ -294,7 +294,7 @@ col_name(sr.tableid, fokey14) + ';' +
 col_name(sr.tableid, fokey15) + ';' +  
 col_name(sr.tableid, fokey16)) referencing_columns,  
 object_name(sr.reftabid, sr.pmrydbid) referenced_table,  
-user_name(so2.uid) referenced_owner,  
+case when sr.pmrydbname is null then (select user_name(so3.uid) from sysobjects so3 where so3.id = sr.reftabid) else user_name(so2.uid) end referenced_owner,  
 isnull(sr.pmrydbname, db_name()) referenced_database,  
 rtrim(  
 col_name(sr.reftabid, refkey1, sr.pmrydbid) + ';' +   
