@@ -135,7 +135,7 @@ namespace Quest.DataCompare.PLSybase
                     sk.Write(val ? "1" : "0");
                     break;
                 case CommonDatatype.IntData:
-                    sk.Write(@data.ToString());
+                    sk.Write(data == null ? checkForNullDataNumberDataTypes(currentColumn) : @data.ToString());
                     break;
                 case CommonDatatype.CharData:
 
@@ -185,7 +185,7 @@ namespace Quest.DataCompare.PLSybase
                         {
                             sk.Write('\'' + currentColumn.DataDefault + '\'');
                         }
-                        else { sk.Write(new TimeSpan(0, 0, 0).ToString()); }
+                        else { sk.Write("'" + new TimeSpan(0, 0, 0).ToString() + "'"); }
                     }
                     else
                     {
