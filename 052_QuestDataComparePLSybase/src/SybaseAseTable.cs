@@ -52,7 +52,7 @@ namespace Quest.DataCompare.PLSybase
                 sb.Append("ALTER TABLE ");
                 sb.Append(currentConstraint.ReferencingDatabaseName + "." + currentConstraint.ReferencingOwner + "." + currentConstraint.ReferencingTableName);
                 sb.Append(" DROP CONSTRAINT ");
-                sb.Append(currentConstraint.FullName);
+                sb.Append(currentConstraint.NameQuoted);
                 sb.Append(";");
                 sb.Append(Environment.NewLine);
 
