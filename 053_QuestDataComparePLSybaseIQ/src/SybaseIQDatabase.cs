@@ -252,7 +252,7 @@ ORDER BY name";
                 plProgress.CurrentStep = 33;
                 Settings.LogInfo(Settings.Log__ReadingForeignKeys);
                 // fk.columns is read later as a comma list of "referencing IS referenced" pairs.
-                // The referenced owner comes from joining systab by table name only.
+                // The referenced owner comes from joining systab by table name and owner.
                 siqquery = @"select  role  name,
                     fk.foreign_tname referencing_table,
                     fk.foreign_creator referencing_owner, 
@@ -261,7 +261,7 @@ ORDER BY name";
                     fk.columns referencing_columns
              from sysforeignkeys fk 
                 inner join systab tab on fk.primary_tname = tab.table_name
-                inner join sys.sysuser as u on u.user_id = tab.creator ";
+                inner join sys.sysuser as u on u.user_id = tab.creator and u.user_name = fk.primary_creator ";
 
                 if (!string.IsNullOrEmpty(sObjectList))
                 {
@@ -616,10 +616,10 @@ ORDER BY name";
 
                         foreach (string colPair in valCols)
                         {
-                            // Each pair looks like "a IS b", which splits into "a " and " b",
-                            // trimmed to a and b. A pair without "IS" throws at cols[1], and the
+                            // Each pair looks like "a IS b", which splits on " IS " into a and b,
+                            // then trimmed. A pair without " IS " throws at cols[1], and the
                             // whole key is skipped.
-                            var cols = colPair.Split(new[] { "IS" }, StringSplitOptions.None);
+                            var cols = colPair.Split(new[] { " IS " }, StringSplitOptions.None);
                             dbObject.ReferencingColumns.Add(cols[0].Trim());
                             dbObject.ReferencedColumns.Add(cols[1].Trim());
                         }
