@@ -132,7 +132,7 @@ namespace Quest.DataCompare.PLSybaseIQ
                     sk.Write(boolValue ? "1" : "0");
                     break;
                 case CommonDatatype.Integral:
-                    sk.Write(data.ToString());
+                    sk.Write(data == null ? "0" : data.ToString());
                     break;
                 case CommonDatatype.Char:
                     if (data == null)
@@ -180,7 +180,7 @@ namespace Quest.DataCompare.PLSybaseIQ
                             sk.Write("'" + mColumn.DataDefault + "'");
                             return;
                         }
-                        sk.Write((new TimeSpan(0, 0, 0)).ToString());
+                        sk.Write("'" + (new TimeSpan(0, 0, 0)).ToString() + "'");
                         return;
 
                     }
