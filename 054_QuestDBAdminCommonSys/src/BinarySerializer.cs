@@ -36,7 +36,7 @@ namespace Quest.DBAdmin.Common.Sys
 			else
 				sPath = Path.GetDirectoryName(assembly.Location);
 
-			SerializeObjects(sPath, ienumerable);
+			SerializeObjects(Path.ChangeExtension(sPath + '\\', "bin"), ienumerable);
 		}
 
 		public static IEnumerable DeserializeObjects(string sFullFilename)
@@ -67,7 +67,7 @@ namespace Quest.DBAdmin.Common.Sys
 			else
 				sPath = Path.GetDirectoryName(assembly.Location);
 
-			return	DeserializeObjects(sPath);
+			return	DeserializeObjects(Path.ChangeExtension(sPath + '\\', "bin"));
 
 		}
 	}
