@@ -77,7 +77,7 @@ namespace Quest.DBAdmin.Common.Sys
 			if (((ISortedListAdv)isortedlistadv).Contains(oKey))
 			{ // method returns index of the item
 				int nKeyIndex = ((ISortedListAdv)isortedlistadv).IndexOfKey(oKey);
-				if (nKeyIndex < nIndexStart || nKeyIndex > nIndexStart + nLength)
+				if (nKeyIndex < nIndexStart || nKeyIndex >= nIndexStart + nLength)
 				{ // we don't find this key in the specified sub ISortedListAdv part
 					return -++nKeyIndex; // index with sign - as bitwise operationcomplement NOT-operation
 				}
