@@ -834,6 +834,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.AlertProperties
                             ADOHelper.ExecuteNonQuery(con, script, trans);
                         }
                         trans.Commit();
+                        trans = null;
 
                         // A new alert gets its server ID only after the commit, by looking it up
                         // under its name.
