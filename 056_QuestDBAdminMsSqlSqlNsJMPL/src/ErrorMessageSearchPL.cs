@@ -203,7 +203,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL
                     registryQuery = "DECLARE @retval nvarchar(255) EXECUTE master.dbo.xp_instance_regread N'HKEY_LOCAL_MACHINE',N'SOFTWARE\\Microsoft\\MSSQLServer\\SQLServerAgent',N'NonAlertableErrors',@param = @retval OUTPUT SELECT @retval";
 
                 string nonAlertableErrors = string.Empty;
-                nonAlertableErrors = (string)ADOHelper.ExecuteScalar( con, registryQuery );
+                nonAlertableErrors = ADOHelper.ExecuteScalar( con, registryQuery ) as string ?? string.Empty;
 
                 // The logged column is also true when severity is above 18, whatever the stored
                 // flag says. loggedFlag shows only the stored dlevel bit, which is the value that
@@ -353,7 +353,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL
                 reader = ADOHelper.ExecuteReader( connection, query );
                 if ( reader.Read() )
                 {
-                    int severity = reader.GetInt32( 0 );
+                    int severity = Convert.ToInt32( reader.GetValue( 0 ) );
                     string description = reader.GetString( 4 );
                     bool loggedFlag = reader.GetBoolean( 5 );
                     reader.Close();
