@@ -533,19 +533,19 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL
 					}
 				}
 
+				// The start ID moves up by one when the start step comes after the removed one.
+				if (m_StartStepID > m_OldNumber)
+				{
+					m_StartStepID -= 1;
+					m_StartStep = string.Format("[{0}]: {1}", m_StartStepID, ((StepForJob)m_Steps[m_StartStepID - 1]).Name);
+				}
+
 				//Renumber steps after the removed one
 				for(int iStep = 0; iStep < m_Steps.Count; iStep ++)
 				{
 					if (((StepForJob)m_Steps[iStep]).Number > m_OldNumber)
 					{
 						((StepForJob)m_Steps[iStep]).Number -= 1;
-						
-						// The start ID is decremented once for each shifted step, and not only
-						// once in total.
-						if (m_StartStepID > m_OldNumber)
-						{
-							m_StartStepID -= 1;
-						}
 					}
 
 					// Every "go to step" action in the job is reset, not only the ones that
@@ -710,9 +710,9 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL
 					// appends it to the end. The ID must be between 1 and the count plus 1.
 					if (CurrentStepID > 0)
 					{
-						// The start step moves down with an insert at its position. Its label is
+						// The start step moves down with an insert at or before its position. Its label is
 						// read at index (new ID - 2) because the list has not been shifted yet.
-						if (m_StartStepID == CurrentStepID && m_StartStep != null)
+						if (m_StartStepID >= CurrentStepID && m_StartStep != null)
 						{
 							m_StartStepID ++;
 							m_StartStep = string.Format("[{0}]: {1}", m_StartStepID, ((StepForJob)m_Steps[m_StartStepID - 2]).Name);
