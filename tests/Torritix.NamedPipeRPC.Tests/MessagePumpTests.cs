@@ -1,5 +1,8 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Torritix.NamedPipeRPC.Tests
@@ -16,6 +19,12 @@ namespace Torritix.NamedPipeRPC.Tests
         public static int Fail(string text)
         {
             throw new InvalidOperationException(text);
+        }
+
+        public static int Die(int code)
+        {
+            Process.GetCurrentProcess().Kill();
+            return code;
         }
 
         [Fact]
@@ -40,6 +49,23 @@ namespace Torritix.NamedPipeRPC.Tests
         }
 
         [Fact]
+        public void CallsMadeAsTheIdleTimerFiresAreAllAnswered()
+        {
+            MessagePumpClient client = new MessagePumpClient(HelperExe) { IdleTimeout = 3 };
+            Task calls = Task.Run(() =>
+            {
+                for (int i = 0; i < 1000; i++)
+                {
+                    Assert.StartsWith("call" + i + "@", (string)client.Invoke(new Func<string, int, string>(Describe), new object[] { "call", i }));
+                    if (i % 20 == 0)
+                        Thread.Sleep(3);
+                }
+            });
+
+            Assert.True(calls.Wait(30000), "a call made as the helper was shut down is never answered");
+        }
+
+        [Fact]
         public void AnExceptionInTheHelperComesBackToTheCaller()
         {
             MessagePumpClient client = new MessagePumpClient(HelperExe) { IdleTimeout = 100 };
@@ -48,6 +74,16 @@ namespace Torritix.NamedPipeRPC.Tests
             // The helper invokes by reflection, so its exception arrives wrapped.
             Assert.IsType<InvalidOperationException>(e.InnerException);
             Assert.Equal("boom", e.InnerException.Message);
+        }
+
+        [Fact]
+        public void ACallWhoseHelperDiesFailsInsteadOfWaitingForever()
+        {
+            MessagePumpClient client = new MessagePumpClient(HelperExe) { IdleTimeout = 100 };
+            Task<object> call = Task.Run(() => client.Invoke(new Func<int, int>(Die), new object[] { 1 }));
+
+            Assert.True(Task.WaitAny(new Task[] { call }, 10000) == 0, "Invoke still waits for the dead helper");
+            Assert.IsAssignableFrom<IOException>(call.Exception.InnerException);
         }
 
         [Fact]
