@@ -17,11 +17,12 @@ namespace Quest.QP5 {
         }
 
         /// <summary>
-        /// Returns itself, so every foreach over the same list shares one cursor. A second
-        /// enumeration continues from where the first stopped unless Reset is called.
+        /// Returns itself, so every foreach over the same list shares one cursor; the cursor is
+        /// rewound, so each new enumeration starts from the first piece.
         /// </summary>
         public virtual IEnumerator GetEnumerator()
         {
+            m_currentPiece = null;
             return this;
         }
 
