@@ -52,9 +52,9 @@ namespace Quest.Spotlight.LinqDelegate
             var sumBy0 = data.Select((rowArray) => new
             {
                 rowArray,
-                cellHost = (string)rowArray[0]
-            }).Select(a => new { a, cellDisk = (string)a.rowArray[6] })
-                .Select(a => new { a, cellMetricDef = (string)a.a.rowArray[1] })
+                cellHost = rowArray[0] as string
+            }).Select(a => new { a, cellDisk = a.rowArray[6] as string })
+                .Select(a => new { a, cellMetricDef = a.a.rowArray[1] as string })
                 .Where(a => a.cellMetricDef != null && a.a.a.rowArray[2] != null
                 && a.cellMetricDef == "CD_IO_TM_R_SM_RQ"
             )
@@ -70,9 +70,9 @@ namespace Quest.Spotlight.LinqDelegate
             var sumBy2__ = data.Select((rowArray) => new
             {
                 rowArray,
-                cellHost = (string)rowArray[0]
-            }).Select(a => new { a, cellDisk = (string)a.rowArray[6] })
-                .Select(a => new { a, cellMetricDef = (string)a.a.rowArray[1] })
+                cellHost = rowArray[0] as string
+            }).Select(a => new { a, cellDisk = a.rowArray[6] as string })
+                .Select(a => new { a, cellMetricDef = a.a.rowArray[1] as string })
                 .Where(a => a.cellMetricDef != null && a.a.cellDisk != null 
                 && (a.cellMetricDef == "CD_IO_TM_R_LG" || a.cellMetricDef == "CD_IO_TM_R_SM")
             ).GroupBy(g => new
@@ -90,9 +90,9 @@ namespace Quest.Spotlight.LinqDelegate
             var sumBy2_ = data.Select((rowArray) => new
             {
                 rowArray,
-                cellHost = (string)rowArray[0]
-            }).Select(a => new { a, cellDisk = (string)a.rowArray[6] })
-                .Select(a => new { a, cellMetricDef = (string)a.a.rowArray[1] })
+                cellHost = rowArray[0] as string
+            }).Select(a => new { a, cellDisk = a.rowArray[6] as string })
+                .Select(a => new { a, cellMetricDef = a.a.rowArray[1] as string })
                 .Where(a => a.cellMetricDef != null && a.a.cellDisk != null
                 && (a.cellMetricDef == "CD_IO_TM_W_LG" || a.cellMetricDef == "CD_IO_TM_W_SM")
             ).GroupBy(g => new
@@ -108,15 +108,15 @@ namespace Quest.Spotlight.LinqDelegate
             });
 
 
-            // The join key is the disk name alone, not host plus disk, so a disk name found on two
-            // hosts pairs every read row with every write row for that name.
+            // The join key is host plus disk, so a disk name found on two hosts pairs each host's
+            // read row with that host's write row only.
             var res = sumBy2__.Select(r => new { r, cellDisk = r[1] })
-                .Join(sumBy2_, a => a.cellDisk, w => w[1], (a, w) => new object[] { a.r[0], a.r[1], a.r[2], w[2] });
+                .Join(sumBy2_, a => new { host = a.r[0], disk = a.cellDisk }, w => new { host = w[0], disk = w[1] }, (a, w) => new object[] { a.r[0], a.r[1], a.r[2], w[2] });
 
             // An inner join, so a disk with no read-per-request row, or with no write row above,
             // drops out of the result.
             var res_2 = res.Select(c => new { c, cellDisk = c[1] })
-                .Join(sumBy0, a => a.cellDisk, a => a[1], (c, a) => new object[] { c.c[0], c.c[1], c.c[2], c.c[3], a[2] });
+                .Join(sumBy0, a => new { host = a.c[0], disk = a.cellDisk }, a => new { host = a[0], disk = a[1] }, (c, a) => new object[] { c.c[0], c.c[1], c.c[2], c.c[3], a[2] });
 
             _data = res_2.ToArray();
             return _data;
