@@ -51,9 +51,9 @@ namespace Quest.Spotlight.LinqDelegate
             var metrics = data.Select((rowArray) => new
             {
                 rowArray,
-                cellHost = (string)rowArray[0]
-            }).Select(a => new { a, cellDisk = (string)a.rowArray[6] })
-                .Select(a => new { a, cellMetricDef = (string)a.a.rowArray[1] })
+                cellHost = rowArray[0] as string
+            }).Select(a => new { a, cellDisk = a.rowArray[6] as string })
+                .Select(a => new { a, cellMetricDef = a.a.rowArray[1] as string })
                 .Where(a => a.cellMetricDef != null && a.a.cellDisk != null
                 && (a.cellMetricDef == "CD_IO_RQ_R_SM_SEC" || a.cellMetricDef == "CD_IO_RQ_R_LG_SEC")
             ).GroupBy(g => new
@@ -72,9 +72,9 @@ namespace Quest.Spotlight.LinqDelegate
             var metrics2 = data.Select((rowArray) => new
             {
                 rowArray,
-                cellHost = (string)rowArray[0]
-            }).Select(a => new { a, cellDisk = (string)a.rowArray[6] })
-                .Select(a => new { a, cellMetricDef = (string)a.a.rowArray[1] })
+                cellHost = rowArray[0] as string
+            }).Select(a => new { a, cellDisk = a.rowArray[6] as string })
+                .Select(a => new { a, cellMetricDef = a.a.rowArray[1] as string })
                 .Where(a => a.cellMetricDef != null && a.a.cellDisk != null
                 && (a.cellMetricDef == "CD_IO_RQ_W_SM_SEC" || a.cellMetricDef == "CD_IO_RQ_W_LG_SEC")
             ).GroupBy(g => new
@@ -89,10 +89,10 @@ namespace Quest.Spotlight.LinqDelegate
                 g.Sum(ra => Convert.ToDouble(ra[2]))
             });
 
-            // Matching is by disk name alone; a disk with reads but no writes, or the other way
+            // Matching is by host and disk name; a disk with reads but no writes, or the other way
             // round, is dropped before the host totals are taken.
             var res = metrics.Select(r => new { r, cellDisk = r[1] })
-                .Join(metrics2, a => a.cellDisk, w => w[1], (a, w) => new object[] { a.r[0], a.r[1], a.r[2], w[2] });
+                .Join(metrics2, a => new { host = a.r[0], disk = a.cellDisk }, w => new { host = w[0], disk = w[1] }, (a, w) => new object[] { a.r[0], a.r[1], a.r[2], w[2] });
 
             // Example: disks with reads 10 and 5 and writes 3 and 2 on one host give {host, 15, 5,
             // 20}.
