@@ -55,13 +55,13 @@ namespace Quest.Spotlight.LinqDelegate
             object[][] _data = null;
 
             // Column 0 holds the cell host, 1 the metric name, 2 the value and 6 the cell disk;
-            // the casts throw if columns 0 or 6 are not strings.
+            // a value that is not a string (such as a database null) reads as null.
             var sumBy2 = data.Select((rowArray) => new
             {
                 rowArray,
-                cellHost = (string)rowArray[0]
-            }).Select(a => new { a, cellDisk = (string)a.rowArray[6] })
-                .Where(a => a.a.rowArray[1] != null && a.a.rowArray[6] != null && ((string)a.a.rowArray[1] == "CD_IO_RQ_R_SM_SEC" || (string)a.a.rowArray[1] == "CD_IO_RQ_R_LG_SEC")
+                cellHost = rowArray[0] as string
+            }).Select(a => new { a, cellDisk = a.rowArray[6] as string })
+                .Where(a => a.a.rowArray[1] != null && a.a.rowArray[6] != null && ((a.a.rowArray[1] as string) == "CD_IO_RQ_R_SM_SEC" || (a.a.rowArray[1] as string) == "CD_IO_RQ_R_LG_SEC")
             ).Select(a => new { a, diskType = Convert.ToString(a.cellDisk).Substring(0, 2) })
             .GroupBy(g => new
             {
