@@ -48,10 +48,10 @@ namespace Quest.Spotlight.LinqDelegate
             // string of at least four characters on every matched row. A shorter name makes
             // Substring throw.
             var readsCountedByGridDisks = from objectArray in data
-                                          let cellHost = (string)objectArray[0]
-                                          let cellHost_cellDisk = Convert.ToString(cellHost + "_" + (string)objectArray[6])
+                                          let cellHost = objectArray[0] as string
+                                          let cellHost_cellDisk = Convert.ToString(cellHost + "_" + (objectArray[6] as string))
                                           where (objectArray[1] != null && objectArray[6] != null &&
-                                                ((string)objectArray[1] == "GD_IO_RQ_R_SM_SEC" || (string)objectArray[1] == "GD_IO_RQ_R_LG_SEC"))
+                                                ((objectArray[1] as string) == "GD_IO_RQ_R_SM_SEC" || (objectArray[1] as string) == "GD_IO_RQ_R_LG_SEC"))
                                           let objectN = Convert.ToString(objectArray[6]).Substring(0, 4)
                                           group objectArray by new { cellHost, objectName = objectN } into g // Group by cellHost+objectN
                                           select new object[] { Convert.ToString(g.Key.cellHost + "_" + g.Key.objectName), g.Key.cellHost, g.Key.objectName, g.Sum(ra => Convert.ToDouble(ra[2])) };
@@ -59,10 +59,10 @@ namespace Quest.Spotlight.LinqDelegate
 
             #region GD_IO_RQ_W_SM_SEC AND gd_IO_RQ_W_LG_SEC
             var writesCountedByGridDisks = from objectArray in data
-                                           let cellHost = (string)objectArray[0]
-                                           let cellHost_cellDisk = Convert.ToString(cellHost + "_" + (string)objectArray[6])
+                                           let cellHost = objectArray[0] as string
+                                           let cellHost_cellDisk = Convert.ToString(cellHost + "_" + (objectArray[6] as string))
                                            where (objectArray[1] != null && objectArray[6] != null &&
-                                                 ((string)objectArray[1] == "GD_IO_RQ_W_SM_SEC" || (string)objectArray[1] == "GD_IO_RQ_W_LG_SEC"))
+                                                 ((objectArray[1] as string) == "GD_IO_RQ_W_SM_SEC" || (objectArray[1] as string) == "GD_IO_RQ_W_LG_SEC"))
                                            let objectN = Convert.ToString(objectArray[6]).Substring(0, 4)
                                            group objectArray by new { cellHost, objectName = objectN } into g // Group by cellHost+objectN
                                            select new object[] { Convert.ToString(g.Key.cellHost + "_" + g.Key.objectName), g.Key.cellHost, g.Key.objectName, g.Sum(ra => Convert.ToDouble(ra[2])) };
@@ -77,10 +77,10 @@ namespace Quest.Spotlight.LinqDelegate
 
             #region GD_IO_BY_W_LG_SEC AND GD_IO_BY_W_SM_SEC
             var bytes_written = from objectArray in data
-                                let cellHost = (string)objectArray[0]
-                                let cellHost_cellDisk = Convert.ToString(cellHost + "_" + (string)objectArray[6])
-                                where (objectArray[1] != null && objectArray[6] != null && ((string)objectArray[1] == "GD_IO_BY_W_LG_SEC"
-                                                || (string)objectArray[1] == "GD_IO_BY_W_SM_SEC"))
+                                let cellHost = objectArray[0] as string
+                                let cellHost_cellDisk = Convert.ToString(cellHost + "_" + (objectArray[6] as string))
+                                where (objectArray[1] != null && objectArray[6] != null && ((objectArray[1] as string) == "GD_IO_BY_W_LG_SEC"
+                                                || (objectArray[1] as string) == "GD_IO_BY_W_SM_SEC"))
                                 let objectN = Convert.ToString(objectArray[6]).Substring(0, 4)
                                 group objectArray by new { cellHost, objectName = objectN } into g // Group by cellHost+objectN
                                 select new object[] { Convert.ToString(g.Key.cellHost+"_"+g.Key.objectName), g.Key.cellHost, g.Key.objectName, g.Sum(ra => Convert.ToDouble(ra[2])) };
@@ -88,10 +88,10 @@ namespace Quest.Spotlight.LinqDelegate
             #region GD_IO_BY_R_LG_SEC AND  GD_IO_BY_R_SM_SEC
 
             var bytes_read = from objectArray in data
-                             let cellHost = (string)objectArray[0]
-                             let cellHost_cellDisk = Convert.ToString(cellHost + "_" + (string)objectArray[6])
-                             where (objectArray[1] != null && objectArray[6] != null && ((string)objectArray[1] == "GD_IO_BY_R_LG_SEC"
-                                    || (string)objectArray[1] == "GD_IO_BY_R_SM_SEC"))
+                             let cellHost = objectArray[0] as string
+                             let cellHost_cellDisk = Convert.ToString(cellHost + "_" + (objectArray[6] as string))
+                             where (objectArray[1] != null && objectArray[6] != null && ((objectArray[1] as string) == "GD_IO_BY_R_LG_SEC"
+                                    || (objectArray[1] as string) == "GD_IO_BY_R_SM_SEC"))
                              let objectN = Convert.ToString(objectArray[6]).Substring(0, 4)
                              group objectArray by new { cellHost, objectName = objectN } into g // Group by cellHost+objectN
                              select new object[] { Convert.ToString(g.Key.cellHost + "_" + g.Key.objectName), g.Key.cellHost, g.Key.objectName, g.Sum(ra => Convert.ToDouble(ra[2])) };
