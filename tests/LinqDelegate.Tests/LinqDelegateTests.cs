@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Quest.Spotlight.LinqDelegate;
 using Xunit;
 
@@ -104,6 +105,64 @@ namespace LinqDelegate.Tests
                 () => processor.DynamicLinq2D(Events, new[] { "Event" }, "result = nosuchname;", References, out columns));
             Assert.Contains("Unable to compile dynamic C#", e.Message);
             Assert.Contains("result = nosuchname;", e.Message);
+        }
+
+        [Fact]
+        public void DisksOfOneNameOnTwoCellHostsKeepTheirOwnFigures()
+        {
+            // ExaCellDiskIOStats: host, disk, value, ..., metric in column 6; one metric of each of
+            // its eight pairs per host, cell2's values ten times cell1's.
+            string[] metrics = { "CD_IO_RQ_R_SM_SEC", "CD_IO_RQ_W_SM_SEC", "CD_IO_BY_R_SM_SEC", "CD_IO_BY_W_SM_SEC",
+                                 "CD_IO_BY_R_SM", "CD_IO_BY_W_SM", "CD_IO_RQ_R_SM", "CD_IO_RQ_W_SM" };
+            object[] rows = new[] { "cell1", "cell2" }.SelectMany(host => metrics.SelectMany((metric, i) =>
+                new object[] { host, "CD_00", (host == "cell1" ? 1 : 10) * (i + 1), 0, 0, 0, metric })).ToArray();
+            int columns;
+
+            Assert.Equal(new object[] { "cell1", "CD_00", 1.0, 2.0, 3.0, 4.0, 5.0, 6.0, 7.0, 8.0,
+                                        "cell2", "CD_00", 10.0, 20.0, 30.0, 40.0, 50.0, 60.0, 70.0, 80.0 },
+                processor.StaticLinq2D(Script("Exadata"), "ExaCellDiskIOStats", rows, 7, out columns));
+
+            // ExaCellIORequestsByHost: host, metric, value, ..., disk in column 6.
+            rows = new object[]
+            {
+                "cell1", "CD_IO_RQ_R_SM_SEC", 1, 0, 0, 0, "CD_00",
+                "cell1", "CD_IO_RQ_W_SM_SEC", 2, 0, 0, 0, "CD_00",
+                "cell2", "CD_IO_RQ_R_SM_SEC", 10, 0, 0, 0, "CD_00",
+                "cell2", "CD_IO_RQ_W_SM_SEC", 20, 0, 0, 0, "CD_00",
+            };
+            Assert.Equal(new object[] { "cell1", 1.0, 2.0, 3.0, "cell2", 10.0, 20.0, 30.0 },
+                processor.StaticLinq2D(Script("Exadata"), "ExaCellIORequestsByHost", rows, 7, out columns));
+        }
+
+        [Fact]
+        public void DatabaseNullsInTheMetricRowsLeaveTheTotalsStanding()
+        {
+            // ExaCellTimeSavedByFlashCache: metric in column 1, disk in column 6, value in column 10;
+            // a row of nulls and a flash read-time row without a value.
+            object[] rows =
+            {
+                "cell1", "CD_IO_TM_R_SM", 0, 0, 0, 0, "FD_00", 0, 0, 0, 5,
+                "cell1", "CD_IO_RQ_R_SM", 0, 0, 0, 0, "FD_00", 0, 0, 0, 50,
+                "cell1", "CD_IO_TM_R_SM", 0, 0, 0, 0, "CD_00", 0, 0, 0, 7,
+                "cell1", "CD_IO_RQ_R_SM", 0, 0, 0, 0, "CD_00", 0, 0, 0, 70,
+                "cell1", "CD_IO_TM_R_SM", 0, 0, 0, 0, "FD_01", 0, 0, 0, DBNull.Value,
+                "cell1", DBNull.Value, DBNull.Value, 0, 0, 0, DBNull.Value, 0, 0, 0, DBNull.Value,
+            };
+            int columns;
+
+            Assert.Equal(new object[] { 5.0, 50.0, 7.0, 70.0 },
+                processor.StaticLinq2D(Script("Exadata"), "ExaCellTimeSavedByFlashCache", rows, 11, out columns));
+
+            // ExaCellFlashCacheHitRatio: metric in column 1, value in column 2.
+            rows = new object[]
+            {
+                "cell1", "FC_IO_RQ_R_SEC", 30,
+                "cell1", "FC_IO_RQ_R_SEC", 20,
+                "cell1", "FC_IO_RQ_R_MISS_SEC", 10,
+                "cell1", "CD_IO_RQ_R_SM_SEC", DBNull.Value,
+            };
+            Assert.Equal(new object[] { 50.0, 10.0 },
+                processor.StaticLinq2D(Script("Exadata"), "ExaCellFlashCacheHitRatio", rows, 3, out columns));
         }
 
         [Fact]
