@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using LorleFen.Ppcm.NonLinearRegression;
 using Xunit;
 
@@ -71,6 +72,14 @@ namespace LorleFen.Ppcm.NonLinearRegression.Tests
 
             ENlrException e = Assert.Throws<ENlrException>(() => Client(new Failing(), 1).Execute(Y, X, null, new[] { 1.0 }));
             Assert.Equal("evaluator failed", e.InnerException.InnerException.Message);
+
+            // A missing measurement (NaN) makes chi-square NaN: the fit fails instead of iterating
+            // for ever.
+            double[] gap = (double[])Y.Clone();
+            gap[4] = double.NaN;
+            Task<Exception> fit = Task.Run(() => Record.Exception(() => Client(new Exponential(), 3).Execute(gap, X, null, new[] { 0.5, 1.5, 0.25 })));
+            Assert.True(fit.Wait(30000), "Execute did not return");
+            Assert.IsType<ENlrException>(fit.Result);
         }
     }
 }
