@@ -46,6 +46,36 @@ namespace LorleFen.Ppcm.WinControls.Tests
         }
 
         [Fact]
+        public void PointsBelowEveryThresholdShowTheBackColourSetLast()
+        {
+            // Only the red threshold from 5: the points of 1 reach none.
+            double[] x = Enumerable.Range(0, 100).Select(i => (double)i).ToArray();
+            IPpcmDashboardBarControl bar = ((IPpcmWinControlFactory)new PpcmWinControlFactory()).CreateDashboardBarControl(
+                x.Select(v => v < 50 ? 1.0 : 9.0).ToArray(), x);
+            bar.StartX = 0;
+            bar.FinishX = 99;
+            bar.AddThreshold(5, 255, 0, 0);
+            bar.SetBackColor(255, 255, 0);
+
+            Control control = ((IPpcmDashboardBarControlCls)bar).Control;
+            using (Form form = new Form())
+            {
+                form.Controls.Add(control);
+                ((IPpcmWinControl)bar).Resize(100, 40);
+                form.Show();
+                Application.DoEvents();
+                Bitmap bitmap = new Bitmap(100, 40);
+                control.DrawToBitmap(bitmap, new Rectangle(0, 0, 100, 40));
+                Assert.Equal(Color.FromArgb(255, 255, 0).ToArgb(), bitmap.GetPixel(15, 38).ToArgb());
+                Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), bitmap.GetPixel(75, 38).ToArgb());
+
+                bar.SetBackColor(0, 0, 255);
+                control.DrawToBitmap(bitmap, new Rectangle(0, 0, 100, 40));
+                Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), bitmap.GetPixel(15, 38).ToArgb());
+            }
+        }
+
+        [Fact]
         public void BlockGapsTakeColumnsOfTheirOwnColour()
         {
             IPpcmDashboardBarControl bar = CreateBar();
