@@ -1,7 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using System.Xml.Linq;
 using Xunit;
 
@@ -38,6 +41,32 @@ namespace NGenWrapper.Tests
             Assert.EndsWith("LorleFen.Ppcm.Graphics.dll", codeBases["LorleFen.Ppcm.Graphics"]);
             // ngen.exe then compiles Toad.exe; the log tells of the call.
             Assert.Contains("install \"" + root, File.ReadAllText(Path.Combine(root, "NGen.txt")));
+        }
+
+        [Fact]
+        public void ResourceAssembliesOfOneVersionInTwoCulturesAreBothBound()
+        {
+            // An installation with the German and French resources of one library: same name and
+            // version, other cultures.
+            string root = Path.Combine(Path.GetTempPath(), "ngen-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root);
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(NGenTests).Assembly.Location), "NGenWrapper.exe"), Path.Combine(root, "NGenWrapper.exe"));
+            foreach (string culture in new[] { "de", "fr" })
+            {
+                string dir = Path.Combine(root, culture);
+                Directory.CreateDirectory(dir);
+                AssemblyName name = new AssemblyName("Library.resources") { Version = new Version(1, 0, 0, 0), CultureInfo = new CultureInfo(culture) };
+                AssemblyBuilder resources = AppDomain.CurrentDomain.DefineDynamicAssembly(name, AssemblyBuilderAccess.Save, dir);
+                resources.DefineDynamicModule("Library.resources", "Library.resources.dll");
+                resources.Save("Library.resources.dll");
+            }
+
+            Process run = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(root, "NGenWrapper.exe") + "\" silent") { UseShellExecute = false });
+            Assert.True(run.WaitForExit(120000));
+
+            XNamespace asm = "urn:schemas-microsoft-com:asm.v1";
+            Assert.Equal(new[] { "de", "fr" }, XDocument.Load(Path.Combine(root, "Toad.exe.config")).Descendants(asm + "assemblyIdentity")
+                .Where(i => (string)i.Attribute("name") == "Library.resources").Select(i => (string)i.Attribute("culture")).OrderBy(c => c).ToArray());
         }
     }
 }
