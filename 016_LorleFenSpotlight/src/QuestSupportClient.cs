@@ -46,6 +46,22 @@ namespace LorleFen.Spotlight
             supportService = factory.CreateChannel();
             traceFile.AddMessage("Finish CreateSupportServiceProxy()");
         }
+
+        /// <summary>
+        /// Closes the support channel; one that cannot be closed is aborted.
+        /// </summary>
+        internal void Close()
+        {
+            ICommunicationObject channel = (ICommunicationObject)supportService;
+            try
+            {
+                channel.Close();
+            }
+            catch (Exception)
+            {
+                channel.Abort();
+            }
+        }
         #endregion
 
         #region Support bundle - staging
