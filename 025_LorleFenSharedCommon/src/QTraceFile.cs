@@ -16,6 +16,8 @@ namespace LorleFen.Shared.Common
         int indent;
         FileStream fileStream;
         object o = new object();
+        // Shared by every trace file object, since several of them may write to the same file.
+        static readonly object sharedFileLock = new object();
         string fileName = "";
 
         public QTraceFile(QTrace syvetoTrace, string name)
@@ -51,11 +53,11 @@ namespace LorleFen.Shared.Common
             if (!enabled)
                 return;
            
-            lock (o)
+            lock (sharedFileLock)
             {
                 // The file is opened and closed for each message so that it is never held open
-                // between writes. The lock is per instance, so two trace files sharing a name can
-                // still collide.
+                // between writes. The lock is shared by all trace files, since they may share a
+                // file name.
                 fileStream = new FileStream(fileName, FileMode.Append, FileAccess.Write);
 
                 using (fileStream)
