@@ -126,9 +126,8 @@ namespace LorleFen.Spotlight.Reporting
         {
             get
             {
-                // Details is a lazy sequence, so the checklist is read when Details is enumerated,
-                // not when this getter runs.
-                return new Quest.SoX.Reporting.FilterSettings() { Details = CheckedItems, Type = Filter, TopNCount = FilterValueCount };
+                // Details is a snapshot of the checks present when this getter runs.
+                return new Quest.SoX.Reporting.FilterSettings() { Details = CheckedItems.ToList(), Type = Filter, TopNCount = FilterValueCount };
             }
             set
             {
