@@ -78,10 +78,59 @@ namespace LorleFen.Spotlight.Reporting.Tests
             }
         }
 
-        private static string[] SeriesShown(CrystalReportViewer viewer)
+        [Fact]
+        public void TheAlarmReportsShowTheTopFiveAlarms()
+        {
+            // An alarm log open from 06:00 to 18:00 in which six alarms go High one after another,
+            // so "a1" has been High longest and "a6" shortest.
+            string log = Path.Combine(folder, "alarms.xml");
+            File.WriteAllText(log,
+                "<sa:SpotlightAlarms xmlns:sa=\"http://quest.com/SpotlightAlarmEntries.xsd\"><Alarm><EntryTime>45413.25</EntryTime><EntryType>5</EntryType></Alarm>" +
+                string.Concat(Enumerable.Range(1, 6).Select(i =>
+                    "<Alarm><EntryTime>45413.3" + i + "</EntryTime><EntryType>1</EntryType><Metric>a" + i + "</Metric><Severity>High</Severity><PrevSeverity>Normal</PrevSeverity></Alarm>")) +
+                "<Alarm><EntryTime>45413.75</EntryTime><EntryType>6</EntryType></Alarm></sa:SpotlightAlarms>");
+            string config = Path.Combine(folder, "settings.xml");
+            File.WriteAllText(config,
+                "<Drilldowns ReportTitle=\"Alarms\" ConnectionName=\"db1\" ReportStartDate=\"45413\" ReportEndDate=\"45414\" LogoLocation=\"\" " +
+                "AlarmsFileName=\"" + log + "\" ScrapeFileName=\"\" ReportTraceEnabled=\"False\" ReportTraceLocation=\"\">" +
+                "<Drilldown DrilldownID=\"Alarms\" /></Drilldowns>");
+
+            // The alarm reports read the metrics they leave out from Alarm_exceptions.txt beside the
+            // executable, which here is the test runner: none are left out.
+            string exceptions = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Alarm_exceptions.txt");
+            bool made = !File.Exists(exceptions);
+            if (made)
+                File.WriteAllText(exceptions, "");
+
+            try
+            {
+                using (frmReport form = new frmReport())
+                {
+                    ((ReportConfiguration)typeof(frmReport).GetField("reportProperties", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Load(config);
+                    typeof(frmReport).GetMethod("BuildMasterReport", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+
+                    CrystalReportViewer viewer = form.Controls.OfType<CrystalReportViewer>().Single();
+                    Stopwatch waited = Stopwatch.StartNew();
+                    while (viewer.ReportSource == null && waited.Elapsed < TimeSpan.FromMinutes(1))
+                        Application.DoEvents();
+                    Assert.IsType<SpotlightMasterReport>(viewer.ReportSource);
+
+                    // The title page, then the alarms of the report's dates: the five longest High.
+                    viewer.ShowNthPage(2);
+                    Assert.Equal(new[] { "a1", "a2", "a3", "a4", "a5" }, SeriesShown(viewer, "AlarmName").OrderBy(s => s));
+                }
+            }
+            finally
+            {
+                if (made)
+                    File.Delete(exceptions);
+            }
+        }
+
+        private static string[] SeriesShown(CrystalReportViewer viewer, string column = "SeriesName")
         {
             DataGridView grid = FindAll(viewer).OfType<DataGridView>().Single();
-            return grid.Rows.Cast<DataGridViewRow>().Select(row => (string)row.Cells["SeriesName"].Value).ToArray();
+            return grid.Rows.Cast<DataGridViewRow>().Select(row => (string)row.Cells[column].Value).ToArray();
         }
 
         /// <summary>
