@@ -46,6 +46,29 @@ namespace LorleFen.Windows.Common.Tests
         }
 
         [Fact]
+        public void AMessageWithoutAnIconStaysInsideTheMessageBox()
+        {
+            string text = "The file c:\\work\\file.sql has changed on disk since it was opened.";
+            Rectangle box = Rectangle.Empty, client = Rectangle.Empty;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && Find(f, text) != null);
+                if (form == null)
+                    return;
+                timer.Stop();
+                box = Find(form, text).Bounds;
+                client = form.ClientRectangle;
+                form.Close();
+            };
+            timer.Start();
+
+            MessageBoxEx.Show(text);
+
+            Assert.True(client.Contains(box), box + " lies outside " + client);
+        }
+
+        [Fact]
         public void ASubscribedMessageOfTheWindowReachesTheDelegate()
         {
             using (Form form = new Form())
