@@ -465,6 +465,10 @@ namespace Quest.Compare.Schema.MySQL.UI
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                Options.OptionsChanged -= new OptionsEventHandler(Options_OptionsChanged);
+            }
             base.Dispose(disposing);
         }
 
