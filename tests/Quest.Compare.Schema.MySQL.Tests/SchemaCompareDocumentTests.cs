@@ -507,6 +507,34 @@ namespace Quest.Compare.Schema.MySQL.Tests
 			Assert.Equal(0, tree.Nodes.Count);
 		}
 
+		[Fact]
+		public void SavedConnectionPickedInTheConnectDialogBringsItsSecurityAndStaysAsSaved()
+		{
+			string database = null, security = null;
+			bool answered = false;
+			WhenShown<FormConnect>(f => true, dialog =>
+			{
+				DualMySQLConnect dual = Find<DualMySQLConnect>(dialog);
+				// The source side takes the target's saved connection and refreshes its database list.
+				((ComboBoxEdit)dual.ConnectSource.Controls.Find("te_host", true).Single()).SelectedIndex = 1;
+				dual.ConnectSource.Controls.Find("btn_Refresh", true).Cast<Button>().Single().PerformClick();
+				WaitFor(() => dual.ConnectSource.Enabled);
+				// The target side, set to SSH, picks the same saved connection.
+				dual.ConnectTarget.Security = "SSH";
+				((ComboBoxEdit)dual.ConnectTarget.Controls.Find("te_host", true).Single()).SelectedIndex = 1;
+				database = dual.ConnectTarget.Database;
+				security = dual.ConnectTarget.Security;
+				answered = true;
+				dialog.Close();
+			});
+			errors.Clear();
+			OpenDocument();
+			WaitFor(() => answered && !Application.OpenForms.OfType<FormConnect>().Any());
+			Assert.Empty(errors);
+			Assert.Equal("cmpui_tgt", database);
+			Assert.Equal("None", security);
+		}
+
 		private static void Sql(string sDatabase, params string[] statements)
 		{
 			using (Devart.Data.MySql.MySqlConnection connection = new Devart.Data.MySql.MySqlConnection(
