@@ -508,6 +508,32 @@ namespace Quest.Compare.Schema.MySQL.Tests
 		}
 
 		[Fact]
+		public void DatabaseListRefreshedWhileTheConnectRunsLeavesTheSourceUsable()
+		{
+			bool? sourceEnabled = null;
+			bool started;
+			OpenAndCompare("not-toad", dialog =>
+			{
+				// The source's database list is refreshed while both connects are still queued.
+				ConnectMySQL3 source = Find<DualMySQLConnect>(dialog).ConnectSource;
+				source.Controls.Find("btn_Refresh", true).Cast<Button>().Single().PerformClick();
+				System.Windows.Forms.Timer later = new System.Windows.Forms.Timer() { Interval = 100 };
+				later.Tick += delegate
+				{
+					// Once the refused connect is reported, the user corrects the settings.
+					if (errors.Count == 0 || !dialog.Controls.Find("btnCompare", true).Single().Enabled)
+						return;
+					later.Stop();
+					sourceEnabled = source.Enabled;
+					dialog.Close();
+				};
+				later.Start();
+			}, out started);
+			Assert.False(started);
+			Assert.True(sourceEnabled);
+		}
+
+		[Fact]
 		public void SavedConnectionPickedInTheConnectDialogBringsItsSecurityAndStaysAsSaved()
 		{
 			string database = null, security = null;
