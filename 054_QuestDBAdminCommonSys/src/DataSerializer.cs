@@ -187,6 +187,8 @@ namespace Quest.DBAdmin.Common.Sys
 												for (long i = 0; i < ((Array)o).Length; i++)
 													bw.Write((Byte)((Array)o).GetValue(i));
 											}
+											else
+												throw (new ApplicationException("Intolerable value type: " + o.GetType().ToString()));
 											break;
 									}
 									break;
