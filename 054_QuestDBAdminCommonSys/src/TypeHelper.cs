@@ -29,7 +29,7 @@ namespace Quest.DBAdmin.Common.Sys
             public static int UInt64Size = 8;
             public static int DoubleSize = 8;
 
-            public static int DecimalSize = 12;
+            public static int DecimalSize = 16;
         }
 
         /// <summary>
