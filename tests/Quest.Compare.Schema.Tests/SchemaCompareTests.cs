@@ -122,6 +122,28 @@ namespace Quest.Compare.Schema.Tests
             snapshot.Path = sGarbage;
             ICNSCommandManager fake = Connect(snapshot, Options("cmp_tgt"));
             Assert.IsType<FileLoadException>(Error(fake.GetRootPair));
+
+            // A snapshot file that cannot be written fails the command rather than passing as made.
+            Assert.IsType<DirectoryNotFoundException>(Error((stop, args) => manager.CreateSnapshot(Path.Combine(m_sDir, "none", "cmp_src.snp"), Options("cmp_src"), stop, args)));
+        }
+
+        /// <summary>
+        /// "Ignore full-text indexes" leaves the other indexes in the script: t_common is made
+        /// again with its key ix_name.
+        /// </summary>
+        [Fact]
+        public void IgnoringFullTextIndexesStillSynchronisesTheOtherIndexes()
+        {
+            ICNSCommandManager manager = Connect(Options("cmp_src"), Options("cmp_tgt"));
+            ICNSPlSettings settings = (ICNSPlSettings)Run(manager.GetPLSettings)[0];
+            settings.SetOption(PlOptionIdx.IgnoreFullText, true);
+            Run((stop, args) => manager.SetPLSettings(settings, stop, args));
+
+            CheckAll((ICNSPairNode)Run(manager.GetRootPair)[0]);
+            ITreeSyncScript script = (ITreeSyncScript)Run((stop, args) => manager.GetTreeSyncScript(false, stop, args))[1];
+            Assert.Contains("KEY `ix_name`", script.Text);
+            Assert.Equal(string.Empty, Run((stop, args) => manager.ExecuteScript(false, script, stop, args))[2]);
+            Assert.Empty(Statuses((ICNSPairNode)Run(Connect(Options("cmp_src"), Options("cmp_tgt")).GetRootPair)[0]));
         }
 
         /// <summary>
