@@ -2,6 +2,7 @@ using System;
 using MySql.Data.MySqlClient;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.Enumerators;
+using Quest.DataCompare.PL.Progress;
 using Xunit;
 
 namespace Quest.DataCompare.Tests
@@ -80,6 +81,20 @@ namespace Quest.DataCompare.Tests
             Assert.Contains("DELETE FROM `dc_tgt`.`t` WHERE `id` = 4;", script);
 
             Assert.Equal("equal 3, source only 0, target only 0, different 0", Harness.CompareAll(fasade));
+        }
+
+        [Fact]
+        public void ComparesWithCustomFilterHoldingBraces()
+        {
+            var fasade = new PLFasade(Connect(ServerType.MySQL, db.Source), Connect(ServerType.MySQL, db.Target));
+            fasade.RefreshServers(new CommandProgress(), null);
+            fasade.CreateObjectPairs();
+            fasade.AutoMapAll();
+            var pair = fasade.ObjectPairsList[0];
+            pair.CustomFilterSource = pair.CustomFilterTarget = "id = 1 OR name = '{x}'";
+            Harness.Compare(pair);
+
+            Assert.Equal("equal 1, source only 0, target only 0, different 0", Harness.Counts(pair.DataDiff.RCounts));
         }
     }
 }
