@@ -17,9 +17,9 @@ namespace Quest.DataCompare.Tests
         public ExcelCompareTests(ExcelDatabases db) { this.db = db; }
 
         /// <summary>A workbook with the sheet t: a header row, then id and name of the target table's rows.</summary>
-        static string Workbook()
+        static string Workbook(string name = "dc_t.xlsx")
         {
-            string file = Path.Combine(Harness.Temp, "dc_t.xlsx");
+            string file = Path.Combine(Harness.Temp, name);
             Directory.CreateDirectory(Harness.Temp);
             using (var book = new XLWorkbook())
             {
@@ -38,6 +38,16 @@ namespace Quest.DataCompare.Tests
         {
             Server excel = Factory.CreateServer(ServerType.Excel);
             excel.Connection.SetConnectionOptions(new ConnectParams { ServerType = ServerType.Excel, CurrentSchema = Workbook() });
+            var fasade = new PLFasade(MySqlCompareTests.Connect(ServerType.MySQL, db.Source), excel);
+
+            Assert.Equal("equal 1, source only 1, target only 1, different 1", Harness.CompareAll(fasade));
+        }
+
+        [Fact]
+        public void ComparesTableWithWorkbookNamedInCapitals()
+        {
+            Server excel = Factory.CreateServer(ServerType.Excel);
+            excel.Connection.SetConnectionOptions(new ConnectParams { ServerType = ServerType.Excel, CurrentSchema = Workbook("DC_T.XLSX") });
             var fasade = new PLFasade(MySqlCompareTests.Connect(ServerType.MySQL, db.Source), excel);
 
             Assert.Equal("equal 1, source only 1, target only 1, different 1", Harness.CompareAll(fasade));
