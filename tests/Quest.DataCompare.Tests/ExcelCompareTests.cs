@@ -2,6 +2,7 @@ using System.IO;
 using ClosedXML.Excel;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.Enumerators;
+using Quest.DataCompare.PL.Progress;
 using Xunit;
 
 namespace Quest.DataCompare.Tests
@@ -51,6 +52,25 @@ namespace Quest.DataCompare.Tests
             var fasade = new PLFasade(MySqlCompareTests.Connect(ServerType.MySQL, db.Source), excel);
 
             Assert.Equal("equal 1, source only 1, target only 1, different 1", Harness.CompareAll(fasade));
+        }
+
+        [Fact]
+        public void RefreshesWorkbookWithEmptySheetTwice()
+        {
+            string file = Path.Combine(Harness.Temp, "dc_empty.xlsx");
+            using (var book = new XLWorkbook())
+            {
+                book.AddWorksheet("t");
+                book.SaveAs(file);
+            }
+            Server excel = Factory.CreateServer(ServerType.Excel);
+            excel.Connection.SetConnectionOptions(new ConnectParams { ServerType = ServerType.Excel, CurrentSchema = file });
+            var fasade = new PLFasade(MySqlCompareTests.Connect(ServerType.MySQL, db.Source), excel);
+
+            fasade.RefreshServers(new CommandProgress(), null);
+            fasade.RefreshServers(new CommandProgress(), null);
+            fasade.CreateObjectPairs();
+            Assert.Empty(fasade.ObjectPairsList);
         }
     }
 }
