@@ -155,6 +155,58 @@ namespace Toad.EC2.Console.Tests
 		}
 
 		/// <summary>
+		/// The credentials dialog's Edit: an account saved again under its own name stores its new
+		/// key, and the console opens with it. A refused save (its message closed, the edit
+		/// cancelled) leaves the old key.
+		/// </summary>
+		[Fact]
+		public void EditedCredentialsAreSavedUnderTheirOwnName()
+		{
+			string name = "ec2test-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			AmazonAccount.AddNewAccount(name, "AKIDBEFORE", "secret");
+			Timer refused = new Timer() { Interval = 100 };
+			refused.Tick += delegate
+			{
+				var message = Application.OpenForms.OfType<Quest.Toad.Gui.Confirmations.ConfirmationForm>().FirstOrDefault(f => f.Visible);
+				AddAmazonAccountForm edit = Application.OpenForms.OfType<AddAmazonAccountForm>().FirstOrDefault(f => f.Visible);
+				if (message == null || edit == null)
+					return;
+				refused.Stop();
+				message.Close();
+				edit.DialogResult = DialogResult.Cancel;
+			};
+			try
+			{
+				ActionEntry action = LoadAction();
+				WhenShown<SelectCredentialsDialog>(dialog =>
+				{
+					ListBoxControl accounts = Find<ListBoxControl>(dialog, "lstAccounts");
+					accounts.SelectedItem = accounts.Items.Cast<AmazonAccount>().Single(a => a.AccountName == name);
+					WhenShown<AddAmazonAccountForm>(edit =>
+					{
+						edit.AccessKey = "AKIDAFTER";
+						refused.Start();
+						Find<SimpleButton>(edit, "btnOK").PerformClick();
+					});
+					Find<SimpleButton>(dialog, "btnEdit").PerformClick();
+					ComboBoxEdit regions = Find<ComboBoxEdit>(dialog, "lstRegions");
+					regions.SelectedItem = regions.Properties.Items.Cast<TelroRia.ModelExtensions.Region>().Single(r => r.RegionName == "us-east-1");
+					Find<SimpleButton>(dialog, "btnOK").PerformClick();
+				});
+				EC2ManagementForm form = (EC2ManagementForm)action.Invoker.Invoke((object)Global.MainForm);
+
+				Assert.Equal("AKIDAFTER", AmazonAccount.GetAllAccounts().Single(a => a.AccountName == name).AccessKey);
+				Assert.Equal(name + " (us-east-1)", Find<LabelControl>(form, "lblAccountName").Text);
+				CloseConsole(form);
+			}
+			finally
+			{
+				refused.Stop();
+				AmazonAccount.RemoveAccount(new AmazonAccount(name, "AKIDAFTER", "secret"));
+			}
+		}
+
+		/// <summary>
 		/// A region chosen in the credentials dialog is the region requests are made for: a key pair
 		/// and an instance made at ap-northeast-1's endpoint are listed by the console opened there,
 		/// and us-east-1 holds neither.
