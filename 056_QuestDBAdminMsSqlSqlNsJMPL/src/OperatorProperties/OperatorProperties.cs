@@ -861,6 +861,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
                     }
 
                     tr.Commit();
+                    tr = null;
                     UpdateProgress(90);
 
                     DisconnectFromServer();
