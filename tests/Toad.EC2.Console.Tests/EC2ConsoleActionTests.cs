@@ -239,6 +239,54 @@ namespace Toad.EC2.Console.Tests
 		}
 
 		/// <summary>
+		/// Each console's launch dialog lists the images of that console's region: with consoles open
+		/// on us-east-1 and then ap-northeast-1, an image made a favourite at ap-northeast-1 is a
+		/// favourite in the second console's dialog only.
+		/// </summary>
+		[Fact]
+		public void LaunchDialogListsTheImagesOfItsConsolesRegion()
+		{
+			string name = "ec2test-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			AmazonAccount account = AmazonAccount.AddNewAccount(name, "AKIDIMAGES", "secret");
+			try
+			{
+				string tokyo = TelroRia.ModelExtensions.Region.GetRegions(account).Single(r => r.RegionName == "ap-northeast-1").EndPoint;
+				string image = MachineImage.GetAllImages(account, tokyo).First().ImageId;
+				TelroRia.ModelExtensions.Tag.AddTags(account, tokyo, new List<string> { image },
+					new List<TelroRia.ModelExtensions.Tag> { TelroRia.ModelExtensions.Tag.NewTag(account, "favorite", string.Empty) });
+				EC2ManagementForm virginia = OpenConsole(name, "us-east-1");
+				EC2ManagementForm japan = OpenConsole(name, "ap-northeast-1");
+
+				Func<EC2ManagementForm, List<string>> favourites = console =>
+				{
+					List<string> shown = null;
+					WhenShown<StartEC2InstanceForm>(dialog =>
+					{
+						DevExpress.XtraTreeList.TreeList images = Find<DevExpress.XtraTreeList.TreeList>(dialog, "ttlImages");
+						for (int i = 0; i < 600 && images.Nodes.Count == 0; i++)
+						{
+							Application.DoEvents();
+							System.Threading.Thread.Sleep(100);
+						}
+						Find<CheckEdit>(dialog, "chkFavorites").Checked = true;
+						shown = images.Nodes.Select(n => (string)n["Image ID"]).ToList();
+						dialog.Close();
+					});
+					Find<HyperLinkEdit>(console, "linkNewInstance").ShowBrowser();
+					return shown;
+				};
+				Assert.Empty(favourites(virginia));
+				Assert.Equal(new[] { image }, favourites(japan));
+				CloseConsole(japan);
+				CloseConsole(virginia);
+			}
+			finally
+			{
+				AmazonAccount.RemoveAccount(account);
+			}
+		}
+
+		/// <summary>
 		/// The console's "launch new instance" link: the image, key pair, group and instance type
 		/// chosen in its dialog, confirmed, start one instance of that type.
 		/// </summary>
