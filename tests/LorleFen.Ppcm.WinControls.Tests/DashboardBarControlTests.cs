@@ -32,6 +32,8 @@ namespace LorleFen.Ppcm.WinControls.Tests
                 Application.DoEvents();
                 Bitmap bitmap = new Bitmap(100, 40);
                 control.DrawToBitmap(bitmap, new Rectangle(0, 0, 100, 40));
+                // the control outlives the form, so that it can be shown again
+                form.Controls.Remove(control);
                 return bitmap;
             }
         }
@@ -57,22 +59,12 @@ namespace LorleFen.Ppcm.WinControls.Tests
             bar.AddThreshold(5, 255, 0, 0);
             bar.SetBackColor(255, 255, 0);
 
-            Control control = ((IPpcmDashboardBarControlCls)bar).Control;
-            using (Form form = new Form())
-            {
-                form.Controls.Add(control);
-                ((IPpcmWinControl)bar).Resize(100, 40);
-                form.Show();
-                Application.DoEvents();
-                Bitmap bitmap = new Bitmap(100, 40);
-                control.DrawToBitmap(bitmap, new Rectangle(0, 0, 100, 40));
-                Assert.Equal(Color.FromArgb(255, 255, 0).ToArgb(), bitmap.GetPixel(15, 38).ToArgb());
-                Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), bitmap.GetPixel(75, 38).ToArgb());
+            Bitmap bitmap = Show(bar);
+            Assert.Equal(Color.FromArgb(255, 255, 0).ToArgb(), bitmap.GetPixel(15, 38).ToArgb());
+            Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), bitmap.GetPixel(75, 38).ToArgb());
 
-                bar.SetBackColor(0, 0, 255);
-                control.DrawToBitmap(bitmap, new Rectangle(0, 0, 100, 40));
-                Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), bitmap.GetPixel(15, 38).ToArgb());
-            }
+            bar.SetBackColor(0, 0, 255);
+            Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), Show(bar).GetPixel(15, 38).ToArgb());
         }
 
         [Fact]

@@ -44,16 +44,7 @@ namespace LorleFen.Spotlight.Reporting.Tests
 
             using (frmReport form = new frmReport())
             {
-                // What the form does once shown with the configuration on its command line (the test
-                // runner's command line names no configuration).
-                ((ReportConfiguration)typeof(frmReport).GetField("reportProperties", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Load(config);
-                typeof(frmReport).GetMethod("BuildMasterReport", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
-
-                CrystalReportViewer viewer = form.Controls.OfType<CrystalReportViewer>().Single();
-                Stopwatch waited = Stopwatch.StartNew();
-                while (viewer.ReportSource == null && waited.Elapsed < TimeSpan.FromMinutes(1))
-                    Application.DoEvents();
-                Assert.IsType<SpotlightMasterReport>(viewer.ReportSource);
+                CrystalReportViewer viewer = ShowReport(form, config);
 
                 // The title page, then the waits on a page of their own.
                 viewer.ShowNthPage(2);
@@ -106,14 +97,7 @@ namespace LorleFen.Spotlight.Reporting.Tests
             {
                 using (frmReport form = new frmReport())
                 {
-                    ((ReportConfiguration)typeof(frmReport).GetField("reportProperties", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Load(config);
-                    typeof(frmReport).GetMethod("BuildMasterReport", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
-
-                    CrystalReportViewer viewer = form.Controls.OfType<CrystalReportViewer>().Single();
-                    Stopwatch waited = Stopwatch.StartNew();
-                    while (viewer.ReportSource == null && waited.Elapsed < TimeSpan.FromMinutes(1))
-                        Application.DoEvents();
-                    Assert.IsType<SpotlightMasterReport>(viewer.ReportSource);
+                    CrystalReportViewer viewer = ShowReport(form, config);
 
                     // The title page, then the alarms of the report's dates: the five longest High.
                     viewer.ShowNthPage(2);
@@ -125,6 +109,23 @@ namespace LorleFen.Spotlight.Reporting.Tests
                 if (made)
                     File.Delete(exceptions);
             }
+        }
+
+        /// <summary>
+        /// What the form does once shown with the configuration on its command line (the test
+        /// runner's command line names no configuration): the master report reaches its viewer.
+        /// </summary>
+        private static CrystalReportViewer ShowReport(frmReport form, string config)
+        {
+            ((ReportConfiguration)typeof(frmReport).GetField("reportProperties", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Load(config);
+            typeof(frmReport).GetMethod("BuildMasterReport", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+
+            CrystalReportViewer viewer = form.Controls.OfType<CrystalReportViewer>().Single();
+            Stopwatch waited = Stopwatch.StartNew();
+            while (viewer.ReportSource == null && waited.Elapsed < TimeSpan.FromMinutes(1))
+                Application.DoEvents();
+            Assert.IsType<SpotlightMasterReport>(viewer.ReportSource);
+            return viewer;
         }
 
         private static string[] SeriesShown(CrystalReportViewer viewer, string column = "SeriesName")

@@ -156,8 +156,8 @@ namespace Toad.EC2.Console.Tests
 
 		/// <summary>
 		/// The credentials dialog's Edit: an account saved again under its own name stores its new
-		/// key, and the console opens with it. A refused save (its message closed, the edit
-		/// cancelled) leaves the old key.
+		/// key, and the console opens with it. Were the save refused, its message is closed and the
+		/// edit cancelled, so that the test fails on the old key instead of waiting.
 		/// </summary>
 		[Fact]
 		public void EditedCredentialsAreSavedUnderTheirOwnName()
