@@ -15,9 +15,8 @@ namespace LorleFen.Shared.Common
         bool enabled;
         int indent;
         FileStream fileStream;
-        object o = new object();
         // Shared by every trace file object, since several of them may write to the same file.
-        static readonly object sharedFileLock = new object();
+        static readonly object o = new object();
         string fileName = "";
 
         public QTraceFile(QTrace syvetoTrace, string name)
@@ -53,7 +52,7 @@ namespace LorleFen.Shared.Common
             if (!enabled)
                 return;
            
-            lock (sharedFileLock)
+            lock (o)
             {
                 // The file is opened and closed for each message so that it is never held open
                 // between writes. The lock is shared by all trace files, since they may share a

@@ -203,9 +203,8 @@ namespace LorleFen.Shared.Common
         int indent;
         private string fileName = "";
         FileStream fileStream;
-        object o = new Object();
         // Shared by every trace file object, since several of them may write to the same file.
-        private static readonly object sharedFileLock = new object();
+        static readonly object o = new Object();
         #endregion
 
         #region Public Constructor
@@ -224,7 +223,7 @@ namespace LorleFen.Shared.Common
             {
                 // The lock shared by all trace files covers opening and appending; the file is reopened and closed
                 // for each message, so every line goes straight to disk.
-                lock (sharedFileLock)
+                lock (o)
                 {
                     // Get an exclusive lock on the output file and get the FileStream object
                     // Open the FileStream with 'append' option
