@@ -1152,7 +1152,18 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
 
                     // FromExecuting true scripts every pending edit, not only the edits made since
                     // the snapshot.
-                    ADOHelper.ExecuteNonQuery(con, m_GenerateString(true, m_NewStep, null));
+                    bool changedBefore = m_PropertiesWereChangedBefore;
+                    string script;
+                    m_PropertiesWereChangedBefore = false;
+                    try
+                    {
+                        script = m_GenerateString(true, m_NewStep, null);
+                    }
+                    finally
+                    {
+                        m_PropertiesWereChangedBefore = changedBefore;
+                    }
+                    ADOHelper.ExecuteNonQuery(con, script);
                     WriteLog(GetMessage("JobStepName") + " " + Name, SeverityLevels.Information);
 
                     UpdateProgress(80);
@@ -1216,8 +1227,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
         {
             WriteLog(GetMessage("RefreshingData"), SeverityLevels.Information);
             m_changes.Clear();
-            // Cleared because supportReadUserNames uses Hashtable.Add, which throws on a database
-            // that is already cached.
+            // Cleared so the user lists are read again from the server.
             m_UserLists.Clear();
             m_DatabaseUsers = null;
             m_RemoteServers = null;
@@ -1439,7 +1449,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
         }
 
         /// <summary>
-        /// Adds the list to the cache, so it throws if the database is already cached.
+        /// Stores the list in the cache, replacing any list already cached for the database.
         /// LoadedUserNames stays empty until the read succeeds, then holds the database name.
         /// </summary>
         string[] supportReadUserNames(string DatabaseName)
@@ -1451,7 +1461,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.JobStep
             {
                 l.Add(u.Name);
             }
-            m_UserLists.Add(DatabaseName, l.ToArray());
+            m_UserLists[DatabaseName] = l.ToArray();
             m_LoadedUserNames = DatabaseName;
             return l.ToArray();
         }
