@@ -123,9 +123,9 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Jobs
 		public static int[,] GetReachabilityMatrix(int [,] m)
 		{
 			//1)Solution for simplest case
-			int RecursionDepth = m.GetLength(0)-1;
+			int RecursionDepth = m.GetLength(0);
 			// A one-step graph returns only its self-loop entry.
-			if(RecursionDepth == 0)
+			if(RecursionDepth == 1)
 			{
 				int[,] R = new int[1,1];
 				R[0,0] = m[0,0];
@@ -226,8 +226,11 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Jobs
 						}
 					}
 				}
-		        // Unfilled slots stay 0, so any repeat, including a 0 padding a short path,
-		        // rejects the path.
+		        // A path with unfilled slots, or with any repeated vertex, is rejected.
+		        if (ArrayDepth < PathLength)
+		        {
+		            BadPath = true;
+		        }
 		        for (int i = 1; i < PathLength; i++)
 		        {
 		            for (int j = i - 1; j >= 0; j--)
