@@ -127,9 +127,9 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.OperatorProperties
             set
             {
                 // A value equal to the loaded one removes the pending change, so restoring a field
-                // does not count as an edit. If no change is pending, the equal value is still
-                // stored by SetValue.
-                if (value == m_name && m_changes.Contains("Name"))
+                // does not count as an edit. If no change is pending, the equal value is not
+                // stored either.
+                if (value == m_name)
                 {
                     m_changes.Remove("Name");
                     return;
