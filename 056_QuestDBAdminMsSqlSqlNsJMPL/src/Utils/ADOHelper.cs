@@ -241,9 +241,9 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
 
 			// Fills the collection
 			SqlDataReader reader = command.ExecuteReader();
-			// Owner comes from a LEFT OUTER JOIN and can be NULL, in which case GetString throws.
+			// Owner comes from a LEFT OUTER JOIN and can be NULL, in which case an empty string is used.
 			while(reader.Read())
-				views.Add(new ListObject(reader.GetString(0),reader.GetInt32(1),reader.GetString(2)));
+				views.Add(new ListObject(reader.GetString(0),reader.GetInt32(1),reader.IsDBNull(2) ? string.Empty : reader.GetString(2)));
 			reader.Close();
 
 			return views;
@@ -392,7 +392,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
 					command.CommandText =string.Format("select name, uid from [{0}]..sysusers WHERE uid<16384 AND issqlrole=1",ScriptFormat.ObjectNameFieldsReplaceBracket(database));
 				IDataReader reader=command.ExecuteReader();
 				while(reader.Read())
-					roles.Add(new ListObject(reader.GetString(0),reader.GetInt32(1)));
+					roles.Add(new ListObject(reader.GetString(0),(ServerMajorVersion(con)>8)?reader.GetInt32(1):(int)reader.GetInt16(1)));
 				reader.Close();
 				Disconnect(con);
 			}
@@ -423,7 +423,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.Utils
 					command.CommandText =string.Format("select name, uid from [{0}]..sysusers WHERE uid<16384 AND isapprole=1",ScriptFormat.ObjectNameFieldsReplaceBracket(database));
 				IDataReader reader=command.ExecuteReader();
 				while(reader.Read())
-					applicationRoles.Add(new ListObject(reader.GetString(0),reader.GetInt32(1)));
+					applicationRoles.Add(new ListObject(reader.GetString(0),(ServerMajorVersion(con)>8)?reader.GetInt32(1):(int)reader.GetInt16(1)));
 				reader.Close();
 				Disconnect(con);
 			}
