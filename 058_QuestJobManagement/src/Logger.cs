@@ -23,9 +23,8 @@ namespace Quest.JobManagement
 				// logger first if none exists yet.
 				Instance.Dispose();
 				m_LogHelper = value;
-				// Always installs a LogHelper, even when the value is null; writes would then fail
-				// on the null helper.
-				m_Logger = new LogHelper();
+				// Installs a LogHelper, or the do-nothing logger when the value is null.
+				m_Logger = value == null ? (Logger)new LoggerFake() : new LogHelper();
 			}
 		}
 		public static Logger Instance
