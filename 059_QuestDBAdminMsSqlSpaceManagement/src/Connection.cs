@@ -202,6 +202,7 @@ namespace Quest.DBAdmin.MsSql.SpaceManagement.ConnectionManager
 			lock (this)
 			{
 				object result = null;
+				bool retried = false;
 				try
 				{
 					Console.WriteLine(@" >> Executing: {0}", query.Command);
@@ -262,9 +263,9 @@ namespace Quest.DBAdmin.MsSql.SpaceManagement.ConnectionManager
 							// first or Open would throw on an already open connection.
 							if (connection.State != ConnectionState.Closed)
 								connection.Close();
-							// The nested call sets Result and Error itself; after it returns, this
-							// frame's finally still sets Result to null, which signals completion
-							// a second time.
+							// The nested call sets Result and Error itself, so this frame's
+							// finally leaves Result untouched after it returns.
+							retried = true;
 							tryExecute(query, tryCount + 1);
 						}
 						else
@@ -288,7 +289,8 @@ namespace Quest.DBAdmin.MsSql.SpaceManagement.ConnectionManager
 					// Setting Result raises completion on the query, which releases waiting
 					// callers and starts the next queued item; it runs even on failure, after
 					// Error has been set.
-					query.Result = result;
+					if (!retried)
+						query.Result = result;
 				}
 				// True only when no error was stored, including one set earlier by Abort.
 				return query.Error == null;
