@@ -109,6 +109,7 @@ namespace Quest.JobManagement.PL
             // The MaskName setter clears MaskNames, so it must run before anything that fills the
             // list.
             newObject.MaskName = MaskName; // it has to be first, otherwise Names are cleaned there
+            ((JMFilter)newObject).m_MaskNames = new List<string>(m_MaskNames);
             newObject.HasSchedule = HasSchedule;
             newObject.Enabled = Enabled;
             newObject.LastRunDate = LastRunDate.Clone();
