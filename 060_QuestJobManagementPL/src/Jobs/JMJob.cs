@@ -458,7 +458,7 @@ namespace Quest.JobManagement.PL.Jobs
                         // monitoring began and the job is no longer executing. Otherwise it gives
                         // up 30 server seconds after the start, but only while the job is idle, so
                         // a long-running job keeps being polled.
-                        if ((LastRunDate > MonitoringStartTime) && (!IsExecution))
+                        if ((LastRunDate != DateTime.MaxValue) && (LastRunDate > MonitoringStartTime) && (!IsExecution))
                         {
                             JobStatusMustBeUpdated = false;
                         }
@@ -879,7 +879,7 @@ namespace Quest.JobManagement.PL.Jobs
 					// for example 13045 gives 1 hour, 30 minutes, 45 seconds. Only the first
 					// history row is read, and a zero duration in that row leaves Duration
 					// unchanged.
-					Duration = Duration.Add(new TimeSpan(iRunDuration / 10000, 
+					Duration = (new TimeSpan(iRunDuration / 10000, 
 						(iRunDuration % 10000) / 100, iRunDuration % 100) );
 					break;
 				}
