@@ -52,7 +52,7 @@ namespace Quest.JobManagement.PL.Jobs
 		}
 
 		/// <summary>
-		/// With no runs the total is divided by a count of zero.
+		/// With no runs the average is zero.
 		/// </summary>
 		private TimeSpan GetAverageDuration()
 		{
@@ -65,6 +65,10 @@ namespace Quest.JobManagement.PL.Jobs
 			}
 
 			// Get the overall average run time of the job
+			if (Executes.Count == 0)
+			{
+				return TimeSpan.Zero;
+			}
 			return (TimeSpan)(new TimeSpanDer(totalRunTime) / Executes.Count); 
 		}
 
