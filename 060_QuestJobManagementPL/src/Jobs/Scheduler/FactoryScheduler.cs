@@ -83,8 +83,8 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler
         {
             BaseSchedulerDer iframeSch = CreateNotSeries(); 
 
-            // Only these six scales have a grouping class; any other scale returns a plain
-            // BaseScheduler.
+            // Only these six scales have a grouping class; any other scale returns the
+            // non-series scheduler.
             if (m_timeScale == new TimeSpan(0, 5, 0))
                 return new Series.FiveMinSeries(iframeSch);
             else 
@@ -99,7 +99,7 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler
                 else if (m_timeScale == new TimeSpan(1, 0, 0, 0))
                     return new Series.DaySeries(iframeSch);
                 else 
-                    return new BaseScheduler(); 
+                    return iframeSch; 
         }
 
         public virtual Day.FreqSubDayBase CreateFreqSubDayBase()
