@@ -420,7 +420,7 @@ namespace Quest.JobManagement.PL
             else if (end.Year - start.Year == 1)
                 iret = 12 - start.Month + end.Month;
             else
-                iret = 12 - start.Month + 12 * (end.Year - start.Year) + end.Month;
+                iret = 12 - start.Month + 12 * (end.Year - start.Year - 1) + end.Month;
             return iret;
         }
 
