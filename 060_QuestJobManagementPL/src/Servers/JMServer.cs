@@ -474,14 +474,13 @@ namespace Quest.JobManagement.PL.Servers
 
         public static bool operator ==(JMServer server1, JMServer server2)
         {
-            // Calls Equals on the left operand, so a null left operand throws instead of
-            // comparing.
-            return server1.Equals(server2);
+            // Null operands are compared by reference; otherwise Equals on the left operand decides.
+            return object.Equals(server1, server2);
         }
 
         public static bool operator !=(JMServer server1, JMServer server2)
         {
-            return !server1.Equals(server2);
+            return !object.Equals(server1, server2);
         }
 
         public IServer Clone()
@@ -906,13 +905,13 @@ namespace Quest.JobManagement.PL.Servers
         private string GetJobScript(IScheduleProperties schedule, List<string> commands, string jobNameMask, string jobDescription, bool IsShowGo)
         {
             // Each script is followed by a batch separator when IsShowGo is set, otherwise by a
-            // blank line.
+            // blank line, and then each procedure call is prefixed with EXEC.
             string GO = (IsShowGo ? "\r\nGO\r\n" : "\r\n\r\n");
             string commandstrip = "";
             List<string> liCommands = GetJobScripts(schedule, commands, jobNameMask, jobDescription);
             foreach (string command in liCommands)
             {
-                commandstrip = commandstrip + command + GO;
+                commandstrip = commandstrip + (IsShowGo || command.TrimStart().StartsWith("EXEC", StringComparison.OrdinalIgnoreCase) ? command : "EXEC " + command) + GO;
             }
             return commandstrip;
         }
