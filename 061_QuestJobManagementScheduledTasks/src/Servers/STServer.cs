@@ -422,12 +422,16 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Servers
     public static bool operator ==(STServer server1, STServer server2)
     {            
       // This delegates to Equals, so the comparison is by name only.
+      if (ReferenceEquals(server1, null))
+      {
+        return ReferenceEquals(server2, null);
+      }
       return server1.Equals(server2);
     }
 
     public static bool operator !=(STServer server1, STServer server2)
     {      
-      return !server1.Equals(server2);
+      return !(server1 == server2);
     }
 
     #endregion
@@ -472,7 +476,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Servers
       Logger.Instance.Write("Start method STServer.FillFromServer()");
       Logger.Instance.Write("Filling jobs objects from server " + Name);
 
-      (Jobs as ICollection<IJob>).Clear();
+      List<IJob> filledJobs = new List<IJob>();
       // Marks the cached server time as stale, so the next ServerDateTime read goes back to the
       // server.
       m_isNeedToRefreshServerDateTime = true;
@@ -491,12 +495,20 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Servers
           // has tasks.
           if (JMFilter.IsMatch(stJob))
           {
-            (Jobs as ICollection<IJob>).Add(stJob);
+            filledJobs.Add(stJob);
           }
         }
         catch (Exception e)
         {
           Logger.Instance.WriteErr(e);
+        }
+      }
+      lock (refreshStatusLock)
+      {
+        (Jobs as ICollection<IJob>).Clear();
+        foreach (IJob job in filledJobs)
+        {
+          (Jobs as ICollection<IJob>).Add(job);
         }
       }
       Logger.Instance.Write("End method STServer.FillFromServer()");
