@@ -114,6 +114,12 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Servers
 			return attr;
 		}
 
+		private string GetAttr(XmlNode node, string key)
+		{
+			XmlAttribute attr = node.Attributes[key];
+			return attr == null ? null : attr.Value;
+		}
+
 		public void Load()
 		{
 			this.Clear();
@@ -132,16 +138,24 @@ namespace Quest.JobManagement.ScheduledTasks.PL.Servers
 						{
 							if (nodeSrv.NodeType == XmlNodeType.Element && nodeSrv.Name == TSServer)
 							{
-								server = new STServer(nodeSrv.Attributes[Name].Value);
-                                server.IsSavePwd = Convert.ToBoolean(nodeSrv.Attributes[IsSavePwd].Value);
-								if (server.IsSavePwd)
+								try
 								{
-									server.Login = nodeSrv.Attributes[Login].Value;
-									server.Domain = nodeSrv.Attributes[Domain].Value;
-									server.Password = Encryption.Decrypt(nodeSrv.Attributes[Password].Value);
+									server = new STServer(nodeSrv.Attributes[Name].Value);
+									server.IsSavePwd = Convert.ToBoolean(GetAttr(nodeSrv, IsSavePwd));
+									if (server.IsSavePwd)
+									{
+										server.Login = GetAttr(nodeSrv, Login) ?? "";
+										server.Domain = GetAttr(nodeSrv, Domain) ?? "";
+										string pwd = GetAttr(nodeSrv, Password);
+										server.Password = pwd == null ? "" : Encryption.Decrypt(pwd);
+									}
+									server.UseCurrentCrd = Convert.ToBoolean(GetAttr(nodeSrv, UseCurrentCrd));
+									Add(server);
 								}
-                                server.UseCurrentCrd = Convert.ToBoolean(nodeSrv.Attributes[UseCurrentCrd].Value);
-								Add(server);
+								catch (Exception ex)
+								{
+									Logger.Instance.Write(ex.Message);
+								}
 							}
 						}
 					}
