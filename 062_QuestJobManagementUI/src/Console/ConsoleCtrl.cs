@@ -1221,8 +1221,8 @@ namespace Quest.JobManagement.UI.Console
         {
             if (JobChanged != null)
             {
-                // The job is looked up by the name saved when editing started, because the edit
-                // may have renamed it.
+                // The job is looked up by the saved name, which is updated to the new name when
+                // the edit renamed it.
                 IJob job = m_servers[args.ServerName].Jobs[m_sChangingJobName];
                 if (job != null)
                 {
@@ -1261,6 +1261,7 @@ namespace Quest.JobManagement.UI.Console
             {
                 m_servers[args.ServerName].Jobs.Remove(job);
                 m_servers[args.ServerName].FillJobFromServer(args.JobName);
+                m_sChangingJobName = args.JobName;
                 m_schedulerDetails.ShowVisiblePeriod();
                 m_serverJobs.RefreshJobList();
             }
