@@ -59,9 +59,9 @@ namespace Quest.JobManagement.UI.Console.JobStep
             this.m_stepsView = new DevExpress.XtraGrid.Views.Grid.GridView() ;
             this.m_stepsView.OptionsBehavior.Editable = false;
             this.m_Grid.ViewCollection.Add(this.m_stepsView);
-            // The level name is registered as "Job Steps", which does not match the "JobSteps"
+            // The level name is registered as "JobSteps", which matches the "JobSteps"
             // relation name from JobWrapperCol.
-            this.m_Grid.LevelTree.Nodes.Add("Job Steps", this.m_stepsView);
+            this.m_Grid.LevelTree.Nodes.Add("JobSteps", this.m_stepsView);
         }//initStepsView
 
         public override void RefreshJobList()
