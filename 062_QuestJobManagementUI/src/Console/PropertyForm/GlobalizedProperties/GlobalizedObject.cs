@@ -189,11 +189,20 @@ namespace Quest.JobManagement.UI.Console.PropertyForm.GlobalizedProperties
 					exceptions = new Dictionary<string, Exception>();                  
 				}
 
-				// Only a newly failing property counts as a change, yet the exception itself is
-				// never added to the dictionary.
+				// Only a newly failing property counts as a change; the exception and any linked
+				// properties are recorded so clearing can find them.
 				if (!exceptions.ContainsKey(propertyname))
 				{
 					hasChanged = true;
+				}
+				exceptions[propertyname] = exc;
+				if (otherProperties != null)
+				{
+					if (exceptionOtherProperties == null)
+					{
+						exceptionOtherProperties = new Dictionary<string, string[]>();
+					}
+					exceptionOtherProperties[propertyname] = otherProperties;
 				}
 			}
 			else
