@@ -184,9 +184,9 @@ namespace Quest.JobManagement.UI.Console.PropertyForm.GlobalizedProperties
             }
             catch (Exception exc)
             {
-                // Reference comparison: the error is recorded only if the stored value is the same
-                // instance that was being set.
-                if (this.basePropertyDescriptor.GetValue(component) == value)
+                // Value comparison: the error is recorded only if the stored value equals the value
+                // that was being set.
+                if (object.Equals(this.basePropertyDescriptor.GetValue(component), value))
                 {
                     ((GlobalizedObject)component).InvalidValue(this.Name, exc);
                 }
