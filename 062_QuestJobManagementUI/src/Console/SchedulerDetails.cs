@@ -280,7 +280,7 @@ namespace Quest.JobManagement.UI.Console
 			if ( this.JobAdding != null )
 			{
 				AppEventArgs args = new AppEventArgs();
-				ToolStripDropDownItem mi = sender as ToolStripDropDownItem;
+				BarItem mi = e.Item;
 				CreateJobContainer cjc = mi.Tag as CreateJobContainer;
 				if ( cjc != null )
 				{
@@ -291,7 +291,7 @@ namespace Quest.JobManagement.UI.Console
 				}
 				else
 				{
-					args.ServerName = mi.Text;
+					args.ServerName = mi.Caption;
 				}
 				JobAdding(this, args);
 			}
@@ -2610,14 +2610,14 @@ namespace Quest.JobManagement.UI.Console
             if (this.createNewJobToolStripMenuItem.Tag == null)
                 this.createNewJobToolStripMenuItem.Tag = new CreateJobContainer(this.schedulerControl1.SelectedResource, null);
 
-            // Create is offered only when nothing is selected. The job items share its visibility,
-            // so they appear only in that case too.
+            // Create is offered only when nothing is selected. The job items are offered only
+            // when an appointment is selected.
             this.createNewJobToolStripMenuItem.Visibility = (this.schedulerControl1.SelectedAppointments.Count == 0 ? BarItemVisibility.Always : BarItemVisibility.Never);
 
-            this.editJobToolStripMenuItem.Visibility = this.createNewJobToolStripMenuItem.Visibility;
-            this.deleteJobToolStripMenuItem.Visibility = this.createNewJobToolStripMenuItem.Visibility;
-            this.startJobToolStripMenuItem.Visibility = this.createNewJobToolStripMenuItem.Visibility;
-            this.stopJobToolStripMenuItem.Visibility = this.createNewJobToolStripMenuItem.Visibility;
+            this.editJobToolStripMenuItem.Visibility = (this.schedulerControl1.SelectedAppointments.Count != 0 ? BarItemVisibility.Always : BarItemVisibility.Never);
+            this.deleteJobToolStripMenuItem.Visibility = this.editJobToolStripMenuItem.Visibility;
+            this.startJobToolStripMenuItem.Visibility = this.editJobToolStripMenuItem.Visibility;
+            this.stopJobToolStripMenuItem.Visibility = this.editJobToolStripMenuItem.Visibility;
 
             this.stopJobToolStripMenuItem.Enabled = true;
             this.startJobToolStripMenuItem.Enabled = true;
@@ -2628,12 +2628,12 @@ namespace Quest.JobManagement.UI.Console
             {
                 AppointmentContainer cont = this.schedulerControl1.SelectedAppointments[0].CustomFields["Tag"] as AppointmentContainer;
 
-                // Schedule items are hidden for appointments that carry a schedule and shown for
+                // Schedule items are shown for appointments that carry a schedule and hidden for
                 // other selections.
                 if (cont != null && cont.Schedule != null)
-                    this.editScheduleToolStripMenuItem.Visibility = BarItemVisibility.Never;
-                else
                     this.editScheduleToolStripMenuItem.Visibility = BarItemVisibility.Always;
+                else
+                    this.editScheduleToolStripMenuItem.Visibility = BarItemVisibility.Never;
 
                 IJob job = MiscUtils.GetJobByAppointment(this.schedulerControl1.SelectedAppointments[0]);
                 if (job != null)
