@@ -274,6 +274,7 @@ namespace Quest.JobManagement.UI.Console.SchedulerNew
         public override void CreateMenuForAppointment(DevExpress.XtraBars.PopupMenu contextMenu, SchedulerDetailsNew ctrl)
         {
             contextMenu.ItemLinks.Clear();
+            if (Job == null) return;
             contextMenu.ItemLinks.Add(new MenuItemDer(ctrl, Quest.JobManagement.UI.Resources.Resource.mnuEditJob, new CommandEditJob(ctrl, Job), true, true));
             contextMenu.ItemLinks.Add(new MenuItemDer(ctrl, Quest.JobManagement.UI.Resources.Resource.mnuDeleteJob, new CommandDeleteJob(ctrl, Job)));
             contextMenu.ItemLinks.Add(new MenuItemDer(ctrl, Quest.JobManagement.UI.Resources.Resource.mnuStartJob, new CommandStartJob(ctrl, Job), !Job.IsExecution)).BeginGroup = true;
