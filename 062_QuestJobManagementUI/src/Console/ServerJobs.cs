@@ -679,7 +679,7 @@ namespace Quest.JobManagement.UI.Console
                 ShowMenu2(this, args, CreateIMenu(args));
                 return;
             }
-            if (ShowMenu != null)
+            if (ShowMenu != null && getRow(m_iRowHandle) != null)
             {
                 IJob job = getRow(m_iRowHandle).Job;
                 IJobEventArgs arg = new JobEventArgs(job.Server.Name, job.Name, job.ID);
