@@ -331,7 +331,7 @@ namespace Quest.JobManagement.UI.Console.Steps
             this.stRun.OptionsColumn.AllowMove = false;
             this.stRun.OptionsColumn.AllowMoveToCustomizationForm = false;
             this.stRun.OptionsColumn.ReadOnly = true;
-            this.stRun.UnboundType = DevExpress.XtraTreeList.Data.UnboundColumnType.DateTime;
+            this.stRun.UnboundType = DevExpress.XtraTreeList.Data.UnboundColumnType.Bound;
             this.stRun.Visible = true;
             this.stRun.VisibleIndex = 2;
             // 
