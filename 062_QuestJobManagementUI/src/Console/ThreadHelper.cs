@@ -89,7 +89,14 @@ namespace Quest.JobManagement.UI.Console
                 {
                     // Errors thrown by the callbacks themselves are also caught here;
                     // InnerException is null when an exception is not a wrapped one.
-                    m_threadHelper.OnExceptionOccurred(ex.InnerException);
+                    try
+                    {
+                        m_threadHelper.OnExceptionOccurred(ex.InnerException ?? ex);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // The owner is closed or disposed, so there is no UI thread to report to.
+                    }
                 }
             }
 
