@@ -150,6 +150,7 @@ namespace Quest.JobManagement.UI.OptionPages
             Options.Instance.LoadDefault();
 
             // show it
+            chkDoubleClick.Checked = Options.Instance.UseDoubleClick;
             chkShowSQLTime.Checked = Options.Instance.ShowSQLTime;
             // LoadDefault has already overwritten the shared Options.Instance before Save is
             // called. These lines only bring the page in line with it.
