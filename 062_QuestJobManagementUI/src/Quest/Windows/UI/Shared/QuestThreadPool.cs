@@ -30,7 +30,7 @@ namespace Quest.Windows.UI.Shared {
 		}
 
 		public void InvokeThreads() {
-			// Start blocks in WaitAll, so it runs on a helper thread to keep the caller (normally
+			// Start waits for every item, so it runs on a helper thread to keep the caller (normally
 			// the UI thread) free.
 			m_HelpThread = new Thread(new ThreadStart(this.Start));
 			m_HelpThread.Start();
@@ -91,7 +91,9 @@ namespace Quest.Windows.UI.Shared {
 				}
 
 				// Wait until all threads are processed
-				WaitHandle.WaitAll(resetEvents);
+				foreach (ManualResetEvent resetEvent in resetEvents) {
+					resetEvent.WaitOne();
+				}
 				this.OnCompleteAll();
 				this.m_Threads.Clear();
 			} catch (Exception) {
@@ -169,8 +171,9 @@ namespace Quest.Windows.UI.Shared {
 					}
 				}
 				finally {
-					// Set in finally so WaitAll in Start is always released, even when skipped or
+					// Set in finally so the wait in Start is always released, even when skipped or
 					// failing.
+					this.Thread = null;
 					this.m_doneEvent.Set();
 				}
 			}
