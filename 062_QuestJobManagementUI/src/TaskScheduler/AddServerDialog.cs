@@ -62,8 +62,8 @@ namespace Quest.JobManagement.UI.TaskScheduler
 
 		public bool IsReadOnlyServerName
 		{
-			get { return tbServerName.Enabled; }
-			set { tbServerName.Enabled = value; }
+			get { return !tbServerName.Enabled; }
+			set { tbServerName.Enabled = !value; }
 		}
 
 		public bool IsCurrentCredential
