@@ -561,6 +561,11 @@ namespace Quest.JobManagement.UI.Plugin
             }
             // Defers the open by 500 ms instead of opening straight away. The tick handler then
             // posts the actual open.
+            if (m_newconnecttimer != null)
+            {
+                m_newconnecttimer.Stop();
+                m_newconnecttimer.Dispose();
+            }
             m_newconnecttimer = new Timer();
             m_newconnecttimer.Interval = 500;
             m_newconnecttimer.Enabled = true;
