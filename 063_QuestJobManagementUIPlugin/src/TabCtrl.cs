@@ -136,6 +136,7 @@ namespace Quest.JobManagement.UI.Plugin
                   {
                       // Every matching page gets Select; the loop does not stop at the first
                       // match.
+                      tcMain.SelectedTabPage = tcMain.TabPages[j];
                       tcMain.TabPages[j].Select();
                   }
             }
