@@ -357,8 +357,10 @@ namespace Quest.PersistentCache {
 				if (!dataSetLoaded) {
 					if (useCacheShareDb) {
 						bool retVal = LoadDataFromShared();
-						if (!retVal)
+						if (!retVal) {
+							dataSetPersistentCache.Clear();
 							dataSetPersistentCache.ReadXml(CacheFile);
+						}
 					} else
 						dataSetPersistentCache.ReadXml(CacheFile);
 
@@ -759,7 +761,8 @@ namespace Quest.PersistentCache {
 					DataTable dimensionTable = GetDimensionTable(dimensionType);
 					// Find returns null when a fact points to a missing dimension row.
 					DataRow dimensionRow = dimensionTable.Rows.Find(dimensionId);
-					InternalInsertShared(dimensionId, dimensionType, cacheFactRow, dimensionRow, false);
+					if (dimensionRow != null)
+						InternalInsertShared(dimensionId, dimensionType, cacheFactRow, dimensionRow, false);
 				}
 			}
 			LoadDataFromShared();
