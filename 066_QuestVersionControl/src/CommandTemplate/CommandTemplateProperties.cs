@@ -152,12 +152,17 @@ namespace Quest.VersionControl.CommandTemplate
 		}
 
 		/// <summary>
-		/// Returns the reference hash, so two instances that are Equal can still land in different
-		/// hash buckets.
+		/// Returns a hash built from the stored path and the parameter count, so instances that are
+		/// Equal land in the same hash bucket.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			int hash = this.definitionPath == null ? 0 : this.definitionPath.GetHashCode();
+			if (this.parameters != null)
+			{
+				hash ^= this.parameters.Count;
+			}
+			return hash;
 		}
 
 		#region Additional Constructors
