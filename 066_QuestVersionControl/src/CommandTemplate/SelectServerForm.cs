@@ -85,7 +85,7 @@ namespace Quest.VersionControl.CommandTemplate
 			using (FolderBrowserDialog fb = new FolderBrowserDialog())
 			{
 				// Starts browsing at the desktop and preselects the folder already typed.
-				fb.RootFolder = Environment.SpecialFolder.DesktopDirectory;
+				fb.RootFolder = Environment.SpecialFolder.Desktop;
 				if (!String.IsNullOrEmpty(this.buttonEdit.Text))
 				{
 					fb.SelectedPath = this.buttonEdit.Text;
