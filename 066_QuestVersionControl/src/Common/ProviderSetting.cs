@@ -163,9 +163,10 @@ namespace Quest.VersionControl.Common
 		public override bool Equals(object obj)
 		{
 			ProviderSetting set = obj as ProviderSetting;
-			// The comparison ignores subtypeId, so two settings that differ only in subtype
-			// compare equal.
+			// The comparison includes subtypeId, so two settings that differ only in subtype
+			// compare unequal.
 			return  set != null
+				&& set.subtypeId == subtypeId
 				&& set.canLogin == canLogin				
 				&& set.providerIdentifier == providerIdentifier
 				&& set.password == password
@@ -180,9 +181,14 @@ namespace Quest.VersionControl.Common
 
 		public override int GetHashCode()
 		{
-			// This keeps reference-based hashing, so equal settings can give different hash codes
-			// in a hash table.
-			return base.GetHashCode ();
+			// Built from the provider and server, which Equals compares, so equal settings land
+			// in the same hash bucket.
+			int hash = providerIdentifier == null ? 0 : providerIdentifier.GetHashCode();
+			if (server != null)
+			{
+				hash ^= server.GetHashCode();
+			}
+			return hash;
 		}
 
 		public ProviderSetting(SerializationInfo sinfo, StreamingContext sc)
