@@ -223,11 +223,12 @@ namespace Quest.VersionControl.Controls
                     foreach (SimpleButton b in buttons)
                     {
                         // The old buttons are disposed before Clear, so outside references to them
-                        // become unusable. expandButton is not reset, so an older expand button
-                        // reference stays set when the new type has none.
+                        // become unusable. expandButton is reset afterwards, so only a new type
+                        // with an expand button sets it again.
                         b.Dispose();
                     }
                     buttons.Clear();
+                    expandButton = null;
 
                     SimpleButton ok = null;
                     SimpleButton cancel = null;
@@ -1335,7 +1336,7 @@ namespace Quest.VersionControl.Controls
             }
 
             // compare the two and update if necessary
-            if (newSize != this.Size)
+            if (newSize != this.ClientSize)
             {
                 this.ClientSize = newSize;
                 // the size was changed so we need to reset the control
