@@ -261,9 +261,9 @@ namespace Quest.VersionControl.Controls
 			if (folderList.Nodes.Count > 0)
 			{
 				folderList.Nodes[0].Expanded = true;
-				if (!String.IsNullOrEmpty(selectedFolder))
+				if (!String.IsNullOrEmpty(this.selectedFolder))
 				{
-					SelectNode(selectedFolder, folderList.Nodes[0].Nodes);
+					SelectNode(this.selectedFolder, folderList.Nodes[0].Nodes);
 				}
 			}
 			//	If there is still no selection, select the root.
