@@ -500,14 +500,14 @@ namespace Quest.Windows.DORMEVAN.RecSchedEditor
 			//the advanced options
 			trigger.MinutesDuration=st.Advanced.Duration;
 
-			// With the end-date flag set, RepeatTime is copied as it stands, with no
-			// hour-to-minute scaling, so an interval shown as hours comes out 60 times too small.
+			// With the end-date flag set, RepeatTime is copied with the same hour-to-minute
+			// scaling as a repeating task.
 			if (st.Advanced.IsEndDate)
 			{
 				// Flags are only ORed in, and the new trigger's flags are not cleared here first,
 				// so a caller that reuses a trigger keeps any bits it had before.
 				trigger.Flags|=1;
-				trigger.MinutesInterval=st.Advanced.RepeatTime;
+				trigger.MinutesInterval=st.Advanced.RepeatTimeIsMinutes ? st.Advanced.RepeatTime : st.Advanced.RepeatTime*60;
 			}
 			else
 			{
