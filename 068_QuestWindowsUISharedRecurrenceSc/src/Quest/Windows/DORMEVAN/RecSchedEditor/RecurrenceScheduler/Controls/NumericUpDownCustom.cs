@@ -52,7 +52,10 @@ namespace Quest.Windows.DORMEVAN.RecSchedEditor.RecurrenceScheduler.Controls
 			{
 				this.Text = this.Value.ToString();
 			}
-			this.ValidateEditText();
+			if (!this.ContainsFocus)
+			{
+				this.ValidateEditText();
+			}
 			base.OnTextChanged(e);
 		}
 	}
