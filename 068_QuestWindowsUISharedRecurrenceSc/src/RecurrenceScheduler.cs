@@ -310,6 +310,8 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler
 				// they do not rewrite the advanced start date.
 				m_IsInit = true;
 				this.m_schedules.Clear();
+				this.m_IsLocking = true;
+				this.cmbMultiple.Items.Clear();
 
 				string ctrlNumber = string.Empty;
 				// With more than one schedule the control cannot be switched back to single mode.
@@ -1118,7 +1120,7 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler
 
 		/// <summary>
 		/// Keeps m_schedules and the list text in step with the visible editors. In single mode
-		/// slot 0 is overwritten, so m_schedules must already hold at least one entry; in multi
+		/// slot 0 is overwritten, or the first entry is added when there is none yet; in multi
 		/// mode the selected slot is replaced in place.
 		/// </summary>
 		private void CtrlValueChanged(object sender, System.EventArgs e)
@@ -1159,7 +1161,12 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler
 			else //if shows only one schedule
 			{
 				if (sender != this.m_dlgAdvanced)
-					this.m_schedules[0] = new SchedulerTime(dtpStartTime.Value, ((IScheduleCtrl)pnlControl.Controls[0]).Schedule, m_SetAdvanced);
+				{
+					if (0 == this.m_schedules.Count)
+						this.AddItem();
+					else
+						this.m_schedules[0] = new SchedulerTime(dtpStartTime.Value, ((IScheduleCtrl)pnlControl.Controls[0]).Schedule, m_SetAdvanced);
+				}
 
 				lblResult.Text = CreateBanner();
 			}
