@@ -140,7 +140,9 @@ namespace Quest.Windows.UI.Wizard.WizardYukonStyle
 
 		private void EnableStep(bool isEnable)
 		{
-			// This assumes m_selectedIndex refers to an existing link.
+			// With no existing current link there is no step to enable or disable.
+			if (m_selectedIndex < 0 || m_selectedIndex >= m_links.Count)
+				return;
 			WizardLink wl = (WizardLink)m_links[m_selectedIndex];
 			wl.Control.Enabled = isEnable;
 		}
@@ -712,7 +714,7 @@ namespace Quest.Windows.UI.Wizard.WizardYukonStyle
 			WizardYukonStyleEventArgs args = GetWizardYukonStyleArguments();
 			ScriptButtonClick(this, args);
 			// A ScriptButtonClick subscriber can cancel the action or supply args.Script.
-			if(args.Cancel)	return;
+			if(null == args || args.Cancel)	return;
 
 			if (sender == this.mnuScriptToSQLEditor)
 			{
