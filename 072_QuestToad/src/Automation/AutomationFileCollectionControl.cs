@@ -130,8 +130,8 @@ namespace Quest.Toad.Automation
             }
 
 
-            // Setting Activity reruns Initialize without clearing resultingCollection, so the
-            // Contains check keeps an entry from being listed twice.
+            // Setting the same Activity again reruns Initialize without clearing
+            // resultingCollection, so the Contains check keeps an entry from being listed twice.
             foreach (FileDescription fde in this.existingFiles)
             {
                 if (!this.resultingCollection.Contains(fde))
@@ -367,6 +367,12 @@ namespace Quest.Toad.Automation
             // Reloads both lists for the new activity.
             set
             {
+                if (!object.ReferenceEquals(value, this.act))
+                {
+                    this.resultingCollection.Clear();
+                    this.AttachmentCollList.ClearNodes();
+                    this.AutomationReportlist.ClearNodes();
+                }
                 this.act = value;
                 this.Initialize();
             }
