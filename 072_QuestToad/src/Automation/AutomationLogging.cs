@@ -219,6 +219,7 @@ namespace Quest.Toad.Automation
                     {
                         //turn off logging
                         AutomationSettings.Instance.LogLevel = LoggingLevelEnum.None;
+                        loglevel = LoggingLevelEnum.None;
 
                         //Report problem
                         if (!Global.BatchMode)
