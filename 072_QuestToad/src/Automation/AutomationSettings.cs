@@ -134,6 +134,18 @@ namespace Quest.Toad.Automation {
 			} catch (SerializationException) {
 			}
 			try {
+				logType = (LoggingTypeEnum)info.GetValue("LogType", typeof(LoggingTypeEnum));
+			} catch (SerializationException) {
+			}
+			try {
+				logLevel = (LoggingLevelEnum)info.GetValue("LogLevel", typeof(LoggingLevelEnum));
+			} catch (SerializationException) {
+			}
+			try {
+				logFileDir = info.GetString("LogFileDir");
+			} catch (SerializationException) {
+			}
+			try {
 				listOfSuffixes.Clear();
 				string suffixes = info.GetString("SavedSuffixes");
 				// Split never yields zero items, so the Count check below does not run after a
@@ -445,6 +457,9 @@ namespace Quest.Toad.Automation {
 			info.AddValue("UseRelativePaths", useRelativePaths);
 			info.AddValue("UseProjectManager", useProjectManager);
 			info.AddValue("ProdEmailTo", prodEmailto);
+			info.AddValue("LogType", logType);
+			info.AddValue("LogLevel", logLevel);
+			info.AddValue("LogFileDir", logFileDir);
 			// Suffixes are joined with CRLF and the trailing separator is removed, e.g. ["", "a"]
 			// is saved as "\r\na". An empty list writes no key, and loading then falls back to the
 			// predefined suffixes.
