@@ -166,9 +166,9 @@ namespace Quest.Toad.Automation.AutomationTours
 
 			using (var dialog = new AutomationTourWizard(args))
 			{
-				// Preselects the import tour, which is second in the order InitializeTours adds
+				// Preselects the import tour, which is third in the order InitializeTours adds
 				// them; reordering that list changes which tour opens here.
-				dialog.tourList.SelectedIndex = 1;
+				dialog.tourList.SelectedIndex = 2;
 				if (dialog.ShowDialog() == DialogResult.OK)
 				{
 					OpenDocument("Automation.ToadAutomation");
