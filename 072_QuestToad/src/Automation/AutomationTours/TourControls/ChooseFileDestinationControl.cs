@@ -195,7 +195,10 @@ namespace Quest.Toad.Automation.AutomationTours.TourControls
                     // With no extension, the checked file type supplies one and rewrites the box
                     // text.
                     if (string.IsNullOrEmpty(fileExt))
-                       SetFileType();
+                    {
+                        updateSaveFile(beExportFile.Text);
+                        SetFileType();
+                    }
                 }
                 catch
                 {
