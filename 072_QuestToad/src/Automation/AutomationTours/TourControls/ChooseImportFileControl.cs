@@ -258,6 +258,7 @@ namespace Quest.Toad.Automation.AutomationTours.TourControls {
                     break;
                   }
                 }
+                break;
               }
             }
           }
