@@ -263,7 +263,10 @@ namespace Quest.Toad.Automation
                 client.SmtpServers.Add(server);
                 // The state must be stored before BeginSend; otherwise a fast callback would not
                 // find its client in the dictionary.
-                mailClientState.Add(client, state);
+                lock (mailClientState)
+                {
+                    mailClientState.Add(client, state);
+                }
                 LogVerboseMessage(487, "Begin email send");
                 // The client is passed as the async state, so SendCallback can look up the
                 // matching workflow state. Every send, with or without logging, finishes in
@@ -475,9 +478,13 @@ namespace Quest.Toad.Automation
                     }
                 }
             }
-            // The dictionary is used without a lock, from the thread of this callback.
-            WorkflowState state = mailClientState[client];
-            mailClientState.Remove(client);
+            // The dictionary is used under a lock, from the thread of this callback.
+            WorkflowState state;
+            lock (mailClientState)
+            {
+                state = mailClientState[client];
+                mailClientState.Remove(client);
+            }
             client.Dispose();
             WorkflowInstance instance = Runtime.GetWorkflow(state.instanceId);
             // Queuing the result wakes the script waiting on this queue. This is the only reply
