@@ -58,7 +58,7 @@ namespace Quest.Toad.AutomationTours.TourControls
                     else
                         {
                         chkeOverwriteExistingTable.Text = "Overwrite existing table";
-                        chkeOverwriteExistingTable.Checked = tourEventArgs.TruncateTable;
+                        chkeOverwriteExistingTable.Checked = tourEventArgs != null && tourEventArgs.TruncateTable;
                         chkeOverwriteExistingTable.Enabled = true;
                         }
                     chkeOverwriteExistingTable.CheckedChanged += new EventHandler(chkeOverwriteExistingTable_CheckedChanged);
