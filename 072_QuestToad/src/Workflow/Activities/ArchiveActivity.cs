@@ -63,10 +63,9 @@ namespace Quest.Toad.Workflow.Activities
                             {
                                 // The directory part may hold no wildcard: only the file name part
                                 // is passed to GetFiles as the search pattern. A pattern with no
-                                // directory part gives an empty GetDirectoryName, which the
-                                // DirectoryInfo constructor rejects, and the outer catch ends the
-                                // step.
-                                System.IO.DirectoryInfo info = new System.IO.DirectoryInfo(System.IO.Path.GetDirectoryName(path));
+                                // directory part is searched in the current directory.
+                                string dirName = System.IO.Path.GetDirectoryName(path);
+                                System.IO.DirectoryInfo info = new System.IO.DirectoryInfo(string.IsNullOrEmpty(dirName) ? "." : dirName);
                                 foreach (System.IO.FileInfo info2 in info.GetFiles(System.IO.Path.GetFileName(path)))
                                 {
                                     // Matches are stored relative to the script path so they
@@ -141,6 +140,23 @@ namespace Quest.Toad.Workflow.Activities
                             // The password is set before any entry is added; DotNetZip applies
                             // Password to entries added after it is set.
                             zip.Password = password;
+                            // Encryption is chosen before the entries are added, so it applies to
+                            // them; any unknown ZipType falls back to PkzipWeak.
+                            switch (encryption)
+                            {
+                                case ZipType.Standard:
+                                    zip.Encryption = EncryptionAlgorithm.PkzipWeak;
+                                    break;
+                                case ZipType.AES_128:
+                                    zip.Encryption = EncryptionAlgorithm.WinZipAes128;
+                                    break;
+                                case ZipType.AES_256:
+                                    zip.Encryption = EncryptionAlgorithm.WinZipAes256;
+                                    break;
+                                default:
+                                    zip.Encryption = EncryptionAlgorithm.PkzipWeak;
+                                    break;
+                            }
                         }
                         if(!string.IsNullOrEmpty(ArchiveThisDirectory))
                         {
@@ -172,23 +188,6 @@ namespace Quest.Toad.Workflow.Activities
                             }
                         }
                        
-                        // Encryption is chosen after the entries are added; any unknown ZipType
-                        // falls back to PkzipWeak.
-                        switch (encryption)
-                        {
-                            case ZipType.Standard:
-                                zip.Encryption = EncryptionAlgorithm.PkzipWeak;
-                                break;
-                            case ZipType.AES_128:
-                                zip.Encryption = EncryptionAlgorithm.WinZipAes128;
-                                break;
-                            case ZipType.AES_256:
-                                zip.Encryption = EncryptionAlgorithm.WinZipAes256;
-                                break;
-                            default:
-                                zip.Encryption = EncryptionAlgorithm.PkzipWeak;
-                                break;
-                        }
                         string archiveFullName = ToadFile.GenerateFullPath(BindVariableCheck.SubstituteVarsAndCheck(this, archiveName));
                         // The suffix is applied after substitution and full-path expansion, so it
                         // changes only the final file name.
