@@ -61,7 +61,7 @@ namespace Quest.Toad.Workflow.Activities
             // The stop-on-error option applies only to BaseActivity, so it is hidden for any other
             // activity.
             ckStopOnError.Visible = !(act == null);
-            if (ckStopOnError.Visible)
+            if (act != null)
             {
                 ckStopOnError.CheckedChanged -= new EventHandler(ckStopOnError_CheckedChanged);
                 ckStopOnError.Checked = act.OnError == ErrorAction.stopOnError;
