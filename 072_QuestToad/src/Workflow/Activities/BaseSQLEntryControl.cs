@@ -344,7 +344,7 @@ namespace Quest.Toad.Workflow.Activities {
 
 		private void cmbeeSqlFile_SelectedValueChanged(object sender, EventArgs e) {
 			string text = this.cmbeeSqlFile.Text;
-			if(text.Equals(Path.GetFileName(this.cmbeeSqlFile.Text))) {
+			if(this.cmbeeSqlFile.SelectedIndex >= 0 && text.Equals(Path.GetFileName(this.cmbeeSqlFile.Text))) {
 				this.cmbeeSqlFile.IntervalExpired -= cmbeeSqlFile_IntervalExpired;
 				this.cmbeeSqlFile.Interval = 0;
 				// Runs only while the box shows a bare file name, which is what the project-file
@@ -424,10 +424,10 @@ namespace Quest.Toad.Workflow.Activities {
 		/// saved once, about 1000 ms after the last keystroke, not on every change.
 		/// </summary>
 		private void Editor_DocumentTextChanged_Internal(object sender, DocumentModificationEventArgs e) {
-			if(timer != null) {
+			System.Threading.Timer pending = Interlocked.Exchange(ref timer, null);
+			if(pending != null) {
 				// Dispose of the timer.
-				timer.Dispose();
-				timer = null;
+				pending.Dispose();
 			}
 
 			// Only a positive interval arms the debounce; LoadActivityValues sets it to 0 while it
@@ -445,13 +445,13 @@ namespace Quest.Toad.Workflow.Activities {
 		private void OnRaiseIntervalExpired(Object state) {
 			// A callback that was already queued can still run after an edit or Leave has disposed
 			// the timer; the null check drops it so a stale expiry does not save.
-			if(timer == null) {
+			System.Threading.Timer expired = Interlocked.Exchange(ref timer, null);
+			if(expired == null) {
 				return;
 			}
 
 			// Dispose of the timer.
-			timer.Dispose();
-			timer = null;
+			expired.Dispose();
 
 			EventHandler exp = this.intervalExpired;
 			if(exp != null) {
@@ -465,10 +465,10 @@ namespace Quest.Toad.Workflow.Activities {
 		}
 
 		private void ecSqlText_Editor_Leave_Internal(object sender, EventArgs e) {
-			if(timer != null) {
+			System.Threading.Timer pending = Interlocked.Exchange(ref timer, null);
+			if(pending != null) {
 				//Stop the timer
-				timer.Dispose();
-				timer = null;
+				pending.Dispose();
 			}
 		}
 
