@@ -66,6 +66,14 @@ namespace Quest.Toad.Workflow.Activities
 
                 string destFolder = BindVariableCheck.SubstituteVarsAndCheck(this, DestinationFolder);
 
+                if(!string.IsNullOrEmpty(ToadFile.CurrentScriptPath))
+                {
+                    // This changes the process-wide current directory. Relative paths used below
+                    // (the wildcard lookup, GetFullPath and File.Copy) then resolve against the
+                    // script's folder.
+                    Directory.SetCurrentDirectory(ToadFile.CurrentScriptPath);
+                }
+
                 //Create the folder if it doesn't exist
                 if (!Directory.Exists(destFolder))
                 {
@@ -76,15 +84,6 @@ namespace Quest.Toad.Workflow.Activities
                                                    Global.GetString(typeof (CopyFileActivity),
                                                                     "Folder '{0}' didn't exist. Created.", destFolder));                    
                 }
-
-                if(!string.IsNullOrEmpty(ToadFile.CurrentScriptPath))
-                {
-                    // This changes the process-wide current directory. Relative paths used below
-                    // (the wildcard lookup, GetFullPath and File.Copy) then resolve against the
-                    // script's folder.
-                    Directory.SetCurrentDirectory(ToadFile.CurrentScriptPath);
-                }
-
 
                 string destFile = string.Empty;
                 bool isWildStr = false;
@@ -97,7 +96,7 @@ namespace Quest.Toad.Workflow.Activities
                 if (sourceFile.Contains("*") || sourceFile.Contains("?"))
                 {
                     isWildStr = true;
-                    DirectoryInfo dinfo = new DirectoryInfo(Path.GetDirectoryName(sourceFile));
+                    DirectoryInfo dinfo = new DirectoryInfo(string.IsNullOrEmpty(Path.GetDirectoryName(sourceFile)) ? "." : Path.GetDirectoryName(sourceFile));
                     // GetFiles searches the top folder only. A pattern with a three-letter
                     // extension such as "*.csv" also matches longer extensions such as ".csvx".
                     FileInfo[] filesFound = dinfo.GetFiles(Path.GetFileName(sourceFile));
