@@ -77,6 +77,7 @@ namespace Quest.Toad.Workflow.Activities
           teCopyName.EditValueChanged -= teCopyName_EditValueChanged;
           teCopyName.Text = DestinationFileName(beSourceFile.Text);
           teCopyName.EditValueChanged += teCopyName_EditValueChanged;
+          teCopyName_EditValueChanged(teCopyName, EventArgs.Empty);
         }
       }
     }
