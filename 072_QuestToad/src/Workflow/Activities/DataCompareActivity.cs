@@ -225,7 +225,7 @@ namespace Quest.Toad.Workflow.Activities
 
 		public override Type SnippetType()
 		{
-			return typeof(CopyFileActivitySnippet);
+			return typeof(DataCompareActivitySnippet);
 		}
 		/// <summary>
 		/// Exports a report to a path after variable substitution, suffix and overwrite checks;
