@@ -115,7 +115,7 @@ namespace Quest.Toad.Workflow.Activities
                 ofd.Filter = "Data Compare project files (*.dcp)|*.dcp|All files (*.*)|*.*";
                 // A bare file name with no folder falls back to the remembered folder, then the
                 // project manager directory; otherwise the dialog opens in the file's own folder.
-                if (fieDescription.FileName.Equals(currentPath))
+                if (string.Equals(fieDescription.FileName, currentPath))
                 {
                     ofd.InitialDirectory = string.IsNullOrEmpty(AutomationSettings.Instance.LastFileOpenPath) ? AnalystSettings.Instance.ProjectManagerDirectory : AutomationSettings.Instance.LastFileOpenPath;
                 }
