@@ -136,13 +136,14 @@ namespace Quest.Toad.Workflow.Activities
                 {
                     if (this.document != null)
                     {
-                        if (File.Exists(Path.GetFullPath(VisualizationDocument))) 
-                            File.Delete(VisualizationDocument);
                         // save StarSchema with data
-                        using (FileStream fs = new FileStream(Path.GetFullPath(VisualizationDocument), FileMode.CreateNew))
+                        using (MemoryStream ms = new MemoryStream())
                         {
                             IFormatter serializer = new SoapFormatter();
-                            serializer.Serialize(fs, this.document);
+                            serializer.Serialize(ms, this.document);
+                            if (File.Exists(Path.GetFullPath(VisualizationDocument)))
+                                File.Delete(VisualizationDocument);
+                            File.WriteAllBytes(Path.GetFullPath(VisualizationDocument), ms.ToArray());
                         }                  
                     }
 
