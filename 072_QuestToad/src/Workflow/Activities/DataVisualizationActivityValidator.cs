@@ -47,13 +47,14 @@ namespace Quest.Toad.Workflow.Activities
                     // With no resolver, external DTDs and entities are not fetched while loading.
                     doc.XmlResolver = null;
                     doc.Load(activity.VisualizationDocument);
-                    // The document must contain a query element, or this throws. An empty query
+                    // A document without a query element gives no query text. An empty query
                     // text means the text is held by another element, found through the query's
                     // href.
-                    string query = doc.SelectSingleNode("//query").InnerText;
-                    if (string.IsNullOrEmpty(query))
+                    XmlNode queryNode = doc.SelectSingleNode("//query");
+                    string query = queryNode != null ? queryNode.InnerText : null;
+                    if (string.IsNullOrEmpty(query) && queryNode != null && queryNode.Attributes.GetNamedItem("href") != null)
                     {
-                        string href = doc.SelectSingleNode("//query").Attributes.GetNamedItem("href").Value;
+                        string href = queryNode.Attributes.GetNamedItem("href").Value;
                         // A leading "#" marks a reference to an element id, for example "#q1"
                         // looks up the element with id "q1".
                         if (href.StartsWith("#")) href = href.Substring(1);
