@@ -30,10 +30,11 @@ namespace Quest.Toad.Workflow.Activities.Database
                 DatabaseConnectionForm databaseConnectionForm = new DatabaseConnectionForm();
                 databaseConnectionForm.ConnectionControl.HideAllGroupsExceptThisOne("TeamServer", false);
                 databaseConnectionForm.ConnectionControl.FocusChange += new EventHandler<ConnectionControlSelectionArgs>(ConnectionPropertyEditor_FocusChange);
+                connection = null;
                 service.ShowDialog(databaseConnectionForm);
-                // The connection field is never reset, so an earlier pick is returned again when
-                // the dialog closes with no new focus; it starts as null.
-                value = connection;
+                // The connection field is reset before the dialog opens, so the current value is
+                // kept when the dialog closes with no new focus.
+                if (connection != null) value = connection;
             }
             return value;
         }
