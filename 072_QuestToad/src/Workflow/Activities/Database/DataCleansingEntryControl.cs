@@ -246,7 +246,7 @@ namespace Quest.Toad.Workflow.Activities.Database
             // A bare file name with no folder means a project list entry was picked. It is
             // replaced by the entry's full FileName. The handler is detached around this so that
             // setting Text does not call this method again.
-            if (!this.loading && cmbeeDataCleansingFile.Text.Trim().Equals(Path.GetFileName(cmbeeDataCleansingFile.Text.Trim())))
+            if (!this.loading && cmbeeDataCleansingFile.SelectedIndex >= 0 && cmbeeDataCleansingFile.Text.Trim().Equals(Path.GetFileName(cmbeeDataCleansingFile.Text.Trim())))
             {//its file name only and this should be on projectmanager
                 cmbeeDataCleansingFile.SelectedValueChanged -= new System.EventHandler(cmbeeDataCleansingFile_SelectedValueChanged);
                 cmbeeDataCleansingFile.Text = (cmbeeDataCleansingFile.Properties.Items[cmbeeDataCleansingFile.SelectedIndex] as FileDescription).FileName;
