@@ -83,7 +83,7 @@ namespace Quest.Toad.Workflow.Activities.Database
 
                 // When the current value has no directory part, its file name equals the whole
                 // value, so the last used folder or the project manager folder is used instead.
-                if (description.FileName.Equals(currentPath))
+                if (string.Equals(description.FileName, currentPath))
                     dlg.InitialDirectory = string.IsNullOrEmpty(AutomationSettings.Instance.LastFileOpenPath) ? Settings.AnalystSettings.Instance.ProjectManagerDirectory : AutomationSettings.Instance.LastFileOpenPath;
                 else
                     dlg.InitialDirectory = System.IO.Path.GetDirectoryName(currentPath);
