@@ -201,6 +201,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                 }
                 return (connection != null);
             }
+            connection = null;
             if (connectionDescription != null)
             {
                 Node node = connectionDescription.GetNode(connectionDescription);
