@@ -18,8 +18,8 @@ namespace Quest.Toad.Workflow.Activities.Database
         /// <returns></returns>
         public override ValidationErrorCollection Validate(ValidationManager manager, object obj)
         {
-            // Stays null for a LoopConnectionsActivity, so callers may receive null.
-            ValidationErrorCollection validationErrors = null;
+            // Stays empty for a LoopConnectionsActivity, so callers receive an empty collection.
+            ValidationErrorCollection validationErrors = new ValidationErrorCollection();
 
             // Detect whether the parent is LoopConnectionsActivity. If it is, this activity will be the first
             // step within the loop. This validation is not needed because it will be evaluated at runtime.
