@@ -226,7 +226,7 @@ namespace Quest.Toad.Workflow.Activities.Database {
 
                     cbeConnection.Text = ((IDatabaseActivity)CurrentActivity).Connection.Connection.Description;
                 }
-                else if (((IDatabaseActivity)CurrentActivity).Connection.Connection == null) {
+                else if (((IDatabaseActivity)CurrentActivity).Connection != null && ((IDatabaseActivity)CurrentActivity).Connection.Connection == null) {
                     // maybe this activity is inside one, say db connecion container
                     if (CurrentActivity.Parent != null && (CurrentActivity.Parent is DatabaseConnectionActivity)) {
 
