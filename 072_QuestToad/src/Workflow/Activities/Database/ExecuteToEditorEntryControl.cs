@@ -155,10 +155,10 @@ namespace Quest.Toad.Workflow.Activities.Database
 
         private void cmbeeToadEditorFile_SelectedValueChanged(object sender, EventArgs e)
         {
-            // A bare name with no directory is taken to be a project-list selection and replaced
+            // A bare name with no directory that was picked from the project list is replaced
             // with the full path held by that FileDescription; the handler is detached so the
             // replacement does not re-enter.
-            if (!loading && cmbeeToadEditorFile.Text.Trim().Equals(Path.GetFileName(cmbeeToadEditorFile.Text.Trim())))
+            if (!loading && cmbeeToadEditorFile.SelectedIndex >= 0 && cmbeeToadEditorFile.Text.Trim().Equals(Path.GetFileName(cmbeeToadEditorFile.Text.Trim())))
             {
                 cmbeeToadEditorFile.SelectedValueChanged -= new EventHandler(cmbeeToadEditorFile_SelectedValueChanged);
                 cmbeeToadEditorFile.Text = (cmbeeToadEditorFile.Properties.Items[cmbeeToadEditorFile.SelectedIndex] as FileDescription).FileName;
