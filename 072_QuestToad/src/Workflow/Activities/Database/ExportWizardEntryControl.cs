@@ -337,10 +337,10 @@ namespace Quest.Toad.Workflow.Activities.Database
     {
       if (!loading)
       {
-        // A bare file name means the item came from the project list, so it is swapped for the
-        // full path of the selected entry; the handler is detached so the swap does not run this
-        // again.
-        if (cbeeExportTemplate.Text.Trim().Equals(System.IO.Path.GetFileName(cbeeExportTemplate.Text.Trim())))
+        // A bare file name with an entry selected means the item came from the project list, so
+        // it is swapped for the full path of that entry; the handler is detached so the swap does
+        // not run this again.
+        if (cbeeExportTemplate.SelectedIndex >= 0 && cbeeExportTemplate.Text.Trim().Equals(System.IO.Path.GetFileName(cbeeExportTemplate.Text.Trim())))
         {
           cbeeExportTemplate.SelectedValueChanged -= new EventHandler(cbeeExportTemplate_SelectedValueChanged);
           cbeeExportTemplate.Text = (properties.Items[cbeeExportTemplate.SelectedIndex] as FileDescription).FileName;
