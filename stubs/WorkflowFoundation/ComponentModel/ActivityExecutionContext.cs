@@ -4,6 +4,7 @@
 // of its Closed event (its parent) are called next. An exception out of an activity faults the
 // whole workflow (it is terminated with that exception).
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Threading;
 
 namespace System.Workflow.ComponentModel
@@ -69,12 +70,18 @@ namespace System.Workflow.ComponentModel
         public ActivityExecutionContext CreateExecutionContext(Activity activity)
         {
             Reset(activity);
-            return new ActivityExecutionContext(context.scheduler, activity);
+            var childContext = new ActivityExecutionContext(context.scheduler, activity);
+            context.scheduler.OpenContexts(context.Activity).Add(childContext);
+            return childContext;
         }
+
+        /// <summary>The contexts made by CreateExecutionContext and not yet completed.</summary>
+        public ReadOnlyCollection<ActivityExecutionContext> ExecutionContexts => context.scheduler.OpenContexts(context.Activity).AsReadOnly();
 
         public ActivityExecutionContext GetExecutionContext(Activity activity) => new ActivityExecutionContext(context.scheduler, activity);
 
-        public void CompleteExecutionContext(ActivityExecutionContext childContext) { }
+        public void CompleteExecutionContext(ActivityExecutionContext childContext) =>
+            context.scheduler.OpenContexts(context.Activity).RemoveAll(c => c.Activity == childContext.Activity);
 
         static void Reset(Activity activity)
         {
@@ -88,6 +95,7 @@ namespace System.Workflow.ComponentModel
     internal sealed class WorkflowScheduler
     {
         readonly Queue<Action> work = new Queue<Action>();
+        readonly Dictionary<Activity, List<ActivityExecutionContext>> openContexts = new Dictionary<Activity, List<ActivityExecutionContext>>();
         readonly IServiceProvider services;
         readonly Activity root;
         bool done;
@@ -104,6 +112,13 @@ namespace System.Workflow.ComponentModel
         internal object GetService(Type serviceType) => services.GetService(serviceType);
 
         internal ActivityExecutionContext ContextFor(Activity activity) => new ActivityExecutionContext(this, activity);
+
+        internal List<ActivityExecutionContext> OpenContexts(Activity parent)
+        {
+            if (!openContexts.TryGetValue(parent, out var list))
+                openContexts[parent] = list = new List<ActivityExecutionContext>();
+            return list;
+        }
 
         internal void Schedule(Action item)
         {

@@ -90,7 +90,8 @@ namespace Quest.Toad.Workflow.Activities.Database {
             ActivityExecutionStatus status = ActivityExecutionStatus.Closed;
             // Cancellation stays pending while any branch is still running, canceling or faulting.
             // OnEvent closes the activity once that branch reports Closed.
-            foreach(LoopConnectionsBranchActivity activity in EnabledActivities) {
+            foreach(ActivityExecutionContext childContext in executionContext.ExecutionContextManager.ExecutionContexts) {
+                Activity activity = childContext.Activity;
                 if(activity.ExecutionStatus == ActivityExecutionStatus.Executing) {
                     status = ActivityExecutionStatus.Canceling;
                     executionContext.CancelActivity(activity);
@@ -125,11 +126,11 @@ namespace Quest.Toad.Workflow.Activities.Database {
                 ft.Rows.Add(new object[]{cm.DescriptionLong, cm.ProviderType, cm.HostName, cm.UserName, cm.TrueUserName, cm.Database});
                 Variables[0].Variable_ObjectValue = ft;
                 ActivityExecutionContextManager manager = context.ExecutionContextManager;
-                ((CompositeActivity)context.Activity).Activities[0].RegisterForStatusChange(Activity.ClosedEvent, this);
                 // A child can run only once per execution context, so every pass gets a new
                 // context.
                 ActivityExecutionContext newExecContext = manager.CreateExecutionContext(((CompositeActivity)context.Activity).Activities[0]);
                 Activity exeActivity = newExecContext.Activity;
+                exeActivity.RegisterForStatusChange(Activity.ClosedEvent, this);
                 // This carries property values saved when the previous pass closed into this
                 // pass's copy of the child.
                 Quest.Toad.Workflow.UI.Helpers.RestoreActivityProperties(exeActivity, ref activityProps);
