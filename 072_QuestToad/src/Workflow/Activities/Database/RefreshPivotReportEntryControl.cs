@@ -119,9 +119,9 @@ namespace Quest.Toad.Workflow.Activities.Database {
         }
 
         private void cmbeePivotFile_SelectedValueChanged(object sender, EventArgs e) {
-            // When the text is a bare file name, the user picked a list item (shown by name), so
-            // the full path of that item is put back into the text.
-            if (!loading && cmbeePivotFile.Text.Trim().Equals(Path.GetFileName(cmbeePivotFile.Text.Trim()))) {
+            // When the text is a bare file name and a list item is selected (shown by name), the
+            // full path of that item is put back into the text.
+            if (!loading && cmbeePivotFile.SelectedIndex >= 0 && cmbeePivotFile.Text.Trim().Equals(Path.GetFileName(cmbeePivotFile.Text.Trim()))) {
                 // Detached so setting Text here does not fire this handler again.
                 cmbeePivotFile.SelectedValueChanged -= cmbeePivotFile_SelectedValueChanged;
                 cmbeePivotFile.Text = (cmbeePivotFile.Properties.Items[cmbeePivotFile.SelectedIndex] as FileDescription).FileName;
