@@ -29,7 +29,7 @@ namespace Quest.Toad.Workflow.Activities.Database
         {
             // Non-string values are returned unchanged, so the editor only acts on string
             // properties.
-            if (value.GetType() == typeof(string))
+            if (value == null || value.GetType() == typeof(string))
             {
                 service = (IWindowsFormsEditorService)
                     provider.GetService(typeof(IWindowsFormsEditorService));
@@ -58,7 +58,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                         wrf.Title = "Enter SQL Statement";
                         // Only text that looks like SQL is preloaded, otherwise the dialog starts
                         // empty rather than showing a file name or other value.
-                        if (ToadFile.IsSql((string)value))
+                        if (value != null && ToadFile.IsSql((string)value))
                         {
                             wrf.Sql = (string)value;
                         }
