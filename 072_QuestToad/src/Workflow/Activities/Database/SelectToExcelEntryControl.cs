@@ -100,21 +100,24 @@ namespace Quest.Toad.Workflow.Activities.Database
 		//========================================================
 		private void cbtnExcel_CheckedChanged(object sender, System.EventArgs e)
 		{
-			// Fires for both check and uncheck. In the button group the handler of the newly
-			// checked button runs as well, so FileType matches the last handler that ran.
-			this.UpdateActivity(GetPropertyDescriptor("FileType"), Quest.Toad.Automation.FileTypes.ExcelFile);
+			// Fires for both check and uncheck. Only a check writes FileType; on uncheck the
+			// handler of the newly checked button records its own type.
+			if (this.cbtnExcel.Checked)
+				this.UpdateActivity(GetPropertyDescriptor("FileType"), Quest.Toad.Automation.FileTypes.ExcelFile);
 		}
 
 		//========================================================
 		private void cbtnCSV_CheckedChanged(object sender, System.EventArgs e)
 		{
-			this.UpdateActivity(GetPropertyDescriptor("FileType"), Quest.Toad.Automation.FileTypes.CommaSeperatedValues);
+			if (this.cbtnCSV.Checked)
+				this.UpdateActivity(GetPropertyDescriptor("FileType"), Quest.Toad.Automation.FileTypes.CommaSeperatedValues);
 		}
 
 		//========================================================
 		private void cbtnHTML_CheckedChanged(object sender, System.EventArgs e)
 		{
-			this.UpdateActivity(GetPropertyDescriptor("FileType"), Quest.Toad.Automation.FileTypes.HtmlTable);
+			if (this.cbtnHTML.Checked)
+				this.UpdateActivity(GetPropertyDescriptor("FileType"), Quest.Toad.Automation.FileTypes.HtmlTable);
 		}
 
 		/// <summary>
