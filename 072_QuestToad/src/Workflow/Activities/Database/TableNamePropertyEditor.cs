@@ -57,9 +57,13 @@ namespace Quest.Toad.Workflow.Activities.Database
           ListBoxControl fileListControl = new ListBoxControl();
           fileListControl.MouseClick += new MouseEventHandler(fileListControl_MouseClick);
           fileListControl.Items.AddRange(LocalStorage.LocalStorage.ObjectList("TABLE", databaseName).ToArray());
-          // The first item is selected up front, so closing the dropdown without a click still
-          // returns it when the list is not empty.
-          fileListControl.SelectedIndex = 0;
+          // The current value, or the first item when there is no value, is selected up front, so
+          // closing the dropdown without a click keeps the current value.
+          int index = string.IsNullOrEmpty((string)value) ? 0 : -1;
+          for (int i = 0; i < fileListControl.Items.Count; i++)
+            if (Equals(fileListControl.Items[i], value))
+              index = i;
+          fileListControl.SelectedIndex = index;
           service.DropDownControl(fileListControl);
           if (fileListControl.SelectedIndex > -1)
             value = fileListControl.Items[fileListControl.SelectedIndex];
