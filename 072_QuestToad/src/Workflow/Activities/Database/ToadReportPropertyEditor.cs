@@ -69,7 +69,8 @@ namespace Quest.Toad.Workflow.Activities.Database
                     // closing it any other way also keeps index 0, which opens the file dialog.
                     if (fileListControl.SelectedItem.ToString() == "Browse...")
                     {
-                        value = GetToadDataReportFiles();
+                        List<FileDescriptionXml> browsedFiles = GetToadDataReportFiles();
+                        if (browsedFiles.Count > 0) value = browsedFiles;
                     }
                     else if (fileListControl.SelectedIndex > 0)
                     {
