@@ -76,6 +76,11 @@ namespace Quest.Toad.Workflow.Activities.Database
                     tseLoopLimit.Value = loopLimit = 0;
                     tseLoopLimit.Refresh();
                 }
+                catch (OverflowException)
+                {
+                    tseLoopLimit.Value = loopLimit = 0;
+                    tseLoopLimit.Refresh();
+                }
                 if (loopLimit != ((VariableWhileBranchActivity)this.CurrentActivity).LoopLimit)
                 {
                     UpdateActivity(GetPropertyDescriptor("LoopLimit"), loopLimit);
