@@ -46,7 +46,7 @@ namespace Quest.Toad.Workflow.Activities
                     ListBoxControl fileListControl = new ListBoxControl();
                     fileListControl.MouseClick += new MouseEventHandler(fileListControl_MouseClick);
                     fileListControl.Items.AddRange(PublishingEngineFactory.CreatePublishingEngine().DatasetList().ToArray());
-                    fileListControl.SelectedIndex = 0;
+                    fileListControl.SelectedIndex = -1;
                     service.DropDownControl(fileListControl);
                     // The drop-down closes on any click; with no selection (-1) the old value is
                     // kept.
