@@ -65,7 +65,8 @@ namespace Quest.Toad.Workflow.Activities
 							// given by the directory part.
 							if (file.Contains("*") || file.Contains("?"))
 							{
-								DirectoryInfo dirInfo = new DirectoryInfo(Path.GetDirectoryName(file));
+								string dirName = Path.GetDirectoryName(file);
+								DirectoryInfo dirInfo = new DirectoryInfo(string.IsNullOrEmpty(dirName) ? Directory.GetCurrentDirectory() : dirName);
 								foreach (FileInfo fi in dirInfo.GetFiles(Path.GetFileName(file)))
 								{
 									string normfile = ToadFile.GenerateRelativePath(fi.FullName);
