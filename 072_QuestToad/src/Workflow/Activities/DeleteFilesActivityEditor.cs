@@ -62,13 +62,22 @@ namespace Quest.Toad.Workflow.Activities
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // Rebuilt from the list box so that removed entries drop out; each entry becomes a new
-            // FileDescription holding only the file name.
+            // Rebuilt from the list box so that removed entries drop out; entries that were already
+            // present keep their FileDescription, and added ones get a new one holding the file name.
+            List<FileDescription> previous = new List<FileDescription>(files);
             files.Clear();
             foreach (string file in lbFiles.Items)
             {
-                FileDescription desc = new FileDescription();
-                desc.FileName = file;
+                FileDescription desc = previous.Find(d => d.FileName == file);
+                if (desc == null)
+                {
+                    desc = new FileDescription();
+                    desc.FileName = file;
+                }
+                else
+                {
+                    previous.Remove(desc);
+                }
                 files.Add(desc);
             }
             // Set through the property descriptor rather than assigned directly, so the change
