@@ -67,9 +67,9 @@ namespace Quest.Toad.Workflow.Activities
             PopulateSnippet(activity);
             // Now save it.
             XmlSerializer xmls = new XmlSerializer(this.GetType());
-            // OpenOrCreate does not truncate, so a shorter XML than the existing file leaves old
-            // bytes after the end.
-            using (FileStream fs = new FileStream(this.FileName, FileMode.OpenOrCreate))
+            // Create truncates an existing file, so a shorter XML than the existing file leaves no
+            // old bytes after the end.
+            using (FileStream fs = new FileStream(this.FileName, FileMode.Create))
             {
                 xmls.Serialize(fs, this);
             }
