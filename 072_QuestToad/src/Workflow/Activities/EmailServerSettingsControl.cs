@@ -97,7 +97,7 @@ namespace Quest.Toad.Workflow.Activities
                     tePassword.Text = serverAuthentication.Password;
                 }
                 else
-                    serverAuthentication = value;
+                    serverAuthentication = new SmtpServerAuthentication();
             }
         }
 
