@@ -584,6 +584,9 @@ namespace Quest.Toad.Workflow.Activities {
                                                 break;
                                             }
                                             i -= 1;
+                                            if (i < 0) {
+                                                break;
+                                            }
                                         }
                                         if (count == occurrence) {
                                             Result = i + 1;
