@@ -84,7 +84,7 @@ namespace Quest.Toad.Workflow.Activities
                 dialog.Filter = "Toad Visualization (*.tdv)|*.tdv";
                 // GetFileName equals the whole path only when there is no directory part, e.g.
                 // "a.tdv"; then the last folder used is tried, then the project manager folder.
-                if (fileDesc.FileName.Equals(currentPath))
+                if (String.Equals(fileDesc.FileName, currentPath))
                 {
                     if (String.IsNullOrEmpty(AutomationSettings.Instance.LastFileOpenPath))
                     {
