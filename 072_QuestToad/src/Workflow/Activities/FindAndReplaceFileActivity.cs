@@ -144,7 +144,8 @@ namespace Quest.Toad.Workflow.Activities
 
                     // Directory.GetFiles needs a directory part. A pattern that matches nothing
                     // produces no output and no error.
-                    foreach (string inputFile in Directory.GetFiles(Path.GetDirectoryName(sourceFileName), Path.GetFileName(sourceFileName)))
+                    string sourceDir = Path.GetDirectoryName(sourceFileName);
+                    foreach (string inputFile in Directory.GetFiles(string.IsNullOrEmpty(sourceDir) ? Directory.GetCurrentDirectory() : sourceDir, Path.GetFileName(sourceFileName)))
                     {
                         if (wildCard)
                         {
@@ -251,10 +252,7 @@ namespace Quest.Toad.Workflow.Activities
                             if (desc.Move)
                             {
                                 toad.LogVerboseMessage(LoggingLevel.Info, Global.GetString(GetType(), "File will be moved"));
-                                // In move mode the source is deleted before the result is written.
-                                // The content is already in memory, so a write failure after this
-                                // point loses the file.
-                                File.Delete(inputFile);
+                                // In move mode the source is deleted after the result is written.
                             }
                             else
                             {
@@ -270,6 +268,11 @@ namespace Quest.Toad.Workflow.Activities
                             else
                             {
                                 File.WriteAllText(destFile, fileContent.ToString(), Encoding.Unicode);
+                            }
+
+                            if (desc.Move && !string.Equals(Path.GetFullPath(inputFile), Path.GetFullPath(destFile), StringComparison.OrdinalIgnoreCase))
+                            {
+                                File.Delete(inputFile);
                             }
 
                             //tell user where target file is
