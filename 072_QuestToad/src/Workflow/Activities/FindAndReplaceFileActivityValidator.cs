@@ -94,7 +94,7 @@ namespace Quest.Toad.Workflow.Activities
 					
                     // A wildcard source can match many files, so a destination folder is required
                     // instead of a single result file.
-                    bool ignoreErrors = desc.SourceFileName.Contains("?") || desc.SourceFileName.Contains("*");
+                    bool ignoreErrors = !string.IsNullOrEmpty(desc.SourceFileName) && (desc.SourceFileName.Contains("?") || desc.SourceFileName.Contains("*"));
 
 					if (ignoreErrors)
 					{
