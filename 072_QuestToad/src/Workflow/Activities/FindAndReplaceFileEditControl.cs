@@ -297,6 +297,7 @@ namespace Quest.Toad.Workflow.Activities
                 listActivities.Items.Remove(listActivities.Items [listActivities.SelectedIndex]);
                 listActivities.SelectedIndex = 0;
                 descriptions.Remove(item);
+                propertyDetails.SelectedObject = descriptions[0];
             }
             else
             {
