@@ -47,7 +47,7 @@ namespace Quest.Toad.Workflow.Activities
                 // The choice is read from the node focused when the dialog closes. A missing node,
                 // or a node without a Tag, leaves both the connection data and the shown value as
                 // they were.
-                if ((ftpcDialog.FocusedNode != null) && (ftpcDialog.FocusedNode.Tag != null))
+                if ((ftpActivity != null) && (ftpcDialog.FocusedNode != null) && (ftpcDialog.FocusedNode.Tag != null))
                 {
                     // The Tag text becomes the activity's connection data, while the property
                     // itself shows the node's first-column text.
