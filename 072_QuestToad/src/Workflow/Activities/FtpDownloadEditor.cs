@@ -48,19 +48,22 @@ namespace Quest.Toad.Workflow.Activities
             {
                 FtpActivity ftpActivity = context.Instance as FtpActivity;
 
-                // When no connection is set, the user is warned and the property becomes an empty
-                // string, replacing any earlier selection.
+                // When no connection is set, the user is warned and the property keeps its
+                // earlier selection.
                 if (string.IsNullOrEmpty(ftpActivity.FtpXmlData))
                 {
                     string msg = Global.GetString(typeof(FtpDownloadEditor), "A FTP connection must be set in order to access this property.");
                     Quest.Toad.Gui.Confirmations.ConfirmationForm.Show(Quest.Toad.Gui.Confirmations.Confirmations.OK, Quest.Toad.Gui.Confirmations.ConfirmationButtons.Close, System.Drawing.SystemIcons.Exclamation, Global.ApplicationTitle, msg);
-                    return string.Empty;
+                    return value;
                 }
                 // The browser opens at the activity's upload directory, using the connection
                 // settings the activity loads from its stored data.
                 FtpRemoteDirBrowser remoteDirDialog = new FtpRemoteDirBrowser(ftpActivity.LoadSettings(), ftpActivity.UploadDirectory);
 
-                service.ShowDialog(remoteDirDialog);
+                if (service.ShowDialog(remoteDirDialog) != DialogResult.OK)
+                {
+                    return value;
+                }
                 List<FileDescription> selectedFiles = remoteDirDialog.SelectedRemoteFiles;
                 // Selected names come back relative to the browsed directory and are prefixed with
                 // it, e.g. "/out" + "/" + "a.txt" gives "/out/a.txt".
