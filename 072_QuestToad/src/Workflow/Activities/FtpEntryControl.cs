@@ -197,6 +197,7 @@ namespace Quest.Toad.Workflow.Activities
             // index -1, which leaves the combo empty; LocalDirectoryExists gives 0.
             cbeObjectType.SelectedIndex = (int)((FtpActivity)CurrentActivity).Condition - 1;
             cbeObjectType.SelectedIndexChanged += new System.EventHandler(this.cbeObjectType_SelectedIndexChanged);
+            cbeObjectType.Enabled = chkTransferOnly.Checked;
 
             switch (((FtpActivity)CurrentActivity).Condition)
             {
@@ -383,8 +384,10 @@ namespace Quest.Toad.Workflow.Activities
                     }
 
                     FtpRemoteDirBrowser formFtpRemoteDir = new FtpRemoteDirBrowser(((FtpActivity)CurrentActivity).LoadSettings(), ((FtpActivity)CurrentActivity).UploadDirectory);
-                    formFtpRemoteDir.ShowDialog();
-                    beObject.Text = formFtpRemoteDir.RemoteDir;
+                    if (formFtpRemoteDir.ShowDialog() == DialogResult.OK)
+                    {
+                        beObject.Text = formFtpRemoteDir.RemoteDir;
+                    }
                     break;
 
                 case 3: // remote file exists
