@@ -79,7 +79,7 @@ namespace Quest.Toad.Workflow.Activities
 		{
 			PopulateSnippet(activity);
 			XmlSerializer serializer = new XmlSerializer(this.GetType());
-			using (FileStream fs = new FileStream(this.FileName, FileMode.OpenOrCreate))
+			using (FileStream fs = new FileStream(this.FileName, FileMode.Create))
 			{
 				serializer.Serialize(fs, this);
 			} //using
