@@ -89,7 +89,7 @@ namespace Quest.Toad.Workflow.Activities
 
                 // A bare file name with no folder falls back to the last used folder or the
                 // project manager folder.
-                if (description.FileName.Equals(currentPath))
+                if (string.Equals(description.FileName, currentPath))
                     dlg.InitialDirectory = string.IsNullOrEmpty(AutomationSettings.Instance.LastFileOpenPath) ? Settings.AnalystSettings.Instance.ProjectManagerDirectory : AutomationSettings.Instance.LastFileOpenPath;
                 else
                     dlg.InitialDirectory = System.IO.Path.GetDirectoryName(currentPath);
