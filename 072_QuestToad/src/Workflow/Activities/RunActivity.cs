@@ -76,6 +76,7 @@ namespace Quest.Toad.Workflow.Activities
                 ActionInvoker.AppendLogEntry("Automation." + executionContext.Activity.GetType().Name, null);
 
             service = executionContext.GetService<ToadWorkflowService>();
+            bool started = false;
 
             try
             {
@@ -87,6 +88,7 @@ namespace Quest.Toad.Workflow.Activities
                 service.LogMessage(511, Global.GetString(typeof(RunActivity), "Start run program {0}", Name));
                 this.SetUpProcess();
                 runProcess.Start();
+                started = true;
                 try
                 {
                     // This is attempted only when redirecting. WaitForInputIdle throws
@@ -146,7 +148,7 @@ namespace Quest.Toad.Workflow.Activities
                     // The exit code is read only for redirected runs that have ended. With Wait
                     // off, or with a verb, the variable keeps its previous value. If SetUpProcess
                     // failed, runProcess may be null here.
-                    if (redirect && runProcess.HasExited)
+                    if (redirect && started && runProcess.HasExited)
                     {
                         Variables[0].Variable_ObjectValue = runProcess.ExitCode;
                         service.LogMessage(487, Global.GetString(typeof(RunActivity), "Return Code variable \"{0}\" set to {1}", Variables[0].Variable_Name, runProcess.ExitCode));
@@ -161,8 +163,9 @@ namespace Quest.Toad.Workflow.Activities
                 finally
                 {
                     // This releases the process handle and redirected streams even when an
-                    // exception was thrown above.
-                    runProcess.Close();
+                    // exception was thrown above, unless reader threads may still be reading.
+                    if (runProcess != null && (!started || !redirect || waitForExit))
+                        runProcess.Close();
                 }
             }
 
