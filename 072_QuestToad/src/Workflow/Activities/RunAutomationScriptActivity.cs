@@ -152,7 +152,8 @@ namespace Quest.Toad.Workflow.Activities
                 // For a file-based script, the current script path and the working directory move
                 // to the child's folder so its relative paths resolve there. The finally block
                 // below restores both, but only when the original path is non-empty.
-                ToadFile.CurrentScriptPath = Path.GetDirectoryName(Path.GetFullPath(script));
+                oldFile = Path.GetFullPath(script);
+                ToadFile.CurrentScriptPath = Path.GetDirectoryName(oldFile);
                 Directory.SetCurrentDirectory(ToadFile.CurrentScriptPath);
             }
 
