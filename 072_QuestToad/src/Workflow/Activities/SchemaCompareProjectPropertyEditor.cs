@@ -85,7 +85,7 @@ namespace Quest.Toad.Workflow.Activities
                 // A bare file name with no folder part, e.g. "a.scpx", equals its own GetFileName.
                 // The dialog then starts in the last used folder, or the project manager folder if
                 // none has been used. A path like "C:\p\a.scpx" starts in "C:\p".
-                if (fd.FileName.Equals(currentPath))
+                if (String.Equals(fd.FileName, currentPath))
                 {
                     openFileDialog.InitialDirectory = String.IsNullOrEmpty(AutomationSettings.Instance.LastFileOpenPath) ? AnalystSettings.Instance.ProjectManagerDirectory : AutomationSettings.Instance.LastFileOpenPath;
                 }
