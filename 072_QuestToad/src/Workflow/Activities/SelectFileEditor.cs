@@ -119,9 +119,9 @@ namespace Quest.Toad.Workflow.Activities
                     }
                     if (AutomationSettings.Instance.UseProjectManager)
                     {
-                        // Registers the value passed in, before newValue replaces it, so a newly
-                        // browsed file is not registered on this call.
-                        AddToProjectManager(value as string);
+                        // Registers the chosen file, or the value passed in when nothing new was
+                        // chosen.
+                        AddToProjectManager(!string.IsNullOrEmpty(newValue) ? newValue : value as string);
                     }
                 }
                 else
