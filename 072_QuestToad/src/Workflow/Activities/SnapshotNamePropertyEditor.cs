@@ -22,6 +22,11 @@ namespace Quest.Toad.Workflow.Activities
         private IWindowsFormsEditorService service;
 
         /// <summary>
+        /// Set when the user clicks the list, so a dismissed drop-down keeps the incoming value.
+        /// </summary>
+        private bool itemClicked;
+
+        /// <summary>
         /// Gets the style.
         /// </summary>
         /// <param name="context">The context.</param>
@@ -80,11 +85,12 @@ namespace Quest.Toad.Workflow.Activities
                     lbc.SelectedIndex = 0;
 
                     // Blocks until the drop-down closes.
+                    itemClicked = false;
                     service.DropDownControl(lbc);
 
                     // The edited value changes only when an item is selected; otherwise the
                     // incoming value is returned unchanged.
-                    if (lbc.SelectedIndex > -1)
+                    if (itemClicked && lbc.SelectedIndex > -1)
                     {
                         value = lbc.Items[lbc.SelectedIndex];
                     }
@@ -95,6 +101,7 @@ namespace Quest.Toad.Workflow.Activities
 
         private void fileListControl_MouseClick(object sender, MouseEventArgs e)
         {
+            itemClicked = true;
             if (service != null)
             {
                 service.CloseDropDown();
