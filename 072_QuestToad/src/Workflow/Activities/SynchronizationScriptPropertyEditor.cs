@@ -136,7 +136,7 @@ namespace Quest.Toad.Workflow.Activities
             {
                 // Equal only when currentPath has no directory part, i.e. it is a bare file name.
                 // In that case the dialog falls back to the last-used or project manager folder.
-                if (fd.FileName.Equals(currentPath))
+                if (string.Equals(fd.FileName, currentPath))
                 {
                     openDialog.InitialDirectory = string.IsNullOrEmpty(AutomationSettings.Instance.LastFileOpenPath) ? AnalystSettings.Instance.ProjectManagerDirectory : AutomationSettings.Instance.LastFileOpenPath;
                 }
