@@ -231,6 +231,7 @@ namespace Quest.Toad.Workflow.Activities
                 this.listActivities.Items.Remove(this.listActivities.Items[this.listActivities.SelectedIndex]);
                 this.listActivities.SelectedIndex = 0;
                 this.Descriptions.Remove(selectedObject);
+                this.propertyDetails.SelectedObject = this.Descriptions[0];
             }
             else
             {
