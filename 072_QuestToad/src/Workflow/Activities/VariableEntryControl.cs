@@ -50,8 +50,8 @@ namespace Quest.Toad.Workflow.Activities
 
         private void LoadDescriptions()
         {
-            // Keep the previous selection so a reload shows the same variable. If the list shrank,
-            // this index may lie past the new end.
+            // Keep the previous selection so a reload shows the same variable. If the list shrank
+            // past it, the first variable is selected instead.
             int selectedIndex = -1;
             if (lbxVariables.Items.Count > 0)
             {
@@ -70,7 +70,7 @@ namespace Quest.Toad.Workflow.Activities
 
             if (lbxVariables.Items.Count > 0)
             {
-                lbxVariables.SelectedIndex = selectedIndex != -1 ? selectedIndex : 0;
+                lbxVariables.SelectedIndex = selectedIndex != -1 && selectedIndex < lbxVariables.Items.Count ? selectedIndex : 0;
             }
         }
 
@@ -164,11 +164,10 @@ namespace Quest.Toad.Workflow.Activities
                 VariableDescription desc = variableDescriptions[lbxVariables.SelectedIndex];
 
                 lbxVariables.Items.Remove(lbxVariables.Items[lbxVariables.SelectedIndex]);
+                variableDescriptions.Remove(desc);
                 // After a delete, selection always returns to the first variable, whichever item
                 // was removed.
                 lbxVariables.SelectedIndex = 0;
-
-                variableDescriptions.Remove(desc);
 
                 UpdateActivity(GetPropertyDescriptor("Variables"), variableDescriptions);
             }
