@@ -53,11 +53,14 @@ namespace Quest.Toad.Workflow.Activities
                     }
                 }
 
-                // This runs for every branch, the last one included, so an empty condition always
-                // yields this error.
+                // This runs for every branch; an empty condition yields this error except on the
+                // else branch.
                 if (string.IsNullOrEmpty(condition.Condition))
                 {
-                    errors.Add(new ValidationError("Condition value is not specified", 100, false, "Condition"));
+                    if (parent.Activities.Count <= 1 || conditionIndex < parent.Activities.Count - 1)
+                    {
+                        errors.Add(new ValidationError("Condition value is not specified", 100, false, "Condition"));
+                    }
                 }
                 else
                 {
