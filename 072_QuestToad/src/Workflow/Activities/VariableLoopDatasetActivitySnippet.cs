@@ -95,9 +95,9 @@ namespace Quest.Toad.Workflow.Activities
         {
             this.PopulateSnippet(activity);
             System.Xml.Serialization.XmlSerializer s = new System.Xml.Serialization.XmlSerializer(this.GetType());
-            // CreateNew throws IOException if the file exists, so an existing snippet file is
-            // never replaced.
-            using (FileStream fs = new FileStream(this.FileName, FileMode.CreateNew))
+            // Create replaces the file if it exists, so an existing snippet file is
+            // updated.
+            using (FileStream fs = new FileStream(this.FileName, FileMode.Create))
             {
                 s.Serialize(fs, this);
             }
