@@ -131,9 +131,9 @@ namespace Quest.Toad.Workflow.Activities
                         if (!string.IsNullOrEmpty(vd.Variable_Name)) fileListControl.Items.Add(vd.Variable_Name);
                     }
 
-                    fileListControl.SelectedIndex = 0;
+                    fileListControl.SelectedIndex = fileListControl.Items.IndexOf(value);
                     service.DropDownControl(fileListControl);
-                    value = (string)fileListControl.Items[fileListControl.SelectedIndex];
+                    if (fileListControl.SelectedIndex >= 0) value = (string)fileListControl.Items[fileListControl.SelectedIndex];
                 }
             }
             catch { }
