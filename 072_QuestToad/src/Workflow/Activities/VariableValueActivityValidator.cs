@@ -28,13 +28,13 @@ namespace Quest.Toad.Workflow.Activities
 			VariableValueActivity activity = obj as VariableValueActivity ;
 			if (activity != null)
 			{
-				// The counter advances twice per entry, once here and once as the message
-				// argument, so entries are labelled 1, 3, 5 and i ends one past the shown label.
+				// The counter advances once per entry, so entries are labelled 1, 2, 3 and
+				// i - 1 is the entry's zero-based position.
 				int i = 0;
 				foreach (SetVariableDescription setVariableDescription in activity.SetVariableDescriptions)
 				{
 					i++;
-					string errMessage = Global.GetString(GetType(), "Set Var - {0}{1}", i++, !string.IsNullOrEmpty(setVariableDescription.Variable_Name) ? ' ' + "(" + setVariableDescription.Variable_Name + ")" : string.Empty);
+					string errMessage = Global.GetString(GetType(), "Set Var - {0}{1}", i, !string.IsNullOrEmpty(setVariableDescription.Variable_Name) ? ' ' + "(" + setVariableDescription.Variable_Name + ")" : string.Empty);
 					if (string.IsNullOrEmpty(setVariableDescription.Variable_Name))
 					{
 						validationErrors.Add( new  ValidationError( Global.GetString(GetType(), "{0}: Variable name is not specified", errMessage), 100, false, "Name") );
