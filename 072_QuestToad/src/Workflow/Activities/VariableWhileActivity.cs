@@ -133,8 +133,9 @@ namespace Quest.Toad.Workflow.Activities
             ActivityExecutionStatus status = ActivityExecutionStatus.Closed;
 
             // Cancel the executing child 
-            foreach (VariableWhileBranchActivity activity in EnabledActivities)
+            foreach (ActivityExecutionContext childContext in executionContext.ExecutionContextManager.ExecutionContexts)
             {
+                Activity activity = childContext.Activity;
                 if (activity.ExecutionStatus == ActivityExecutionStatus.Executing)
                 {
                     // You should understand that it takes a while for the cancellation request to make its way through the scheduling infrastructure. 
@@ -167,15 +168,14 @@ namespace Quest.Toad.Workflow.Activities
         {
             ActivityExecutionContextManager manager = context.ExecutionContextManager;
 
-            //Register for suspending the loop
-            ((CompositeActivity)context.Activity).Activities[0].RegisterForStatusChange(Activity.ClosedEvent, this);
-
             // A workflow activity instance cannot run again once closed, so each pass gets a fresh
-            // body from a new context. The Closed registration on the template comes first so the
-            // new body reports back to OnEvent.
+            // body from a new context. The Closed registration goes on that body, so the new body
+            // reports back to OnEvent and nothing builds up on the template.
             ActivityExecutionContext childActivityContext = manager.CreateExecutionContext(((CompositeActivity)context.Activity).Activities[0]);
 
             Activity body = childActivityContext.Activity;
+            //Register for suspending the loop
+            body.RegisterForStatusChange(Activity.ClosedEvent, this);
             // Carries property values saved from the previous pass into the new body. Before any
             // pass has finished on this instance the dictionary is empty.
             Helpers.RestoreActivityProperties(body, ref activityProps);
