@@ -16,7 +16,7 @@ namespace Quest.Toad.Workflow.Activities
 	internal sealed class VariableWhileBranchActivityDesigner : SequentialActivityDesigner
 	{
 		/// <summary>
-		/// This branch may only sit directly inside a VariableIfElseActivity. Every other parent is
+		/// This branch may only sit directly inside a VariableWhileActivity. Every other parent is
 		/// refused before the base rules are consulted.
 		/// </summary>
 		public override bool CanBeParentedTo(System.Workflow.ComponentModel.Design.CompositeActivityDesigner parentActivityDesigner)
@@ -24,7 +24,7 @@ namespace Quest.Toad.Workflow.Activities
 			if (null == parentActivityDesigner)
 				throw new ArgumentNullException("parentActivity");
 
-			if (!(parentActivityDesigner.Activity is VariableIfElseActivity))
+			if (!(parentActivityDesigner.Activity is VariableWhileActivity))
 				return false;
 
 			return base.CanBeParentedTo(parentActivityDesigner);
