@@ -254,7 +254,8 @@ namespace Quest.Toad.Workflow
 					workflowInstance = workflowRuntime.CreateWorkflow(t);
 					// Status is set to success before Start. A validation failure resets it to
 					// NotExecuted.
-					ws.ExecutionStatus = ExecuteStatus.ExecutionSuccess;
+					if (ws != null)
+						ws.ExecutionStatus = ExecuteStatus.ExecutionSuccess;
 					workflowInstance.Start();
 				}
 				catch (WorkflowValidationFailedException vfe)
@@ -264,8 +265,11 @@ namespace Quest.Toad.Workflow
 					{
 						errorBuilder.AppendLine(ve.ToString());
 					}
-					ws.LogMessage(330, errorBuilder.ToString());
-					ws.ExecutionStatus = ExecuteStatus.NotExecuted;
+					if (ws != null)
+					{
+						ws.LogMessage(330, errorBuilder.ToString());
+						ws.ExecutionStatus = ExecuteStatus.NotExecuted;
+					}
 				}
 			}
 		}
