@@ -91,15 +91,17 @@ namespace Quest.Toad.Workflow.UI
                     foreach (Activity subActivity in ((CompositeActivity)activity).Activities)
                     {
                         toProcess.Enqueue(subActivity);
-                        // Nested children are added whatever their Site, so they always get
-                        // renamed.
-                        activities.Add(subActivity);
+                        // Nested children are renamed only when they are unsited.
+                        if (null == subActivity.Site)
+                        {
+                            activities.Add(subActivity);
+                        }
                     }
                 }
 
-                // Only unsited top-level activities are renamed; sited ones keep their names. A
-                // nested activity can be added twice, once as a child and once when dequeued.
-                if (null == activity.Site)
+                // Only unsited activities are renamed; sited ones keep their names. A nested
+                // activity already added as a child is not added again when dequeued.
+                if (null == activity.Site && !activities.Contains(activity))
                 {
                     activities.Add(activity);
                 }
