@@ -247,7 +247,7 @@ namespace Quest.Toad.Workflow.UI
       string returnValue = string.Empty;
       if (ToadFile.useEmbeddedSql)
       {
-        if (string.IsNullOrEmpty(embed) && File.Exists(Path.GetFullPath(file)))
+        if (string.IsNullOrEmpty(embed) && !string.IsNullOrEmpty(file) && File.Exists(Path.GetFullPath(file)))
         {
           returnValue = File.ReadAllText(file);
         }
@@ -465,8 +465,8 @@ namespace Quest.Toad.Workflow.UI
       // taken as a file name.
       if (file.Contains("<?xml version=") || file.Contains("<Quest.Toad.ImportExport.ExportEngine>"))
       {
-        // ASCII turns non-ASCII characters in the content into '?' before parsing.
-        byte[] byteArray = Encoding.ASCII.GetBytes(file);
+        // UTF-8 keeps non-ASCII characters in the content intact before parsing.
+        byte[] byteArray = Encoding.UTF8.GetBytes(file);
         MemoryStream stream = new MemoryStream(byteArray);
         returnvalue.ReadXml(stream);
       }
