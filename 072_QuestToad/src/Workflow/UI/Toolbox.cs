@@ -372,11 +372,11 @@ namespace Quest.Toad.Workflow.UI {
                             if (host == null) {
                                 continue;
                             }
-                            else if (host.GetHashCode().ToString().Equals(formatProperties[1]) == false) {
+                            else if (host.GetHashCode().ToString().Equals(formatProperties[1].Trim()) == false) {
                                 continue;
                             }
                         }
-                        creator = customCreators[nonHintFormat];
+                        creator = customCreators[format];
                         foundFormat = nonHintFormat;
                         break;
                     }
@@ -519,22 +519,21 @@ namespace Quest.Toad.Workflow.UI {
             if (creator == null || format == null) {
                 throw new ArgumentNullException(creator == null ? "creator" : "format");
             }
+            string key = format;
+            // Support a hint in the format stating that associated Host's hash code. 
+            if (host != null) {
+                key = key + ", " + host.GetHashCode();
+            }
             if (customCreators == null) {
                 customCreators = new Dictionary<string, ToolboxItemCreatorCallback>();
             }
             else {
-                string key = format;
-                // Support a hint in the format stating that associated Host's hash code. 
-                if (host != null) {
-                    key = key + ", " + host.GetHashCode();
-                }
-
                 if (customCreators.ContainsKey(key)) {
                     throw new Exception("There is already a creator registered for the format '" + format + "'.");
                 }
             }
 
-            customCreators[format] = creator;
+            customCreators[key] = creator;
         }
 
         public void AddCreator(ToolboxItemCreatorCallback creator, string format) {
@@ -762,7 +761,7 @@ namespace Quest.Toad.Workflow.UI {
             IToolboxUser toolUser = null;
 
             Snippet snippet = null;
-            string snippetPath = string.Empty;
+            string snippetPath = null;
             // Snippet tags are read only when no Type is selected; a selected Type always takes
             // precedence over the pressed link.
             if (currentSelection == null && navBarControl.PressedLink != null) {
