@@ -335,7 +335,7 @@ namespace Quest.Toad.Workflow.UI
 			}
 
 			//auto update to current ver
-            if (!xoml.Equals(AutomationSettings.Instance.StartTemplatePath))
+            if (rootActivity != null && !xoml.Equals(AutomationSettings.Instance.StartTemplatePath))
             {
                 // The en-US format makes "2.34" parse with '.' as the decimal separator whatever
                 // the user's culture is.
