@@ -825,7 +825,7 @@ namespace Quest.Toad.CannedReports
 			// Only folders are valid targets, and dropping onto the current parent is rejected
 			// because it would not move anything. A null target (empty space) also fails
 			// NodeIsFolder.
-			if ((targetNode != sourceNode.ParentNode) && (NodeIsFolder(targetNode)))
+			if ((sourceNode != null) && (targetNode != sourceNode.ParentNode) && (NodeIsFolder(targetNode)))
 			{
 				e.Effect = DragDropEffects.Move;
 			}
@@ -1524,6 +1524,9 @@ namespace Quest.Toad.CannedReports
 		/// </summary>
 		private bool MeetsFilter(DirectoryInfo folder)
 		{
+			if (FilterText.Length == 0)
+				return true;
+
 			foreach (FileInfo report in folder.GetFiles())
 			{
 				if (MeetsFilter(report))
