@@ -67,11 +67,7 @@ namespace Quest.Toad.Collaborate
 
         public override int GetHashCode()
         {
-            int result = timeStamp.GetHashCode();
-            if (author != null)
-                result += author.GetHashCode();
-            if (title != null)
-                result += title.GetHashCode();
+            int result = 0;
             if (detailsLink != null)
                 result += detailsLink.GetHashCode();
             return result; 
