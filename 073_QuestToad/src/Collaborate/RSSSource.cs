@@ -137,8 +137,13 @@ namespace Quest.Toad.Collaborate
 					try
 					{
 						WebRequest request = WebRequest.Create(url);
-						WebResponse response = request.GetResponse();
-						XDocument doc = XDocument.Load(XmlReader.Create(response.GetResponseStream()));
+						XDocument doc;
+						using (WebResponse response = request.GetResponse())
+						using (Stream stream = response.GetResponseStream())
+						using (XmlReader reader = XmlReader.Create(stream))
+						{
+							doc = XDocument.Load(reader);
+						}
 						XNamespace jive = "http://www.jivesoftware.com/xmlns/jiveforums/rss";
 						XNamespace dc = "http://purl.org/dc/elements/1.1/";
 						XNamespace atom = "http://www.w3.org/2005/Atom";
