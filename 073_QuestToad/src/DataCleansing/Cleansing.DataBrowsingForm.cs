@@ -90,6 +90,7 @@ namespace Quest.Toad.DataCleansing
                 // entry added after this point is dropped so the history matches the last good
                 // state.
                 int previousTable = this.historyMarker;//the marker is used as an index for where it should stop if the thread get interrupted
+                bool failureRaised = false;
 
                 try
                 {
@@ -168,6 +169,7 @@ namespace Quest.Toad.DataCleansing
                         // eu is raised with BeginInvoke so this thread does not wait on a handler
                         // that may start another reload thread.
                         Global.BeginInvoke(() => { eu(this, new EventArgs()); });
+                        failureRaised = true;
                     }
                 }
                 Global.Invoke(() =>
@@ -191,7 +193,7 @@ namespace Quest.Toad.DataCleansing
                     processingRule = null;
                 }
                 if (this.stopBackground) return;
-                if (et != null)
+                if (et != null && !failureRaised)
                 {
                     Global.BeginInvoke(() =>
                     {
@@ -294,6 +296,7 @@ namespace Quest.Toad.DataCleansing
                 });
 
                 int previousTable = this.historyMarker;//the marker is used as an index for where it should stop if the thread get interrupted
+                bool failureRaised = false;
 
                 // Unlike reloadThread, a cancel raised while the input is being loaded stops the
                 // run before any rule is applied.
@@ -361,6 +364,7 @@ namespace Quest.Toad.DataCleansing
                     if (eu != null)
                     {
                         Global.BeginInvoke(() => { eu(this, new EventArgs()); });
+                        failureRaised = true;
                     }
                 }
                 Global.Invoke(() =>
@@ -382,7 +386,7 @@ namespace Quest.Toad.DataCleansing
                 }
                 if (this.stopBackground)
                     return;
-                if (et != null)
+                if (et != null && !failureRaised)
                 {
                     Global.BeginInvoke(() => { et(this, new EventArgs()); });
                 }
@@ -681,12 +685,15 @@ namespace Quest.Toad.DataCleansing
         /// </summary>
         void doReload(int actionHit, CleansingAction saved) //encapsulate the method
         {
+            CleansingAction changed = engine.ActionsList[actionHit];
             reloadFailed += (object sender, EventArgs e) =>
             {
                 eu = null;
                 et = null;
-                // On failure the old rule is put back at its first position and everything is
-                // reloaded; the changed rule has already been removed by then.
+                // On failure the changed rule is taken out (the engine has already removed it
+                // when it was the rule that threw), the old rule is put back at its first
+                // position and everything is reloaded.
+                engine.ActionsList.Remove(changed);
                 engine.ActionsList.Insert(actionHit, saved);
                 Thread thread = new Thread(reloadThread);
                 thread.Start();
