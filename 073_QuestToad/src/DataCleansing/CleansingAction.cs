@@ -138,15 +138,17 @@ namespace Quest.Toad.DataCleansing
         }
 
         /// <summary>
-        /// Equality is decided by comparing hash codes alone, so any two objects whose hashes
-        /// collide compare equal, including objects of other types.
+        /// Equality compares the same fields that are hashed, with Column compared without regard
+        /// to case; objects of other types never compare equal.
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (obj == null) return false;
-            int left = this.GetHashCode();
-            int right = obj.GetHashCode();
-            return (left == right);
+            CleansingAction other = obj as CleansingAction;
+            if (other == null) return false;
+            return Equals(cleansingType, other.cleansingType)
+                && string.Equals(column == null ? null : column.ToLowerInvariant(), other.column == null ? null : other.column.ToLowerInvariant())
+                && string.Equals(caption, other.caption)
+                && string.Equals(description, other.description);
         }
         #endregion
     }
