@@ -142,10 +142,11 @@ namespace Quest.Toad.DataCleansing.CleansingControls.Duplicates
 			}
 			set 
 			{
-				// With columns already loaded, the two lists are rebuilt from Columns, so key
-				// names not present there are ignored. Before Columns is set, the names are taken
+				// With columns already loaded, the two lists are rebuilt from the columns in both
+				// lists, so key names not present there are ignored. Before Columns is set, the names are taken
 				// as given and Columns later sorts them against them.
 				List<String> allColumns = Columns;
+				allColumns.AddRange(KeyColumns);
 
 				if (allColumns.Count != 0)
 				{
