@@ -390,7 +390,7 @@ namespace Quest.Toad.DataCleansing
                                 first = true;
                                 current = 0.0;
                                 result = 0.0;
-                                max = 0;
+                                max = 1;
                                 count = 0;
                                 // Runs once per fetched row and tracks the longest run of equal
                                 // values; the rows themselves are not needed afterwards. Because
@@ -410,6 +410,7 @@ namespace Quest.Toad.DataCleansing
                                             first = false;
                                             result = value;
                                             current = value;
+                                            count = 1;
                                         }
                                         else if (current == value)
                                         {
@@ -933,7 +934,7 @@ namespace Quest.Toad.DataCleansing
                                 first = true;
                                 current = 0.0;
                                 result = 0.0;
-                                max = 0;
+                                max = 1;
                                 count = 0;
                                 adapter.PrePostProcess += ((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
                                 {
@@ -946,6 +947,7 @@ namespace Quest.Toad.DataCleansing
                                             first = false;
                                             result = value;
                                             current = value;
+                                            count = 1;
                                         }
                                         else if (current == value)
                                         {
