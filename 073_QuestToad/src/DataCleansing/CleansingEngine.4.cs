@@ -70,6 +70,7 @@ namespace Quest.Toad.DataCleansing
 
                     if (dupAction == 0) //for action 'Overwrite duplicates with latest values'
                     {
+                        selectBuilder.Length = 0;
                         selectBuilder.Append(
                             string.Format(
                                 numberFormat,
@@ -162,6 +163,12 @@ namespace Quest.Toad.DataCleansing
                                 {
                                     tableValue = tableValue.Replace(@"\", @"\\").Replace("'", @"\'");
                                     tableValue = "'" + tableValue + "'";
+                                }
+
+                                if (Connection.IsDateTime(ft.Columns[index].DataType, this.connection))
+                                {
+                                    DateTime dt = (DateTime)fr[index];
+                                    tableValue = "'" + dt.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                                 }
                             }
 
@@ -276,8 +283,10 @@ namespace Quest.Toad.DataCleansing
                 xmlDocument.LoadXml(xmlString);
                 OneClickActions.ExportToCsvForDataCleansing(xmlDocument, results, this.usedByAutomation);
             }
-            catch
+            catch (Exception ex)
             {
+                this.errors.Add(ex.Message);
+                NotificationManager.Exception(this, ex);
             }
         }
 
