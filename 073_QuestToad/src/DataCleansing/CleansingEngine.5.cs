@@ -221,7 +221,10 @@ namespace Quest.Toad.DataCleansing {
                         
                     }
                 }
-                CompareRows(originalrow, cleansedrow);
+                if (cleansedrow != null)
+                {
+                    CompareRows(originalrow, cleansedrow);
+                }
             }
         }
 
@@ -563,7 +566,7 @@ namespace Quest.Toad.DataCleansing {
                         if (datatype == "byte[]")//disallow LOB types from being used as parameters for expressions
                         {
                             throw new Exception("LOB-type values are not allowed in expressions");
-                        } else if (datatype == "single" || datatype == "double")
+                        } else if ((datatype == "single" || datatype == "double") && cleanserow[colindex] != null && !Convert.IsDBNull(cleanserow[colindex]))
                         {
                             // Going through decimal avoids exponent notation such as 1E-05. A
                             // value outside decimal's range throws here, and EvalExpression
@@ -822,6 +825,7 @@ namespace Quest.Toad.DataCleansing {
                         newvalue = Convert.ToSByte(value);
                         break;
                     case "short":
+                    case "int16":
                         newvalue = Convert.ToInt16(value);
                         break;
                     case "ushort":
@@ -836,6 +840,18 @@ namespace Quest.Toad.DataCleansing {
                     case "ulong":
                         newvalue = Convert.ToInt32(value);
                         break;
+                    case "uint16":
+                        newvalue = Convert.ToUInt16(value);
+                        break;
+                    case "uint32":
+                        newvalue = Convert.ToUInt32(value);
+                        break;
+                    case "uint64":
+                        newvalue = Convert.ToUInt64(value);
+                        break;
+                    case "single":
+                        newvalue = Convert.ToSingle(value);
+                        break;
                     case "float":
                         newvalue = Convert.ToDouble(value);
                         break;
@@ -849,6 +865,7 @@ namespace Quest.Toad.DataCleansing {
                         newvalue = Convert.ToString(value);
                         break;
                     case "bool":
+                    case "boolean":
                         newvalue = Convert.ToBoolean(value);
                         break;
                     case "datetime":
