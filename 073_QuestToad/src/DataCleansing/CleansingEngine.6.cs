@@ -151,7 +151,7 @@ namespace Quest.Toad.DataCleansing
                                                 throw new Exception("LOB-type values are not allowed in expressions");
                                             }
 
-                                            if (cstype == "single" || cstype == "double")
+                                            if ((cstype == "single" || cstype == "double") && !string.IsNullOrEmpty(Convert.ToString(p[gcolindex], nfi)))
                                             {
                                                 // Float and double values go through decimal so the
                                                 // text has no exponent form. A whole value gets ".0"
