@@ -178,13 +178,13 @@ namespace Quest.Toad.DataCleansing
                     {
                         not = "'Not'";
                     }
-                    if ((right.ToString().StartsWith("%") && !right.ToString().EndsWith("%")))
-                    {
-                        translated.Append(string.Format("BeginsWith({0},{1},{2})", left.ToString(), (right.ToString().Replace("%", string.Empty)),not));
-                    }
-                    else if ((!right.ToString().StartsWith("%") && right.ToString().EndsWith("%")))
+                    if ((right.ToString().StartsWith("'%") && !right.ToString().EndsWith("%'")))
                     {
                         translated.Append(string.Format("EndsWith({0},{1},{2})", left.ToString(), (right.ToString().Replace("%", string.Empty)),not));
+                    }
+                    else if ((!right.ToString().StartsWith("'%") && right.ToString().EndsWith("%'")))
+                    {
+                        translated.Append(string.Format("BeginsWith({0},{1},{2})", left.ToString(), (right.ToString().Replace("%", string.Empty)),not));
                     }
                     else
                     {
