@@ -402,9 +402,9 @@ namespace Quest.Toad.DataCleansing
 
         internal void ResetOriginalTable()
         {
-            // After this call the input and original refer to the same table, so later actions
-            // also change the original until a new input is loaded.
-            this.inputTable = this.originalTable;
+            // After this call the input is a separate copy of the original, so later actions
+            // leave the original unaltered.
+            this.inputTable = this.OriginalTable;
         }
 
         internal void ClearColumn(String colName)
