@@ -393,10 +393,10 @@ namespace Quest.Toad.DataCleansing
         {
             if (listCleansingActions.Focused)
             {
-                // A paste goes immediately after the last selected rule, so at least one node must
-                // be selected. The same action objects held in the copy bin are inserted, not
+                // A paste goes immediately after the last selected rule, or at the end when no
+                // node is selected. The same action objects held in the copy bin are inserted, not
                 // duplicates of them.
-                int index= engine.ActionsList.IndexOf((CleansingAction)listCleansingActions.Selection[listCleansingActions.Selection.Count-1].Tag);
+                int index= listCleansingActions.Selection.Count>0 ? engine.ActionsList.IndexOf((CleansingAction)listCleansingActions.Selection[listCleansingActions.Selection.Count-1].Tag) : engine.ActionsList.Count-1;
 
                 index++;
                 if (copyBin.Count!=0)
@@ -889,15 +889,18 @@ namespace Quest.Toad.DataCleansing
                 // original relative order of the rules.
                 List<TreeListNode> listSources = new List<TreeListNode>(sources.OrderBy(a => listCleansingActions.GetVisibleIndexByNode(a)));
                 List<CleansingAction> actionsSourceCol = new List<CleansingAction>();
+                // The destination index is looked up before the sources are removed and shifted
+                // down for each removed rule above it, so the moved rules land at the destination
+                // rule's position in the shrunken list.
+                int destinationIndex = engine.ActionsList.IndexOf((CleansingAction)destination.Tag);
                 foreach (var source1 in listSources)
                 {
+                    if (engine.ActionsList.IndexOf((CleansingAction)source1.Tag) < destinationIndex)
+                        destinationIndex--;
                     engine.ActionsList.Remove((CleansingAction)source1.Tag);
                     actionsSourceCol.Add((CleansingAction)source1.Tag);
                 }
                 
-                // The destination index is looked up after the sources have been removed, so the
-                // moved rules land directly before the destination rule in the shrunken list.
-                int destinationIndex = engine.ActionsList.IndexOf((CleansingAction)destination.Tag);
                 engine.ActionsList.InsertRange(destinationIndex, actionsSourceCol);
             }
             UpdateActionMap();
