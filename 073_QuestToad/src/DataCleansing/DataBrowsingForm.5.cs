@@ -79,7 +79,7 @@ namespace Quest.Toad.DataCleansing
                     // The cell counts as changed when exactly one side is null, or when the
                     // original value, converted to the current cell's type, compares unequal.
                     if ((e.CellValue is DBNull || e.CellValue == null) && (!(engine.GetOriginalTable().Rows[view.GetDataSourceRowIndex(e.RowHandle)][e.Column.FieldName] is DBNull) &&  engine.GetOriginalTable().Rows[view.GetDataSourceRowIndex(e.RowHandle)][e.Column.FieldName]!=null) ||
-                        (!(e.CellValue is DBNull) && e.CellValue != null && ((engine.GetOriginalTable().Rows[view.GetDataSourceRowIndex(e.RowHandle)][e.Column.FieldName] is DBNull || engine.GetOriginalTable().Rows[view.GetDataSourceRowIndex(e.RowHandle)][e.Column.FieldName] == null) || e.CellValue.GetType() is IComparable && Comparer.Default.Compare(e.CellValue, Convert.ChangeType(engine.GetOriginalTable().Rows[view.GetDataSourceRowIndex(e.RowHandle)][e.Column.FieldName], e.CellValue.GetType())) != 0)))
+                        (!(e.CellValue is DBNull) && e.CellValue != null && ((engine.GetOriginalTable().Rows[view.GetDataSourceRowIndex(e.RowHandle)][e.Column.FieldName] is DBNull || engine.GetOriginalTable().Rows[view.GetDataSourceRowIndex(e.RowHandle)][e.Column.FieldName] == null) || e.CellValue is IComparable && Comparer.Default.Compare(e.CellValue, Convert.ChangeType(engine.GetOriginalTable().Rows[view.GetDataSourceRowIndex(e.RowHandle)][e.Column.FieldName], e.CellValue.GetType())) != 0)))
                     {
                         e.Appearance.BackColor = SystemColors.Highlight;
                         e.Appearance.BackColor2 = SystemColors.Highlight;
@@ -166,15 +166,17 @@ namespace Quest.Toad.DataCleansing
                 // they are inserted as a block.
                 var nodes2 = new List<TreeListNode>(nodes.OrderBy(a => toadTreeList1.GetVisibleIndexByNode(a)));
                 var actions = new List<CleansingAction>();
+                // The drop index is looked up before removal and shifted down for each moved rule
+                // above it, so the block lands at the drop target's position in the shortened
+                // list, also when the drop target is one of the moved rules.
+                int dropIndex = engine.ActionsList.IndexOf((dropNode.Tag as CleansingAction));
                 foreach (TreeListNode a in nodes2)
                 {
+                    if (engine.ActionsList.IndexOf(a.Tag as CleansingAction) < dropIndex)
+                        dropIndex--;
                     engine.ActionsList.Remove(a.Tag as CleansingAction);
                     actions.Add(a.Tag as CleansingAction);
                 }
-                // The drop index is looked up after removal, so the block lands before the drop
-                // target in the shortened list. If the drop node itself was being moved, IndexOf
-                // returns -1.
-                int dropIndex = engine.ActionsList.IndexOf((dropNode.Tag as CleansingAction));
                 engine.ActionsList.InsertRange(dropIndex, actions);
             }
             e.Effect = DragDropEffects.None; // visual indicator
