@@ -74,6 +74,8 @@ namespace Quest.Toad.DataCleansing
 						ConfirmationForm.Show(Global.GetString(typeof(DataBrowsingForm), "No action entered. Please enter in a proper action, and try again."));
 						d = f.ShowDialog();
 					}
+					else
+						d = DialogResult.Ignore;
 				}
 			}
 		}
@@ -124,6 +126,8 @@ namespace Quest.Toad.DataCleansing
 						ConfirmationForm.Show(Global.GetString(typeof(DataBrowsingForm), "No action entered. Please enter in a proper action, and try again."));
 						d = f.ShowDialog();
 					}
+					else
+						d = DialogResult.Ignore;
 				}
 			}
 		}
@@ -176,6 +180,8 @@ namespace Quest.Toad.DataCleansing
 						ConfirmationForm.Show(Global.GetString(typeof(DataBrowsingForm), "No action entered. Please enter in a proper action, and try again."));
 						d = f.ShowDialog();
 					}
+					else
+						d = DialogResult.Ignore;
 				}
 			}
 		}
@@ -226,6 +232,8 @@ namespace Quest.Toad.DataCleansing
 						ConfirmationForm.Show(Global.GetString(typeof(DataBrowsingForm), "No action entered. Please enter in a proper action, and try again."));
 						d = f.ShowDialog();
 					}
+					else
+						d = DialogResult.Ignore;
 				}
 			}
 		}
