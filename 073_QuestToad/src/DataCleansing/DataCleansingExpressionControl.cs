@@ -81,6 +81,9 @@ namespace Quest.Toad.DataCleansing {
         private void optionsList_DoubleClick(object sender, EventArgs e) {
             // Adds the entry as shown in the list, then moves the selection to the next
             // placeholder so it can be typed over.
+            if (optionsList.SelectedIndex < 0) {
+                return;
+            }
             AppendText((string)optionsList.Items[optionsList.SelectedIndex]);
             HighlightNextSelection();
         }
