@@ -140,11 +140,11 @@ namespace Quest.Toad.DataCleansing {
         }
 
         /// <summary>
-        /// Delete removes whichever row is focused, including the blank entry row; the Groupings
-        /// setter puts it back.
+        /// Delete removes whichever row is focused, except the blank entry row, which always
+        /// stays last.
         /// </summary>
         private void GroupTree_KeyDown(object sender, KeyEventArgs e) {
-            if (e.KeyCode == Keys.Delete)
+            if (e.KeyCode == Keys.Delete && GroupTree.Nodes.Count != GroupTree.GetVisibleIndexByNode(GroupTree.FocusedNode) + 1)
                 GroupTree.Nodes.Remove(GroupTree.FocusedNode);
         }
 
