@@ -45,6 +45,7 @@ namespace Quest.Toad.DataReport
             // Each table already in the report's data set gets its own tab, tagged with that
             // table, so reopening the wizard restores earlier queries.
             DataSet reportDS = (DataSet)wizardRunner.Report.DataSource;
+            if (reportDS != null)
             foreach (DataTable table in reportDS.Tables)
             {
                 tabControl.TabPages.Add(table.TableName).Tag = table;
@@ -307,8 +308,15 @@ namespace Quest.Toad.DataReport
                             break;
                         case DialogResult.No:
                             // The unapplied edits are dropped by disposing the control; the tab
-                            // rebuilds it from its table on the next visit.
-                            control.Dispose();
+                            // rebuilds it from its table on the next visit. A tab without a table
+                            // keeps its control with an emptied editor.
+                            if (e.PrevPage.Tag is DataTable)
+                                control.Dispose();
+                            else
+                            {
+                                control.EditorControl.LoadString(string.Empty);
+                                control.EditorControl.IsModified = false;
+                            }
                             break;
                         case DialogResult.Cancel:
                             // Cancel keeps the user on the page that has unapplied SQL.
