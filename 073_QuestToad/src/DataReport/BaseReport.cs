@@ -28,6 +28,7 @@ namespace Quest.Toad.DataReport
         /// again when the chart is restored in AfterPrint.
         /// </summary>
         private List<XRChart> clearedCharts = new List<XRChart>();
+        private Dictionary<XRChart, object> clearedChartSources = new Dictionary<XRChart, object>();
         private bool canSave = true;
         private bool canRegenerateData = true;
 
@@ -78,6 +79,7 @@ namespace Quest.Toad.DataReport
                         // source.
                         if (chart.DataSource.GetType().FullName.StartsWith("XtraReportSerialization."))
                         {
+                            clearedChartSources[chart] = chart.DataSource;
                             chart.DataSource = null;
                             clearedCharts.Add(chart);
                         }
@@ -120,9 +122,10 @@ namespace Quest.Toad.DataReport
                     if (clearedCharts.Contains(chart))
                     {
                         clearedCharts.Remove(chart);
-                        // The chart gets this report's DataSource, not the value that was cleared.
+                        // The chart gets back the value that was cleared.
                         // This also applies to charts inside plain subreports.
-                        chart.DataSource = DataSource;
+                        chart.DataSource = clearedChartSources[chart];
+                        clearedChartSources.Remove(chart);
                     }
                 }
                 else if (control is XRSubreport)
@@ -179,7 +182,10 @@ namespace Quest.Toad.DataReport
                 GetManifestResourceStream("Quest.Toad.DataReport.Toad.png");
             try
             {
-                return Image.FromStream(file);
+                using (Image image = Image.FromStream(file))
+                {
+                    return new Bitmap(image);
+                }
             }
             finally
             {
