@@ -432,6 +432,14 @@ namespace Quest.Toad.DataReport
             return null;
         }
 
+        private int FindRelationIndex(DataRelation relation) {
+            for (int i = 0; i < relationSelector.Properties.Items.Count; i++) {
+                RelationItem item = relationSelector.Properties.Items[i] as RelationItem;
+                if (item != null && item.Relation == relation) return i;
+            }
+            return relationSelector.Properties.Items.Count - 1;
+        }
+
         private void SelectTable(ComboBoxEdit comboBoxEdit, DataTable dataTable) {
             foreach (TableItem item in comboBoxEdit.Properties.Items) {
                 if (item.Table == dataTable) {
@@ -459,6 +467,12 @@ namespace Quest.Toad.DataReport
                     relationSelector.Properties.Items.RemoveAt(relationSelector.SelectedIndex);
                     relationSelector.SelectedIndex = 0;
                     relationSelector.SelectedIndexChanged += new EventHandler(relationSelector_SelectedIndexChanged);
+                    parentTable.SelectedIndexChanged -= new EventHandler(parentTable_SelectedIndexChanged);
+                    childTable.SelectedIndexChanged -= new EventHandler(childTable_SelectedIndexChanged);
+                    parentTable.EditValue = null;
+                    childTable.EditValue = null;
+                    parentTable.SelectedIndexChanged += new EventHandler(parentTable_SelectedIndexChanged);
+                    childTable.SelectedIndexChanged += new EventHandler(childTable_SelectedIndexChanged);
                     relationSelector_SelectedIndexChanged(null, null);
                 }
             }
@@ -522,15 +536,17 @@ namespace Quest.Toad.DataReport
             }
 
             // A null name lets the data set generate one when the relation is added.
-            DataRelation newRelation = new DataRelation(null, parentColumns, childColumns);
+            DataRelation newRelation = null;
             try {
+                newRelation = new DataRelation(null, parentColumns, childColumns);
                 dataSet.Relations.Add(newRelation);
                 relationSelector.SelectedIndexChanged -= new EventHandler(relationSelector_SelectedIndexChanged);
                 int selectedIndex = relationSelector.SelectedIndex;
+                int editedIndex = FindRelationIndex(originalRelation);
                 // The edited entry is replaced in place with the handler detached, so the swap
                 // does not re-enter this method. For a new relation the entry replaced is the "New
                 // Relation" placeholder, and a fresh placeholder is then appended at the end.
-                relationSelector.Properties.Items[selectedIndex] = new RelationItem(newRelation);
+                relationSelector.Properties.Items[editedIndex] = new RelationItem(newRelation);
                 relationSelector.SelectedIndex = selectedIndex;
                 relationSelector.SelectedIndexChanged += new EventHandler(relationSelector_SelectedIndexChanged);
                 if (originalRelation == null) {
