@@ -1685,7 +1685,8 @@ namespace Quest.Toad.DataReport {
 
                     // Copy the file to the network share...
                     newShareFile = CopyFile(FileName, newShareFile);
-                    ConfirmationForm.Show(Global.GetString(typeof(ReportDesignerForm), "{0} copied successfully", Path.Combine(Global.Settings.NetworkShareRoot, newShareFile)));
+                    if (newShareFile != null)
+                        ConfirmationForm.Show(Global.GetString(typeof(ReportDesignerForm), "{0} copied successfully", Path.Combine(Global.Settings.NetworkShareRoot, newShareFile)));
                 }
             }
         }
@@ -1704,7 +1705,9 @@ namespace Quest.Toad.DataReport {
                 else {
                     newFileName = GetFileName(Global.GetString(typeof(ReportDesignerForm), "Untitled"));
                     if (newFileName != null)
-                        newShareFile = Path.Combine(Global.Settings.NetworkShareRoot, Path.ChangeExtension(newFileName, ".tdr"));
+                        return CopyFile(fileName, Path.Combine(Global.Settings.NetworkShareRoot, Path.ChangeExtension(newFileName, ".tdr")));
+                    else
+                        return null;
                 }
             }
             File.Copy(fileName, newShareFile);
