@@ -224,9 +224,8 @@ namespace Quest.Toad.DataReport
             // GenerateReport and CreateReportEnd conversion, not only automation reports.
             isAutomationReport = true;
             DataSet dataset = new DataSet();
-            // The XML is encoded as ASCII, so any non-ASCII characters in it become '?' before
-            // parsing.
-            byte[] byteArray = Encoding.ASCII.GetBytes(reportAsXml);
+            // The XML is encoded as UTF-8 before parsing.
+            byte[] byteArray = Encoding.UTF8.GetBytes(reportAsXml);
             using (MemoryStream stream = new MemoryStream(byteArray))
             {
                 dataset.ReadXml(stream);
@@ -380,17 +379,20 @@ namespace Quest.Toad.DataReport
             DevExpress.XtraReports.UI.XtraReport report = reportObject as DevExpress.XtraReports.UI.XtraReport;
             try
             {
-                // When readData is false nothing is read and CreateReportEnd is never invoked from
-                // here, so backgroundProcess and backgroundBusy stay set after
-                // CreateReport(false).
+                // When readData is false nothing is read, but CreateReportEnd is still invoked
+                // below so backgroundProcess and backgroundBusy are cleared.
                 if (readData)
                 {
                     masterForm.ReadAllData(true);
                     MasterDetailForm.StripConnection(masterForm.FastSet);
-                    // CreateReportEnd touches controls and shows dialogs, so it is marshalled to
-                    // the UI thread rather than called from this worker thread.
-                    Global.Invoke(new EventHandler(this.CreateReportEnd), new object[] { report, new EventArgs() });
                 }
+            }
+            catch (Exception e) { NotificationManager.Exception(this, e); }
+            try
+            {
+                // CreateReportEnd touches controls and shows dialogs, so it is marshalled to
+                // the UI thread rather than called from this worker thread.
+                Global.Invoke(new EventHandler(this.CreateReportEnd), new object[] { report, new EventArgs() });
             }
             catch (Exception e) { NotificationManager.Exception(this, e); }
         }
@@ -595,9 +597,8 @@ namespace Quest.Toad.DataReport
         private string CopyFile(string fileName, string newShareFile)
         {
 
-            // When the target exists and the user declines, they are asked for another name; if
-            // that dialog returns null the copy goes to the original path and File.Copy throws
-            // because it exists.
+            // When the target exists and the user declines, they are asked for another name, which
+            // is checked the same way; if that dialog returns null nothing is copied.
             if (File.Exists(newShareFile))
             {
                 string file = Path.GetFileName(fileName);
@@ -608,10 +609,11 @@ namespace Quest.Toad.DataReport
                     return newShareFile;
                 }
                 file = GetFileName(Global.GetString(typeof(ReportForm), "Untitled"));
-                if (file != null)
+                if (file == null)
                 {
-                    newShareFile = Path.Combine(Global.Settings.NetworkShareRoot, Path.ChangeExtension(file, ".tdr"));
+                    return null;
                 }
+                return CopyFile(fileName, Path.Combine(Global.Settings.NetworkShareRoot, Path.ChangeExtension(file, ".tdr")));
 
             }
             File.Copy(fileName, newShareFile);
@@ -1006,7 +1008,8 @@ namespace Quest.Toad.DataReport
 
                     // newShareFile is already a full path, so combining it with the root yields
                     // that same path.
-                    ConfirmationForm.Show(Global.GetString(typeof(ReportForm), "{0} copied successfully", new object[] { Path.Combine(Global.Settings.NetworkShareRoot, newShareFile) }));
+                    if (newShareFile != null)
+                        ConfirmationForm.Show(Global.GetString(typeof(ReportForm), "{0} copied successfully", new object[] { Path.Combine(Global.Settings.NetworkShareRoot, newShareFile) }));
                 }
             }
         }
