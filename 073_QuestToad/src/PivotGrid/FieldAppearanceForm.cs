@@ -247,7 +247,7 @@ namespace Quest.Toad.PivotGrid
             foreach (PivotGridStyleFormatCondition style in new Util.Iterators.IterIsolate(control.FormatConditions)) {
                 // Only conditions on unnamed fields are removed, which are the copies
                 // PropagateSubFields creates.
-                if (style.Field.Name == null) {
+                if (style.Field != null && style.Field.Name == null) {
                     control.FormatConditions.Remove(style);
                 }
             }
