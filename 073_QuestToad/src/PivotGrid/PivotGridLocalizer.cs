@@ -76,7 +76,7 @@ namespace Quest.Toad.PivotGrid
                 case PivotGridStringId.OptionsFormDataHeadersElementBox: return Global.GetString(GetType(), "Data Headers");
                 case PivotGridStringId.OptionsFormColumnHeadersElementBox: return Global.GetString(GetType(), "Column Headers");
                 case PivotGridStringId.OptionsFormRowHeadersElementBox: return Global.GetString(GetType(), "Row Headers");
-                case PivotGridStringId.OptionsFormCustomization: return Global.GetString(GetType(), "Use Print Appearance");
+                case PivotGridStringId.OptionsFormCustomization: return Global.GetString(GetType(), "Customization");
                 case PivotGridStringId.OptionsFormRefreshData: return Global.GetString(GetType(), "Refresh Data");
 
                 case PivotGridStringId.DesignFormFieldHideButton: return Global.GetString(GetType(), "Hide");
