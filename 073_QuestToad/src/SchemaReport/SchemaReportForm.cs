@@ -620,11 +620,12 @@ namespace Quest.Toad.SchemaReport
 								reportItem.ListItem = true;
 
 								itemList.Items.Add ( reportItem, itemImages != null ? itemImages.ImageIndex : -1 );
+								IsModified = true;
 							}
 						}
 
-						// The schema expansion returns -1 and does not set IsModified, even though
-						// items may have been added.
+						// The schema expansion returns -1 and sets IsModified only when items
+						// have been added.
 						return -1;
 					}
 					else {
