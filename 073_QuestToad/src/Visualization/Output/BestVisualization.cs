@@ -35,6 +35,8 @@ namespace Quest.Toad.Visualization.Output
                 }
             }
 
+            if (best == null)
+                return null;
             return best.DisplayDocument(container, document, data, columnInfo, displayOptions);
         }
 
@@ -58,6 +60,8 @@ namespace Quest.Toad.Visualization.Output
                 }
             }
 
+            if (best == null)
+                return null;
             return best.DisplayOptions(document, data, columnInfo, oldValue);
         }
 
