@@ -112,6 +112,7 @@ public class Line2DChartControl : Quest.Toad.Controls.BaseUserControl, IVisualiz
     public void DisplayDocument(VisualizationDocument document, Quest.FastData.FastTable table, VisualizedColumnInfo[] columnInfos, Quest.Toad.GlobalizedProperties.GlobalizedObject displayOptions) {
         chartControl.DataSource = table;
         chartControl.Series.Clear();
+        chartControl.Titles.Clear();
 
         chartControl.BeginInit();
         xAxis = new XAxisData();
@@ -227,9 +228,11 @@ public class Line2DChartControl : Quest.Toad.Controls.BaseUserControl, IVisualiz
         // only after the series are committed.
         chartControl.EndInit();
         ChartTitleCollection titles = chartControl.Titles;
-        ChartTitle item = new ChartTitle();
-        item.Text = string.Format("<b>{0}</b>", xAxis.ArgumentColumn.Caption);
-        titles.Add(item);
+        if (xAxis.ArgumentColumn != null) {
+            ChartTitle item = new ChartTitle();
+            item.Text = string.Format("<b>{0}</b>", xAxis.ArgumentColumn.Caption);
+            titles.Add(item);
+        }
         // Adds one title per range-filtered dimension. Equal bounds give "= v", two bounds give
         // "between", a lower bound alone gives ">=", and an upper bound alone gives "<".
         foreach (ColumnObject col in Ranges) {
@@ -819,7 +822,9 @@ public class Line2DChartControl : Quest.Toad.Controls.BaseUserControl, IVisualiz
     private void checkMouseUp(object sender, EventArgs e) {
         if (System.Windows.Forms.Control.MouseButtons == System.Windows.Forms.MouseButtons.None) {
             ((System.Windows.Forms.Timer) sender).Dispose();
-            visualizationContainer.DrillDown(new ColumnObject[] { drillDownColumn });
+            ColumnObject column = drillDownColumn;
+            drillDownColumn = null;
+            visualizationContainer.DrillDown(new ColumnObject[] { column });
         }
     }
 
