@@ -275,7 +275,7 @@ namespace Quest.Toad.Visualization.Output {
 
                                 // A single day level needs a grouping of at most 86400 seconds,
                                 // which is one day.
-                                if (dateIntervalDays > 30 && timeIntervalSeconds <= 3600 * 24) {
+                                if (timeIntervalSeconds <= 3600 * 24) {
                                     // Day
                                     PivotGridField field0 = new PivotGridField(c.ColumnName, PivotArea.ColumnArea);
                                     field0.Tag = column;
@@ -430,7 +430,7 @@ namespace Quest.Toad.Visualization.Output {
                     case NumericGroupingEnum.Integer:
                         return minimum + 1;
                     case NumericGroupingEnum.Interval:
-                        return minimum + column.NumberInterval;
+                        return field.GroupInterval == PivotGroupInterval.Numeric ? minimum + field.GroupIntervalNumericRange : minimum + column.NumberInterval;
                 }
             }
 
