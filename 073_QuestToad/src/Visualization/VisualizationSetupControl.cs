@@ -452,8 +452,7 @@ namespace Quest.Toad.Visualization
 						document.StarSchema.RefreshDone -= new EventHandler(document_RefreshDone);
 					}
 					document = value;
-					// UpdateNodes reads document.Columns, so setting Document to null would throw
-					// here before the null checks below are reached.
+					// UpdateNodes clears the column nodes and, when document is null, adds none.
 					UpdateNodes(null);
 					// A live schema reports through RefreshDone later. Otherwise listeners are
 					// told right away with a null column, meaning the whole document changed.
@@ -486,6 +485,10 @@ namespace Quest.Toad.Visualization
 			displayNode.Tag = displayOptions;
 			displayNode.Visible = (displayOptions != null);
 			TreeListNode parent = dimensionNode;
+			if (document == null)
+			{
+				return;
+			}
 			foreach (ColumnObject column in document.Columns)
 			{
 				TreeListNode t;
@@ -597,7 +600,7 @@ namespace Quest.Toad.Visualization
 		{
 			get
 			{
-                return (ColumnObject)propertyGrid.SelectedObject;
+                return propertyGrid.SelectedObject as ColumnObject;
 			}
 		}
 
