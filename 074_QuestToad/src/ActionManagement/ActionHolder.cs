@@ -715,14 +715,14 @@ namespace Quest.Toad.ActionManagement
                 if (fontInit)
                 {
                     // When only FontSize or only FontStyle is given, the other falls back to an
-                    // 8.25 point sans serif font. float.Parse uses the current culture, so a value
-                    // such as "9.5" depends on the decimal separator.
+                    // 8.25 point sans serif font. float.Parse uses the invariant culture, so a value
+                    // such as "9.5" does not depend on the decimal separator.
                     Font defaultFont = new Font(FontFamily.GenericSansSerif, 8.25f);
                     float size = defaultFont.Size;
                     FontStyle style = defaultFont.Style;
                     string fontSize = toolbarElement.GetAttribute("FontSize");
                     if (!string.IsNullOrEmpty(fontSize))
-                        size = float.Parse(fontSize);
+                        size = float.Parse(fontSize, System.Globalization.CultureInfo.InvariantCulture);
                     string fontStyle = toolbarElement.GetAttribute("FontStyle");
                     if (!string.IsNullOrEmpty(fontStyle))
                         style = (FontStyle)Enum.Parse(typeof(FontStyle), fontStyle);
@@ -952,9 +952,9 @@ namespace Quest.Toad.ActionManagement
         {
             foreach (ActionMenu menu in this.subMenues)
             {
-                // The indexer throws for a menu whose module was never loaded, so the null check
-                // never runs.
-                ActionModule module = this.modulesTable[menu.ModuleName];
+                // A menu whose module was never loaded is skipped.
+                ActionModule module;
+                this.modulesTable.TryGetValue(menu.ModuleName, out module);
                 if (module != null)
                     module.AddSubMenu(menu);
             }
@@ -970,8 +970,9 @@ namespace Quest.Toad.ActionManagement
                     foreach (KeyValuePair<string, ActionInvocationPoint[]> ipi in action.ModulesToExtend)
                     {
                         string moduleName = ipi.Key;
-                        // The same indexer lookup throws when the extended module was not loaded.
-                        ActionModule impactendModule = this.modulesTable[moduleName];
+                        // An extended module that was never loaded is skipped.
+                        ActionModule impactendModule;
+                        this.modulesTable.TryGetValue(moduleName, out impactendModule);
 
                         if (impactendModule != null)
                         {
