@@ -206,7 +206,7 @@ namespace Quest.Toad.ActionManagement {
         }
 
         private void ConnectionChanged(Object sender, ConnectionEventArgs args) {
-            VisibilityChanged(sender, args);
+            CheckDocument(Toad.Util.Global.MainForm.ActiveDocument);
         }
 
         /// <summary>
