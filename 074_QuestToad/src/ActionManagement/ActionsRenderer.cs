@@ -244,7 +244,11 @@ namespace Quest.Toad.ActionManagement
                 List<ActionInvocationPoint> ips = ActionManager.GetInvocationPoints(target.ModuleName);
 
                 if (ips == null || ips.Count == 0)
+                {
+                    if (manager != null)
+                        manager.EndUpdate();
                     return;
+                }
     
                 // we need sort menues on first place due to merging
                 SortedList menues = new SortedList();
@@ -322,16 +326,16 @@ namespace Quest.Toad.ActionManagement
                         IUIInvocationPoint dip2 = target.GetUIInvocationPoint(eml.Menu.InvocationPointName);
                         ActionLocation loc = (dip2 != null ? dip2.TransformLocation(false, eml.Menu.InvocationPointName, eml.Extra.PopupMenuLocation) : eml.Extra.PopupMenuLocation);
 
-                        RenderedMenu lBSI = (RenderedMenu) ht[loc.Parent];
-                        BarLinksHolder holder;
-                        int menuMergeOrder;
+                        RenderedMenu lBSI = (RenderedMenu) ht[loc.Parent ?? ""];
+                        BarLinksHolder holder = null;
+                        int menuMergeOrder = 0;
 
                         if (lBSI != null)
                         {
                             holder = lBSI.SubMenu;
                             menuMergeOrder = MergeOrder(lBSI.Menu, loc.Section, loc.Order);
                         }
-                        else
+                        else if (dip2 != null)
                             holder = dip2.GetPopupMenu(loc, out menuMergeOrder);
 
                         if (holder != null)
