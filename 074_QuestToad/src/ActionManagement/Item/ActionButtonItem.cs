@@ -120,8 +120,6 @@ namespace Quest.Toad.ActionManagement.Item
             }
 
             this.item.UpdateAction += new System.EventHandler(this.item_UpdateAction);
-
-            this.DownChanged -= this.ActionToggleItem_DownChanged;
         }
 
         public override bool Enabled
