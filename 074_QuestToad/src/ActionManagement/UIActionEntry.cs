@@ -260,6 +260,13 @@ namespace Quest.Toad.ActionManagement {
 					item.Dispose();
 				}
 
+				if (extraItems != null) {
+					foreach (BarItem barItem in extraItems) {
+						barItem.Dispose();
+					}
+					extraItems = null;
+				}
+
 				// The invocation point is disposed only when no extended module holds it.
 				if (invPoint.ExtendedModule == null) {
 					invPoint.Dispose();
