@@ -234,9 +234,9 @@ namespace Quest.Toad.Analyst
                                 var doc = Global.MainForm.ActiveDocument;
                                 if(doc != null)
                                 {
-                                    // An unsaved, modified report has to be saved first. Cancel,
+                                    // A report that was never saved has to be saved first. Cancel,
                                     // or a failed save, aborts without opening automation.
-                                    if (doc.IsModified && string.IsNullOrEmpty(doc.FileName))
+                                    if (string.IsNullOrEmpty(doc.FileName))
                                     {
                                         var result = ConfirmationForm.Show(Global.MainForm, ConfirmationButtons.OKCancel, DialogResult.OK, SystemIcons.Warning, Global.ApplicationTitle, Global.GetString(typeof(AnalystActionManager), "The report must be saved before it can be added to automation."), null);
                                         if (result == DialogResult.Cancel)
@@ -244,6 +244,8 @@ namespace Quest.Toad.Analyst
                                         if (result == DialogResult.OK && !Global.MainForm.SaveFileAs(doc))
                                             return;
                                     }
+                                    if (string.IsNullOrEmpty(doc.FileName))
+                                        return;
                                     ItemClickEventArgs args = new ItemClickEventArgs(item, item.Links[0]);
                                     UIActionEntry.Invoke(Global.MainForm.BarManager, args);
 
