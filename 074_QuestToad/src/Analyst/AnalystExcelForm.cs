@@ -188,7 +188,8 @@ namespace Quest.Toad.Analyst
                {
                   newShareFile = this.CopyFile(this.FileName, newShareFile);
 
-                  Quest.Toad.Gui.Confirmations.ConfirmationForm.Show(Global.GetString(typeof(AnalystExcelForm), "{0} copied successfully", Path.Combine(Global.Settings.NetworkShareRoot, newShareFile)));
+                  if (newShareFile != null)
+                     Quest.Toad.Gui.Confirmations.ConfirmationForm.Show(Global.GetString(typeof(AnalystExcelForm), "{0} copied successfully", Path.Combine(Global.Settings.NetworkShareRoot, newShareFile)));
                }
                else
                {
@@ -243,18 +244,18 @@ namespace Quest.Toad.Analyst
             else // Enter new name
             {
                newShareShortFile = GetFileName(Global.GetString(typeof(AnalystExcelForm), "Untitled"));
-               if (newShareShortFile != null)
+               if (string.IsNullOrEmpty(newShareShortFile))
                {
-                  // The new name is rebuilt under the share root and forced to .xls. For example,
-                  // "Untitled" becomes "<root>\Untitled.xls".
-                  newShareFile = Path.Combine(Global.Settings.NetworkShareRoot, Path.ChangeExtension(newShareShortFile, ".xls"));
+                  return null;
                }
+               // The new name is rebuilt under the share root and forced to .xls. For example,
+               // "Untitled" becomes "<root>\Untitled.xls".
+               return this.CopyFile(fileName, Path.Combine(Global.Settings.NetworkShareRoot, Path.ChangeExtension(newShareShortFile, ".xls")));
             }
 
          }
 
-         // This copy does not overwrite, so File.Copy throws IOException if the target already
-         // exists, including a second name that is also taken.
+         // This copy does not overwrite; it is reached only when the target did not exist.
          File.Copy(fileName, newShareFile);
          return newShareFile;
       }
