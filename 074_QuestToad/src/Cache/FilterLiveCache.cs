@@ -37,7 +37,7 @@ namespace Quest.Toad.Cache
     public FilterLiveCache(Trl.ITrl trl, bool filtered, object data)
       : base (trl, filtered ? null : data)
     {
-      filteredData = data;
+      filteredData = filtered ? data : null;
     }
 
     public override void Dispose()
