@@ -134,8 +134,13 @@ namespace Quest.Toad.Cache
           try
           {
             // Caches with no references left are skipped rather than updated.
-            lock (liveCacheEntries)
-              if (entry.Key.references == 0) continue;
+            lock (entry.Key.syncRoot)
+              lock (liveCacheEntries)
+                if (entry.Key.references == 0)
+                {
+                  entry.Key.updatePending = false;
+                  continue;
+                }
             // It is not safe to unsubscribe handlers
             // - it may still break while handlers are being executed 
             // - handler is being detached when CM becomes visible or invisible 
@@ -278,9 +283,9 @@ namespace Quest.Toad.Cache
 
         try
         {
-          // The entry may have been removed while waiting, so it is checked again and null
-          // returned in that case.
-          if (!liveCacheEntries.ContainsKey(parser))
+          // The entry may have been removed or replaced while waiting, so it is checked again and
+          // null returned in that case.
+          if (!liveCacheEntries.ContainsKey(parser) || liveCacheEntries[parser] != liveCache)
           {
             liveCache.Release();
             return null;
@@ -580,6 +585,7 @@ namespace Quest.Toad.Cache
       }
       remove
       {
+        if (internalUpdated == null) return;
         internalUpdated -= value;
         if (internalUpdated == null)
         {
