@@ -85,6 +85,7 @@ namespace Quest.Toad.Cache
                 // Only DataTable is handled here, while drop handles FastTable; any other shape
                 // invalidates the cache.
                 dtable.Rows.Add(new object[] { args.Trl.Parser.DatabaseObject });
+                this.DoUpdated();
             }
             else
             {
@@ -92,6 +93,7 @@ namespace Quest.Toad.Cache
                 if (list != null)
                 {
                     list.Add(args.Trl.Parser.DatabaseObject);
+                    this.DoUpdated();
                 }
                 else
                 {
