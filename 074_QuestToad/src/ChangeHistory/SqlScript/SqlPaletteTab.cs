@@ -112,7 +112,7 @@ namespace Quest.Toad.ChangeHistory.SqlScript {
 
 		/// <summary>
 		/// The tab subscribes to a static event, so the repository manager keeps a reference to
-		/// every constructed tab.
+		/// every constructed tab until it is disposed.
 		/// </summary>
 		public SqlPaletteTab() {
 			RepositoryManager.RepositoryUpdated += new EventHandler(RepositoryUpdated);
@@ -351,13 +351,13 @@ namespace Quest.Toad.ChangeHistory.SqlScript {
 			schemaParentNode.ImageIndex = schemaParentNode.SelectImageIndex = 36;
 			schemaParentNode.Tag = new SqlScriptFolderTrl(SchemaParentLocation, objectPalette.Connection);
 			UpdateNode(schemaParentNode, SchemaParentLocation);
-			if (expandedLocations.ContainsKey(SchemaParentLocation))
+			if (SchemaParentLocation != null && expandedLocations.ContainsKey(SchemaParentLocation))
 				schemaParentNode.Expanded = true;
 			NotificationManager.AddSubscriber(this);
 		}
 
 		private void UpdateSchemaNode() {
-			if (schemaParentNode != null) {
+			if (schemaParentNode != null && schemaParentNode.TreeList != null) {
 				// Locks on the TreeList object, which assumes the node is still attached. Begin
 				// and End update are paired in a finally block so the tree is never left with
 				// painting frozen.
@@ -377,7 +377,7 @@ namespace Quest.Toad.ChangeHistory.SqlScript {
 		}
 
 		private void UpdateServerNode() {
-			if (serverParentNode != null) {
+			if (serverParentNode != null && serverParentNode.TreeList != null) {
 				lock (serverParentNode.TreeList) {
 					if (serverParentNode.TreeList != null)
 						serverParentNode.TreeList.BeginUpdate();
@@ -577,7 +577,7 @@ namespace Quest.Toad.ChangeHistory.SqlScript {
 		#region IDisposable Members
 
 		/// <summary>
-		/// The DragOver handler and the repository subscription stay attached after Dispose.
+		/// Detaches the tree handlers, the repository subscription and the notification subscription.
 		/// </summary>
 		public void Dispose() {
 			if (treeList != null) {
@@ -585,7 +585,10 @@ namespace Quest.Toad.ChangeHistory.SqlScript {
 				treeList.BeforeCollapse -= new DevExpress.XtraTreeList.BeforeCollapseEventHandler(treeList_BeforeCollapse);
 				treeList.FocusedNodeChanged -= new DevExpress.XtraTreeList.FocusedNodeChangedEventHandler(treeList_FocusedNodeChanged);
 				treeList.DragDrop -= new DragEventHandler(treeList_DragDrop);
+				treeList.DragOver -= new DragEventHandler(treeList_DragOver);
 			}
+			RepositoryManager.RepositoryUpdated -= new EventHandler(RepositoryUpdated);
+			NotificationManager.RemoveSubscriber(this);
 			updatedHandler = null;
 		}
 		#endregion
