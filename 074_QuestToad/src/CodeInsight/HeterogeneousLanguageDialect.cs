@@ -226,6 +226,7 @@ namespace Quest.Toad.CodeInsight
          do
          {
             add = false;
+            hasSecondary = false;
             foreach (IncludeInsight item in insight.IncludeInsight)
             {
                // Stops work as soon as the request has been disposed.
@@ -515,8 +516,8 @@ namespace Quest.Toad.CodeInsight
             foreach(Connection conn in connections)
             {
                string name = conn.ConnectOptions.Name;
-               if(partialText == null || name.StartsWith(partialText)
-                  || quotingScheme.Quote(connection, name, true).StartsWith(partialText))
+               if(partialText == null || name.StartsWith(partialText, StringComparison.OrdinalIgnoreCase)
+                  || quotingScheme.Quote(connection, name, true).StartsWith(partialText, StringComparison.OrdinalIgnoreCase))
                   currentInclude.Add(new InsightItem(conn.ImageIndex, InsightItemTypeEnum.Connection, ToadObjectType.Unknown, SnippetTypeEnum.None, Quote(connection, name), name, name, conn.Hint, String.Empty, incInsight));
             }
          }
@@ -545,7 +546,7 @@ namespace Quest.Toad.CodeInsight
                }
                else if(partialList.Count == 2 && connParm.Capabilities.HasOwner)
                {
-                  List<IInsightItem> tempInclude = ReadOwnerList(connParm, insight, filtering, partialList[1], refresh);
+                  List<IInsightItem> tempInclude = ReadOwnerList(connParm, insight, filtering, partialList[0], refresh);
                   string qual = partialList[partialList.Count - 1] + ".";
                   foreach(IInsightItem include in tempInclude)
                      include.PrependQualifier(qual);
