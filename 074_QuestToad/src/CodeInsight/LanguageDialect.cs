@@ -131,7 +131,7 @@ namespace Quest.Toad.CodeInsight
 						 	 && tokens[leftBracket - 1].Text == ")"
 						     )))
 						{
-							string sql = Substring(piece.Text, tokens[leftBracket + 2].Offset - piece.Offset, tokens[end - 1].Offset - tokens[leftBracket + 1].Offset - 1);
+							string sql = Substring(piece.Text, tokens[leftBracket + 1].Offset + 1 - piece.Offset, tokens[end - 1].Offset - tokens[leftBracket + 1].Offset - 1);
 							Quest.Toad.Trl.TableFromSqlTrl trl = Quest.Toad.Trl.TableFromSqlTrl.Create(sql, connection, null);
 							alias = tokens[start].Text;
 							// add column names if present
@@ -623,8 +623,9 @@ namespace Quest.Toad.CodeInsight
 						else
 						{
 							text = insight.Piece.Text;
-							if (insight.Offset < text.Length)
-								text = text.Substring(0, insight.Offset);
+							int relativeOffset = insight.Offset - insight.Piece.Offset;
+							if (relativeOffset < text.Length)
+								text = text.Substring(0, relativeOffset);
 
 							if (!string.IsNullOrEmpty(text) && !char.IsWhiteSpace(text[text.Length - 1]))
 								text += " ";
@@ -1067,7 +1068,7 @@ namespace Quest.Toad.CodeInsight
 						bool candidateOk = false;
 
 						// declaration has no column given
-						if (EqualIgnoreCase(tokens[k + 2].Text, "AS") && EqualIgnoreCase(tokens[k + 3].Text, "("))
+						if (EqualIgnoreCase(tokens, k + 2, "AS") && EqualIgnoreCase(tokens, k + 3, "("))
 						{
 							candidate.CteTableName = tokens[k + 1].Text;
 							// CTE body in brackets (optional) always has to be the final item
@@ -1076,7 +1077,7 @@ namespace Quest.Toad.CodeInsight
 							{
 								candidateOk = true;
 								// This is optional, but multiple statements must be separated
-								if (tokens[finalClosingBracketPosition + 1].Text == ",")
+								if (EqualIgnoreCase(tokens, finalClosingBracketPosition + 1, ","))
 								{
 									k = finalClosingBracketPosition + 1;
 								}
@@ -1088,7 +1089,7 @@ namespace Quest.Toad.CodeInsight
 						}
 
 						// declaration has a column list in brackets after CTE table's name
-						else if (tokens[k + 2].Text == "(")
+						else if (EqualIgnoreCase(tokens, k + 2, "("))
 						{
 							// this CteObject MUST have a column list
 							candidate.CteTableName = tokens[k + 1].Text;
@@ -1120,7 +1121,7 @@ namespace Quest.Toad.CodeInsight
 							if (candidateOk && columnListFinalPos > 0)
 							{
 								// CTE body in brackets (optional) always has to be the final item
-								if (EqualIgnoreCase(tokens[columnListFinalPos + 1].Text, "AS"))
+								if (EqualIgnoreCase(tokens, columnListFinalPos + 1, "AS"))
 								{
 									int finalClosingBracketPosition = FindFinalClosingBracket(tokens, columnListFinalPos + 2);
 									if (finalClosingBracketPosition > 0
