@@ -930,6 +930,13 @@ namespace Quest.Toad.CodeSnippets {
          }
       }
 
+		private static bool NodeIsSelfOrDescendant(TreeListNode node, TreeListNode ancestor) {
+			for (TreeListNode n = node; n != null; n = n.ParentNode) {
+				if (n == ancestor) return true;
+			}
+			return false;
+		}
+
 		private static TreeListNode GetDragNode(IDataObject data) {
 			return data.GetData(typeof (TreeListNode)) as TreeListNode;
 		}
@@ -948,7 +955,7 @@ namespace Quest.Toad.CodeSnippets {
 
 			if (sourceNode == null) {
 				e.Effect = DragDropEffects.None;
-			} else if (targetNode != sourceNode.ParentNode && NodeIsCodeSnippetFolder(targetNode)) {
+			} else if (targetNode != sourceNode.ParentNode && NodeIsCodeSnippetFolder(targetNode) && !NodeIsSelfOrDescendant(targetNode, sourceNode)) {
 				e.Effect = DragDropEffects.Move;
 			} else {
 				e.Effect = DragDropEffects.None;
@@ -1077,7 +1084,8 @@ namespace Quest.Toad.CodeSnippets {
 				snippet.SourceFile = Path.Combine(folder.Path, Path.GetFileName(snippet.SourceFile));
 			}
 			foreach (CodeSnippetFolder childFolder in folder.ChildFolders) {
-				UpdateCodeSnippetFolderPath(childFolder, Path.Combine(folder.Path, Path.GetFileName(childFolder.Path)));
+				childFolder.Path = Path.Combine(folder.Path, Path.GetFileName(childFolder.Path));
+				UpdateCodeSnippetFolderPath(childFolder, childFolder.Path);
 			}
 		}
 
@@ -1850,6 +1858,9 @@ namespace Quest.Toad.CodeSnippets {
                         }
                      }
 
+                  } else {
+                     ConfirmationForm.Show(ConfirmationButtons.OK, SystemIcons.Warning, Global.GetString(typeof(SnippetsManagerControl), Global.ApplicationTitle), Global.GetString(typeof(SnippetsManagerControl), String.Format("File: {0} does not contain valid snippet", file)));
+                     error = true;
                   }
 
                   if (!error) {
