@@ -53,6 +53,33 @@ namespace Quest.JobManagement.Tests
         }
 
         [Fact]
+        public void MonthlyScheduleStartedYearsBeforeTheViewKeepsItsMonths()
+        {
+            FakeMsdb msdb = new FakeMsdb();
+            // Day 15 every 5 months from January 2028: ... September 2029, February, July and December 2030.
+            msdb.AddSchedule(msdb.AddJob("every 5 months"), "day 15", 16, 15, 1, 0, 0, 5, 20280101, 100000);
+            IServer server = Load(msdb);
+
+            Assert.Equal(new[] { new DateTime(2030, 2, 15, 10, 0, 0), new DateTime(2030, 7, 15, 10, 0, 0), new DateTime(2030, 12, 15, 10, 0, 0) },
+                Runs(server, "every 5 months", new DateTime(2030, 1, 1), new DateTime(2030, 12, 31)));
+        }
+
+        [Fact]
+        public void FrequentRunsAreShownAtATimeScaleWithoutAGroupingOfItsOwn()
+        {
+            FakeMsdb msdb = new FakeMsdb();
+            // Every 10 minutes from 09:00 to 09:55; the calendar shows 20-minute slots.
+            msdb.AddSchedule(msdb.AddJob("frequent"), "every 10 minutes", 4, 1, 4, 10, 0, 0, 20300101, 90000, 99991231, 95500);
+            IServer server = Load(msdb);
+            ISchedule schedule = server.Jobs.Cast<IJob>().Single(j => j.Name == "frequent").Schedules.Cast<ISchedule>().Single();
+
+            List<DateTime> runs = schedule.GetAppointments(new DateTime(2030, 1, 1), new DateTime(2030, 1, 1, 23, 59, 59), TimeSpan.FromMinutes(20), false, false)
+                .Select(a => a.Start).OrderBy(d => d).ToList();
+
+            Assert.Equal(Enumerable.Range(0, 6).Select(i => new DateTime(2030, 1, 1, 9, 0, 0).AddMinutes(10 * i)), runs);
+        }
+
+        [Fact]
         public void JobScriptIsGeneratedWithTheScheduleUnderAFreeName()
         {
             FakeMsdb msdb = new FakeMsdb();
