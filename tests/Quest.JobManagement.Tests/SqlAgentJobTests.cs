@@ -105,5 +105,23 @@ namespace Quest.JobManagement.Tests
                 Assert.Contains(part, batches[2]);
             Assert.StartsWith("msdb.dbo.sp_add_jobserver \r\n@job_name = N'Nightly backup 1'", batches[3]);
         }
+
+        [Fact]
+        public void JobScriptWithoutBatchSeparatorsCallsEveryProcedureWithExec()
+        {
+            FakeMsdb msdb = new FakeMsdb();
+            IServer server = Load(msdb);
+            IScheduleProperties schedule = server.CallCreateSheduleForm();
+            schedule.FrequencyType = ScheduleFrequencyType.OneTime;
+            schedule.ActiveStartDate = new DateTime(2030, 1, 1);
+            schedule.ActiveStartTimeOfDay = new DateTime(2030, 1, 1, 22, 15, 0);
+
+            string script = server.GetJobScript(schedule, "DBCC CHECKDB", "Check", "made by the test", false);
+
+            Assert.DoesNotContain("\r\nGO", script);
+            string[] calls = script.Split(new[] { "\r\n\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(new[] { "sp_add_job ", "sp_add_jobstep ", "sp_add_jobschedule ", "sp_add_jobserver " },
+                calls.Select(c => c.Substring(0, c.IndexOf('\r')).Replace("EXEC msdb.dbo.", "")));
+        }
     }
 }
