@@ -83,7 +83,7 @@ namespace Quest.VersionControl.TFS
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			return this.workspaceName == null ? 0 : this.workspaceName.GetHashCode();
 		}
 	}
 
