@@ -125,5 +125,35 @@ namespace Quest.JobManagement.Tests
             Assert.Equal(10, schedule.FrequencySubDayInterval);
             Assert.Equal(30, schedule.Duration);
         }
+
+        [Fact]
+        public void AnEndDatedScheduleRepeatedInHoursIsSavedWithItsIntervalInMinutes()
+        {
+            ISTServer server = JMFactory.Factory.STServerCreate(Environment.MachineName);
+            server.TestConnection();
+            DialogDriver.OnNextDialog(task =>
+            {
+                DialogDriver.OnNextDialog(advanced =>
+                {
+                    // Every 2 hours for 3 hours, until the end of 2031.
+                    Get<CheckBox>(advanced, "m_chkEndDate").Checked = true;
+                    Get<DateTimePicker>(advanced, "m_dtpEndDate").Value = new DateTime(2031, 12, 31);
+                    Get<CheckBox>(advanced, "m_chkRepeatTask").Checked = true;
+                    Get<NumericUpDown>(advanced, "m_numUDEvery").Value = 2;
+                    Get<ComboBox>(advanced, "m_domUDTime").SelectedIndex = 1;
+                    Get<NumericUpDown>(advanced, "m_numUDHours").Value = 3;
+                    Get<NumericUpDown>(advanced, "m_numUDMinutes").Value = 0;
+                    DialogDriver.OnNextDialog(t => t.AcceptButton.PerformClick());
+                    advanced.AcceptButton.PerformClick();
+                });
+                Get<Button>(task, "btnAdvanced").PerformClick();
+            });
+            Assert.True(server.CallCreateJobForm("jm hours", "true", "", m_folder, new DateTime(2030, 1, 1, 8, 0, 0)));
+
+            var schedule = (Quest.JobManagement.ScheduledTasks.ISTSchedule)Schedule(server);
+            Assert.Equal(ScheduleFrequencySubDay.Minute, schedule.FrequencySubDay);
+            Assert.Equal(120, schedule.FrequencySubDayInterval);
+            Assert.Equal(180, schedule.Duration);
+        }
     }
 }
