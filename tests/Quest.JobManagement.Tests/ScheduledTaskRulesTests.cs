@@ -79,5 +79,29 @@ namespace Quest.JobManagement.Tests
             AddTask("jm taken", TriggerTypes.Daily, new Quest.Windows.DORMEVAN.Daily(1));
             Assert.Throws<IOException>(() => server.CreateTask("jm taken", new DateTime(2030, 1, 1, 6, 0, 0), "true", "", m_folder));
         }
+
+        [Fact]
+        public void AComputerSavedWithoutALaterAttributeIsLoadedWithTheOnesAfterIt()
+        {
+            string configFile = Common.ConfigFile;
+            Common.ConfigFile = Path.Combine(m_folder, "JMOptions.xml");
+            try
+            {
+                // The first entry was saved before the current-credentials flag existed.
+                File.WriteAllText(Common.ConfigFile, "<Options><Servers>" +
+                    "<TSServer Name=\"fileserver07\" IsSavePwd=\"False\" Login=\"\" Domain=\"\" Password=\"\" />" +
+                    "<TSServer Name=\"fileserver08\" IsSavePwd=\"False\" Login=\"\" Domain=\"\" Password=\"\" UseCurrentCrd=\"True\" />" +
+                    "</Servers></Options>");
+                ISTServerCol servers = JMFactory.Factory.STServerColCreate();
+                servers.Load();
+
+                Assert.NotNull(servers["fileserver07"]);
+                Assert.True(servers["fileserver08"].UseCurrentCrd);
+            }
+            finally
+            {
+                Common.ConfigFile = configFile;
+            }
+        }
     }
 }
