@@ -661,6 +661,7 @@ namespace Quest.Toad.ImportExport
                                 rd.Delimiter = delimiter;
                                 break;
                             }
+                            break;
                         }
 
                     }
