@@ -664,5 +664,47 @@ namespace Quest.Toad.Automation.Tests
 			Assert.Empty(service.GetExceptions());
 			Assert.Equal(new[] { "id,note", "1,first", "2,second" }, File.ReadAllLines(Path.Combine(folder, "orders.csv")));
 		}
+
+		private static ArchiveActivity ArchiveStep(string name, string archive, string file)
+		{
+			ArchiveActivity step = new ArchiveActivity();
+			step.Name = name;
+			step.ArchiveName = archive;
+			step.Files.Add(new FileDescription(file));
+			return step;
+		}
+
+		/// <summary>Opens a saved script as the program opens files (its folder made current) and closes it again.</summary>
+		private static void OpenAndClose(string script)
+		{
+			ShowMainWindow();
+			Global.MainForm.OpenFile(script);
+			AutomationForm form = (AutomationForm)Global.MainForm.ActiveDocument;
+			form.IsModified = false;
+			form.Close();
+		}
+
+		/// <summary>
+		/// A script opened from its file whose copy and archive steps name their files by a
+		/// wildcard with no folder: both take the matching files of the script's folder. The empty
+		/// folder name made both steps fail.
+		/// </summary>
+		[Fact]
+		public void FileStepsTakeAWildcardWithoutAFolderFromTheScriptsFolder()
+		{
+			File.WriteAllText(Path.Combine(folder, "notes.txt"), "wild");
+			string copies = Path.Combine(folder, "copies");
+			string script = Save(CopyStep("Copy_1", "*.txt", copies, string.Empty), ArchiveStep("Archive_1", Path.Combine(folder, "notes.zip"), "*.txt"));
+			OpenAndClose(script);
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(script, out service, out fault);
+
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.Equal("wild", File.ReadAllText(Path.Combine(copies, "notes.txt")));
+			using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(Path.Combine(folder, "notes.zip")))
+				Assert.Equal(new[] { "notes.txt" }, zip.EntryFileNames.ToArray());
+		}
 	}
 }
