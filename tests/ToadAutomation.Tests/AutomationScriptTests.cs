@@ -706,5 +706,34 @@ namespace Quest.Toad.Automation.Tests
 			using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(Path.Combine(folder, "notes.zip")))
 				Assert.Equal(new[] { "notes.txt" }, zip.EntryFileNames.ToArray());
 		}
+
+		/// <summary>
+		/// An archive step set to AES-256 with a password writes its entries AES-256 encrypted,
+		/// readable with that password (they were written with the weak standard encryption).
+		/// </summary>
+		[Fact]
+		public void AnArchiveStepEncryptsItsEntriesWithTheChosenAes()
+		{
+			File.WriteAllText(Path.Combine(folder, "notes.txt"), "secret");
+			ArchiveActivity step = ArchiveStep("Archive_1", Path.Combine(folder, "notes.zip"), "notes.txt");
+			step.Encryption = ZipType.AES_256;
+			step.Password = "pass";
+			string script = Save(step);
+			OpenAndClose(script);
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(script, out service, out fault);
+
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(Path.Combine(folder, "notes.zip")))
+			using (MemoryStream text = new MemoryStream())
+			{
+				Ionic.Zip.ZipEntry entry = zip.Entries.Single();
+				Assert.Equal(Ionic.Zip.EncryptionAlgorithm.WinZipAes256, entry.Encryption);
+				entry.ExtractWithPassword(text, "pass");
+				Assert.Equal("secret", Encoding.UTF8.GetString(text.ToArray()));
+			}
+		}
 	}
 }
