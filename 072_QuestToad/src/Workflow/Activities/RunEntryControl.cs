@@ -247,6 +247,11 @@ namespace Quest.Toad.Workflow.Activities
 					tseWaitMinutes.Value = waitMinutes = 0;
 					tseWaitMinutes.Refresh();
 				}
+				catch (OverflowException)
+				{
+					tseWaitMinutes.Value = waitMinutes = 0;
+					tseWaitMinutes.Refresh();
+				}
 				
 				UpdateActivity(
 					GetPropertyDescriptor("WaitMin"),
