@@ -49,8 +49,6 @@ namespace Quest.Toad.Workflow.Activities
             // get intValue from button
             int iNewSeconds;
 
-            // Only FormatException is caught; a value past Int32.MaxValue throws
-            // OverflowException, which is not handled here.
             try
             {
                 // The same handler runs on Leave as well as on EditValueChanged, which is delayed
@@ -64,6 +62,11 @@ namespace Quest.Toad.Workflow.Activities
                 tseSeconds.Value = iNewSeconds = 0;
                 // An empty box is treated as 0 and written back so the control shows what the
                 // activity will store.
+                tseSeconds.Refresh();
+            }
+            catch (OverflowException)
+            {
+                tseSeconds.Value = iNewSeconds = 0;
                 tseSeconds.Refresh();
             }
 
