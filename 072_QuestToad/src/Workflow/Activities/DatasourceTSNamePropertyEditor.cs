@@ -51,10 +51,9 @@ namespace Quest.Toad.Workflow.Activities
                     // type is not "TeamServer".
                     fileListControl.Items.AddRange(dsEngine.DatasourceList(Global.CurrentConnection != null && !Global.CurrentConnection.Type.Equals("TeamServer")).ToArray());
 
-                    // The first item is preselected, so closing the drop-down without a click
-                    // still returns it. An empty list leaves no selection and the value stays
-                    // unchanged.
-                    fileListControl.SelectedIndex = 0;
+                    // Nothing is preselected, so closing the drop-down without a click leaves
+                    // the value unchanged.
+                    fileListControl.SelectedIndex = -1;
                     service.DropDownControl(fileListControl);
                     if (fileListControl.SelectedIndex > -1)
                     {
