@@ -56,9 +56,9 @@ namespace Quest.Toad.Workflow.Activities
                 var i = engine.SnapshotList(s.DatasourceTSName);
                 box.Items.AddRange(i.ToArray());
                 
-                // The first entry is preselected, so closing the drop-down without a click still
-                // returns that first snapshot.
-                box.SelectedIndex = 0;
+                // Nothing is preselected, so closing the drop-down without a click keeps the
+                // current value.
+                box.SelectedIndex = -1;
 
                 
                 service.DropDownControl(box);
