@@ -50,8 +50,11 @@ namespace Quest.Toad.Workflow.Activities
                 // stored on the activity.
                 var editor = new FtpRemoteDirBrowser(act.LoadSettings(), act.UploadDirectory);
 
-                // show the editor UI as a dialog
-                service.ShowDialog(editor);
+                // show the editor UI as a dialog; a cancelled browser keeps the value
+                if (service.ShowDialog(editor) != System.Windows.Forms.DialogResult.OK)
+                {
+                    return value;
+                }
 
                 // return the updated value
                 value = editor.RemoteDir;
