@@ -41,10 +41,13 @@ namespace Quest.Toad.Workflow.Activities
                     return value;
                 }
 
-                // Browsing starts at the remote root. The property takes whatever directory the
-                // browser holds when the dialog closes.
+                // Browsing starts at the remote root. The property takes the directory the
+                // browser holds when the dialog is confirmed; a cancelled browser keeps the value.
                 var rdb = new FtpRemoteDirBrowser(fa.LoadSettings(), "/");
-                service.ShowDialog(rdb);
+                if (service.ShowDialog(rdb) != System.Windows.Forms.DialogResult.OK)
+                {
+                    return value;
+                }
                 value = rdb.RemoteDir;
             }
             return value;
