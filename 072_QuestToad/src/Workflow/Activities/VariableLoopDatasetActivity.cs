@@ -336,8 +336,9 @@ namespace Quest.Toad.Workflow.Activities
             // still has to finish canceling, and the runtime then waits for it.
             ActivityExecutionStatus status = ActivityExecutionStatus.Closed;
 
-            foreach (VariableLoopDatasetBranchActivity branch in this.EnabledActivities)
+            foreach (ActivityExecutionContext childContext in executionContext.ExecutionContextManager.ExecutionContexts)
             {
+                Activity branch = childContext.Activity;
                 if (branch.ExecutionStatus == ActivityExecutionStatus.Executing)
                 {
                     status = ActivityExecutionStatus.Canceling;
@@ -364,13 +365,12 @@ namespace Quest.Toad.Workflow.Activities
             {
                 ActivityExecutionContextManager manager = context.ExecutionContextManager;
 
-                ((VariableLoopDatasetActivity)context.Activity).Activities[0].RegisterForStatusChange(Activity.ClosedEvent, this);
-
                 // Each row runs in a new execution context cloned from the template branch,
                 // because a workflow activity instance cannot run twice.
                 ActivityExecutionContext ctx = manager.CreateExecutionContext(((VariableLoopDatasetActivity)context.Activity).Activities[0]);
 
                 Activity activity = ctx.Activity;
+                activity.RegisterForStatusChange(Activity.ClosedEvent, this);
                 // Restore activity
                 Helpers.RestoreActivityProperties(activity, ref this.activityProps);
                 // Rows are logged 1-based, e.g. rowIndex 0 is logged as row 1.
