@@ -644,6 +644,19 @@ namespace Quest.Toad.Automation.Tests
 			Assert.False(File.Exists(Path.Combine(output, "otherwise.txt")));
 		}
 
+		private static FindAndReplaceFileActivity FindAndReplaceStep(string name, string source, string find, string replace, string destinationFolder, string destinationFile)
+		{
+			FindAndReplaceFileActivity step = new FindAndReplaceFileActivity();
+			step.Name = name;
+			FindAndReplaceDescription description = step.Descriptions[0];
+			description.SourceFileName = source;
+			description.Find = find;
+			description.Replace = replace;
+			description.DestinationFolder = destinationFolder;
+			description.DestinationFileName = destinationFile;
+			return step;
+		}
+
 		/// <summary>A select-to-file step writes its query's rows to a CSV file.</summary>
 		[Fact]
 		public void ASelectToFileStepWritesTheQuerysRowsToAFile()
@@ -685,16 +698,21 @@ namespace Quest.Toad.Automation.Tests
 		}
 
 		/// <summary>
-		/// A script opened from its file whose copy and archive steps name their files by a
-		/// wildcard with no folder: both take the matching files of the script's folder. The empty
-		/// folder name made both steps fail.
+		/// A script opened from its file whose copy, archive, find and replace and delete steps
+		/// name their files with no folder: each takes the files of the script's folder. The empty
+		/// folder name made each step fail.
 		/// </summary>
 		[Fact]
-		public void FileStepsTakeAWildcardWithoutAFolderFromTheScriptsFolder()
+		public void FileStepsTakeFilesWithoutAFolderFromTheScriptsFolder()
 		{
 			File.WriteAllText(Path.Combine(folder, "notes.txt"), "wild");
+			File.WriteAllText(Path.Combine(folder, "a.tmp"), "a");
 			string copies = Path.Combine(folder, "copies");
-			string script = Save(CopyStep("Copy_1", "*.txt", copies, string.Empty), ArchiveStep("Archive_1", Path.Combine(folder, "notes.zip"), "*.txt"));
+			DeleteFilesActivity delete = new DeleteFilesActivity();
+			delete.Name = "Delete_1";
+			delete.Files.Add(new FileDescription("*.tmp"));
+			string script = Save(CopyStep("Copy_1", "*.txt", copies, string.Empty), ArchiveStep("Archive_1", Path.Combine(folder, "notes.zip"), "*.txt"),
+				FindAndReplaceStep("Replace_1", "notes.txt", "wild", "tame", folder, "replaced.txt"), delete);
 			OpenAndClose(script);
 
 			ToadWorkflowService service;
@@ -705,6 +723,8 @@ namespace Quest.Toad.Automation.Tests
 			Assert.Equal("wild", File.ReadAllText(Path.Combine(copies, "notes.txt")));
 			using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(Path.Combine(folder, "notes.zip")))
 				Assert.Equal(new[] { "notes.txt" }, zip.EntryFileNames.ToArray());
+			Assert.Equal("tame", File.ReadAllText(Path.Combine(folder, "replaced.txt")));
+			Assert.Empty(Directory.GetFiles(folder, "*.tmp"));
 		}
 
 		/// <summary>
