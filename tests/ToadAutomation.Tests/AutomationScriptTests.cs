@@ -657,6 +657,25 @@ namespace Quest.Toad.Automation.Tests
 			return step;
 		}
 
+		/// <summary>
+		/// A find and replace step set to move, whose result can't be written (its destination
+		/// folder doesn't exist): the source stays. It was deleted before the write, and its text
+		/// was lost.
+		/// </summary>
+		[Fact]
+		public void AMoveThatCannotWriteItsResultKeepsTheSource()
+		{
+			string source = Path.Combine(folder, "notes.txt");
+			File.WriteAllText(source, "hello world");
+			FindAndReplaceFileActivity step = FindAndReplaceStep("Replace_1", source, "world", "there", Path.Combine(folder, "missing"), "notes.txt");
+			step.Descriptions[0].Move = true;
+
+			ToadWorkflowService service;
+			Run(Save(step), out service);
+
+			Assert.Equal("hello world", File.ReadAllText(source));
+		}
+
 		/// <summary>A select-to-file step writes its query's rows to a CSV file.</summary>
 		[Fact]
 		public void ASelectToFileStepWritesTheQuerysRowsToAFile()
