@@ -676,6 +676,29 @@ namespace Quest.Toad.Automation.Tests
 			Assert.Equal("hello world", File.ReadAllText(source));
 		}
 
+		/// <summary>
+		/// instr with a negative start and an occurrence past the matches, where a match is at the
+		/// string's start, in an if-else branch's condition: it is 0 (the search ran past the
+		/// start and threw).
+		/// </summary>
+		[Fact]
+		public void InstrBackwardPastTheLastMatchIsZero()
+		{
+			string source = Path.Combine(folder, "notes.txt");
+			File.WriteAllText(source, "one");
+			string output = Path.Combine(folder, "out");
+			VariableIfElseActivity ifElse = new VariableIfElseActivity();
+			ifElse.Name = "IfElse_1";
+			ifElse.Activities.Add(Branch("Branch_1", "instr('abcabc', 'a', -1, 3) = 0", CopyStep("Copy_1", source, output, "chosen.txt")));
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(Save(ifElse), out service, out fault);
+
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.Equal("one", File.ReadAllText(Path.Combine(output, "chosen.txt")));
+		}
+
 		/// <summary>A select-to-file step writes its query's rows to a CSV file.</summary>
 		[Fact]
 		public void ASelectToFileStepWritesTheQuerysRowsToAFile()
