@@ -89,8 +89,8 @@ namespace Quest.Toad.Workflow.Activities.Database
         {
             PopulateSnippet(activity);
             XmlSerializer xmlSer = new XmlSerializer(this.GetType());
-            // CreateNew throws if the file already exists.
-            using (FileStream stream = new FileStream(this.FileName, FileMode.CreateNew))
+            // Create replaces the file if it already exists.
+            using (FileStream stream = new FileStream(this.FileName, FileMode.Create))
                 xmlSer.Serialize(stream, this);
         }
     }
