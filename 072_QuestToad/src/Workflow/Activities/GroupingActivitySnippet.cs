@@ -95,9 +95,8 @@ namespace Quest.Toad.Workflow.Activities
             // activity at save time.
             PopulateSnippet(activity);
             XmlSerializer xmlSer = new XmlSerializer(this.GetType());
-            // CreateNew throws an IOException if the file already exists; callers must pick an
-            // unused name or delete first.
-            using (FileStream stream = new FileStream(this.FileName, FileMode.CreateNew))
+            // Create replaces the file if it already exists.
+            using (FileStream stream = new FileStream(this.FileName, FileMode.Create))
                 xmlSer.Serialize(stream, this);
         }
     }
