@@ -68,9 +68,9 @@ namespace Quest.Toad.Workflow.Activities {
 		public override void Save(Activity activity) {
 			this.PopulateSnippet(activity);
 			XmlSerializer serializer = new XmlSerializer(this.GetType());
-			// CreateNew throws if the file already exists, so saving never overwrites an existing
-			// snippet file.
-			using(FileStream writer = new FileStream(this.FileName, FileMode.CreateNew)) {
+			// Create replaces the file if it already exists, so an existing snippet file is
+			// updated.
+			using(FileStream writer = new FileStream(this.FileName, FileMode.Create)) {
 				serializer.Serialize(writer, this);
 			}
 		}
