@@ -99,9 +99,9 @@ namespace Quest.Toad.Workflow.Activities
         {
             this.PopulateSnippet(activity);
             System.Xml.Serialization.XmlSerializer s = new System.Xml.Serialization.XmlSerializer(this.GetType());
-            // FileMode.CreateNew throws IOException if the file already exists, so an existing
-            // snippet is never overwritten.
-            using (FileStream fs = new FileStream(this.FileName, FileMode.CreateNew))
+            // FileMode.Create replaces the file if it already exists, so an existing snippet is
+            // updated.
+            using (FileStream fs = new FileStream(this.FileName, FileMode.Create))
             {
                 s.Serialize(fs, this);
             }
