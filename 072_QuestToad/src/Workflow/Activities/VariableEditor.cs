@@ -44,8 +44,8 @@ namespace Quest.Toad.Workflow.Activities
 					fileListControl.ImageList = Global.ImageList;
 					// Any click inside the list closes the drop-down and keeps the item under it.
 					fileListControl.MouseClick += new MouseEventHandler(fileListControl_MouseClick);
-					// The first, blank entry lets the user clear the value, and it stays selected
-					// if the drop-down closes without a pick.
+					// The first, blank entry lets the user clear the value. The current value is
+					// preselected, so closing the drop-down without a pick keeps it.
 					fileListControl.Items.Add(String.Empty);
 
 					Activity activity = currActivity;
@@ -57,9 +57,10 @@ namespace Quest.Toad.Workflow.Activities
 						}
 					}
 
-					fileListControl.SelectedIndex = 0;
+					for (int i = 0; i < fileListControl.Items.Count; i++)
+						if ((fileListControl.Items[i] as DevExpress.XtraEditors.Controls.ListBoxItem).Value as string == (value as string ?? String.Empty)) fileListControl.SelectedIndex = i;
 					service.DropDownControl(fileListControl);
-					value = (fileListControl.Items[fileListControl.SelectedIndex]as DevExpress.XtraEditors.Controls.ListBoxItem).Value as string;
+					if (fileListControl.SelectedIndex >= 0) value = (fileListControl.Items[fileListControl.SelectedIndex]as DevExpress.XtraEditors.Controls.ListBoxItem).Value as string;
 				}
 			}
 			catch
