@@ -221,9 +221,9 @@ namespace Quest.Toad.Workflow.Activities.Database
             {
                 //use embedded sql from the saved report    
                 report = ReportForm.OpenXmlReportForAutomation(reportFileNameXml);
-                // The embedded XML is read as ASCII bytes, so characters outside ASCII are not
-                // kept as they were.
-                byte[] buffer = Encoding.ASCII.GetBytes(reportFileNameXml);
+                // The embedded XML is read as UTF-8 bytes, so characters outside ASCII are kept
+                // as they were.
+                byte[] buffer = Encoding.UTF8.GetBytes(reportFileNameXml);
                 MemoryStream memoryStream = new MemoryStream(buffer);
                 dataSet.ReadXml(memoryStream);
             }
