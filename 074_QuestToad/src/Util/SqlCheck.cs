@@ -642,7 +642,7 @@ namespace Quest.Toad.Util {
 					DataSet tpgds = new DataSet();
 					if (isxml)
 					{
-						byte[] tpgbytes = Encoding.ASCII.GetBytes(xml);
+						byte[] tpgbytes = Encoding.UTF8.GetBytes(xml);
 						MemoryStream tstpg = new MemoryStream(tpgbytes);
 						tpgds.ReadXml(XmlReader.Create(tstpg, SafeReaderSettings()));
 					}
@@ -656,7 +656,7 @@ namespace Quest.Toad.Util {
 					DataSet tdrds = new DataSet();
 					if (isxml)
 					{
-						byte[] tdrbytes = Encoding.ASCII.GetBytes(xml);
+						byte[] tdrbytes = Encoding.UTF8.GetBytes(xml);
 						MemoryStream tdrstpg = new MemoryStream(tdrbytes);
 						tdrds.ReadXml(XmlReader.Create(tdrstpg, SafeReaderSettings()));
 					}
