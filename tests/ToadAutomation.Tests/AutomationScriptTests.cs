@@ -699,6 +699,31 @@ namespace Quest.Toad.Automation.Tests
 			Assert.Equal("one", File.ReadAllText(Path.Combine(output, "chosen.txt")));
 		}
 
+		/// <summary>
+		/// The last branch of an if/else, left without a condition, is its else: the script passes
+		/// validation and that branch runs when no other condition holds.
+		/// </summary>
+		[Fact]
+		public void AnIfElsesLastBranchWithoutAConditionRunsWhenNoOtherConditionHolds()
+		{
+			string first = Path.Combine(folder, "first.txt");
+			File.WriteAllText(first, "one");
+			string output = Path.Combine(folder, "out");
+
+			VariableIfElseActivity ifElse = new VariableIfElseActivity();
+			ifElse.Name = "IfElse_1";
+			ifElse.Activities.Add(Branch("Branch_1", "#count# = 1", CopyStep("Copy_1", first, output, "chosen.txt")));
+			ifElse.Activities.Add(Branch("Branch_2", string.Empty, CopyStep("Copy_2", first, output, "otherwise.txt")));
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(Save(VariableStep("Variable_1", "count", "2"), ifElse), out service, out fault);
+
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.False(File.Exists(Path.Combine(output, "chosen.txt")));
+			Assert.Equal("one", File.ReadAllText(Path.Combine(output, "otherwise.txt")));
+		}
+
 		/// <summary>A select-to-file step writes its query's rows to a CSV file.</summary>
 		[Fact]
 		public void ASelectToFileStepWritesTheQuerysRowsToAFile()
