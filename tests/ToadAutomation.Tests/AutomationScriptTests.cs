@@ -724,6 +724,31 @@ namespace Quest.Toad.Automation.Tests
 			Assert.Equal("one", File.ReadAllText(Path.Combine(output, "otherwise.txt")));
 		}
 
+		/// <summary>
+		/// A run step whose program cannot be started, set to continue on error, logs the error
+		/// and the next step runs.
+		/// </summary>
+		[Fact]
+		public void ARunStepWhoseProgramCannotStartIsPassedByWhenSetToContinue()
+		{
+			string source = Path.Combine(folder, "notes.txt");
+			File.WriteAllText(source, "automation");
+			string copies = Path.Combine(folder, "copies");
+
+			RunActivity run = new RunActivity();
+			run.Name = "Run_1";
+			run.Program = Path.Combine(folder, "no-such-program");
+			run.OnError = ErrorAction.continueOnError;
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(Save(run, CopyStep("Copy_1", source, copies, "continued.txt")), out service, out fault);
+
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.StartsWith("Run_1 - ", service.GetIgnoreExceptions().Single().Message);
+			Assert.True(File.Exists(Path.Combine(copies, "continued.txt")));
+		}
+
 		/// <summary>A select-to-file step writes its query's rows to a CSV file.</summary>
 		[Fact]
 		public void ASelectToFileStepWritesTheQuerysRowsToAFile()
