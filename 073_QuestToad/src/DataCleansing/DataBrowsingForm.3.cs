@@ -397,9 +397,9 @@ namespace Quest.Toad.DataCleansing
     {
       if(toadTreeList1.Focused)
       {
-        // Pasted actions go right after the last selected node; this assumes at least one node is
+        // Pasted actions go right after the last selected node, or at the end when no node is
         // selected.
-        int selected = engine.ActionsList.IndexOf((CleansingAction)this.toadTreeList1.Selection[this.toadTreeList1.Selection.Count - 1].Tag);
+        int selected = this.toadTreeList1.Selection.Count > 0 ? engine.ActionsList.IndexOf((CleansingAction)this.toadTreeList1.Selection[this.toadTreeList1.Selection.Count - 1].Tag) : engine.ActionsList.Count - 1;
         selected++;
         if (copyBin.Count != 0)
         {
