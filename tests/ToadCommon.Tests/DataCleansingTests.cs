@@ -58,6 +58,29 @@ namespace Quest.Toad.Common.Tests
 			}
 		}
 
+		/// <summary>Sale rows with a SMALLINT and a text column, read back.</summary>
+		private static DataTable Sales()
+		{
+			string database = "rpt_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			using (MySqlConnection cn = new MySqlConnection("Server=127.0.0.1;Port=3306;User Id=toad;Password=toad"))
+			{
+				cn.Open();
+				new MySqlCommand("CREATE DATABASE " + database, cn).ExecuteNonQuery();
+				try
+				{
+					new MySqlCommand("CREATE TABLE " + database + ".sales (id INT, qty SMALLINT, city VARCHAR(20))", cn).ExecuteNonQuery();
+					new MySqlCommand("INSERT INTO " + database + ".sales VALUES (1, 2, 'Nice'), (2, 3, 'Saint-Nazaire'), (3, 2, 'Napoli')", cn).ExecuteNonQuery();
+					DataTable table = new DataTable("sales");
+					new MySqlDataAdapter("SELECT id, qty, city FROM " + database + ".sales ORDER BY id", cn).Fill(table);
+					return table;
+				}
+				finally
+				{
+					new MySqlCommand("DROP DATABASE " + database, cn).ExecuteNonQuery();
+				}
+			}
+		}
+
 		private static object Field(object o, string name)
 		{
 			return o.GetType().GetField(name, Any).GetValue(o);
@@ -128,6 +151,43 @@ namespace Quest.Toad.Common.Tests
 			FastTable found = (FastTable)form.GetType().GetField("engine", Any).GetValue(form).GetType().GetProperty("DuplicatesTable", Any).GetValue(Field(form, "engine"));
 			Assert.Equal(3, Convert.ToInt32(found.Rows.Cast<FastRow>().Single()["id"]));
 		}
+
+		/// <summary>
+		/// Find and replace on a SMALLINT column, and a negated LIKE filter with a trailing wildcard,
+		/// applied with the window's Apply button.
+		/// </summary>
+		[Fact]
+		public void ReplaceOnASmallintColumnAndANotLikeFilterApply()
+		{
+			ToadCommonPluginTests.Action("DataCleansing.DataCleansing");
+			ToadGridControl grid = new ToadGridControl();
+			grid.DataSource = new FastTable(Sales());
+			DocumentForm form = OpenCleansing(grid);
+			bool batch = Global.BatchMode;
+			Global.BatchMode = true; // a failing rule reports without a dialog
+			try
+			{
+				Select(form, "tabPageReplace");
+				dynamic replace = Field(form, "dataCleansingFindAndReplaceControl1");
+				replace.SelectedColumn = "qty";
+				replace.Find = "2";
+				replace.Replace = "5";
+				Apply(form);
+				Assert.Equal(new[] { 5, 3, 5 }, Output(form).Rows.Cast<FastRow>().Select(r => Convert.ToInt32(r["qty"])).ToArray());
+
+				// NOT LIKE 'N%' drops the cities that begin with N
+				Select(form, "tabPageFilter");
+				dynamic filter = Field(form, "dataCleansingFilterDataControl1");
+				filter.FilterEditor.FilterString = "Not [city] Like 'N%'";
+				Apply(form);
+				Assert.Equal(new[] { "Saint-Nazaire" }, Output(form).Rows.Cast<FastRow>().Select(r => (string)r["city"]).ToArray());
+			}
+			finally
+			{
+				Global.BatchMode = batch;
+			}
+		}
+
 			[Fact]
 		public void ABadExpressionFailsWithHintsAndLeavesNoStep()
 		{
