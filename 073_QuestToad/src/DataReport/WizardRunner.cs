@@ -29,7 +29,9 @@ namespace Quest.Toad.DataReport {
 		public static Image GetWatermarkImage(string image) {
 			Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(typeof(WizardRunner).Namespace + "." + image + ".png");
 			try {
-				return (Bitmap)Image.FromStream(stream);
+				using (Image picture = Image.FromStream(stream)) {
+					return new Bitmap(picture);
+				}
 			} finally {
 				stream.Close();
 			}
