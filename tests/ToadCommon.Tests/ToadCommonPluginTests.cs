@@ -313,6 +313,35 @@ namespace Quest.Toad.Common.Tests
 			Assert.Equal("<report edited=\"yes\" />", File.ReadAllText(target));
 		}
 
+		[Fact]
+		public void AnEmptyReportFolderStaysInTheReportsManagerTreeWithNoFilter()
+		{
+			Type manager = Action("CannedReports.ShowCannedReports").Invoker.ActionType;
+			string source = Path.Combine(Path.GetTempPath(), "rpt_templates_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(source, "Orders"));
+			File.WriteAllText(Path.Combine(Path.Combine(source, "Orders"), "open.tdr"), "<report />");
+			MigrateCannedReports(source);
+			// a folder the user has just made, with no report in it yet
+			Directory.CreateDirectory(Path.Combine(Path.Combine(Path.Combine(Path.Combine(Global.ApplicationDataDirectory, "Templates"), "Reports"), "Orders"), "Drafts"));
+
+			// the manager's panel (the manifest lists no window action for it: it is made as it stands)
+			System.Windows.Forms.Form host = new System.Windows.Forms.Form();
+			System.Windows.Forms.Control window = (System.Windows.Forms.Control)Activator.CreateInstance(manager);
+			window.Parent = host;
+			try
+			{
+				host.Show(); // its Load reads the tree
+				manager.GetMethod("updateSettings").Invoke(window, null); // and it reloads
+				DevExpress.XtraTreeList.TreeList tree = (DevExpress.XtraTreeList.TreeList)manager.GetField("treeReports", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+				DevExpress.XtraTreeList.Nodes.TreeListNode orders = tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Single(n => ((DirectoryInfo)n.Tag).Name == "Orders");
+				Assert.Equal(new[] { "open.tdr", "Drafts" }, orders.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => ((FileSystemInfo)n.Tag).Name).ToArray());
+			}
+			finally
+			{
+				host.Dispose();
+			}
+		}
+
 		/// <summary>
 		/// A pivot grid and a data report saved by their documents, opened again as the program opens
 		/// files (project manager, recent files): the pivot with its rows and fields, the report with
