@@ -1961,9 +1961,9 @@ namespace Quest.Toad.Automation
 					DataSet ds = new DataSet();
 					if (xmlFormat)
 					{
-						// The embedded XML is read as ASCII bytes, so characters outside ASCII
-						// become '?'.
-						byte[] buffer = System.Text.Encoding.ASCII.GetBytes(xml);
+						// The embedded XML is read as UTF-8 bytes, so characters outside ASCII
+						// are kept.
+						byte[] buffer = System.Text.Encoding.UTF8.GetBytes(xml);
 						MemoryStream stream = new MemoryStream(buffer);
 						ds.ReadXml(stream);
 					}
@@ -1978,7 +1978,7 @@ namespace Quest.Toad.Automation
 					DataSet ds2 = new DataSet();
 					if (xmlFormat)
 					{
-						byte[] buffer = System.Text.Encoding.ASCII.GetBytes(xml);
+						byte[] buffer = System.Text.Encoding.UTF8.GetBytes(xml);
 						MemoryStream stream = new MemoryStream(buffer);
 						ds2.ReadXml(stream);
 					}
