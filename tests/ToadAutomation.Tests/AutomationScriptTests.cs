@@ -700,6 +700,39 @@ namespace Quest.Toad.Automation.Tests
 		}
 
 		/// <summary>
+		/// A while step runs its body while its condition holds: three passes add one to a
+		/// variable, and a branch on the variable's value afterwards copies a file.
+		/// </summary>
+		[Fact]
+		public void AWhileStepRunsItsBodyWhileItsConditionHolds()
+		{
+			string source = Path.Combine(folder, "notes.txt");
+			File.WriteAllText(source, "one");
+			string output = Path.Combine(folder, "out");
+			VariableValueActivity add = new VariableValueActivity();
+			add.Name = "VariableValue_1";
+			add.SetVariableDescriptions[0].Variable_Name = "count";
+			add.SetVariableDescriptions[0].Variable_Value = "#count# + 1";
+			VariableWhileBranchActivity body = new VariableWhileBranchActivity();
+			body.Name = "While_Condition_1";
+			body.Condition = "#count# < 3";
+			body.Activities.Add(add);
+			VariableWhileActivity loop = new VariableWhileActivity();
+			loop.Name = "While_1";
+			loop.Activities.Add(body);
+			VariableIfElseActivity ifElse = new VariableIfElseActivity();
+			ifElse.Name = "IfElse_1";
+			ifElse.Activities.Add(Branch("Branch_1", "#count# = 3", CopyStep("Copy_1", source, output, "chosen.txt")));
+
+			ToadWorkflowService service;
+			Exception fault;
+			string result = Run(Save(VariableStep("Variable_1", "count", "0"), loop, ifElse), out service, out fault);
+
+			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
+			Assert.Equal("one", File.ReadAllText(Path.Combine(output, "chosen.txt")));
+		}
+
+		/// <summary>
 		/// The last branch of an if/else, left without a condition, is its else: the script passes
 		/// validation and that branch runs when no other condition holds.
 		/// </summary>
