@@ -677,29 +677,6 @@ namespace Quest.Toad.Automation.Tests
 		}
 
 		/// <summary>
-		/// instr with a negative start and an occurrence past the matches, where a match is at the
-		/// string's start, in an if-else branch's condition: it is 0 (the search ran past the
-		/// start and threw).
-		/// </summary>
-		[Fact]
-		public void InstrBackwardPastTheLastMatchIsZero()
-		{
-			string source = Path.Combine(folder, "notes.txt");
-			File.WriteAllText(source, "one");
-			string output = Path.Combine(folder, "out");
-			VariableIfElseActivity ifElse = new VariableIfElseActivity();
-			ifElse.Name = "IfElse_1";
-			ifElse.Activities.Add(Branch("Branch_1", "instr('abcabc', 'a', -1, 3) = 0", CopyStep("Copy_1", source, output, "chosen.txt")));
-
-			ToadWorkflowService service;
-			Exception fault;
-			string result = Run(Save(ifElse), out service, out fault);
-
-			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
-			Assert.Equal("one", File.ReadAllText(Path.Combine(output, "chosen.txt")));
-		}
-
-		/// <summary>
 		/// A while step runs its body while its condition holds: three passes add one to a
 		/// variable, and a branch on the variable's value afterwards copies a file.
 		/// </summary>
@@ -734,7 +711,9 @@ namespace Quest.Toad.Automation.Tests
 
 		/// <summary>
 		/// The last branch of an if/else, left without a condition, is its else: the script passes
-		/// validation and that branch runs when no other condition holds.
+		/// validation and that branch runs when no other condition holds. The first condition's
+		/// instr searches backward past its last match, where a match is at the string's start:
+		/// it is 0 (the search ran past the start and threw).
 		/// </summary>
 		[Fact]
 		public void AnIfElsesLastBranchWithoutAConditionRunsWhenNoOtherConditionHolds()
@@ -745,12 +724,12 @@ namespace Quest.Toad.Automation.Tests
 
 			VariableIfElseActivity ifElse = new VariableIfElseActivity();
 			ifElse.Name = "IfElse_1";
-			ifElse.Activities.Add(Branch("Branch_1", "#count# = 1", CopyStep("Copy_1", first, output, "chosen.txt")));
+			ifElse.Activities.Add(Branch("Branch_1", "instr('abcabc', 'a', -1, 3) > 0", CopyStep("Copy_1", first, output, "chosen.txt")));
 			ifElse.Activities.Add(Branch("Branch_2", string.Empty, CopyStep("Copy_2", first, output, "otherwise.txt")));
 
 			ToadWorkflowService service;
 			Exception fault;
-			string result = Run(Save(VariableStep("Variable_1", "count", "2"), ifElse), out service, out fault);
+			string result = Run(Save(ifElse), out service, out fault);
 
 			Assert.True(result == "Done", fault + "\n" + string.Join("\n", service.GetMessages()));
 			Assert.False(File.Exists(Path.Combine(output, "chosen.txt")));
