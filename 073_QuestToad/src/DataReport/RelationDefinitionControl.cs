@@ -337,14 +337,17 @@ namespace Quest.Toad.DataReport
         /// returns false without prompting.
         /// </summary>
         public void Clear() {
+            ClearTableSelections();
+            this.DataSet = null;
+        }
+
+        private void ClearTableSelections() {
             parentTable.SelectedIndexChanged -= new EventHandler(parentTable_SelectedIndexChanged);
             childTable.SelectedIndexChanged -= new EventHandler(childTable_SelectedIndexChanged);
             parentTable.EditValue = null;
             childTable.EditValue = null;
             parentTable.SelectedIndexChanged += new EventHandler(parentTable_SelectedIndexChanged);
             childTable.SelectedIndexChanged += new EventHandler(childTable_SelectedIndexChanged);
-
-            this.DataSet = null;
         }
 
         public bool Apply() { return ApplyRelation(false); }
@@ -467,12 +470,7 @@ namespace Quest.Toad.DataReport
                     relationSelector.Properties.Items.RemoveAt(relationSelector.SelectedIndex);
                     relationSelector.SelectedIndex = 0;
                     relationSelector.SelectedIndexChanged += new EventHandler(relationSelector_SelectedIndexChanged);
-                    parentTable.SelectedIndexChanged -= new EventHandler(parentTable_SelectedIndexChanged);
-                    childTable.SelectedIndexChanged -= new EventHandler(childTable_SelectedIndexChanged);
-                    parentTable.EditValue = null;
-                    childTable.EditValue = null;
-                    parentTable.SelectedIndexChanged += new EventHandler(parentTable_SelectedIndexChanged);
-                    childTable.SelectedIndexChanged += new EventHandler(childTable_SelectedIndexChanged);
+                    ClearTableSelections();
                     relationSelector_SelectedIndexChanged(null, null);
                 }
             }
