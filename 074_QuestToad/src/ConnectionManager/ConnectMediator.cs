@@ -892,14 +892,26 @@ namespace Quest.Toad.ConnectionManager
         }
         public override bool Equals(object obj)
         {
-            if ( obj == null ) return false;
+            if ( obj == null || obj.GetType() != GetType() ) return false;
 
             int h1 = GetHashCode();
             int h2 = obj.GetHashCode();
 
-            // Equality is hash equality only, so unequal connections whose hashes collide compare
-            // equal. It also ignores the type of obj.
-            return h1 == h2;
+            // Different hashes mean different connections; equal hashes are checked field by field
+            // with the same case rules as GetHashCode.
+            if ( h1 != h2 ) return false;
+
+            ConnectMediator other = ( ConnectMediator )obj;
+            return SameIgnoringCase( databaseName, other.databaseName )
+                && SameIgnoringCase( userName, other.userName )
+                && SameIgnoringCase( hostName, other.hostName )
+                && string.Equals( ProviderType, other.ProviderType, StringComparison.Ordinal );
+        }
+
+        private static bool SameIgnoringCase( string a, string b )
+        {
+            if ( a == null || b == null ) return a == b;
+            return string.Equals( a.ToLowerInvariant(), b.ToLowerInvariant(), StringComparison.Ordinal );
         }
 
         #region Public Abstract Methods
