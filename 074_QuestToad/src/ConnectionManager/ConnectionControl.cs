@@ -743,7 +743,7 @@ namespace Quest.Toad.ConnectionManager
                             {
                                 foreach (TreeListNode sybTreeListNOde in subTreeListNOde.Nodes)
                                 {
-                                    treeNOde.Visible = (connOptions.GetType() == ((Node)sybTreeListNOde.Tag).ConnectOptions.GetType());
+                                    treeNOde.Visible = (node == treeNOde) || (connOptions.GetType() == ((Node)sybTreeListNOde.Tag).ConnectOptions.GetType());
                                     if (treeNOde.Visible)
                                         node = treeNOde;
                                 }
@@ -783,7 +783,7 @@ namespace Quest.Toad.ConnectionManager
                             {
                                 foreach (TreeListNode sybTreeListNOde in subTreeListNOde.Nodes)
                                 {
-                                    treeNOde.Visible =
+                                    treeNOde.Visible = (node == treeNOde) ||
                                         providerType.Equals(((Node) sybTreeListNOde.Tag).ConnectOptions.ProviderType);
                                     if (treeNOde.Visible)
                                     {
