@@ -140,7 +140,7 @@ namespace Quest.Toad.ConnectionManager
                         while(idRowIndexDictionary[id] is int)
                         {
                             stack.Add(id);
-                            int parentId = GetParentFieldValue(ifastTable.Rows[(int)idRowIndexDictionary[id]], nParentIdIndex, nBranchRootIdValue);
+                            int parentId = GetParentFieldValue(ifastTable.Rows[(int)idRowIndexDictionary[id]], nParentIdIndex, nRootIdValue);
                             //Loop prevention code
                             if(stack[stack.Count / 2] == parentId)
                             {
@@ -166,7 +166,7 @@ namespace Quest.Toad.ConnectionManager
                         {
                             id = stack[j];
                             int index = (int)idRowIndexDictionary[id];
-                            int parentFieldValue = GetParentFieldValue(ifastTable.Rows[index], nParentIdIndex, nBranchRootIdValue);
+                            int parentFieldValue = GetParentFieldValue(ifastTable.Rows[index], nParentIdIndex, nRootIdValue);
                             // Children of the root id hang under the branch root node; all others
                             // take their parent's node from the map.
                             TreeListNode parentNode = (nRootIdValue == parentFieldValue) ? branchRootNode : (TreeListNode)idRowIndexDictionary[parentFieldValue];
