@@ -813,7 +813,7 @@ namespace Quest.Toad.ConnectionManager {
 			DocumentGroupMonitor.Instance.Disabled = true;
 			try {
 				foreach (Connection connection in new IterIsolate(Connections)) {
-					if (visibility == ConnectionVisibility.Visible && !connection.ConnectOptions.Notification) continue;
+					if (visibility == ConnectionVisibility.Visible && !connection.ConnectOptions.Visible) continue;
 					if (connection.Close())
 						connection.Dispose();
 				}
