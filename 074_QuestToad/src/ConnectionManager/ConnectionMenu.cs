@@ -340,7 +340,7 @@ namespace Quest.Toad.ConnectionManager
                 ConnectSubItem sub = link.Item as ConnectSubItem;
                 if (sub != null)
                 {
-                    foreach (BarItemLink l in new IterIsolate(sub.Links))
+                    foreach (BarItemLink l in new IterIsolate(sub.ItemLinks))
                     {
                         l.Item.Dispose();
                     }
