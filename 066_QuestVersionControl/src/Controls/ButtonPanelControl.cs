@@ -43,9 +43,11 @@ namespace Quest.VersionControl.Controls
             set
             {
                 // Replacing the collection is treated like a full refresh: a null event argument
-                // makes CollectionChanged re-parent every button. The handler stays attached to
-                // the old collection, not the new one.
+                // makes CollectionChanged re-parent every button. The handler moves to the new
+                // collection.
+                buttons.CollectionUpdated -= new CollectionChangeEventHandler(this.CollectionChanged);
                 buttons = value;
+                buttons.CollectionUpdated += new CollectionChangeEventHandler(this.CollectionChanged);
                 CollectionChanged(buttons, null);
             }
         }

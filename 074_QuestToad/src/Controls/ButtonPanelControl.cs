@@ -10,9 +10,9 @@ namespace Quest.Toad.Controls {
     [ToolboxBitmap(typeof(ButtonPanelControl), "ButtonPanelControl.bmp")]
     public class ButtonPanelControl : Quest.Toad.Controls.BaseUserControl {
         /// <summary>
-        /// Replacing this collection through the Buttons setter does not move the CollectionUpdated
-        /// subscription made in the constructor. A collection assigned that way raises no further
-        /// events into this panel.
+        /// Replacing this collection through the Buttons setter moves the CollectionUpdated
+        /// subscription made in the constructor to the new collection. A collection assigned that
+        /// way raises its events into this panel.
         /// </summary>
         private SimpleButtonCollection buttons = new SimpleButtonCollection();
         private int buttonDistance = 8;
@@ -145,7 +145,9 @@ namespace Quest.Toad.Controls {
                 return buttons;
             }
             set {
+                buttons.CollectionUpdated -= new CollectionChangeEventHandler(CollectionChanged);
                 buttons = value;
+                buttons.CollectionUpdated += new CollectionChangeEventHandler(CollectionChanged);
                 CollectionChanged(buttons, new CollectionChangeEventArgs(CollectionChangeAction.Refresh, null));
             }
         }
@@ -392,6 +394,7 @@ namespace Quest.Toad.Controls {
                         b.Dispose();
                     }
                     buttons.Clear();
+                    expandButton = null;
 
                     SimpleButton okButton = null;
                     SimpleButton cancelButton = null;
@@ -485,9 +488,8 @@ namespace Quest.Toad.Controls {
                         helpButton = new SimpleButton();
                         break;
                     case ButtonPanelType.ExpandCancel:
-                        // expandButton is a field, unlike the other buttons. Presets without an
-                        // expand button leave the previous instance in place, even though the loop
-                        // above has disposed it.
+                        // expandButton is a field, unlike the other buttons. It is cleared above,
+                        // so presets without an expand button leave it null.
                         expandButton = new SimpleButton();
                         cancelButton = new SimpleButton();
                         break;
