@@ -88,7 +88,7 @@ namespace Quest.Toad.Controls
       ms_metaSymbols
         =
         new Regex(
-        "\\r|\\n|(\\<(u|i|b|(br))\\>)|(\\<\\\\(u|i|b|(color)|(size))\\>)|(\\<((color)|(size))=.*?\\>)",
+        "\\r|\\n|(\\<(u|i|b|(br))\\>)|(\\</(u|i|b|(color)|(size))\\>)|(\\<((color)|(size))=.*?\\>)",
         RegexOptions.IgnoreCase | RegexOptions.Multiline |
         RegexOptions.Compiled | RegexOptions.CultureInvariant);
 
