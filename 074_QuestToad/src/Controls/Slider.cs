@@ -622,6 +622,16 @@ namespace Quest.Toad.Controls
             e.Control.ControlAdded -= new ControlEventHandler(parent_ControlAdded);
             e.Control.ControlRemoved -= new ControlEventHandler(parent_ControlRemoved);
 
+            if (this.Visible && m_contolStates != null)
+            {
+                bool enabled;
+                if (m_contolStates.TryGetValue(e.Control, out enabled))
+                {
+                    e.Control.Enabled = enabled;
+                    m_contolStates.Remove(e.Control);
+                }
+            }
+
             if (m_shadowControl.IntersectsWithSlider(e.Control))
             {
                 m_shadowControl.RefreshShade();
@@ -1214,6 +1224,9 @@ namespace Quest.Toad.Controls
                 // cancelled, so disposing an open slider may leave it attached to the parent.
                 Close();
 
+                UserLookAndFeel.Default.StyleChanged -= new EventHandler(HandleStyleChanged);
+                UserLookAndFeel.Default.StyleChanged -= new EventHandler(m_shadowControl.HandleStyleChanged);
+
                 if (components != null)
                 {
                     components.Dispose();
@@ -1272,7 +1285,12 @@ namespace Quest.Toad.Controls
                 zeroRefreshTimes();
                 // After a skin change the cached opaque fill holds the old back color, so the next
                 // opaque refresh has to redraw it.
-                UserLookAndFeel.Default.StyleChanged += (a, b) => m_opaqueShadeFilled = false;
+                UserLookAndFeel.Default.StyleChanged += new EventHandler(HandleStyleChanged);
+            }
+
+            public void HandleStyleChanged(object sender, EventArgs e)
+            {
+                m_opaqueShadeFilled = false;
             }
 
             protected override void OnSystemColorsChanged(EventArgs e)
