@@ -94,7 +94,7 @@ namespace Quest.Toad.DatabaseBrowser
 					frm.Focus();
 				}
 				frm.Location = new Point(Control.MousePosition.X, Control.MousePosition.Y);
-				if (frm.ShowDialog() == DialogResult.OK)
+				if (frm.ShowDialog() == DialogResult.OK && trls != null)
 				{
 					string xml = frm.Xml;
 					// On OK, the same note is written to every selected object. Cached notes are
@@ -568,14 +568,13 @@ namespace Quest.Toad.DatabaseBrowser
 			// scheme. Otherwise every object is named and quoted by the scheme of its own
 			// location.
 			var c = sqlDocument != null && sqlDocument.Connection != null && sqlDocument.Connection.Capabilities.Heterogeneous ? sqlDocument.Connection : null;
-			// Counts down once per object that reaches the CREATE handler. Only the handler that
-			// brings it to zero sends the accumulated text and fires the callback.
-			int nTrlsLoadedWaitCounter = trls.Length;
+			// Counts objects waiting in the CREATE handler, plus one held until the loop ends.
+			// Whoever brings it to zero sends the accumulated text and fires the callback.
+			int nTrlsLoadedWaitCounter = 1;
 			bool first = true;
 			// This is set from the last object only. If the last object is a CREATE, the final
-			// send is left to the asynchronous handler. For example, with three CREATE objects the
-			// first two decrement the counter to 1, and the third decrement to 0 triggers the
-			// send.
+			// send is left to whichever of the CREATE handlers or the end of the loop brings the
+			// counter to zero.
 			bool issueAssyncCallback = false;
 			ITrl trl;
 			for (int i = 0; i < trls.Length; i++)
@@ -748,6 +747,7 @@ namespace Quest.Toad.DatabaseBrowser
 								// happens at the end of the method instead, which may run before
 								// earlier sources have finished loading.
 								issueAssyncCallback = i == (trls.Length - 1);
+								nTrlsLoadedWaitCounter++;
 								if (asynchSctlSrc == null
 									|| asynchSctlSrc.IsReady) //only call if sources are already available
 									attr.SorcesReady_GenerateCreate_Hanlder(sql, parser, trl);
@@ -781,7 +781,7 @@ namespace Quest.Toad.DatabaseBrowser
 			}
 			// The synchronous path. The first selected object determines formatting and the
 			// database that is selected in the target document.
-			if (!issueAssyncCallback)
+			if (!issueAssyncCallback || --nTrlsLoadedWaitCounter <= 0)
 			{
 				bool forceDisableFormatting = type == GenerateSqlType.Name;
 				SendSqlTo(sender, sql, trls[0], forceDisableFormatting);
