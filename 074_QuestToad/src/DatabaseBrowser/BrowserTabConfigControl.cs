@@ -458,6 +458,7 @@ namespace Quest.Toad.DatabaseBrowser
       // Only the group holding the focused node is sorted; with no focus, the top-level entries
       // are sorted.
       captionList.CloseEditor();
+      SaveListChanges(captionList.Nodes);
 
       // Find the nodes that must be sorted
       TreeListNodes groupNodes;
@@ -518,6 +519,7 @@ namespace Quest.Toad.DatabaseBrowser
     private void defaultButton_Click(object sender, System.EventArgs e)
     {
       captionList.CloseEditor();
+      SaveListChanges(captionList.Nodes);
 
       // Find the nodes that must be sorted
       TreeListNodes groupNodes;
