@@ -218,10 +218,11 @@ namespace Quest.Toad.DatabaseBrowser
         private void ColumnData_Done(object oWorker, RunWorkerCompletedEventArgs e)
         {
             // Cleared first so Initialize and Cancel no longer see a finished worker as busy.
-            asyncWorker = null;
+            if (asyncWorker == oWorker)
+                asyncWorker = null;
 
             // Cancelled or failed loads leave the list as it is; e.Result must not be read then.
-            if ((!columnList.IsHandleCreated && columnList.IsDisposed) || e.Cancelled)
+            if ((!columnList.IsHandleCreated && columnList.IsDisposed) || e.Cancelled || e.Error != null)
                 return;
 
             timerFetchingData.Stop();
@@ -232,14 +233,14 @@ namespace Quest.Toad.DatabaseBrowser
                 ITrl parentTrl = (ITrl)res[0];
                 TrlCollection columns = (TrlCollection)res[1];
 
-                // Rebuilt before the location check, so a stale result still resets the columns
-                // and nodes.
-                ClearPreviousNodes(parentTrl);
-
                 // A newer request has taken over; this result is dropped and that request fills
                 // the list.
                 if (parentTrl.Location != latestTrlLocation)
                     return;
+
+                // Rebuilt after the location check, so a stale result leaves the columns and
+                // nodes as they are.
+                ClearPreviousNodes(parentTrl);
 
                 columnList.TextMessage = string.Empty;
 
