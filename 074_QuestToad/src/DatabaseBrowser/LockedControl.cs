@@ -109,9 +109,9 @@ namespace Quest.Toad.DatabaseBrowser
 
         private void NotificationManager_ConnectionLockedEventHandler(object sender, ConnectionLockedEventArgs e)
         {
-            // Only a lock event for this same connection with Locked set to true removes the
+            // Only a lock event for this same connection with Locked set to false removes the
             // overlay.
-            if (e.Connection == connection && e.Locked == true)
+            if (e.Connection == connection && e.Locked == false)
             {
                 Dispose();
             }
@@ -137,8 +137,8 @@ namespace Quest.Toad.DatabaseBrowser
 
         private void retryButton_Click(object sender, EventArgs e)
         {
-            // Raises the event with Locked set to false; this overlay only removes itself on a
-            // Locked value of true.
+            // Raises the event with Locked set to false; this overlay removes itself on a
+            // Locked value of false.
             NotificationManager.ConnectionLocked(this, new ConnectionLockedEventArgs(connection, false));
         }
     }
