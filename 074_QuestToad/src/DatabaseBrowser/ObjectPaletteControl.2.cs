@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Windows.Forms;
@@ -626,7 +627,7 @@ namespace Quest.Toad.DatabaseBrowser
 		public void DoFileOpen(string file) {
 			BinaryFormatter formatter = new BinaryFormatter();
 			//Using a binder to be able to load settings from Version 4.0 and back
-			formatter.Binder = new LazyTypeBinder();
+			formatter.Binder = new FilterFileBinder(new LazyTypeBinder());
 
 			using (Stream stream = File.OpenRead(file)) {
 				Hashtable ht = (Hashtable)formatter.Deserialize(stream);
@@ -644,6 +645,39 @@ namespace Quest.Toad.DatabaseBrowser
 
 		private void OpenedFile() {
 			ConfirmationForm.Show(Global.GetString( typeof(ObjectPaletteControl), "Imported filters successfully"));
+		}
+
+		private sealed class FilterFileBinder : SerializationBinder {
+			private readonly SerializationBinder inner;
+
+			public FilterFileBinder(SerializationBinder inner) {
+				this.inner = inner;
+			}
+
+			public override Type BindToType(string assemblyName, string typeName) {
+				Type type = inner.BindToType(assemblyName, typeName);
+				if (type == null)
+					type = Type.GetType(typeName + ", " + assemblyName, false);
+				if (type == null || !IsAllowed(type))
+					throw new SerializationException(typeName);
+				return type;
+			}
+
+			private static bool IsAllowed(Type type) {
+				if (type.IsArray)
+					return IsAllowed(type.GetElementType());
+				if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
+					|| type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid))
+					return true;
+				if (type.IsGenericType) {
+					foreach (Type arg in type.GetGenericArguments())
+						if (!IsAllowed(arg))
+							return false;
+				}
+				string ns = type.Namespace ?? "";
+				return ns == "Quest.Toad" || ns.StartsWith("Quest.Toad.", StringComparison.Ordinal)
+					|| ns == "System.Collections" || ns == "System.Collections.Generic" || ns == "System.Collections.Specialized";
+			}
 		}
 
 		public void DoFileSave(string file) {
