@@ -107,6 +107,15 @@ namespace Quest.Toad.DatabaseBrowser
                     }
                 }
 
+                update = currentTrl as ITrlUpdate;
+                if (update != null && update.Processing)
+                {
+                    SubscribeToTrlUpdate(update);
+                    update2 = update as ITrlUpdateExtended;
+                    if (update2 != null)
+                        update2.RangeAvailable += TrlRangeAvailable;
+                }
+
                 // Without a remembered selection or location, recreation is started here as well.
                 // Both of these are computed before CheckSelection runs.
                 if (!HasSelection)
