@@ -139,10 +139,9 @@ namespace Quest.Toad.Db
                 lock (variables)
                 {
                     DataRow row = variables.Rows.Find(new object[] { Context(context), name });
-                    // Assigning to the local only replaces the reference; the stored row is
-                    // unchanged when the key already exists.
+                    // An existing row takes the new values in place; otherwise the row is added.
                     if (row != null)
-                        row = value;
+                        row.ItemArray = value.ItemArray;
                     else
                         variables.Rows.Add(value);
                 }
@@ -164,13 +163,13 @@ namespace Quest.Toad.Db
         public DataRow Add(ITrl context, string varName, DbType varType, ParameterDirection direction, object varValue, int size)
         {
             lock (variables)
-                return variables.Rows.Add(new object[] { varName, varType, direction, varValue, Context(context), size, null, false, false });
+                return variables.Rows.Add(new object[] { varName, direction, varValue, null, Context(context), varType, size, false, false });
         }
 
         public DataRow Add(string varName, DbType varType, ParameterDirection direction, object varValue)
         {
             lock (variables)
-                return variables.Rows.Add(new object[] { varName, varType, direction, varValue, Context(null), 0, null, false, false });
+                return variables.Rows.Add(new object[] { varName, direction, varValue, null, Context(null), varType, null, false, false });
         }
 
         public DataRow Add(ITrl context, string varName, DbType varType, object varValue)
@@ -303,7 +302,8 @@ namespace Quest.Toad.Db
                         {
                             // Only the first seven columns are filled; Include, UserChangedType
                             // and Comment stay DBNull here.
-                            ndr = newVars.Rows.Add(new object[] { param.ParameterName, dir, DBNull.Value, param.SourceColumn, contextId, (conn != null) ? conn.GetDataTypeName(param) : null, (conn != null) ? conn.GetOtherInformation(param) : null });
+                            ndr = newVars.Rows.Find(new object[] { contextId, param.ParameterName })
+                                ?? newVars.Rows.Add(new object[] { param.ParameterName, dir, DBNull.Value, param.SourceColumn, contextId, (conn != null) ? conn.GetDataTypeName(param) : null, (conn != null) ? conn.GetOtherInformation(param) : null });
                         }
                         else
                         {
