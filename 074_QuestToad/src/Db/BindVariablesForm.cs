@@ -134,10 +134,13 @@ namespace Quest.Toad.Db
 		public static void SetVariableBypass(Thread thread, BindVariableBypassHandler callback, object context)
 		{
 			// The thread argument is ignored; the entry is always keyed by the calling thread.
-			if (callback == null)
-				bindBypass.Remove(Thread.CurrentThread);
-			else
-				bindBypass[Thread.CurrentThread] = new BindVariableBypassContext(callback, context);
+			lock (bindBypass)
+			{
+				if (callback == null)
+					bindBypass.Remove(Thread.CurrentThread);
+				else
+					bindBypass[Thread.CurrentThread] = new BindVariableBypassContext(callback, context);
+			}
 		}
 
 		internal static BindVariableBypassContext GetVariableBypass(Thread thread)
