@@ -101,10 +101,13 @@ namespace Quest.Toad.Db
 		/// </summary>
 		public static void CloseTrace()
 		{
-			if (traceFile != null)
+			lock (traceFilename)
 			{
-				traceFile.Close();
-				traceFile = null;
+				if (traceFile != null)
+				{
+					traceFile.Close();
+					traceFile = null;
+				}
 			}
 		}
 		#endregion
