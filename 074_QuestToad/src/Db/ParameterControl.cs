@@ -369,10 +369,10 @@ namespace Quest.Toad.Db{
 					return this.repositoryItemTimeSimpleEdit;
 				case DbType.Xml:
 					return repositoryItemStringExpandedEdit;
-				// Binary and Object have no default editor, so the caller falls back to an empty
-				// repository item.
+				// Binary uses the blob popup editor. Object has no default editor, so the caller
+				// falls back to an empty repository item.
 				case DbType.Binary:
-					return null;
+					return repositoryItemBlobEdit;
 				case DbType.Object:
 					return null;
 				default:
@@ -532,8 +532,8 @@ namespace Quest.Toad.Db{
 
 		private void gridView_CustomRowCellEdit(object sender, CustomRowCellEditEventArgs e) {
 			if(e.Column==colValue){
-				// Runs for every Value cell as it is drawn or edited. A null editor (Binary,
-				// Object, or nothing found) falls back to a bare RepositoryItem, and the editor is
+				// Runs for every Value cell as it is drawn or edited. A null editor (Object or
+				// nothing found) falls back to a bare RepositoryItem, and the editor is
 				// assigned only when it changes.
 				RepositoryItem repo=GetRepository(e.RowHandle);
 				if(repo!=null){
