@@ -288,9 +288,10 @@ namespace Quest.Toad.Db.ScriptDebugger
 		{
 			get
 			{
-				if (engine != null)
+				ScriptEngine localEngine = engine;
+				if (localEngine != null)
 				{
-					lock (engine)
+					lock (localEngine)
 					{
 						return running;
 					}
@@ -306,9 +307,10 @@ namespace Quest.Toad.Db.ScriptDebugger
 		{
 			get
 			{
-				if (engine != null)
+				ScriptEngine localEngine = engine;
+				if (localEngine != null)
 				{
-					lock (engine)
+					lock (localEngine)
 					{
 						// True while running or while the engine is still alive, which includes
 						// being paused in Monitor.Wait.
@@ -368,8 +370,11 @@ namespace Quest.Toad.Db.ScriptDebugger
 					engine.ExecutionFinished += new ScriptEngineDoneHandler(engine_ExecutionFinished);
 					// Text comes from the open editor when there is one, so unsaved edits are what
 					// runs; otherwise from the trl's source.
-					engine.BackgroundExecuteScript(editor != null ? editor.EditorText : trl.Source);
-					running = true;
+					lock (engine)
+					{
+						engine.BackgroundExecuteScript(editor != null ? editor.EditorText : trl.Source);
+						running = true;
+					}
 				}
 			}
 		}
