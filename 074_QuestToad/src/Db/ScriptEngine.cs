@@ -1090,11 +1090,13 @@ namespace Quest.Toad.Db
 							object newStatements = ExecuteSpecial(useConnection, statement.Chunk, statement, statement.HasParameters ? statement.GetParameters(null,null) : null, out otherConnection, out nextConnection);
 							if (otherConnection != null) {
 								ExecuteOtherScriptEngine(otherConnection, statement, true);
+								position++;
 							} else if (nextConnection != null) {
 								// A switch to the connection already in use is a no-op. The
-								// statement is not counted, and its chunk is still disposed in
+								// statement is still counted, and its chunk is still disposed in
 								// finally.
 								if (nextConnection == connection) {
+									position++;
 									continue;
 								}
 								Context.Connection = Connection = (Connection)nextConnection;
@@ -1283,7 +1285,7 @@ namespace Quest.Toad.Db
 			engine.IncludeExecutionPlan = IncludeExecutionPlan;
 			engine.NotificationClickHandler = NotificationClickHandler;
 			engine.ReadRows = ReadRows;
-			engine.ScriptStartingLine = Line;
+			engine.Line = Line;
 			engine.SpoolResults = SpoolResults;
 			engine.WorkingDirectory = WorkingDirectory;
 			otherScriptEngine = engine;
