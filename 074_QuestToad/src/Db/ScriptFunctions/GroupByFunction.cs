@@ -74,11 +74,17 @@ namespace Quest.Toad.Db.ScriptFunctions
                 }
                 else if (ch == '\'' || ch == '"')
                 {
+                    if (sb.ToString().Trim().Length > 0)
+                        throw new InformationException(Global.GetString(typeof(GroupByFunction),  "Invalid GROUPBY expression"));
+                    sb = new StringBuilder();
                     textEnd = ch;
                     textInProgess = true;
                 }
                 else if (ch == '[')
                 {
+                    if (sb.ToString().Trim().Length > 0)
+                        throw new InformationException(Global.GetString(typeof(GroupByFunction),  "Invalid GROUPBY expression"));
+                    sb = new StringBuilder();
                     textEnd = ']';
                     textInProgess = true;
                 }
