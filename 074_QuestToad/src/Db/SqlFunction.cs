@@ -135,10 +135,10 @@ namespace Quest.Toad.Db
 								if (view != null)
 								{
 									// The statement chunk is located again only when the current
-									// match lies before the cached chunk's end. The loop keeps the
-									// last chunk whose end is past the match, and each new chunk
+									// match lies past the cached chunk's end. The loop keeps the
+									// first chunk whose end is past the match, and the new chunk
 									// resets the cached parse info.
-									if (stmtChunk == null || stmtChunk.Offset + stmtChunk.Size > m.Groups[0].Index)
+									if (stmtChunk == null || stmtChunk.Offset + stmtChunk.Size <= m.Groups[0].Index)
 									{
 										foreach (ParserChunk chunk in connection.Parser.Chunks(sql))
 										{
@@ -146,6 +146,7 @@ namespace Quest.Toad.Db
 											{
 												stmtChunk = chunk;
 												parseInfo = null;
+												break;
 											}
 										}
 									}
@@ -209,7 +210,7 @@ namespace Quest.Toad.Db
 										viewAlias = SqlCheck.MakeAliasUnique(connection, EvaluateSql(connection, view.Statement, parameters, ref outparameters, ref inParameterIndex, ref outParameterIndex, false));
 										viewAlias = string.Format("({0})", viewAlias);
 									}
-									sb.AppendFormat(viewAlias);
+									sb.Append(viewAlias);
 								}
 								else
 								{
@@ -415,7 +416,7 @@ namespace Quest.Toad.Db
 						}
 						else if (function)
 						{
-							sb.Append(srcparam.Value.ToString());
+							sb.Append((srcparam ?? ret).Value.ToString());
 						}
 						else if (bindval != null)
 						{
