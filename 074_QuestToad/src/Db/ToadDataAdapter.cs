@@ -1043,6 +1043,7 @@ namespace Quest.Toad.Db
             try
             {
 			    object synchObj = new object();
+			    bool finished = false;
 			    initialTableHandler = delegate(object sender, FastTableArgs args)
 				    {
 					    lock(synchObj)
@@ -1058,7 +1059,10 @@ namespace Quest.Toad.Db
 				    {
 					    if(ret == null)
 						    lock(synchObj)
+						    {
+							    finished = true;
 							    Monitor.PulseAll(synchObj);
+						    }
 				    };
 
 			    SchemaReady += initialTableHandler;
@@ -1081,7 +1085,7 @@ namespace Quest.Toad.Db
 					{
 						// The Wait will only wait until it gets the mutex. You could write loop here.
 						// Write this in the form of a DoEvents loop until test, but don't want to tie up Windows Message pump for too long.
-						while (ret == null)
+						while (ret == null && !finished)
 						{
 							Monitor.Wait(synchObj, Global.ApplicationEventsCycleWaitInterval);
 							Application.DoEvents();
