@@ -318,7 +318,9 @@ namespace Quest.Toad.Debugger
 
     private void removeBreakpoint(Breakpoint bp)
     {
-      treeBreakpoints.Nodes.Remove(nodeOfBreakpoint(bp));
+      TreeListNode node = nodeOfBreakpoint(bp);
+      if (node != null)
+        treeBreakpoints.Nodes.Remove(node);
     }
 
     /// <summary>
