@@ -68,7 +68,8 @@ namespace Quest.Toad.Debugger
 		/// <returns></returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			object location = codeTrl == null ? null : codeTrl.Location;
+			return (location == null ? 0 : location.GetHashCode()) ^ line;
 		}
 
 		/// <summary>
