@@ -123,6 +123,7 @@ namespace Quest.Toad.Debugger {
                 breakpoint.Location.Line = breakpoint.Location.ActualLine;
                 if (!breakpoints.Contains(breakpoint)) {
                     breakpoints.Add(breakpoint);
+                    breakpoints.Sort();
                     NotificationManager.BreakpointAdded(breakpoint, breakpoint);
                 }
             }
@@ -249,7 +250,8 @@ namespace Quest.Toad.Debugger {
         }
 
         public static void ExecutionFinished(IDebugProvider provider, DebugExecutionArgs args) {
-            DebugExecutionArgs providerData = DebugClient.providerData[provider];
+            DebugExecutionArgs providerData;
+            DebugClient.providerData.TryGetValue(provider, out providerData);
             if (providerData == null) {
                 return;
             }
@@ -665,10 +667,15 @@ namespace Quest.Toad.Debugger {
                             ConstructorInfo cons = t.GetConstructor(new Type[0]);
                             result = (IDebugProvider) cons.Invoke(new object[0]);
                             // The provider is stored before Initialize runs. If Initialize throws,
-                            // the entry stays in the cache, and the error is passed on wrapped as
+                            // the entry is removed again, and the error is passed on wrapped as
                             // a "no debugger" message.
                             providers[trl.Connection][p] = result;
-                            result.Initialize((Connection)trl.Connection);
+                            try {
+                                result.Initialize((Connection)trl.Connection);
+                            } catch {
+                                providers[trl.Connection].Remove(p);
+                                throw;
+                            }
                             return result;
                         }
                     } catch (Exception err) {
@@ -894,7 +901,7 @@ namespace Quest.Toad.Debugger {
             // Trace recording happens on the calling thread; showing the results is moved to the
             // UI thread.
             if (Global.InvokeRequired) {
-                Global.BeginInvoke(new ScriptEngineEventHandler(ShowCommandResultCallbackInternal), new object[] { sender, args });
+                Global.Invoke(new ScriptEngineEventHandler(ShowCommandResultCallbackInternal), new object[] { sender, args });
             } else {
                 ShowCommandResultCallbackInternal(sender, args);
             }
