@@ -441,7 +441,7 @@ namespace Quest.Toad.Debugger {
                                  res = true;
                               }
 							if (!select && caretTrl != null && childTrl.Location == caretTrl.Location) {
-								control.trlSelectorList.SelectedItem = caretTrl;
+								control.trlSelectorList.SelectedItem = entry;
 							}
 							else if (!select && defaultDebugStart != null &&
 											   childTrl.Location == defaultDebugStart.CodeTrl.Location) {
