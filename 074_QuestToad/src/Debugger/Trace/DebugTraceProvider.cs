@@ -172,7 +172,7 @@ namespace Quest.Toad.Debugger.Trace
 												// Run keeps replaying until a breakpoint is hit or
 												// the trace reports Done.
 												int index = breakpoints.IndexOf(args.Location);
-												if (index >= 0)
+												if (index >= 0 || args.State == ExecutionState.Done)
 												{  // breakpoint
 													loopCond = true;
 												}
