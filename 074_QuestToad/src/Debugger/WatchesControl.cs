@@ -613,16 +613,20 @@ namespace Quest.Toad.Debugger {
 					if (e.Node.Tag != null)
 					{
 						Watch watch = (e.Node.Tag as WatchTag).Watch;
-						(e.Node.Tag as WatchTag).Value = null;
-						if (e.Value != null && e.Value.ToString().Length > 0)
+						// Drilldown child rows carry no watch of their own to rename or remove.
+						if (watch != null)
 						{
-							watch.Name = e.Value.ToString();
-						}
-						else
-						{
-							// Clearing a watch's expression deletes the watch; its node is removed
-							// later by WatchRemoved, not here.
-							DebugClient.RemoveWatch(watch);
+							(e.Node.Tag as WatchTag).Value = null;
+							if (e.Value != null && e.Value.ToString().Length > 0)
+							{
+								watch.Name = e.Value.ToString();
+							}
+							else
+							{
+								// Clearing a watch's expression deletes the watch; its node is removed
+								// later by WatchRemoved, not here.
+								DebugClient.RemoveWatch(watch);
+							}
 						}
 					}
 					else if (e.Value != null && e.Value.ToString().Length > 0)
