@@ -573,8 +573,8 @@ namespace Quest.Toad.Doe
 											// 3 scripts, the maximum is 3*S.
 											int iSteps = GroupExecuteStatusEventArgs.ScriptExecutionCommonStepsNumber;
 											this.UpdateProgressBar(
-												iSteps * this.ExecutionAllTasksCount,
-												iSteps * this.ExecutionTasksCompletedCount
+												iSteps * this.ExecutionTasksCompletedCount,
+												iSteps * this.ExecutionAllTasksCount
 												);
 										}
 									}
@@ -611,10 +611,10 @@ namespace Quest.Toad.Doe
 							}
 							finally
 							{
-								// State is cleared on failure or on an exception. If a background
-								// run started, the UI stays disabled until the finished handler
-								// re-enables it.
-								if (!bResult || bThrowExceptionOccured)
+								// State is cleared on failure, on an exception or after a synchronous
+								// run. If a background run started, the UI stays disabled until the
+								// finished handler re-enables it.
+								if (!bResult || bThrowExceptionOccured || !bIsBackgroundExecute)
 								{
 									this.ClearExecution();
 								}
@@ -660,7 +660,12 @@ namespace Quest.Toad.Doe
 		{
 			int stepsRate = GroupExecuteStatusEventArgs.ScriptExecutionCommonStepsNumber;
 			// The extra step shows the final script as begun before results are handled.
-			this.UpdateProgressBar(stepsRate * this.ExecutionAllTasksCount, stepsRate * this.ExecutionTasksCompletedCount + 1);
+			this.UpdateProgressBar(stepsRate * this.ExecutionTasksCompletedCount + 1, stepsRate * this.ExecutionAllTasksCount);
+			// A connection that fails before its databases run finishes once for all of them, and
+			// each of its databases counts in the total.
+			GroupExecuteConnection target = e.Target as GroupExecuteConnection;
+			if (target != null && target.Databases.Count > 1)
+				this.ExecutionTasksCompletedCount += target.Databases.Count - 1;
 			this.executionResults = e.Results;
 			this.BackgroundExecutionFinished(this.GroupExecutionScriptEngine, this.executionScriptInfo, this.executionResults);
 		}
