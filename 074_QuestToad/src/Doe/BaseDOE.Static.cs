@@ -28,7 +28,7 @@ namespace Quest.Toad.Doe
 				where T : DoePageControl, new()
 		{
 			Nullable<bool> bnRetVal = null;
-			if ((!value.HasValue && bnShowPage.HasValue) || (value.HasValue && value.Value != bnShowPage.HasValue))
+			if ((!value.HasValue && bnShowPage.HasValue) || (value.HasValue && value.Value != bnShowPage.GetValueOrDefault()))
 			{
 				if (!value.HasValue)
 				{
