@@ -485,9 +485,9 @@ namespace Quest.Toad.Doe
 			}
 			
 			//Restore selection
-			if ( oldMasterPageIndex >= (this.pages.Count - 1))
+			if ( oldMasterPageIndex >= (this.SelectPageList.Items.Count - 1))
 			{//Last item
-				this.SelectPageList.SelectedIndex = this.pages.Count - 1;
+				this.SelectPageList.SelectedIndex = this.SelectPageList.Items.Count - 1;
 			}
 			else if ( oldMasterPageIndex < 0)
 			{//None item
