@@ -117,19 +117,26 @@ namespace Quest.Toad.Doe.Components
                     return;
                 }
             }
-            e.Result = new object[] {colusedByTrls, trl};
+            e.Result = new object[] {colusedByTrls, e.Argument};
         }
         private void ProcessDepenDependencies_finished(object sender, RunWorkerCompletedEventArgs e)
         {
             // Cancelled runs leave e.Result unset, so they must return before the cast below; a
             // disposed tree list cannot take nodes either.
-            if((!treeList.IsHandleCreated && treeList.IsDisposed) || e.Cancelled)
+            if((!treeList.IsHandleCreated && treeList.IsDisposed) || e.Cancelled || sender != asyncWorker)
             {
                 return;
             }
             // Stops the pending fetching note so it cannot be appended after the real tree is
             // built.
             timerFetchingData.Stop();
+            if (e.Error != null)
+            {
+                treeList.Nodes.Clear();
+                asyncWorker = null;
+                Quest.Toad.Notification.NotificationManager.Exception(this, e.Error);
+                return;
+            }
             object[] re = (object[]) e.Result;
 
             TrlCollection usedByTrls = (TrlCollection) re[0];
