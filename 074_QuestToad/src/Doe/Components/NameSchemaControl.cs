@@ -181,22 +181,22 @@ namespace Quest.Toad.Doe.Components
 			}
 			set
 			{
-				// Only a different instance triggers the update; unlike Connection, a null value
-				// is not guarded and fails at trl.Connection.
+				// Only a different instance triggers the update; a null value clears the name and
+				// schema text.
 				if (!ReferenceEquals(trl, value))
 				{
 					trl = value;
 					// Adopts the TRL's own connection first, so the schema list is rebuilt before
 					// the name and schema text are taken from the TRL.
-					if (trl.Connection != null && !ReferenceEquals(trl.Connection, connection))
+					if (trl != null && trl.Connection != null && !ReferenceEquals(trl.Connection, connection))
 					{
 						Connection = trl.Connection;
 					}
-					TrlParser trlParser = new TrlParser(trl);
+					TrlParser trlParser = trl != null ? new TrlParser(trl) : null;
 					// Set after the connection change, so the parsed schema overrides the default
 					// schema written by the Connection setter.
-					name.Text = trlParser.DatabaseObject;
-					schema.Text = trlParser.Schema;
+					name.Text = trlParser != null ? trlParser.DatabaseObject : string.Empty;
+					schema.Text = trlParser != null ? trlParser.Schema : string.Empty;
 
                     EventHandler h = (EventHandler)Events[trlChangedEvent];
                     if (h != null)
