@@ -231,8 +231,8 @@ namespace Quest.Toad.Doe.Components {
       private void TrlComboBoxEdit_CloseUp(object sender, CloseUpEventArgs e) {
          selectedValueChangedFlag = false;
          // The popup may return a repository item, whose TextValue is matched instead of its
-         // string form; a null value throws here.
-         String s = e.Value is TrlComboBoxRepositoryItem ? (e.Value as TrlComboBoxRepositoryItem).TextValue : e.Value.ToString();
+         // string form; a null value counts as empty text.
+         String s = e.Value is TrlComboBoxRepositoryItem ? (e.Value as TrlComboBoxRepositoryItem).TextValue : Convert.ToString(e.Value);
          int index = this.Properties.Items.IndexOf(s);
          if (s != selectedValue) {
             // A new value counts as picked from the list only if it matches an item; the same
