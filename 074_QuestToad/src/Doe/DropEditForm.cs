@@ -361,12 +361,12 @@ namespace Quest.Toad.Doe
 			{
 				var	cntlDropImpactCandidate = cntlDropImpact;
 				var storeShowDropImpactCocntrolOnTab = ShowOrHideDropImpactControl(value, ref bnShowDropImpactCocntrolOnTab, ref cntlDropImpactCandidate);
-				if (storeShowDropImpactCocntrolOnTab.HasValue && storeShowDropImpactCocntrolOnTab.Value)
+				if (storeShowDropImpactCocntrolOnTab.HasValue)
 				{ 
-					// The field is replaced only when a new control was created; a removal or hide
+					// The field is replaced only when a control was created or removed; a hide
 					// leaves it as it was.
 					cntlDropImpact = cntlDropImpactCandidate;
-					if (this.imageListBoxControl.ItemCount > 0)
+					if (storeShowDropImpactCocntrolOnTab.Value && this.imageListBoxControl.ItemCount > 0)
 						SelectionChanged(imageListBoxControl, EventArgs.Empty);
 				}
 			}
@@ -457,7 +457,7 @@ namespace Quest.Toad.Doe
 			// it, false hides it. Going from null to false does nothing, and so does repeating the
 			// current value.
 			if (!value.HasValue && bnShowControl.HasValue || 
-				value.HasValue && ( (value.Value && !bnShowControl.HasValue) || (!value.Value && bnShowControl.HasValue)))
+				value.HasValue && value.Value != (bnShowControl == true))
 			{
 				// Null means the control is taken off the tab and disposed, not just hidden.
 				if (!value.HasValue)
