@@ -118,7 +118,7 @@ namespace Quest.Toad.Doe.Testing
         }
         public override void DoFileSave(String file)
         {
-            // An empty argument means plain Save, which reuses the last opened path.
+            // An empty argument means plain Save, which reuses the last opened or saved path.
             String path = String.IsNullOrEmpty(file) ? _lastSavedFilePath : file;
             if(String.IsNullOrEmpty(path))
             {
@@ -179,9 +179,6 @@ namespace Quest.Toad.Doe.Testing
                 }
                 , result =>
                     {
-                        // This first call is unconditional, so when result is OK the control is
-                        // initialized twice with the same test.
-                        this.Initialize(test);
                         if (result == DialogResult.OK)
                         {
                             this.Initialize(test);
@@ -199,6 +196,7 @@ namespace Quest.Toad.Doe.Testing
         {
             DoeTest test = mainControl.GetTest();
             test.Save(new System.IO.FileInfo(filePath));
+            _lastSavedFilePath = filePath;
         }
         private void mainControl_CreateEnvironment(object sender, EventArgs e)
         {
