@@ -110,11 +110,11 @@ namespace Quest.Toad.Dov
 				BaseSqlTrl newSqlTrl = trl as BaseSqlTrl;
 
 				// This branch covers sources where neither side is a BaseSqlTrl. Reuse needs a
-				// current Trl of the same runtime type, and the callback is compared with != here.
+				// current Trl of the same runtime type, and the same callback.
 				if (oldSqlTrl == null && newSqlTrl == null)
 				{
 					if (mdcontrol.Trl != null && trl.GetType() == mdcontrol.Trl.GetType() &&
-						mdcontrol.CreateTrlCallback != createTrlCallback)
+						mdcontrol.CreateTrlCallback == createTrlCallback)
 					{
 						return mdcontrol;
 					}
