@@ -15,6 +15,7 @@ namespace Quest.Toad.EMail
 
 		public MapiException(string message) : base(message)
 		{
+			this.message = message;
 		}
 
 		/// <summary>
@@ -29,8 +30,7 @@ namespace Quest.Toad.EMail
 
 		/// <summary>
 		/// Replaces the base message with "text (returnValue)". When built through the string
-		/// constructor, the field here stays null and returnValue keeps its default, so the passed
-		/// text never appears.
+		/// constructor, returnValue keeps its default.
 		/// </summary>
 		public override string Message
 		{
