@@ -54,7 +54,7 @@ namespace Quest.Toad.EMail.SMTP
         officeType = Type.GetTypeFromProgID("Outlook.Application");
         // Outlook is created by ProgID at run time, so nothing here binds to the Outlook interop
         // assemblies.
-        object outlookApp = Activator.CreateInstance(officeType);
+        object outlookApp = officeType != null ? Activator.CreateInstance(officeType) : null;
         object[] oparg = new Object[1];
         oparg[0] = "MAPI";
         if (outlookApp != null)
@@ -154,6 +154,8 @@ namespace Quest.Toad.EMail.SMTP
               // re-read because the address book may replace them.
               int rgEntriesCount = Marshal.ReadInt32(new IntPtr(ptrAdrList.ToInt32() + 8));
               IntPtr rgEntriesPtr = new IntPtr(Marshal.ReadInt32(new IntPtr(ptrAdrList.ToInt32() + 12)));
+              if (rgEntriesPtr != ptrSPropValue)
+                ptrSPropValue = IntPtr.Zero;
 
               for (int i = 0; i < rgEntriesCount; i++)
               {
@@ -208,7 +210,7 @@ namespace Quest.Toad.EMail.SMTP
                     finally
                     {
                       if (ptrPropArray != IntPtr.Zero)
-                        Marshal.Release(ptrPropArray);
+                        MAPI.MAPIFreeBuffer(ptrPropArray);
                       if (ptrABEntry != IntPtr.Zero)
                         Marshal.Release(ptrABEntry);
                     }
