@@ -48,9 +48,9 @@ namespace Quest.Toad.Editor
             comboRepository = new RepositoryItemImageComboBox();
             comboRepository.DropDownRows = 16;
             comboRepository.CaseSensitiveSearch = false;
-            // The editor shows only the drop-down list, so the user can pick a schema but not type
-            // one.
-            comboRepository.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor;
+            // The editor shows the selected schema but its text is read-only, so the user can pick
+            // a schema but not type one.
+            comboRepository.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
             comboRepository.ButtonClick += new ButtonPressedEventHandler(comboRepository_ButtonClick);
             comboRepository.CustomDisplayText += new CustomDisplayTextEventHandler(comboRepository_CustomDisplayText);
             comboRepository.SmallImages = Global.ImageList;
