@@ -362,7 +362,7 @@ namespace Quest.Toad.Editor
 							// fractions carry over in wheelDistance, so on high-resolution wheels
 							// the list moves one row per 120 units accumulated. For example, two
 							// events of 60 move one row.
-							int delta = (int)m.WParam >> 16;
+							int delta = unchecked((int)(long)m.WParam) >> 16;
 
 							wheelDistance += delta;
 							if (wheelDistance > 0)
@@ -785,6 +785,20 @@ namespace Quest.Toad.Editor
 
         private List<ItemWrap> m_fullList;
 
+		private int CountSpecialNodes()
+		{
+			int count = 0;
+			foreach (TreeListNode node in treeList.Nodes)
+			{
+				if (node.Tag is string)
+				{
+					count++;
+				}
+			}
+
+			return count;
+		}
+
 		/// <summary>
 		/// Rebuilds the visible list for the current typed text. With no text, everything is
 		/// restored, but only if some items were filtered out before.
@@ -808,7 +822,7 @@ namespace Quest.Toad.Editor
                     treeList.EndUnboundLoad();
                 }
 			}
-			else if (treeList.Nodes.Count < m_fullList.Count)
+			else if (treeList.Nodes.Count - CountSpecialNodes() < m_fullList.Count)
 			{
                 try
                 {
@@ -825,8 +839,11 @@ namespace Quest.Toad.Editor
                 }
             }
 
-			AddShowSecondaryItemsNode();
-			AddCancelFiltersNode();
+			if (CountSpecialNodes() == 0)
+			{
+				AddShowSecondaryItemsNode();
+				AddCancelFiltersNode();
+			}
 
 			// If the filter leaves nothing, the full list is reloaded instead of showing an empty
 			// popup, and nothing is selected.
