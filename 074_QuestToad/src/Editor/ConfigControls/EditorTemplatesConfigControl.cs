@@ -60,6 +60,7 @@ namespace Quest.Toad.Editor.ConfigControls
 		{
 		    if (disposing)
 		    {
+                if (this.savedTemplates != null)
                 foreach (string key in this.savedTemplates.Keys)
                 {
                     // Each touched language's template document is restored from the clone taken
@@ -646,6 +647,7 @@ namespace Quest.Toad.Editor.ConfigControls
         private void bbiDelete_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
             this.treeList.Nodes.Remove(this.treeList.FocusedNode);
+            this.modified = true;
         }
 	}
 }
