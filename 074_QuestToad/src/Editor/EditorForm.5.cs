@@ -247,7 +247,8 @@ namespace Quest.Toad.Editor
                 executeSendTo = false;
                 if (cr.Adapter.IsAlive && cr.Adapter.ReadRows == -1)
                 {
-                    AnalystActionManager.ReportFromCommandResult(cr, this);
+                    cr.Adapter.Done += ReportAdapter_Done;
+                    cr.Adapter.Tag = e.Result;
                 }
                 else if (cr.Adapter.IsAlive)
                 {
