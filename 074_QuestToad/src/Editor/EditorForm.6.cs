@@ -569,10 +569,14 @@ namespace Quest.Toad.Editor {
             }
             else {
                 // Get the first query. Remove unwanted text like comments, title comments, trigger keyword
+                bool firstFound = false;
                 foreach (IParserChunk chunk in ((Connection)Connection).Parser.Chunks(qBText)) {
                     switch (chunk.ChunkType) {
                         default:
-                            qBText = chunk.Text.Trim();
+                            if (!firstFound) {
+                                qBText = chunk.Text.Trim();
+                                firstFound = true;
+                            }
                             break;
 
                         case ChunkTypes.Comment:
