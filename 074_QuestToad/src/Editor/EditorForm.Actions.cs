@@ -611,12 +611,18 @@ namespace Quest.Toad.Editor {
 				else
 				{
 					Editor.SuspendPainting();
+					try
+					{
 					// The whole document is replaced with DocumentModificationType.Ignore, and
 					// painting stays suspended until the caret has moved to the new end.
 					Editor.Document.ReplaceText(DocumentModificationType.Ignore, 0, Editor.Document.Length, Formatting.SqlFormatter.FormatText(Parser, Editor.Document.Text).TrimEnd());
 					Editor.SelectedView.ScrollToDocumentEnd();
 					Editor.Caret.Offset = Editor.Document.Length;
+					}
+					finally
+					{
 					Editor.ResumePainting();
+					}
 				}
 				DateTime stopTime = DateTime.Now;
 				TimeSpan formatTime = stopTime.Subtract(startTime);
