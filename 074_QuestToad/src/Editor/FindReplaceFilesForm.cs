@@ -662,9 +662,10 @@ namespace Quest.Toad.Editor {
 		}
 
 		/// <summary>
-		/// Closing is cancelled and the form is only hidden, so the single instance kept by Execute
-		/// survives and Load runs once. The history lists are refreshed from the combo items so a
-		/// new instance starts with them.
+		/// Closing by the user is cancelled and the form is only hidden, so the single instance kept
+		/// by Execute survives and Load runs once. Other closes, such as the owner closing, are
+		/// allowed. The history lists are refreshed from the combo items so a new instance starts
+		/// with them.
 		/// </summary>
 		private void FindReplaceForm_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
 			//saves the history
@@ -672,6 +673,12 @@ namespace Quest.Toad.Editor {
 			findHistory.AddRange(cbFind.Properties.Items);
 			replaceHistory.Clear();
 			replaceHistory.AddRange(cbReplace.Properties.Items);
+
+			FormClosingEventArgs closingArgs = e as FormClosingEventArgs;
+			if (closingArgs != null && closingArgs.CloseReason != CloseReason.UserClosing && closingArgs.CloseReason != CloseReason.None) {
+				findReplaceFilesForm = null;
+				return;
+			}
 
 			e.Cancel = true;
 			cbFind.Focus();
@@ -683,8 +690,8 @@ namespace Quest.Toad.Editor {
 		/// through an executable menu structure via a self-reflective datastructure).
 		/// </summary>
 		public static void Execute() {
-			// The form and its options are created once and reused on every call. Closing never
-			// disposes the form, so the same instance is shown again.
+			// The form and its options are created once and reused on every call. Closing by the
+			// user never disposes the form, so the same instance is shown again.
 			if (findReplaceFilesForm == null) {
 				findReplaceOptions = new FindReplaceOptions();
 				findReplaceFilesForm = new FindReplaceFilesForm(findReplaceOptions);
