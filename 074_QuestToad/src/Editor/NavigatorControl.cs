@@ -373,6 +373,7 @@ namespace Quest.Toad.Editor
 				return;
 
 			Parsers.SqlParser parser = new Parsers.SqlParser(connection, QP5DefaultLanguage.ToString(), editorControl.Encoding);
+			clearNavigatorIndicators();
 			
 			navigatorList = parser.Parse(Editor.Document.Text);
 			foreach(NavigatorNode n in navigatorList)
@@ -781,8 +782,10 @@ namespace Quest.Toad.Editor
 
 		void bbiCutNode_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
 		{
-			if (editorControl != null)
+			if (editorControl != null && FocusedNavigatorNode != null)
 			{
+				CommonIndicator indicator = FocusedNavigatorNode.Indicator;
+				Editor.SelectedView.Selection.SelectRange(indicator.TextRange.StartOffset, indicator.TextRange.Length);
 				editorControl.DoCut();
 				// The cut shifts every offset after it, so the tree and indicators are rebuilt.
 				Parse();
