@@ -595,7 +595,8 @@ namespace Quest.Toad.Editor.Parsers
 
                 // The offset is set only for a node that has no position yet, so reused parent
                 // nodes keep the span of their statement.
-                if (node.Offset < 0)
+                bool ownSpan = node.Offset < 0;
+                if (ownSpan)
                 {
                     node.Offset = Convert.ToInt32(reader.GetAttribute(attOff));
                     node.Length = Convert.ToInt32(reader.GetAttribute(attSize));
@@ -614,7 +615,8 @@ namespace Quest.Toad.Editor.Parsers
                         moreQName = true;
                         node.Name += ".";
                         node.Name += reader.GetAttribute(attValue);
-                        node.Length = Convert.ToInt32(reader.GetAttribute(attOff)) - node.Offset + 
+                        if (ownSpan)
+                            node.Length = Convert.ToInt32(reader.GetAttribute(attOff)) - node.Offset + 
                             Convert.ToInt32(reader.GetAttribute(attSize));
                     }
                     else
