@@ -1040,8 +1040,7 @@ namespace Quest.Toad.ExplainPlan
 
         private void mnOpen_ItemClick(object sender, ItemClickEventArgs e)
         {
-            openXpn.ShowDialog();
-            if(openXpn.FileName.Length>0)
+            if(openXpn.ShowDialog() == DialogResult.OK && openXpn.FileName.Length>0)
             {
                 OpenExplainPlanFile(openXpn.FileName, false, true);
             }
@@ -1049,8 +1048,7 @@ namespace Quest.Toad.ExplainPlan
 
         private void mnSave_ItemClick(object sender, ItemClickEventArgs e)
         {
-            saveXpn.ShowDialog();
-            if(saveXpn.FileName.Length > 0)
+            if(saveXpn.ShowDialog() == DialogResult.OK && saveXpn.FileName.Length > 0)
             {
                 if (savedFileName.Length == 0)
                 {
@@ -1058,7 +1056,7 @@ namespace Quest.Toad.ExplainPlan
                 }
             else
             {
-                System.IO.File.Copy(savedFileName, saveXpn.FileName);
+                System.IO.File.Copy(savedFileName, saveXpn.FileName, true);
                 }
             }
         }
@@ -1929,7 +1927,7 @@ namespace Quest.Toad.ExplainPlan
                             text.Font = new Font(text.Font, text.Font.Style | FontStyle.Bold);
                             page.Controls.Add(splitInCont);
 
-                            if (currconnection != null && currconnection.Type != Provider.MYSQL && currconnection.Type != Provider.CLOUD && currconnection.Type != Provider.LOCALSTORAGE && planRelativeCost.Count > 0 && planRelativeCost.Count > 0 && sqlStatements.Count > 0)
+                            if (currconnection != null && currconnection.Type != Provider.MYSQL && currconnection.Type != Provider.CLOUD && currconnection.Type != Provider.LOCALSTORAGE && planRelativeCost.Count >= i && sqlStatements.Count >= i)
                             {
                                 text.Text = Global.GetString(typeof(ExplainPlanControl), "Query cost (relative to the batch): {0}", new object[] { planRelativeCost[i - 1].ToString() }) + "\r\n" + sqlStatements[i - 1];
 
@@ -2059,7 +2057,7 @@ namespace Quest.Toad.ExplainPlan
                                 _grid.Dock = DockStyle.Fill;
 
                                 DataTable dt = null;
-                                if (PlanDataTables.Count > 0)
+                                if (PlanDataTables.Count >= i)
                                 {
                                     dt = ((DataTable)PlanDataTables[i - 1]);
                                 }
@@ -2099,10 +2097,16 @@ namespace Quest.Toad.ExplainPlan
             }
             catch (COMException e)
             {
+                ResumeLayout();
+                SendMessage(Handle, WM_SETREDRAW, TRUE, 0);
+                Invalidate(true);
                 NotificationManager.Exception(this, e);
             }
             catch (Exception e)
             {
+                ResumeLayout();
+                SendMessage(Handle, WM_SETREDRAW, TRUE, 0);
+                Invalidate(true);
                 NotificationManager.Exception(this, e);
             }
         }
