@@ -57,18 +57,21 @@ namespace Quest.Toad.Expression
         {
             IComparable ct1 = GetComparable(val1);
             IComparable ct2 = GetComparable(val2);
-            if (val1 == null || val2 == null) {
+            if (ct1 == null || ct2 == null) {
                 return false;
             }
             bool isDouble1 = ct1 is double;
             bool isDouble2 = ct2 is double;
             // When only one side is a double the other is parsed as a number, so 5 and "5.0"
-            // compare equal; a side that will not parse throws NullReferenceException, which the
-            // callers treat as a null operand.
-            if (isDouble1 && !isDouble2) {
-                ct2 = (IComparable)ParseNumber(ct2);
-            } else if (isDouble2 && !isDouble1) {
-                ct1 = (IComparable)ParseNumber(ct1);
+            // compare equal; a side that will not parse is treated as a null operand, giving false.
+            try {
+                if (isDouble1 && !isDouble2) {
+                    ct2 = (IComparable)ParseNumber(ct2);
+                } else if (isDouble2 && !isDouble1) {
+                    ct1 = (IComparable)ParseNumber(ct1);
+                }
+            } catch (NullReferenceException) {
+                return false;
             }
             // CompareTo between a double and a non-numeric string throws, so mixed types only
             // compare after the conversion above.
