@@ -44,6 +44,7 @@ namespace Quest.Toad.FTP
 					}
 					catch
 					{
+						xmlDoc = null;
 						
 					}
 				}
