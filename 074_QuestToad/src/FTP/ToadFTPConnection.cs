@@ -107,8 +107,8 @@ namespace Quest.Toad.FTP
                     // Windows Forms dialogs belong on the UI thread. The delegate lets
                     // Global.Invoke run DisplayMessage there and return its DialogResult.
                     DialogResult dialogResult = (DialogResult)Global.Invoke(new displayMessageDelegate(DisplayMessage), new object[] { ConfirmationButtons.YesNo, SystemIcons.Question, message});
-                    // Unless the result is OK, the method leaves before any upload is started.
-                    if (dialogResult != DialogResult.OK)
+                    // Unless the result is Yes, the method leaves before any upload is started.
+                    if (dialogResult != DialogResult.Yes)
                     {
                         return;
                     }
@@ -178,7 +178,7 @@ namespace Quest.Toad.FTP
                 {
                     string message = Global.GetString(typeof(ToadFTPConnection), "Directory already exists on the remote server, would you like to overwrite?");
                     DialogResult dialogResult = (DialogResult)Global.Invoke(new displayMessageDelegate(DisplayMessage), new object[] { ConfirmationButtons.YesNo, SystemIcons.Question, message});
-                    if (dialogResult != DialogResult.OK)
+                    if (dialogResult != DialogResult.Yes)
                     {
                         return;
                     }
