@@ -144,6 +144,9 @@ namespace Quest.Toad.Filter {
         /// are still the same.
         /// </summary>
         private string ConvertValue(string value, DateTimeComparisonType originalType, DateTimeComparisonType newType) {
+            if (string.IsNullOrEmpty(value))
+                return value;
+
             // Goes through a concrete DateTime, so a relative value is anchored to the current
             // time. Switching between types can shift the result by the rounding in DateToValue.
             // For example, "2" DaysAgo becomes "48" HoursAgo.
@@ -369,10 +372,10 @@ namespace Quest.Toad.Filter {
             set {
                 if (criteriaType != value) {
                     // Leaving In resets the comparison to Absolute, because the In list holds
-                    // absolute dates. The stored strings are not converted here.
+                    // absolute dates. The stored strings are converted to the new type as well.
                     if (criteriaType == NumberCriteriaType.In)
                         // if we're changing from In, change to absolute date type
-                        comparisonType = DateTimeComparisonType.Absolute;
+                        ComparisonType = DateTimeComparisonType.Absolute;
                     criteriaType = value;
                 }
             }
@@ -394,9 +397,9 @@ namespace Quest.Toad.Filter {
                 }
 
                 if (CriteriaType == NumberCriteriaType.Between) {
-                    // Between needs both ends. An empty string counts as present here, unlike the
+                    // Between needs both ends. An empty string counts as missing here, like the
                     // single-value check below.
-                    if ((criteria != null) && (otherCriteria != null))
+                    if (!string.IsNullOrEmpty(criteria) && !string.IsNullOrEmpty(otherCriteria))
                         return false;
 
                     return true;
