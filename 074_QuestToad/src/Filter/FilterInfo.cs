@@ -226,6 +226,7 @@ namespace Quest.Toad.Filter {
             }
             set {
                 values = value;
+                nameRegex = null;
                 OnPropertiesUpdated(this, null);
             }
         }
@@ -322,8 +323,8 @@ namespace Quest.Toad.Filter {
         #region Properties
 
         /// <summary>
-        /// Builds the SQL LIKE pattern. For the LIKE types, EqualsLike "abc" becomes "%abc%",
-        /// StartWithLike "abc" becomes "abc%" and EndsWithLike "abc" becomes "%abc". ContainsLike
+        /// Builds the SQL LIKE pattern. For the LIKE types, ContainsLike "abc" becomes "%abc%",
+        /// StartWithLike "abc" becomes "abc%" and EndsWithLike "abc" becomes "%abc". EqualsLike
         /// gets no wildcards added here.
         /// </summary>
         [Browsable(false)]
@@ -338,12 +339,12 @@ namespace Quest.Toad.Filter {
                         return null;
                     default: {
                             string value = caseSensitive ? Criteria : Criteria.ToLower();
-                            if (criteriaType == FilterCriteriaType.EqualsLike || criteriaType == FilterCriteriaType.EndsWithLike) {
+                            if (criteriaType == FilterCriteriaType.ContainsLike || criteriaType == FilterCriteriaType.EndsWithLike) {
                                 if (!value.StartsWith("%")) {
                                     value = "%" + value;
                                 }
                             }
-                            if (criteriaType == FilterCriteriaType.EqualsLike || criteriaType == FilterCriteriaType.StartWithLike) {
+                            if (criteriaType == FilterCriteriaType.ContainsLike || criteriaType == FilterCriteriaType.StartWithLike) {
                                 if (!value.EndsWith("%")) {
                                     value = value + "%";
                                 }
@@ -640,15 +641,29 @@ namespace Quest.Toad.Filter {
         }
 
         /// <summary>
-        /// Values and case sensitivity are not compared, so two In filters with different lists are
-        /// equal.
+        /// Values and case sensitivity are compared along with the other fields.
         /// </summary>
         public override bool Equals(object obj) {
             SimpleFilterInfo simple = obj as SimpleFilterInfo;
             if (simple == null) {
                 return false;
             }
-            return invertSelection == simple.invertSelection && criteriaType == simple.criteriaType && criteria == simple.criteria;
+            return invertSelection == simple.invertSelection && criteriaType == simple.criteriaType && criteria == simple.criteria && caseSensitive == simple.caseSensitive && ValuesEqual(values, simple.values);
+        }
+
+        private static bool ValuesEqual(string[] a, string[] b) {
+            if (a == b) {
+                return true;
+            }
+            if (a == null || b == null || a.Length != b.Length) {
+                return false;
+            }
+            for (int i = 0; i < a.Length; i++) {
+                if (a[i] != b[i]) {
+                    return false;
+                }
+            }
+            return true;
         }
 
         #endregion Object Members
