@@ -2,6 +2,8 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.ComponentModel;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Xml.Serialization;
@@ -276,8 +278,8 @@ namespace Quest.Toad.Filter
                 }
                 else if (CriteriaType == NumberCriteriaType.Between)
                 {
-                    // Between checks only for null, so two empty strings count as filtered.
-                    if ((criteria != null) && (otherCriteria != null))
+                    // Between needs both values non-empty to count as filtered.
+                    if (!string.IsNullOrEmpty(criteria) && !string.IsNullOrEmpty(otherCriteria))
                     {
                         return false;
                     }
@@ -472,19 +474,24 @@ namespace Quest.Toad.Filter
                 // Comma-separated text such as "1, 2,3" becomes the entries "1", "2" and "3" after
                 // FixValue trims them.
                 string[] values = str.Split(',');
+                List<string> kept = new List<string>();
                 for (int i = 0; i < values.Length; i++)
                 {
                     values[i] = FixValue(values[i]);
+                    if (values[i].Length > 0)
+                    {
+                        kept.Add(values[i]);
+                    }
                 }
-                // Empty input splits into one empty entry, which is stored as null so Unfiltered
-                // reports true.
-                if (values.Length == 1 && values[0].Length == 0)
+                // Empty entries are dropped; when none are left the values are stored as null so
+                // Unfiltered reports true.
+                if (kept.Count == 0)
                 {
                     Values = null;
                 }
                 else
                 {
-                    Values = values;
+                    Values = kept.ToArray();
                 }
             }
             else if (criteriaType != NumberCriteriaType.NotNull && criteriaType != NumberCriteriaType.Between)
@@ -507,9 +514,10 @@ namespace Quest.Toad.Filter
                 return p;
             }
             double dValue;
-            // Parsed with the current culture, but the original text is kept, so the SQL uses
-            // exactly what the user typed.
-            if (Double.TryParse(p, out dValue))
+            // Parsed with the invariant culture and no thousands separators, and the original
+            // text is kept, so the SQL uses exactly what the user typed.
+            if (Double.TryParse(p, NumberStyles.Float, CultureInfo.InvariantCulture, out dValue)
+                && !Double.IsInfinity(dValue) && !Double.IsNaN(dValue))
             {
                 return p;
             }
