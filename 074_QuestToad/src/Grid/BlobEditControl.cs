@@ -469,7 +469,7 @@ namespace Quest.Toad.Grid
 				}
 				else
 				{
-					byte[] bytes = (byte[])this.editValue;
+					byte[] bytes = (byte[])this.editValue ?? new byte[0];
 					using (FileStream binFile = new FileStream(this.saveFileDialog.FileName, FileMode.Create))
 					{
 						binFile.Write(bytes, 0, bytes.Length);
