@@ -396,7 +396,7 @@ namespace Quest.Toad.Grid
 
 								// The suffix must hold exactly one opening and one closing
 								// parenthesis.
-								if(CountCharOccurrence(suffix, '(') == 1 && CountCharOccurrence(suffix, ')') == 1)
+								if(suffix.StartsWith("(") && CountCharOccurrence(suffix, '(') == 1 && CountCharOccurrence(suffix, ')') == 1)
 								{
 									if(!dbDataTypeTemplate.LengthOrPrecision)
 									{
