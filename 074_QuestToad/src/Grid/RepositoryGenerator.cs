@@ -749,7 +749,7 @@ namespace Quest.Toad.Grid {
 								days = 0;
 							}
 							// A leading "d." prefix is read as days; "2.03:04:05.6" gives 2 days,
-							// 3 hours, 4 minutes, 5 seconds and 6 milliseconds.
+							// 3 hours, 4 minutes, 5 seconds and 600 milliseconds.
 							strToParse[0] = strToParse[0].Substring(dotPos += 1);
 						}
 						hours = (Convert.ToInt32(strToParse[0]));
@@ -761,9 +761,9 @@ namespace Quest.Toad.Grid {
 						int dotPos = strToParse[2].IndexOf(".");
 						if (dotPos > -1) {
 							try {
-								// The digits after the dot are taken as a literal millisecond
-								// count, so ".5" means 5 ms, not 500 ms.
-								milliseconds = Convert.ToInt32(strToParse[2].Substring(dotPos + 1 ));
+								// The digits after the dot are a fraction of a second, kept to
+								// millisecond precision, so ".5" means 500 ms.
+								milliseconds = Convert.ToInt32(strToParse[2].Substring(dotPos + 1 ).PadRight(3, '0').Substring(0, 3));
 							} catch {
 								milliseconds = 0;
 							}
