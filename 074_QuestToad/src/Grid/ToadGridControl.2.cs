@@ -217,6 +217,11 @@ namespace Quest.Toad.Grid
                         btnDetails.BringToFront();
                         lblRecordCount.BringToFront();
                     }
+                    executedLabel.Visible = true;
+                    lblExecDuration.Visible = true;
+                    durationLabel.Visible = true;
+                    lblExecTime.Visible = true;
+                    btnDetails.Visible = true;
                 }
                 else if (btnDetails != null)
                 {
