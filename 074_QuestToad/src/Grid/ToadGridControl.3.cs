@@ -796,15 +796,16 @@ namespace Quest.Toad.Grid
         }
 
         /// <summary>
-        /// This counts the children of the parent of the group's first data row. That is the group
-        /// that directly holds the data rows, which is not necessarily the handle that was passed
-        /// in.
+        /// This counts the data rows under the group, including those in nested subgroups, by
+        /// descending to the group's last data row.
         /// </summary>
         private int GetGroupChildRowCount(int groupRowHandle)
         {
             int firstRowHandle = gridView.GetDataRowHandleByGroupRowHandle(groupRowHandle);
-            int parentRowHandle = gridView.GetParentRowHandle(firstRowHandle);
-            return gridView.GetChildRowCount(parentRowHandle);
+            int lastRowHandle = groupRowHandle;
+            while (gridView.IsGroupRow(lastRowHandle))
+                lastRowHandle = gridView.GetChildRowHandle(lastRowHandle, gridView.GetChildRowCount(lastRowHandle) - 1);
+            return lastRowHandle - firstRowHandle + 1;
         }
 
         /// <summary>
@@ -827,9 +828,10 @@ namespace Quest.Toad.Grid
                 if (e.IsTotalSummary || (e.IsGroupSummary && relHandles.Contains(i) == true))
                 {
                     object value = gridView.GetRowCellValue(i, gridView.Columns[item.FieldName]);
-                    // The first selected value seeds the minimum even when it is null or DBNull,
-                    // and ObjectCompare treats null as smallest. A null first cell therefore stays
-                    // the result unless it compares lower than everything else.
+                    // Null and DBNull cells are skipped, so the first non-null selected value
+                    // seeds the minimum.
+                    if (value == null || value is DBNull)
+                        continue;
                     if (minObject == null)
                     {
                         minObject = value;
