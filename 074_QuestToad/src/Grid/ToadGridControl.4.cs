@@ -672,7 +672,8 @@ namespace Quest.Toad.Grid
 			{
 				postCurrentRowChanges();
 				persistChanges(true);
-				changesAvailable = false;
+				FastTable ft = gridControl.DataSource as FastTable;
+				changesAvailable = ft != null && ft.HasChanges;
 				btnSubmit.Enabled = changesAvailable;
 				btnReject.Enabled = changesAvailable;
 			}
@@ -817,7 +818,7 @@ namespace Quest.Toad.Grid
 				else
 				{
 					CardHitInfo chi = hitInfo as CardHitInfo;
-					if (chi != null && chi.InCard)
+					if (chi != null && chi.InCard && chi.Column != null)
 					{
 						gdsea = new GridDragStartEventArgs(new object[] {gridControl.DefaultView.GetRow(chi.RowHandle)}, chi.Column.AbsoluteIndex, false);
 					}
