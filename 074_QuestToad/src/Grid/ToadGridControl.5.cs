@@ -142,13 +142,14 @@ namespace Quest.Toad.Grid
 				return table;
 			
 			FastTable fastView = table.Clone();
-			// Walks the visible rows in their displayed order. Group rows are skipped by the
-			// IsValidRowHandle check, so only data rows are copied.
+			// Walks the visible rows in their displayed order. Group rows, for which GetRow
+			// returns no FastRow, are skipped, so only data rows are copied.
 			for (int i = 0; i < view.RowCount; i++)
 			{
 				int rowHandle = view.GetVisibleRowHandle(i);
-				if (view.IsValidRowHandle(rowHandle))
-					fastView.AddRowAccepted(((FastRow)view.GetRow(rowHandle)).ItemArray);
+				FastRow row = view.GetRow(rowHandle) as FastRow;
+				if (view.IsValidRowHandle(rowHandle) && row != null)
+					fastView.AddRowAccepted(row.ItemArray);
 			}
 			return fastView;
 		}
@@ -165,14 +166,16 @@ namespace Quest.Toad.Grid
 			if (dataTable != null)
 			{
 				// Selection export applies only to the main gridView with more than one selected
-				// row. The sorted row indices are used directly as DataTable row positions.
+				// row. The sorted row handles are resolved to their DataRows through the view.
 				if (CurrentView == gridView && gridView.SelectedRowsCount > 1)
 				{
 					DataTable selectedRowsTable = dataTable.Clone();
 					int[] selectedRows = gridView.GetSelectedRows();
 					foreach (int rowIndex in new Util.Iterators.IterSort(selectedRows))
 					{
-						selectedRowsTable.Rows.Add(dataTable.Rows[rowIndex].ItemArray);
+						DataRow dataRow = gridView.GetDataRow(rowIndex);
+						if (dataRow != null)
+							selectedRowsTable.Rows.Add(dataRow.ItemArray);
 					}
 					view = new DataView( selectedRowsTable );
 				}
@@ -535,7 +538,7 @@ namespace Quest.Toad.Grid
 				{
 					// An adapter that is fetching and not paused reads the remaining rows without
 					// asking. A paused adapter, or a forced read-all, first asks for confirmation.
-					if (this.toadAdapter.IsAlive && !this.toadAdapter.IsPaused	|| ConfirmationForm.Show(
+					if (this.toadAdapter != null && this.toadAdapter.IsAlive && !this.toadAdapter.IsPaused	|| ConfirmationForm.Show(
 						 AlertButton.YesNoCancel,
 						 Global.GetString(typeof(ToadGridControl), "Read all rows"), message)
 						== AlertReply.Yes)
@@ -640,7 +643,7 @@ namespace Quest.Toad.Grid
 			if (gridControl.DefaultView is GridView)
 			{
 				GridCell[] cells = this.gridView.GetSelectedCells();
-				if (cells.Length <= 1)
+				if (cells.Length <= 1 || !(gridControl.DataSource is FastTable))
 					PrintServices.PrintDevExPrintable(this.gridControl);
 				else
 				{
@@ -660,10 +663,11 @@ namespace Quest.Toad.Grid
 					int[] selectedRows = gridView.GetSelectedRows();
 					foreach (int selectedRow in selectedRows)
 					{
-						// Each selected handle is used directly as an index into the FastTable
-						// rows. That matches only while no sorting, filtering or grouping has
-						// changed the order of handles in the view.
-						newData.Rows.Add(data.Rows[selectedRow].ItemArray);
+						// Each selected handle is resolved to its FastRow through the view, so
+						// sorting, filtering and grouping do not change which rows are printed.
+						FastRow row = gridView.GetRow(selectedRow) as FastRow;
+						if (row != null)
+							newData.Rows.Add(row.ItemArray);
 						foreach (GridColumn column in gridView.GetSelectedCells(selectedRow))
 							if (!includeColumns[column.AbsoluteIndex])
 								includeColumns[column.AbsoluteIndex] = true;
