@@ -428,8 +428,8 @@ namespace Quest.Toad.Grid
         {
           substitutedQueryAdapter = ((DataTabShowTrl)trl).CreateCountAdapter(toadAdapter.DbDataAdapter.SelectCommand.Connection);
           // Cloud connections use the count adapter's original SQL; other connections use the
-          // current select command text.
-          rowCountSQL = this.Connection.Type == "Cloud Database" ? substitutedQueryAdapter.OriginalSql : toadAdapter.DbDataAdapter.SelectCommand.CommandText;
+          // count adapter's select command text.
+          rowCountSQL = this.Connection.Type == "Cloud Database" ? substitutedQueryAdapter.OriginalSql : substitutedQueryAdapter.DbDataAdapter.SelectCommand.CommandText;
         }
         else if (connection.Type == "Odbc")
         {
