@@ -240,10 +240,10 @@ namespace Quest.Toad.Grid
 
 			protected override int GetMaxCount()
 			{
-				// Caps the visible index collection at 512 entries no matter how many rows the
-				// data source holds; both the card and grid data controllers build this
-				// collection, so the cap applies to both views.
-				return Math.Min(base.GetMaxCount(), 512);
+				// Sizes the visible index collection to the rows the data source holds; both the
+				// card and grid data controllers build this collection, so this applies to both
+				// views.
+				return base.GetMaxCount();
 			}
 		}
 
