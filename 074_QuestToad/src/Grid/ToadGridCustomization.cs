@@ -100,11 +100,14 @@ namespace Quest.Toad.Grid
 				customization.CardLayout = ms.ToArray();
 			}
 
-			// ShowCardView is only ever set to true here, so a reused instance keeps true after
-			// switching back to the grid view.
+			// ShowCardView records whether the card view is currently shown.
 			if (grid.GridControl.MainView == grid.CardView)
 			{
 				customization.ShowCardView = true;
+			}
+			else
+			{
+				customization.ShowCardView = false;
 			}
 
 			DevExpress.XtraGrid.Views.Base.ColumnView view = grid.GridControl.MainView as DevExpress.XtraGrid.Views.Base.ColumnView;
