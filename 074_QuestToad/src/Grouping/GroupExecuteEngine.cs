@@ -340,7 +340,17 @@ namespace Quest.Toad.Grouping
 		private void BackGroundConnector_Done(object sender, ConnectionCreatedArgs e)
 		{
 			BackgroundConnector dbConnector = sender as BackgroundConnector;
-			GroupExecuteConnection target = backgroundConnectors[dbConnector];
+			GroupExecuteConnection target;
+			if (!backgroundConnectors.TryGetValue(dbConnector, out target))
+			{
+				// The engine was disposed while connecting; the opened connection is not used.
+				if (e.Exception == null && dbConnector.Connection != null)
+				{
+					dbConnector.Connection.Dispose();
+				}
+				dbConnector.Mediator.Notification = true;
+				return;
+			}
 
 			// Handle connecting result, that may cause the subsequent executing
 			if (e.Exception != null)
