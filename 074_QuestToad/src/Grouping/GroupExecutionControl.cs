@@ -834,6 +834,7 @@ namespace Quest.Toad.Grouping
 				Node hierNode = treeNode.Tag as Node;
 				ConnectMediator mediator = hierNode.ConnectOptions;
 				Connection conn = null;
+				bool connectingInBackground = false;
 				
 				try
 				{
@@ -856,6 +857,7 @@ namespace Quest.Toad.Grouping
 
 							connector.Done+=new Db.Provider.ConnectionCreatedHandler(BackGroundConnector_Done);
 							this.backgroundConnectors.Add(connector, treeNode);
+							connectingInBackground = true;
 							// SEE: BackGroundConnector_Done
 						}
 						else
@@ -887,9 +889,10 @@ namespace Quest.Toad.Grouping
                     // Only connections opened here for fetching schemas are disposed. An
                     // already-open connection found by FindFirstConnection leaves Notification
                     // true, so it is skipped and stays open for its other users.
-                    if (conn != null && mediator.Notification == false)
+                    if (!connectingInBackground && mediator.Notification == false)
                     {
-						conn.Dispose();
+						if (conn != null)
+							conn.Dispose();
 
 						// We already did the work, now return things to way they were
 						// when we started.
