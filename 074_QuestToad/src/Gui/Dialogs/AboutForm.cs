@@ -475,7 +475,14 @@ namespace Quest.Toad.Gui.Dialogs
             System.Reflection.AssemblyName name = assembly.GetName();
             // PluginName has a unique constraint, so two loaded assemblies with the same simple
             // name would make Rows.Add throw.
-            this.dtPlugins.Rows.Add(new object[] { name.Name, name.Version, assembly.Location });
+            try
+            {
+              this.dtPlugins.Rows.Add(new object[] { name.Name, name.Version, assembly.Location });
+            }
+            catch (ConstraintException)
+            {
+              // Only the first assembly with a given simple name is listed.
+            }
           }
         }
         finally
