@@ -618,9 +618,9 @@ namespace Quest.Toad.Gui.EditProxies
                                 string column = view.FocusedColumn.FieldName;
                                 Type colType = view.Columns[column].ColumnType;
                                 // Values are converted to the focused column's type in place. A
-                                // value that cannot be parsed raises FormatException and becomes
-                                // the message below. Other conversion failures, such as
-                                // InvalidCastException, are not caught here.
+                                // value that cannot be parsed raises FormatException, and a type
+                                // that cannot be cast raises InvalidCastException. Both become the
+                                // message below.
                                 foreach (Dictionary<string, object> dt in data)
                                 {
                                     object val = dt[singleColumn];
@@ -634,6 +634,10 @@ namespace Quest.Toad.Gui.EditProxies
                                     return;
                             }
                             catch (FormatException)
+                            {
+                                throw new Exceptions.InformationException(Global.GetString(typeof(GridControlProxy), "Can not paste the data into this column because the data types do not match."));
+                            }
+                            catch (InvalidCastException)
                             {
                                 throw new Exceptions.InformationException(Global.GetString(typeof(GridControlProxy), "Can not paste the data into this column because the data types do not match."));
                             }
@@ -1148,19 +1152,19 @@ namespace Quest.Toad.Gui.EditProxies
                         DataObject dt;
                         if (!exportForm)
                         {
-                            // CF_HTML clipboard header. Each "<<<<<<<n" placeholder is exactly 8
-                            // characters, but it is replaced below by a 10-digit number, so every
-                            // offset measured before the replacement is 2 characters short for
-                            // each placeholder that comes earlier in the text. StartSelection and
-                            // EndSelection both reuse placeholder 3.
+                            // CF_HTML clipboard header. Each "<<<<<<<<<n" placeholder is exactly
+                            // 10 characters, the same width as the 10-digit number that replaces
+                            // it below, so offsets measured before the replacement stay correct.
+                            // StartSelection reuses placeholder 3 and EndSelection reuses
+                            // placeholder 4.
                             const string tfh = "Format:HTML Format\r\n" +
                                                "Version:1.0\r\n" +
-                                               "StartHTML:<<<<<<<1\r\n" +
-                                               "EndHTML:<<<<<<<2\r\n" +
-                                               "StartFragment:<<<<<<<3\r\n" +
-                                               "EndFragment:<<<<<<<4\r\n" +
-                                               "StartSelection:<<<<<<<3\r\n" +
-                                               "EndSelection:<<<<<<<3\r\n";
+                                               "StartHTML:<<<<<<<<<1\r\n" +
+                                               "EndHTML:<<<<<<<<<2\r\n" +
+                                               "StartFragment:<<<<<<<<<3\r\n" +
+                                               "EndFragment:<<<<<<<<<4\r\n" +
+                                               "StartSelection:<<<<<<<<<3\r\n" +
+                                               "EndSelection:<<<<<<<<<4\r\n";
                             const string tewh = "<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.0 Transitional//EN\">\r\n" + 
                                                 "<HTML><HEAD><TITLE></TITLE></HEAD><BODY><!--StartFragment-->";
                             const string ewh = "<!--EndFragment-->" +
@@ -1183,10 +1187,10 @@ namespace Quest.Toad.Gui.EditProxies
                             // Offsets are filled in only after the whole text is built. If the
                             // header, prefix or suffix text changes length, every recorded
                             // position moves with it.
-                            builder.Replace("<<<<<<<1", sw.ToString("0000000000"));
-                            builder.Replace("<<<<<<<2", ee.ToString("0000000000"));
-                            builder.Replace("<<<<<<<3", eh.ToString("0000000000"));
-                            builder.Replace("<<<<<<<4", se.ToString("0000000000"));
+                            builder.Replace("<<<<<<<<<1", sw.ToString("0000000000"));
+                            builder.Replace("<<<<<<<<<2", ee.ToString("0000000000"));
+                            builder.Replace("<<<<<<<<<3", eh.ToString("0000000000"));
+                            builder.Replace("<<<<<<<<<4", se.ToString("0000000000"));
 
                             dt = new DataObject(DataFormats.Html, builder.ToString());
                         }
