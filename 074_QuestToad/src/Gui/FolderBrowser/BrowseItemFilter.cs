@@ -52,11 +52,12 @@ namespace Quest.Toad.Gui.FolderBrowser {
 
                 string strFolder = "";
                 // uType 0 means the name is returned through a pointer. It is rebuilt from the
-                // first four bytes, least significant byte first.
+                // first IntPtr.Size bytes, least significant byte first.
                 if (strDir.uType == 0) {
-                    int iPointer = (strDir.cStr[3] << 24) | (strDir.cStr[2] << 16)
-                        | (strDir.cStr[1] << 8) | (strDir.cStr[0]);
-                    IntPtr ptrString = new IntPtr(iPointer);
+                    long lPointer = 0;
+                    for (int i = IntPtr.Size - 1; i >= 0; i--)
+                        lPointer = (lPointer << 8) | strDir.cStr[i];
+                    IntPtr ptrString = new IntPtr(IntPtr.Size == 8 ? lPointer : (int)lPointer);
 
                     strFolder = Marshal.PtrToStringAuto(ptrString);
                 }
