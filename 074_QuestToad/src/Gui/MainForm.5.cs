@@ -663,7 +663,7 @@ namespace Quest.Toad.Gui
 
                     if (handle != IntPtr.Zero)
                     {
-                        ShellApi.SendMessage(handle, m.Msg, m.WParam.ToInt32(), m.LParam.ToInt32());
+                        ShellApi.SendMessage(handle, m.Msg, unchecked((int)m.WParam.ToInt64()), m.LParam.ToInt32());
                         return true;
                     }
 
