@@ -556,9 +556,12 @@ namespace Quest.Toad.Gui
                 {
                     DisposeSubMenues(subItemLink2);
 
-                    subItemLink2.Item.Visibility = BarItemVisibility.Never;
-                    subItemLink2.Item.Dispose();
-                    subItemLink2.Dispose();
+                    if (subItemLink2.Item is ActionSubItem)
+                    {
+                        subItemLink2.Item.Visibility = BarItemVisibility.Never;
+                        subItemLink2.Item.Dispose();
+                        subItemLink2.Dispose();
+                    }
                 }
             }
         }
