@@ -135,7 +135,7 @@ namespace Quest.Toad.Gui
 				// Items are inserted in reverse, each one before the previous, so they end up in
 				// array order. For items A, B, C: C goes in before the anchor, then B before C,
 				// then A before B.
-				for (int i = currentItems.Length - 1; i >= 0; i--)
+				for (int i = (currentItems != null ? currentItems.Length : 0) - 1; i >= 0; i--)
 				{
 					BarItem item = currentItems[i];
 					//Force the item to visible in any case.
