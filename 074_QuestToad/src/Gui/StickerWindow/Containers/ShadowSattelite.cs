@@ -60,10 +60,7 @@
 
         protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
         {
-          // Pending messages are pumped before drawing, so the controls underneath can repaint
-          // before the shadow draws over them.
-          Application.DoEvents();
-
+          // WS_EX_TRANSPARENT lets the controls underneath paint before the shadow draws over them.
           ShadowHelper.FillShadow(this, true, e.Graphics);
         }
 
@@ -191,19 +188,21 @@
 
         protected override void Dispose(bool disposing)
         {
-          if (disposing && components != null)
+          if (disposing)
           {
-            // Client handlers are removed only while the shadow still has a parent; otherwise they
-            // stay attached.
-            if (!ReferenceEquals(m_clientControl, null) && !ReferenceEquals(Parent, null))
+            // Client handlers are removed, and the shadow leaves its parent if it has one, which
+            // also drops the handlers on the parent tree.
+            if (!ReferenceEquals(m_clientControl, null))
             {
-              Parent.Controls.Remove(this);
+              if (!ReferenceEquals(Parent, null))
+                Parent.Controls.Remove(this);
               m_clientControl.ParentChanged -= clientControl_ParentChanged;
               m_clientControl.Resize -= clientControl_Resize;
               m_clientControl.LocationChanged -= clientControl_LocationChanged;
               m_clientControl.VisibleChanged -= clientControl_VisibleChanged;
             }
-            components.Dispose();
+            if (components != null)
+              components.Dispose();
           }
 
           base.Dispose(disposing);
