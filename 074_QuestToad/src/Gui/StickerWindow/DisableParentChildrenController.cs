@@ -138,9 +138,10 @@ namespace Quest.Toad.Gui.StickerWindow
             e.Control.ControlAdded += parent_ControlAdded;
             if (!m_enabled)
             {
-                // Add throws if the same control is added twice while disabled, for example after
-                // being removed and re-added.
-                m_controlEnabledStates.Add(e.Control, e.Control.Enabled);
+                // A control added twice while disabled keeps its first recorded state, for example
+                // after being removed and re-added.
+                if (!m_controlEnabledStates.ContainsKey(e.Control))
+                    m_controlEnabledStates.Add(e.Control, e.Control.Enabled);
                 e.Control.Enabled = false;
             }
         }
