@@ -207,6 +207,7 @@ namespace Quest.Toad.Gui.StickerWindow
 			if (point.X < m_resizableBorderWidth)
 			{
 				m_resizeEW = -1;
+				m_resizeNS = 0;
 				cursor = Cursors.SizeWE;
 
 				if (point.Y < m_resizableBorderWidth)
@@ -223,6 +224,7 @@ namespace Quest.Toad.Gui.StickerWindow
 			else if (point.X > m_eventControl.Width - m_resizableBorderWidth)
 			{
 				m_resizeEW = +1;
+				m_resizeNS = 0;
 				cursor = Cursors.SizeWE;
 
 				if (point.Y < m_resizableBorderWidth)
