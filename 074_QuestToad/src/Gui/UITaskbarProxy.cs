@@ -23,7 +23,7 @@ namespace Quest.Toad.Gui
 	/// Declares the ITaskbarList4 COM interface.
 	/// </summary>
 	[System.Runtime.InteropServices.ComVisible(false), System.Runtime.InteropServices.ComImport]
-	[System.Runtime.InteropServices.Guid("2B10C558-C1B4-4f7f-A87A-5C77532FF86E")]
+	[System.Runtime.InteropServices.Guid("c43dc798-95d1-4bea-9030-bb99e2983a1a")]
 	[System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIUnknown)]
 	public interface ITaskbarList4
 	{
