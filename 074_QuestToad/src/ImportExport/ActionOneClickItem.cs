@@ -621,10 +621,10 @@ namespace Quest.Toad.ImportExport
                             for (int i = 1; i < menu.ItemLinks.Count; i++)
                             {
                                 DevExpress.XtraBars.BarItemLink link = menu.ItemLinks[i];
-                                // Entries are re-enabled only outside the freeware edition. In
-                                // freeware, items disabled by the edition check in PopulateData
-                                // stay disabled after master-detail is cleared.
-                                if (!link.Item.Enabled && !MapValidation.IsAnalystFreeware())
+                                // Entries are re-enabled, except that in freeware the HTML entry
+                                // disabled by the edition check in PopulateData stays disabled
+                                // after master-detail is cleared.
+                                if (!link.Item.Enabled && (!MapValidation.IsAnalystFreeware() || !FileFormatType.HtmlTable.Equals(link.Item.Tag)))
                                 {
                                     link.Item.Enabled = true;
                                 }
