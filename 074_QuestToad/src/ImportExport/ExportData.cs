@@ -233,6 +233,7 @@ namespace Quest.Toad.ImportExport
       Settings.OutputToClipboard = bool.Parse(node.Attributes.GetNamedItem("Clipboard").Value);
       TableName = getStringAttribute(node, "TableName");
       SchemaName = getStringAttribute(node, "SchemaName");
+      Tablespace = getStringAttribute(node, "Tablespace");
       UserName = getStringAttribute(node, "UserName");
       ZosDB = getStringAttribute(node, "ZosDB");
       TableScript = bool.Parse(node.Attributes.GetNamedItem("TableScript").Value);
