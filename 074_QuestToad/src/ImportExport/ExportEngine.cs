@@ -75,6 +75,8 @@ namespace Quest.Toad.ImportExport
 
         string fileformatType;
 
+        EventWaitHandle excelWaitHandle;
+
         EventHandler tablesDoneHandler;
 
         string summary = "summary";
@@ -1227,18 +1229,19 @@ namespace Quest.Toad.ImportExport
             // Excel-instance exports take turns through the named event "Toad.ExportEngineThread".
             // The first engine creates it unsignalled and carries on, later engines block in
             // WaitOne, and TablesDone sets it when an engine finishes.
-            if (fileTypeAttribute.Value.StartsWith(FileFormatType.ExcelInstance.ToString()))
+            if (fileTypeAttribute.Value.StartsWith(FileFormatType.ExcelInstance.ToString()) && this.excelWaitHandle == null)
             {
                 try
                 {
                     EventWaitHandle exportEngineEventWaitHandle = EventWaitHandle.OpenExisting("Toad.ExportEngineThread");
                     exportEngineEventWaitHandle.WaitOne();
+                    this.excelWaitHandle = exportEngineEventWaitHandle;
                 }
                 catch (WaitHandleCannotBeOpenedException handleException)
                 {
-                    // The handle is created without keeping a reference. It only lives as long as
-                    // some other handle to the same named event is open.
-                    new EventWaitHandle(false, EventResetMode.AutoReset, "Toad.ExportEngineThread");
+                    // The handle is kept in a field so the named event stays alive while this
+                    // engine runs.
+                    this.excelWaitHandle = new EventWaitHandle(false, EventResetMode.AutoReset, "Toad.ExportEngineThread");
                 }
             }
 
@@ -1306,8 +1309,11 @@ namespace Quest.Toad.ImportExport
                     }
                     catch (IOException ioe)
                     {
-                        ConfirmationForm.Show(ConfirmationButtons.OK, SystemIcons.Error,
-                            EXPORT_DATA_ERROR, ioe.Message + "  " + this.EXPORT_ERROR_CANCEL);
+                        if (!this.SupressDialogs)
+                        {
+                            ConfirmationForm.Show(ConfirmationButtons.OK, SystemIcons.Error,
+                                EXPORT_DATA_ERROR, ioe.Message + "  " + this.EXPORT_ERROR_CANCEL);
+                        }
                         this.Cancel();
                         (this).hadError = true;
                         this.exception = ioe;
