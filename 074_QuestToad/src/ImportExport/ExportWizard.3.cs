@@ -395,14 +395,13 @@ namespace Quest.Toad.ImportExport
                             }
                         }
 
-                        // Items are checked by position in trls, so this only lines up while every
-                        // trl was added; after the synonym filter skips some, the indexes can
-                        // differ.
+                        // Items are checked by their own position in the list, since the synonym
+                        // filter may have skipped some trls.
                         if (currentExport != null && currentExport.TrlList != null && currentExport.TrlList.Count > 0)
                         {
-                            for (int i = 0; i < trls.Length; i++)
+                            for (int i = 0; i < clbChildren.Items.Count; i++)
                             {
-                                if (currentExport.TrlList.Contains(trls[i]))
+                                if (currentExport.TrlList.Contains((ITrl)clbChildren.Items[i].Value))
                                 {
                                     clbChildren.SetItemChecked(i, true);
                                 }
