@@ -419,7 +419,7 @@ namespace Quest.Toad.ImportExport
 					// EndUpdate and the default selection run even if listing throws, so the combo
 					// is never left in update mode. Selecting index 0 fires SelectedIndexChanged,
 					// which fills the field grid.
-					cbeObject.Properties.Items.EndUpdate();
+					cbeObject.Properties.EndUpdate();
 					if (cbeObject.Properties.Items.Count > 0)
 					{
 						cbeObject.SelectedIndex = 0;
