@@ -144,11 +144,12 @@ namespace Quest.Toad.ImportExport
                     this.wizardPageAccessOption.Enabled = false;
                     this.wizardPageSharePointList.Enabled = false;
                     break;
-                // SharePoint leaves the Excel page untouched rather than disabling it.
+                // SharePoint disables the Excel page like the other destination pages.
                 case FileFormatType.SharePointList:
                     this.wizardPageSharePointList.Enabled = true;
                     this.wizardPageFileLocation.Enabled = false;
                     this.wizardPageAccessOption.Enabled = false;
+                    this.wizardPageExcelOption.Enabled = false;
                     break;
                 default:
                     this.wizardPageFileLocation.Enabled = true;
@@ -528,14 +529,6 @@ namespace Quest.Toad.ImportExport
                 {
                     ceExistingTable.Checked = true;
                     ceAccessTruncate.Checked = settings.AccessTruncate;
-                    for (int item = 0; item < lbAccessTables.Items.Count; item++)
-                    {
-                        if (lbAccessTables.Items[item].ToString().Equals(settings.SingleAccessTableName, StringComparison.InvariantCulture))
-                        {
-                            lbAccessTables.SelectedIndex = item;
-                            break;
-                        }
-                    }
                 }
                 else
                 {
@@ -547,6 +540,17 @@ namespace Quest.Toad.ImportExport
                 beAccessFile.Text = beFolderFileName.Text;
                 lbAccessTables.DataSource = WriterAccessDB.GetUserTableList(beAccessFile.Text);
                 beAccessFile.TextChanged += new EventHandler(this.beAccessFile_TextChanged);
+                if (settings.AppendExistingAccessTable)
+                {
+                    for (int item = 0; item < lbAccessTables.Items.Count; item++)
+                    {
+                        if (lbAccessTables.Items[item].ToString().Equals(settings.SingleAccessTableName, StringComparison.InvariantCulture))
+                        {
+                            lbAccessTables.SelectedIndex = item;
+                            break;
+                        }
+                    }
+                }
                 this.UpdateNextButtonOnAccessOptions();
                 return;
             }
