@@ -98,6 +98,7 @@ namespace Quest.Toad.ImportExport
 		private WriterText discardFileWriter;
 		private bool headerDone = false;
 		private bool hasContent = false;
+		private Exception discardedException;
         private bool ignoreError = false;
 		private string changeDescription;
 		private bool storageSourceAlive;
@@ -526,6 +527,7 @@ namespace Quest.Toad.ImportExport
 							fastTable = data.Data as FastTable;
 							if (table != null)
 							{
+								PrepareDiscardFile();
 								// The loop ends after the first data node that gives a table.
 								ReadAndInsertData(trl, table);
 								break;
@@ -904,6 +906,7 @@ namespace Quest.Toad.ImportExport
             // One slot per file. UpdateRowCountPerFile fills slot importedFileCount-1 after each
             // file.
             rowCountPerFile = new long[files.Length];
+            importedFileCount = 0;
             foreach (FileInfo file in files)
             {
                 FileInfo = file;
@@ -1056,6 +1059,7 @@ namespace Quest.Toad.ImportExport
 			FileInfo[] files = FolderFilterOptions != null ? FolderFilterOptions.GetFiles() : new FileInfo[] { this.FileInfo };
 
 			rowCountPerFile = new long[files.Length];
+			importedFileCount = 0;
 			List<ObjectDataState> states = new List<ObjectDataState>();
 
 
@@ -1545,13 +1549,18 @@ namespace Quest.Toad.ImportExport
 						{
 							if (fastChanges != null)
 							{
-								// Only the row at the current index is copied to the failed rows,
-								// even when a whole block of rows failed together.
-								failedRows.AddRow(fastChanges.Rows[i].ItemArray);
+								// Every row of the pending statement is copied to the failed rows.
+								for (int k = i - rowCount + 1; k <= i; k++)
+								{
+									failedRows.AddRow(fastChanges.Rows[k].ItemArray);
+								}
 							}
 							else
 							{
-								failedRows.AddRow(dataChanges.Rows[i].ItemArray);
+								for (int k = i - rowCount + 1; k <= i; k++)
+								{
+									failedRows.AddRow(dataChanges.Rows[k].ItemArray);
+								}
 							}
 
 							this.objectDataState = ObjectDataState.Error;
@@ -2456,7 +2465,7 @@ namespace Quest.Toad.ImportExport
         {
             if (DiscardErrorRows)
             {
-                if (exception == null)
+                if (exception == null || ReferenceEquals(exception, discardedException))
                 {
                     return;
                 }
@@ -2474,6 +2483,7 @@ namespace Quest.Toad.ImportExport
 							headerDone = true;
 						}
                         discardFileWriter.WriteRows(dbe.TableFailedRows);
+                        discardedException = exception;
                     }
                     catch (IOException e)
                     {
@@ -2883,11 +2893,14 @@ namespace Quest.Toad.ImportExport
             string builderString = String.Empty;
             FastTable failedRows = changes.Clone();
             
+            builderTruncate = 0;
+            colCount = 0;
+            this.commandText.Length = 0;
             foreach (FastRow row in changes.Rows)
             {
                 CheckCancelled();
 
-                // The statement text with its placeholders is built once and kept in the
+                // The statement text with its placeholders is built once per call and kept in the
                 // commandText field. builderTruncate records its length, and a non-zero value
                 // means the header already exists.
                 if (builderTruncate == 0)
@@ -2921,8 +2934,8 @@ namespace Quest.Toad.ImportExport
                 object[] rowValueArray = new object[colCount];
                 int a = 0;
 
-                // When the first column is the generated row id column, every value index is
-                // shifted back by one so that the values still line up with the row data.
+                // When the first column is the generated row id column, the loop starts after
+                // it, and each value is read from its own column index.
                 var hasAutoIncrementNum = changes.Columns.Count > 0 && changes.Columns[0].ColumnName == "QUEST_UNIQUE_NAME_FOR_ROWID";
                 for (int colIndex = hasAutoIncrementNum ? 1 : 0; colIndex < changes.Columns.Count; colIndex++)
                 {
@@ -2933,7 +2946,7 @@ namespace Quest.Toad.ImportExport
                         continue;
                     }
 
-                    Object value = row[hasAutoIncrementNum ? colIndex - 1: colIndex];
+                    Object value = row[colIndex];
                     // A TimeSpan is passed as a string on a SqlConnection rather than as a native
                     // time parameter.
                     if (!IsNull(value) && myDbConnection.GetType().Name == "SqlConnection" && value is TimeSpan)
