@@ -456,6 +456,7 @@ namespace Quest.Toad.ImportExport
 				{
 					// Make copies of each import object to retain status
 					List<StatusObject> results = new List<StatusObject>();
+					if (importObjects != null)
 					foreach (StatusObject obj in importObjects)
 					{
 						results.Add(new StatusObject(obj));
@@ -470,6 +471,7 @@ namespace Quest.Toad.ImportExport
 				{
 					// Make copies of each import object to retain status
 					List<StatusObject> results = new List<StatusObject>();
+					if (importObjects != null)
 					foreach (StatusObject obj in importObjects)
 					{
 						results.Add(new StatusObject(obj));
