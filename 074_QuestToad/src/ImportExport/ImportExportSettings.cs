@@ -341,7 +341,7 @@ namespace Quest.Toad.ImportExport
 
 
 
-        [DefaultValue(false)]
+        [DefaultValue(true)]
 
         public bool CheckResources
 
@@ -355,7 +355,7 @@ namespace Quest.Toad.ImportExport
 
 
 
-        [DefaultValue(false)]
+        [DefaultValue(true)]
 
         public bool ClearWorksheet
 
@@ -493,11 +493,11 @@ namespace Quest.Toad.ImportExport
 
         [DefaultValue(true)]
 
-        public bool CreateNewSPList { get; set; }
+        public bool CreateNewSPList { get; set; } = true;
 
         [DefaultValue(true)]
 
-        public bool DeleteSPList { get; set; }
+        public bool DeleteSPList { get; set; } = true;
 
 
 
@@ -507,25 +507,25 @@ namespace Quest.Toad.ImportExport
         /// </summary>
         [DefaultValue(200)]
 
-        public int ExportSPListBlockSize { get; set; }
+        public int ExportSPListBlockSize { get; set; } = 200;
 
 
 
         [DefaultValue(true)]
 
-        public bool ExcludeSPListHiddenColumns { get; set; }
+        public bool ExcludeSPListHiddenColumns { get; set; } = true;
 
         [DefaultValue(true)]
 
-        public bool ExcludeSPListReadOnlyColumns { get; set; }
+        public bool ExcludeSPListReadOnlyColumns { get; set; } = true;
 
         [DefaultValue(true)]
 
-        public bool ExcludeSPListTitleColumnsETC { get; set; }
+        public bool ExcludeSPListTitleColumnsETC { get; set; } = true;
 
         [DefaultValue(true)]
 
-        public bool ExcludeSPCreateModifyInfo { get; set; }
+        public bool ExcludeSPCreateModifyInfo { get; set; } = true;
 
 
 
