@@ -412,6 +412,10 @@ namespace Quest.Toad.ImportExport
         {
             wizardImport.NextEnabled = false;
             spinEditBlockInsertValue.Value = _currentImport.Reader.BlockInsertValue;
+            if (_connection == null)
+            {
+                _connection = Global.CurrentConnection;
+            }
 
             // A read-only connection can only map into an existing table.
             if (_connection.Capabilities.ReadOnly)
