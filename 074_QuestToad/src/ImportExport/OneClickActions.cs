@@ -596,8 +596,13 @@ namespace Quest.Toad.ImportExport
       {
         foreach (ITrl trl in trls)
         {
-          tables.AppendChild(doc.CreateElement("Table")).Value = trl.Location;
+          tables.AppendChild(doc.CreateElement("Table")).InnerText = trl.Location;
         }
+        ExportEngine exportEngine = new ExportEngine(doc.InnerXml);
+        if (forReport)
+          exportEngine.BeginExportNotInThread(EntryPointType.SendToReport);
+        else
+          exportEngine.BeginExport(EntryPointType.OneClickAction);
       }
       else
       {
@@ -682,7 +687,9 @@ namespace Quest.Toad.ImportExport
       if (tables != null && trls != null && trls.Length > 0)
       {
         foreach (ITrl trl in trls)
-          tables.AppendChild(doc.CreateElement("Table")).Value = trl.Location;
+          tables.AppendChild(doc.CreateElement("Table")).InnerText = trl.Location;
+        ExportEngine exportEngine = new ExportEngine(doc.InnerXml);
+        exportEngine.BeginExport(EntryPointType.OneClickAction);
       }
       else
         StartExportEngine(doc);
@@ -716,7 +723,9 @@ namespace Quest.Toad.ImportExport
       if (tables != null && trls != null && trls.Length > 0)
       {
         foreach (ITrl trl in trls)
-          tables.AppendChild(doc.CreateElement("Table")).Value = trl.Location;
+          tables.AppendChild(doc.CreateElement("Table")).InnerText = trl.Location;
+        ExportEngine exportEngine = new ExportEngine(doc.InnerXml);
+        exportEngine.BeginExport(EntryPointType.OneClickAction);
       }
       else
         StartExportEngine(doc);
