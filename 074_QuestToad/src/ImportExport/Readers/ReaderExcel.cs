@@ -382,7 +382,7 @@ namespace Quest.Toad.ImportExport.Readers
             // Progress steps once every modulus rows. For example, 5,000 used rows times 2 sheets
             // gives 100 rows per step. For a preview it is 100/100, so it steps every row. It is
             // never less than 1, which avoids a division by zero.
-            int modulus = Math.Max((minRows == -1 ? (int)((long)this.xFile.Worksheets[this.sourceName].UsedRange.LastRow * (int)sheetCount) : 100) / 100, 1);
+            int modulus = Math.Max((minRows == -1 ? (int)((long)this.xFile.ActiveSheet.UsedRange.LastRow * (int)sheetCount) : 100) / 100, 1);
             bool filterMode = false;
             Quest.Toad.Grid.ToadGridControl xFilterGrid = null;
             DataTable filterDataTable = null;
@@ -391,15 +391,27 @@ namespace Quest.Toad.ImportExport.Readers
             {
                 if (this.ActivateSheetIndex(sheetIndex))
                 {
-                    int rowCount = this.xFile.Worksheets[this.sourceName].UsedRange.LastRow;
+                    string sheetName = this.xFile.Worksheets[sheetIndex].Name;
+                    int rowCount = this.xFile.Worksheets[sheetIndex].UsedRange.LastRow;
                     int colCount = this.realColCount;
-                    ExcelSelectionOptions xSource = this.GetSourceOffset(this.sourceName);
+                    ExcelSelectionOptions xSource = this.GetSourceOffset(sheetName);
                     if (xSource.Transpose)
                     {
                         // In preview the sheet was already transposed by LoadPreview, so it is not
                         // swapped back a second time.
                         if (!this.isPreview)
-                            this.Transpose();
+                        {
+                            string activeName = this.sourceName;
+                            this.sourceName = sheetName;
+                            try
+                            {
+                                this.Transpose();
+                            }
+                            finally
+                            {
+                                this.sourceName = activeName;
+                            }
+                        }
                         // After a transpose the selection is reset to the whole sheet, because the
                         // old row and column bounds refer to the layout before the swap. This
                         // changes the stored options for the sheet.
@@ -409,8 +421,11 @@ namespace Quest.Toad.ImportExport.Readers
                         xSource.EndRow = 0;
                         this.rowOffset = 0;
                         this.columnOffset = 0;
-                        colCount = this.xFile.Worksheets[this.sourceName].UsedRange.LastColumn;
+                        colCount = this.xFile.Worksheets[sheetName].UsedRange.LastColumn;
                     }
+                    filterMode = false;
+                    filterDataTable = null;
+                    filterFastTable = null;
                     // Row filters apply only to a real import. Rows are first collected into an
                     // empty clone of the target, filtered through a grid view, and only the
                     // visible rows are copied across.
@@ -432,7 +447,7 @@ namespace Quest.Toad.ImportExport.Readers
                     // read.
                     if (colCount == 0)
                         break;
-                    Syncfusion.XlsIO.IRange range = xFile.Worksheets[sourceName][firstDataRow + this.rowOffset, 1 + this.columnOffset, rowCount + this.rowOffset + 1, colCount];
+                    Syncfusion.XlsIO.IRange range = xFile.Worksheets[sheetName][firstDataRow + this.rowOffset, 1 + this.columnOffset, rowCount + this.rowOffset + 1, colCount];
                     // In unpivot mode the range is read once per normalized column. Each pass
                     // emits rows holding that column's header name and its cell value, so N
                     // normalized columns give N times the rows.
@@ -840,10 +855,10 @@ namespace Quest.Toad.ImportExport.Readers
             else
                 rowIndex += 1;
 
-            // rowCount is passed through as the last row of the slice; it is the preview row
-            // limit, not a row count of the sheet.
-            Syncfusion.XlsIO.IRange slice = xFile.Worksheets[sourceName][rowIndex, column, rowCount, column];
-            for (int row = rowIndex; row < rowCount - rowIndex; ++row)
+            // rowCount is the preview row limit, not a row count of the sheet; the slice ends
+            // that many rows past the row offset.
+            Syncfusion.XlsIO.IRange slice = xFile.Worksheets[sourceName][rowIndex, column, rowCount + this.rowOffset, column];
+            for (int row = rowIndex; row <= rowCount + this.rowOffset; ++row)
             {
                 Syncfusion.XlsIO.IRange cell = slice[row, column];
                 if (!cell.IsBlank)
