@@ -344,8 +344,8 @@ namespace Quest.Toad.ImportExport
 			string[] stringSeparators = new string[] { ":" };
 			string[] sConn = typeFromTrl.Split(stringSeparators, StringSplitOptions.None);
 			typeFromTrl = sConn[0];
-			// This throws if there is no current connection, which the caller turns into Cancel.
-			sameType = (string.Compare(typeFromTrl, Global.CurrentConnection.Type, true) == 0);
+			// With no current connection the types are treated as different.
+			sameType = Global.CurrentConnection != null && (string.Compare(typeFromTrl, Global.CurrentConnection.Type, true) == 0);
 
 			if(sameType)
 			{
