@@ -19,7 +19,7 @@ namespace Quest.Toad.ImportExport.Writers.ColumnFormat.FormatOperation
         protected override object GetValue(object value)
         {
             decimal result = default(decimal);
-            if (value is SqlMoney)
+            if (value is SqlMoney && !((SqlMoney)(value)).IsNull)
             {
                 var u = (SqlMoney)(value);
                 result = u.ToDecimal();
