@@ -33,7 +33,7 @@ namespace Quest.Toad.ImportExport.Writers.ColumnFormat.FormatOperation
                     return 0d;
                 // Goes through the decimal's text so its declared scale is kept separately; e.g.
                 // 12.50 with scale 2 gives the double 12.5 and scale 2.
-                valueDouble = Convert.ToDouble(sqlDecimal.ToString());
+                valueDouble = Convert.ToDouble(sqlDecimal.ToString(), CultureInfo.InvariantCulture);
                 scale = sqlDecimal.Scale;
             }
             else if( value is SqlDouble )
