@@ -82,7 +82,7 @@ namespace Quest.Toad.ImportExport.Writers {
 		}
 
 		public override int GetHashCode() {
-			return base.GetHashCode();
+			return Name == null ? 0 : Name.GetHashCode();
 		}
 
 		public string Formula {
