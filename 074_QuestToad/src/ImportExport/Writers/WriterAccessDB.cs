@@ -333,13 +333,15 @@ namespace Quest.Toad.ImportExport.Writers
 				createCommand.Append("TABLE " + singleAccessTableName + " (");
 				insertHeader.Append(singleAccessTableName + " (");
 				int counter = 0;
+				int index = -1;
 				foreach (FastColumn column in fastTable.Columns) 
 				{
+					index++;
 					if (column.ExtendedProperties.ContainsKey("Exclude"))
 					{
 						continue; 
 					}
-					GetDatabaseType(counter, out databaseType, out length);
+					GetDatabaseType(index, out databaseType, out length);
 					if (String.IsNullOrEmpty(databaseType) && column.ExtendedProperties.Contains("DatabaseType"))
 					{
 						databaseType = column.ExtendedProperties["DatabaseType"].ToString();
@@ -364,8 +366,8 @@ namespace Quest.Toad.ImportExport.Writers
 			}
 			else if (dataTable != null) 
 			{
-				// DataTable names are used without backquotes, unlike the FastTable branch.
-				singleAccessTableName = dataTable.TableName;
+				// DataTable names are wrapped in backquotes, as in the FastTable branch.
+				singleAccessTableName = "`" + dataTable.TableName + "`";
 				createCommand.Append("TABLE " + singleAccessTableName + " (");
 				insertHeader.Append(singleAccessTableName + " (");
 
@@ -376,7 +378,7 @@ namespace Quest.Toad.ImportExport.Writers
 					{
 						continue; 
 					}
-					GetDatabaseType(counter, out databaseType, out length);
+					GetDatabaseType(column.Ordinal, out databaseType, out length);
 					// Insert a comma after the prior pair
 					if (counter == 0) 
 					{
@@ -638,8 +640,7 @@ namespace Quest.Toad.ImportExport.Writers
 				}
 				object value = (dataRow != null ? dataRow[col] : fastRow[col]);
 				// The column metadata is looked up by the raw column index, including excluded
-				// columns, while CreateTable looks it up by a counter that skips them, so the two
-				// can pair different entries once a column is excluded.
+				// columns, as CreateTable does.
 				ITrlDatatype columnTrl = (trlColumns != null && col < trlColumns.Count) ? trlColumns[col] as ITrlDatatype : null;
 
 				// Insert some commas, if necessary
