@@ -400,6 +400,10 @@ namespace Quest.Toad.ImportExport.Writers
                 {
                     filePath = filePath + "." + options.FileExtension;
                 }
+                else
+                {
+                    alternateFileName = filePath.Substring(0, filePath.Length - extension.Length);
+                }
             }
             // Access targets keep the plain path and never go through the existing-file handling
             // below.
