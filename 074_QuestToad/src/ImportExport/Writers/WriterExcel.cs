@@ -601,7 +601,7 @@ namespace Quest.Toad.ImportExport.Writers
                 workConnection = Global.CurrentConnection;
                 if (workConnection != null && workConnection.Provider.Type.Equals("Sybase", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    // The engine is created lazily here only for a Sybase current connection.
+                    // The engine is created lazily here when it does not exist yet.
                     if (excelEngine == null)
                         excelEngine = new ExcelEngine();
 
@@ -610,6 +610,12 @@ namespace Quest.Toad.ImportExport.Writers
                 }
             }
 
+
+            if (excelEngine == null)
+                excelEngine = new ExcelEngine();
+
+            if (application == null)
+                application = excelEngine.Excel;
 
             xlsFile = (!string.IsNullOrEmpty(connectionMasterDetail)) ? application.Workbooks.Open(connectionMasterDetail, ExcelOpenType.LoadPtgArraysAsValues) : application.Workbooks.Create(1);
 
@@ -1549,8 +1555,9 @@ namespace Quest.Toad.ImportExport.Writers
         private void writeDetailRows(FastView view, int level)
         {
             WriteHeaderInternal(view.Table);
+            IConnection detailConnection = this.connection ?? Global.CurrentConnection;
 
-            if (this.connection.Provider.Type.Equals("Sybase", StringComparison.InvariantCultureIgnoreCase))
+            if (detailConnection != null && detailConnection.Provider.Type.Equals("Sybase", StringComparison.InvariantCultureIgnoreCase))
             {
                 // group last inserted row
                 xlsFile.ActiveSheet.Rows[xlsFile.ActiveSheet.Rows.Length - 1].Group(ExcelGroupBy.ByRows, false);
@@ -1568,7 +1575,7 @@ namespace Quest.Toad.ImportExport.Writers
                 WriteRow(r);
                 this.successCount += 1;
 
-                if (this.connection.Provider.Type.Equals("Sybase", StringComparison.InvariantCultureIgnoreCase))
+                if (detailConnection != null && detailConnection.Provider.Type.Equals("Sybase", StringComparison.InvariantCultureIgnoreCase))
                 {
                     // group last inserted row
                     xlsFile.ActiveSheet.Rows[xlsFile.ActiveSheet.Rows.Length - 1].Group(ExcelGroupBy.ByRows, false);
