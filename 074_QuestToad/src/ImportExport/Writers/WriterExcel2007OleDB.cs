@@ -134,7 +134,10 @@ namespace Quest.Toad.ImportExport.Writers
                 this.sheetCount++;
 
                 this.createSheet = false;
+                this.rowCount = 0;
             }
+
+            this.rowCount++;
         }
 
         private static object[] AddValuesClause(FastRow fastRow, DataRow dataRow, bool useBinds, StringBuilder builder, int len)
