@@ -34,9 +34,9 @@ namespace Quest.Toad.ImportExport.Writers
 			// CREATE header
 			System.Data.DataTable dataTable = tableObject as System.Data.DataTable;
 			FastData.FastTable fastTable = tableObject as FastData.FastTable;
-			// The table name goes into the id attribute without encoding. If tableObject is
+			// The table name goes into the id attribute attribute-encoded. If tableObject is
 			// neither a DataTable nor a FastTable, this line throws.
-			builder.AppendFormat(tabPrefix, dataTable != null ? dataTable.TableName : fastTable.TableName);
+			builder.AppendFormat(tabPrefix, System.Web.HttpUtility.HtmlAttributeEncode(dataTable != null ? dataTable.TableName : fastTable.TableName));
 
 			// write header
 			if (options.HeaderRow)
