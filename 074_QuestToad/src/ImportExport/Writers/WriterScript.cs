@@ -128,9 +128,8 @@ namespace Quest.Toad.ImportExport.Writers
                     {
                         options.UserName = QuoteObjectName(Toad.Util.Global.CurrentConnection, options.UserName);
                     }
-                    // This branch tests SchemaName for null rather than empty, so an empty schema
-                    // name is also passed through QuoteObjectName.
-                    if (options.SchemaName != null)
+                    // An empty schema name is left as it is and not passed through QuoteObjectName.
+                    if (!string.IsNullOrEmpty(options.SchemaName))
                     {
                         options.SchemaName = QuoteObjectName(Toad.Util.Global.CurrentConnection, options.SchemaName);
                     }
@@ -149,17 +148,16 @@ namespace Quest.Toad.ImportExport.Writers
 			{
 				scheme = tableTrl.Connection.Scheme;
 
-				// Only one missing name is filled per call, because this is an else-if chain. A
-				// null table name means the schema and user are not filled here.
+				// Each missing name is filled from the parser of the table TRL.
 				if (options.TableName == null)
 				{
 					options.TableName = tableTrl.Parser.DatabaseObject;
 				}
-				else if (options.SchemaName == null)
+				if (options.SchemaName == null)
 				{
 					options.SchemaName = tableTrl.Parser.Schema;
 				}
-				else if (options.UserName == null)
+				if (options.UserName == null)
 				{
 					options.UserName = tableTrl.Parser.Extra != null && tableTrl.Parser.Extra.Length > 1
 						? tableTrl.Parser.Extra[1]
