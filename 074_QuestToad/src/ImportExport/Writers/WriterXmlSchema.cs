@@ -9,6 +9,7 @@ namespace Quest.Toad.ImportExport.Writers
    public sealed class WriterXmlSchema : WriterBase
    {
       private IFastConversion fastConversion = null;
+      private DataTable exportedTable = null;
 
       public WriterXmlSchema(ITrl tableTrl, object tableObject, ExportOptions options
          , IFastConversion fastConversion
@@ -31,6 +32,7 @@ namespace Quest.Toad.ImportExport.Writers
       override public void WriteFooter(object tableObject)
       {
          DataSet dataSet = null;
+         exportedTable = null;
          DataTable table = tableObject as DataTable;
          FastTable fastTable = tableObject as FastTable;
          if (this.options.UseFreewareLimit)
@@ -43,7 +45,10 @@ namespace Quest.Toad.ImportExport.Writers
          else
          {
             if (table != null)
+            {
                dataSet = PrepareDataSet(table);
+               exportedTable = table;
+            }
             else if (fastTable != null)
                dataSet = PrepareDataSet(fastTable, fastConversion);
          }
@@ -54,9 +59,9 @@ namespace Quest.Toad.ImportExport.Writers
 
       private void WriteFooterDataSet(DataSet dataSet)
       {
-         // Only the first table is written with hidden columns and counted; the caller builds a
-         // dataset holding that table first.
-         DataTable dataTable = dataSet.Tables[0];
+         // Only the exported table is written with hidden columns and counted; when no table is
+         // recorded, the caller builds a dataset holding that table first.
+         DataTable dataTable = exportedTable != null ? exportedTable : dataSet.Tables[0];
          foreach (DataColumn column in dataTable.Columns)
          {
             if (column.ExtendedProperties.ContainsKey("Exclude")
@@ -64,7 +69,8 @@ namespace Quest.Toad.ImportExport.Writers
             {
                // The prior mapping is stored as its enum name, for example "Element", so it can be
                // parsed back after writing.
-               column.ExtendedProperties["OLDMAPPING"] = column.ColumnMapping.ToString();
+               if (!column.ExtendedProperties.ContainsKey("OLDMAPPING"))
+                  column.ExtendedProperties["OLDMAPPING"] = column.ColumnMapping.ToString();
                column.ColumnMapping = MappingType.Hidden;
             }
          }
