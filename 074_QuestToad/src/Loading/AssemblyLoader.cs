@@ -32,7 +32,11 @@ namespace Quest.Toad.Loading {
                 AssemblyName f = new AssemblyName(args.Name);
                 if (f.Version.Major == 9 && f.Version.Minor == 0) {
                     f.Version = new Version(10, 0, 0, 0);
-                    Assembly result1 = Assembly.Load(f);
+                    Assembly result1 = null;
+                    try {
+                        result1 = Assembly.Load(f);
+                    } catch (FileNotFoundException) {
+                    }
                     if (result1 == null) {
                         f.Version = new Version(8, 0, 0, 0);
                         result1 = Assembly.Load(f);
