@@ -255,7 +255,7 @@ namespace Quest.Toad.LocalStorage
         {
           // The parsed chunk is reused while it still covers this match. Setting doc to null
           // forces the newly chosen chunk to be parsed again.
-          if (parserChunkViewRef == null || parserChunkViewRef.Offset + parserChunkViewRef.Size > m.Groups[0].Index)
+          if (parserChunkViewRef == null || parserChunkViewRef.Offset + parserChunkViewRef.Size <= m.Groups[0].Index)
           {
             foreach (ParserChunk chunkTest in SourceConnection.Parser.Chunks(sql))
             {
@@ -263,6 +263,7 @@ namespace Quest.Toad.LocalStorage
               {
                 parserChunkViewRef = chunkTest;
                 doc = null;
+                break;
               }
             }
           }
@@ -319,7 +320,7 @@ namespace Quest.Toad.LocalStorage
           }
 
           if (alias==null) alias = String.Format("({0})", SqlCheck.MakeAliasUnique(connection, ExpandVirtualViews(viewTrl.Statement)));
-          sb.AppendFormat(alias);
+          sb.Append(alias);
         }
 
         pos = m.Index + m.Length;
