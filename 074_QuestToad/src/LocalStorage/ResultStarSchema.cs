@@ -433,11 +433,11 @@ namespace Quest.Toad.LocalStorage
                     toad.ReadRows = -1;
                 }
 
-                while (toad.IsAlive && table.Rows.Count < MinCount)
+                while (storageSource.IsAlive && table.Rows.Count < MinCount)
                 {
                     System.Threading.Thread.Sleep(100);
 
-                    if (Global.InvokeRequired)
+                    if (!Global.InvokeRequired)
                     {
                         System.Windows.Forms.Application.DoEvents();
                     }
