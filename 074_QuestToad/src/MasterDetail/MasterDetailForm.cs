@@ -247,8 +247,8 @@ namespace Quest.Toad.MasterDetail
 
         /// <summary>
         /// Turns the form into a SQL table browser: the editor gets the stored SQL of each table,
-        /// each ending in ";\n\n", and an editor loaded this way is not marked modified. This loops
-        /// over toadset, so a set must already exist.
+        /// each ending in ";\n\n", and an editor loaded this way is not marked modified. With no set
+        /// yet, the editor is left empty.
         /// </summary>
         private void SetAsTableBrowser()
         {
@@ -259,6 +259,7 @@ namespace Quest.Toad.MasterDetail
             isTableBrowser = true;
 
             StringBuilder buffer = new StringBuilder();
+            if (toadset != null)
             foreach (FastTable table in toadset.Tables)
             {
                 if (table.ExtendedProperties.Contains("SQL"))
@@ -1948,7 +1949,7 @@ namespace Quest.Toad.MasterDetail
                 {
                     // The child list comes from the row's relation view, so detail rows match the
                     // values in the parent row's key.
-                    e.ChildList = fview.Table.ChildRelations[e.RelationIndex].GetView(fview.Rows[e.RowHandle]); 
+                    e.ChildList = fview.Table.ChildRelations[e.RelationIndex].GetView(fview.Rows[view.GetDataSourceRowIndex(e.RowHandle)]); 
                 }
             }
             
