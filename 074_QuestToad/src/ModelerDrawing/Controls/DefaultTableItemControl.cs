@@ -226,6 +226,7 @@ namespace Quest.Toad.ModelerDrawing.Controls
 				// DrawDefault text ...
 				dia.DrawDefault();
 			}
+			fnt.Dispose();
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
