@@ -568,7 +568,7 @@ namespace Quest.Toad.ModelerDrawing.DrawingControls
             bool isLineHorizontal = false;
             if (Math.Abs(m_lines[1].X - m_lines[4].X) < Math.Abs(m_lines[1].Y - m_lines[4].Y)) isLineHorizontal = true;
 
-            // In the vertical-gap layout the icon images are drawn for left-to-right reading. When
+            // The icon images are drawn for left-to-right reading. When
             // the line runs upward, or goes from right to left, the join side and the comparison
             // direction are mirrored, so the picture still reads from Column1 to Column2.
             bool swapJoinTypeAndCondition = false;
@@ -577,6 +577,7 @@ namespace Quest.Toad.ModelerDrawing.DrawingControls
                 if (m_lines[1].Y > m_lines[4].Y) swapJoinTypeAndCondition = true;
                 else if (m_lines[1].X > m_lines[4].X) swapJoinTypeAndCondition = true;
             }
+            else if (m_lines[1].X > m_lines[4].X) swapJoinTypeAndCondition = true;
 
             Rectangle joinIconsRect = Rectangle.Empty;
 
