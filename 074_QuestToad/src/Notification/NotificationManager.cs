@@ -2050,14 +2050,20 @@ namespace Quest.Toad.Notification {
         /// <param name="forceDialog">Force the exception handling mechanism to bypass other types of exception logging or handling
         /// and just show the exception dialog, because the exception is in some way unrecoverable.</param>
         public static void Exception(object sender, Exception exception, bool forceDialog) {
-            if (Global.MainForm != null) {
-                Global.MainForm.WakeFromBatch();                
+            MainForm mainForm = Global.MainForm;
+            if (mainForm != null) {
+                mainForm.WakeFromBatch();                
             }
 
-            // This goes straight to the main form, and the handler dialog is forced unless a
-            // handler marks the exception handled.
-            Global.MainForm.BeginInvoke(new ExceptionHandler(ExceptionDelegate), new object[] {sender,
-                    new ExceptionEventArgs(exception, false, forceDialog)});
+            // This goes straight to the main form when it exists, and the handler dialog is forced
+            // unless a handler marks the exception handled.
+            if (mainForm != null) {
+                mainForm.BeginInvoke(new ExceptionHandler(ExceptionDelegate), new object[] {sender,
+                        new ExceptionEventArgs(exception, false, forceDialog)});
+            } else {
+                Global.BeginInvoke(new ExceptionHandler(ExceptionDelegate), new object[] {sender,
+                        new ExceptionEventArgs(exception, false, forceDialog)});
+            }
         }
 
         /// <summary>
