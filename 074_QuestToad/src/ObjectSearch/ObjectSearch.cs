@@ -521,9 +521,8 @@ namespace Quest.Toad.ObjectSearch
                 }
             }
 
-            // The same list collects the column results and then the source results. Items already
-            // handled by AddColumnResult are handled again by the source loop, but the row keys
-            // stop duplicate rows.
+            // The same list collects the column results and then, once cleared, the source results,
+            // so column results are not handled again by the source loop.
             List<ObjectSearchResultItem> items = new List<ObjectSearchResultItem>();
 
             if (schemaSearchColumnTrl != null)
@@ -569,6 +568,7 @@ namespace Quest.Toad.ObjectSearch
                     description = String.Format(SEARCHING_SOURCE_FMT0, schemaSearchSourceTrl.Name);
                 }
 
+                items.Clear();
                 ((Connection)schemaSearchSourceTrl.Connection).SearchSourceQuery(searchCriteria, ref items);
                 foreach (ObjectSearchResultItem item in items)
                 {
@@ -582,7 +582,7 @@ namespace Quest.Toad.ObjectSearch
                 if (sourceTrl != null && !sourceTrl.InSchema)
                 {
                     ITrlListSource listTrl = searchSourceTrl as ITrlListSource;
-                    description = String.Format(SEARCHING_SOURCE_FMT0, listTrl.Caption);
+                    description = String.Format(SEARCHING_SOURCE_FMT0, listTrl != null ? listTrl.Caption : searchSourceTrl.Name);
 
                     // Search sources
                     AppendToDataTable(searchSourceTrl, true);
