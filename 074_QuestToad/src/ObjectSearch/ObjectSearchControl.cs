@@ -135,12 +135,20 @@ namespace Quest.Toad.ObjectSearch
 				gridResults.ForceInitialize();
 				barManagerControl.SetPopupContextMenu(gridResults, popupMenuResults);			
 
-				LoadGridSettings();
-				CreateDataTables();
-				CreateSearchTypeRadioItems();
-				CreateSearchSourceAndColumnRadioItems();
-				CreateSchemaItems();
-				LoadConfigurationSettings();
+				updating = true;
+				try
+				{
+					LoadGridSettings();
+					CreateDataTables();
+					CreateSearchTypeRadioItems();
+					CreateSearchSourceAndColumnRadioItems();
+					CreateSchemaItems();
+					LoadConfigurationSettings();
+				}
+				finally
+				{
+					updating = false;
+				}
 				CheckToEnableSchemas();
 			}
 			else
@@ -1696,6 +1704,7 @@ namespace Quest.Toad.ObjectSearch
 					getChildRowHandles(view, handle, selection);
 					selection.Remove(handle);
 					numSelected = selection.Count;
+					i--;
 				}
 			}
 
@@ -2240,7 +2249,7 @@ namespace Quest.Toad.ObjectSearch
 			{
 				if (Connection != null && searchEngines.ContainsKey(Connection))
 					cancel();
-				else
+				else if (simpleButtonSearch.Enabled)
 					Search();
 			}
 		}
