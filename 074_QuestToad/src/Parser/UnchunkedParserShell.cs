@@ -32,7 +32,7 @@ namespace Quest.Toad.Parser
 
             /// <summary>
             /// Copies every TOKEN node from all inner chunks, in order, under a single
-            /// PARSEINFO/CHUNK element. The nodes are cloned because they belong to other
+            /// PARSEINFO/CHUNK element. The nodes are imported because they belong to other
             /// documents.
             /// </summary>
             public XmlDocument ParseInfo(ParseInfoFlag info)
@@ -45,7 +45,7 @@ namespace Quest.Toad.Parser
                     XmlNode chunkInfo = chunk.ParseInfo(info);
                     foreach (XmlElement tokenNode in chunkInfo.SelectNodes("//TOKEN"))
                     {
-                        chunkElem.AppendChild(tokenNode.Clone());
+                        chunkElem.AppendChild(document.ImportNode(tokenNode, true));
                     }
                 }
                 document.AppendChild(parseInfoElem);
