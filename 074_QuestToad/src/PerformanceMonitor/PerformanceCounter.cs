@@ -163,6 +163,7 @@ namespace Quest.Toad.PerformanceMonitor
                 }
 
             }
+            ResetCachedValues();
             if (ScaleChanged != null)
             {
                 ScaleChanged();
