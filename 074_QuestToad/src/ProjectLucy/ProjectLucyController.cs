@@ -138,10 +138,10 @@ namespace Quest.Toad.ProjectLucy
 		private void operationInfo_OperationEnded(OperationInfo info)
 		{
 			Interlocked.Decrement(ref m_runningOperationsCount);
-			Interlocked.Increment(ref m_finishedOperationsCount);
+			int finishedCount = Interlocked.Increment(ref m_finishedOperationsCount);
 			
 			//Все операции завершились
-			if(m_finishedOperationsCount == m_operationList.Count)
+			if(finishedCount == m_operationList.Count)
 			{
 				OnAllOperationsEnded();
 
@@ -395,9 +395,11 @@ namespace Quest.Toad.ProjectLucy
 			//Берем следующие сутки
 			if(dayToStart == DateTime.MinValue)
 			{
-				// All allowed times of the day have passed, so use the first time the next day;
-				// that day is not checked against the allowed weekdays.
+				// All allowed times of the day have passed, so use the first time of the next
+				// allowed weekday.
 				date = date.Date.AddDays(1);
+				while(!cfg.UploadPeriodicityWeekDays.Contains(date.DayOfWeek))
+					date = date.AddDays(1);
 				dayToStart = date.Add(cfg.UploadPeriodicityDayTimes[0].TimeOfDay);
 			}
 
