@@ -779,6 +779,7 @@ namespace Quest.Toad.ProjectLucy
 
             // Set configuration for all selected servers
             ProjectLucyConfiguration settings = GetTempConfig(treeListConnections.FocusedNode);
+            if (settings != null)
             foreach (Node node in m_selectServersDialog.NodesToSet)
             {
                 // Each target server gets its own clone. Sharing one instance would make later
