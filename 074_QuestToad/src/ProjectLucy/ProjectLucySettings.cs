@@ -62,10 +62,13 @@ namespace Quest.Toad.ProjectLucy
               });
             if (nodeWithSameMediator == null)
             {
-              // Changing these fields does not change the dictionary key, so the entry stays
-              // stored under its old key.
+              // Changing these fields does not change the dictionary key, so the entry is moved
+              // from its old key to the new one.
+              string oldKey = projectLucyServerSettings.ProviderType + "-" + projectLucyServerSettings.HostName;
               projectLucyServerSettings.ProviderType = e.Node.ConnectOptions.ProviderType;
               projectLucyServerSettings.HostName = e.Node.ConnectOptions.HostName;
+              Instance.ServersSettingsDic.Remove(oldKey);
+              Instance.ServersSettingsDic[key] = projectLucyServerSettings;
               Instance.Save();
               ProjectLucyForm.RefreshData();
               break;
