@@ -130,9 +130,20 @@ namespace Quest.Toad.ProjectManager
             {
                 RootItem.ChildItems.Remove(item);
             }
-            // Only the removed item's own path is dropped. Paths of folders nested under it stay
-            // in folderLookup.
+            // The removed item's path and the paths of folders nested under it are dropped.
+            RemoveFolderLookups(item);
+        }
+
+        private static void RemoveFolderLookups(ProjectItem item)
+        {
             folderLookup.Remove(item.TrlPath);
+            if (item.ChildItems != null)
+            {
+                foreach (ProjectItem child in item.ChildItems)
+                {
+                    RemoveFolderLookups(child);
+                }
+            }
         }
 
         private static void RemoveProjectViews(ProjectItem projectItem)
@@ -380,7 +391,7 @@ namespace Quest.Toad.ProjectManager
 
         /// <summary>
         /// Serialises the tree as nested Item elements under a ProjectManager root. Any failure is
-        /// reported in a confirmation dialog. A Retry answer opens a Save As dialog, and choosing a
+        /// reported in a confirmation dialog. A Yes answer opens a Save As dialog, and choosing a
         /// file there calls SaveFile again with the new name.
         /// </summary>
         public static void SaveFile(string filename)
@@ -403,7 +414,7 @@ namespace Quest.Toad.ProjectManager
                 String exMessage = Global.GetString(typeof(ProjectContents), ex.Message);
                 String message = Global.GetString(typeof(ProjectContents), "Unable to save Project Manager file");
                 var result = WUException.Show(Gui.Confirmations.Confirmations.ProjectManagerSaveProjectFileError, Gui.Confirmations.ConfirmationButtons.YesNo, SystemIcons.Question, message, exMessage);
-                if (result == DialogResult.Retry)
+                if (result == DialogResult.Yes)
                 {
                     //il8n:ignore
                     SaveFileDialog w = new SaveFileDialog();
