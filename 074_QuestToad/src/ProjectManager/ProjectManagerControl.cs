@@ -1147,7 +1147,7 @@ namespace Quest.Toad.ProjectManager
         ResetetItemVisibility(null, BarItemVisibility.Never);
 
         // Handle all non-connect nodes (they know it all)
-        if (treeList.FocusedNode.Tag == null || projectItem.ConnectNode == null)
+        if (projectItem == null || projectItem.ConnectNode == null)
         {
           ITrl trl = null;
 
