@@ -472,7 +472,7 @@ namespace Quest.Toad.QueryBuilder {
             calculatedColumn.Table = cmbTables.SelectedItem as TableObject;
           }
           // The Contains check keeps an unmoved column from being added a second time.
-          if (!calculatedColumn.Table.Columns.Contains(calculatedColumn.Column)) {
+          if (calculatedColumn.Table != null && !calculatedColumn.Table.Columns.Contains(calculatedColumn.Column)) {
             calculatedColumn.Column.Checked = true;
 
             if (calculatedColumn.Table.SupportColumnsCategories) {
