@@ -155,9 +155,14 @@ namespace Quest.Toad.QueryBuilder.DateRange
 							week++;
 
 							// handle of last week - we want to have end of last week at
-							// end of year - if there would be some problem, cannot be
-							if (week == 53)
-								end = endOfMonth;
+							// end of year: the day before the next year's first day
+							if (week == nNumOfWeeks)
+							{
+								DateTime nextBegin = DateUtils.GetStartOfMonth(this.YearStartMonth, year + 1);
+								if (this.FiscalCalendarMode == FiscalCalendarMode.FirstOfWeek)
+									nextBegin = DateUtils.GetFirstDayInWeek(nextBegin, this.StartDayOfWeek);
+								end = DateUtils.GetEndOfDay(nextBegin.AddDays(-1));
+							}
 
 							// with calendar 544 or 454 we need to increment counter after each 5th
 							// week of month and reset calendar type counter
