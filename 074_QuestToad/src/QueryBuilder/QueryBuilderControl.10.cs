@@ -63,7 +63,8 @@ namespace Quest.Toad.QueryBuilder
                         PersistentCache.Delete(location, ManagedPROGMAN.DimensionTypes.QueryBuilderNotes);
                     else
                         PersistentCache.InsertUpdate(location, ManagedPROGMAN.DimensionTypes.QueryBuilderNotes, newXml);
-                    IsModified = (newXml != oldXml);
+                    if (newXml != oldXml)
+                        IsModified = true;
                 }
             }
         }
