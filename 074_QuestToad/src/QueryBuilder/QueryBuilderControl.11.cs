@@ -423,7 +423,7 @@ namespace Quest.Toad.QueryBuilder {
                         // For a deletion insertedB is 0, so the "last line" works out to StartB -
                         // 1, the line just before the deletion point.
                         int lineOffset = GetLine(editor, diff.StartB).StartOffset;
-                        int lineLength = GetLine(editor, diff.StartB + diff.insertedB - 1).EndOffset - lineOffset;
+                        int lineLength = (diff.StartB + diff.insertedB > 0) ? GetLine(editor, diff.StartB + diff.insertedB - 1).EndOffset - lineOffset : 0;
                         if (lineLength > 0) {
                             editor.Document.SpanIndicatorLayers["LineDiffLayer"].Add(new HighlightingStyleSpanIndicator(this.deleteStyle.Key, this.insertStyle), lineOffset, lineLength);
                         }
