@@ -289,9 +289,9 @@ namespace Quest.Toad.QueryBuilder {
 
 		private void menuItemSubQueryExecute_Click(object sender, EventArgs e) {
 			SubQueryObject subQueryObject = diagramControl.ActiveObject as SubQueryObject;
-			if (subQueryObject != null) {
+			if (subQueryObject != null && subQueryObject.Tag != null) {
 				// The cast assumes only model-backed subqueries get here; a global clause object
-				// has a null tag and would throw on the call below.
+				// has a null tag and is skipped.
 				QueryBuilderControl subQueryModel = (QueryBuilderControl) subQueryObject.Tag;
 				subQueryModel.ExecuteSqlStatement();
 			}
@@ -299,7 +299,7 @@ namespace Quest.Toad.QueryBuilder {
 
 		private void menuItemSubQueryOpenInEditor_Click(object sender, EventArgs e) {
 			SubQueryObject subQueryObject = diagramControl.ActiveObject as SubQueryObject;
-			if (subQueryObject != null) {
+			if (subQueryObject != null && subQueryObject.Tag != null) {
 				QueryBuilderControl subQueryModel = (QueryBuilderControl) subQueryObject.Tag;
 				subQueryModel.ShowEditor();
 			}
@@ -307,7 +307,7 @@ namespace Quest.Toad.QueryBuilder {
 
 		private void menuItemSubQueryArrangeTables_Click(object sender, EventArgs e) {
 			SubQueryObject subQueryObject = diagramControl.ActiveObject as SubQueryObject;
-			if (subQueryObject != null) {
+			if (subQueryObject != null && subQueryObject.Tag != null) {
 				QueryBuilderControl subQueryModel = (QueryBuilderControl) subQueryObject.Tag;
 				subQueryModel.AutoArrange();
 			}
@@ -315,7 +315,7 @@ namespace Quest.Toad.QueryBuilder {
 
 		private void menuItemSubQueryCalculatedFields_Click(object sender, EventArgs e) {
 			SubQueryObject subQueryObject = diagramControl.ActiveObject as SubQueryObject;
-			if (subQueryObject != null) {
+			if (subQueryObject != null && subQueryObject.Tag != null) {
 				QueryBuilderControl subQueryModel = (QueryBuilderControl) subQueryObject.Tag;
 				subQueryModel.CalculatedField();
 			}
