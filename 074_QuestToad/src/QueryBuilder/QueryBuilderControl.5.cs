@@ -61,7 +61,7 @@ namespace Quest.Toad.QueryBuilder
 			else
 			{
 				// An empty name gets a caption built from the subquery type, so several unnamed
-				// subqueries of one type share a name and Find below reuses the existing object.
+				// subqueries of one type share a name; Find below reuses an object only if no other model owns it.
 				if (string.IsNullOrEmpty(subQueryName))
 				{
 					subQueryName = string.Format(SubqueryTypeCaption(subqueryType), "Subquery");
@@ -73,7 +73,7 @@ namespace Quest.Toad.QueryBuilder
 				{
 					SubQueryObject subQuery = columnObject.SubQueries.Find(subQueryName);
 
-					if (subQuery == null)
+					if (subQuery == null || (subQuery.Tag != null && subQuery.Tag != model))
 					{
 						subQuery = new SubQueryObject(subQueryName);
 
@@ -240,27 +240,27 @@ namespace Quest.Toad.QueryBuilder
 
 				DataColumn dataColumn = GetDataColumnByColumnObject(subQuery.LinkColumn);
 				// Only Where, Or Where and Having subqueries (enum values up to HavingClause) own
-				// a criteria cell; other types leave the models and lists untouched here.
+				// a criteria cell; other types have no cell to clear.
 				if (dataColumn != null && (int)model.subQueryType <= (int)SubqueryType.HavingClause)
 				{
 					// Clearing the cell drops the subquery reference from the criteria row before
 					// the model is disposed.
 					dataTableCriteria.Rows[SubqueryTypeRowIndex(model.subQueryType)][dataColumn] = DBNull.Value;
-					// When the diagram itself started the removal, the object is already gone from
-					// the column, so removing it again is skipped.
-					if (notifyDiagramControl)
-					{
-						model.ParentColumn.SubQueries.Remove(subQuery);
-					}
-					modelList.Remove(model);
-					subQueryList.Remove(subQuery);
-					if (! model.IsDisposed)
-					{
-						model.Clear();
-						model.Dispose(true);
-					}
-					subQuery.Tag = null;
 				}
+				// When the diagram itself started the removal, the object is already gone from
+				// the column, so removing it again is skipped.
+				if (notifyDiagramControl && model.ParentColumn != null)
+				{
+					model.ParentColumn.SubQueries.Remove(subQuery);
+				}
+				modelList.Remove(model);
+				subQueryList.Remove(subQuery);
+				if (! model.IsDisposed)
+				{
+					model.Clear();
+					model.Dispose(true);
+				}
+				subQuery.Tag = null;
 			}
 			else if (notifyDiagramControl)
 			{
