@@ -257,13 +257,14 @@ namespace Quest.Toad.QueryBuilder
 						oWhereClause.Column1 = tableObject.Columns.Find(column1ColumnName);
 					}
 
-					tableObject = diagramControl.Tables.Find(table2Name);
-					if (tableObject != null)
+					TableObject table2Object = diagramControl.Tables.Find(table2Name);
+					if (table2Object != null)
 					{
+						tableObject = table2Object;
 						oWhereClause.Column2 = tableObject.Columns.Find(column2ColumnName);
 					}
 
-					if (oWhereClause.SqlEngine == null)
+					if (oWhereClause.SqlEngine == null && tableObject != null)
 					{
 						oWhereClause.SqlEngine = SqlEngine(((ITrl)tableObject.Tag).Connection);
 					}
