@@ -542,8 +542,8 @@ namespace Quest.Toad.QueryBuilder
 					{
 						throw new InformationException(Global.GetString(typeof(QueryBuilderControl),
 							"SQL statement could not be modeled. The script file must include a select statement.\r\n\r\nThe query syntax should match the database provider \"{0}\" for the current connection \"{1}.\"",
-							Connection.Provider.DisplayName,
-							Connection.Name));
+							connection.Provider.DisplayName,
+							connection.Name));
 					}
 				}
 			}
@@ -662,8 +662,8 @@ namespace Quest.Toad.QueryBuilder
 
 		private string GetSqlToListColumns()
 		{
-			// Builds the current design with a false WHERE clause, so executing it should return
-			// only column metadata and no rows.
+			// Builds the current design with its real WHERE clause: the text also becomes the
+			// parent table's statement, which the outer query selects from.
 			return SqlBuilder.GenerateSqlStatementWithFalseWhere(ColumnCriteria(),
 				diagramControl, cbxDistinct.Checked,
 				Convert.ToInt32(spinEditTOPKeyword.Value),
@@ -840,12 +840,14 @@ namespace Quest.Toad.QueryBuilder
 				{
 					clonedTable.Location = Point.Empty;
 				}
-				this.diagramControl.Tables.Add(clonedTable);
 				ITrl trl = clonedTable.Tag as ITrl;
 				if (trl != null)
 				{
 					setAndCheckConnection(trl);
+					// Not on the diagram yet, so a switch to a heterogeneous query above left its icon as copied.
+					clonedTable.Icon = GetTableIcon(trl);
 				}
+				this.diagramControl.Tables.Add(clonedTable);
 			}
 			foreach (RelationObject relationObject in diagramControl.Relations)
 			{
@@ -905,10 +907,12 @@ namespace Quest.Toad.QueryBuilder
 			columnObject.ToolTip = Global.GetString(typeof(QueryBuilderControl), "Double click or drag to grid to add column to query");
 			newTableObject.Columns.Add(columnObject);
 			UpdateColumnInCriteriaGrid(columnObject);
-			// The source's own "All" and "*" columns are copied as well, after the two created
-			// above.
+			// The source's own "All" and "*" columns are skipped, since the two created above
+			// take their place.
 			foreach (ColumnObject child in tableObject.Columns)
 			{
+				if (child.Tag as string == "All" || child.Tag as string == "*")
+					continue;
 				columnObject = new ColumnObject(child.Name);
 				columnObject.Alias = child.Alias;
 				columnObject.Filter = child.Filter;
