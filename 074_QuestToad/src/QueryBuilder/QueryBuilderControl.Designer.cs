@@ -671,7 +671,7 @@ namespace Quest.Toad.QueryBuilder
                 // barButtonItemAddGroupBy
                 // 
                 resources.ApplyResources(this.barButtonItemAddGroupBy, "barButtonItemAddGroupBy");
-                this.barButtonItemAddGroupBy.Id = differenceMasktBlockStart;
+                this.barButtonItemAddGroupBy.Id = 16;
                 this.barButtonItemAddGroupBy.Name = "barButtonItemAddGroupBy";
                 this.barButtonItemAddGroupBy.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barButtonItemAddGroupBy_ItemClick);
                 // 
