@@ -246,12 +246,13 @@ namespace Quest.Toad.QueryBuilder
                         }
                         try
                         {
-                            // A failed silent connect is ignored; ShowConnectionDialog below
-                            // prompts while Connection is still null.
+                            // A failed silent connect clears Connection, so ShowConnectionDialog
+                            // below prompts for this row.
                             Connection = ConnectionFacade.GetConnection(connectOptions, false);
                         }
                         catch
                         {
+                            Connection = null;
                         }
                         try
                         {
