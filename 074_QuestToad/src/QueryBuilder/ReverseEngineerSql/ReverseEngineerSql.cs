@@ -254,6 +254,8 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
                 while (reverseEngineerSql.relationStack.Count > 0)
                 {
                     RelationObject relation = reverseEngineerSql.relationStack.Pop();
+                    if (relation == null)
+                        continue;
                     List<RelationObject> relations;
                     ITrl table1Trl = relation.Table1.Tag as ITrl;
                     ITrl table2Trl = relation.Table2.Tag as ITrl;
@@ -1127,8 +1129,11 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
                     switch (node.Name)
                     {
                         case "JOIN":
+                            int joinDepth = joinsStack.Count;
                             joinsStack.Push(node.Attributes["type"].Value);
                             TableReference(node, model);
+                            if (joinsStack.Count > joinDepth)
+                                joinsStack.Pop();
 
                             hasJoins++;
                             break;
@@ -1915,8 +1920,9 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
                 // n operands are joined by n - 1 operators, so at most n - 1 lines take their
                 // logical operator from the stack.
                 AddJoinCriteria(model, offset - 1);
+                RelationType joinRelationType = GetRelationType();
                 if (relation != null)
-                    relation.RelationType = GetRelationType();
+                    relation.RelationType = joinRelationType;
             }
             finally
             {
@@ -2814,6 +2820,8 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
                             case "le":
                             case "ge":
                             case "outer_join":
+                                if (names.Count < 2)
+                                    return AddGlobalClause(node, model, subQueryType);
                                 whereClauseClass.OperandType1 = WhereClauseClass.OperandType.Column;
                                 whereClauseClass.Column1 = FindColumnInModel(names[1], nodeForParseInfo[1], model);
                                 // The right side is treated as a constant when it does not resolve
@@ -2833,6 +2841,8 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
                                 break;
                             case "between":
                             case "not_between":
+                                if (names.Count < 3)
+                                    return AddGlobalClause(node, model, subQueryType);
                                 whereClauseClass.OperandType1 = WhereClauseClass.OperandType.Column;
                                 whereClauseClass.OperandType2 = WhereClauseClass.OperandType.Column;
                                 whereClauseClass.Column1 = FindColumnInModel(names[1], node, model);
