@@ -96,7 +96,7 @@ namespace Quest.Toad.QueryBuilder
                             string[] split = parms.Split(',');
                             string[] allParms = split.Select(x => x.Trim()).ToArray();
                             //return a String Empty if the dateRange is not found
-                            txt = SqlBuilder.DateRange(allParms[1], Connection);
+                            txt = allParms.Length > 1 ? SqlBuilder.DateRange(allParms[1], Connection) : string.Empty;
                         }
                         return txt;
                     });
@@ -619,11 +619,11 @@ namespace Quest.Toad.QueryBuilder
                                 // Details.
                                 string periodName = ds.Tables["Details"].Rows[0]["ColumnPeriodName"].ToString();
 
-                                if (dateRangeLabel.Equals(string.Format("Current {0}", periodName)))
+                                if (NormalizeName(dateRangeLabel).Equals(NormalizeName(string.Format("Current {0}", periodName))))
                                 {
                                     return string.Format(" BETWEEN {0} AND {1}", engine.FormatDateTime(connection, DateUtils.GetStartOfCurrentPeriod(ds)), engine.FormatDateTime(connection, DateUtils.GetEndOfCurrentPeriod(ds)));
                                 }
-                                else if (dateRangeLabel.Equals(string.Format("Last {0}", periodName)))
+                                else if (NormalizeName(dateRangeLabel).Equals(NormalizeName(string.Format("Last {0}", periodName))))
                                 {
                                     return string.Format(" BETWEEN {0} AND {1}", engine.FormatDateTime(connection, DateUtils.GetStartOfLastPeriod(ds)), engine.FormatDateTime(connection, DateUtils.GetEndOfLastPeriod(ds)));
                                 }
@@ -1430,7 +1430,7 @@ namespace Quest.Toad.QueryBuilder
 
             // With set-operator queries, the engine gets the full statement text. Otherwise it
             // gets the separate clauses stored during generation.
-            if (model.ParentDocumentForm.HasSetOperatorQueries)
+            if (model.ParentDocumentForm != null && model.ParentDocumentForm.HasSetOperatorQueries)
             {
                 string sql = GenerateSqlStatement(columnCriteria, diagramControl, distinct, topRowcount, topPercent,
                     heterogeneousQuery, out groupByOrAggregateComplete, model);
