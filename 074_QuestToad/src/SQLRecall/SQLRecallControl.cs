@@ -732,7 +732,7 @@ namespace Quest.Toad.SQLRecall
                     {
                         iMaxItems--;
                         list.Add(value, null);
-                        filterText = string.Format("{0} = '" + value.Replace("'", "''") + "'", lookUpColumn);
+                        filterText = string.Format("{0} = '{1}'", lookUpColumn, value.Replace("'", "''"));
                         filter = new ColumnFilterInfo(filterText, filterText);
                         if (lookUpColumn.Equals("SQLText"))
                         {
