@@ -130,8 +130,14 @@ namespace Quest.Toad.ScriptResults {
           includeResult = value;
           // Turning results off drops the result rows already shown; turning them on adds nothing
           // until the next command.
-          if (!includeResult)
+          if (!includeResult) {
+            if (resultTable != null) {
+              resultConnection = null;
+              resultTable.ListChanged -= AddResultEntries;
+              resultTable = null;
+            }
             RemoveCategory(Global.GetString(typeof(OutputStorageHandler), "Result"));
+          }
         }
       }
     }
