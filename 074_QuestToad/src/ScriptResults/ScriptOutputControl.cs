@@ -1572,6 +1572,7 @@ namespace Quest.Toad.ScriptResults
 			if( disposing && components != null ) {
 				ScriptOutputControl.OutputConnectionChanged -= new EventHandler(ScriptOutputControl_OutputConnectionChanged);
 				if (handler != null) {
+					handler.CategoriesChanged -= new EventHandler(handler_CategoriesChanged);
 					handler.FastTable.ListChanged -= new System.ComponentModel.ListChangedEventHandler(FastTable_ListChanged);
 				}
 				// Layout is saved only when a storage is attached, since the storage decides the
