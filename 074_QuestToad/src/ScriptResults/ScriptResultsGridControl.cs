@@ -572,7 +572,7 @@ namespace Quest.Toad.ScriptResults
 
         private void AssignGrid(CommandResult cmd, object result, Item item)
         {
-            this.selectedItem = null;
+            this.selectedItem = item;
             this.toadGridControl.GridView.Columns.Clear();
             if (cmd != null)
             {
