@@ -7,16 +7,18 @@ namespace Quest.Toad.Serialization
     internal static class Utils
     {
         /// <summary>
-        /// Builds and caches one converter for each input type. The cache key ignores TOutput, so
-        /// the same TInput with two different outputs returns the first converter, and the cast
-        /// below throws.
+        /// Builds and caches one converter for each pair of input and output types.
         /// </summary>
         public static Converter<TInput, TOutput> GetConverter<TInput, TOutput>()
         {
             var input = typeof (TInput);
             var output = typeof (TOutput);
+            var key = Tuple.Create(input, output);
             Delegate method;
-            if (!ms_cache.TryGetValue(input, out method))
+            bool found;
+            lock (ms_cache)
+                found = ms_cache.TryGetValue(key, out method);
+            if (!found)
             {
                 // Built outside the lock. If two threads race, the first stored delegate wins, so
                 // every caller gets the same instance.
@@ -27,10 +29,10 @@ namespace Quest.Toad.Serialization
                 {
                     Monitor.Enter(ms_cache, ref lockTaken);
                     Delegate cachedMethod;
-                    if (ms_cache.TryGetValue(input, out cachedMethod))
+                    if (ms_cache.TryGetValue(key, out cachedMethod))
                         method = cachedMethod;
                     else
-                        ms_cache.Add(input, method);
+                        ms_cache.Add(key, method);
                 }
                 finally
                 {
@@ -88,6 +90,6 @@ namespace Quest.Toad.Serialization
             throw new ApplicationException("Not supported type detected");
         }
 
-        private static readonly Dictionary<Type, Delegate> ms_cache = new Dictionary<Type, Delegate>(8);
+        private static readonly Dictionary<Tuple<Type, Type>, Delegate> ms_cache = new Dictionary<Tuple<Type, Type>, Delegate>(8);
     }
 }
