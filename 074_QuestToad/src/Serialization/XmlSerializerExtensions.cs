@@ -62,7 +62,7 @@ namespace Quest.Toad.Serialization
             }
 
             XmlSerializer ser = GetValue(typeof(T));
-            using (FileStream file_stream = new FileStream(sourceFile.FullName, FileMode.Open))
+            using (FileStream file_stream = new FileStream(sourceFile.FullName, FileMode.Open, FileAccess.Read))
             {
                 return ((T)ser.Deserialize(file_stream));
             }
@@ -79,15 +79,12 @@ namespace Quest.Toad.Serialization
         public static XmlSerializer GetValue(Type type)
         {
             XmlSerializer serializer;
-            if (!ms_serializers.TryGetValue(type.TypeHandle, out serializer))
+            lock (ms_serializers)
             {
-                lock (ms_serializers)
+                if (!ms_serializers.TryGetValue(type.TypeHandle, out serializer))
                 {
-                    if (!ms_serializers.TryGetValue(type.TypeHandle, out serializer))
-                    {
-                        serializer = new XmlSerializer(type);
-                        ms_serializers.Add(type.TypeHandle, serializer);
-                    }
+                    serializer = new XmlSerializer(type);
+                    ms_serializers.Add(type.TypeHandle, serializer);
                 }
             }
             return (serializer);
