@@ -321,8 +321,8 @@ namespace Quest.Toad.ServiceManager
                 Item i = serviceType.SelectedItem as Item;
                 IServiceFactory f = ServiceManager.GetFactory(i.Type);
                 root.SetAttribute("Type", i.Type);
-                // When the factory returns false, nothing is added back, yet SaveServices still
-                // runs and the dialog closes, so the removed entry stays out of the saved list.
+                // When the factory returns false, the removed entry goes back into its slot and
+                // the dialog stays open without saving.
                 if (f.CreateServiceXml(controls[i.Type], root))
                 {
                     //Set the ID of the item
@@ -356,6 +356,14 @@ namespace Quest.Toad.ServiceManager
                     {
                         ServiceManager.Instance.Services.Add(s);
                     }
+                }
+                else
+                {
+                    if (index >= 0)
+                    {
+                        ServiceManager.Instance.Services.Insert(index, service);
+                    }
+                    return;
                 }
                 //Save the services
                 ServiceManager.Instance.SaveServices();
