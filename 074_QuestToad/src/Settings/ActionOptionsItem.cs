@@ -155,7 +155,7 @@ namespace Quest.Toad.Settings
 			// Clicks on any other item type are ignored.
 			if (opt != null)
 			{
-				DoAction((OptionType)opt.Tag);
+				DoAction(opt.defaultAction);
 			}
 		}
 
