@@ -43,9 +43,9 @@ namespace Quest.Toad.Settings
         {
             get
             {
-                // The getter casts to ConfigControl, so an item that only implements
-                // IConfigControl throws InvalidCastException here.
-                return (ConfigControl)List[index];
+                // The getter casts to IConfigControl, so any item that implements
+                // the interface is returned here.
+                return (IConfigControl)List[index];
             }
             set
             {
