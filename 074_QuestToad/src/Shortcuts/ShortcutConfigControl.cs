@@ -814,6 +814,7 @@ namespace Quest.Toad.Shortcuts
 					schemeSelect.SelectedIndexChanged -= new EventHandler(this.schemeSelect_SelectedIndexChanged);
 					schemeSelect.SelectedIndex = 0;
 					schemeSelect.SelectedIndexChanged += new EventHandler(this.schemeSelect_SelectedIndexChanged);
+					UpdateSchemeEnabled();
 					foreach (Shortcut shortcut in shortcutList.Values)
 					{
 						shortcut.ResetDefaults();
