@@ -68,7 +68,7 @@ namespace Quest.Toad.SupportBundle
             // version details are appended. ToLower makes the suffix check case-insensitive.
             if (key.Name.ToLower().EndsWith("inprocserver32"))
             {
-                PrintFileInfo(reg, key.GetValue(string.Empty).ToString(), indent.ToString());
+                PrintFileInfo(reg, Convert.ToString(key.GetValue(string.Empty)), indent.ToString());
             }
 
             if (key.SubKeyCount > 0)
