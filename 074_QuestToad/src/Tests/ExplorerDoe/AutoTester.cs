@@ -221,11 +221,17 @@ namespace Quest.Toad.Tests.ExplorerDoe {
                     link.Focus();
                     _testsTotal++;
 
+                    int formsCountBefore = Application.OpenForms.Count;
                     var newForm = InvokeAction(link);
+                    if (_confirmationFormAppeared || _exceptionFormAppeared || Application.OpenForms.Count <= formsCountBefore) {
+                        throw new ApplicationException("No new form was opened.");
+                    }
                     var doeForm = newForm as BaseDoeForm;
                     try {
                         if (doeForm != null) {
-                            doeForm.ActivePage = doeForm.SqlPageControl;
+                            InvokeAction(() => {
+                                doeForm.ActivePage = doeForm.SqlPageControl;
+                            });
                         }
                         _testsPassed++;
                         if (_settings.LogPassedTests) {
@@ -234,7 +240,7 @@ namespace Quest.Toad.Tests.ExplorerDoe {
                     } finally {
                         // Closes whatever form InvokeAction returned, which is the last open form,
                         // even when the test itself failed.
-                        newForm.Close();
+                        InvokeAction(newForm.Close);
                     }
                 } catch (OperationCanceledException) {
                     throw;
@@ -271,8 +277,10 @@ namespace Quest.Toad.Tests.ExplorerDoe {
                 // result.
                 if (form == null) {
                     ApplicationDoEvents();
-                    KillerCheck.Reset();
-                    KillerCheck.WaitOne();
+                    if (_settings.CloseErrorDialogs) {
+                        KillerCheck.Reset();
+                        KillerCheck.WaitOne();
+                    }
                     if (_confirmationFormAppeared || _exceptionFormAppeared) {
                         _testsFailed++;
                         WriteTestDialogFormError(trl, testName);
@@ -304,8 +312,10 @@ namespace Quest.Toad.Tests.ExplorerDoe {
                     ApplicationDoEvents();
                     // Waits for one more full dialog scan so that a dialog raised during script
                     // generation is counted against this test.
-                    KillerCheck.Reset();
-                    KillerCheck.WaitOne();
+                    if (_settings.CloseErrorDialogs) {
+                        KillerCheck.Reset();
+                        KillerCheck.WaitOne();
+                    }
                     if (script == null || script.Trim() != "-- No changes detected") {
                         _testsFailed++;
                         WriteOutput($"\r\n------------------------------------------------------------------\r\n{DateTime.Now}: {testName} test failed for {trl}.\r\n    Result script is: {script ?? "<null>"}\r\n------------------------------------------------------------------\r\n");
@@ -555,35 +565,39 @@ namespace Quest.Toad.Tests.ExplorerDoe {
             while (true) {
                 Thread.Sleep(500);
                 FormCollection forms = Application.OpenForms;
-                // Iterates from the end because closing a form removes it from OpenForms.
-                for (int i = forms.Count - 1; i >= 0; i--) {
-                    Form form = forms[i];
-                    if (!form.Modal) {
-                        continue;
-                    }
-                    var dialogForm = form.Controls[0] as ConfirmationForm;
-                    if (dialogForm != null) {
-                        var messageLabel = GetFieldValue<Control>(dialogForm, "messageLabel");
-                        if (messageLabel != null) {
-                            // Gives a just-opened dialog time to create its handle before the
-                            // label is read through Invoke.
-                            if (!dialogForm.IsHandleCreated) {
-                                Thread.Sleep(1000);
-                            }
-                            messageLabel.Invoke((MethodInvoker) delegate { _confirmationFormMessage = messageLabel.Text; });
-                        } else {
-                            _confirmationFormMessage = null;
+                try {
+                    // Iterates from the end because closing a form removes it from OpenForms.
+                    for (int i = forms.Count - 1; i >= 0; i--) {
+                        Form form = forms[i];
+                        if (!form.Modal) {
+                            continue;
                         }
-                        _confirmationFormAppeared = true;
-                        InvokeAction(form.Close);
+                        var dialogForm = form.Controls[0] as ConfirmationForm;
+                        if (dialogForm != null) {
+                            var messageLabel = GetFieldValue<Control>(dialogForm, "messageLabel");
+                            if (messageLabel != null) {
+                                // Gives a just-opened dialog time to create its handle before the
+                                // label is read through Invoke.
+                                if (!dialogForm.IsHandleCreated) {
+                                    Thread.Sleep(1000);
+                                }
+                                messageLabel.Invoke((MethodInvoker) delegate { _confirmationFormMessage = messageLabel.Text; });
+                            } else {
+                                _confirmationFormMessage = null;
+                            }
+                            _confirmationFormAppeared = true;
+                            InvokeAction(form.Close);
+                        }
+                        var exceptionForm = form as ExceptionForm;
+                        if (exceptionForm != null) {
+                            var exception = GetFieldValue<Exception>(exceptionForm, "exception");
+                            _exceptionFormMessage = exception.ToString();
+                            _exceptionFormAppeared = true;
+                            InvokeAction(exceptionForm.Close);
+                        }
                     }
-                    var exceptionForm = form as ExceptionForm;
-                    if (exceptionForm != null) {
-                        var exception = GetFieldValue<Exception>(exceptionForm, "exception");
-                        _exceptionFormMessage = exception.ToString();
-                        _exceptionFormAppeared = true;
-                        InvokeAction(exceptionForm.Close);
-                    }
+                } catch (Exception) {
+                    // The next pass scans the open forms again.
                 }
 
                 KillerCheck.Set();
