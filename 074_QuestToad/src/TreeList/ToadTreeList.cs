@@ -126,7 +126,9 @@ namespace Quest.Toad.TreeList
             {
                 // Used for keyboard invocation. The menu opens one pixel below the focused row's
                 // data area rather than at the mouse position.
-                Rectangle focusedItemBounds = ViewInfo.RowsInfo[FocusedNode].DataBounds;
+                var focusedRowInfo = ViewInfo.RowsInfo[FocusedNode];
+                if (focusedRowInfo == null) return;
+                Rectangle focusedItemBounds = focusedRowInfo.DataBounds;
                 Point menuLocation = focusedItemBounds.Location;
                 menuLocation.Y = focusedItemBounds.Bottom + 1;
                 menuLocation = PointToScreen(menuLocation);
@@ -313,11 +315,11 @@ namespace Quest.Toad.TreeList
         {
             set
             {
-                // Only string.Empty restores the saved colors and removes the image. Any other
+                // Only null or string.Empty restores the saved colors and removes the image. Any other
                 // value is drawn as a centered background image. Rows and empty space are made
                 // transparent so that image shows through.
                 BeginUpdate();
-                if (value == string.Empty)
+                if (string.IsNullOrEmpty(value))
                 {
                     this.BackgroundImage = null;
                     Appearance.Empty.BackColor = EmptyBackColor;
