@@ -60,10 +60,10 @@ namespace Quest.Toad.Trl
 			Dictionary<string, int> names = new Dictionary<string, int>(record.FieldCount);
 
 			{
-				// Duplicate column names make Dictionary.Add throw, so such a record fails here
-				// before any field is set.
+				// Duplicate column names keep the position of their first occurrence.
 				for (int i = 0; i < record.FieldCount; i++)
-					names.Add(record.GetName(i), i);
+					if (!names.ContainsKey(record.GetName(i)))
+						names.Add(record.GetName(i), i);
 			}
 
 			int idx;
