@@ -810,6 +810,7 @@ namespace Quest.Toad.Trl
 		/// </summary>
 		protected virtual void ExecuteQuery()
 		{
+			bool bFillBackgroundStarted = false;
 			try
 			{
 				IConnection conn = Connection;
@@ -829,6 +830,8 @@ namespace Quest.Toad.Trl
 							// the entry is released so the deferred GetData can claim it later.
 							if (!lockObjectIsLocked)
 							{
+								if (dbconn != null)
+									conn.Release(dbconn);
 								table = null;
 								info = null;
 								DoneProcessing(true);
@@ -898,6 +901,7 @@ namespace Quest.Toad.Trl
 				{
 					adapter.Done += new EventHandler(InternalDone);
                     adapter.FillBackground(table, commandResult = new CommandResult());
+                    bFillBackgroundStarted = true;
 				}
 				else
 				{
@@ -919,9 +923,9 @@ namespace Quest.Toad.Trl
 			catch
 			{
 				// Foreground failures never reach InternalDone's Done path when thrown earlier, so
-				// the entry is released here. Background cleanup happens through the adapter's
-				// Done.
-				if (activeEntry != null && !backgroundProcessing)
+				// the entry is released here. Once a background fill has started, cleanup happens
+				// through the adapter's Done.
+				if (activeEntry != null && (!backgroundProcessing || !bFillBackgroundStarted))
 				{
 					// since Done won't get called because of the exception,
 					// we have to clean up after ourselves
