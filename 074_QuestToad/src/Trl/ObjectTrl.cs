@@ -45,14 +45,15 @@ namespace Quest.Toad.Trl {
 			foreach (TabInfo info in ProcessedTabs((ITrl)((Control)parentcontrol).Tag)) {
 				DocumentWindow window = null;
 				for (int j = 0; j < windows.Length; j++) {
-					window = windows[j];
-					if (window != null && window.Text == info.name) {
+					if (windows[j] != null && windows[j].Text == info.name) {
+						window = windows[j];
 						// A matched window is cleared from the array so that two tabs with the
 						// same caption cannot claim the same window.
 						windows[j] = null;
 						break;
 					}
 				}
+				if (window == null) continue;
 				ActionDockLocation location;
 				ITrlObjectDock ctrl = info.trl as ITrlObjectDock;
 				if (ctrl != null) {
