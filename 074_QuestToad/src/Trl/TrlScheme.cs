@@ -81,6 +81,10 @@ namespace Quest.Toad.Trl
                 return new BaseTrl(string.Empty);
             }
             TrlScheme scheme = SchemeHandler(Quest.Toad.Trl.TrlParser.GetScheme(trl));
+            if (scheme == null)
+            {
+                return new BaseTrl(trl);
+            }
             // Schemes that do not need a connection receive null; otherwise only an already
             // existing connection is used, never a newly opened one.
             Connection connection = scheme.NeedConnection ? ResolveConnection(trl, false) : null;
@@ -88,12 +92,15 @@ namespace Quest.Toad.Trl
         }
 
         /// <summary>
-        /// Unlike the other overloads this one has no empty-address shortcut, and a "dummy" scheme
-        /// would fail on the null handler.
+        /// Unlike the other overloads this one has no empty-address shortcut.
         /// </summary>
         public static ITrl CreateTrl(string trl, bool allowOpen)
         {
             TrlScheme scheme = SchemeHandler(Quest.Toad.Trl.TrlParser.GetScheme(trl));
+            if (scheme == null)
+            {
+                return new BaseTrl(trl);
+            }
             Connection connection = scheme.NeedConnection ? ResolveConnection(trl, allowOpen) : null;
             return scheme.ImplementTrl(trl, connection);
         }
@@ -590,8 +597,8 @@ namespace Quest.Toad.Trl
 
         public static TrlScheme SchemeHandler(string scheme)
         {
-            // The "dummy" scheme has no handler; CreateTrl with a connection treats the null
-            // result as a plain BaseTrl, while the other CreateTrl overloads would fail on it.
+            // The "dummy" scheme has no handler; CreateTrl treats the null result as a plain
+            // BaseTrl.
             if (scheme == "dummy")
             {
                 return null;
