@@ -57,7 +57,6 @@ namespace Quest.Toad.Util
             /// calling string.Trim() twice then ignoring the return 
             Regex quoting = new Regex(@"^['""]?(.*?)['""]?$",
                 RegexOptions.IgnoreCase | RegexOptions.Compiled);
-            string pending = null;
             foreach (string arg in arguments)
             {
                 Match m = regex.Match(arg);
@@ -66,25 +65,13 @@ namespace Quest.Toad.Util
                     // For an inline value, the first occurrence of a name wins.
                     if (m.Groups[2].Value.Length > 0)
                     {
-                        pending = null;
                         if (!parameters.ContainsKey(m.Groups[1].Value))
                             parameters.Add(m.Groups[1].Value, quoting.Replace(m.Groups[2].Value, "$1"));
                     }
                     else
                     {
-                        // A bare switch takes the next switch-shaped token as its value. The bare
-                        // switch has already been stored, so this later add is skipped.
-                        if (pending != null)
-                        {
-                            if (!parameters.ContainsKey(pending))
-                                parameters.Add(pending, quoting.Replace(arg, "$1"));
-                            pending = null;
-                        }
-                        else
-                        {
-                            addParamWithNoValue(m.Groups[1].Value);
-                            pending = m.Groups[1].Value; // next one might send something... or not
-                        }
+                        // A bare switch, even one that follows another, is recorded under its own name.
+                        addParamWithNoValue(m.Groups[1].Value);
                     }
                 }
                 else
@@ -96,9 +83,9 @@ namespace Quest.Toad.Util
 
         private void addParamWithNoValue(string param)
         {
-            // IndexOf of a string on itself is always 0, so this branch always runs and every bare
-            // token is stored as a file entry.
-            if (File.Exists(param) || param.IndexOf(param) >= 0)
+            // A token that appears as-is in the argument list (not a switch name), or names an
+            // existing file, is stored as a file entry.
+            if (File.Exists(param) || Array.IndexOf(arguments, param) >= 0)
             {
                 parameters.Add("file" + fileCnt.ToString(), param);
                 fileCnt++;
