@@ -185,8 +185,10 @@ namespace Quest.Toad.Util
                                               DateTime.Now.ToString("G", CultureInfo.InvariantCulture));
                 DataRow[] rows = tlbPeriods.Select(Filter);
 
-                DataRow[] resultRows = tlbPeriods.Select(
-                    String.Format("ColumnQuarter = {0}", rows[0]["ColumnQuarter"]));
+                string quarterFilter = String.Format("ColumnQuarter = {0}", rows[0]["ColumnQuarter"]);
+                if (tlbPeriods.Columns.Contains("ColumnYear"))
+                  quarterFilter += String.Format(" AND ColumnYear = {0}", rows[0]["ColumnYear"]);
+                DataRow[] resultRows = tlbPeriods.Select(quarterFilter);
                 return (DateTime) resultRows[0]["ColumnDateFrom"];
               }
               else
@@ -222,8 +224,10 @@ namespace Quest.Toad.Util
                                               DateTime.Now.ToString("G", CultureInfo.InvariantCulture));
                 DataRow[] rows = tlbPeriods.Select(Filter);
 
-                DataRow[] resultRows = tlbPeriods.Select(
-                    String.Format("ColumnQuarter = {0}", rows[0]["ColumnQuarter"]));
+                string quarterFilter = String.Format("ColumnQuarter = {0}", rows[0]["ColumnQuarter"]);
+                if (tlbPeriods.Columns.Contains("ColumnYear"))
+                  quarterFilter += String.Format(" AND ColumnYear = {0}", rows[0]["ColumnYear"]);
+                DataRow[] resultRows = tlbPeriods.Select(quarterFilter);
 
                 return (DateTime) resultRows[resultRows.Length - 1]["ColumnDateTo"];
               }
