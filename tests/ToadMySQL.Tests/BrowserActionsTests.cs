@@ -370,6 +370,36 @@ namespace ToadMySQL.Tests
 			}
 		}
 
+		/// <summary>
+		/// SELECT to Editor (its delegate in Core.actions.xml) on a table and then a procedure,
+		/// objects of the palette: the table's SELECT and the procedure's script reach the editor.
+		/// </summary>
+		[Fact]
+		public void GenerateSelectOfATableAndAProcedureWritesBothIntoTheEditor()
+		{
+			string database = fruit.Database;
+			ObjectPaletteControl palette = null;
+			try
+			{
+				palette = Palette(database, "TABLE", "fruit");
+				Quest.Toad.Trl.ITrl table = (Quest.Toad.Trl.ITrl)Find<LeftListControl>(palette, "leftList").List.FocusedNode.Tag;
+				palette = Palette(database, "STOREDPROC", "fruit_count");
+				Quest.Toad.Trl.ITrl procedure = (Quest.Toad.Trl.ITrl)Find<LeftListControl>(palette, "leftList").List.FocusedNode.Tag;
+				BrowserCallbackActions.GenerateSelectStatementToEditor(palette, new Quest.Toad.Trl.ITrl[] { table, procedure });
+				Quest.Toad.Editor.EditorForm editor = Document<Quest.Toad.Editor.EditorForm>();
+				Wait(() => editor.Editor.Text.Contains("fruit_count"));
+				NoErrors();
+				Assert.Matches(@"^SELECT id, name, color\s+FROM " + database + @"\.fruit;", editor.Editor.Text.Trim());
+				Assert.Contains("fruit_count", editor.Editor.Text);
+			}
+			finally
+			{
+				if (palette != null)
+					palette.CurrentType = "TABLE";
+				Close();
+			}
+		}
+
 		[Fact]
 		public void TheObjectViewerShowsTheColumnsAndIndexesAndSendToQueryBuilderSelectsFromTheTable()
 		{
