@@ -33,5 +33,23 @@ namespace Quest.Toad.MySQL.Tests
 			Assert.False(((BrowserSettings.TabSetting)BrowserSettings.Instance.TypeSettings["MySQL:TRIGGER"]).Visible);
 			Assert.True(((BrowserSettings.TabSetting)BrowserSettings.Instance.TypeSettings["MySQL:TABLE"]).Visible);
 		}
+
+		/// <summary>
+		/// A caption typed for one type stays when the tabs of another type are then sorted by
+		/// caption (Include tabs on, a tab of Tables focused, Sort by caption).
+		/// </summary>
+		[Fact]
+		public void ACaptionTypedStaysWhenAnotherGroupIsSorted()
+		{
+			MySqlPluginTests.MySqlProvider();
+			FacilityGroup group = FacilityFactory.GetGroups("SettingCategory").Single(g => g.Name == "300Database Browser");
+			Control page = (Control)group.GetFacilitiesByType("SettingControl").Single(f => f.Name == "100Tabs").CreateInstance();
+			DevExpress.XtraTreeList.TreeList list = (DevExpress.XtraTreeList.TreeList)page.Controls.Find("captionList", true).Single();
+			((DevExpress.XtraEditors.CheckEdit)page.Controls.Find("includeTabs", true).Single()).Checked = true;
+			list.Nodes.Cast<TreeListNode>().Single(n => (string)n.Tag == "MySQL:FUNCTION")[1] = "Routines";
+			list.FocusedNode = list.Nodes.Cast<TreeListNode>().Single(n => (string)n.Tag == "MySQL:TABLE").Nodes.Cast<TreeListNode>().Single(n => (string)n.Tag == "MySQL:TABLE.DATA");
+			((DevExpress.XtraEditors.SimpleButton)page.Controls.Find("sortCaptionButton", true).Single()).PerformClick();
+			Assert.Equal("Routines", list.Nodes.Cast<TreeListNode>().Single(n => (string)n.Tag == "MySQL:FUNCTION")[1]);
+		}
 	}
 }
