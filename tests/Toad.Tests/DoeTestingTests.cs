@@ -128,5 +128,42 @@ namespace Toad.Tests
 				Directory.Delete(dir, true);
 			}
 		}
+
+		/// <summary>
+		/// A test opened from its file in the main window (as File > Open does, through the
+		/// file association), saved with Save As to another file, then saved with plain Save: the
+		/// plain Save goes to the file of the Save As, and the opened file is left alone.
+		/// </summary>
+		[Fact]
+		public void SaveAfterSaveAsWritesTheNewFileNotTheOpenedOne()
+		{
+			QueryBuilderTests.Connection();
+			var window = (Quest.Toad.Gui.MainForm)Quest.Toad.Util.Global.MainForm;
+			var test = new RecordingController().CreateTest();
+			test.Name = "orders";
+			test.Metadata.ObjectTrl = "mysql://h15b_doe/TABLE/orders";
+			string dir = Path.Combine(Path.GetTempPath(), "DoeTest-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			try
+			{
+				string opened = Path.Combine(dir, "orders" + DoeTest.FileExtension);
+				string savedAs = Path.Combine(dir, "orders-copy" + DoeTest.FileExtension);
+				test.Save(new FileInfo(opened));
+				window.OpenFile(opened);
+				var document = window.Documents.Cast<Quest.Toad.Gui.DocumentForm>().Single(d => d.FileName == opened);
+
+				document.DoFileSaveAs(savedAs);
+				File.Delete(opened);
+				File.Delete(savedAs);
+				Assert.True(window.SaveFile(document));
+
+				Assert.True(File.Exists(savedAs));
+				Assert.False(File.Exists(opened));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
 	}
 }
