@@ -63,5 +63,34 @@ namespace Quest.Toad.MySQL.Tests
 				connection.Dispose();
 			}
 		}
+
+		/// <summary>
+		/// A "Contains" name filter on the tables list (as Object Search's Contains builds it) lets
+		/// through every table whose name holds the text, not only one named exactly so.
+		/// </summary>
+		[Fact]
+		public void AContainsFilterListsTheTablesWhoseNameHoldsTheText()
+		{
+			Provider provider = MySqlPluginTests.MySqlProvider();
+			string database = "toadmy_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Connection connection = Provider.Connect(MySqlPluginTests.Options(provider, MySqlPluginTests.Password, null));
+			try
+			{
+				connection.Execute("CREATE DATABASE " + database);
+				connection.Execute("CREATE TABLE " + database + ".toadmy_orders (id INT PRIMARY KEY)");
+				connection.Execute("CREATE TABLE " + database + ".toadmy_customers (id INT PRIMARY KEY)");
+				ITrl tables = TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
+				SimpleFilterInfo filter = (SimpleFilterInfo)Activator.CreateInstance(((ITrlFilter)tables).FilterInfoType);
+				filter.Criteria = "order";
+				filter.CriteriaType = FilterCriteriaType.ContainsLike;
+
+				Assert.Equal(new[] { "toadmy_orders" }, ((ITrlFilter)tables).GetFilteredTrls(filter).Cast<ITrl>().Select(t => t.Name).ToArray());
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
 	}
 }
