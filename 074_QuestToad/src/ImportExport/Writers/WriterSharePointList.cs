@@ -85,8 +85,7 @@ namespace Quest.Toad.ImportExport.Writers
                 FastColumn column = ft != null ? ft.Columns[i] : new FastColumn(dt.Columns[i]);
                 if (!column.ExtendedProperties.ContainsKey("Exclude"))
                 {
-                    // Indexed by the raw column position i, unlike CreateSPList, which counts only
-                    // non-excluded columns.
+                    // Indexed by the raw column position i, as in CreateSPList.
                     ITrlDatatype colTrl = trlColumns != null && i < trlColumns.Count ? trlColumns[i] as ITrlDatatype : null;
                     ITrl trl = colTrl as ITrl;
 
@@ -119,7 +118,6 @@ namespace Quest.Toad.ImportExport.Writers
 
             int columnCount = ft != null ? ft.Columns.Count : dt.Columns.Count;
 
-            int columnCounter = 0;
             String length = "0";
             String colDbType = "TEXT";
             for (int i = 0; i < columnCount; i++)
@@ -127,9 +125,9 @@ namespace Quest.Toad.ImportExport.Writers
                 FastColumn column = ft != null ? ft.Columns[i] : new FastColumn(dt.Columns[i]);
                 if (!column.ExtendedProperties.ContainsKey("Exclude"))
                 {
-                    // columnCounter counts only included columns, so type lookups skip excluded
-                    // ones.
-                    GetDatabaseType(columnCounter, out colDbType, out length);
+                    // Type lookups use the raw column position i, since the column metadata
+                    // includes excluded columns.
+                    GetDatabaseType(i, out colDbType, out length);
                     if (String.IsNullOrEmpty(colDbType))
                     {
                         // When the column metadata gives no database type, the type stored on the
@@ -139,7 +137,6 @@ namespace Quest.Toad.ImportExport.Writers
                     }
 
                     SharePointUtil.AddSPColumn(clientContext, theList, column.ColumnName, WriterSharePointList.ConvertDataType(column.DataType, colDbType, length));
-                    columnCounter++;
                 }
             }
         }
