@@ -428,6 +428,58 @@ namespace Quest.Toad.Commands.Tests
 		}
 
 		/// <summary>
+		/// An import template run as a scheduled job runs it (the engine on the template's text, no
+		/// wizard): a CSV file whose middle row is too long for the table's name column goes into the
+		/// table with error rows discarded; that row is written to the discard file once, the others
+		/// are imported.
+		/// </summary>
+		[Fact]
+		public void AnImportTemplateWritesTheRowItRejectsToTheDiscardFileOnce()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			string folder = Path.Combine(Global.ApplicationDataDirectory, database);
+			try
+			{
+				Directory.CreateDirectory(folder);
+				connection.Execute("CREATE TABLE " + database + ".fruit_copy LIKE " + database + ".fruit");
+				MainWindow(connection);
+				string file = Path.Combine(folder, "fruit.csv"), discard = Path.Combine(folder, "discard.csv");
+				File.WriteAllLines(file, new[] { "id,name,qty", "4,date,1", "5,elderberry from far away,2", "6,fig,3" });
+				System.Xml.XmlDocument template = new System.Xml.XmlDocument();
+				System.Xml.XmlElement import = (System.Xml.XmlElement)template.AppendChild(template.CreateElement("ImportList")).AppendChild(template.CreateElement("ImportData"));
+				import.SetAttribute("FormatIndex", "0");
+				import.SetAttribute("FileName", file);
+				import.SetAttribute("Trl", connection.TypeTrl.Location + "TABLE/" + database + "/fruit_copy");
+				import.SetAttribute("ColumnNames", "True");
+				import.SetAttribute("FirstDataRow", "2");
+				import.SetAttribute("BlankAsNull", "False");
+				import.SetAttribute("BlockInsertValue", "500");
+				import.SetAttribute("DiscardFile", discard);
+				// the file's fields mapped to the table's columns in order, as the wizard's Columns page maps them by name
+				System.Xml.XmlNode mapping = import.AppendChild(template.CreateElement("MappingList"));
+				for (int column = 0; column < 3; column++)
+				{
+					System.Xml.XmlElement item = (System.Xml.XmlElement)mapping.AppendChild(template.CreateElement("MappingItem"));
+					item.SetAttribute("Key", column.ToString());
+					item.SetAttribute("Value", column.ToString());
+				}
+				ImportExport.ImportEngine engine = new ImportExport.ImportEngine(template.OuterXml, false, ImportExport.EntryPointType.Automation, true);
+				engine.UseCurrentConnection = false;
+				engine.LoadImportObjects();
+				engine.ImportNotinThread();
+				Assert.Equal(new[] { "date", "fig" }, Names(connection, database + ".fruit_copy"));
+				Assert.Equal(1, File.ReadAllLines(discard).Count(l => l.Contains("elderberry")));
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>
 		/// Debug > Toggle Breakpoint on a line of a routine in the editor: the debugger finds the
 		/// routine and, its tables and routines not being on the server yet, offers to create them
 		/// (the server-side objects' dialog with their script); declined, the breakpoint is kept on
