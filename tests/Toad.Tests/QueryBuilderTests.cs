@@ -264,5 +264,16 @@ namespace Toad.Tests
 			Assert.Equal("o.id > 1", readBox.Text);
 			Assert.Same(readOrders.Columns.Find("id"), readBox.LinkColumn);
 		}
+
+		/// <summary>
+		/// Every statement's text is evaluated before it runs (Connection's command does it): a date
+		/// range call with only one of its two arguments (calendar, label) resolves to no text, and
+		/// the rest of the statement stays.
+		/// </summary>
+		[Fact]
+		public void ADateRangeCallWithoutItsLabelLeavesTheRestOfTheStatement()
+		{
+			Assert.Equal("SELECT id FROM orders WHERE placed ", SqlBuilder.EvaluateSql(null, "SELECT id FROM orders WHERE placed ToadDateRange(Today)"));
+		}
 	}
 }
