@@ -36,7 +36,7 @@ namespace Quest.Toad.Doe.Testing.Changes
 
         private static TestObjectChanges Load(String fileName)
         {
-            using (var file = new FileStream(fileName, FileMode.Open))
+            using (var file = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             {
                 return Formatters.GetFormatter<TestObjectChanges>().DeserializeFrom(file);
             }
