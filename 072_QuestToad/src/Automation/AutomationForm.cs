@@ -738,7 +738,7 @@ namespace Quest.Toad.Automation
                 Directory.SetCurrentDirectory(ToadFile.CurrentScriptPath);
                 XmlSerializer serializer = new XmlSerializer(typeof(Document.ScriptDocument));
                 string tempFile;
-                using (FileStream fs = new FileStream(file, FileMode.Open))
+                using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read))
                 {
                     Document.ScriptDocument obj = (Document.ScriptDocument) serializer.Deserialize(fs);
                     // Only the file-name part of the stored xoml name is kept. This keeps the
@@ -1205,7 +1205,7 @@ namespace Quest.Toad.Automation
             string tempFile;
             // Mirrors DoFileOpen's extraction but runs without waiting for the engine to finish.
             // The temp xoml is deleted as soon as engine.Run returns.
-            using (FileStream fs = new FileStream(fileName, FileMode.Open))
+            using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             {
                 Document.ScriptDocument obj = (Document.ScriptDocument)serializer.Deserialize(fs);
                 tempFile = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(obj.Xoml.Name));
