@@ -1110,7 +1110,7 @@ namespace Quest.Toad.Workflow.UI {
                             ((DatabaseConnectionActivitySnippet)snippet).CompositeXml = doc.OuterXml;
                         }
                         else {
-                            using (FileStream stream = new FileStream(file, FileMode.Open)) {
+                            using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read)) {
                                 snippet = (Snippet)serializer.Deserialize(stream);
                             }
                         }
