@@ -90,7 +90,7 @@ namespace Quest.Toad.Workflow.Activities
             try
             {
 #region get file
-                using (FileStream fs = new FileStream(Path.GetFullPath(VisualizationDocument), FileMode.Open))
+                using (FileStream fs = new FileStream(Path.GetFullPath(VisualizationDocument), FileMode.Open, FileAccess.Read))
                 {
                     IFormatter serializer = new SoapFormatter();
                     serializer.Binder = new LazyTypeBinder();
