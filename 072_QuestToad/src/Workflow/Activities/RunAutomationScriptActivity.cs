@@ -158,7 +158,7 @@ namespace Quest.Toad.Workflow.Activities
             }
 
             var serializer = new XmlSerializer(typeof (ScriptDocument));
-            using (var stream = new FileStream(oldFile, FileMode.Open))
+            using (var stream = new FileStream(oldFile, FileMode.Open, FileAccess.Read))
             {
                 var script2 = (ScriptDocument)serializer.Deserialize(stream);
                 // The XOML file name comes from the script document, so it goes through
