@@ -2138,7 +2138,7 @@ WHERE `trigger_schema` = '{0}';
 			Settings.LogInfoRes("Log__Deserialization_Started");
 			Settings.LogInfo(String.Format(">>> {0}.{1} <<<", Parent.NameQuoted, NameQuoted));
 
-			FileStream fs = new FileStream(path, FileMode.Open);
+			FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
 			try
 			{
 				nSnap = DataSerializer.DeserializeDataSet(fs);
