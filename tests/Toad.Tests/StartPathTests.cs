@@ -115,5 +115,15 @@ namespace Toad.Tests
 			Assembly loaded = Global.AssemblyLoader.LoadAssembly(plugin.Location, true);
 			Assert.Same(plugin, loaded);
 		}
+
+		[Fact]
+		public void BareSwitchesOnTheCommandLineAreSetUnderTheirOwnNames()
+		{
+			// Toad.exe -batch -prestart script.sql, as the start hands its arguments over
+			CommandLineArguments arguments = new CommandLineArguments(new[] { "-batch", "-prestart", "script.sql" });
+			Assert.Equal("true", arguments["batch"]);
+			Assert.Equal("true", arguments["prestart"]);
+			Assert.Equal(new[] { "script.sql" }, arguments.Files);
+		}
 	}
 }
