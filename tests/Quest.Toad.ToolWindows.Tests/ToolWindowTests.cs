@@ -476,6 +476,36 @@ namespace Quest.Toad.ToolWindows.Tests
 		}
 
 		[Fact]
+		public void SqlRecallFiltersItsListOnAStatementThatHoldsABrace()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				// sorts before the other tests' statements, so it is among the few values the filter list offers
+				string statement = "SELECT '{' AS brace FROM " + database + ".customers";
+				EditorForm editor = NewEditor();
+				editor.Editor.Document.Text = statement;
+				ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke();
+				SQLRecallControl recall = Open<SQLRecallControl>("SQLRecall.ShowSQLRecall", "SQL Recall");
+				DevExpress.XtraGrid.Views.Grid.GridView executed = (DevExpress.XtraGrid.Views.Grid.GridView)Find<DevExpress.XtraGrid.GridControl>(recall, "gcSQLRecallExecuted").MainView;
+				Wait(() => Enumerable.Range(0, executed.RowCount).Any(r => statement.Equals(executed.GetRowCellValue(r, "SQLText"))));
+				// the SQL text column's filter list, and its entry for the statement picked
+				DevExpress.XtraGrid.Columns.GridColumn text = executed.Columns["SQLText"];
+				DevExpress.XtraGrid.Views.Grid.FilterItem entry = executed.GetFilterPopupValues(text).Items.OfType<DevExpress.XtraGrid.Views.Grid.FilterItem>().Single(i => statement.Equals(i.Text));
+				text.FilterInfo = (DevExpress.XtraGrid.Columns.ColumnFilterInfo)entry.Value;
+				Assert.Equal(1, executed.RowCount);
+				Assert.Equal(statement, executed.GetRowCellValue(0, "SQLText"));
+				text.ClearFilter();
+				Close("SQLRecall.ShowSQLRecall");
+			}
+			finally
+			{
+				Drop(connection, database);
+			}
+		}
+
+		[Fact]
 		public void ASnippetGoesIntoTheEditor()
 		{
 			string database;
