@@ -497,6 +497,33 @@ namespace Quest.Toad.Editor.Tests
 		}
 
 		/// <summary>
+		/// A statement whose result holds 600 rows shows every one of them in the result grid, past
+		/// the 512th.
+		/// </summary>
+		[Fact]
+		public void EveryRowOfALongResultShowsInTheResultGrid()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				EditorForm editor = NewEditor(connection);
+				editor.Editor.Document.Text = "SELECT seq FROM " + database + ".seq_1_to_600";
+				Run(() => ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke(), () => editor.ScriptResultControl != null
+					&& editor.ScriptResultControl.GetResultGrids().Exists(g => g.GridView.RowCount >= 600));
+				Quest.Toad.Grid.ToadGridControl grid = Assert.Single(editor.ScriptResultControl.GetResultGrids());
+				Assert.Equal(600, ((FastTable)grid.DataSource).Rows.Count);
+				Assert.Equal(600, grid.GridView.RowCount);
+				Assert.Equal("600", grid.GridView.GetRowCellValue(599, grid.GridView.Columns[0]).ToString());
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>
 		/// File > Close Connection and Disconnect All are offered while a connection is open (the
 		/// main window hears of it as the program's start subscribes it); Close Connection closes
 		/// the current one, and with none left both are withdrawn.
