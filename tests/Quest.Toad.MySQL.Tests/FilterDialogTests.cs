@@ -56,35 +56,13 @@ namespace Quest.Toad.MySQL.Tests
 				Assert.Equal("SqlFilterForm", formType);
 				Assert.Equal(new[] { "toadmy_orders" }, preview.ToArray());
 				Assert.Equal(new[] { "toadmy_orders" }, ((ITrlFilter)tables).GetFilteredTrls(result).Cast<ITrl>().Select(t => t.Name).ToArray());
-			}
-			finally
-			{
-				connection.Execute("DROP DATABASE IF EXISTS " + database);
-				connection.Dispose();
-			}
-		}
 
-		/// <summary>
-		/// A "Contains" name filter on the tables list (as Object Search's Contains builds it) lets
-		/// through every table whose name holds the text, not only one named exactly so.
-		/// </summary>
-		[Fact]
-		public void AContainsFilterListsTheTablesWhoseNameHoldsTheText()
-		{
-			Provider provider = MySqlPluginTests.MySqlProvider();
-			string database = "toadmy_" + Guid.NewGuid().ToString("N").Substring(0, 8);
-			Connection connection = Provider.Connect(MySqlPluginTests.Options(provider, MySqlPluginTests.Password, null));
-			try
-			{
-				connection.Execute("CREATE DATABASE " + database);
-				connection.Execute("CREATE TABLE " + database + ".toadmy_orders (id INT PRIMARY KEY)");
-				connection.Execute("CREATE TABLE " + database + ".toadmy_customers (id INT PRIMARY KEY)");
-				ITrl tables = TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
-				SimpleFilterInfo filter = (SimpleFilterInfo)Activator.CreateInstance(((ITrlFilter)tables).FilterInfoType);
-				filter.Criteria = "order";
-				filter.CriteriaType = FilterCriteriaType.ContainsLike;
-
-				Assert.Equal(new[] { "toadmy_orders" }, ((ITrlFilter)tables).GetFilteredTrls(filter).Cast<ITrl>().Select(t => t.Name).ToArray());
+				// A "Contains" name filter (as Object Search's Contains builds it) lets through every
+				// table whose name holds the text, not only one named exactly so.
+				SimpleFilterInfo contains = (SimpleFilterInfo)Activator.CreateInstance(((ITrlFilter)tables).FilterInfoType);
+				contains.Criteria = "order";
+				contains.CriteriaType = FilterCriteriaType.ContainsLike;
+				Assert.Equal(new[] { "toadmy_orders" }, ((ITrlFilter)tables).GetFilteredTrls(contains).Cast<ITrl>().Select(t => t.Name).ToArray());
 			}
 			finally
 			{

@@ -454,7 +454,8 @@ namespace Quest.Toad.ToolWindows.Tests
 			Connection connection = Connect(out database);
 			try
 			{
-				string statement = "SELECT id FROM " + database + ".customers";
+				// holds a brace; sorts before the other tests' statements, so it is among the few values the filter list offers
+				string statement = "SELECT '{' AS brace, id FROM " + database + ".customers";
 				EditorForm editor = NewEditor();
 				editor.Editor.Document.Text = statement;
 				ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke();
@@ -467,29 +468,6 @@ namespace Quest.Toad.ToolWindows.Tests
 				EditorForm other = NewEditor();
 				ClickItem(recall, "bbiOpen");
 				Assert.StartsWith(statement, other.Editor.Document.Text.Trim());
-				Close("SQLRecall.ShowSQLRecall");
-			}
-			finally
-			{
-				Drop(connection, database);
-			}
-		}
-
-		[Fact]
-		public void SqlRecallFiltersItsListOnAStatementThatHoldsABrace()
-		{
-			string database;
-			Connection connection = Connect(out database);
-			try
-			{
-				// sorts before the other tests' statements, so it is among the few values the filter list offers
-				string statement = "SELECT '{' AS brace FROM " + database + ".customers";
-				EditorForm editor = NewEditor();
-				editor.Editor.Document.Text = statement;
-				ActionManager.GetActionByName("Editor.ExecuteStatement").Invoker.Invoke();
-				SQLRecallControl recall = Open<SQLRecallControl>("SQLRecall.ShowSQLRecall", "SQL Recall");
-				DevExpress.XtraGrid.Views.Grid.GridView executed = (DevExpress.XtraGrid.Views.Grid.GridView)Find<DevExpress.XtraGrid.GridControl>(recall, "gcSQLRecallExecuted").MainView;
-				Wait(() => Enumerable.Range(0, executed.RowCount).Any(r => statement.Equals(executed.GetRowCellValue(r, "SQLText"))));
 				// the SQL text column's filter list, and its entry for the statement picked
 				DevExpress.XtraGrid.Columns.GridColumn text = executed.Columns["SQLText"];
 				DevExpress.XtraGrid.Views.Grid.FilterItem entry = executed.GetFilterPopupValues(text).Items.OfType<DevExpress.XtraGrid.Views.Grid.FilterItem>().Single(i => statement.Equals(i.Text));
