@@ -22,6 +22,10 @@ namespace Quest.Toad.Util
         {
             Type enumType = enumValue.GetType();
             FieldInfo field = enumType.GetField(enumValue.ToString());
+            if (field == null)
+            {
+                return enumValue.ToString();
+            }
 
             object[] attributes = field.GetCustomAttributes(typeof(DescriptionAttribute), false);
             if (attributes.Length > 0)
