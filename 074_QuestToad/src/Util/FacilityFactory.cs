@@ -218,7 +218,7 @@ namespace Quest.Toad.Util
                         // language and then from the subfolder of the specific culture.
                         if (langShort != null)
                         {
-                            string trailing = Path.Combine(Path.Combine( directory, langShort), baseName + ".facilties." + langShort);
+                            string trailing = Path.Combine(Path.Combine( directory, langShort), baseName + ".facilities." + langShort);
                             LoadFacilityFile(trailing + ".xml");
                             LoadFacilityFile(trailing + ".pck");
                         }
