@@ -73,6 +73,13 @@ namespace Quest.Toad.Util
 		/// </summary>
 		private static bool HasRegistration(string name)
 		{
+			if (name.IndexOf(',') >= 0)
+			{
+				foreach (string ext in name.Split(','))
+					if (HasRegistration(ext))
+						return true;
+				return false;
+			}
 			// Look for an extension.
 			RegistryKey key = Registry.ClassesRoot.OpenSubKey("." + name);
 			if (key != null)
@@ -89,6 +96,13 @@ namespace Quest.Toad.Util
 		/// </summary>
 		private static bool IsRegistered(string name, string programId)
 		{ // known to throw UnauthorizedAccessException and SecurityException
+			if (name.IndexOf(',') >= 0)
+			{
+				foreach (string ext in name.Split(','))
+					if (IsRegistered(ext, programId))
+						return true;
+				return false;
+			}
 
 			// Look for an extension.
 			RegistryKey key = Registry.ClassesRoot.OpenSubKey("." + name);
@@ -193,6 +207,12 @@ namespace Quest.Toad.Util
 		private static void InternalRegister(string name, string description,
 			 string commandPath, string iconPath, string programId)
 		{   // throws ComException, UnauthorizedAccessException
+			if (name.IndexOf(',') >= 0)
+			{
+				foreach (string ext in name.Split(','))
+					InternalRegister(ext, description, commandPath, iconPath, programId);
+				return;
+			}
 
 			// Associate the .ext extensions with our ProgId.
 			RegistryKey extKey = Registry.ClassesRoot.CreateSubKey("." + name);
@@ -245,6 +265,13 @@ namespace Quest.Toad.Util
 
 		private static void InternalUnregister(string name, string programId)
 		{
+			if (name.IndexOf(',') >= 0)
+			{
+				foreach (string ext in name.Split(','))
+					if (IsRegistered(ext, programId))
+						InternalUnregister(ext, programId);
+				return;
+			}
 			// Unassociate the .ext extensions if associated with our ProgId.
 			RegistryKey extKey = Registry.ClassesRoot.OpenSubKey("." + name, true);
 			if (extKey != null)
