@@ -139,6 +139,7 @@ namespace Quest.Toad.Util
 						plainTextLevel = tagStart;
 					++pos;
 				}
+				AppendText(input, output, ref textStart, input.Length);
 			}
 			catch
 			{
