@@ -1323,7 +1323,7 @@ namespace Quest.Toad.Util
 
 		public static void DisplayMessage(string caption, Exception exception)
 		{
-			DisplayMessage(caption, exception.Message);
+			DisplayMessage(caption, "{0}", exception.Message);
 		}
 
 		/// <summary>
@@ -2017,6 +2017,7 @@ namespace Quest.Toad.Util
         }
         if (!String.IsNullOrEmpty(stdInput)) {
             process.StandardInput.Write(stdInput);
+            process.StandardInput.Close();
         }
         process.WaitForExit();
         
@@ -2304,19 +2305,19 @@ namespace Quest.Toad.Util
 		}
 		public static bool IsUnicodeEncoding(System.Text.Encoding encoding)
 		{
-			if (encoding.EncodingName == "utf-8" ||
-				encoding.EncodingName == "utf-7" ||
-				encoding.EncodingName == "utf-16" ||
-				encoding.EncodingName == "unicodeFFFE" ||
-				encoding.EncodingName == "utf-32" ||
-				encoding.EncodingName == "utf-32BE")
+			if (encoding.WebName == "utf-8" ||
+				encoding.WebName == "utf-7" ||
+				encoding.WebName == "utf-16" ||
+				encoding.WebName == "unicodeFFFE" ||
+				encoding.WebName == "utf-32" ||
+				encoding.WebName == "utf-32BE")
 				return true;
 			else
 				return false;
 		}
 		public static bool IsUnicodeOrASCIIEncoding(System.Text.Encoding encoding)
 		{
-			if (IsUnicodeEncoding (encoding) || encoding.EncodingName == "us-ascii")
+			if (IsUnicodeEncoding (encoding) || encoding.WebName == "us-ascii")
 				return true;
 			else
 				return false;
