@@ -338,6 +338,25 @@ namespace Quest.Toad.Util {
                     if(proxyList == null) {
                         return null;
                     }
+                    // The list may hold several entries separated by ';' or whitespace, optionally
+                    // prefixed per scheme ("http=host:port"); a matching scheme entry wins over the
+                    // first unprefixed one.
+                    string proxy = null;
+                    foreach (string entry in proxyList.Split(new char[] { ';', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)) {
+                        int eq = entry.IndexOf('=');
+                        if (eq < 0) {
+                            if (proxy == null) {
+                                proxy = entry;
+                            }
+                        } else if (string.Equals(entry.Substring(0, eq), destination.Scheme, StringComparison.OrdinalIgnoreCase)) {
+                            proxy = entry.Substring(eq + 1);
+                            break;
+                        }
+                    }
+                    if (string.IsNullOrEmpty(proxy)) {
+                        return null;
+                    }
+                    proxyList = proxy;
                     // A bare "host:port" from the settings gets an http scheme so it parses as a
                     // Uri.
                     if (!proxyList.Contains("://")) {
