@@ -406,8 +406,7 @@ namespace Quest.Toad.Util
 		/// Copies the candidate's settings tree into this version's data folder using a modal
 		/// progress dialog, then fixes shortcuts and the share path and reloads the settings and
 		/// connections. It returns true only if every step finishes without throwing; exceptions
-		/// still reach the caller. 'step' is never reset here, so it carries over into the dialog's
-		/// starting count.
+		/// still reach the caller. 'step' is reset to zero before the dialog starts.
 		/// </summary>
 		private static bool MigrateSettingsDirectory( MigrationCandidate candidate )
 		{
@@ -423,6 +422,7 @@ namespace Quest.Toad.Util
 				progressDlg.Flags = Animation.WinProgressDialog.ProgressFlags.Modal | Animation.WinProgressDialog.ProgressFlags.AutoTime | Animation.WinProgressDialog.ProgressFlags.NoMinimize;
 				progressDlg.Animation = Animation.WinProgressDialog.ProgressAnimations.FileCopy;
 				progressDlg.Total = ( uint )total;
+				step = 0;
 				progressDlg.Complete = ( uint )step;
 				progressDlg.UserCancelled += new Animation.WinProgressDialog.UserCancelledHandler( progressDlg_OnUserCancelled );
 				progressDlg.BeforeProgressUpdate += new Animation.WinProgressDialog.BeforeProgressUpdateHandler( progressDlg_OnBeforeProgressUpdate );
@@ -934,7 +934,7 @@ namespace Quest.Toad.Util
 		/// <summary>
 		/// Merges every SqlServer code template file in the copied folder into one Auto-replace
 		/// merge file, keeping the first template found for each title. Each source file is deleted
-		/// after it is read; an older merge file is read too and then rewritten.
+		/// once the merge file is saved; an older merge file is read too and then rewritten.
 		/// </summary>
 		private static void MergeSqlServerAutoReplaceTemplates()
 		{
@@ -1006,9 +1006,15 @@ namespace Quest.Toad.Util
 							}
 						}
 
-						System.IO.File.Delete( file );
 					}
 					doc.Save( document );
+					foreach( var file in files )
+					{
+						if( string.Compare( Path.GetFileName( file ), Path.GetFileName( document ), true ) != 0 )
+						{
+							System.IO.File.Delete( file );
+						}
+					}
 				}
 			}
 		}
