@@ -116,7 +116,8 @@ namespace Quest.Toad.Util {
                     }
                 }
                 else {
-                    if (EscapeCharForRegEx(ch))
+                    // Unescaped brackets keep their bracket-set meaning.
+                    if (EscapeCharForRegEx(ch) && ch != '[' && ch != ']')
                         regex.Append('\\');
                     regex.Append(ch);
 
@@ -131,11 +132,15 @@ namespace Quest.Toad.Util {
 
         /// Returns true if character should be escaped in result regex
         private static bool EscapeCharForRegEx(char c) {
-            // '.', '[', ']' and '|' are not in this list, so they pass through GlobToRegex and
-            // LiteralToRegex as regex syntax.
+            // GlobToRegex still passes an unescaped '[' or ']' through, so glob bracket sets keep
+            // their regex meaning.
             switch (c) {
                 case '!':
                 case '"':
+                case '.':
+                case '[':
+                case ']':
+                case '|':
                 case '$':
                 case '\'':
                 case '(':
