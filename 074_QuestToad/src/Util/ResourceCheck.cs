@@ -8,21 +8,23 @@ namespace Quest.Toad.Util {
         private struct MemoryStatus {
             public uint Length;
             public uint MemoryLoad;
-            public uint TotalPhysical;
-            public uint AvailablePhysical;
-            public uint TotalPageFile;
-            public uint AvailablePageFile;
-            public uint TotalVirtual;
-            public uint AvailableVirtual;
+            public ulong TotalPhysical;
+            public ulong AvailablePhysical;
+            public ulong TotalPageFile;
+            public ulong AvailablePageFile;
+            public ulong TotalVirtual;
+            public ulong AvailableVirtual;
+            public ulong AvailableExtendedVirtual;
         }
 
-        [DllImport("kernel32")]
+        [DllImport("kernel32", EntryPoint = "GlobalMemoryStatusEx")]
         static extern void GlobalMemoryStatus(ref MemoryStatus stat);
 
         private static bool MemResourcesOk(ref string message) {
             bool resourcesOk = true;
             message = string.Empty;
             MemoryStatus memStat = new MemoryStatus();
+            memStat.Length = (uint)Marshal.SizeOf(typeof(MemoryStatus));
             GlobalMemoryStatus(ref memStat);
             // Check if we have enough RAM
             // Want to have 20% of the virtual memory available
@@ -56,6 +58,7 @@ namespace Quest.Toad.Util {
             }
             if (memStat.MemoryLoad > 97) {
                 message += Global.GetString(typeof(ResourceCheck), "Memory Load is {0}% and is too high to continue processing. ", memStat.MemoryLoad);
+                resourcesOk = false;
             }
             return resourcesOk;
         }
