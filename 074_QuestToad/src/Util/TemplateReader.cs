@@ -81,8 +81,8 @@ namespace Quest.Toad.Util
 		}
 
 		/// <summary>
-		/// Records the file under the Category attribute of its root Templates element. It always
-		/// returns false, even for a file it recorded.
+		/// Records the file under the Category attribute of its root Templates element. It returns
+		/// true for any file that exists and could be read.
 		/// </summary>
 		bool FileCategory(FileInfo info)
 		{
@@ -119,7 +119,7 @@ namespace Quest.Toad.Util
 							(categories[attribute] as ArrayList).Add(info.FullName);
 						}
 					}
-					result = false;
+					result = true;
 				}
 				finally
 				{
@@ -151,13 +151,12 @@ namespace Quest.Toad.Util
 				}
 				foreach (FileInfo fileInfo in info.GetFiles())
 				{
-					if (fileInfo.FullName.ToLower().EndsWith(templateExtension))
+					if (fileInfo.FullName.ToLower().EndsWith(templateExtension) && fileInfo.Name.ToLower().IndexOf(".template.") < 0)
 					{
 						string text3 = fileInfo.FullName.Substring(0, fileInfo.FullName.Length - templateExtension.Length);
 						// For "Foo.xml" this probes "Foo.template.de-AT.xml", then
-						// "Foo.template.de.xml", then "Foo.xml". Because FileCategory always
-						// returns false, every probe runs, and a file that exists is recorded each
-						// time it is probed.
+						// "Foo.template.de.xml", then "Foo.xml". Probing stops at the first file
+						// that exists.
 						string text4 = text3 + ".template." + text + templateExtension;
 						bool flag = false;
 						if (text != null)
