@@ -72,7 +72,21 @@ namespace Quest.Toad.VersionControl.ConfigurationControl {
       // is entered.
       PopulateProviderList(false);   //Do not allow an internet query.
 
-      UpdateServerList();
+      // The change handler is detached so that preselecting a server does not write the still
+      // empty fields back into the setting.
+      teLogin.EditValueChanged -= new EventHandler(LoginValue_Changed);
+      tePassword.EditValueChanged -= new EventHandler(LoginValue_Changed);
+      cbeServer.EditValueChanged -= new EventHandler(LoginValue_Changed);
+      try
+      {
+        UpdateServerList();
+      }
+      finally
+      {
+        teLogin.EditValueChanged += new EventHandler(LoginValue_Changed);
+        tePassword.EditValueChanged += new EventHandler(LoginValue_Changed);
+        cbeServer.EditValueChanged += new EventHandler(LoginValue_Changed);
+      }
     }
 
     /// <summary>
@@ -380,8 +394,9 @@ namespace Quest.Toad.VersionControl.ConfigurationControl {
 
     private void sbtnLogin_Click(object sender, EventArgs e)
     {
-      // Login is refused with an exception when no working directory is set.
-      if (string.IsNullOrEmpty(Configuration.ActiveSetting.ProviderSetting.WorkingDirectory))
+      // Login is refused with an exception when a root folder is set but no working directory is.
+      if (!string.IsNullOrEmpty(Configuration.ActiveSetting.ProviderSetting.RootFolder)
+        && string.IsNullOrEmpty(Configuration.ActiveSetting.ProviderSetting.WorkingDirectory))
       {
         throw new Quest.VersionControl.Common.VersionControlException(Global.GetString(typeof(VersionControlConfigurations), "No working directory specified"));
       }
