@@ -254,6 +254,7 @@ namespace Quest.Toad.VersionControl.ConfigurationControl {
                 // Appends the chosen token in braces to the end of the create pattern, so picking
                 // NAME turns "x_" into "x_{NAME}".
                 setting.FileFormatCreate += "{" + tag + "}";
+                setting.FileFormatChange = setting.FileFormatCreate;
             }
             UpdateFormatExamples();
         }
