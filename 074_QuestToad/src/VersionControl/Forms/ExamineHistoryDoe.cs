@@ -896,7 +896,7 @@ namespace Quest.Toad.VersionControl.Forms
 
 					// CrcAfter 0 on any entry from the target onward counts as a create for the
 					// Allow Drops check.
-					if (foundTarget && (entry.CrcAfter == 0))
+					if (foundTarget && (entry != null) && (entry.CrcAfter == 0))
 					{
 						hasCreates = true;
 					}
@@ -1010,7 +1010,7 @@ namespace Quest.Toad.VersionControl.Forms
 
 				// Each entry becomes its own Alter notification on the entry's object, holding the
 				// headers followed by the DDL.
-				NotificationInfo info = new NotificationInfo(ObjectActivity.Alter, kvp.Key.Object.Trl);
+				NotificationInfo info = new NotificationInfo(ObjectActivity.Alter, (kvp.Key.Object != null) ? kvp.Key.Object.Trl : null);
 				info.Append(sb.ToString());
 				scriptToRun.NotificationInfo.Add(info);
 			}
@@ -1121,8 +1121,8 @@ namespace Quest.Toad.VersionControl.Forms
 		}
 
 		/// <summary>
-		/// Child nodes are mapped to their parent, so the status boxes always describe the object
-		/// as a whole.
+		/// Revision nodes are mapped to their object's node, so the status boxes always describe the
+		/// object as a whole.
 		/// </summary>
 		private void listObjects_FocusedNodeChanged(object sender, FocusedNodeChangedEventArgs e)
 		{
@@ -1131,7 +1131,7 @@ namespace Quest.Toad.VersionControl.Forms
 			{
 				return;
 			}
-			if (node.ParentNode != null)
+			if ((node.ParentNode != null) && (node.ParentNode.Tag is TrlHistory))
 			{
 				node = node.ParentNode;
 			}
