@@ -324,11 +324,11 @@ namespace Quest.Toad.VersionControl
 									string[] fields = row.Split('\t');
 									string[] tFields = fields.Length > 0 == true ? fields[0].Split('/') : null;
 									string tPath = tFields.Length > 2 == true ? tFields[2] : null;
-									// For a schema, only rows whose third path segment equals the
-									// encoded schema name are rewritten, and all others are
-									// dropped. For any other object, every non-blank row is kept
+									// For a schema, every non-blank row is kept except those whose
+									// third path segment equals the encoded schema name. For any
+									// other object, every non-blank row is kept
 									// except those whose first field equals this object's path.
-									if ((row.Trim () != string.Empty && !isSchema && fields[0] != tCheck) || (isSchema && tPath != null && tPath == nCheck)) //keep everything in log except what has been deleted
+									if ((row.Trim () != string.Empty && !isSchema && fields[0] != tCheck) || (row.Trim () != string.Empty && isSchema && tPath != nCheck)) //keep everything in log except what has been deleted
 									{
 										writer.WriteLine (row.TrimEnd ('\r', '\n'));
 									}
@@ -460,8 +460,9 @@ namespace Quest.Toad.VersionControl
 				System.Text.StringBuilder entry = new System.Text.StringBuilder(150);
 				System.Collections.Generic.List<string> exceptions = new System.Collections.Generic.List<string>();
 				string check = trlPath + "\t" + trlFolder;
-				// Lines are collected into one buffer until a line starting with the path and
-				// folder key parses. A failed parse drops the buffer only once it holds at least
+				// Lines are collected into one buffer, which is dropped while it does not start with
+				// the path and folder key, until a line starting with the key parses. A failed parse
+				// drops the buffer only once it holds at least
 				// FieldCount_OLD fields.
 				foreach (string line in lines ?? new string[0])
 				{
@@ -479,6 +480,10 @@ namespace Quest.Toad.VersionControl
 								entry.Length = 0;
 							}
 						}
+					}
+					else if (!entry.ToString().StartsWith (check))
+					{
+						entry.Length = 0;
 					}
 				}
 				if (exceptions.Count > 0)
@@ -582,11 +587,9 @@ namespace Quest.Toad.VersionControl
 									string key = (fields [0] + "\t" + fields [1]);
 									if (fields[2] == "0")
 									{
-										// Hashtable.Add throws on a duplicate key, so two matching
-										// rows for the same path and folder cause an
-										// ArgumentException that the IOException handler does not
-										// catch.
-										creates.Add(key, true);
+										// The indexer is used so that two matching rows for the
+										// same path and folder mark the key only once.
+										creates[key] = true;
 									}
 								}
 								entry.Length = 0;
@@ -631,6 +634,7 @@ namespace Quest.Toad.VersionControl
 							}
 						}
 					}
+					System.IO.File.Delete(temp);
 				}
 
 				// This is set even when nothing was removed, so a trim always leads to a check-in
