@@ -148,20 +148,20 @@ namespace Quest.Toad.VersionControl
 				j = logText.IndexOf("\n", i);
 				if (j == -1)
 				{
-					j = logText.Length - 1;
+					j = logText.Length;
 					break;
 				}
-				// This tests the whole text, not the current line, so any field count of nine or
-				// more stops the loop on the first line.
-				if (logText.Split(new[] { '\t' }).Length >= LogEntry.FieldCount)
+				// This tests the current line, so the loop stops on the first line with a field
+				// count of nine or more.
+				if (logText.Substring(i, j - i).Split(new[] { '\t' }).Length >= LogEntry.FieldCount)
 					break;
 				i = j + 1;
 			}
             
-			// Substring length j-i-1 drops one character before the newline, such as a carriage
-			// return; without a newline it drops the last character of the text.
+			// Substring length j-i takes the line up to the newline or the end of the text; Trim
+			// removes a trailing carriage return.
 			if (i != -1 && i < logText.Length && j > i)
-				return Parse(logText.Substring(i, j-i-1).Trim());
+				return Parse(logText.Substring(i, j-i).Trim());
 
 			throw new VersionControlException(Global.GetString(typeof(LogEntry),"Substring indexes are invalid for parsing a version control log entry ({0},{1})", i, j));
 		}
