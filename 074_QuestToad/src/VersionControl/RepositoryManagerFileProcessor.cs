@@ -159,10 +159,10 @@ namespace Quest.Toad.VersionControl
                         continue;
 
                     VCLogger.WriteTrace(item.Name + " - OutOfDate");
-                    // Assumes item.Name is a full path beginning with the working directory plus
-                    // one separator; e.g. "C:\wd\SQL\a.sql" with working directory "C:\wd" gives
-                    // "SQL\a.sql".
-                    string relativePath = item.Name.Substring(_manager.Setting.ProviderSetting.WorkingDirectory.Length + 1);
+                    // Assumes item.Name is a full path beginning with the SQL folder path plus
+                    // one separator; e.g. "C:\wd\SQL\a.sql" with SQL folder "C:\wd\SQL" gives
+                    // "a.sql".
+                    string relativePath = item.Name.Substring(sqlFolderPathUpper.Length);
                     VCLogger.WriteTrace("relativePath = " + relativePath);
                     string localPath = Path.Combine(_manager.GetLocalSqlPath(), relativePath);
                     VCLogger.WriteTrace("localPath = " + localPath);
