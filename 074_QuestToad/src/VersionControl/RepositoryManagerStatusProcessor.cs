@@ -363,10 +363,13 @@ namespace Quest.Toad.VersionControl
 			if( IsIgnored( trl ) )
 				return VersionControlStatus.Ignored;
 			VersionControlStatus result;
-			if( _objectStatuses.TryGetValue( GetTrlKey( trl ), out result ) )
-				return result;
-			else
-				return VersionControlStatus.Uninitialized;
+			lock( _collectionsSyncRoot )
+			{
+				if( _objectStatuses.TryGetValue( GetTrlKey( trl ), out result ) )
+					return result;
+				else
+					return VersionControlStatus.Uninitialized;
+			}
 		}
 
 		/// <summary>
