@@ -605,7 +605,11 @@ namespace Quest.Toad.VersionControl.SetupWizard
     {
       if (e.KeyData == Keys.Space)
       {
-        ToggleCheck((sender as ToadTreeList).FocusedNode);
+        TreeListNode focusedNode = (sender as ToadTreeList).FocusedNode;
+        if (focusedNode != null)
+        {
+          ToggleCheck(focusedNode);
+        }
       }
     }
 
