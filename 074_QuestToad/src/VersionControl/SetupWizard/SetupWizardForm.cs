@@ -992,9 +992,9 @@ namespace Quest.Toad.VersionControl.SetupWizard
 
 		private void cbeServer_ButtonClick(object sender, ButtonPressedEventArgs e)
 		{
-			// Only the combo button opens the provider's server picker; the other button kind is
+			// Only the ellipsis button opens the provider's server picker; the other button kind is
 			// ignored.
-			if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)
+			if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Ellipsis)
 			{
 				try
 				{
