@@ -419,6 +419,9 @@ namespace Quest.Toad.VersionControl.SqlScript
 
         private void AttachSchemaNode(ToadTreeList treeList, TreeListNode parentNode)
         {
+            // With no schema chosen there is no schema scripts folder to show.
+            if (SchemaParentLocation == null)
+                return;
             Quest.Toad.Notification.NotificationManager.RemoveSubscriber(this);
             schemaParentNode = treeList.AppendNode(new object[] { Global.GetString(GetType(), "Scripts"), 2 }, parentNode);
             schemaParentNode.ImageIndex = schemaParentNode.SelectImageIndex = 36;
@@ -461,7 +464,7 @@ namespace Quest.Toad.VersionControl.SqlScript
 
         private void UpdateServerNode()
         {
-            if (serverParentNode != null)
+            if (serverParentNode != null && serverParentNode.TreeList != null)
             {
                 lock (serverParentNode.TreeList)
                 {
@@ -752,11 +755,12 @@ namespace Quest.Toad.VersionControl.SqlScript
         #region IDispose Members
 
         /// <summary>
-        /// Releases the tree event hooks taken in InitializeObjectPalette and clears Updated
-        /// listeners.
+        /// Releases the tree event hooks taken in InitializeObjectPalette and the repository hook,
+        /// and clears Updated listeners.
         /// </summary>
         public void Dispose()
         {
+            VersionControlInstance.RepositoryUpdated -= RepositoryUpdated;
             if (treeList != null)
             {
                 treeList.BeforeExpand -= treeList_BeforeExpand;
