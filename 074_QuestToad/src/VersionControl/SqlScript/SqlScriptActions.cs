@@ -142,12 +142,12 @@ namespace Quest.Toad.VersionControl.SqlScript
 				SystemIcons.Question,
 				Global.GetString(typeof(SqlScriptActions), "Confirm"),
 				Global.GetString(typeof(SqlScriptActions), "Are you sure you want to delete this object?"),
-				null, null) != DialogResult.Yes)
+				null, null) != DialogResult.OK)
 			{
 				return;
 			}
 
-			// Runs only after the user answers Yes to the confirmation.
+			// Runs only after the user answers OK to the confirmation.
 			DeleteFilesFolders(sender, trls);
 		}
 
@@ -180,9 +180,9 @@ namespace Quest.Toad.VersionControl.SqlScript
 					{
 						if (Directory.Exists(folderTrl.GetLocalFolderPath()))
 						{
-							// Directory.Delete without recursion throws if the local folder still
-							// has contents.
-							Directory.Delete(folderTrl.GetLocalFolderPath());
+							// Directory.Delete with recursion removes the local folder together
+							// with its contents.
+							Directory.Delete(folderTrl.GetLocalFolderPath(), true);
 						}
 
 						if (Directory.Exists(folderTrl.GetRepositoryFolderPath()))
