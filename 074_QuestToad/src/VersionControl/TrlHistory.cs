@@ -97,6 +97,7 @@ namespace Quest.Toad.VersionControl
 
             // Existing versions are not cleared here. A DatabaseVersion found earlier stays set if
             // no entry matches now.
+            bool matched = false;
             foreach (LogEntry entry in logEntries)
             {              
                 if (targetVersion == null)
@@ -105,11 +106,12 @@ namespace Quest.Toad.VersionControl
                 }
                 // When the object is dropped, currentCRC is 0, so this matches a logged drop
                 // entry.
-                if (this.currentCRC == entry.CrcAfter)
+                if (!matched && this.currentCRC == entry.CrcAfter)
                 {
                     this.databaseVersion = entry;
+                    matched = true;
                 }
-                if (targetVersion != null && databaseVersion != null)
+                if (targetVersion != null && matched)
                 {
                     break;
                 }
@@ -199,20 +201,21 @@ namespace Quest.Toad.VersionControl
         {
             get
             {
-                // TryParse writes 0 on failure, so -1 remains only for a null version or an empty
-                // revision. A non-numeric revision compares as 0.
+                // -1 remains for a null version, an empty revision or a non-numeric revision. A
+                // non-numeric revision (such as a hash) falls back to the order of the log, whose
+                // entries are newest first.
                 int targetVersionInt = -1;
                 int databaseVersionInt = -1;
                 bool retVal = false;
 
                 if (targetVersion != null && !string.IsNullOrEmpty(targetVersion.CreateRevision))
                 {
-                     int.TryParse(targetVersion.CreateRevision,out targetVersionInt);
+                     if (!int.TryParse(targetVersion.CreateRevision,out targetVersionInt)) targetVersionInt = -1;
                 }
 
                 if (databaseVersion != null && !string.IsNullOrEmpty(databaseVersion.CreateRevision))
                 {
-                     int.TryParse(databaseVersion.CreateRevision, out databaseVersionInt);
+                     if (!int.TryParse(databaseVersion.CreateRevision, out databaseVersionInt)) databaseVersionInt = -1;
                 }
 
                 if (targetVersionInt != -1 && databaseVersionInt != -1)
@@ -224,7 +227,7 @@ namespace Quest.Toad.VersionControl
                 else if (targetVersion != null && (targetVersion.CreateRevision!=null) &&
                     (databaseVersion != null && databaseVersion.CreateRevision!=null))
                 {
-                    retVal = String.Compare(targetVersion.CreateRevision, databaseVersion.CreateRevision) > 0;
+                    retVal = logEntries.IndexOf(targetVersion) < logEntries.IndexOf(databaseVersion);
                 }
                 // An alter applies only when the target is not a drop and the database matches a
                 // different logged version.
