@@ -1081,7 +1081,7 @@ namespace Quest.Toad.VersionControl.UI
                     {
                         UpdateWorkingFolderUI(cloneSetting.ProviderSetting.WorkingDirectory);
                     }
-                    if (cloneSetting.ProviderSetting.RootFolder != null)
+                    else if (cloneSetting.ProviderSetting.RootFolder != null)
                     {
                         UpdateWorkingFolderUI(ProjectSetting.GetDefaultWorkingFolder(manager));
                     }
