@@ -127,12 +127,15 @@ namespace Quest.Toad.VirtualViews.ToadView
         public TrlCollection GetColumnTrls()
         {
             TrlCollection columnTrls;
-            // The heterogeneous branch passes the raw stored statement, not the rewritten
-            // Statement property, against the resolved connection.
+            // The heterogeneous branch rewrites the stored statement for the resolved connection,
+            // or keeps it on the heterogeneous connection when nothing concrete resolves.
             if ((Connection != null) && Connection.Capabilities.Heterogeneous)
             {
                 var conn = TrlScheme.ResolveConnection(Parser.Schema, true);
-                columnTrls = TableFromSqlTrl.GetSqlColumnTrls(this, conn, statement, null, null, null);
+                if (conn == null || conn.Capabilities.Heterogeneous)
+                    columnTrls = TableFromSqlTrl.GetSqlColumnTrls(this, Connection, statement, null, null, null);
+                else
+                    columnTrls = TableFromSqlTrl.GetSqlColumnTrls(this, conn, SqlCheck.RewriteToConnection(Connection, conn, defaultSchema, statement), null, null, null);
             }
             else
                 columnTrls = TableFromSqlTrl.GetSqlColumnTrls(this, ActualConnection, Statement, null, null, null);
