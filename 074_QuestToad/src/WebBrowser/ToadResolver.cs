@@ -117,12 +117,14 @@ namespace Quest.Toad.WebBrowser {
                             if (response.ContentType.StartsWith("text/xml")) {
                                 XmlDocument document = new XmlDocument();
                                 document.Load(response.GetResponseStream());
-                                identifiers = new Dictionary<string, string>();
+                                Dictionary<string, string> loaded = new Dictionary<string, string>();
                                 foreach (XmlNode node in document.SelectNodes("/Links/Link")) {
                                     XmlElement element = node as XmlElement;
                                     if (element != null)
-                                        identifiers.Add(element.GetAttribute("ID").ToLower(), element.GetAttribute("Value"));
+                                        loaded.Add(element.GetAttribute("ID").ToLower(), element.GetAttribute("Value"));
                                 }
+                                lock (DefaultLink)
+                                    identifiers = loaded;
                             }
                         }
                     } else
