@@ -31,9 +31,9 @@ namespace Quest.Toad.WindowsManagement
                     ExecutablePath = mgtObject["ExecutablePath"] == null ? String.Empty : mgtObject["ExecutablePath"].ToString(),
                     Handle =mgtObject["Handle"] == null ? String.Empty : mgtObject["Handle"].ToString(),
                     Name = mgtObject["Name"] == null ? String.Empty : mgtObject["Name"].ToString(),
-                    CreationDateTime = mgtObject["CreationDateTime"] == null ? DateTime.MinValue: (DateTime)mgtObject["CreationDateTime"],
-                    ProcessID = mgtObject["ProcessID"] == null ? 0 : (int)mgtObject["ProcessID"],
-                    ParentProcessID = mgtObject["ParentProcessID"] == null ? 0 : (int)mgtObject["ParentProcessID"]
+                    CreationDateTime = mgtObject["CreationDate"] == null ? DateTime.MinValue: ManagementDateTimeConverter.ToDateTime(mgtObject["CreationDate"].ToString()),
+                    ProcessID = mgtObject["ProcessID"] == null ? 0 : (int)(uint)mgtObject["ProcessID"],
+                    ParentProcessID = mgtObject["ParentProcessID"] == null ? 0 : (int)(uint)mgtObject["ParentProcessID"]
                 };
             }
         }
