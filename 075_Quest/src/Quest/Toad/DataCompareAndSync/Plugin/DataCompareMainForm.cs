@@ -179,6 +179,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
         /// </summary>
         private void ManySchemasAndClose(int DatabasesNumber)
         {
+            m_CompareFromObjBrowser = false;
             Toad.Plugin.ConfirmationForm.Show(string.Format(res_DataCompareForm_ErrorChoiseManySchemas, DatabasesNumber));
             if (m_MayBeCloseAfterCancelWizard == true)
             {
