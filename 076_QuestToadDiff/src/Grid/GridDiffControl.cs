@@ -561,8 +561,10 @@ namespace Quest.Toad.Diff.Grid
 						// found a primary key, set it on each table
 						try
 						{
-							// Key columns are collected in each table's own column order. Setting
-							// PrimaryKey fails if the chosen columns hold duplicate or null
+							// Key columns are collected in the order of pkCols, which the row
+							// lookups use. A key of the same columns in another order (left by the
+							// compare before a swap) counts as unchanged, so it is cleared first.
+							// Setting PrimaryKey fails if the chosen columns hold duplicate or null
 							// values, and that failure surfaces as the invalid key message.
 							var pkCol = new DataColumn[pkCols.Length];
 							int pos = 0;
@@ -573,17 +575,16 @@ namespace Quest.Toad.Diff.Grid
 									pkCol[pos++] = leftCol;
 								}
 							}
+							this.leftTable.PrimaryKey = null;
 							this.leftTable.PrimaryKey = pkCol;
 
 							pos = 0;
 							pkCol = new DataColumn[pkCols.Length];
-							foreach (DataColumn rightCol in this.rightTable.Columns)
+							for (int i = 0; i < pkCols.Length; i++)
 							{
-								if (this.primaryKeys.Contains(rightCol.ColumnName.ToLower()))
-								{
-									pkCol[pos++] = rightCol;
-								}
+								pkCol[i] = this.rightTable.Columns[pkCols[i]];
 							}
+							this.rightTable.PrimaryKey = null;
 							this.rightTable.PrimaryKey = pkCol;
 						}
 						catch (Exception ex)
@@ -713,6 +714,14 @@ namespace Quest.Toad.Diff.Grid
 				this.selectFile(MasterSide.Right, tempFileName);
 				this.rightGrid.DataSource = tempTable;
 				this.rightGrid.GridView.RestoreLayoutFromStream(leftStream);
+
+				DataTable tempData = this.leftTable;
+				this.leftTable = this.rightTable;
+				this.rightTable = tempData;
+				int tempCount = this.added;
+				this.added = this.removed;
+				this.removed = tempCount;
+				this.UpdateLabel();
 			}
 		}
 
@@ -809,7 +818,7 @@ namespace Quest.Toad.Diff.Grid
 				// covers a .NET null.
 				if (!(leftValue == null && rightValue == null))
 				{
-					if (!(leftValue == null) && leftValue.Equals(rightValue))
+					if (!(leftValue == null) && (leftValue.Equals(rightValue) || NumericEquals(leftValue, rightValue)))
 					{
 						continue;
 					}
@@ -821,6 +830,24 @@ namespace Quest.Toad.Diff.Grid
 			}
 
 			return flag;
+		}
+
+		private static bool NumericEquals(object leftValue, object rightValue)
+		{
+			TypeCode leftCode = Convert.GetTypeCode(leftValue);
+			TypeCode rightCode = Convert.GetTypeCode(rightValue);
+			if (leftCode == rightCode || leftCode < TypeCode.SByte || leftCode > TypeCode.Decimal || rightCode < TypeCode.SByte || rightCode > TypeCode.Decimal)
+			{
+				return false;
+			}
+			try
+			{
+				return Convert.ToDecimal(leftValue) == Convert.ToDecimal(rightValue);
+			}
+			catch (OverflowException)
+			{
+				return Convert.ToDouble(leftValue) == Convert.ToDouble(rightValue);
+			}
 		}
 
 		private DataRow GetDataRow(ToadGridControl grid, int handle)
