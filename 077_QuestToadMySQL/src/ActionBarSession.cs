@@ -56,6 +56,16 @@ namespace Quest.Toad.MySQL
 			this.EditValueChanged += ActionBarSession_EditValueChanged;
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				ValueChanged -= ActionBarSession_ValueChanged;
+				this.EditValueChanged -= ActionBarSession_EditValueChanged;
+			}
+			base.Dispose(disposing);
+		}
+
 		public static BarItem CreateControl(UIActionEntry entry, BarManager manager)
 		{
 			return new ActionBarSession(entry, manager);
