@@ -84,7 +84,7 @@ namespace Quest.Toad.MySQL.Debugger
 						{
 							methodinfoobtained = true;
 							lastaltered = reader.GetDateTime(0);
-							returntype = reader.GetString(1);
+							returntype = reader.IsDBNull(1) ? null : reader.GetString(1);
 						}
 					}
 					finally
@@ -908,11 +908,11 @@ namespace Quest.Toad.MySQL.Debugger
 		 */
 		public static ITrl InstrumentedTrl(ITrl trl)
 		{
-			// The TRL points at the lorlefen schema with the hashed name, and the same connection
+			// The TRL points at the questdebug schema with the hashed name, and the same connection
 			// is kept.
 			return new CodeTrl(new TrlParser(trl)
 			                   	{
-			                   		Schema = "lorlefen",
+			                   		Schema = "questdebug",
 			                   		DatabaseObject = InstrumentedName(trl)
 			                   	}.Trl,
 			                   null, trl.Connection);
