@@ -144,7 +144,7 @@ namespace Quest.Toad.MySQL.Debugger.ServerObjects
                 ndrop = new NotificationInfo(ObjectActivity.Replace, null, replaceTrl);
                 foreach (ITrl trl in list.GetTrls())
                 {
-                    ndrop.Statement.AppendFormat("DROP PROCEDURE {0};\n", TrlScheme.ObjectName(trl));
+                    ndrop.Statement.AppendFormat("DROP FUNCTION {0};\n", TrlScheme.ObjectName(trl));
                 }
                 info.NotificationInfo.Add(ndrop);
             }
