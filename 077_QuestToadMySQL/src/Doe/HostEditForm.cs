@@ -352,9 +352,21 @@ namespace Quest.Toad.MySQL.Doe
             // schemaPrivileges copies the layout of the existing-hosts table without the "host"
             // column. Column 0 is then the database name and columns 1 and up hold the flags.
             // Every index shift of one elsewhere (i - 1, j - 1) depends on this.
+            FastData.FastTable previousPrivileges = schemaPrivileges;
             schemaPrivileges = alreadyExistingHosts.Clone();
 
             schemaPrivileges.Columns.Remove("host");
+            // Rows already built for the databases are carried over into the new layout.
+            if (previousPrivileges != null)
+            {
+                foreach (FastData.FastRow oldRow in previousPrivileges.Rows)
+                {
+                    object[] rowValues = new object[schemaPrivileges.Columns.Count];
+                    for (int i = 0; i < rowValues.Length; i++)
+                        rowValues[i] = i < oldRow.ItemArray.Length ? oldRow[i] : "N";
+                    schemaPrivileges.AddRowAccepted(rowValues);
+                }
+            }
             ArrayList privileges = new ArrayList();
             foreach (FastData.FastColumn column in schemaPrivileges.Columns)
             {
@@ -373,6 +385,8 @@ namespace Quest.Toad.MySQL.Doe
             // multi-column layout is recalculated for the new items.
             clbPrivileges.ColumnWidth = 1;
             clbPrivileges.ColumnWidth = 0;
+            if (previousPrivileges != null)
+                ChangePrivilegeRow();
         }
         #endregion
 
