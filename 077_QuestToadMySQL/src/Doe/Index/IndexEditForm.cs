@@ -201,6 +201,7 @@ namespace Quest.Toad.MySQL.Doe.Index
       {
         bool found = false;
 
+        if (this.properties.AvailableColumns != null)
         foreach (ITrl column in this.properties.AvailableColumns)
         {
           if (column.Location == indexColumn.ColumnTrl.Location)
