@@ -247,9 +247,9 @@ namespace Quest.Toad.MySQL.Doe.Index {
         public string GenerateCreateString() {
             ITrlScheme scheme = Table.Connection.Scheme;
             StringBuilder builder = new StringBuilder();
-            // Only a BTREE or HASH choice leads to a CREATE INDEX ... USING statement; Normal uses
-            // ALTER TABLE ... ADD with no USING clause.
-            if (this.indexUsing != IndexUsingEnum.Normal) {
+            // A BTREE or HASH choice leads to a CREATE INDEX ... USING statement, except for a
+            // primary key; otherwise ALTER TABLE ... ADD is used.
+            if (this.indexUsing != IndexUsingEnum.Normal && this.IndexType != IndexTypeEnum.PrimaryKey) {
                 builder.Append("CREATE ");
                 builder.Append(IndexTypeString());
                 if (Name != null && Name.Length > 0) {
@@ -272,6 +272,9 @@ namespace Quest.Toad.MySQL.Doe.Index {
                     } else {
                         builder.Append(Name);
                     }
+                }
+                if (this.indexUsing != IndexUsingEnum.Normal) {
+                    builder.AppendFormat(" USING {0}", IndexUsing.ToString().ToUpper());
                 }
             }
             builder.Append(" (");
