@@ -99,11 +99,11 @@ namespace Quest.Toad.MySQL.Doe.Table
 		/// <returns>Cloned object</returns>
 		public object Clone()
 		{
-			// The available table is passed by reference, so the clone and this object share one
+			// The available table is copied, so the clone and this object each keep their own
 			// option set.
 			return new ColumnProperties(connection,originalName,name,length,decimals,unsigned,autoIncrement,
 				datatypeTrl,binary,charType,zeroFill,notNull,
-				defaultValue,values,characterSet,collation,available,comment,onUpdateCurrentTimestamp,
+				defaultValue,values,characterSet,collation,(Hashtable)available.Clone(),comment,onUpdateCurrentTimestamp,
 				tag);
 		}
 
