@@ -239,6 +239,8 @@ namespace Quest.Toad.MySQL.Doe.Trigger
 			// Create-like editing leaves the name box empty, so a copied trigger gets a new name.
 			if (!IsCreateLike)
 				nameEdit.EditValue = properties.Name;
+			else
+				properties.Name = null;
 
 			RegisterObject(properties);
 		}
