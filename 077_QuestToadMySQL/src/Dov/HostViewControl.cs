@@ -139,7 +139,7 @@ namespace Quest.Toad.MySQL.Dov
 		{
 			accessTree.ClearNodes();
 
-			if (parentTrl == null)
+			if (parentTrl == null || parentTable == null)
 				return;
 
 			TrlParser parser = new TrlParser(accessTrl);
