@@ -208,7 +208,7 @@ internal static FastData.FastTable GetUserAccess(ITrl trl)
                         CreateColumnAccess(node, column, parser, "Select");
                         CreateColumnAccess(node, column, parser, "Insert");
                         CreateColumnAccess(node, column, parser, "Update");
-                        CreateColumnAccess(node, column, parser, "Delete");
+                        CreateColumnAccess(node, column, parser, "References");
                     }
                 }
             }
@@ -224,9 +224,9 @@ internal static FastData.FastTable GetUserAccess(ITrl trl)
             foreach (FastData.FastRow r in tableAccessData.Rows)
             {
                 // Indexes follow the mysql.tables_priv layout: 0 host, 1 db, 2 user, 3 table, 6
-                // the privilege set. The privilege is found by a case-insensitive substring test
-                // on that set.
-                if (host == (string) r[0] && trl.Schema == (string) r[1] && user == (string) r[2] && trl.DatabaseObject == (string) r[3] && r[6].ToString().ToUpper().IndexOf(type.ToUpper()) >= 0)
+                // the privilege set. The privilege is found by a case-insensitive match against
+                // the comma-separated entries of that set.
+                if (host == (string) r[0] && trl.Schema == (string) r[1] && user == (string) r[2] && trl.DatabaseObject == (string) r[3] && Array.IndexOf(r[6].ToString().ToUpper().Split(','), type.ToUpper()) >= 0)
                 {
                     val = true;
                     break;
@@ -613,6 +613,13 @@ internal static FastData.FastTable GetUserAccess(ITrl trl)
 
                     builder.Append(mysql);
                     builder.Append(";\n");
+                }
+
+                if (node.HasChildren && node.Nodes.Count == 0)
+                {
+                    // Children are built lazily on expand, so build them before walking.
+                    node.Expanded = true;
+                    node.Expanded = false;
                 }
 
                 if (node.Nodes.Count > 0)
