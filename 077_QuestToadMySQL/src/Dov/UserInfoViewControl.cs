@@ -79,9 +79,9 @@ namespace Quest.Toad.MySQL.Dov {
 			// Backticks inside names are doubled so that the quoted identifier stays whole. For
 			// example, user a`b and host % become `a``b`@`%`.
 			s.Append("GRANT USAGE ON *.* TO `" + Convert.ToString(userName.EditValue).Replace("`", "``") + "`@`" + Convert.ToString(hostName.EditValue).Replace("`", "``") + "`");
-			// The && binds first. A new account (no host and no user yet) always sets a password,
+			// A new account (no host or no user yet) always sets a password,
 			// while an existing one sets it only when specifyPassword is ticked.
-			if (host == null && user == null || specifyPassword.Checked) {
+			if (host == null || user == null || specifyPassword.Checked) {
 				if ((string) password.EditValue != (string) repeatPassword.EditValue) {
 					script.Errors.Add(new ScriptError(Global.GetString(typeof (UserInfoViewControl), "Passwords don't match"), Global.GetString(typeof (UserInfoViewControl), "The two passwords don't match"), propertiesPage, password, null));
 					return script;
