@@ -69,6 +69,8 @@ namespace Quest.Toad.MySQL.Dov {
         }
         // Registers the control for extensions; InvocationPoint is read from the current list.
         new SimpleExtensible(vc, trl.Connection);
+      } else {
+        vc.Trl = trl;
       }
       return vc;
     }
