@@ -23,6 +23,11 @@ namespace Quest.Toad.MySQL.LiveCache
             TrlParser p = new TrlParser((args.Trl));
 
             FastTable data = (FastTable)this.Data;
+            if (data == null)
+            {
+                InvalidateCache(true);
+                return;
+            }
             data.AddRowAccepted(new object[] { p.DatabaseObject, p.Schema });
 
             DoUpdated();
@@ -37,6 +42,11 @@ namespace Quest.Toad.MySQL.LiveCache
             // break the loop. Every exact, case-sensitive match is removed, duplicates included.
             List<FastRow> removedRows = new List<FastRow>();
             FastTable data = (FastTable)this.Data;
+            if (data == null)
+            {
+                InvalidateCache(true);
+                return;
+            }
 
             foreach (FastRow row in data.Rows)
             {
