@@ -246,9 +246,9 @@ namespace Quest.Toad.MySQL
         return null;
       }
 
-      EnsureOpenConnection(connection, true);
       try
       {
+        EnsureOpenConnection(connection, true);
         using (IDbCommand cmd = connection.CreateCommand())
         {
           cmd.CommandText = @"SELECT DATABASE()";
@@ -398,7 +398,15 @@ namespace Quest.Toad.MySQL
       {
         object syncObject = SyncObject(connection);
         Lock.Acquire(syncObject);
-        Ping(connection, syncObject);
+        try
+        {
+          Ping(connection, syncObject);
+        }
+        catch
+        {
+          Lock.Release(syncObject);
+          throw;
+        }
         // The rollback is skipped when the ping leaves the connection anything but open.
         if (connection.State == ConnectionState.Open)
         {
@@ -419,7 +427,7 @@ namespace Quest.Toad.MySQL
             }
             finally
             {
-              Lock.Release(connection);
+              Lock.Release(syncObject);
             }
           }
           else
@@ -447,6 +455,10 @@ namespace Quest.Toad.MySQL
               Lock.Release(syncObject);
             }
           }
+        }
+        else
+        {
+          Lock.Release(syncObject);
         }
       }
     }
@@ -476,7 +488,7 @@ namespace Quest.Toad.MySQL
         {
           // The password is changed on a fresh connection that is opened for this purpose; the new
           // value is bound as a parameter, never spliced into the SQL.
-          MySql.Data.MySqlClient.MySqlConnection conn = CreateConnection() as MySql.Data.MySqlClient.MySqlConnection;
+          IDbConnection conn = CreateConnection();
           conn.Open();
           using (IDbCommand cmd = conn.CreateCommand())
           {
@@ -1447,7 +1459,7 @@ namespace Quest.Toad.MySQL
       {
         odbcDriver = teamServerConMed.ExtraParameters[MySqlODBCDriverName];
       }
-      else if (!String.IsNullOrEmpty(MySQLProviderSettings.Instance.DefaultOdbcDriver) && availableOdbcDrivers.Contains(teamServerConMed.ExtraParameters[MySQLProviderSettings.Instance.DefaultOdbcDriver]))
+      else if (!String.IsNullOrEmpty(MySQLProviderSettings.Instance.DefaultOdbcDriver) && availableOdbcDrivers.Contains(MySQLProviderSettings.Instance.DefaultOdbcDriver))
       {
         odbcDriver = MySQLProviderSettings.Instance.DefaultOdbcDriver;
       }
