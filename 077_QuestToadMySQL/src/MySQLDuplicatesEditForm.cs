@@ -127,6 +127,12 @@ namespace Quest.Toad.MySQL
                 // are copied into the real table.
                 if (ft != null && ft.HasChanges && dupsAdapter != null)
                 {
+                    // duptable takes the rows duptable2 holds before this post. Those are the rows
+                    // the real table holds for these sets, so they are the ones to replace.
+                    ExecuteNonQuery("DROP TEMPORARY TABLE IF EXISTS duptable");
+                    ExecuteNonQuery("CREATE TEMPORARY TABLE duptable SELECT " + allColumnList.ToString() +
+                        " FROM duptable2 GROUP BY " + groupColumnList.ToString());
+
                     // First update the temp table
                     dupsAdapter.Update(ft);
 
@@ -161,18 +167,11 @@ namespace Quest.Toad.MySQL
 
                     IDbConnection conn = connection.Db(ConnectionType.Long);
 
-                    // duptable is rebuilt from the current contents of the real table. Sets that
-                    // were already cleaned up elsewhere are then not deleted again.
-                    ExecuteNonQuery("DROP TEMPORARY TABLE IF EXISTS duptable");
-
-                    // get added/modified rows that still contain dups
-                    ExecuteNonQuery("CREATE TEMPORARY TABLE duptable SELECT * FROM " + dupsTable +
-                        " GROUP BY " + groupColumnList.ToString() +
-                        " HAVING count(*) > 1");
                     // The statement order matters. The rows being replaced are deleted by joining
                     // on duptable, then duptable2 is copied back in. Doing it the other way round
                     // would remove the new rows as well.
                     ExecuteNonQuery("COMMIT");
+                    ExecuteNonQuery("START TRANSACTION");
 
                     // delete data from dups table
                     ExecuteNonQuery("DELETE " + dupsTable + " FROM " + dupsTable + " INNER JOIN duptable" +
@@ -184,6 +183,7 @@ namespace Quest.Toad.MySQL
                     // replace dups table data with modified data
                     ExecuteNonQuery("INSERT INTO " + dupsTable + " SELECT " + allColumnList.ToString() +
                         " FROM duptable2");
+                    ExecuteNonQuery("COMMIT");
 
                     // If any step above throws, this commit is skipped and the grid changes are
                     // rejected in the catch block.
@@ -192,6 +192,13 @@ namespace Quest.Toad.MySQL
             }
             catch (Exception ex)
             {
+                try
+                {
+                    ExecuteNonQuery("ROLLBACK");
+                }
+                catch (Exception)
+                {
+                }
                 if (ft != null)
                 {
                     // Rolls back the grid to its last accepted state so it matches the temp table
