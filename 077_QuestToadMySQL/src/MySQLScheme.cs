@@ -119,7 +119,7 @@ namespace Quest.Toad.MySQL
 						}
 						if (parser.Extra[0] == "INDEXES")
 						{
-							IndexColumnViewTrl.CreateTrl(trl, conn, null);
+							return IndexColumnViewTrl.CreateTrl(trl, conn, null);
 						}
 						else if (parser.Extra[0] == "DATA")
 						{
