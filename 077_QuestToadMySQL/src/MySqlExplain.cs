@@ -38,8 +38,8 @@ namespace Quest.Toad.MySQL
       get
       {
         // Null until Explain has been called; after a failed fill the DataSet may exist with no
-        // tables, and indexing it then throws.
-        if( dataset == null ) { return null; }
+        // tables, and null is returned then too.
+        if( dataset == null || dataset.Tables.Count == 0 ) { return null; }
         return dataset.Tables[0];
       }
     }
@@ -211,16 +211,17 @@ namespace Quest.Toad.MySQL
         {
           if( dataset != null )
           {
-            // Adds an Error column to the first table so RawDataTable can show the message; each
-            // failed conversion adds another table and column.
-            dataset.Tables.Add("Error");
-            dataset.Tables[0].Columns.Add("Error");
+            // Puts the message in an Error table, replacing any earlier one, so RawDataTable can
+            // show it when no plan table was filled.
+            if( dataset.Tables.Contains( "Error" ) ) { dataset.Tables.Remove( "Error" ); }
+            DataTable errorTable = dataset.Tables.Add("Error");
+            errorTable.Columns.Add("Error");
             XmlDocument doc = new XmlDocument();
             doc.LoadXml( PlanAsXml );
             XmlNode msgNode = doc.SelectSingleNode("//PlanElement" );
             if( msgNode != null && msgNode.Attributes["error_h"] != null )
             {
-              dataset.Tables[0].Rows.Add( new object[] { msgNode.Attributes["error_h"].Value } );
+              errorTable.Rows.Add( new object[] { msgNode.Attributes["error_h"].Value } );
             }
           }
           return PlanAsXml;
