@@ -506,14 +506,14 @@ namespace Quest.Toad.MySQL.Session
 								decimal id = reader.GetDecimal(0);
 								string user = reader.GetString(1);
 								string host = reader.GetString(2);
-								string db = reader.GetString(3);
+								string db = reader.IsDBNull(3) ? null : reader.GetString(3);
 								string command = reader.GetString(4);
 								// The Time column can be NULL, for example for some system
 								// threads. NULL is shown as 0 so the decimal column is never left
 								// empty.
 								decimal time = reader.IsDBNull(5) ? 0 : reader.GetDecimal(5);
-								string state = reader.GetString(6);
-								string info = reader.GetString(7);
+								string state = reader.IsDBNull(6) ? null : reader.GetString(6);
+								string info = reader.IsDBNull(7) ? null : reader.GetString(7);
 
 								// Sessions already marked Killed are always hidden, whatever the
 								// filter says.
