@@ -88,7 +88,7 @@ namespace Quest.Toad.MySQL.Session
 
       // Scale maps the largest value to the full height, e.g. height 200 and maximum 50 give 4
       // pixels per unit.
-      double perc = this.Height / this.maxValue;
+      double perc = this.maxValue > 0 ? this.Height / this.maxValue : 0;
 
       e.Graphics.FillRectangle( Brushes.White, this.ClientRectangle );
       e.Graphics.DrawRectangle( Pens.Black, this.ClientRectangle );
