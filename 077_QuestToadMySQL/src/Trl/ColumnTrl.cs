@@ -97,8 +97,8 @@ namespace Quest.Toad.MySQL.Trl
                     tempTypeString = tempTypeString.Substring(0, index);
                 }
 
-                // Only the bare names listed here are quoted; any other type, including unlisted
-                // text or binary types and names with trailing words such as "char unsigned",
+                // Only the bare names listed here are quoted; any other type, including binary
+                // types and names with trailing words such as "char unsigned",
                 // falls to the default and is emitted unquoted.
                 switch (tempTypeString)
                 {
@@ -106,6 +106,10 @@ namespace Quest.Toad.MySQL.Trl
                     case "datetime":
                     case "enum":
                     case "text":
+                    case "longtext":
+                    case "mediumtext":
+                    case "tinytext":
+                    case "set":
                     case "string":
                     case "time":
                     case "timestamp":
