@@ -96,7 +96,8 @@ namespace Quest.Toad.MySQL.Trl
 			}
 
             //hide the first column
-            FastUtil.HideColumn(t, t.Columns[0].ColumnName);
+            if (t != null)
+                FastUtil.HideColumn(t, t.Columns[0].ColumnName);
 
 		}
 
