@@ -280,8 +280,16 @@ namespace Quest.Toad.MySQL.Trl
 
         #endregion
 
+        private string SessionId
+        {
+            get
+            {
+                return base.Name;
+            }
+        }
+
         /// <summary>
-        /// The session name is passed as the query parameter. Non-session nodes and empty names are
+        /// The session id is passed as the query parameter. Non-session nodes and empty ids are
         /// skipped. A Drop notification follows each kill so open views refresh. If an Execute
         /// throws, the loop stops, and the kills already sent stay done.
         /// </summary>
@@ -289,9 +297,9 @@ namespace Quest.Toad.MySQL.Trl
         {
             foreach (ITrl trl in trls)
             {
-                if (trl is SessionListTrl && !String.IsNullOrEmpty(trl.Name))
+                if (trl is SessionListTrl && !String.IsNullOrEmpty(((SessionListTrl) trl).SessionId))
                 {
-                    trl.Connection.Execute(KillSessionSql.String(trl.Connection), trl.Name);
+                    trl.Connection.Execute(KillSessionSql.String(trl.Connection), ((SessionListTrl) trl).SessionId);
 
                     NotificationManager.DBObjectAlert(sender, trl, ObjectActivity.Drop, null);
                 }
