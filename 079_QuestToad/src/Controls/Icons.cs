@@ -844,10 +844,10 @@ namespace Quest.Toad.Controls
         public const int ParameterInput = 796;
         public const int ParameterOutput = 797;
         /// <summary>
-        /// Several constants in this class share a number with another constant. Two names with one
+        /// Each constant in this class should have a number of its own. Two names with one
         /// value show the same image, and a switch cannot use both as separate case labels.
         /// </summary>
-        public const int LocalStorageOverlay = 778;
+        public const int LocalStorageOverlay = 798;
         public const int BIConnection = 799;
         public const int BIConnectionOverlay = 800;
         public const int DatabaseHealthCheck = 801;
