@@ -166,7 +166,7 @@ namespace Quest.Toad.Db
                             result = category.CompareTo(sqlVer.category);
                         else
                             if (sqlVer.category != null)
-                                result = 1;
+                                result = -1;
                             else
                                 result = 0;
                     }
@@ -351,6 +351,7 @@ namespace Quest.Toad.Db
 
                 newVersion = new SqlVersion(sql, database, version);
                 storedSql.Versions.Add(newVersion);
+                storedSql.Versions.Sort();
             }
         }
 
@@ -1144,7 +1145,7 @@ namespace Quest.Toad.Db
         {
             Sql right = (Sql) obj;
             // This orders statements by their current description, not by name.
-            return Description.CompareTo(right.Description);
+            return string.Compare(Description, right.Description);
         }
 
         /// <summary>
