@@ -260,6 +260,9 @@ namespace Quest.Toad.Gui
 			Form mainForm = Plugin.Plugin.MainForm.GetForm();
 			if(args.Control == this)
 			{
+				mainForm.KeyDown -= new KeyEventHandler(MainForm_KeyDown);
+				mainForm.KeyUp -= new KeyEventHandler(MainForm_KeyUp);
+
 				if(keyPreview)
 				{
 					mainForm.KeyDown += new KeyEventHandler(MainForm_KeyDown);
