@@ -32,6 +32,7 @@ namespace Quest.Toad.Gui.StickerWindow
             Point = Point == 0 ? defaultConfig.Point : Point;
             ShowAnimation = ShowAnimation == 0 ? defaultConfig.ShowAnimation : ShowAnimation;
             StepFactor = StepFactor == 0 ? defaultConfig.StepFactor : StepFactor;
+            StepPeriod = StepPeriod == 0 ? defaultConfig.StepPeriod : StepPeriod;
             return this;
         }
     }
