@@ -239,9 +239,10 @@ namespace Quest.Toad.Plugin
 					// therefore forces a reload and a new cache file.
 					if (cacheFile.Exists && cacheFile.LastWriteTime > dllFile.LastWriteTime)
 					{
-						FileStream serializeStream = cacheFile.OpenRead();
-						extension = CachedAssemblyExtension.Load(serializeStream);
-						serializeStream.Close();
+						using (FileStream serializeStream = cacheFile.OpenRead())
+						{
+							extension = CachedAssemblyExtension.Load(serializeStream);
+						}
 					}
 				}
 				catch
