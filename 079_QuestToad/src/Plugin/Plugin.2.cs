@@ -779,6 +779,11 @@ namespace Quest.Toad.Plugin
                         this.imageIndexes[imageIndex] = globalImages.Count;
                         globalImages.Add(cachedExt.GetImage(imageIndex));
                     }
+                    else
+                    {
+                        this.imageIndexes[imageIndex] = globalImages.Count;
+                        globalImages.Add(this.assemblyExtension.GetImageList().Images[imageIndex]);
+                    }
                 }
             }
             return this.imageIndexes[imageIndex];
@@ -792,7 +797,7 @@ namespace Quest.Toad.Plugin
         /// <returns>GlobalComponent.ImageList's image index</returns>
         public int GetImageIndex(string name)
         {
-            Dictionary<string, int> icons = (Dictionary<string, int>) this.assemblyExtension.GetIconsType();
+            Dictionary<string, int> icons = this.assemblyExtension.GetIconsType() as Dictionary<string, int>;
             if (icons != null)
             {
                 int imgIdx;
