@@ -566,9 +566,10 @@ namespace Quest.Toad.Plugin
 		/// yet been created, null is returned.</returns>
 		public static IAsyncResult BeginInvoke(Delegate del, params object[] args)
 		{
-			// MainForm must be available here. If its form is unusable, the first open form that
+			// If MainForm or its form is unusable, the first open form that
 			// is created and not being disposed is used instead.
-			Form f = MainForm.GetForm();
+			IMainForm mainForm = MainForm;
+			Form f = mainForm == null ? null : mainForm.GetForm();
 			if (f == null || (!f.Created) || f.Disposing || f.IsDisposed)
 			{
 				f = null;
