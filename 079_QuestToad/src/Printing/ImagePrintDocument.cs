@@ -95,7 +95,7 @@ namespace Quest.Toad.Printing
 			if (yOffset >= image.Height)
 				bFinished = true;
 
-			e.Graphics.Transform.Reset();
+			e.Graphics.ResetTransform();
 			if (e.PageSettings.Margins.Bottom > 0)
 			{
 				using (Font font = new Font("Times new Roman", 18, FontStyle.Regular, GraphicsUnit.World))
