@@ -245,6 +245,20 @@ namespace Quest.Toad.Processing.Callbacks
                 m_currentInterval = CurrentProcess.Factor;
             }
 
+            /// <summary>Increments the current process to 1.
+            /// </summary>
+            public override Boolean NextProcess()
+            {
+                Boolean retval = base.NextProcess();
+                if (retval)
+                {
+                    m_currentInterval = CurrentProcess.Factor - Processes[CurrentProcess.Id - 1].Factor;
+                    m_currentPercentLimit = Processes[CurrentProcess.Id - 1].Factor;
+                }
+
+                return retval;
+            }
+
             /// <summary>Calculates the percent according to the current strategy.
             /// </summary>
             /// <param name="e">The callback event args for the single process.</param>
@@ -555,10 +569,11 @@ namespace Quest.Toad.Processing.Callbacks
         {
             // After the overall percent has reached 100, or outside processing, further reports
             // are ignored.
-            if (CurrentPercent == 100 || m_status == MultiProcessStatuses.None)
+            var strategy = m_strategy;
+            if (CurrentPercent == 100 || m_status == MultiProcessStatuses.None || ReferenceEquals(strategy, null))
                 return;
 
-            Int32 percent = m_strategy.Calculate(e);
+            Int32 percent = strategy.Calculate(e);
             // The first check skips the lock when not processing. The second, under the lock,
             // makes sure EndProcess has not run in between.
             if (m_status == MultiProcessStatuses.Processing)
