@@ -117,10 +117,11 @@ namespace Quest.Toad.Processing.Callbacks
             /// </summary>
             public void SendPercent(int percent)
             {
-                if (object.ReferenceEquals(m_controller, null))
+                TaskController controller = m_controller;
+                if (object.ReferenceEquals(controller, null))
                     return;
 
-                m_controller.SendPercent(percent);
+                controller.SendPercent(percent);
 
                 OnPercentChange();
             }
@@ -129,10 +130,11 @@ namespace Quest.Toad.Processing.Callbacks
             /// </summary>
             public void SendText(string text)
             {
-                if (object.ReferenceEquals(m_controller, null))
+                TaskController controller = m_controller;
+                if (object.ReferenceEquals(controller, null))
                     return;
 
-                m_controller.SendText(text);
+                controller.SendText(text);
 
                 OnTextChange(text);
             }
@@ -428,8 +430,9 @@ namespace Quest.Toad.Processing.Callbacks
         /// </summary>
         protected virtual void SendText(string text)
         {
-            if (!object.ReferenceEquals(m_task, null))
-                m_task.Description = text;
+            SimpleBackgroundTask task = m_task;
+            if (!object.ReferenceEquals(task, null))
+                task.Description = text;
         }
         /// <summary>
         /// Sets current percnet
@@ -438,8 +441,9 @@ namespace Quest.Toad.Processing.Callbacks
         {
             // The field is kept even with no task, so CurrentPercent works before a task exists.
             m_currentPercent = percent;
-            if (!object.ReferenceEquals(m_task, null))
-                m_task.FinishedSteps = percent;
+            SimpleBackgroundTask task = m_task;
+            if (!object.ReferenceEquals(task, null))
+                task.FinishedSteps = percent;
         }
         /// <summary>
         /// Applies configuration to task
