@@ -575,9 +575,10 @@ namespace Quest.Toad.Util {
 		}
 
 		/// <summary>
-		/// Returns the text itself if either argument already looks like SQL. Otherwise it reads
-		/// the file or XML by extension or content. Returns the empty string when xml is non-empty
-		/// but not recognised, or when the file is missing.
+		/// Returns the text itself if either argument already looks like SQL and is neither saved
+		/// query XML nor an existing file. Otherwise it reads the file or XML by extension or
+		/// content. Returns the empty string when xml is non-empty but not recognised, or when the
+		/// file is missing.
 		/// </summary>
 		public static string GetSql(string SqlScript, string xml)
 		{
@@ -585,10 +586,12 @@ namespace Quest.Toad.Util {
 			string fileextension = string.Empty;
 			bool isxml = false;
 
-			if (IsSql(xml))
+			// Saved query XML (.tpg, .tdr, .txp...) starts with a tag; SQL never does.
+			bool savedXml = xml != null && xml.TrimStart().StartsWith("<");
+			if (IsSql(xml) && !savedXml)
 				return xml;
 
-			if (IsSql(SqlScript))
+			if (IsSql(SqlScript) && !File.Exists(SqlScript) && !savedXml)
 				return SqlScript;
 
 			try
@@ -689,28 +692,28 @@ namespace Quest.Toad.Util {
 
 							case "QueryFile":
 								XmlNode attr = qnode.Attributes.GetNamedItem("FilePath");
-								// Each query file replaces sql rather than adding to it, so only
-								// the last file read is kept.
+								// Each query file's text is added to sql after the text read
+								// before it.
 								string filename = attr.Value;
 								string ext = Path.GetExtension(filename).ToUpper();
                                 switch (ext)
                                 {
                                     case ".SQL":
                                         using (StreamReader reader = new StreamReader(attr.Value))
-                                            sql = reader.ReadToEnd();
+                                            sql += reader.ReadToEnd();
                                         break;
 
                                     case ".TEF":
-                                        sql = ToadEditorFormat.ReadFile(attr.Value);
+                                        sql += ToadEditorFormat.ReadFile(attr.Value);
                                         break;
  
                                     case ".TSM":
-                                        sql = SqlBuilder.ExtractSqlFromTsmFile(attr.Value);
+                                        sql += SqlBuilder.ExtractSqlFromTsmFile(attr.Value);
                                         break;
 
                                     default:
                                         using (StreamReader reader = new StreamReader(attr.Value))
-                                            sql = reader.ReadToEnd();
+                                            sql += reader.ReadToEnd();
                                         break;
                                 } 
 								break;
