@@ -2011,8 +2011,8 @@ namespace Quest.Toad.Automation
 							switch (child.Name)
 							{
 								case "Query":
-									// Inline queries are joined with no separator. A QueryFile
-									// entry replaces sql, so the last file read wins.
+									// Inline queries and query files are joined with no
+									// separator.
 									sql += child.ChildNodes[0].InnerText;
 									break;
 								case "QueryFile":
@@ -2024,19 +2024,19 @@ namespace Quest.Toad.Automation
 										case ".SQL":
 											using (StreamReader sr = new StreamReader(attr.Value))
 											{
-												sql = sr.ReadToEnd();
+												sql += sr.ReadToEnd();
 											}
 											break;
 										case ".TEF":
-											sql = ToadEditorFormat.ReadFile(attr.Value);
+											sql += ToadEditorFormat.ReadFile(attr.Value);
 											break;
 										case ".TSM":
-											sql = SqlBuilder.ExtractSqlFromTsmFile(attr.Value);
+											sql += SqlBuilder.ExtractSqlFromTsmFile(attr.Value);
 											break;
 										default:
 											using (StreamReader sr = new StreamReader(attr.Value))
 											{
-												sql = sr.ReadToEnd();
+												sql += sr.ReadToEnd();
 											}
 											break;
 									}
@@ -2048,7 +2048,7 @@ namespace Quest.Toad.Automation
 					}
 					break;
 				default: // no extension or invalid ext, let's check if sqlScript contains valid Sql
-					if (ToadFile.IsSql(sqlScript))
+					if (ToadFile.IsSql(sqlScript) && !File.Exists(sqlScript))
 						return sqlScript;
 					else if (File.Exists(sqlScript))
 					{
