@@ -53,5 +53,33 @@ namespace Toad.Tests
 				Directory.Delete(dir, true);
 			}
 		}
+
+		/// <summary>
+		/// The SQL of a saved export definition, as the cross-connection check reads it: every
+		/// query file it lists, from a folder whose name holds an SQL word.
+		/// </summary>
+		[Fact]
+		public void EveryQueryFileOfAnExportDefinitionIsReadForTheCrossConnectionCheck()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "ToadTests-update-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			try
+			{
+				string customers = Path.Combine(dir, "customers.sql");
+				string orders = Path.Combine(dir, "orders.sql");
+				File.WriteAllText(customers, "SELECT * FROM customer;\n");
+				File.WriteAllText(orders, "SELECT * FROM orders;\n");
+				string definition = Path.Combine(dir, "monthly.txp");
+				File.WriteAllText(definition, "<Quest.Toad.ImportExport.ExportEngine><QueryFiles>" +
+					"<QueryFile FilePath=\"" + customers + "\" /><QueryFile FilePath=\"" + orders + "\" />" +
+					"</QueryFiles></Quest.Toad.ImportExport.ExportEngine>");
+
+				Assert.Equal("SELECT * FROM customer;\nSELECT * FROM orders;\n", SqlCheck.GetSql(definition, string.Empty));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
 	}
 }
