@@ -457,6 +457,49 @@ namespace Quest.Toad.VersionControl.Tests
 		}
 
 		[Fact]
+		public void GetObjectFindsTheTablesLoggedRevisionBehindAnotherTablesEntry()
+		{
+			ITrl orders = ControlWithGit();
+			RepositoryManager manager = RepositoryManager.GetManager(orders, true);
+			manager.SubmitChanges(connection, new[] { orders }, null, null, new ActionOptions { Comment = "Orders table" }, null, null);
+			uint crc = CRC32.GetCRC32(RepositoryManager.PrepTextForCRC(((ITrlSource)orders).RecreateSource));
+			string folder, file;
+			Assert.True(manager.GetTrlLocation(orders, out folder, out file, false));
+
+			// The repository log is shared: another table's check-in stands before the table's.
+			string stamp = DateTime.UtcNow.ToString("yyyy'-'MM'-'dd HH':'mm':'ss'Z'fff");
+			File.WriteAllText(Path.Combine(manager.GetSettingsPath(), "ToadRepositoryLog.log"),
+				string.Join("\t", orders.Parser.Path.Replace("orders", "customers"), folder, 1, 0, "Tester", "Customers table", Git("rev-parse HEAD"), "", stamp) + Environment.NewLine +
+				string.Join("\t", orders.Parser.Path, folder, crc, 0, "Tester", "Orders table", Git("rev-parse HEAD"), "", stamp) + Environment.NewLine);
+			Git("add ToadRepositoryLog.log");
+			Git("commit -q -m Log");
+			connection.Execute("ALTER TABLE " + database + ".orders ADD total DECIMAL(10,2)");
+			LiveCache.InvalidateCache(orders.Location + "/SCRIPT", false);
+
+			string script = null;
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+			timer.Tick += delegate
+			{
+				// No logged entry found: "No changes detected", which is answered No.
+				System.Windows.Forms.Form prompt = System.Windows.Forms.Application.OpenForms.OfType<Quest.Toad.Gui.Confirmations.ConfirmationForm>().FirstOrDefault();
+				if (prompt != null)
+					prompt.DialogResult = System.Windows.Forms.DialogResult.No;
+				Quest.Toad.VersionControl.Forms.ExamineHistoryDoe doe = System.Windows.Forms.Application.OpenForms.OfType<Quest.Toad.VersionControl.Forms.ExamineHistoryDoe>().FirstOrDefault();
+				if (doe == null)
+					return;
+				script = doe.GetScript().ToString();
+				doe.Close();
+			};
+			timer.Start();
+			bool shown = Quest.Toad.VersionControl.Forms.ExamineHistoryDoe.ShowObject(orders);
+			timer.Stop();
+
+			Assert.False(shown);
+			Assert.Contains("CREATE TABLE", script, StringComparison.OrdinalIgnoreCase);
+			Assert.DoesNotContain("total", script);
+		}
+
+		[Fact]
 		public void TheOptionsDialogsVersionControlPageShowsTheStoredSettingAndTheProviders()
 		{
 			ControlWithGit();
