@@ -1185,9 +1185,9 @@ namespace Quest.Toad.VersionControl.SetupWizard
 						{
 							UpdateWorkingFolderUI(cloneSetting.ProviderSetting.WorkingDirectory);
 						}
-						// When a repository folder is set, this runs after the branches above and
-						// the default working folder replaces whatever they put in the box.
-						if (cloneSetting.ProviderSetting.RootFolder != null)
+						// Only when no working folder came from the repository folder does the
+						// default working folder go in the box.
+						else if (cloneSetting.ProviderSetting.RootFolder != null)
 						{
 							UpdateWorkingFolderUI(ProjectSetting.GetDefaultWorkingFolder(manager));
 						}
