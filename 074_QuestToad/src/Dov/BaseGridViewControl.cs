@@ -223,7 +223,7 @@ namespace Quest.Toad.Dov
 		{
 			ITrlCache cache = this.Trl as ITrlCache;
 			if (cache != null && this.typeTrl != null && this.typeContext != null
-				&& ConfirmationForm.Show(Confirmations.DefaultLayout, ConfirmationButtons.OkCancel, Global.ApplicationTitle, Global.GetString(typeof(BaseGridViewControl), "Are you sure you want to reset this layout?")) == DialogResult.Yes)
+				&& ConfirmationForm.Show(Confirmations.DefaultLayout, ConfirmationButtons.OkCancel, Global.ApplicationTitle, Global.GetString(typeof(BaseGridViewControl), "Are you sure you want to reset this layout?")) == DialogResult.OK)
 			{
 				// Clearing typeTrl and the grid's data source before TrlUpdated stops
 				// SetDataSource from saving the current layout back over the reset entry.
