@@ -671,5 +671,34 @@ namespace Quest.Toad.VersionControl.Tests
 			Actions.RemoveFromIgnoreList(null, new[] { orders });
 			Assert.Contains(manager.GetAllControlledTrls(connection).Keys, t => t.Location == orders.Location);
 		}
+
+		[Fact]
+		public void DropOnAScriptFolderConfirmedWithOkDeletesTheFolderWithItsScript()
+		{
+			ControlWithGit();
+			// A folder of the database's scripts, not yet committed, holding one script.
+			TrlParser schema = new TrlParser(connection.SchemaTrl);
+			schema.Schema = database;
+			string name = "daily_" + database;
+			ITrl folder = new Quest.Toad.VersionControl.SqlScript.SqlScriptFolderTrl("sql://" + TrlParser.Encode(schema.Trl) + "/SQL/" + TrlParser.Encode(database) + "/" + name + "/", connection);
+			string local = Path.Combine(RepositoryManager.GetManager(folder, true).GetLocalSqlPath(), name);
+			Directory.CreateDirectory(local);
+			File.WriteAllText(Path.Combine(local, "totals.sql"), "SELECT COUNT(*) FROM orders;");
+
+			// The confirmation is modal: its OK button is pressed from a timer of this thread.
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+			timer.Tick += delegate
+			{
+				Quest.Toad.Gui.Confirmations.ConfirmationForm confirm = System.Windows.Forms.Application.OpenForms.OfType<Quest.Toad.Gui.Confirmations.ConfirmationForm>().FirstOrDefault();
+				if (confirm == null)
+					return;
+				timer.Stop();
+				All(confirm).OfType<System.Windows.Forms.Button>().Single(b => b.DialogResult == System.Windows.Forms.DialogResult.OK).PerformClick();
+			};
+			timer.Start();
+			Quest.Toad.VersionControl.SqlScript.SqlScriptActions.DropItem(null, new[] { folder });
+
+			Assert.False(Directory.Exists(local));
+		}
 	}
 }
