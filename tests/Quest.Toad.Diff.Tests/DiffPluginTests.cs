@@ -172,6 +172,54 @@ namespace Quest.Toad.Diff.Tests
 		}
 
 		[Fact]
+		public void GridViewerMatchesRowsByKeyAndValueAndSwapsSides()
+		{
+			// Keys id and name, the right result set listing them the other way round and its
+			// price as a long: rows 1 and 2 are the same on both sides.
+			ActionEntry grid = LoadAction("Diff.ShowGridDiffViewer");
+			PluginHookup.Hookup();
+			Global.CommandLineArguments = new CommandLineArguments(new string[0]);
+			if (Global.MainForm == null)
+				new Quest.Toad.Gui.MainForm();
+			DataTable right = new DataTable("item");
+			right.Columns.Add("name", typeof(string));
+			right.Columns.Add("id", typeof(int));
+			right.Columns.Add("price", typeof(long));
+			right.Rows.Add("a", 1, 10L);
+			right.Rows.Add("b", 2, 20L);
+			right.Rows.Add("e", 5, 50L);
+			ConfirmationForm.SetConfirmationBypass(Thread.CurrentThread, delegate(object context, string text, ConfParam[] parameters)
+			{
+				foreach (ConfParam p in parameters)
+				{
+					ConfExtra extra = p as ConfExtra;
+					if (extra != null && extra.Control is CheckedListBoxControl)
+						foreach (CheckedListBoxItem item in ((CheckedListBoxControl)extra.Control).Items)
+							item.CheckState = (string)item.Value == "price" ? CheckState.Unchecked : CheckState.Checked;
+				}
+				return DialogResult.OK;
+			}, null);
+			try
+			{
+				object viewer = grid.Invoker.ActionType.GetMethod("CompareTables", new Type[] { typeof(FastTable), typeof(string), typeof(FastTable), typeof(string) })
+					.Invoke(null, new object[] { Items(new object[] { 1, "a", 10 }, new object[] { 2, "b", 20 }, new object[] { 3, "c", 30 }, new object[] { 4, "d", 40 }), "Left", new FastTable(right), "Right" });
+				Control diff = (Control)viewer.GetType().GetProperty("GridDiffControl").GetValue(viewer, null);
+				Control status = diff.Controls.Find("statusLabel", true)[0];
+				Assert.Equal("2 rows only on left, 1 rows only on right, 0 rows modified", status.Text);
+
+				// Swapped, the right side's row is the one only on the left, and stays so when refreshed.
+				diff.GetType().GetMethod("SwapSides").Invoke(diff, null);
+				Assert.Equal("1 rows only on left, 2 rows only on right, 0 rows modified", status.Text);
+				diff.GetType().GetMethod("RefreshDiffs").Invoke(diff, null);
+				Assert.Equal("1 rows only on left, 2 rows only on right, 0 rows modified", status.Text);
+			}
+			finally
+			{
+				ConfirmationForm.SetConfirmationBypass(Thread.CurrentThread, null, null);
+			}
+		}
+
+		[Fact]
 		public void EqualTextsHaveNoDifferencesAndCaseCountsUnlessIgnored()
 		{
 			Control diff = NewDiffControl(LoadAction("Diff.ShowDiffViewer"));
