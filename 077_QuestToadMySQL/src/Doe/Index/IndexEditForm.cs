@@ -70,6 +70,10 @@ namespace Quest.Toad.MySQL.Doe.Index
       {
         this.nameEdit.EditValue = this.properties.Name;
       }
+      else
+      {
+        this.properties.Name = null;
+      }
 
       if (this.properties.IndexType == IndexTypeEnum.PrimaryKey)
       {
