@@ -317,6 +317,34 @@ namespace ToadMySQL.Tests
 			}
 		}
 
+		/// <summary>
+		/// Alter Index... on basket's primary key with B-Tree picked as its Using: the script drops
+		/// the key and adds it again as ALTER TABLE ... ADD PRIMARY KEY USING BTREE.
+		/// </summary>
+		[Fact]
+		public void AlterIndexOfAPrimaryKeyWithBTreeUsingScriptsAnAddPrimaryKey()
+		{
+			string database = fruit.Database;
+			try
+			{
+				ObjectPaletteControl palette = Palette(database, "INDEX", "basket.PRIMARY");
+				ContextMenu(palette, "Alter Index...");
+				NoErrors();
+				Quest.Toad.Doe.BaseDoeForm editor = Application.OpenForms.OfType<Quest.Toad.Doe.BaseDoeForm>().Last(f => f.GetType().Name == "IndexEditForm");
+				// the Using row of the property grid set to B-Tree, as the grid sets it
+				object index = Find<PropertyGrid>(editor, "propertyGrid").SelectedObject;
+				System.ComponentModel.PropertyDescriptor indexUsing = System.ComponentModel.TypeDescriptor.GetProperties(index)["IndexUsing"];
+				indexUsing.SetValue(index, Enum.Parse(indexUsing.PropertyType, "BTree"));
+				Assert.Equal("ALTER TABLE " + database + ".basket DROP PRIMARY KEY;\n"
+					+ "ALTER TABLE " + database + ".basket\n  ADD PRIMARY KEY USING BTREE (id);",
+					editor.GetScript().ToString().Trim().Replace("\r\n", "\n"));
+			}
+			finally
+			{
+				Close();
+			}
+		}
+
 		[Fact]
 		public void CheckTableRunsInAnEditorWhereTheReadOnlyProgramRefusesIt()
 		{
