@@ -345,6 +345,49 @@ namespace ToadMySQL.Tests
 			}
 		}
 
+		/// <summary>
+		/// Alter User... on an account that may select from the database and create views on
+		/// fruit, renamed in the editor without opening its Access page: the script grants the new
+		/// name the database's and the table's Select again, and no Create on the table.
+		/// </summary>
+		[Fact]
+		public void AlterUserRenamedGrantsTheNewNameTheDatabaseAndTablePrivileges()
+		{
+			string database = fruit.Database;
+			string user = "toadua_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			ObjectPaletteControl palette = null;
+			try
+			{
+				fruit.Connection.Execute("CREATE USER '" + user + "'@'localhost'");
+				fruit.Connection.Execute("GRANT SELECT ON " + database + ".* TO '" + user + "'@'localhost'");
+				fruit.Connection.Execute("GRANT SELECT, CREATE VIEW ON " + database + ".fruit TO '" + user + "'@'localhost'");
+				palette = Palette(database, "TABLE", "fruit");
+				palette.CurrentType = "USER";
+				TreeList objects = Find<LeftListControl>(palette, "leftList").List;
+				Func<TreeListNode, bool> named = n => n.GetDisplayText(0) == user + "@localhost";
+				Wait(() => objects.Nodes.Cast<TreeListNode>().Any(named));
+				TreeListNode node = objects.Nodes.Cast<TreeListNode>().First(named);
+				objects.FocusedNode = node;
+				objects.Selection.Set(node);
+				Application.DoEvents();
+				ContextMenu(palette, "Alter User...");
+				NoErrors();
+				Quest.Toad.Doe.BaseDoeForm editor = Application.OpenForms.OfType<Quest.Toad.Doe.BaseDoeForm>().Last(f => f.GetType().Name == "UserEditForm");
+				Find<DevExpress.XtraEditors.TextEdit>(editor, "userName").EditValue = user + "b";
+				string script = editor.GetScript().ToString();
+				Assert.Contains("GRANT Select  ON `" + database + "`.* TO `" + user + "b`@`localhost`", script);
+				Assert.Contains("GRANT Select  ON `" + database + "`.`fruit` TO `" + user + "b`@`localhost`", script);
+				Assert.DoesNotContain("GRANT Create  ON", script);
+			}
+			finally
+			{
+				fruit.Connection.Execute("DROP USER IF EXISTS '" + user + "'@'localhost'");
+				if (palette != null)
+					palette.CurrentType = "TABLE";
+				Close();
+			}
+		}
+
 		[Fact]
 		public void CheckTableRunsInAnEditorWhereTheReadOnlyProgramRefusesIt()
 		{
