@@ -668,6 +668,38 @@ namespace ToadMySQL.Tests
 			}
 		}
 
+		/// <summary>
+		/// Kill Session on a session of the server's session list (a node named "user (id)") ends
+		/// that session.
+		/// </summary>
+		[Fact]
+		public void KillSessionEndsTheSessionOfTheListedNode()
+		{
+			using (Devart.Data.MySql.MySqlConnection other = new Devart.Data.MySql.MySqlConnection(Provider.Instance("MySQL").ConnectString(Options())))
+			{
+				other.Open();
+				System.Data.IDbCommand command = other.CreateCommand();
+				command.CommandText = "SELECT CONNECTION_ID()";
+				string id = Convert.ToString(command.ExecuteScalar());
+				Quest.Toad.Trl.ITrlList sessions = (Quest.Toad.Trl.ITrlList)Quest.Toad.Trl.TrlScheme.CreateTrl(fruit.Connection.TypeTrl.Location + "SESSION", fruit.Connection);
+				Quest.Toad.Trl.ITrl session = sessions.GetTrls().Cast<Quest.Toad.Trl.ITrl>().Single(t => t.Name.EndsWith("(" + id + ")"));
+				Assert.Equal("toad (" + id + ")", session.Name);
+
+				ActionEntry kill = ActionManager.GetActionByName("MySQL.KillSession");
+				kill.Invoker.Invoke((object)null, new[] { session });
+				NoErrors();
+				// the session is gone from the server's process list
+				Func<long> listed = () =>
+				{
+					Quest.FastData.FastTable left = new Quest.FastData.FastTable();
+					fruit.Connection.Adapter("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE ID = ?", long.Parse(id)).Fill(left);
+					return Convert.ToInt64(left.Rows[0][0]);
+				};
+				Wait(() => listed() == 0);
+				Assert.Equal(0L, listed());
+			}
+		}
+
 		[System.Runtime.InteropServices.DllImport("libX11.so.6")]
 		private static extern IntPtr XOpenDisplay(string name);
 		[System.Runtime.InteropServices.DllImport("libX11.so.6")]
