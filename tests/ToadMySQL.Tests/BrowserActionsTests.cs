@@ -700,6 +700,33 @@ namespace ToadMySQL.Tests
 			}
 		}
 
+		/// <summary>
+		/// Create User for a host (the context names the host, no user yet) shows the password
+		/// boxes; the password typed in both goes into the script's GRANT.
+		/// </summary>
+		[Fact]
+		public void CreateUserForAHostPutsTheTypedPasswordIntoTheScript()
+		{
+			Quest.Toad.Doe.BaseDoeForm form = null;
+			try
+			{
+				Quest.Toad.Trl.ITrl host = Quest.Toad.Trl.TrlScheme.CreateTrl(fruit.Connection.TypeTrl.Location + "USER/localhost", fruit.Connection);
+				Quest.Toad.Doe.BaseDoeForm.Create(ActionManager.GetActionByName("MySQL.CreateUser"), host);
+				NoErrors();
+				form = Application.OpenForms.OfType<Quest.Toad.Doe.BaseDoeForm>().Single(f => f.GetType().FullName == "Quest.Toad.MySQL.Doe.UserEditForm");
+				Find<DevExpress.XtraEditors.TextEdit>(form, "userName").EditValue = "toadba_new";
+				Find<DevExpress.XtraEditors.TextEdit>(form, "password").EditValue = "s3cret";
+				Find<DevExpress.XtraEditors.TextEdit>(form, "repeatPassword").EditValue = "s3cret";
+				Assert.Contains("GRANT USAGE ON *.* TO `toadba_new`@`localhost` IDENTIFIED BY 's3cret'", form.GetScript().ToString());
+			}
+			finally
+			{
+				if (form != null)
+					form.Close();
+				Close();
+			}
+		}
+
 		[System.Runtime.InteropServices.DllImport("libX11.so.6")]
 		private static extern IntPtr XOpenDisplay(string name);
 		[System.Runtime.InteropServices.DllImport("libX11.so.6")]
