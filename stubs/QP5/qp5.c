@@ -30,7 +30,7 @@ typedef uint16_t wch;
 enum { T_UNKNOWN, T_BLANK, T_COMMENT, T_STATEMENT, T_IDENTIFIER, T_STRING, T_INTEGER, T_OPERATOR, T_DELIMITER,
        T_FUNCTION = 69, T_PROCEDURE = 135, T_SELECT = 144, T_TRIGGER = 194 };
 enum { K_SHELL = 1, K_LIST, K_CHUNK, K_PIECE, K_FORMATTER };
-/* ParseInfoFlag.LookupTokens of 038_QuestQP5/src/ManagedQP5.3.cs */
+/* ParseInfoFlag.LookupTokens of 038_QuestQP5/src/QP5InterfacesAndEnums.cs */
 enum { PI_LOOKUP_TOKENS = 1 << 8 };
 
 /* nameoff, namelen: a routine chunk's name in its text */
