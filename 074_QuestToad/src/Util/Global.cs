@@ -153,16 +153,13 @@ namespace Quest.Toad.Util
 
         }
 
-        //BEGIN - Task 135149 - Light rework of NotificationManager
         private static void helpBrowser_Closed(object sender, EventArgs e)
         {
             helpBrowser = null;
         }
-        //END - Task 135149 - Light rework of NotificationManager
 
-		//BEGIN Task 134552 - BUG - The window term cannot refresh itself
+		// The window term cannot refresh itself
 		private static string applicationDirectory = null;
-		//END Task 134552 - BUG - The window term cannot refresh itself
 
 		static Global()
 		{
@@ -229,12 +226,10 @@ namespace Quest.Toad.Util
 			}
 		}
 
-		//BEGIN Task 122484 - TASK - BAMOC - Enhance plugin support for Toad.NET
         public static bool DebugSwitch
         {
             get { return Global.commandLineArguments.Parameters["debug"] == "true"; }
         }
-		//END Task 122484 - TASK - BAMOC - Enhance plugin support for Toad.NET
 
 		public static bool FullScreen { get; set; }
 
@@ -316,10 +311,8 @@ namespace Quest.Toad.Util
 			// dispatcher, and they fail with a null reference before this call.
 			mainThreadDispatcher = Dispatcher.CurrentDispatcher;
 			//HACK: force the initialization of our WPF application context that otherwise isn't initialized until it's needed
-			//BEGIN QMTOAD-14246
 			Type t= typeof(ForceApplicationCloseWindow);
 			object.ReferenceEquals(t, null); // avoid warning, allow unusued var
-				//END QMTOAD-14246
 		}
 
         public static bool InvokeRequired
@@ -456,7 +449,7 @@ namespace Quest.Toad.Util
 			mainThreadDispatcher.BeginInvoke(
 			  delHandler, dispatcherPriority, aoArguments);
 		}
-		//268734 Toad 3.8 beta 3 - Active Session Detail crashes Toad Studio (Toad needs restart) and it doesn't restart properly when selecting the ASH button
+		// Toad 3.8 beta 3 - Active Session Detail crashes Toad Studio (Toad needs restart) and it doesn't restart properly when selecting the ASH button
         private class InternalInvokeArgs
         {
             public readonly Delegate Handler;
@@ -475,8 +468,8 @@ namespace Quest.Toad.Util
         }
 		private delegate void InternalInvokeHandler(InternalInvokeArgs args);
 
-		//BEGIN Task 125923 - SI - 42 - Problems when invoking Toad from other apps
-		//279712 Toad 3.7: Bind variable dialog should appear again while execute all queries
+		// Problems when invoking Toad from other apps
+		// Toad 3.7: Bind variable dialog should appear again while execute all queries
 		private static void InternalInvoke(InternalInvokeArgs args)
 		{
 			try
@@ -540,7 +533,6 @@ namespace Quest.Toad.Util
 			else
 				return (object)delHandler.DynamicInvoke(aoArguments);
         }
-        //END Task 125923 - SI - 42 - Problems when invoking Toad from other apps
 
 		private static Form ChooseTopLevelFormToInvoke()
 		{
@@ -868,9 +860,7 @@ namespace Quest.Toad.Util
 					helpBrowser = new BrowserForm();
 				    MainForm.AddDocument(helpBrowser);
 					helpBrowser.Tag = "HelpBrowser";
-					//BEGIN Task 135149 - Light rework of NotificationManager
 					helpBrowser.Closed += new EventHandler(helpBrowser_Closed);
-					//END Task 135149 - Light rework of NotificationManager
 				}
 			    MainForm.ActiveDocument = helpBrowser;
 			    return helpBrowser;
@@ -1742,12 +1732,11 @@ namespace Quest.Toad.Util
 			ConfirmationForm.Show(GetString(typeof(Global), "Confirmation type enabled"), new ConfParam[0]);
 		}
 
-		// Task 325341
 	    public static void TranslateTable(Sql sql, IConnection connection, object extraResources, FastTable table)
 	    {
 	    }
 
-        //BEGIN Task 270744 - *BAMOC - Out of Memory crash when closing other applications
+        // Out of Memory crash when closing other applications
 		private static Thread clipboardCheckThread;
 		private static string clipboardCheckType;
 		private static bool clipboardHasData = false;
@@ -1814,9 +1803,8 @@ namespace Quest.Toad.Util
                 Monitor.Wait(clipboardCheckThread);
             }
         }
-        //END Task 270744
 
-        //BEGIN Task 281639 - Toad Active Sessions - Fix SQL Server ASH
+        // Toad Active Sessions - Fix SQL Server ASH
         public static bool IsSqlServerPlatform {
 			get {
 				if ((MapValidation.IsAnalystsApp() == false) && MapValidation.InstalledPlatforms.SQLServerInstalled && !MapValidation.InstalledPlatforms.MySQLInstalled) {
@@ -1856,7 +1844,6 @@ namespace Quest.Toad.Util
 				}
 			}
 		}
-		//END Task 281639 - Toad Active Sessions - Fix SQL Server ASH
 		#endregion
 
     /// <summary>
@@ -1911,7 +1898,7 @@ namespace Quest.Toad.Util
         return null;
     }
 
-    //Task 323200 Apply Indentation Button not applied for IndentRoutine and IndentScript function
+    //Apply Indentation Button not applied for IndentRoutine and IndentScript function
     public static string FormatXml(string xml)
     {
         return FastXmlFormatter.FormatXml(xml);
@@ -1958,7 +1945,6 @@ namespace Quest.Toad.Util
         }
     }
 
-    //QMTOAD-4476
     public static bool IsVisible(Control control) {
         
         while (control != null) {
@@ -2053,7 +2039,7 @@ namespace Quest.Toad.Util
 	/// </summary>
 	public static string BinaryToHexString(object binary, bool truncate)
 	{
-		//QCC73436, QCC 72292 Modified this method to output leading zeroes.
+		//Modified this method to output leading zeroes.
 		System.Data.SqlTypes.SqlBinary sb = (System.Data.SqlTypes.SqlBinary)(byte[])null;
 		byte[] ba = null;
 		if (binary is byte[])
@@ -2121,7 +2107,7 @@ namespace Quest.Toad.Util
 		}
 
 		//This property is used only in automatic tests.
-		//It is needed for Unit Test testing - Task 202868
+		//It is needed for Unit Test testing
 		public static bool UnitTesting
 		{
 			get { return Plugin.Plugin.UnitTesting; }
@@ -2132,7 +2118,7 @@ namespace Quest.Toad.Util
 		#endregion
 
 		//OTHER
-		//(This is needed for UnitTest testing Task 202868)
+		//(This is needed for UnitTest testing)
 		public static bool VisibleToolWindow(ToolWindow documentWindow)
 		{
 			// DockableWindow.Visible is not good enough, as it reflects if the window is hidden or not.  However,
@@ -2228,7 +2214,7 @@ namespace Quest.Toad.Util
 			// transparent.
 			mtx.Matrix33 = opacity;
 
-			//QCC #76622 - Bad image attributes replaced with good ones
+			//Bad image attributes replaced with good ones
 			imageAttributes.SetColorMatrix (mtx);
 
 			Bitmap retVal = new Bitmap(img.Width, img.Height);
@@ -2238,7 +2224,7 @@ namespace Quest.Toad.Util
 			return retVal;
 		}
 
-		//QCC 79846 - Page selection is painted improperly.
+		//Page selection is painted improperly.
 		/// <summary>
 		/// This method is needed since DevEx is incompatible with SystemColors.
 		/// </summary>
