@@ -520,9 +520,9 @@ namespace Quest.Toad.ImportExport
 								update.BackgroundProcessing = false;
 							}
 
-							// task CR#0221083: MS access does not have column description
+							// MS access does not have column description
 							// bypass Toad OLEDB layer by setting connection type to Odbc
-							this.WorkaroundCR0221083(trl, ref data, ref update);
+							this.BypassOleDbLayerForAccess(trl, ref data, ref update);
 							table = data.Data as DataTable;
 							fastTable = data.Data as FastTable;
 							if (table != null)
@@ -859,7 +859,7 @@ namespace Quest.Toad.ImportExport
 			}
 		}
 
-		private void WorkaroundCR0221083(ITrl trl, ref ITrlData data, ref ITrlUpdate update)
+		private void BypassOleDbLayerForAccess(ITrl trl, ref ITrlData data, ref ITrlUpdate update)
 		{
 			BaseSqlTrl trlSql = trl as BaseSqlTrl;
 			bool isAccess = this.activeInfo.NewTable
@@ -914,7 +914,6 @@ namespace Quest.Toad.ImportExport
                 string multipleImport = Global.GetString(typeof(ImportData), "Import {0} out of {1} files", importedFileCount, files.Length);
                 this.LogEvent(multipleImport, DateTime.Now);
 
-                //for CR0224178
                 if (verbose)
                 {
                     string importFileName = Global.GetString(typeof(ImportData), "Import file name: {0}", Filename);
@@ -1096,7 +1095,6 @@ namespace Quest.Toad.ImportExport
                     this.LogEvent(multipleImport, DateTime.Now);
 
 
-                    //for CR0224178
                     if (verbose)
                     {
                         string importFileName = Global.GetString(typeof(ImportData), "Import file name: {0}", Filename);
@@ -2160,7 +2158,7 @@ namespace Quest.Toad.ImportExport
                             connection.Execute(connToad, string.Format("DROP TABLE {0}", tableName), null);
                         }
 
-                        // FB CR-1925: the microsoft access OLEDB driver seems to keep a lock even if the connection is properly closed,
+                        // the microsoft access OLEDB driver seems to keep a lock even if the connection is properly closed,
                         // this has the effect that it can't be deleted and re-created, but will instantly be locked again.
                         // a 5 seconds wait before using it again seems to do the trick..
                         if (connection.Type.Equals("Odbc") && connToad.ConnectionString.IndexOf("Microsoft Access", StringComparison.InvariantCultureIgnoreCase) > 0)
@@ -2189,7 +2187,7 @@ namespace Quest.Toad.ImportExport
 
                     connection.Execute(connToad, createTableBuilder.ToString(), null);
 
-                    // FB CR-1925: the microsoft access OLEDB driver seems to keep a lock even if the connection is properly closed,
+                    // the microsoft access OLEDB driver seems to keep a lock even if the connection is properly closed,
                     // this has the effect that it can't be deleted and re-created, but will instantly be locked again.
                     // a 5 seconds wait before using it again seems to do the trick..
                     if (connection.Type.Equals("Odbc") && connToad.ConnectionString.IndexOf("Microsoft Access", StringComparison.InvariantCultureIgnoreCase) > 0)
@@ -2428,7 +2426,6 @@ namespace Quest.Toad.ImportExport
                 options.HeaderRow = true;
                 options.AlwaysQuoteString = true;
 
-                // CR2193055
                 if (discardFileWriter != null)
                 {
                     // Any writer left from an earlier run is closed before the file is
@@ -3257,7 +3254,7 @@ namespace Quest.Toad.ImportExport
 
         #region Prepare
 
-        // CR0197592: this builds the INSERT INTO ... part of the SQL using the format specific trl
+        // this builds the INSERT INTO ... part of the SQL using the format specific trl
         private static string BuildCommandText(TrlParser parser, IConnection connection, FastTable changes, StringBuilder commandText)
         {
             commandText.Append("insert into ");
@@ -3891,7 +3888,7 @@ namespace Quest.Toad.ImportExport
                         node.Attributes.Append(listNode.OwnerDocument.CreateAttribute("MultiItemEndColumn")).Value = cord.EndCol.ToString();
                         node.Attributes.Append(listNode.OwnerDocument.CreateAttribute("MultiItemColumnHeaders")).Value = cord.FirstRowContainsHeaders.ToString();
                         node.Attributes.Append(listNode.OwnerDocument.CreateAttribute("MultiItemTranspose")).Value = cord.Transpose.ToString();
-                        // CR0226740 save Row Filter into XML template file
+                        // save Row Filter into XML template file
                         node.Attributes.Append(listNode.OwnerDocument.CreateAttribute("MultiItemFilter")).Value = cord.RowFilter;
 					}
 				}
@@ -4144,7 +4141,7 @@ namespace Quest.Toad.ImportExport
 						readerExcel.SourceName = sourceItemEnabled;
 					}
 
-                    //CR0222389 Normalize 
+                    //Normalize 
                     if (attrNormalizeNode != null && attrNormalizeNode.ChildNodes.Count > 0)
                     {
                         if (readerExcel.NormalizedColumns == null)
@@ -4541,9 +4538,9 @@ namespace Quest.Toad.ImportExport
 								update.BackgroundProcessing = false;
 							}
 
-							// task CR#0221083: MS access does not have column description
+							// MS access does not have column description
 							// bypass Toad OLEDB layer by setting connection type to Odbc
-							this.WorkaroundCR0221083(trl, ref data, ref update);
+							this.BypassOleDbLayerForAccess(trl, ref data, ref update);
 							fastTable = data.Data as FastTable;
 							
 							//fasttable will have column info but not system properties (PK, ident, etc)

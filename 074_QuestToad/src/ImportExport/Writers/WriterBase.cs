@@ -37,7 +37,7 @@ namespace Quest.Toad.ImportExport.Writers
         /// The connection used for value formatting. It follows TableTrl and falls back to
         /// Global.CurrentConnection in WriterConnection when it is null.
         /// </summary>
-        protected IConnection connection = null;  // Bug 16721
+        protected IConnection connection = null;
         public string FinalFileName = null;
 
         StringBuilder clipBuilder = null;
@@ -87,11 +87,11 @@ namespace Quest.Toad.ImportExport.Writers
                 tableTrl = value;
                 if (tableTrl != null)
                 {
-                    connection = tableTrl.Connection;  // Bug 16721
+                    connection = tableTrl.Connection;
                 }
                 else
                 {
-                    connection = null;  // Bug 16721  
+                    connection = null;
                 }
                 InitializeTableTrl(); 
                 InitializeStream(); 
@@ -165,14 +165,13 @@ namespace Quest.Toad.ImportExport.Writers
             this.tableTrl = table;
             if (tableTrl != null)
             {
-                connection = tableTrl.Connection;  // Bug 16721
+                connection = tableTrl.Connection;
             }
             this.dataView = tableObject as DataView;
             this.fastTable = tableObject as FastTable;
             this.options = options;
             description = "Start writer ...";
 
-            //CR17264
             InitializeTableTrl();
         }
 
@@ -182,11 +181,11 @@ namespace Quest.Toad.ImportExport.Writers
         /// </summary>
         public bool Initialize()
         {
-            //CR17264 - moved here from the constructor to ensure that the ExportOptions have been set before initializing
+            //moved here from the constructor to ensure that the ExportOptions have been set before initializing
             return InitializeStream();
         }
 
-        //CR17985 - Make this event private
+        //Make this event private
         internal event ExportEngine.LogEventHandler LogEvent
         {
             // Lock-free add. It retries the CompareExchange until no other thread has replaced
@@ -284,7 +283,6 @@ namespace Quest.Toad.ImportExport.Writers
             ITrlList trlList = null;
             if (tableTrl is ITrlSynonym)
             {
-                //Bug 13294
                 trlList = ((ITrlSynonym)tableTrl).GetRealTrl() as ITrlList;
             }
             else
@@ -436,7 +434,7 @@ namespace Quest.Toad.ImportExport.Writers
                     }
                 }
 
-                //Bug 13346 In excel export do not use suffix always.
+                //In excel export do not use suffix always.
                 if (File.Exists(filePath) && !this.options.ExcelFile)
                 {
                     string alternateName = GenerateAlternateFileName(alternateFileName, options.FileSuffix);
@@ -527,7 +525,6 @@ namespace Quest.Toad.ImportExport.Writers
             {
                 if (TableTrl is QueryTrl)
                 {
-                    // Bug 15364
                     return ((QueryTrl)this.TableTrl).Name;
                 }
                 else
@@ -583,10 +580,10 @@ namespace Quest.Toad.ImportExport.Writers
                 streamWriter = null;
             }
             // Dropping the handlers lets subscribers be collected once the writer is closed.
-            this.logEvent = null;  // bug 16600 Allow writer to close release its resources.
+            this.logEvent = null;  // Allow writer to close release its resources.
         }
 
-        //Bug 16325 This method gets the data from the clipbuilder that has
+        //This method gets the data from the clipbuilder that has
         //been built from the StreamWriter
 
         public void SetClipboardDataObject()
@@ -713,7 +710,7 @@ namespace Quest.Toad.ImportExport.Writers
                     this.Log(Global.GetString(typeof(WriterBase), 
                         ex.Message), LogEventType.Error);
 
-                    //Bug 15106 If an exception has occurred dont stat writing with that object in case of Excel
+                    //If an exception has occurred dont stat writing with that object in case of Excel
                     if (this is WriterExcel)
                         this.SuccessCount = 0;
                     // Rethrowing with throw ex resets the stack trace to this method.
@@ -796,7 +793,7 @@ namespace Quest.Toad.ImportExport.Writers
                         this.Log(Global.GetString(typeof(WriterBase), "Exception in WriteRows"), LogEventType.Error);
                         this.Log(Global.GetString(typeof(WriterBase), ex.Message), LogEventType.Error);
 
-                        //Bug 15106 If an exception has occurred dont stat writing with that object in case of Excel
+                        //If an exception has occurred dont stat writing with that object in case of Excel
                         if (this is WriterExcel && ex is OutOfMemoryException)
                             this.SuccessCount = 0;
                         throw ex;
@@ -827,10 +824,10 @@ namespace Quest.Toad.ImportExport.Writers
         /// </summary>
         internal void HookLogEvent(ExportEngine.LogEventHandler logEventHandler)
         {
-            //CR17985 - Make this event private
-            logEvent = null;      //CR17985
+            //Make this event private
+            logEvent = null;
 
-            LogEvent += logEventHandler;   // Bug 14048
+            LogEvent += logEventHandler;
         }
         #endregion
         #region Suggest Upgrade Writer

@@ -69,7 +69,7 @@ namespace Quest.Toad.ImportExport.Writers
 
         private bool qaTest;
 
-        // TOAD-8137.  This is used to replace instead of using string.Split('.') since 
+        // This is used to replace instead of using string.Split('.') since 
         // some locales don't have periods as the separator.  CultureInfo returns the 
         // separator as a string.  Getting the character is much simpler to use.
         private char[] decimalSeparator = CultureInfo.CurrentCulture.
@@ -809,7 +809,7 @@ namespace Quest.Toad.ImportExport.Writers
                         migrantRange.ResetRowColumn(yRow + yRowOffset, xCol + xColOffset);
                         migrantRange.TimeSpan = (TimeSpan)itemObj;
                     }
-                    // TOAD-30399: 64 bit Oracle Provider OracleNumber columns converted to float
+                    // 64 bit Oracle Provider OracleNumber columns converted to float
                     else if (itemObj.GetType().Name.Equals("OracleNumber", StringComparison.InvariantCultureIgnoreCase))
                     {
                         // Oracle number values are unwrapped through their Value property by
@@ -1009,7 +1009,7 @@ namespace Quest.Toad.ImportExport.Writers
 
                         migrantRange.ResetRowColumn(yRow + yRowOffset, xCol + xColOffset);
 
-                        // TOAD-31945.  Fixing the range decimal MaxValue by doing two things to the value:
+                        // Fixing the range decimal MaxValue by doing two things to the value:
                         // 1. ToString by default formats to 'G29' which obtains a high precision of 29 digits.
                         // 2. Set the range NumnberFormat to be '$0.00'.
                         migrantRange.Text = moneyValue.ToString();
@@ -1028,7 +1028,7 @@ namespace Quest.Toad.ImportExport.Writers
                         // ToString() is used instead.
                         if (column.ExtendedProperties.ContainsKey("IsTimestamp") || databaseType.ToUpper().Contains("TIME ZONE") || databaseType.Equals("TIMESTAMPTZ", StringComparison.InvariantCultureIgnoreCase))
                         {
-                            // TOAD-20812: keeping timestamp format
+                            // keeping timestamp format
                             string code = itemObj.ToString();
                             try
                             {
@@ -1599,7 +1599,7 @@ namespace Quest.Toad.ImportExport.Writers
             get { return options.ExcelLimitDialogResult; }
         }
 
-        // TOAD-29483: Hidden upgrade writer wizard
+        // Hidden upgrade writer wizard
         /// <summary>
         /// If the current running Excel instance is 2007 or higher, suggest to use WriterExcelInstance
         /// </summary>
@@ -1629,7 +1629,6 @@ namespace Quest.Toad.ImportExport.Writers
             return this;
         }
 
-        // TOAD-29360
         internal static string FindLocation(ImportExportSettings settings, FormatSettings formatSettings, string filename)
         {
             return ExcelLocationPickerForm.ShowForm(settings, formatSettings, filename);
