@@ -749,7 +749,7 @@ namespace Quest.Toad.CodeSnippets {
                }
             }
 
-            // Additional setup for shared folder -- TFS 41094
+            // Additional setup for shared folder
             CodeSnippetFolder cf = null;
             // The shared folder gets its own root node only when its setting is non-empty and is
             // not string-equal to the default snippets directory. The comparison is

@@ -793,7 +793,6 @@ namespace Quest.Toad.Grid
 					
                     if (ftsource != null)
 					{
-						// Added for Jira#SWEETNUG-3952
 						ColumnView view = CurrentView;
 						if (view != null)
 						{

@@ -2771,7 +2771,7 @@ namespace Quest.Toad.Grouping
 				XmlElement connections = doc.CreateElement("Connections");
 				root.AppendChild(connections);
 
-				// Group Execute - There might be top level connections $KB-1612$
+				// Group Execute - There might be top level connections
 				this.connTree.NodesIterator.DoOperation(new TreeListOperationDelegate(node => 
 					{
 						// For each node under currently selected group, which is checked, 

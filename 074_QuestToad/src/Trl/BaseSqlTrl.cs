@@ -262,7 +262,7 @@ namespace Quest.Toad.Trl
 					return table;
 			}
 
-            // bug 24416 - toad blows up when running activity history
+            // toad blows up when running activity history
             if (commandResult != null)
             {
                 Exception ex = commandResult.Exception;
@@ -305,7 +305,7 @@ namespace Quest.Toad.Trl
 
             try
             {
-                // bug 36254, avoid looping forever when something goes wrong
+                // avoid looping forever when something goes wrong
                 if (! BackgroundProcessing)
 				{
 					int ixAttempt = 0;

@@ -928,7 +928,7 @@ namespace Quest.Toad.Util
 
 		private static void PostMigrationSqlServer()
 		{
-			MergeSqlServerAutoReplaceTemplates();// defect fix 1C-XXKRCJ
+			MergeSqlServerAutoReplaceTemplates();
 		}
 
 		/// <summary>

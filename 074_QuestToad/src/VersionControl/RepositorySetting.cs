@@ -773,7 +773,7 @@ namespace Quest.Toad.VersionControl
         {
             if (_checkList == null)
             {
-                Lock.Acquire(_syncRoot);  //without lock, init twice occured bug TOAD-29226.
+                Lock.Acquire(_syncRoot);  //without lock, init twice occured.
                 try
                 {
                     if (_checkList == null)

@@ -118,7 +118,7 @@ namespace Quest.Toad.QueryBuilder.DateRange
 								// of end of month week
 								week = DateUtils.GetWeekOfYear(begin, this.StartDayOfWeek);
 
-								// CR #6568 - modification accept start/end date according of first of week settings
+								// modification accept start/end date according of first of week settings
 								if (this.FiscalCalendarMode == FiscalCalendarMode.FirstOfWeek)
 								{
 									// In FirstOfWeek mode only the twelfth period is cut. It ends
@@ -264,7 +264,7 @@ namespace Quest.Toad.QueryBuilder.DateRange
 
 		private void GenerateManual()
 		{
-			// manual generating of date range came from issue 4929 - the customer would like 
+			// manual generating of date range - the customer would like 
 			// to generate date range similar to Fiscal Calendar (4 - 4 - 5) but not managed
 			// by fiscal calendar predefined algorithm!
 			// This method will be used for generating a FiscalCalendar (Year = manual)
@@ -356,7 +356,7 @@ namespace Quest.Toad.QueryBuilder.DateRange
 
 
 					// remainder to period (we can have second period in half month)
-					// CR - #4393 - if nRemainder is 0 we need to calelate "half month" CASE
+					// if nRemainder is 0 we need to calelate "half month" CASE
 					if (inHalf)
 					{
 						// Snaps to the nearer month edge. An end on or after mid-month moves to
