@@ -105,7 +105,7 @@ namespace Quest.Toad
 
             Thread.CurrentThread.Name = "Toad UI Thread";
 
-            // Bug 849397 - OCI error issue in Toad for Oracle 8.6 when close with alt+f4 shortcut
+            // OCI error issue in Toad for Oracle 8.6 when close with alt+f4 shortcut
             // Altered from a constant of 25 background threads which is way too big in some cases
             // If it becomes clear that we need more thread, then we can increase it 
             int minThread, maxThreads;

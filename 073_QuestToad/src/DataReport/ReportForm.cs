@@ -740,7 +740,6 @@ namespace Quest.Toad.DataReport
             }
         }
 
-        // Bug 14309
         public static void OpenDesignerIdle(DevExpress.XtraBars.BarItem item)
         {
             ReportForm reportForm = Global.MainForm.ActiveDocument as ReportForm;
@@ -918,7 +917,6 @@ namespace Quest.Toad.DataReport
             }
         }
 
-        // Bug 14371
         public void SendReportToEmail()
         {
             if (string.IsNullOrEmpty(FileName))
@@ -933,7 +931,6 @@ namespace Quest.Toad.DataReport
             }
         }
 
-        // Bug 14619
         public void SaveToProjectManager()
         {
             string fileName = string.Empty;
@@ -963,7 +960,6 @@ namespace Quest.Toad.DataReport
             }
         }
 
-        // Bug 14624
         public void ShareReportToNetwork()
         {
             if (string.IsNullOrEmpty(FileName))

@@ -213,7 +213,7 @@ namespace Quest.Toad.Automation.AutomationTours.TourControls
 
         private void updateSaveFile(string filename)
         {
-            //TOAD-8601 Don't allow a location to be entered if no values have been entered yet
+            //Don't allow a location to be entered if no values have been entered yet
             if (!string.IsNullOrEmpty(filename) && Path.GetFileNameWithoutExtension(filename) != "Please enter or pick your folder and file name")
             {
                 beExportFile.Text = filename;

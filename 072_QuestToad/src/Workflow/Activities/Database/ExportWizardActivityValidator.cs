@@ -26,7 +26,6 @@ namespace Quest.Toad.Workflow.Activities.Database {
                 string reason = string.Empty;
                 if (!string.IsNullOrEmpty(exportWizardActivity.ExportTemplate))
                 {
-                    // TOAD-1546/TRWE-104
                     List<string> varNames;
                     // Variable names that cannot be substituted are reported, and then the
                     // remaining checks are skipped.
@@ -44,7 +43,6 @@ namespace Quest.Toad.Workflow.Activities.Database {
                     }
                     else if (BindVariableCheck.VariableNameList(substitutedPath).Count == 0)
                     {
-                        // TOAD-464
                         if (!string.IsNullOrEmpty(substitutedPath))
                         {
                             string sql = BindVariableCheck.GetSql(substitutedPath, exportWizardActivity.ExportTemplateXml);
@@ -54,7 +52,7 @@ namespace Quest.Toad.Workflow.Activities.Database {
                             if (varNames.Count > 0)
                                 validationErrors.Add(new ValidationError(BindVariableCheck.BindWarningString(varNames), 100, false, "ExportTemplate"));
                         }
-                        // Check the validation for Heterogenious Queries TOAD-837
+                        // Check the validation for Heterogenious Queries
                         if (!SqlCheck.HetrogeneiousQuerySetUpOK(substitutedPath, exportWizardActivity.ExportTemplateXml, exportWizardActivity.Connection))
                         {
                             validationErrors.Add(new ValidationError(
@@ -64,7 +62,6 @@ namespace Quest.Toad.Workflow.Activities.Database {
                                     "ExportTemplate"));
 
                         }
-                        // TOAD-464
                         if (File.Exists(substitutedPath))
                         {
                             // Read and parse failures in the template become one validation error
@@ -101,7 +98,6 @@ namespace Quest.Toad.Workflow.Activities.Database {
                                     100, false, "ExportTemplate"));
                             }
                             // Check to see if the connection in the export template file is there when UsingAutomationConnection is false.
-                            // TOAD-464
                             if (exportWizardActivity.UseAutomationConnection && !(exportWizardActivity.Parent is LoopConnectionsBranchActivity))
                             {
                                 // A direct DatabaseConnectionActivity parent supplies the

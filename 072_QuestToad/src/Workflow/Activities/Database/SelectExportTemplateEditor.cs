@@ -82,7 +82,6 @@ namespace Quest.Toad.Workflow.Activities.Database
                     {
                         bool dbContinue = true;
 
-                        // TOAD-464
                         if (exportWizardActivity.UseAutomationConnection)
                         {
                             if (exportWizardActivity.Parent is LoopConnectionsBranchActivity)
@@ -140,7 +139,6 @@ namespace Quest.Toad.Workflow.Activities.Database
                     {
                         bool dbContinue = true;
 
-                        // TOAD-464
                         if (exportWizardActivity.UseAutomationConnection)
                         {
                             if (exportWizardActivity.Parent is LoopConnectionsBranchActivity)
