@@ -1404,7 +1404,6 @@ namespace Quest.JobManagement.UI.Console
 		#endregion
 
 		/// <summary>
-		/// #SCR00036011
 		/// </summary>
 		/// <param name="jeExecute"></param>
 		/// <param name="resourceId"></param>
@@ -1704,10 +1703,10 @@ namespace Quest.JobManagement.UI.Console
 						case ScheduleFrequencyType.Daily:
 							dtNextExecute = dtNextExecute.AddDays(iSchedule.FrequencyInterval);
 							break;
-						case ScheduleFrequencyType.MonthlyRelative: // #SCR 14911
+						case ScheduleFrequencyType.MonthlyRelative:
 							dtNextExecute = this.GetNextCorrectMonthDay(this.getNextMonthForMontlyRelative(dtNextExecute, iSchedule), iSchedule);
 							break;
-						case ScheduleFrequencyType.Monthly: // #SCR 14902
+						case ScheduleFrequencyType.Monthly:
 							switch ( iSchedule.FrequencyInterval )
 							{
 								case (int)Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties.SQLDMO_MONTHDAY_TYPE.SQLDMOMonth_Sunday:
