@@ -161,12 +161,12 @@ namespace Quest.Compare.Schema.Common.Pl
             /// <summary>
             /// Process the text removing not necessary quote marks and handling commented text
             /// </summary>
-            /// <remarks>For DB2s should remove quote marks ('"') while quoting (only if needed) and doing for all names. COE-8713.</remarks>
+            /// <remarks>For DB2s should remove quote marks ('"') while quoting (only if needed) and doing for all names.</remarks>
 			protected virtual void ConvertSchemas(ref string sText, string sSource, string sTarget, PlInterfaces.DBInd dbIdx)
 			{
 				RegexOptions regexOptions = RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline;
 
-				// COE-6568, match also comments
+				// match also comments
 				string regexCommentsPart = @"(--.*?(\n|\z))|(/\*.*?\*/)";
 			
 				// For Sybase, single-quoted string literals are also matched as whole units so
@@ -232,7 +232,7 @@ namespace Quest.Compare.Schema.Common.Pl
 							else
 							{
 								// m does not contain quote marks.
-                                // for DB2 should quote the target if required (lower case) and replace source with it ( COE-8713 )
+                                // for DB2 should quote the target if required (lower case) and replace source with it
                                 // for others should replace the source to target 
 								result.Remove(m.Groups["match"].Index, m.Groups["match"].Length);
 								// An unquoted name is replaced by the target after passing through

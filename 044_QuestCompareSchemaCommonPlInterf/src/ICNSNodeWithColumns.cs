@@ -5,7 +5,7 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
     /// <summary>
     /// Specific interface of a CNS node with columns (tables and views) with hierarchy support
     /// includes references to columns objects
-    /// and a list of columns in the object that are sorted in a sequence as they appear in a cluster index see DM-1450 for details
+    /// and a list of columns in the object that are sorted in a sequence as they appear in a cluster index
     /// </summary>
     public interface ICNSNodeWithColumns : ICNSNode
     {
@@ -15,7 +15,7 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
         /// </summary>
         ICNSTreeCollection Columns { get; }
         /// <summary>
-        /// List of columns in the object that are sorted in a sequence see DM-1450
+        /// List of columns in the object that are sorted in a sequence
         /// </summary>
         ArrayList ColumnsRightSequence { get; }
 

@@ -60,7 +60,7 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
         /// </summary>
         ICNSRootManager RootManager { get; set; }
         /// <summary>
-        /// Check to see that dependecies allows to perform DDL Create operation - see DM-2398 .
+        /// Check to see that dependecies allows to perform DDL Create operation.
         /// </summary>
         /// <returns>bool</returns>
         bool RecreateNeedToAlter(bool Direction);

@@ -28,7 +28,7 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
     /// Modifiers 5 and 6 belong together: one replaces user types with their base types and the
     /// other restores them.
     /// </summary>
-    UDTsReplaceWithBase = 5,         // DB2 (to work around the IBM's DB2 CLI bug #6507)
+    UDTsReplaceWithBase = 5,         // DB2 (to work around the IBM's DB2 CLI bug)
     UDTsRestoreFromBase = 6,         // DB2
 
     /// <summary>

@@ -293,7 +293,7 @@ namespace Quest.DataCompare.PLExcel.ExcelOleDb
             return 1;
         }
 
-        #region mondified to handle bug 33471
+        #region First non-empty column
         public override int FirstColumn()
         {
             DataTable activesheet = this.m_provider.ActiveSheetTable;
