@@ -420,7 +420,7 @@ namespace Quest.Toad.DataReport
                     // Rows are summed across all tables, so a master with 6,000 rows and a detail
                     // with 5,000 rows (11,000) triggers the warning even though neither table
                     // alone exceeds 10,000.
-                    bool flag = true;
+                    bool createDocument = true;
                     int count = 0;
                     for (int i =0; i < masterForm.FastSet.Tables.Count; i++)
                     {
@@ -431,10 +431,10 @@ namespace Quest.Toad.DataReport
                         DialogResult result = ConfirmationForm.Show(ConfirmationButtons.YesNo, SystemIcons.Warning, Global.GetString(typeof(ReportForm), "Very large report"), Global.GetString(typeof(ReportForm), "The row count of this report is {0}. Producing this report may consume all of your available resources. Do you want to continue?", new object[] { count }));
                         if (result == DialogResult.No)
                         {
-                            flag = false;
+                            createDocument = false;
                         }
                     }
-                    if (flag)
+                    if (createDocument)
                     {
                         report.CreateDocument();
                     }

@@ -2938,11 +2938,11 @@ namespace Quest.Toad.Grouping
 			this.filterButtonEdit.Text = filter;
 
 			// grab merge resultset flag (but don't fire an event, if it is a new property)
-			bool flag = this.barCheckItemMergeResultSets.Checked;
-			XmlUtil.TryGetElement(doc.DocumentElement, "MergeResultSets", ref flag);
-			// A missing element leaves flag at its current value, so older saved states keep the
+			bool mergeResultSets = this.barCheckItemMergeResultSets.Checked;
+			XmlUtil.TryGetElement(doc.DocumentElement, "MergeResultSets", ref mergeResultSets);
+			// A missing element leaves mergeResultSets at its current value, so older saved states keep the
 			// current merge setting.
-			this.barCheckItemMergeResultSets.Checked = flag;
+			this.barCheckItemMergeResultSets.Checked = mergeResultSets;
 
 			// no longer modified
             this.modified = false;

@@ -54,7 +54,7 @@ namespace Quest.Toad.Util
 				List<string> list2 = new List<string>();
 				Dictionary<string, int> dictionary3 = new Dictionary<string, int>();
 				string str = null;
-				bool flag = false;
+				bool defaultSeen = false;
 				foreach (FileAssociation fileAssociation in FileAssociations.Instance)
 				{
 					if (fileAssociation.Extension == "*")
@@ -67,13 +67,13 @@ namespace Quest.Toad.Util
 						string className2 = fileAssociation.Facility.ClassName;
 						// The first Default facility met decides the description of its class and
 						// puts that class first; later Default facilities do not change this.
-						if (dictionary.ContainsKey(className2) == false || (fileAssociation.Facility.Default && flag == false))
+						if (dictionary.ContainsKey(className2) == false || (fileAssociation.Facility.Default && defaultSeen == false))
 						{
 							dictionary[className2] = fileAssociation.Description;
 						}
-						if (fileAssociation.Facility.Default && flag == false)
+						if (fileAssociation.Facility.Default && defaultSeen == false)
 						{
-							flag = true;
+							defaultSeen = true;
 							list.Remove(className2);
 							list.Insert(0, className2);
 						}
@@ -133,13 +133,13 @@ namespace Quest.Toad.Util
 				// Sorting the finished entry strings cancels the default-first order of list, so
 				// entries end up in alphabetical order of description.
 				list3.Sort();
-				bool flag2 = true;
+				bool firstExtension = true;
 				stringBuilder3.Append(Global.GetString(typeof(FileAssociations), "Supported Files (*.*)|", new object[0]));
 				foreach (string text4 in list2)
 				{
-					if (flag2)
+					if (firstExtension)
 					{
-						flag2 = false;
+						firstExtension = false;
 					}
 					else
 					{
@@ -204,12 +204,12 @@ namespace Quest.Toad.Util
 					arrayList.Add(text7);
 				}
 				StringBuilder stringBuilder4 = new StringBuilder();
-				bool flag3 = true;
+				bool firstFilter = true;
 				foreach (string text8 in arrayList)
 				{
-					if (flag3)
+					if (firstFilter)
 					{
-						flag3 = false;
+						firstFilter = false;
 					}
 					else
 					{

@@ -158,20 +158,20 @@ namespace Quest.Toad.Util
 						// "Foo.template.de.xml", then "Foo.xml". Probing stops at the first file
 						// that exists.
 						string text4 = text3 + ".template." + text + templateExtension;
-						bool flag = false;
+						bool found = false;
 						if (text != null)
 						{
-							flag = FileCategory(new FileInfo(text4));
+							found = FileCategory(new FileInfo(text4));
 						}
-						if (text2 != null && flag == false)
+						if (text2 != null && found == false)
 						{
 							text4 = text3 + ".template." + text2 + templateExtension;
-							flag = FileCategory(new FileInfo(text4));
+							found = FileCategory(new FileInfo(text4));
 						}
-						if (flag == false)
+						if (found == false)
 						{
 							text4 = fileInfo.FullName;
-							flag = FileCategory(fileInfo);
+							found = FileCategory(fileInfo);
 						}
 					}
 				}

@@ -808,7 +808,7 @@ namespace Quest.Toad.Diff.Grid
 		/// </summary>
 		private bool CompareRow(string[] commonCols, DataRow row, DataRow otherRow)
 		{
-			bool flag = true;
+			bool allEqual = true;
 
 			for (int i = 0; i < commonCols.Length; i++)
 			{
@@ -825,11 +825,11 @@ namespace Quest.Toad.Diff.Grid
 
 					row[commonCols[i]] = rightValue;
 					otherRow[commonCols[i]] = leftValue;
-					flag = false;
+					allEqual = false;
 				}
 			}
 
-			return flag;
+			return allEqual;
 		}
 
 		private static bool NumericEquals(object leftValue, object rightValue)

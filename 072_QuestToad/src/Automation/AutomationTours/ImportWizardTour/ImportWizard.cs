@@ -55,10 +55,10 @@ namespace Quest.Toad.Automation.AutomationTours.ImportWizardTour
             base.RequiredText = Global.GetString(typeof(ImportWizard), "import data", new object[0]);
             // The connection requirement counts as met by either a current global connection or a
             // mediator passed in with the event arguments.
-            bool flag = Global.CurrentConnection != null;
+            bool hasConnection = Global.CurrentConnection != null;
             if ((eventArgs != null) && (eventArgs.Mediator != null))
             {
-                flag = true;
+                hasConnection = true;
             }
             bool itemStatus = false;
             if ((eventArgs != null) && !string.IsNullOrEmpty(eventArgs.ImportTemplateFileName))
@@ -72,7 +72,7 @@ namespace Quest.Toad.Automation.AutomationTours.ImportWizardTour
                 this.cbeeImportTemplate.TextChanged += new EventHandler(this.cbeeImportTemplate_TextChanged);
             }
             base.RequiredItems = new List<AutomationTourRequirements> { 
-                new AutomationTourRequirements(flag, Global.GetString(typeof(ImportWizard), "A database connection", new object[0])), 
+                new AutomationTourRequirements(hasConnection, Global.GetString(typeof(ImportWizard), "A database connection", new object[0])), 
                 new AutomationTourRequirements(false, Global.GetString(typeof(ImportWizard), "An Excel spreadsheet", new object[0])), 
                 new AutomationTourRequirements(itemStatus, Global.GetString(typeof(ImportWizard), "or An Import Template", new object[0]))
              };
@@ -185,7 +185,7 @@ namespace Quest.Toad.Automation.AutomationTours.ImportWizardTour
 
         private void CheckInput()
         {
-            bool flag = false;
+            bool hasError = false;
             this.errorProvider.Clear();
             // Page indexes follow the order given to wizardMain.Pages: 0 select data source, 1
             // choose template, 2 import file, 3 destination, 4 save template, 5 save and schedule.
@@ -193,18 +193,18 @@ namespace Quest.Toad.Automation.AutomationTours.ImportWizardTour
             if (string.IsNullOrEmpty(this.cbeSaveFile.Text) && (this.wizardMain.PageIndex == 4))
             {
                 this.errorProvider.SetError(this.cbeSaveFile, Global.GetString(typeof(ImportWizard), "Please choose a save location for the import wizard template.", new object[0]));
-                flag = true;
+                hasError = true;
             }
             // On the template page Next needs either a template path or the "create new" box
             // checked; neither alone is enough to fail.
             if (string.IsNullOrEmpty(this.cbeeImportTemplate.Text) && !this.ceCreateNewTemplate.Checked && (this.wizardMain.PageIndex == 1))
             {
                 this.errorProvider.SetError(this.cbeeImportTemplate, Global.GetString(typeof(ImportWizard), "Please select an existing import wizard template, or choose to create a new one.", new object[0]));
-                flag = true;
+                hasError = true;
             }
             // Every call recomputes Next from scratch, so a check from another page cannot leave
             // it disabled.
-            this.wizardMain.NextEnabled = !flag;
+            this.wizardMain.NextEnabled = !hasError;
         }
 
         private void ceCreateNewTemplate_CheckStateChanged(object sender, EventArgs e)
