@@ -52,8 +52,8 @@ namespace Quest.Spotlight.LinqDelegate
                 .Select( a => new { a, statUnit = Convert.ToString(a.a.a.a.rowArray[12] ?? "") }) 
                 .Where(a => a.a.a.a.metricDef != "" && a.a.a.a.metricDef.StartsWith("FC"))
                 .Select(a => new object[] {
-                    (object)a.a.a.a.a.cellHost, a.a.a.description,
-                    (object)a.a.statValue,
+                    a.a.a.a.a.cellHost, a.a.a.description,
+                    a.a.statValue,
                     a.statUnit
            });
 

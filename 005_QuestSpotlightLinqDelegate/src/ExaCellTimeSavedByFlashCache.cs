@@ -118,10 +118,10 @@ namespace Quest.Spotlight.LinqDelegate
                 .Select(a => new { a, CumHDLatencyD = a.h[1] })
                 .Select(a => new { a, CumHDRequestsD = a.a.h[2] })
                 .Select(a => new object[] {
-                    (object)Convert.ToDouble(a.a.a.a.a.CumFDLatencyD),
-                    (object)Convert.ToDouble(a.a.a.a.CumFDRequestsD),
-                    (object)Convert.ToDouble(a.a.CumHDLatencyD),
-                    (object)Convert.ToDouble(a.CumHDRequestsD)
+                    Convert.ToDouble(a.a.a.a.a.CumFDLatencyD),
+                    Convert.ToDouble(a.a.a.a.CumFDRequestsD),
+                    Convert.ToDouble(a.a.CumHDLatencyD),
+                    Convert.ToDouble(a.CumHDRequestsD)
            });
 
             // Nothing above has run yet because the LINQ queries are deferred. ToArray runs them,
