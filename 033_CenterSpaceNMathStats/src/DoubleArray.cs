@@ -446,7 +446,7 @@ internal class DoubleArray : IComparable {
          enumerator.MoveNext();
          // Each element goes through its string form and is parsed by Numerics.Convert, so
          // conversion failures propagate. SafeConvert substitutes NaN instead.
-         result[i] = Numerics.Convert(((object)enumerator.Current).ToString());
+         result[i] = Numerics.Convert(enumerator.Current.ToString());
       }     
       return result;
    }
