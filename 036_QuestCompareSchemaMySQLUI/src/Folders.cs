@@ -149,7 +149,7 @@ public static System.String Key                   { get {  return m_Key;   } }
             while (optioninstance.ConnectionList.Count < 2)
             {
                 ConnectParams pcn = new ConnectParams();
-                optioninstance.ConnectionList.Add((object)pcn);
+                optioninstance.ConnectionList.Add(pcn);
             }
         }
 

@@ -41,12 +41,12 @@ namespace Quest.Compare.General.Sys
 
 		public static bool operator ==(AssemblyParameter asmblparam, object oObj)
 		{
-			return object.Equals((object)asmblparam, oObj);
+			return object.Equals(asmblparam, oObj);
 		}
 
 		public static bool operator !=(AssemblyParameter asmblparam, object oObj)
 		{
-			return !object.Equals((object)asmblparam, oObj);
+			return !object.Equals(asmblparam, oObj);
 		}
 
 		public static readonly AssemblyParameter Empty = new AssemblyParameter();
