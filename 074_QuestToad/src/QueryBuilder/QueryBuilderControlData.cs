@@ -552,7 +552,7 @@ namespace Quest.Toad.QueryBuilder
                         gridColumn.Caption = tableColumn.Name;
                     }
                     gridColumn.FieldName = dataColumn.ColumnName;
-                    gridColumn.Name = string.Format("grid{0}", (object)dataColumn.ColumnName);
+                    gridColumn.Name = string.Format("grid{0}", dataColumn.ColumnName);
                     // The visible-index table must hold a row for every criteria column; an empty
                     // Select result throws on index 0, and a value that is not an integer throws
                     // in int.Parse.

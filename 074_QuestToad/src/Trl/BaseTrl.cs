@@ -67,7 +67,7 @@ namespace Quest.Toad.Trl
             // The given parser is wrapped in a new read-only parser, so later changes to the
             // caller's parser object cannot alter this instance's location or hash code.
             this.parser = new TrlReadOnlyParser(parser);
-            BaseTrl.VerifyAndMemorize((object)this);
+            BaseTrl.VerifyAndMemorize(this);
         }
 
         public virtual bool Disposed

@@ -531,7 +531,7 @@ namespace Quest.Toad.Util
 				return args.Result;
             }
 			else
-				return (object)delHandler.DynamicInvoke(aoArguments);
+				return delHandler.DynamicInvoke(aoArguments);
         }
 
 		private static Form ChooseTopLevelFormToInvoke()

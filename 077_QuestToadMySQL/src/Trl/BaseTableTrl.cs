@@ -331,7 +331,7 @@ namespace Quest.Toad.MySQL.Trl {
                 tpp.DatabaseObject = referedTrlName;
               }
             }
-            tpph = ((object)tpp).ToString();
+            tpph = tpp.ToString();
             otherTrls = FindColumns(tpph, xe.SelectNodes(@"REFERENCES/COLUMN_LIST/COLUMN/QNAME"));
             outList.Add(new TrlRelation(constraintName, OtherTableTrl(tpph), otherTrls, this, thisTrls));
           }

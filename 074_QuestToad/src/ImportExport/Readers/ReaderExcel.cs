@@ -260,7 +260,7 @@ namespace Quest.Toad.ImportExport.Readers
                             {
                                 progressForm.Label = Util.Global.GetString(typeof(ReaderExcel), "Reading Excel file.", new object[0]);
                                 progressForm.Maximum = -1;
-                                progressForm.Tag = (object)nativeWorker;
+                                progressForm.Tag = nativeWorker;
                                 // The cancel exception is caught right away, so a cancelled open
                                 // falls through to the null check below and reports that the file
                                 // cannot be loaded.
