@@ -681,13 +681,13 @@ namespace Quest.Toad.Gui
         /// </summary>
         private Control GetChildControlByCursor(Control control)
         {
-            // TOAD-16628 - if this control has focus then this is the control to scroll, since we can't get a handle from a browser or really we need to stop at this point
+            // if this control has focus then this is the control to scroll, since we can't get a handle from a browser or really we need to stop at this point
             if (control.Focused)
                 return control;
 
             // Browser controls yield null, so no redirect happens and the wheel goes through
             // normally.
-            if (control is Quest.Toad.WebBrowser.BrowserControl) // TOAD-16994
+            if (control is Quest.Toad.WebBrowser.BrowserControl)
                 return null;
           
             Control child = control.GetChildAtPoint(control.PointToClient(MousePosition),GetChildAtPointSkip.Invisible);
