@@ -361,7 +361,7 @@ namespace Quest.Compare.Schema.Common.Pl
         }
         public virtual void ScriptsDDL(ICNSComparedDocs Docs)
         {
-            ScriptsDDL(Docs, (ICNSOffsetBlock_States)0);
+            ScriptsDDL(Docs, ICNSOffsetBlock_States.None);
         }
         /// <summary>
         /// Builds each side's create script into a fresh block list so block offsets from one side

@@ -68,7 +68,7 @@ namespace Quest.Toad.Visualization.Output
             }
         }  
 
-        public SeriesPointKey SortKey = 0;
+        public SeriesPointKey SortKey = SeriesPointKey.Argument;
 
         [PropertyOrder(10)]
         [GlobalizedCategory("Chart")]
@@ -86,7 +86,7 @@ namespace Quest.Toad.Visualization.Output
                 switch (value)
                 {
                     case SortingKeys.Dimension:
-                        SortKey = 0;
+                        SortKey = SeriesPointKey.Argument;
                         break;
                     case SortingKeys.Measure:
                         SortKey = SeriesPointKey.Value_1;
@@ -155,7 +155,7 @@ namespace Quest.Toad.Visualization.Output
             BarSize = 0.4;
             // Sorting is set before SortArgs so that the dimension range starts enabled.
             Sorting = SortingMode.None;
-            SortKey = (SeriesPointKey)0;
+            SortKey = SeriesPointKey.Argument;
             SortArgs = SortingKeys.Dimension;
         }
 
