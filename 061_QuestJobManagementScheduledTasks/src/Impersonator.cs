@@ -10,7 +10,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL
                 /// </summary>
                 public class Impersonator
                 {
-                                private IntPtr s_tokenHandle = new IntPtr(0);
+                                private IntPtr s_tokenHandle = IntPtr.Zero;
                                 private WindowsImpersonationContext s_impersonatedUser;
                                 private bool s_impersonated = false;
 
@@ -53,7 +53,7 @@ namespace Quest.JobManagement.ScheduledTasks.PL
                                                                                 userName,
                                                                                 domainName,
                                                                                 password,
-                                                                                (int)9,
+                                                                                9,
                                                                                 0,
                                                                                 ref s_tokenHandle);
                                                 // GetLastWin32Error is valid here because the import

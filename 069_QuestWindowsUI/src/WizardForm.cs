@@ -108,7 +108,7 @@ namespace Quest.Windows.UI
 
 		protected static Icon m_icon = null;
 
-		protected IntPtr hWndHelp = (IntPtr)0;
+		protected IntPtr hWndHelp = IntPtr.Zero;
 		protected Form m_HiddenForm = null;
 
 		protected IButtonControl m_acceptButton = null;

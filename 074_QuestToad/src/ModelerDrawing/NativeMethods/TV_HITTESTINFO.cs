@@ -32,7 +32,7 @@ namespace Quest.Toad.ModelerDrawing.NativeMethods
 		public TV_HITTESTINFO ()
 		{
 			// Starts with no item handle until a hit test fills it in.
-			hItem = (IntPtr)0;
+			hItem = IntPtr.Zero;
 		}
 	}
 }
