@@ -269,7 +269,7 @@ namespace Quest.DataCompare.PLOracle
 			catch (Exception caughtException)
 			{
 				Connection.Disconnect();
-				plProgress.CurrentStep = (int)1;
+				plProgress.CurrentStep = 1;
 				#region Log record
 				Settings.LogError(Settings.Log__FatalReadingError);
 				Settings.LogException(caughtException);

@@ -948,7 +948,7 @@ namespace Quest.JobManagement.UI.Console
 				this.schedulerControl1.Handle, 
 				UnManagedMethods.WM_KEYDOWN, 
 				(uint)UnManagedMethods.VirtualKeys.Next, 
-				(uint)0);
+				0);
 		}
 
 		public void PageUp()
@@ -957,7 +957,7 @@ namespace Quest.JobManagement.UI.Console
 				this.schedulerControl1.Handle, 
 				UnManagedMethods.WM_KEYDOWN, 
 				(uint)UnManagedMethods.VirtualKeys.Prior, 
-				(uint)0);
+				0);
 		}
 
 		public void SetStatusFont(bool bIsActiveontrol)

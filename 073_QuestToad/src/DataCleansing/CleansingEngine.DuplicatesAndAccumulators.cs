@@ -254,7 +254,7 @@ namespace Quest.Toad.DataCleansing {
           // The sample form divides by n-1. Example: Total 8 with Count 5 gives Var 2 and StdDev
           // about 1.414. A single value gives 0 instead of dividing by zero.
           val = accum.Total / (accum.Count - 1d);
-          if (accum.Function == "StdDev") { val = Math.Pow(val, (double)0.5); }
+          if (accum.Function == "StdDev") { val = Math.Pow(val, 0.5); }
         }
         else {
           val = 0;
@@ -265,7 +265,7 @@ namespace Quest.Toad.DataCleansing {
         if (accum.Count > 1) {
           // The population form divides by n. Example: Total 8 with Count 5 gives 1.6.
           val = accum.Total / accum.Count;
-          if (accum.Function == "StdDevp") { val = Math.Pow(val, (double)0.5); }
+          if (accum.Function == "StdDevp") { val = Math.Pow(val, 0.5); }
         }
         else {
           val = 0;

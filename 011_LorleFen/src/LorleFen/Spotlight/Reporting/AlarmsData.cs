@@ -779,8 +779,8 @@ namespace LorleFen.Spotlight.Reporting
         private void AggregateAlarms(List<AlarmEntry> AlarmList)
         {
             var workingWindow = new List<AlarmEntry>();
-            var logStartTime = (double)0;
-            var logEndTime = (double)0;
+            var logStartTime = 0.0;
+            var logEndTime = 0.0;
 
             if (AlarmList != null)
             {
