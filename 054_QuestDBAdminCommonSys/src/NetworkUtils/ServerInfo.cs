@@ -17,7 +17,7 @@ namespace Quest.DBAdmin.Common.Sys.NetworkUtils
 
 
         /// <summary>
-        /// Same value as the literal 234 tested in FindServers; either marks a list cut short, and
+        /// Tested in FindServers alongside success: it marks a list cut short, and
         /// the entries read so far are still used.
         /// </summary>
         private const int ERROR_MORE_DATA = 234;
@@ -203,7 +203,7 @@ namespace Quest.DBAdmin.Common.Sys.NetworkUtils
                 // Level 101 must match SERVER_INFO_101. The domain BSTR made here is never
                 // released in this method.
                 ret = NetServerEnum(IntPtr.Zero, 101, out ptr, MAX_PREFERRED_LENGTH, out entriesread, out totalentries, (int) type, (domain == string.Empty) ? IntPtr.Zero : Marshal.StringToBSTR(domain), 0);
-                if ((ret == 0) || (ret == 234))
+                if ((ret == 0) || (ret == ERROR_MORE_DATA))
                 {
                     if ((ptr != IntPtr.Zero) && (entriesread > 0))
                     {

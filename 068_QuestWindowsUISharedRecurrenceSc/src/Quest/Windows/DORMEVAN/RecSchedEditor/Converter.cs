@@ -524,7 +524,7 @@ namespace Quest.Windows.DORMEVAN.RecSchedEditor
 
 			if (st.Advanced.StopIfStillRunning) //stop if still running flag
 			{
-				trigger.Flags|=0x2;
+				trigger.Flags|=(uint)TaskTriggerFlags.TASK_TRIGGER_FLAG_KILL_AT_DURATION_END;
 			}
 
 			trigger.StartHour=st.StartTime.Hour;
@@ -552,7 +552,7 @@ namespace Quest.Windows.DORMEVAN.RecSchedEditor
 			{
 				Trigger trigger=task.CreateTrigger();
 				// Bit 0x4 is cleared on every new trigger before the conversion adds any bits.
-				trigger.Flags&=0xfffffffb;
+				trigger.Flags&=~(uint)TaskTriggerFlags.TASK_TRIGGER_FLAG_DISABLED;
 				Converter.SchedulerTime2Trigger(st,trigger);
 
 				if (trigger.TriggerType==TriggerTypes.When_IdleTime)
