@@ -2546,7 +2546,7 @@ namespace Quest.Toad.Db {
 
 		public static bool IsDateTime(Type type, IConnection connection) {
 			if (connection != null) {
-				return ((Connection)connection).IsDateTime((object)type);
+				return ((Connection)connection).IsDateTime(type);
 			}
 			return type == typeof(DateTime);
 		}

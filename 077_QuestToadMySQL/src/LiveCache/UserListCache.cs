@@ -50,7 +50,7 @@ namespace Quest.Toad.MySQL.LiveCache
 
             foreach (FastRow row in data.Rows)
             {
-                if (((object)row[0]).Equals(p.DatabaseObject) && ((object)row[1]).Equals(p.Schema))
+                if (row[0].Equals(p.DatabaseObject) && row[1].Equals(p.Schema))
                     removedRows.Add(row);
             }
             foreach (FastRow row in removedRows)

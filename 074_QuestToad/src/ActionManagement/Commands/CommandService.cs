@@ -30,7 +30,7 @@ namespace Quest.Toad.ActionManagement.Commands
 				string action = command == EnumToadExtCommands.ShowDatabaseBrowser ? "DatabaseBrowser.ShowDatabaseBrowser"
 					: command == EnumToadExtCommands.NewEditor ? "Editor.NewEditor" : null;
 				if (action != null)
-					ActionManager.GetActionByName(action).Invoker.Invoke((object)Global.MainForm);
+					ActionManager.GetActionByName(action).Invoker.Invoke(Global.MainForm);
 			}));
 		}
 	}
