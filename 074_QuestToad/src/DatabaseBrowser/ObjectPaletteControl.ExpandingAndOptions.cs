@@ -52,7 +52,7 @@ namespace Quest.Toad.DatabaseBrowser
 				if (trlListExtended != null)
 				{
 					WaitCallback waitCallback = null;
-					bool flag = false;
+					bool countFirst = false;
 					ITrlFilter trlFilter = trl as ITrlFilter;
 					FilterInfo filterInfo = null;
 					ILiveCache liveCache = null;
@@ -66,10 +66,10 @@ namespace Quest.Toad.DatabaseBrowser
 							{
 								filterInfo = ((trlFilter != null) ? Global.Settings.FilterContext[trl] : null);
 								ITrlUpdate trlUpdate = trl as ITrlUpdate;
-								int? num = filterLiveCache.CachedCount(filterInfo);
+								int? cachedCount = filterLiveCache.CachedCount(filterInfo);
 								// A count is started only when none is cached for this filter and
 								// no update is running; otherwise the list is read directly below.
-								flag = (!num.HasValue && (trlUpdate == null || !trlUpdate.Processing));
+								countFirst = (!cachedCount.HasValue && (trlUpdate == null || !trlUpdate.Processing));
 							}
 						}
 					}
@@ -82,7 +82,7 @@ namespace Quest.Toad.DatabaseBrowser
 							liveCache.Release();
 						}
 					}
-					if (flag)
+					if (countFirst)
 					{
 						if (waitCallback == null)
 						{
@@ -428,23 +428,23 @@ namespace Quest.Toad.DatabaseBrowser
 			{
 				e.Node.StateImageIndex = 162;
 			}
-			bool flag = false;
+			bool selectionOutsideNode = false;
 			foreach (TreeListNode treeListNode in leftList.List.Selection)
 			{
-				TreeListNode treeListNode2 = treeListNode;
+				TreeListNode ancestor = treeListNode;
 				// Walks up from each selected node. A selection outside the collapsed subtree
 				// keeps the current selection; otherwise the collapsed node alone is selected.
-				while (treeListNode2 != null && treeListNode2 != e.Node)
+				while (ancestor != null && ancestor != e.Node)
 				{
-					treeListNode2 = treeListNode2.ParentNode;
+					ancestor = ancestor.ParentNode;
 				}
-				if (treeListNode2 != e.Node)
+				if (ancestor != e.Node)
 				{
-					flag = true;
+					selectionOutsideNode = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!selectionOutsideNode)
 			{
 				// The reselect is deferred by 200 ms so it happens after the tree has finished
 				// processing the collapse; the timer disposes itself after its single tick.
@@ -538,12 +538,12 @@ namespace Quest.Toad.DatabaseBrowser
 							SetExpanding(e.Node, true);
 						}
 						StartRecreate(e.Node);
-						bool flag;
-						ReadTrl(trl, out flag);
+						bool displayExpandIndicator;
+						ReadTrl(trl, out displayExpandIndicator);
 						// CanExpand reflects only the children loaded synchronously; a background
 						// load adds its nodes later through the update handlers.
 						e.CanExpand = (e.Node.Nodes.Count > 0);
-						if (!flag)
+						if (!displayExpandIndicator)
 						{
 							SetExpanding(e.Node, false);
 							return;
@@ -564,11 +564,11 @@ namespace Quest.Toad.DatabaseBrowser
 
 		private void ResetExpanding(ITrl trl)
 		{
-			bool flag = false;
-			object obj = ObjectPaletteControl.expandingNodesSyncRoot;
+			bool lockTaken = false;
+			object syncRoot = ObjectPaletteControl.expandingNodesSyncRoot;
 			try
 			{
-				Monitor.Enter(obj, ref flag);
+				Monitor.Enter(syncRoot, ref lockTaken);
 				foreach (TreeListNode key in ObjectPaletteControl.expandingNodes.Keys)
 				{
 					if (object.Equals(key.Tag, trl))
@@ -580,9 +580,9 @@ namespace Quest.Toad.DatabaseBrowser
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
-					Monitor.Exit(obj);
+					Monitor.Exit(syncRoot);
 				}
 			}
 		}
@@ -593,11 +593,11 @@ namespace Quest.Toad.DatabaseBrowser
 		/// </summary>
 		private void SetExpanding(TreeListNode node, bool expanding)
 		{
-			bool flag = false;
-			object obj = ObjectPaletteControl.expandingNodesSyncRoot;
+			bool lockTaken = false;
+			object syncRoot = ObjectPaletteControl.expandingNodesSyncRoot;
 			try
 			{
-				Monitor.Enter(obj, ref flag);
+				Monitor.Enter(syncRoot, ref lockTaken);
 				if (expanding)
 				{
 					if (!ObjectPaletteControl.expandingNodes.ContainsKey(node))
@@ -613,19 +613,19 @@ namespace Quest.Toad.DatabaseBrowser
 				}
 				else
 				{
-					string text;
-					if (ObjectPaletteControl.expandingNodes.TryGetValue(node, out text))
+					string savedText;
+					if (ObjectPaletteControl.expandingNodes.TryGetValue(node, out savedText))
 					{
 						ObjectPaletteControl.expandingNodes.Remove(node);
-						node.SetValue(0, text);
+						node.SetValue(0, savedText);
 					}
 				}
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
-					Monitor.Exit(obj);
+					Monitor.Exit(syncRoot);
 				}
 			}
 		}
@@ -639,40 +639,39 @@ namespace Quest.Toad.DatabaseBrowser
 				while (true)
 				{
 					string appendix = new string('.', j);
-					KeyValuePair<TreeListNode, string>[] array;
-					bool flag = false;
-					object obj = ObjectPaletteControl.expandingNodesSyncRoot;
+					KeyValuePair<TreeListNode, string>[] snapshot;
+					bool lockTaken = false;
+					object syncRoot = ObjectPaletteControl.expandingNodesSyncRoot;
 					try
 					{
-						Monitor.Enter(obj, ref flag);
+						Monitor.Enter(syncRoot, ref lockTaken);
 						if (ObjectPaletteControl.expandingNodes.Count == 0)
 						{
 							break;
 						}
 						// Takes a snapshot under the lock so the UI updates can be posted without
 						// holding the lock.
-						array = ObjectPaletteControl.expandingNodes.ToArray<KeyValuePair<TreeListNode, string>>();
+						snapshot = ObjectPaletteControl.expandingNodes.ToArray<KeyValuePair<TreeListNode, string>>();
 					}
 					finally
 					{
-						if (flag)
+						if (lockTaken)
 						{
-							Monitor.Exit(obj);
+							Monitor.Exit(syncRoot);
 						}
 					}
-					KeyValuePair<TreeListNode, string>[] array2 = array;
-					for (int i = 0; i < array2.Length; i++)
+					for (int i = 0; i < snapshot.Length; i++)
 					{
-						KeyValuePair<TreeListNode, string> keyValuePair = array2[i];
+						KeyValuePair<TreeListNode, string> keyValuePair = snapshot[i];
 						TreeListNode node = keyValuePair.Key;
-						string text = keyValuePair.Value;
+						string savedText = keyValuePair.Value;
 						Global.BeginInvoke(new Action(delegate
 						{
-							bool flag2 = false;
-							object obj2 = ObjectPaletteControl.expandingNodesSyncRoot;
+							bool nodeLockTaken = false;
+							object nodeSyncRoot = ObjectPaletteControl.expandingNodesSyncRoot;
 							try
 							{
-								Monitor.Enter(obj2, ref flag2);
+								Monitor.Enter(nodeSyncRoot, ref nodeLockTaken);
 								try
 								{
 									// The node is checked again on the UI thread, because
@@ -681,7 +680,7 @@ namespace Quest.Toad.DatabaseBrowser
 									// dropped from the set.
 									if (ObjectPaletteControl.expandingNodes.ContainsKey(node))
 									{
-										node.SetValue(0, text + appendix);
+										node.SetValue(0, savedText + appendix);
 									}
 								}
 								catch
@@ -691,9 +690,9 @@ namespace Quest.Toad.DatabaseBrowser
 							}
 							finally
 							{
-								if (flag2)
+								if (nodeLockTaken)
 								{
-									Monitor.Exit(obj2);
+									Monitor.Exit(nodeSyncRoot);
 								}
 							}
 						}));
@@ -799,25 +798,24 @@ namespace Quest.Toad.DatabaseBrowser
 				ITrl[] typeTrlAlternatives = ((Quest.Toad.Db.Connection)Connection).GetTypeTrlAlternatives();
 				if (typeTrlAlternatives != null)
 				{
-					ITrl[] array = typeTrlAlternatives;
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < typeTrlAlternatives.Length; i++)
 					{
-						ITrl trl = array[i];
+						ITrl trl = typeTrlAlternatives[i];
 						DevExpress.XtraBars.BarCheckItem barCheckItem = new DevExpress.XtraBars.BarCheckItem(leftList.BarManager, trl.Location == connectionTypeTrl.Location);
 						barCheckItem.Caption = trl.Name;
 						barCheckItem.Tag = trl.Location;
 						barCheckItem.ItemClick += delegate(object o, ItemClickEventArgs args)
 						{
-							string text = (string)args.Item.Tag;
+							string location = (string)args.Item.Tag;
 							// Choosing the connection's default view removes the override rather
 							// than storing it as a mapping to itself.
-							if (text == Connection.TypeTrl.Location)
+							if (location == Connection.TypeTrl.Location)
 							{
-								BrowserSettings.Instance.AlternativeTypeTrls.Remove(text);
+								BrowserSettings.Instance.AlternativeTypeTrls.Remove(location);
 							}
 							else
 							{
-								BrowserSettings.Instance.AlternativeTypeTrls[Connection.TypeTrl.Location] = text;
+								BrowserSettings.Instance.AlternativeTypeTrls[Connection.TypeTrl.Location] = location;
 							}
 							RebuildUI();
 						};
@@ -837,13 +835,13 @@ namespace Quest.Toad.DatabaseBrowser
 			ITrlExtraColumnsAvailable trlExtraColumnsAvailable;
 			if (Connection != null)
 			{
-				string text2;
-				string text3;
-				TreeListNode treeListNode2;
-				FindSchemaType(out text2, out text3, out treeListNode2);
-				if (treeListNode2 != null)
+				string schemaName;
+				string itemType;
+				TreeListNode schemaNode;
+				FindSchemaType(out schemaName, out itemType, out schemaNode);
+				if (schemaNode != null)
 				{
-					trlExtraColumnsAvailable = (treeListNode2.Tag as ITrlExtraColumnsAvailable);
+					trlExtraColumnsAvailable = (schemaNode.Tag as ITrlExtraColumnsAvailable);
 				}
 				else
 				{
