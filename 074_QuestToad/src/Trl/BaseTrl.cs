@@ -91,9 +91,9 @@ namespace Quest.Toad.Trl
                 string location = this.Location;
                 // Takes the text after the last '/', so a location ending in '/' yields an empty
                 // name.
-                int num = location.LastIndexOf('/', location.Length - 1);
+                int lastSlash = location.LastIndexOf('/', location.Length - 1);
                 // Decoded because each path segment is stored encoded in the location.
-                return TrlParser.Decode(location.Substring(num + 1));
+                return TrlParser.Decode(location.Substring(lastSlash + 1));
             }
             set
             {

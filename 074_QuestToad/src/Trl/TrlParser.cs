@@ -106,18 +106,18 @@ namespace Quest.Toad.Trl
 		{
 			get
 			{
-				string text = this.BaseTrl;
+				string baseTrl = this.BaseTrl;
 				// If there is no "://", IndexOf gives -1 and the start becomes 2, not 0.
-				int num = text.IndexOf("://") + 3;
-				int num2 = text.IndexOf('/', num);
+				int hostStart = baseTrl.IndexOf("://") + 3;
+				int pathStart = baseTrl.IndexOf('/', hostStart);
 				string result;
-				if (num2 < 0)
+				if (pathStart < 0)
 				{
-					result = TrlParser.Decode(text.Substring(num));
+					result = TrlParser.Decode(baseTrl.Substring(hostStart));
 				}
 				else
 				{
-					result = TrlParser.Decode(text.Substring(num, num2 - num));
+					result = TrlParser.Decode(baseTrl.Substring(hostStart, pathStart - hostStart));
 				}
 				return result;
 			}
@@ -165,46 +165,46 @@ namespace Quest.Toad.Trl
 				this.BaseTrl = TrlParser.GetBaseTrl(value);
 				// Splitting the rest "/T/S/O/X" gives ["", T, S, O, X]; index 0 is the empty piece
 				// before the leading slash.
-				string[] array = value.Substring(this.BaseTrl.Length).Split(new char[]
+				string[] segments = value.Substring(this.BaseTrl.Length).Split(new char[]
 				{
 					'/'
 				});
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < segments.Length; i++)
 				{
-					array[i] = TrlParser.Decode(array[i]);
+					segments[i] = TrlParser.Decode(segments[i]);
 				}
-				if (array.Length > 4)
+				if (segments.Length > 4)
 				{
-					this.extra = new string[array.Length - 4];
+					this.extra = new string[segments.Length - 4];
 					for (int j = 0; j < this.extra.Length; j++)
 					{
-						this.extra[j] = array[j + 4];
+						this.extra[j] = segments[j + 4];
 					}
 				}
 				else
 				{
 					this.extra = null;
 				}
-				if (array.Length > 3)
+				if (segments.Length > 3)
 				{
-					this.databaseObject = array[3];
+					this.databaseObject = segments[3];
 				}
 				else
 				{
 					this.databaseObject = null;
 				}
-				if (array.Length > 2)
+				if (segments.Length > 2)
 				{
-					this.schema = array[2];
+					this.schema = segments[2];
 				}
 				else
 				{
 					this.schema = null;
 				}
 				// An empty type segment, as after a trailing "/", is treated as absent.
-				if (array.Length > 1 && array[1].Length > 0)
+				if (segments.Length > 1 && segments[1].Length > 0)
 				{
-					this.type = array[1];
+					this.type = segments[1];
 				}
 				else
 				{
@@ -215,29 +215,29 @@ namespace Quest.Toad.Trl
 
 		public static string GetPath(string trl)
 		{
-			int num = trl.IndexOf("://") + 3;
-			num = trl.IndexOf('/', num);
+			int pathStart = trl.IndexOf("://") + 3;
+			pathStart = trl.IndexOf('/', pathStart);
 			string result;
-			if (num < 0)
+			if (pathStart < 0)
 			{
 				result = null;
 			}
 			else
 			{
-				string text = trl.Substring(num);
+				string path = trl.Substring(pathStart);
 				// For file locators the leading slash is stripped (an absolute path keeps its own)
 				// and the path is decoded. Otherwise "/C:..." loses its slash so that a drive path is left.
-				if (TrlParser.GetScheme(trl) == "file" && text.Length > 1)
+				if (TrlParser.GetScheme(trl) == "file" && path.Length > 1)
 				{
-					result = TrlParser.Decode(text.Substring(1));
+					result = TrlParser.Decode(path.Substring(1));
 				}
-				else if (TrlParser.testFile.IsMatch(text))
+				else if (TrlParser.testFile.IsMatch(path))
 				{
-					result = text.Substring(1);
+					result = path.Substring(1);
 				}
 				else
 				{
-					result = text;
+					result = path;
 				}
 			}
 			return result;
@@ -252,16 +252,16 @@ namespace Quest.Toad.Trl
 
 		public static string GetBaseTrl(string trl)
 		{
-			int num = trl.IndexOf("://") + 3;
-			num = trl.IndexOf('/', num);
+			int pathStart = trl.IndexOf("://") + 3;
+			pathStart = trl.IndexOf('/', pathStart);
 			string result;
-			if (num < 0)
+			if (pathStart < 0)
 			{
 				result = trl;
 			}
 			else
 			{
-				result = trl.Substring(0, num);
+				result = trl.Substring(0, pathStart);
 			}
 			return result;
 		}
@@ -273,8 +273,8 @@ namespace Quest.Toad.Trl
 
 		public static string GetScheme(string trl)
 		{
-			int num = trl.IndexOf("://");
-			return trl.Substring(0, num);
+			int schemeEnd = trl.IndexOf("://");
+			return trl.Substring(0, schemeEnd);
 		}
 
 		public static string GetScheme(ITrl trl)
@@ -389,19 +389,19 @@ namespace Quest.Toad.Trl
 				{
 					text = obj.ToString();
 				}
-				int num = text.IndexOfAny(TrlParser.encodeChars);
-				if (num < 0)
+				int specialIndex = text.IndexOfAny(TrlParser.encodeChars);
+				if (specialIndex < 0)
 				{
 					result = HttpUtility.UrlEncode(text);
 				}
 				else
 				{
 					StringBuilder stringBuilder = new StringBuilder();
-					int num2 = 0;
-					while (num >= 0)
+					int copyStart = 0;
+					while (specialIndex >= 0)
 					{
-						stringBuilder.Append(text, num2, num - num2);
-						char c = text[num];
+						stringBuilder.Append(text, copyStart, specialIndex - copyStart);
+						char c = text[specialIndex];
 						switch (c)
 						{
 						case ':':
@@ -429,12 +429,12 @@ namespace Quest.Toad.Trl
 							stringBuilder.Append("§e");
 							break;
 						}
-						num2 = num + 1;
-						num = text.IndexOfAny(TrlParser.encodeChars, num2);
+						copyStart = specialIndex + 1;
+						specialIndex = text.IndexOfAny(TrlParser.encodeChars, copyStart);
 					}
-					if (num2 < text.Length)
+					if (copyStart < text.Length)
 					{
-						stringBuilder.Append(text, num2, text.Length - num2);
+						stringBuilder.Append(text, copyStart, text.Length - copyStart);
 					}
 					result = HttpUtility.UrlEncode(stringBuilder.ToString());
 				}
@@ -445,22 +445,22 @@ namespace Quest.Toad.Trl
 		public static string Decode(string str)
 		{
 			string text = HttpUtility.UrlDecode(str);
-			int num = text.IndexOf('§');
+			int escapeIndex = text.IndexOf('§');
 			string result;
-			if (num < 0)
+			if (escapeIndex < 0)
 			{
 				result = text;
 			}
 			else
 			{
 				StringBuilder stringBuilder = new StringBuilder();
-				int num2 = 0;
-				while (num >= 0)
+				int copyStart = 0;
+				while (escapeIndex >= 0)
 				{
-					stringBuilder.Append(text, num2, num - num2);
+					stringBuilder.Append(text, copyStart, escapeIndex - copyStart);
 					// A "§" at the very end of the text throws here. An unknown letter after "§"
 					// drops both characters.
-					char c = text[num + 1];
+					char c = text[escapeIndex + 1];
 					switch (c)
 					{
 					case 'c':
@@ -488,12 +488,12 @@ namespace Quest.Toad.Trl
 						stringBuilder.Append('=');
 						break;
 					}
-					num2 = num + 2;
-					num = text.IndexOf('§', num2);
+					copyStart = escapeIndex + 2;
+					escapeIndex = text.IndexOf('§', copyStart);
 				}
-				if (num2 < text.Length)
+				if (copyStart < text.Length)
 				{
-					stringBuilder.Append(text, num2, text.Length - num2);
+					stringBuilder.Append(text, copyStart, text.Length - copyStart);
 				}
 				result = stringBuilder.ToString();
 			}
