@@ -298,15 +298,15 @@ namespace Quest.Toad.Trl
                 // among them; schema-bound types are listed within the address's schema.
                 TrlParser parser = new TrlParser(trl.Connection.TypeTrlPath);
                 parser.Type = trl.Parser.Type;
-                ITrl trl2 = CreateTrl(parser.Trl, trl.Connection);
-                if (trl2.InSchema())
+                ITrl typeTrl = CreateTrl(parser.Trl, trl.Connection);
+                if (typeTrl.InSchema())
                 {
                     parser.Schema = trl.Parser.Schema;
-                    trl2 = CreateTrl(parser.Trl, trl.Connection);
+                    typeTrl = CreateTrl(parser.Trl, trl.Connection);
                 }
-                foreach (ITrl trl3 in trl2.GetTrls())
+                foreach (ITrl sibling in typeTrl.GetTrls())
                 {
-                    if (trl3.Location == trl.Location)
+                    if (sibling.Location == trl.Location)
                     {
                         return true;
                     }
@@ -370,29 +370,29 @@ namespace Quest.Toad.Trl
             {
                 return ListColumns(synonym.GetRealTrl());
             }
-            ITrl trl = null;
-            ITrlColumnList list = tableTrl as ITrlColumnList;
-            if (list != null)
+            ITrl columnsTrl = null;
+            ITrlColumnList columnList = tableTrl as ITrlColumnList;
+            if (columnList != null)
             {
-                return list.GetColumnTrls();
+                return columnList.GetColumnTrls();
             }
-            ITrlList list2 = tableTrl as ITrlList;
-            if (list2 != null)
+            ITrlList childList = tableTrl as ITrlList;
+            if (childList != null)
             {
-                foreach (ITrl trl2 in list2.GetTrls())
+                foreach (ITrl child in childList.GetTrls())
                 {
                     // Without a direct column list, the first child whose location ends in
                     // "/COLUMNS" supplies the columns.
-                    if (trl2.Location.EndsWith("/COLUMNS"))
+                    if (child.Location.EndsWith("/COLUMNS"))
                     {
-                        trl = trl2;
+                        columnsTrl = child;
                         break;
                     }
                 }
             }
-            if ((list2 = trl as ITrlList) != null)
+            if ((childList = columnsTrl as ITrlList) != null)
             {
-                return list2.GetTrls();
+                return childList.GetTrls();
             }
             return null;
         }
@@ -404,18 +404,18 @@ namespace Quest.Toad.Trl
                 return null;
             }
             StringBuilder builder = new StringBuilder();
-            string trl = conn.TypeTrl.Location;
-            builder.Append(trl);
-            if (!trl.EndsWith("/"))
+            string typeTrlLocation = conn.TypeTrl.Location;
+            builder.Append(typeTrlLocation);
+            if (!typeTrlLocation.EndsWith("/"))
             {
                 builder.Append('/');
             }
             builder.Append(type);
-            ITrlType type2 = CreateTrl(builder.ToString(), conn) as ITrlType;
-            ITrl trl3 = null;
+            ITrlType builtTypeTrl = CreateTrl(builder.ToString(), conn) as ITrlType;
+            ITrl listedTrl = null;
             // Schema-bound types need a schema segment; with no schema there is nothing to list,
             // so an empty collection is returned rather than null.
-            if ((type2 == null) || type2.InSchema)
+            if ((builtTypeTrl == null) || builtTypeTrl.InSchema)
             {
                 if ((schema == null) || (schema.Length == 0))
                 {
@@ -423,27 +423,27 @@ namespace Quest.Toad.Trl
                 }
                 builder.Append('/');
                 builder.Append(Quest.Toad.Trl.TrlParser.Encode(schema));
-                trl3 = CreateTrl(builder.ToString(), conn);
+                listedTrl = CreateTrl(builder.ToString(), conn);
             }
             else
             {
                 ITrlList typeTrl = conn.TypeTrl as ITrlList;
                 // No break here: if several children share the type, the last match wins.
-                foreach (ITrl trl4 in typeTrl.GetTrls())
+                foreach (ITrl child in typeTrl.GetTrls())
                 {
-                    if (trl4.Parser.Type == type)
+                    if (child.Parser.Type == type)
                     {
-                        trl3 = trl4;
+                        listedTrl = child;
                     }
                 }
                 // Falls back to the type address built above when the connection's type list has
                 // no matching child.
-                if (trl3 == null)
+                if (listedTrl == null)
                 {
-                    trl3 = type2 as ITrl;
+                    listedTrl = builtTypeTrl as ITrl;
                 }
             }
-            if (trl3 == null)
+            if (listedTrl == null)
             {
                 return null;
             }
@@ -451,16 +451,16 @@ namespace Quest.Toad.Trl
             // unfiltered list is returned below.
             if (filtering)
             {
-                ITrlFilter filter = trl3 as ITrlFilter;
+                ITrlFilter filter = listedTrl as ITrlFilter;
                 if (filter != null)
                 {
-                    return filter.GetFilteredTrls(Global.Settings.FilterContext[trl3]);
+                    return filter.GetFilteredTrls(Global.Settings.FilterContext[listedTrl]);
                 }
             }
-            ITrlList list3 = trl3 as ITrlList;
-            if (list3 != null)
+            ITrlList trlList = listedTrl as ITrlList;
+            if (trlList != null)
             {
-                return list3.GetTrls();
+                return trlList.GetTrls();
             }
             return null;
         }
