@@ -468,7 +468,7 @@ namespace Quest.Toad.DataCleansing
                             }
                             else if (acc.Function == "Median")
                             {
-                                ToadDataAdapter.PrePostProcessHandler handler1 = null;
+                                ToadDataAdapter.PrePostProcessHandler storeMedian = null;
                                 double median = 0.0;
                             
                                 // Zero-based offset of the middle row. For example, a count of 5
@@ -550,22 +550,22 @@ namespace Quest.Toad.DataCleansing
                                                 "`" + acc.BreakColumn + "`"), null);
                                     }
                                     ToadDataAdapter fetchAdapter = adapter;
-                                    if (handler1 == null)
+                                    if (storeMedian == null)
                                     {
-                                        handler1 = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
+                                        storeMedian = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
                                         {
                                             if (args.Phase == ToadDataAdapter.PrePostProcessArgs.ProcessPhase.Fetch)
                                             {
-                                                double num;
-                                                double.TryParse(((object[])args.Data)[0].ToString(), out num);
+                                                double fetchedValue;
+                                                double.TryParse(((object[])args.Data)[0].ToString(), out fetchedValue);
                                                 // The median takes the value of the one row the
                                                 // query returns.
-                                                median = num;
+                                                median = fetchedValue;
                                                 args.Data = null;
                                             }
                                         });
                                     }
-                                    fetchAdapter.PrePostProcess += handler1;
+                                    fetchAdapter.PrePostProcess += storeMedian;
                                     if (exportCancel)
                                         break;
                                     adapter.Fill();
@@ -594,8 +594,8 @@ namespace Quest.Toad.DataCleansing
                             }
                             else if (acc.Function == "Percentile")
                             {
-                                ToadDataAdapter.PrePostProcessHandler  handler1 = null;
-                                ToadDataAdapter.PrePostProcessHandler  handler2 = null;
+                                ToadDataAdapter.PrePostProcessHandler  storeSmallest = null;
+                                ToadDataAdapter.PrePostProcessHandler  storeLargest = null;
 
                                 // One-based linear-interpolation rank: p·(n−1)+1. For example, p =
                                 // 0.9 and n = 5 give 4.6, so intRank is 4 and dblSubRank is 0.6.
@@ -632,19 +632,19 @@ namespace Quest.Toad.DataCleansing
                                                     "`" + acc.BreakColumn + "`"), null);
                                         }
                                         ToadDataAdapter fetchAdapter = adapter;
-                                        if (handler1 == null)
+                                        if (storeSmallest == null)
                                         {
                                             // The handler has no phase filter; each callback
                                             // overwrites result, so the last value seen is kept.
-                                            handler1 = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
+                                            storeSmallest = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
                                             {
-                                                double num = 0.0;
-                                                double.TryParse(((object[])args.Data)[0].ToString(), out num);
-                                                result = num;
+                                                double fetchedValue = 0.0;
+                                                double.TryParse(((object[])args.Data)[0].ToString(), out fetchedValue);
+                                                result = fetchedValue;
                                                 args.Data = null;
                                             });
                                         }
-                                        fetchAdapter.PrePostProcess += handler1;
+                                        fetchAdapter.PrePostProcess += storeSmallest;
                                         if (exportCancel)
                                             break;
                                         adapter.Fill();
@@ -671,17 +671,17 @@ namespace Quest.Toad.DataCleansing
                                                     "`" + acc.BreakColumn + "`"), null);
                                         }
                                         ToadDataAdapter fetchAdapter = adapter;
-                                        if (handler2 == null)
+                                        if (storeLargest == null)
                                         {
-                                            handler2 = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
+                                            storeLargest = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
                                             {
-                                                double num = 0.0;
-                                                double.TryParse(((object[])args.Data)[0].ToString(), out num);
-                                                result = num;
+                                                double fetchedValue = 0.0;
+                                                double.TryParse(((object[])args.Data)[0].ToString(), out fetchedValue);
+                                                result = fetchedValue;
                                                 args.Data = null;
                                             });
                                         }
-                                        fetchAdapter.PrePostProcess += handler2;
+                                        fetchAdapter.PrePostProcess += storeLargest;
                                         if (exportCancel)
                                             break;
                                         adapter.Fill();
@@ -987,7 +987,7 @@ namespace Quest.Toad.DataCleansing
                             }
                             else if (acc.Function == "Median")
                             {
-                                ToadDataAdapter.PrePostProcessHandler handler1 = null;
+                                ToadDataAdapter.PrePostProcessHandler storeMedian = null;
                                 double median = 0.0;
 
                                 // Zero-based middle offset, as in the grouped Median. For example,
@@ -1030,20 +1030,20 @@ namespace Quest.Toad.DataCleansing
                                             "`" + Accumulators.SourceColumn + "`",
                                             dMedian), null);
                                     ToadDataAdapter fetchAdapter = adapter;
-                                    if (handler1 == null)
+                                    if (storeMedian == null)
                                     {
-                                        handler1 = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
+                                        storeMedian = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
                                         {
                                             if (args.Phase == ToadDataAdapter.PrePostProcessArgs.ProcessPhase.Fetch)
                                             {
-                                                double num;
-                                                double.TryParse(((object[])args.Data)[0].ToString(), out num);
-                                                median = num;
+                                                double fetchedValue;
+                                                double.TryParse(((object[])args.Data)[0].ToString(), out fetchedValue);
+                                                median = fetchedValue;
                                                 args.Data = null;
                                             }
                                         });
                                     }
-                                    fetchAdapter.PrePostProcess += handler1;
+                                    fetchAdapter.PrePostProcess += storeMedian;
                                     if (exportCancel)
                                         break;
                                     adapter.Fill();
@@ -1058,8 +1058,8 @@ namespace Quest.Toad.DataCleansing
                             }
                             else if (acc.Function == "Percentile")
                             {
-                                ToadDataAdapter.PrePostProcessHandler handler1 = null;
-                                ToadDataAdapter.PrePostProcessHandler handler2 = null;
+                                ToadDataAdapter.PrePostProcessHandler storeSmallest = null;
+                                ToadDataAdapter.PrePostProcessHandler storeLargest = null;
 
                                 // Same interpolation formula as the grouped Percentile. For
                                 // example, p = 0.5 and n = 4 give rank 2.5, the mean of rows 2 and
@@ -1078,17 +1078,17 @@ namespace Quest.Toad.DataCleansing
                                                 conn.Scheme.Quote(conn, exportActions.DatabaseName) + "." + conn.Scheme.Quote(conn, exportActions.TableName),
                                                 "`" + Accumulators.SourceColumn + "`"), null);
                                         ToadDataAdapter fetchAdapter = adapter;
-                                        if (handler1 == null)
+                                        if (storeSmallest == null)
                                         {
-                                            handler1 = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
+                                            storeSmallest = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
                                             {
-                                                double num = 0.0;
-                                                double.TryParse(((object[])args.Data)[0].ToString(), out num);
-                                                result = num;
+                                                double fetchedValue = 0.0;
+                                                double.TryParse(((object[])args.Data)[0].ToString(), out fetchedValue);
+                                                result = fetchedValue;
                                                 args.Data = null;
                                             });
                                         }
-                                        fetchAdapter.PrePostProcess += handler1;
+                                        fetchAdapter.PrePostProcess += storeSmallest;
                                         if (exportCancel)
                                             break;
                                         adapter.Fill();
@@ -1101,17 +1101,17 @@ namespace Quest.Toad.DataCleansing
                                                 conn.Scheme.Quote(conn, exportActions.DatabaseName) + "." + conn.Scheme.Quote(conn, exportActions.TableName),
                                                 "`" + Accumulators.SourceColumn + "`"), null);
                                         ToadDataAdapter fetchAdapter = adapter;
-                                        if (handler2 == null)
+                                        if (storeLargest == null)
                                         {
-                                            handler2 = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
+                                            storeLargest = new ToadDataAdapter.PrePostProcessHandler((object sender, ToadDataAdapter.PrePostProcessArgs args) =>
                                             {
-                                                double num = 0.0;
-                                                double.TryParse(((object[])args.Data)[0].ToString(), out num);
-                                                result = num;
+                                                double fetchedValue = 0.0;
+                                                double.TryParse(((object[])args.Data)[0].ToString(), out fetchedValue);
+                                                result = fetchedValue;
                                                 args.Data = null;
                                             });
                                         }
-                                        fetchAdapter.PrePostProcess += handler2;
+                                        fetchAdapter.PrePostProcess += storeLargest;
                                         if (exportCancel)
                                             break;
                                         adapter.Fill();
