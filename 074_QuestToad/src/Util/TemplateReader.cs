@@ -141,36 +141,36 @@ namespace Quest.Toad.Util
 		{
 			if (info != null)
 			{
-				string text = Thread.CurrentThread.CurrentUICulture.Name;
-				string text2 = null;
+				string cultureName = Thread.CurrentThread.CurrentUICulture.Name;
+				string neutralCultureName = null;
 				// For a culture such as "de-AT", the neutral name "de" is tried as a second
 				// choice.
-				if (text != null && text.IndexOf('-') >= 0)
+				if (cultureName != null && cultureName.IndexOf('-') >= 0)
 				{
-					text2 = text.Substring(0, text.IndexOf('-'));
+					neutralCultureName = cultureName.Substring(0, cultureName.IndexOf('-'));
 				}
 				foreach (FileInfo fileInfo in info.GetFiles())
 				{
 					if (fileInfo.FullName.ToLower().EndsWith(templateExtension) && fileInfo.Name.ToLower().IndexOf(".template.") < 0)
 					{
-						string text3 = fileInfo.FullName.Substring(0, fileInfo.FullName.Length - templateExtension.Length);
+						string basePath = fileInfo.FullName.Substring(0, fileInfo.FullName.Length - templateExtension.Length);
 						// For "Foo.xml" this probes "Foo.template.de-AT.xml", then
 						// "Foo.template.de.xml", then "Foo.xml". Probing stops at the first file
 						// that exists.
-						string text4 = text3 + ".template." + text + templateExtension;
+						string templatePath = basePath + ".template." + cultureName + templateExtension;
 						bool found = false;
-						if (text != null)
+						if (cultureName != null)
 						{
-							found = FileCategory(new FileInfo(text4));
+							found = FileCategory(new FileInfo(templatePath));
 						}
-						if (text2 != null && found == false)
+						if (neutralCultureName != null && found == false)
 						{
-							text4 = text3 + ".template." + text2 + templateExtension;
-							found = FileCategory(new FileInfo(text4));
+							templatePath = basePath + ".template." + neutralCultureName + templateExtension;
+							found = FileCategory(new FileInfo(templatePath));
 						}
 						if (found == false)
 						{
-							text4 = fileInfo.FullName;
+							templatePath = fileInfo.FullName;
 							found = FileCategory(fileInfo);
 						}
 					}
@@ -246,26 +246,26 @@ namespace Quest.Toad.Util
 				// starts a template and the lines after it are its body, joined with "\n".
 				if (xmlDocument.DocumentElement.HasAttribute("Legacy"))
 				{
-					string text = xmlDocument.DocumentElement.GetAttribute("Legacy");
-					if (text.IndexOf(':') < 0)
+					string legacyPath = xmlDocument.DocumentElement.GetAttribute("Legacy");
+					if (legacyPath.IndexOf(':') < 0)
 					{
-						text = file.DirectoryName + "\\" + text;
+						legacyPath = file.DirectoryName + "\\" + legacyPath;
 					}
-					FileInfo fileInfo = new FileInfo(text);
+					FileInfo fileInfo = new FileInfo(legacyPath);
 					StreamReader streamReader = new StreamReader(fileInfo.OpenRead());
 					string key = null;
 					StringBuilder stringBuilder = new StringBuilder();
-					string text2 = streamReader.ReadLine();
-					while (text2 != null)
+					string line = streamReader.ReadLine();
+					while (line != null)
 					{
-						if (text2.StartsWith("*"))
+						if (line.StartsWith("*"))
 						{
 							if (key != null)
 							{
 								templates[key] = stringBuilder.ToString();
 								key = null;
 							}
-							key = text2.Substring(1);
+							key = line.Substring(1);
 							stringBuilder = new StringBuilder();
 						}
 						else
@@ -274,9 +274,9 @@ namespace Quest.Toad.Util
 							{
 								stringBuilder.Append("\n");
 							}
-							stringBuilder.Append(text2);
+							stringBuilder.Append(line);
 						}
-						text2 = streamReader.ReadLine();
+						line = streamReader.ReadLine();
 					}
 					if (key != null)
 					{
