@@ -48,94 +48,94 @@ namespace Quest.Toad.Util
 			string result;
 			if (className == null)
 			{
-				List<string> list = new List<string>();
-				Dictionary<string, string> dictionary = new Dictionary<string, string>();
-				Dictionary<string, List<string>> dictionary2 = new Dictionary<string, List<string>>();
-				List<string> list2 = new List<string>();
-				Dictionary<string, int> dictionary3 = new Dictionary<string, int>();
-				string str = null;
+				List<string> classOrder = new List<string>();
+				Dictionary<string, string> descriptionByClass = new Dictionary<string, string>();
+				Dictionary<string, List<string>> filtersByClass = new Dictionary<string, List<string>>();
+				List<string> allFilters = new List<string>();
+				Dictionary<string, int> defaultFilterCount = new Dictionary<string, int>();
+				string catchAllEntry = null;
 				bool defaultSeen = false;
 				foreach (FileAssociation fileAssociation in FileAssociations.Instance)
 				{
 					if (fileAssociation.Extension == "*")
 					{
-						string text = fileAssociation.Filter;
-						str = fileAssociation.Description + " (" + text + ")|" + text;
+						string filter = fileAssociation.Filter;
+						catchAllEntry = fileAssociation.Description + " (" + filter + ")|" + filter;
 					}
 					else
 					{
-						string className2 = fileAssociation.Facility.ClassName;
+						string facilityClass = fileAssociation.Facility.ClassName;
 						// The first Default facility met decides the description of its class and
 						// puts that class first; later Default facilities do not change this.
-						if (dictionary.ContainsKey(className2) == false || (fileAssociation.Facility.Default && defaultSeen == false))
+						if (descriptionByClass.ContainsKey(facilityClass) == false || (fileAssociation.Facility.Default && defaultSeen == false))
 						{
-							dictionary[className2] = fileAssociation.Description;
+							descriptionByClass[facilityClass] = fileAssociation.Description;
 						}
 						if (fileAssociation.Facility.Default && defaultSeen == false)
 						{
 							defaultSeen = true;
-							list.Remove(className2);
-							list.Insert(0, className2);
+							classOrder.Remove(facilityClass);
+							classOrder.Insert(0, facilityClass);
 						}
-						else if (list.Contains(className2) == false)
+						else if (classOrder.Contains(facilityClass) == false)
 						{
-							list.Add(className2);
+							classOrder.Add(facilityClass);
 						}
-						if (dictionary2.ContainsKey(className2) == false)
+						if (filtersByClass.ContainsKey(facilityClass) == false)
 						{
-							dictionary2[className2] = new List<string>();
+							filtersByClass[facilityClass] = new List<string>();
 						}
 						if (fileAssociation.Facility.Default)
 						{
 							// Default filters are inserted in the order they arrive ahead of
 							// non-default ones. For example, defaults A and B and a plain C give
 							// A;B;C.
-							int num = dictionary3.ContainsKey(className2) ? dictionary3[className2] : 0;
-							dictionary2[className2].Insert(num, fileAssociation.Filter);
-							num++;
-							dictionary3[className2] = num;
+							int insertAt = defaultFilterCount.ContainsKey(facilityClass) ? defaultFilterCount[facilityClass] : 0;
+							filtersByClass[facilityClass].Insert(insertAt, fileAssociation.Filter);
+							insertAt++;
+							defaultFilterCount[facilityClass] = insertAt;
 						}
 						else
 						{
-							dictionary2[className2].Add(fileAssociation.Filter);
+							filtersByClass[facilityClass].Add(fileAssociation.Filter);
 						}
-						if (list2.Contains(fileAssociation.Filter) == false)
+						if (allFilters.Contains(fileAssociation.Filter) == false)
 						{
 							if (fileAssociation.Filter.Contains("sql"))
 							{
-								list2.Insert(0, fileAssociation.Filter);
+								allFilters.Insert(0, fileAssociation.Filter);
 							}
 							else
 							{
-								list2.Add(fileAssociation.Filter);
+								allFilters.Add(fileAssociation.Filter);
 							}
 						}
 					}
 				}
-				List<string> list3 = new List<string>();
-				foreach (string text2 in list)
+				List<string> classEntries = new List<string>();
+				foreach (string entryClass in classOrder)
 				{
-					StringBuilder stringBuilder = new StringBuilder();
-					StringBuilder stringBuilder2 = new StringBuilder();
-					foreach (string text3 in dictionary2[text2])
+					StringBuilder shownPatterns = new StringBuilder();
+					StringBuilder filterPatterns = new StringBuilder();
+					foreach (string filter in filtersByClass[entryClass])
 					{
-						if (stringBuilder.Length > 0)
+						if (shownPatterns.Length > 0)
 						{
-							stringBuilder.Append(";");
-							stringBuilder2.Append(";");
+							shownPatterns.Append(";");
+							filterPatterns.Append(";");
 						}
-						stringBuilder.Append(text3);
-						stringBuilder2.Append(text3);
+						shownPatterns.Append(filter);
+						filterPatterns.Append(filter);
 					}
-					list3.Add(string.Format("{0} ({1})|{2}", dictionary[text2], stringBuilder, stringBuilder2));
+					classEntries.Add(string.Format("{0} ({1})|{2}", descriptionByClass[entryClass], shownPatterns, filterPatterns));
 				}
-				StringBuilder stringBuilder3 = new StringBuilder();
-				// Sorting the finished entry strings cancels the default-first order of list, so
+				StringBuilder filterBuilder = new StringBuilder();
+				// Sorting the finished entry strings cancels the default-first order of classOrder, so
 				// entries end up in alphabetical order of description.
-				list3.Sort();
+				classEntries.Sort();
 				bool firstExtension = true;
-				stringBuilder3.Append(Global.GetString(typeof(FileAssociations), "Supported Files (*.*)|", new object[0]));
-				foreach (string text4 in list2)
+				filterBuilder.Append(Global.GetString(typeof(FileAssociations), "Supported Files (*.*)|", new object[0]));
+				foreach (string filter in allFilters)
 				{
 					if (firstExtension)
 					{
@@ -143,69 +143,69 @@ namespace Quest.Toad.Util
 					}
 					else
 					{
-						stringBuilder3.Append(";");
+						filterBuilder.Append(";");
 					}
-					stringBuilder3.Append(text4);
+					filterBuilder.Append(filter);
 				}
-				foreach (string text5 in list3)
+				foreach (string entry in classEntries)
 				{
-					stringBuilder3.Append('|');
-					stringBuilder3.Append(text5);
+					filterBuilder.Append('|');
+					filterBuilder.Append(entry);
 				}
-				if (str != null)
+				if (catchAllEntry != null)
 				{
-					stringBuilder3.Append("|");
-					stringBuilder3.Append(str);
+					filterBuilder.Append("|");
+					filterBuilder.Append(catchAllEntry);
 				}
-				result = stringBuilder3.ToString();
+				result = filterBuilder.ToString();
 			}
 			else
 			{
-				ArrayList arrayList = new ArrayList();
-				string text6 = null;
-				string text7 = null;
-				foreach (FileAssociation fileAssociation2 in FileAssociations.Instance)
+				ArrayList entries = new ArrayList();
+				string defaultEntries = null;
+				string catchAllEntry = null;
+				foreach (FileAssociation fileAssociation in FileAssociations.Instance)
 				{
 					// With a class name, the default entries are joined first, then the others
 					// sorted, then the catch-all last. The match ignores case.
-					if (string.Compare(className, fileAssociation2.Facility.ClassName, true) == 0)
+					if (string.Compare(className, fileAssociation.Facility.ClassName, true) == 0)
 					{
-						string text = fileAssociation2.Filter;
-						string value = fileAssociation2.Description + " (" + text + ")|" + text;
-						if (fileAssociation2.Extension == "*")
+						string filter = fileAssociation.Filter;
+						string value = fileAssociation.Description + " (" + filter + ")|" + filter;
+						if (fileAssociation.Extension == "*")
 						{
-							text7 = value;
+							catchAllEntry = value;
 						}
-						else if (fileAssociation2.Facility.Default)
+						else if (fileAssociation.Facility.Default)
 						{
-							if (text6 != null)
+							if (defaultEntries != null)
 							{
-								text6 += "|";
-								text6 += value;
+								defaultEntries += "|";
+								defaultEntries += value;
 							}
 							else
 							{
-								text6 = value;
+								defaultEntries = value;
 							}
 						}
 						else
 						{
-							arrayList.Add(value);
+							entries.Add(value);
 						}
 					}
 				}
-				arrayList.Sort();
-				if (text6 != null)
+				entries.Sort();
+				if (defaultEntries != null)
 				{
-					arrayList.Insert(0, text6);
+					entries.Insert(0, defaultEntries);
 				}
-				if (text7 != null)
+				if (catchAllEntry != null)
 				{
-					arrayList.Add(text7);
+					entries.Add(catchAllEntry);
 				}
-				StringBuilder stringBuilder4 = new StringBuilder();
+				StringBuilder filterBuilder = new StringBuilder();
 				bool firstFilter = true;
-				foreach (string text8 in arrayList)
+				foreach (string entry in entries)
 				{
 					if (firstFilter)
 					{
@@ -213,11 +213,11 @@ namespace Quest.Toad.Util
 					}
 					else
 					{
-						stringBuilder4.Append('|');
+						filterBuilder.Append('|');
 					}
-					stringBuilder4.Append(text8);
+					filterBuilder.Append(entry);
 				}
-				result = stringBuilder4.ToString();
+				result = filterBuilder.ToString();
 			}
 			return result;
 		}
