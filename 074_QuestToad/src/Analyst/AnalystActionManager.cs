@@ -511,9 +511,9 @@ namespace Quest.Toad.Analyst
                     }
                     catch (Exception e)
                     {
-                        string text1 = Global.GetString(typeof(AnalystActionManager), "Only files with a .ter extension are supported.");
-                        string text2 = Global.GetString(typeof(AnalystActionManager), "Cannot Open Database Diagram");
-                        Global.DisplayMessage(text2, text1);
+                        string message = Global.GetString(typeof(AnalystActionManager), "Only files with a .ter extension are supported.");
+                        string caption = Global.GetString(typeof(AnalystActionManager), "Cannot Open Database Diagram");
+                        Global.DisplayMessage(caption, message);
                         form.Close();
                     }
                 }
@@ -546,9 +546,9 @@ namespace Quest.Toad.Analyst
                     }
                     catch(Exception e)
                     {
-                        string text1 = Global.GetString(typeof(AnalystActionManager), "Only files with a .tsm extension are supported.");
-                        string text2 = Global.GetString(typeof(AnalystActionManager), "Cannot Open Query Builder File");
-                        Global.DisplayMessage(text2, text1);
+                        string message = Global.GetString(typeof(AnalystActionManager), "Only files with a .tsm extension are supported.");
+                        string caption = Global.GetString(typeof(AnalystActionManager), "Cannot Open Query Builder File");
+                        Global.DisplayMessage(caption, message);
                         form.Close();
                     }
                 }
