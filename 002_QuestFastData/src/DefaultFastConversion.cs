@@ -204,15 +204,15 @@ namespace Quest.FastData
 
 					if (hasIsAutoIncrement)
 					{
-						object obj1 = schemaRow["IsAutoIncrement"];
-						if ((null != obj1) && (true == (bool)obj1))
+						object isAutoIncrement = schemaRow["IsAutoIncrement"];
+						if ((null != isAutoIncrement) && (true == (bool)isAutoIncrement))
 						{
 							dataColumn.AutoIncrement = true;
 						}
 					}
 
-					object obj2 = schemaRow["AllowDBNull"];
-					if ((null != obj2) && (false == (bool)obj2))
+					object allowDbNull = schemaRow["AllowDBNull"];
+					if ((null != allowDbNull) && (false == (bool)allowDbNull))
 					{
 						dataColumn.AllowDBNull = false;
 					}
@@ -231,10 +231,10 @@ namespace Quest.FastData
 						}
 						else
 						{
-							int num = (int)map[dataColumn.ColumnName];
-							map[dataColumn.ColumnName] = num + 1;
+							int suffix = (int)map[dataColumn.ColumnName];
+							map[dataColumn.ColumnName] = suffix + 1;
 							// The suffix is formatted with the current culture.
-							dataColumn.ColumnName = dataColumn.ColumnName + num.ToString(System.Globalization.CultureInfo.CurrentCulture);
+							dataColumn.ColumnName = dataColumn.ColumnName + suffix.ToString(System.Globalization.CultureInfo.CurrentCulture);
 						}
 					}
 
@@ -242,10 +242,10 @@ namespace Quest.FastData
 
 					if (hasIsIdentity)
 					{
-                        object obj3 = schemaRow["IsIdentity"];
+                        object isIdentity = schemaRow["IsIdentity"];
 						// IsIdentity may be DBNull, so it is checked before the cast. The other
 						// flags are cast without that check.
-						if ((null != obj3) && (!(obj3 is System.DBNull)) && (true == (bool)obj3))
+						if ((null != isIdentity) && (!(isIdentity is System.DBNull)) && (true == (bool)isIdentity))
 						{
 							dataColumn.ExtendedProperties["IsIdentity"] = true;
 						}

@@ -231,8 +231,8 @@ namespace Quest.FastData
 				default:
 					// Tag 3 means a length-prefixed UTF-16 block. Any tag above 2 is read this
 					// way.
-					int num = inStream.ReadInt32();
-					byte[] buffer = inStream.ReadBytes(num);
+					int byteCount = inStream.ReadInt32();
+					byte[] buffer = inStream.ReadBytes(byteCount);
 					return Encoding.Unicode.GetString(buffer);
 			}
 		}

@@ -74,8 +74,8 @@ namespace Quest.FastData {
         /// value means a BinaryFormatter payload follows on the base stream.
         /// </summary>
         public override object Deserialize(BinaryReader inStream) {
-            int flag = inStream.ReadByte();
-            switch(flag) {
+            int tag = inStream.ReadByte();
+            switch(tag) {
                 case 0: 
                     return null;
                 case 1: 
