@@ -250,10 +250,10 @@ namespace Quest.Toad.Debugger
 
         public void DefaultContextChanged(object sender, EventArgs args)
         {
-            int num = DebugClient.DefaultContext;
+            int framesLeft = DebugClient.DefaultContext;
             // A context of -1 means no frame was chosen, so the first real frame node is marked as
             // active.
-            if (num == -1)
+            if (framesLeft == -1)
             {
                 bool firstItem = true;
                 foreach (TreeListNode tn in treeCallStack.Nodes)
@@ -270,16 +270,16 @@ namespace Quest.Toad.Debugger
             }
             else
             {
-                // Walks from the last node so that num counts down to the frame whose context
+                // Walks from the last node so that framesLeft counts down to the frame whose context
                 // equals DebugClient.DefaultContext; only that node gets the marker image.
                 foreach (TreeListNode tn in new IterReverse(treeCallStack.Nodes))
                 {
-                    if (num == 0 && tn.Tag != null)
+                    if (framesLeft == 0 && tn.Tag != null)
                         tn.SelectImageIndex = tn.ImageIndex = 24;
                     else
                         tn.SelectImageIndex = tn.ImageIndex = -1;
 
-                    --num;
+                    --framesLeft;
                 }
             }
         }

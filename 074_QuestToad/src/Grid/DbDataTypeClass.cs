@@ -277,17 +277,17 @@ namespace Quest.Toad.Grid
 
 			private			int				CountCharOccurrence(string str, char ch)
 			{
-				int num = 0;
+				int count = 0;
 
 				foreach(char c in str.ToCharArray())
 				{
 					if(c == ch)
 					{
-						num++;
+						count++;
 					}
 				}
 
-				return num;
+				return count;
 			}
 
 			private			string			subpart1(string	str)

@@ -813,12 +813,12 @@ namespace Quest.Toad.QueryBuilder
 				}
 
 				// Calculated fields are stored in the map
-				string text2 = calcFieldList[text] as string;
+				string expression = calcFieldList[text] as string;
 				// A calculated field's display name maps to its stored expression, so the
 				// expression is inserted rather than the label.
-				if (null != text2)
+				if (null != expression)
 				{
-					text = text2;
+					text = expression;
 				}
 
 				AppendText(text);

@@ -62,8 +62,7 @@ namespace Quest.Toad.WebBrowser
 				// Mono's AxHost has no OLE site field (the control is not hosted there).
 				if (data != null && browser is AxHost)
 				{
-					object obj2 = data.GetValue(browser);
-					GC.SuppressFinalize(obj2);
+					GC.SuppressFinalize(data.GetValue(browser));
 				}
 			}
 			if (disposing && (components != null))

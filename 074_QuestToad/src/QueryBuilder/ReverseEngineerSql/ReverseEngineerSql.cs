@@ -2947,10 +2947,10 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
             ColumnObject columnObject = null;
             foreach (object obj in columns)
             {
-                ColumnObject obj1 = obj as ColumnObject;
-                if (obj1 != null && ColumnCanAcceptSubQuery(obj1.SubQueries, subQueryType))
+                ColumnObject candidate = obj as ColumnObject;
+                if (candidate != null && ColumnCanAcceptSubQuery(candidate.SubQueries, subQueryType))
                 {
-                    columnObject = obj1;
+                    columnObject = candidate;
                     break;
                 }
             }
