@@ -57,9 +57,9 @@ namespace Quest.Toad.Workflow.Activities
             }
             // The number is the count after adding, so adding to two descriptions gives "Set Var -
             // 3".
-            int num = this.listActivities.Items.Add(string.Format("Set Var - {0}", this.Descriptions.Count));
-            this.listActivities.SelectedIndex = num;
-            this.propertyDetails.SelectedObject = this.Descriptions[num];
+            int newIndex = this.listActivities.Items.Add(string.Format("Set Var - {0}", this.Descriptions.Count));
+            this.listActivities.SelectedIndex = newIndex;
+            this.propertyDetails.SelectedObject = this.Descriptions[newIndex];
         }
 
         private void butClose_Click(object sender, EventArgs e)
@@ -189,7 +189,7 @@ namespace Quest.Toad.Workflow.Activities
         /// </summary>
         private void LoadDescriptions()
         {
-            int num = 1;
+            int number = 1;
             if (this.descriptionType == typeof(VariableDescription))
             {
                 // An empty list gets one default entry, so index 0 below always exists.
@@ -197,10 +197,10 @@ namespace Quest.Toad.Workflow.Activities
                 {
                     this.Descriptions.Add(new VariableDescription());
                 }
-                foreach (object obj2 in this.Descriptions)
+                foreach (object item in this.Descriptions)
                 {
-                    VariableDescription description = (VariableDescription) obj2;
-                    this.listActivities.Items.Add(string.Format("Set Var - {0}", num++));
+                    VariableDescription description = (VariableDescription) item;
+                    this.listActivities.Items.Add(string.Format("Set Var - {0}", number++));
                 }
             }
             else
@@ -211,7 +211,7 @@ namespace Quest.Toad.Workflow.Activities
                 }
                 foreach (SetVariableDescription description2 in this.Descriptions)
                 {
-                    this.listActivities.Items.Add(string.Format("Set Var - {0}{1}", num++, string.IsNullOrEmpty(description2.Variable_Name) ? string.Empty : (" (" + description2.Variable_Name + ")")));
+                    this.listActivities.Items.Add(string.Format("Set Var - {0}{1}", number++, string.IsNullOrEmpty(description2.Variable_Name) ? string.Empty : (" (" + description2.Variable_Name + ")")));
                 }
             }
             this.listActivities.SelectedIndex = 0;

@@ -56,11 +56,11 @@ namespace Quest.Toad.Workflow.UI
             PropertyDescriptorCollection properties = converter.GetProperties(context, source, attributes);
             if (properties == null)
                 properties = TypeDescriptor.GetProperties(source, attributes);
-            object obj1 = null;
+            object propertyOwner = null;
             foreach (PropertyDescriptor pd in properties)
             {
                 BaseRow row = new EditorRow(path + pd.Name);
-                PropertyDescriptor descriptor = GetPropertyDescriptor(row, ref obj1);
+                PropertyDescriptor descriptor = GetPropertyDescriptor(row, ref propertyOwner);
                 if (descriptor == null)
                     continue;
                 row.Properties.Caption = ParenthesizeCaption(descriptor.DisplayName,

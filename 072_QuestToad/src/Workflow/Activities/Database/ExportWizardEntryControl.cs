@@ -387,9 +387,8 @@ namespace Quest.Toad.Workflow.Activities.Database
       List<string> my_errors = new List<string>();
       foreach (ValidationError verr in errors)
       {
-        int num = verr.ErrorNumber;
         // Only errors numbered 100 are shown, and all of them go on the template combo.
-        if (num == 100)
+        if (verr.ErrorNumber == 100)
           my_errors.Add(verr.ErrorText);
       }
       SetControlErrors(my_errors, cbeeExportTemplate);
