@@ -669,13 +669,13 @@ internal class DoubleArray : IComparable {
    /// <param name="predicate">The predicate to test against.</param>
    /// <returns>The number of elements in the array that pass the predicate.</returns>
    internal static int CountIf(double[] dArray, FOdTob predicate) {
-      int num = 0;
+      int count = 0;
       for (int i = 0; i < dArray.Length; i++) {
          if (predicate.Predicate(dArray[i])) {
-            num++;
+            count++;
          }
       }
-      return num;
+      return count;
    }
 
    /// <summary>

@@ -324,9 +324,9 @@ WHERE `trigger_schema` = '{0}'
                     // append branch below depends on this.
                     columns.Columns.Add(s_sParentColName, typeof (string));
                     //// Sets the owner of the columns list.
-                    for (int num = 0; num < columns.Rows.Count; num++)
+                    for (int rowIndex = 0; rowIndex < columns.Rows.Count; rowIndex++)
                     {
-                        columns.Rows[num][s_sParentColName] = objectName;
+                        columns.Rows[rowIndex][s_sParentColName] = objectName;
                     }
                     columns.TableName = SQLDataTables.ColsIndxsCnstrs.ToString();
                 }
@@ -337,11 +337,11 @@ WHERE `trigger_schema` = '{0}'
                     // the owner. It is reused for every row, because Rows.Add copies the values
                     // into a new row.
                     object[] rowValues = new Object[columns.Columns.Count];
-                    for (int num = 0; num < tmpTable.Rows.Count; num++)
+                    for (int rowIndex = 0; rowIndex < tmpTable.Rows.Count; rowIndex++)
                     {
                         for (int lColumnIdx = 0; lColumnIdx < tmpTable.Columns.Count; lColumnIdx++)
                         {
-                            rowValues[lColumnIdx] = tmpTable.Rows[num][lColumnIdx];
+                            rowValues[lColumnIdx] = tmpTable.Rows[rowIndex][lColumnIdx];
                         }
 
                         rowValues[rowValues.Length-1] = objectName;
@@ -372,9 +372,9 @@ WHERE `trigger_schema` = '{0}'
                 else
                 {
                     DataTable tmpTable = Connection.ExecuteQuery(sCommand);
-                    for (int num = 0; num < tmpTable.Rows.Count; num++)
+                    for (int rowIndex = 0; rowIndex < tmpTable.Rows.Count; rowIndex++)
                     {
-                        indexes.Rows.Add(tmpTable.Rows[num].ItemArray);
+                        indexes.Rows.Add(tmpTable.Rows[rowIndex].ItemArray);
                     }
                 }
             }

@@ -189,7 +189,7 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties
                     break;
                 
                 case ScheduleFrequencyType.Weekly:
-                    ArrayList array = new ArrayList();
+                    ArrayList dayNames = new ArrayList();
                     res = res + GetFromResource("devery") + FrequencyRecurrenceFactor + GetFromResource("dweeks");
 
                     // FrequencyInterval is a day bitmask here, and each set bit adds one day name
@@ -197,41 +197,41 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.PL.ScheduleProperties
                     // FrequencyInterval, 0x05 yields Sunday and Tuesday.
                     if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Sunday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Sunday)
                     {
-                        array.Add(GetFromResource("dSunday"));
+                        dayNames.Add(GetFromResource("dSunday"));
                     }
                     if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Monday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Monday)
                     {
-                        array.Add(GetFromResource("dMonday"));
+                        dayNames.Add(GetFromResource("dMonday"));
                     }
                     if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Tuesday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Tuesday)
                     {
-                        array.Add(GetFromResource("dTuesday"));
+                        dayNames.Add(GetFromResource("dTuesday"));
                     }
                     if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Wednesday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Wednesday)
                     {
-                        array.Add(GetFromResource("dWednesday"));
+                        dayNames.Add(GetFromResource("dWednesday"));
                     }
                     if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Thursday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Thursday)
                     {
-                        array.Add(GetFromResource("dThursday"));
+                        dayNames.Add(GetFromResource("dThursday"));
                     }
                     if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Friday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Friday)
                     {
-                        array.Add(GetFromResource("dFriday"));
+                        dayNames.Add(GetFromResource("dFriday"));
                     }
                     if ((FrequencyInterval & (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Saturday) == (int)SQLDMO_WEEKDAY_TYPE.SQLDMOWeek_Saturday)
                     {
-                        array.Add(GetFromResource("dSaturday"));
+                        dayNames.Add(GetFromResource("dSaturday"));
                     }
                     res = res + GetFromResource("don");
-                    if (array.Count > 0)
+                    if (dayNames.Count > 0)
                     {
                        
                         // Cuts the last character of the text built so far, which is the end of
                         // the "don" resource, before the day names are appended. Each day name is
                         // followed by a comma.
                         res = res.Remove(res.Length - 1, 1);
-                        foreach (string s in array)
+                        foreach (string s in dayNames)
                             res = res + s + ",";
                         // Drops the trailing comma left after the last day name.
                         res = res.Remove(res.Length - 1, 1);

@@ -112,17 +112,17 @@ namespace Quest.Toad.MySQL.Filter
 				return false;
 			if (!(obj is TableFilterInfo))
 				return false;
-			TableFilterInfo obj1 = (TableFilterInfo)obj; 
+			TableFilterInfo other = (TableFilterInfo)obj; 
 			return
-				engine.Equals(obj1.engine) &&
-				avgRowLength.Equals(obj1.avgRowLength) &&
-				autoIncrement.Equals(obj1.autoIncrement) &&
-				createTime.Equals(obj1.createTime) &&
-				updateTime.Equals(obj1.updateTime) &&
-				checkTime.Equals(obj1.checkTime) &&
-				tableCollation.Equals(obj1.tableCollation) &&
-				createOptions.Equals(obj1.createOptions) &&
-				tableComment.Equals(obj1.tableComment);
+				engine.Equals(other.engine) &&
+				avgRowLength.Equals(other.avgRowLength) &&
+				autoIncrement.Equals(other.autoIncrement) &&
+				createTime.Equals(other.createTime) &&
+				updateTime.Equals(other.updateTime) &&
+				checkTime.Equals(other.checkTime) &&
+				tableCollation.Equals(other.tableCollation) &&
+				createOptions.Equals(other.createOptions) &&
+				tableComment.Equals(other.tableComment);
 		}
 	}
 }

@@ -20,9 +20,9 @@ namespace Quest.Toad.Plugin
 
 		public int Add(object value)
 		{
-			int num = this.list.Add(value);
-			this.RaiseListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, num));
-			return num;
+			int index = this.list.Add(value);
+			this.RaiseListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
+			return index;
 		}
 
 		public bool Contains(object value)
@@ -52,12 +52,12 @@ namespace Quest.Toad.Plugin
 
 		public void Remove(object value)
 		{
-			int num = this.list.IndexOf(value);
-			if (num >= 0)
+			int index = this.list.IndexOf(value);
+			if (index >= 0)
 			{
 				// Goes through RemoveAt so exactly one ItemDeleted is raised. A value not in the
 				// list is ignored without an event.
-				this.RemoveAt(num);
+				this.RemoveAt(index);
 			}
 		}
 
