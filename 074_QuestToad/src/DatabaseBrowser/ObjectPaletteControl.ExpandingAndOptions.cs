@@ -175,14 +175,14 @@ namespace Quest.Toad.DatabaseBrowser
 				}
 				return;
 			}
-			ITrlUpdate trlUpdate2 = trl as ITrlUpdate;
-			if (trlUpdate2 != null)
+			ITrlUpdate updatingTrl = trl as ITrlUpdate;
+			if (updatingTrl != null)
 			{
 				// Detached before reading and attached again only after a read succeeds, so a
 				// failed or declined read leaves no update handlers on this item.
-				UnsubscribeFromTrlUpdate(trlUpdate2);
-				trlUpdate2.BackgroundProcessing = true;
-				ITrlUpdateExtended trlUpdateExtended = trlUpdate2 as ITrlUpdateExtended;
+				UnsubscribeFromTrlUpdate(updatingTrl);
+				updatingTrl.BackgroundProcessing = true;
+				ITrlUpdateExtended trlUpdateExtended = updatingTrl as ITrlUpdateExtended;
 				if (trlUpdateExtended != null)
 				{
 					trlUpdateExtended.RangeAvailable -= new RangeAvailableHandler(TrlRangeAvailable);
@@ -195,25 +195,25 @@ namespace Quest.Toad.DatabaseBrowser
 				TrlCollection trlCollection;
 				try
 				{
-					ITrlFilter trlFilter2 = trlList as ITrlFilter;
-					if (trlFilter2 != null)
+					ITrlFilter listFilter = trlList as ITrlFilter;
+					if (listFilter != null)
 					{
 						FilterInfo info = Global.Settings.FilterContext[trl];
 						// A count above WarnCount asks the user first. Declining the prompt, or
 						// disposal of the item while the prompt is open, leaves the node without
 						// children.
-						if ((BrowserSettings.Instance.WarnCount > 0 && trl is ITrlListExtended && trlFilter2.GetFilteredTrlCount(info) > BrowserSettings.Instance.WarnCount && !CheckTooMuch(trl)) || trl.Disposed)
+						if ((BrowserSettings.Instance.WarnCount > 0 && trl is ITrlListExtended && listFilter.GetFilteredTrlCount(info) > BrowserSettings.Instance.WarnCount && !CheckTooMuch(trl)) || trl.Disposed)
 						{
 							return;
 						}
-						trlCollection = trlFilter2.GetFilteredTrls(info);
+						trlCollection = listFilter.GetFilteredTrls(info);
 					}
 					else
 					{
-						ITrlListExtended trlListExtended2 = trlList as ITrlListExtended;
-						if (trlListExtended2 != null)
+						ITrlListExtended extendedList = trlList as ITrlListExtended;
+						if (extendedList != null)
 						{
-							if ((BrowserSettings.Instance.WarnCount > 0 && trlListExtended2.GetTrlCount() > BrowserSettings.Instance.WarnCount && !CheckTooMuch(trl)) || trl.Disposed)
+							if ((BrowserSettings.Instance.WarnCount > 0 && extendedList.GetTrlCount() > BrowserSettings.Instance.WarnCount && !CheckTooMuch(trl)) || trl.Disposed)
 							{
 								return;
 							}
@@ -223,12 +223,12 @@ namespace Quest.Toad.DatabaseBrowser
 						{
 							if (BrowserSettings.Instance.WarnCount > 0)
 							{
-								if (trlUpdate2 != null)
+								if (updatingTrl != null)
 								{
 									// With no cheap count available, the full list is read in the
 									// foreground to count it, and background processing is
 									// switched on again even when the read throws.
-									trlUpdate2.BackgroundProcessing = false;
+									updatingTrl.BackgroundProcessing = false;
 								}
 								try
 								{
@@ -236,9 +236,9 @@ namespace Quest.Toad.DatabaseBrowser
 								}
 								finally
 								{
-									if (trlUpdate2 != null)
+									if (updatingTrl != null)
 									{
-										trlUpdate2.BackgroundProcessing = true;
+										updatingTrl.BackgroundProcessing = true;
 									}
 								}
 								// Example: with WarnCount 500, a list of 501 items brings up the
@@ -258,14 +258,14 @@ namespace Quest.Toad.DatabaseBrowser
 							}
 						}
 					}
-					if (trlUpdate2 != null)
+					if (updatingTrl != null)
 					{
 						displayExpandIndicator = true;
-						SubscribeToTrlUpdate(trlUpdate2);
-						ITrlUpdateExtended trlUpdateExtended2 = trlUpdate2 as ITrlUpdateExtended;
-						if (trlUpdateExtended2 != null)
+						SubscribeToTrlUpdate(updatingTrl);
+						ITrlUpdateExtended updatingTrlExtended = updatingTrl as ITrlUpdateExtended;
+						if (updatingTrlExtended != null)
 						{
-							trlUpdateExtended2.RangeAvailable += new RangeAvailableHandler(TrlRangeAvailable);
+							updatingTrlExtended.RangeAvailable += new RangeAvailableHandler(TrlRangeAvailable);
 						}
 					}
 				}
@@ -299,11 +299,11 @@ namespace Quest.Toad.DatabaseBrowser
 				}
 				// While an update is still processing, the rows come in through the update events,
 				// so they are not pushed here and the cursor shows background work instead.
-				if ((trlUpdate2 == null || !trlUpdate2.Processing) && trlCollection != null)
+				if ((updatingTrl == null || !updatingTrl.Processing) && trlCollection != null)
 				{
 					TrlUpdated(trl, trlCollection, true, true);
 				}
-				if (trlUpdate2 != null && trlUpdate2.Processing)
+				if (updatingTrl != null && updatingTrl.Processing)
 				{
 					Cursor = Cursors.AppStarting;
 				}
@@ -341,10 +341,10 @@ namespace Quest.Toad.DatabaseBrowser
 				{
 					return;
 				}
-				ITrlUpdate trlUpdate2 = trl as ITrlUpdate;
+				ITrlUpdate trlUpdate = trl as ITrlUpdate;
 				if (!trl.Disposed)
 				{
-					TrlUpdated(trl, trls, true, trlUpdate2 == null || !trlUpdate2.Processing);
+					TrlUpdated(trl, trls, true, trlUpdate == null || !trlUpdate.Processing);
 				}
 			}
 		}
@@ -453,11 +453,11 @@ namespace Quest.Toad.DatabaseBrowser
 				timer.Interval = 200;
 				timer.Tick += delegate(object s, EventArgs args)
 				{
-					System.Windows.Forms.Timer timer2 = (System.Windows.Forms.Timer)s;
-					TreeListNode value = (TreeListNode)timer2.Tag;
+					System.Windows.Forms.Timer firedTimer = (System.Windows.Forms.Timer)s;
+					TreeListNode value = (TreeListNode)firedTimer.Tag;
 					leftList.List.Selection.Clear();
 					value.Selected = true;
-					timer2.Dispose();
+					firedTimer.Dispose();
 				};
 				timer.Start();
 			}
