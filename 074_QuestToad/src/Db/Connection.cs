@@ -545,25 +545,25 @@ namespace Quest.Toad.Db {
 									index += 1;
 								}
 							} else {
-                                bool lockTaken2;
+                                bool extraConnectionsLocked;
 								// Idle connections are labelled as follows: the foreground one
 								// "unused"; pooled ones "open transaction" or "unused"; anything
 								// else, such as the background connection, "reserved".
 								if (conn == foregroundConnection) {
 									dummy = Global.GetString(typeof(Connection), "unused");
 								} else {
-                                    lockTaken2 = false;
+                                    extraConnectionsLocked = false;
                                     try
                                     {
-                                        lockTaken2 = false;
-                                        Monitor.Enter(extraConnections, ref lockTaken2);
+                                        extraConnectionsLocked = false;
+                                        Monitor.Enter(extraConnections, ref extraConnectionsLocked);
                                         if (extraConnections.Contains(conn))
                                         {
-                                            bool lockTaken3 = false;
+                                            bool transactionsLocked = false;
                                             try
                                             {
-                                                lockTaken3 = false;
-                                                Monitor.Enter(transactions, ref lockTaken3);
+                                                transactionsLocked = false;
+                                                Monitor.Enter(transactions, ref transactionsLocked);
                                                 if (transactions.ContainsKey(conn))
                                                 {
                                                     dummy = Global.GetString(typeof(Connection), "open transaction");
@@ -575,7 +575,7 @@ namespace Quest.Toad.Db {
                                             }
                                             finally
                                             {
-                                                if (lockTaken3)
+                                                if (transactionsLocked)
                                                 {
                                                     Monitor.Exit(transactions);
                                                 }
@@ -588,7 +588,7 @@ namespace Quest.Toad.Db {
                                     }
                                     finally
                                     {
-                                        if (lockTaken2)
+                                        if (extraConnectionsLocked)
                                         {
                                             Monitor.Exit(extraConnections);
                                         }
