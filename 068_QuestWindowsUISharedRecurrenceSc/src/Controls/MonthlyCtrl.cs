@@ -39,28 +39,28 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
 				// Lock-free add. If another thread replaced b between the read and
 				// CompareExchange, the loop retries with the newer delegate, so no subscription is
 				// lost.
-				EventHandler handler1;
-				EventHandler handler2 = this.b;
+				EventHandler expected;
+				EventHandler current = this.b;
 				do
 				{
-					handler1 = handler2;
-					EventHandler handler3 = (EventHandler)Delegate.Combine(handler1, value);
-					handler2 = System.Threading.Interlocked.CompareExchange(ref this.b, handler3, handler1);
+					expected = current;
+					EventHandler combined = (EventHandler)Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange(ref this.b, combined, expected);
 				}
-				while (handler2 != handler1);
+				while (current != expected);
 			}
 			remove
 			{
 				// Same retry loop as add, used for removal.
-				EventHandler handler1;
-				EventHandler handler2 = this.b;
+				EventHandler expected;
+				EventHandler current = this.b;
 				do
 				{
-					handler1 = handler2;
-					EventHandler handler3 = (EventHandler)Delegate.Remove(handler1, value);
-					handler2 = System.Threading.Interlocked.CompareExchange(ref this.b, handler3, handler1);
+					expected = current;
+					EventHandler remaining = (EventHandler)Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange(ref this.b, remaining, expected);
 				}
-				while (handler2 != handler1);
+				while (current != expected);
 			}
 		}
 		/// <summary>

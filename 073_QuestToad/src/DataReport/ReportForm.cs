@@ -479,7 +479,7 @@ namespace Quest.Toad.DataReport
         {
             add
             {
-                CancelEventHandler handler2;
+                CancelEventHandler expected;
 
                 // Lock-free subscribe: combine onto the current handler list and publish it only
                 // if no other thread replaced the field meanwhile; otherwise retry with the newer
@@ -487,28 +487,28 @@ namespace Quest.Toad.DataReport
                 CancelEventHandler reportRegeneratedHandler = this.reportRegenerated;
                 do
                 {
-                    handler2 = reportRegeneratedHandler;
-                    CancelEventHandler handler3 = (CancelEventHandler)Delegate.Combine(handler2, value);
-                    reportRegeneratedHandler = System.Threading.Interlocked.CompareExchange<CancelEventHandler>(ref this.reportRegenerated, handler3, handler2);
+                    expected = reportRegeneratedHandler;
+                    CancelEventHandler combined = (CancelEventHandler)Delegate.Combine(expected, value);
+                    reportRegeneratedHandler = System.Threading.Interlocked.CompareExchange<CancelEventHandler>(ref this.reportRegenerated, combined, expected);
                 }
-                while (reportRegeneratedHandler != handler2);
+                while (reportRegeneratedHandler != expected);
 
 
             }
             remove
             {
-                CancelEventHandler handler2;
+                CancelEventHandler expected;
 
                 // Same compare-and-swap loop as add, using Delegate.Remove; removing a handler
                 // that is not subscribed leaves the list unchanged.
                 CancelEventHandler reportRegeneratedHandler = this.reportRegenerated;
                 do
                 {
-                    handler2 = reportRegeneratedHandler;
-                    CancelEventHandler handler3 = (CancelEventHandler)Delegate.Remove(handler2, value);
-                    reportRegeneratedHandler = System.Threading.Interlocked.CompareExchange<CancelEventHandler>(ref this.reportRegenerated, handler3, handler2);
+                    expected = reportRegeneratedHandler;
+                    CancelEventHandler remaining = (CancelEventHandler)Delegate.Remove(expected, value);
+                    reportRegeneratedHandler = System.Threading.Interlocked.CompareExchange<CancelEventHandler>(ref this.reportRegenerated, remaining, expected);
                 }
-                while (reportRegeneratedHandler != handler2);
+                while (reportRegeneratedHandler != expected);
             }
         }
 

@@ -165,8 +165,8 @@ namespace Quest.Toad.Plugin
         // and the swap, so no handler is lost.
         do {
           expected = eh;
-          EventHandler eh2 = (EventHandler)Delegate.Combine(expected, value);
-          eh = System.Threading.Interlocked.CompareExchange(ref this.itemClicked, eh2, expected);
+          EventHandler combined = (EventHandler)Delegate.Combine(expected, value);
+          eh = System.Threading.Interlocked.CompareExchange(ref this.itemClicked, combined, expected);
         } while (eh != expected);
       }
       remove {
@@ -174,8 +174,8 @@ namespace Quest.Toad.Plugin
         EventHandler expected;
         do {
           expected = eh;
-          EventHandler eh2 = (EventHandler)Delegate.Remove(expected, value);
-          eh = System.Threading.Interlocked.CompareExchange(ref this.itemClicked, eh2, expected);
+          EventHandler remaining = (EventHandler)Delegate.Remove(expected, value);
+          eh = System.Threading.Interlocked.CompareExchange(ref this.itemClicked, remaining, expected);
         } while (eh != expected);
       }
     }
@@ -186,8 +186,8 @@ namespace Quest.Toad.Plugin
         EventHandler expected;
         do {
           expected = eh;
-          EventHandler eh2 = (EventHandler)Delegate.Combine(expected, value);
-          eh = System.Threading.Interlocked.CompareExchange(ref this.enabledChanged, eh2, expected);
+          EventHandler combined = (EventHandler)Delegate.Combine(expected, value);
+          eh = System.Threading.Interlocked.CompareExchange(ref this.enabledChanged, combined, expected);
         } while (eh != expected);
       }
       remove {
@@ -195,8 +195,8 @@ namespace Quest.Toad.Plugin
         EventHandler expected;
         do {
           expected = eh;
-          EventHandler eh2 = (EventHandler)Delegate.Remove(expected, value);
-          eh = System.Threading.Interlocked.CompareExchange(ref this.enabledChanged, eh2, expected);
+          EventHandler remaining = (EventHandler)Delegate.Remove(expected, value);
+          eh = System.Threading.Interlocked.CompareExchange(ref this.enabledChanged, remaining, expected);
         } while (eh != expected);
       }
     }
@@ -207,8 +207,8 @@ namespace Quest.Toad.Plugin
         EventHandler expected;
         do {
           expected = eh;
-          EventHandler eh2 = (EventHandler)Delegate.Combine(expected, value);
-          eh = System.Threading.Interlocked.CompareExchange(ref this.editValueChanged, eh2, expected);
+          EventHandler combined = (EventHandler)Delegate.Combine(expected, value);
+          eh = System.Threading.Interlocked.CompareExchange(ref this.editValueChanged, combined, expected);
         } while (eh != expected);
       }
       remove {
@@ -216,8 +216,8 @@ namespace Quest.Toad.Plugin
         EventHandler expected;
         do {
           expected = eh;
-          EventHandler eh2 = (EventHandler)Delegate.Remove(expected, value);
-          eh = System.Threading.Interlocked.CompareExchange(ref this.editValueChanged, eh2, expected);
+          EventHandler remaining = (EventHandler)Delegate.Remove(expected, value);
+          eh = System.Threading.Interlocked.CompareExchange(ref this.editValueChanged, remaining, expected);
         } while (eh != expected);
       }
     }
@@ -248,8 +248,8 @@ namespace Quest.Toad.Plugin
         EventHandler expected;
         do {
           expected = eh;
-          EventHandler eh2 = (EventHandler)Delegate.Combine(expected, value);
-          eh = System.Threading.Interlocked.CompareExchange(ref this.updateAction, eh2, expected);
+          EventHandler combined = (EventHandler)Delegate.Combine(expected, value);
+          eh = System.Threading.Interlocked.CompareExchange(ref this.updateAction, combined, expected);
         } while (eh != expected);
       }
       remove {
@@ -257,8 +257,8 @@ namespace Quest.Toad.Plugin
         EventHandler expected;
         do {
           expected = eh;
-          EventHandler eh2 = (EventHandler)Delegate.Remove(expected, value);
-          eh = System.Threading.Interlocked.CompareExchange(ref this.updateAction, eh2, expected);
+          EventHandler remaining = (EventHandler)Delegate.Remove(expected, value);
+          eh = System.Threading.Interlocked.CompareExchange(ref this.updateAction, remaining, expected);
         } while (eh != expected);
       }
     }
