@@ -27,7 +27,7 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
 		private Quest.Windows.DORMEVAN.RecSchedEditor.RecurrenceScheduler.Controls.NumericUpDownCustom m_numUDDays;
 		bool m_IsInit;
 
-		private EventHandler b;
+		private EventHandler valueChanged;
 
 		/// <summary>
 		/// Fired when any value is changed.
@@ -36,16 +36,16 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
 		{
 			add
 			{
-				// Lock-free add. If another thread replaced b between the read and
+				// Lock-free add. If another thread replaced valueChanged between the read and
 				// CompareExchange, the loop retries with the newer delegate, so no subscription is
 				// lost.
 				EventHandler expected;
-				EventHandler current = this.b;
+				EventHandler current = this.valueChanged;
 				do
 				{
 					expected = current;
 					EventHandler combined = (EventHandler)Delegate.Combine(expected, value);
-					current = System.Threading.Interlocked.CompareExchange(ref this.b, combined, expected);
+					current = System.Threading.Interlocked.CompareExchange(ref this.valueChanged, combined, expected);
 				}
 				while (current != expected);
 			}
@@ -53,12 +53,12 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
 			{
 				// Same retry loop as add, used for removal.
 				EventHandler expected;
-				EventHandler current = this.b;
+				EventHandler current = this.valueChanged;
 				do
 				{
 					expected = current;
 					EventHandler remaining = (EventHandler)Delegate.Remove(expected, value);
-					current = System.Threading.Interlocked.CompareExchange(ref this.b, remaining, expected);
+					current = System.Threading.Interlocked.CompareExchange(ref this.valueChanged, remaining, expected);
 				}
 				while (current != expected);
 			}
@@ -353,8 +353,8 @@ namespace Quest.Windows.UI.Shared.RecurrenceScheduler.Controls
 
 		private void AnyValueChanged(object sender, EventArgs e)
 		{
-			if(b != null && !m_IsInit)
-				b(this, e);
+			if(valueChanged != null && !m_IsInit)
+				valueChanged(this, e);
 		}
 	}
 }

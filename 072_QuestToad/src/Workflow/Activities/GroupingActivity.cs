@@ -38,36 +38,36 @@ namespace Quest.Toad.Workflow.Activities
     public sealed class GroupingActivity : SequenceActivity
     {
         private ValidationErrorCollection errors;
-        private ValidateErrors v;
+        private ValidateErrors valErrors;
         private ToadWorkflowService service;
 
         /// <summary>
-        /// Lock-free add and remove. The combined delegate is stored only if v still holds the
+        /// Lock-free add and remove. The combined delegate is stored only if valErrors still holds the
         /// value read. Otherwise the loop retries with the newer value.
         /// </summary>
         internal event ValidateErrors ValErrors
         {
             add
             {
-                ValidateErrors VErrors = v;
+                ValidateErrors VErrors = valErrors;
                 ValidateErrors undex;
                 do
                 {
                     undex = VErrors;
                     ValidateErrors newSave = (ValidateErrors)Delegate.Combine(undex, value);
-                    VErrors = System.Threading.Interlocked.CompareExchange(ref v, newSave, undex);
+                    VErrors = System.Threading.Interlocked.CompareExchange(ref valErrors, newSave, undex);
                 }
                 while ((object)VErrors != (object)undex);
             }
             remove
             {
-                ValidateErrors VErrors = v;
+                ValidateErrors VErrors = valErrors;
                 ValidateErrors undex;
                 do
                 {
                     undex = VErrors;
                     ValidateErrors newSave = (ValidateErrors)Delegate.Remove(undex, value);
-                    VErrors = System.Threading.Interlocked.CompareExchange(ref v, newSave, undex);
+                    VErrors = System.Threading.Interlocked.CompareExchange(ref valErrors, newSave, undex);
                 }
                 while ((object)VErrors != (object)undex);
             }
@@ -142,8 +142,8 @@ namespace Quest.Toad.Workflow.Activities
             {
                 errors = value;
                 // Passes the errors on to subscribers
-                if (v != null)
-                    v(errors);
+                if (valErrors != null)
+                    valErrors(errors);
             }
         }
       
