@@ -1975,19 +1975,19 @@ namespace Quest.Toad.Automation
 					sql = (string)tbl.ExtendedProperties["SQL"];
 					break;
 				case ".TDR":
-					DataSet ds2 = new DataSet();
+					DataSet tdrDataSet = new DataSet();
 					if (xmlFormat)
 					{
 						byte[] buffer = System.Text.Encoding.UTF8.GetBytes(xml);
 						MemoryStream stream = new MemoryStream(buffer);
-						ds2.ReadXml(stream);
+						tdrDataSet.ReadXml(stream);
 					}
 					else
 					{
-						ds2.ReadXml(sqlScript);
+						tdrDataSet.ReadXml(sqlScript);
 					}
-					DataTable tbl2 = ds2.Tables[0];
-					sql = (string)tbl2.ExtendedProperties["AdapterSQL"];
+					DataTable tdrTable = tdrDataSet.Tables[0];
+					sql = (string)tdrTable.ExtendedProperties["AdapterSQL"];
 					break;
 				case ".TXP":
 				case ".TIM":

@@ -66,12 +66,12 @@ namespace Quest.Toad.Workflow.Activities
                                 // directory part is searched in the current directory.
                                 string dirName = System.IO.Path.GetDirectoryName(path);
                                 System.IO.DirectoryInfo info = new System.IO.DirectoryInfo(string.IsNullOrEmpty(dirName) ? "." : dirName);
-                                foreach (System.IO.FileInfo info2 in info.GetFiles(System.IO.Path.GetFileName(path)))
+                                foreach (System.IO.FileInfo matchedFile in info.GetFiles(System.IO.Path.GetFileName(path)))
                                 {
                                     // Matches are stored relative to the script path so they
                                     // compare equal to plain entries, which are also relative or
                                     // absolute as typed, and duplicates are dropped.
-                                    var relPath = ToadFile.GenerateRelativePath(info2.FullName);
+                                    var relPath = ToadFile.GenerateRelativePath(matchedFile.FullName);
                                     if (srcFiles.IndexOf(relPath) == -1)
                                         srcFiles.Add(relPath);
                                 }
@@ -166,10 +166,10 @@ namespace Quest.Toad.Workflow.Activities
                             {
                                 zip.AddDirectory(BindVariableCheck.SubstituteVarsAndCheck(this, ArchiveThisDirectory));
                             }
-                            catch (System.Exception ex2)
+                            catch (System.Exception ex)
                             {
                                 service.LogMessage(LogMessageLevel.Error,
-                                    ex2.Message);
+                                    ex.Message);
                             }
                         }
                         foreach (string file in srcFiles)
@@ -181,10 +181,10 @@ namespace Quest.Toad.Workflow.Activities
                                 // collide; the second add throws and is only logged.
                                 zip.AddFile(System.IO.Path.GetFullPath(file), string.Empty);
                             }
-                            catch (System.Exception ex2)
+                            catch (System.Exception ex)
                             {
                                 service.LogMessage(LogMessageLevel.Error,
-                                    ex2.Message);
+                                    ex.Message);
                             }
                         }
                        

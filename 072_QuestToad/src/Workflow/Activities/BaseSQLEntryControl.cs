@@ -113,14 +113,14 @@ namespace Quest.Toad.Workflow.Activities {
 						this.ecSqlText.Editor.Text = File.Exists(sql) ? BindVariableCheck.GetSql(sql.Trim(), String.Empty) : string.Empty;
 					} else {
 						if(AutomationSettings.Instance.UseEmbeddedSQL) {
-							string sql2 = string.Empty;
+							string embeddedSql = string.Empty;
 							p = this.CurrentActivity.GetType().GetProperty("SqlScriptEmbed");
 							if(p != null) {
-								sql2 = (string)p.GetValue(this.CurrentActivity, null);
+								embeddedSql = (string)p.GetValue(this.CurrentActivity, null);
 							}
 							// With embedded SQL on, a non-blank SqlScriptEmbed wins over
 							// SqlScript. The Trim assumes the property returned a non-null string.
-							sql = string.IsNullOrEmpty(sql2.Trim()) ? sql : sql2;
+							sql = string.IsNullOrEmpty(embeddedSql.Trim()) ? sql : embeddedSql;
 						}
 						this.cmbeeSqlFile.Text = this.cmbeeSqlFile.ToolTip = string.Empty;
 						this.ecSqlText.Editor.Text = sql;

@@ -638,8 +638,8 @@ namespace Quest.Toad.Workflow.Activities
                 do
                 {
                     vals = d;
-                    ValidateErrors value2 = (ValidateErrors)Delegate.Combine(vals, value);
-                    d = Interlocked.CompareExchange<ValidateErrors>(ref at, value2, vals);
+                    ValidateErrors combined = (ValidateErrors)Delegate.Combine(vals, value);
+                    d = Interlocked.CompareExchange<ValidateErrors>(ref at, combined, vals);
                 }
                 while (!ReferenceEquals(d, vals));
             }
@@ -652,8 +652,8 @@ namespace Quest.Toad.Workflow.Activities
                 do
                 {
                     vals = d;
-                    ValidateErrors value2 = (ValidateErrors)Delegate.Remove(vals, value);
-                    d = Interlocked.CompareExchange<ValidateErrors>(ref at, value2, vals);
+                    ValidateErrors remaining = (ValidateErrors)Delegate.Remove(vals, value);
+                    d = Interlocked.CompareExchange<ValidateErrors>(ref at, remaining, vals);
                 }
                 while (!ReferenceEquals(d, vals));
             }

@@ -690,18 +690,18 @@ namespace Quest.Toad.Workflow.Activities {
                         if (function.Expressions.Length != 1) {
                             throw new ArgumentException(Global.GetString(this.GetType(), "Soundex(<String>) takes exactly 1 parameter"));
                         }
-                        var value2 = Convert.ToString(Evaluate(function.Expressions[0]));
+                        var soundexText = Convert.ToString(Evaluate(function.Expressions[0]));
                         StringBuilder soundex = new StringBuilder();
-                        if (value2.Length > 0) {
+                        if (soundexText.Length > 0) {
                             string lastCode = string.Empty; //previous code
                             string code = string.Empty; //current code
                             string currCharacter = string.Empty; //current character being processeds
                             // The first character is kept as it is and only upper-cased at the
                             // end. The letters after it map to digit groups, and any other
                             // character gets an empty code.
-                            soundex.Append(value2.Substring(0, 1));
-                            for (int i = 1; i < value2.Length; i++) {
-                                currCharacter = value2.Substring(i, 1).ToLower();
+                            soundex.Append(soundexText.Substring(0, 1));
+                            for (int i = 1; i < soundexText.Length; i++) {
+                                currCharacter = soundexText.Substring(i, 1).ToLower();
                                 code = string.Empty;
                                 if ("bfpv".IndexOf(currCharacter) > -1) {
                                     code = "1";
@@ -865,10 +865,10 @@ namespace Quest.Toad.Workflow.Activities {
                         if (function.Expressions.Length != 1) {
                             throw new ArgumentException(Global.GetString(this.GetType(), "Last_day(<DateTime>) takes exactly 1 parameter"));
                         }
-                        var date2 = Convert.ToDateTime(Evaluate(function.Expressions[0]));
+                        var monthDate = Convert.ToDateTime(Evaluate(function.Expressions[0]));
                         // The result is the last day of the month at midnight, with the input's
                         // time dropped.
-                        Result = new DateTime(date2.Year, date2.Month, DateTime.DaysInMonth(date2.Year, date2.Month));
+                        Result = new DateTime(monthDate.Year, monthDate.Month, DateTime.DaysInMonth(monthDate.Year, monthDate.Month));
                         break;
                     case "localtimestamp":
                         if (function.Expressions.Length != 0) {
@@ -901,7 +901,7 @@ namespace Quest.Toad.Workflow.Activities {
                         if (function.Expressions.Length != 2) {
                             throw new ArgumentException(Global.GetString(this.GetType(), "Next_day(<DateTime>, <String>) takes exactly 2 parameters"));
                         }
-                        var date3 = Convert.ToDateTime(Evaluate(function.Expressions[0]));
+                        var nextDay = Convert.ToDateTime(Evaluate(function.Expressions[0]));
                         var day = Convert.ToString(Evaluate(function.Expressions[1])).Trim();
                         string[] allDays = new string[] { "sunday", "sun", "monday", "mon", "tuesday", "tue", "wednesday", "wed", "thursday", "thu", "friday", "fri", "saturday", "sat" };
                         if (Array.IndexOf(allDays, day.ToLower()) < 0) {
@@ -940,10 +940,10 @@ namespace Quest.Toad.Workflow.Activities {
                         }
                         // The search starts the day after the input, so a date already on the
                         // requested weekday moves a full week ahead. The time of day is kept.
-                        for (date3 = date3.AddDays(1); date3.DayOfWeek != iterateDayOfWeek; date3 = date3.AddDays(1)) {
+                        for (nextDay = nextDay.AddDays(1); nextDay.DayOfWeek != iterateDayOfWeek; nextDay = nextDay.AddDays(1)) {
                             // no need to do any
                         }
-                        Result = date3;
+                        Result = nextDay;
                         break;
                     case "to_char":
                         if (function.Expressions.Length < 1 || function.Expressions.Length > 2) {

@@ -160,13 +160,13 @@ namespace Quest.Toad.Workflow.Activities
             var serializer = new XmlSerializer(typeof (ScriptDocument));
             using (var stream = new FileStream(oldFile, FileMode.Open, FileAccess.Read))
             {
-                var script2 = (ScriptDocument)serializer.Deserialize(stream);
+                var scriptDocument = (ScriptDocument)serializer.Deserialize(stream);
                 // The XOML file name comes from the script document, so it goes through
                 // CombineWithinFolder to keep the extracted file inside the script's own folder.
-                newFile = CombineWithinFolder(Path.GetDirectoryName(oldFile), script2.Xoml.Name);
+                newFile = CombineWithinFolder(Path.GetDirectoryName(oldFile), scriptDocument.Xoml.Name);
                 using (var writer = new StreamWriter(newFile))
                 {
-                    writer.Write(script2.Xoml.Source);
+                    writer.Write(scriptDocument.Xoml.Source);
                     writer.Flush();
                 }
             }

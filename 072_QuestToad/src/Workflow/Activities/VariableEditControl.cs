@@ -52,8 +52,8 @@ namespace Quest.Toad.Workflow.Activities
             }
             else
             {
-                SetVariableDescription description2 = new SetVariableDescription();
-                this.Descriptions.Add(description2);
+                SetVariableDescription objectToAdd = new SetVariableDescription();
+                this.Descriptions.Add(objectToAdd);
             }
             // The number is the count after adding, so adding to two descriptions gives "Set Var -
             // 3".
@@ -209,9 +209,9 @@ namespace Quest.Toad.Workflow.Activities
                 {
                     this.Descriptions.Add(new SetVariableDescription());
                 }
-                foreach (SetVariableDescription description2 in this.Descriptions)
+                foreach (SetVariableDescription description in this.Descriptions)
                 {
-                    this.listActivities.Items.Add(string.Format("Set Var - {0}{1}", number++, string.IsNullOrEmpty(description2.Variable_Name) ? string.Empty : (" (" + description2.Variable_Name + ")")));
+                    this.listActivities.Items.Add(string.Format("Set Var - {0}{1}", number++, string.IsNullOrEmpty(description.Variable_Name) ? string.Empty : (" (" + description.Variable_Name + ")")));
                 }
             }
             this.listActivities.SelectedIndex = 0;

@@ -161,7 +161,7 @@ namespace Quest.Toad.Workflow.Activities
 		public override void UpdateValidationErrors(ValidationErrorCollection errors)
 		{
 			List<string> errorList = new List<string>();
-			List<string> errorList2 = new List<string>();
+			List<string> valueErrorList = new List<string>();
 
 			foreach (ValidationError validationError in errors)
 			{
@@ -184,14 +184,14 @@ namespace Quest.Toad.Workflow.Activities
 						case 600:
 						case 700:
 						case 800:
-							errorList2.Add(errorText);
+							valueErrorList.Add(errorText);
 							break;
 					}
 				}
 			}
 
 			SetControlErrors(errorList, cmbeName);
-			SetControlErrors(errorList2, beValue);
+			SetControlErrors(valueErrorList, beValue);
 		}
 	}
 }

@@ -32,8 +32,8 @@ namespace Quest.Toad.Workflow.UI
                 attribute = descriptor.Attributes[typeof(PropertyOrderAttribute)];
                 if (attribute != null)
                 {
-                    PropertyOrderAttribute attribute2 = (PropertyOrderAttribute) attribute;
-                    list.Add(new PropertyOrderPair(descriptor.Name, attribute2.Order));
+                    PropertyOrderAttribute orderAttribute = (PropertyOrderAttribute) attribute;
+                    list.Add(new PropertyOrderPair(descriptor.Name, orderAttribute.Order));
                 }
                 else
                 {

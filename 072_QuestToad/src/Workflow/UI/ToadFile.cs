@@ -368,17 +368,17 @@ namespace Quest.Toad.Workflow.UI
           break;
         case "FindAndReplaceFileActivity":
           FindAndReplaceFileActivity findAndReplaceActivity = act as FindAndReplaceFileActivity;
-          foreach (FindAndReplaceDescription description2 in findAndReplaceActivity.Descriptions)
+          foreach (FindAndReplaceDescription findAndReplaceDescription in findAndReplaceActivity.Descriptions)
           {
-            description2.SourceFileName = GenerateRelativePath(description2.SourceFileName);
-            description2.DestinationFolder = GenerateRelativePath(description2.DestinationFolder);
+            findAndReplaceDescription.SourceFileName = GenerateRelativePath(findAndReplaceDescription.SourceFileName);
+            findAndReplaceDescription.DestinationFolder = GenerateRelativePath(findAndReplaceDescription.DestinationFolder);
           }
           break;
         case "FtpActivity":
           FtpActivity ftpActivity = act as FtpActivity;
-          foreach (FileDescription description3 in ftpActivity.UploadFiles)
+          foreach (FileDescription uploadFile in ftpActivity.UploadFiles)
           {
-            description3.FileName = GenerateRelativePath(description3.FileName);
+            uploadFile.FileName = GenerateRelativePath(uploadFile.FileName);
           }
           break;
         case "ImportWizardActivity":
@@ -428,17 +428,17 @@ namespace Quest.Toad.Workflow.UI
           break;
         case "SendEmailActivity":
           SendEmailActivity sendEmailActivity = act as SendEmailActivity;
-          foreach (FileDescription description4 in sendEmailActivity.AttachmentFiles)
+          foreach (FileDescription attachment in sendEmailActivity.AttachmentFiles)
           {
-            description4.FileName = GenerateRelativePath(description4.FileName);
+            attachment.FileName = GenerateRelativePath(attachment.FileName);
           }
           break;
         case "ToadReportActivity":
           ToadReportActivity reportActivity = act as ToadReportActivity;
-          foreach (FileDescriptionXml description5 in reportActivity.ReportFileNames)
+          foreach (FileDescriptionXml reportFile in reportActivity.ReportFileNames)
           {
-            description5.Xml = GenerateEmbeddedXml(description5.FileName, description5.Xml);
-            description5.FileName = GenerateRelativePath(description5.FileName);
+            reportFile.Xml = GenerateEmbeddedXml(reportFile.FileName, reportFile.Xml);
+            reportFile.FileName = GenerateRelativePath(reportFile.FileName);
           }
           reportActivity.ResultFileName = GenerateRelativePath(reportActivity.ResultFileName);
           break;

@@ -221,9 +221,9 @@ namespace Quest.Toad.Automation.AutomationTours.ImportWizardTour
         {
             XmlDocument document = new XmlDocument();
             XmlNode node = document.AppendChild(document.CreateElement("ImportDataList"));
-            foreach (StatusObject obj2 in importDataList)
+            foreach (StatusObject statusObject in importDataList)
             {
-                ImportData data = obj2 as ImportData;
+                ImportData data = statusObject as ImportData;
                 if (data != null)
                 {
                     data.GenerateXML(document, node);
