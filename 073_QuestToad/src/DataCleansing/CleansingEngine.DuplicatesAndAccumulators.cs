@@ -21,7 +21,7 @@ namespace Quest.Toad.DataCleansing {
         if (action.CleansingType == CleansingTypes.FindDuplicates) {
           var duplicatesOptions = (DuplicateOptions)action.Options;
           var keyCols = duplicatesOptions.KeyColumns;
-          var action2 = duplicatesOptions.DupAction;
+          var dupAction = duplicatesOptions.DupAction;
           // The duplicate table is rebuilt from the input table for each find-duplicates action.
           this.duplicateTable = inputTable.Clone();
           string val, tmp;
@@ -57,7 +57,7 @@ namespace Quest.Toad.DataCleansing {
                   // the later rows are moved. The first row's key differs from the previous
                   // group's last key in val, so only the rows after it match. Option 1 moves every
                   // row of the group, including the first.
-                  if (action2 == 0) {
+                  if (dupAction == 0) {
                     tmp = thisRow[keyCols[0]].ToString();
                     if (tmp == val) { //found a dup
                       action.RowsProcessed++;
@@ -66,7 +66,7 @@ namespace Quest.Toad.DataCleansing {
                     }
                     val = thisRow[keyCols[0]].ToString();
                   }
-                  else if (action2 == 1) { //Duplicates only
+                  else if (dupAction == 1) { //Duplicates only
                     action.RowsProcessed++;
                     duplicateTable.AddRow(thisRow.ItemArray);
                     inputTable.Rows.Remove(thisRow);
@@ -78,19 +78,19 @@ namespace Quest.Toad.DataCleansing {
             #region Switch Case 2, 3, 4, 5
             //---------------------------------------------------------------------// Group By 2 Columns
             case 2:
-              var dups2 = from row in inputTable.AsEnumerable()
+              var dupsOnTwoKeys = from row in inputTable.AsEnumerable()
                      group row by new { col1 = row[keyCols[0]], col2 = row[keyCols[1]] } into grp
                      where grp.Count() > 1
                      select grp;
               action.RowNum = inputTable.Rows.Count;
-              foreach (var grp in dups2) {
+              foreach (var grp in dupsOnTwoKeys) {
                 foreach (var thisRow in grp) {
                   if (stopCurrentAction) {  //We return here in case the action was cancelled
                     duplicateTable.AcceptChanges();
                     inputTable.AcceptChanges();
                     return;
                   }
-                  if (action2 == 0) {
+                  if (dupAction == 0) {
                     // The key values are joined as strings to compare this row with the previous
                     // one. The grouping above compares the column values themselves.
                     tmp = thisRow[keyCols[0]].ToString() + thisRow[keyCols[1]].ToString();
@@ -101,7 +101,7 @@ namespace Quest.Toad.DataCleansing {
                     }
                     val = thisRow[keyCols[0]].ToString() + thisRow[keyCols[1]].ToString();
                   }
-                  else if (action2 == 1) { //Duplicates only
+                  else if (dupAction == 1) { //Duplicates only
                     action.RowsProcessed++;
                     duplicateTable.AddRow(thisRow.ItemArray);
                     inputTable.Rows.Remove(thisRow);
@@ -112,7 +112,7 @@ namespace Quest.Toad.DataCleansing {
               break;
             //---------------------------------------------------------------------// Group By 3 Colums
             case 3:
-              var dups3 = from row in inputTable.AsEnumerable()
+              var dupsOnThreeKeys = from row in inputTable.AsEnumerable()
                      group row by new {
                        col1 = row[keyCols[0]],
                        col2 = row[keyCols[1]],
@@ -121,14 +121,14 @@ namespace Quest.Toad.DataCleansing {
                      where grp.Count() > 1
                      select grp;
               action.RowNum = inputTable.Rows.Count;
-              foreach (var grp in dups3) {
+              foreach (var grp in dupsOnThreeKeys) {
                 foreach (var thisRow in grp) {
                   if (stopCurrentAction) {  //We return here in case the action was cancelled
                     duplicateTable.AcceptChanges();
                     inputTable.AcceptChanges();
                     return;
                   }
-                  if (action2 == 0) {
+                  if (dupAction == 0) {
                     tmp = thisRow[keyCols[0]].ToString() + thisRow[keyCols[1]].ToString() + thisRow[keyCols[2]].ToString();
                     if (tmp == val) { //found a dup
                       action.RowsProcessed++;
@@ -137,7 +137,7 @@ namespace Quest.Toad.DataCleansing {
                     }
                     val = thisRow[keyCols[0]].ToString() + thisRow[keyCols[1]].ToString() + thisRow[keyCols[2]].ToString();
                   }
-                  else if (action2 == 1) { //Duplicates only
+                  else if (dupAction == 1) { //Duplicates only
                     action.RowsProcessed++;
                     duplicateTable.AddRow(thisRow.ItemArray);
                     inputTable.Rows.Remove(thisRow);
@@ -148,7 +148,7 @@ namespace Quest.Toad.DataCleansing {
               break;
             //---------------------------------------------------------------------// Group By 4 Columns
             case 4:
-              var dups4 = from row in inputTable.AsEnumerable()
+              var dupsOnFourKeys = from row in inputTable.AsEnumerable()
                      group row by new {
                        col1 = row[keyCols[0]],
                        col2 = row[keyCols[1]],
@@ -158,14 +158,14 @@ namespace Quest.Toad.DataCleansing {
                      where grp.Count() > 1
                      select grp;
               action.RowNum = inputTable.Rows.Count;
-              foreach (var grp in dups4) {
+              foreach (var grp in dupsOnFourKeys) {
                 foreach (var thisRow in grp) {
                   if (stopCurrentAction) {  //We return here in case the action was cancelled
                     duplicateTable.AcceptChanges();
                     inputTable.AcceptChanges();
                     return;
                   }
-                  if (action2 == 0) {
+                  if (dupAction == 0) {
                     tmp = thisRow[keyCols[0]].ToString() + thisRow[keyCols[1]].ToString() + thisRow[keyCols[2]].ToString() + thisRow[keyCols[3]].ToString();
                     if (tmp == val) { //found a dup
                       action.RowsProcessed++;
@@ -174,7 +174,7 @@ namespace Quest.Toad.DataCleansing {
                     }
                     val = thisRow[keyCols[0]].ToString() + thisRow[keyCols[1]].ToString() + thisRow[keyCols[2]].ToString() + thisRow[keyCols[3]].ToString();
                   }
-                  else if (action2 == 1) { //Duplicates only
+                  else if (dupAction == 1) { //Duplicates only
                     action.RowsProcessed++;
                     duplicateTable.AddRow(thisRow.ItemArray);
                     inputTable.Rows.Remove(thisRow);
@@ -185,7 +185,7 @@ namespace Quest.Toad.DataCleansing {
               break;
             //---------------------------------------------------------------------//Group By 5 Columns
             case 5:
-              var dups5 = from row in inputTable.AsEnumerable()
+              var dupsOnFiveKeys = from row in inputTable.AsEnumerable()
                      group row by new {
                        col1 = row[keyCols[0]],
                        col2 = row[keyCols[1]],
@@ -196,14 +196,14 @@ namespace Quest.Toad.DataCleansing {
                      where grp.Count() > 1
                      select grp;
               action.RowNum = inputTable.Rows.Count;
-              foreach (var grp in dups5) {
+              foreach (var grp in dupsOnFiveKeys) {
                 foreach (var thisRow in grp) {
                   if (stopCurrentAction) {  //We return here in case the action was cancelled
                     duplicateTable.AcceptChanges();
                     inputTable.AcceptChanges();
                     return;
                   }
-                  if (action2 == 0) {
+                  if (dupAction == 0) {
                     tmp = thisRow[keyCols[0]].ToString() + thisRow[keyCols[1]].ToString() + thisRow[keyCols[2]].ToString() + thisRow[keyCols[3]].ToString() + thisRow[keyCols[4]].ToString();
                     if (tmp == val) { //found a dup
                       action.RowsProcessed++;
@@ -212,7 +212,7 @@ namespace Quest.Toad.DataCleansing {
                     }
                     val = thisRow[keyCols[0]].ToString() + thisRow[keyCols[1]].ToString() + thisRow[keyCols[2]].ToString() + thisRow[keyCols[3]].ToString() + thisRow[keyCols[4]].ToString();
                   }
-                  else if (action2 == 1) { //Duplicates only
+                  else if (dupAction == 1) { //Duplicates only
                     action.RowsProcessed++;
                     duplicateTable.AddRow(thisRow.ItemArray);
                     inputTable.Rows.Remove(thisRow);

@@ -63,9 +63,9 @@ namespace Quest.Toad.DataCleansing
                 CriteriaOperator toTranslate = operatorBack.Operand;
                 if (toTranslate is BetweenOperator)
                 {
-                    BetweenOperator operatorBack2 = (toTranslate as BetweenOperator);
+                    BetweenOperator betweenOperator = (toTranslate as BetweenOperator);
 
-                    translated.Append(string.Format("BETWEEN({0},{1},{2},{3})", operatorBack2.TestExpression, operatorBack2.BeginExpression, operatorBack2.EndExpression, not));
+                    translated.Append(string.Format("BETWEEN({0},{1},{2},{3})", betweenOperator.TestExpression, betweenOperator.BeginExpression, betweenOperator.EndExpression, not));
                 }
             }
 

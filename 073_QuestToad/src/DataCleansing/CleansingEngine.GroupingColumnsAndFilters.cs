@@ -667,15 +667,15 @@ namespace Quest.Toad.DataCleansing
             }
             catch (Exception exc)
             {
-                StringBuilder exp2 = new StringBuilder();
+                StringBuilder errorText = new StringBuilder();
                 StringBuilder trb = new StringBuilder();
 
-                exp2.Append(Global.GetString(typeof(CleansingEngine), "Expression Error: " + exc.Message));
-                exp2.Append(Environment.NewLine);
-                exp2.Append(Environment.NewLine);
-                exp2.Append(Global.GetString(typeof(CleansingEngine), "Expression entered as: " + exp));
-                exp2.Append(Environment.NewLine);
-                exp2.Append("Expression evaulated as :" + expresult);
+                errorText.Append(Global.GetString(typeof(CleansingEngine), "Expression Error: " + exc.Message));
+                errorText.Append(Environment.NewLine);
+                errorText.Append(Environment.NewLine);
+                errorText.Append(Global.GetString(typeof(CleansingEngine), "Expression entered as: " + exp));
+                errorText.Append(Environment.NewLine);
+                errorText.Append("Expression evaulated as :" + expresult);
 
                 trb.Append(Global.GetString(typeof(CleansingEngine), "- Check to make sure a value is entered in the <enter a value> field."));
                 trb.Append(Environment.NewLine);
@@ -683,7 +683,7 @@ namespace Quest.Toad.DataCleansing
                 trb.Append(Environment.NewLine);
                 trb.Append(Global.GetString(typeof(CleansingEngine), "- If using the characters ' and \\, escape them by using \\' and \\\\, respectively."));
 
-                throw new Exception(exp2.ToString())
+                throw new Exception(errorText.ToString())
                 {
                     Data = { { "troubleshoot", trb.ToString() } }
                 };

@@ -164,13 +164,13 @@ namespace Quest.Toad.DataCleansing
             {
                 // Sorting by visible index keeps the moved rules in their on-screen order when
                 // they are inserted as a block.
-                var nodes2 = new List<TreeListNode>(nodes.OrderBy(a => toadTreeList1.GetVisibleIndexByNode(a)));
+                var sortedNodes = new List<TreeListNode>(nodes.OrderBy(a => toadTreeList1.GetVisibleIndexByNode(a)));
                 var actions = new List<CleansingAction>();
                 // The drop index is looked up before removal and shifted down for each moved rule
                 // above it, so the block lands at the drop target's position in the shortened
                 // list, also when the drop target is one of the moved rules.
                 int dropIndex = engine.ActionsList.IndexOf((dropNode.Tag as CleansingAction));
-                foreach (TreeListNode a in nodes2)
+                foreach (TreeListNode a in sortedNodes)
                 {
                     if (engine.ActionsList.IndexOf(a.Tag as CleansingAction) < dropIndex)
                         dropIndex--;
@@ -201,8 +201,8 @@ namespace Quest.Toad.DataCleansing
                 }
             };
 
-            Thread thrread2 = new Thread(new ThreadStart(reloadThread));
-            thrread2.Start();							
+            Thread reloader = new Thread(new ThreadStart(reloadThread));
+            reloader.Start();							
 		}
 		#endregion
 

@@ -84,8 +84,8 @@ namespace Quest.Toad.DataCleansing
                         }
                         else
                         {
-                            FastTable ft2 = (FastTable)adapter.Tag;
-                            foreach (FastRow r in ft2.Rows)
+                            FastTable fetchedTable = (FastTable)adapter.Tag;
+                            foreach (FastRow r in fetchedTable.Rows)
                             {
                                 // The row values are copied into an array sized to the grid's
                                 // column list. Columns beyond the fetched row, such as calculated
@@ -94,14 +94,14 @@ namespace Quest.Toad.DataCleansing
 
                                 // The engine gets each row before the grid does, so its original
                                 // table holds the row that DatatypeLoadFastRow converts against.
-                                engine.AddRows(r.ItemArray, ft2);
+                                engine.AddRows(r.ItemArray, fetchedTable);
                                 r.ItemArray.CopyTo(ia, 0);
 
-                                (outputGrid.DataSource as FastTable).AddRowAccepted(SystemDatatypeConversion.DatatypeLoadFastRow(engine.GetOriginalTable(), ft2, ia));
+                                (outputGrid.DataSource as FastTable).AddRowAccepted(SystemDatatypeConversion.DatatypeLoadFastRow(engine.GetOriginalTable(), fetchedTable, ia));
                             }
                             // The batch table is emptied once its rows are copied, so the adapter
                             // does not hand the same rows over twice.
-                            ft2.Clear();
+                            fetchedTable.Clear();
                         }
                     }
                 }

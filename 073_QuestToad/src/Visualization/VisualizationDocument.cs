@@ -332,14 +332,14 @@ namespace Quest.Toad.Visualization
 				return index;
 			}
 
-			int index2 = ColumnTypeIndex(col, type);
+			int typeIndex = ColumnTypeIndex(col, type);
 
-			if (index2 < 0)
+			if (typeIndex < 0)
 			{
-				return index2;
+				return typeIndex;
 			}
 
-			return index + index2;
+			return index + typeIndex;
 		}
 
 		public int ColumnIndex(ColumnObject col, MeasurementTypeEnum type, IEnumerable<VisualizedColumnInfo> activeColumns)
@@ -616,7 +616,7 @@ namespace Quest.Toad.Visualization
 			string visfac = VisualizationFacility;
 			int count = 0;
 
-			int count2 = count;
+			int maxDimensions = count;
 
 			if (visfac != null)
 			{
@@ -626,7 +626,7 @@ namespace Quest.Toad.Visualization
 
 				count = vis.MaximumDimensions(this);
 
-				count2 = count;
+				maxDimensions = count;
 
 				// The caller's list is replaced only when a facility exists; otherwise it keeps
 				// whatever it held before the call.
@@ -662,7 +662,7 @@ namespace Quest.Toad.Visualization
 			// Unchanged count means no visible dimension was taken: either there is no facility,
 			// the facility allows zero dimensions, or no dimension is visible. Each case throws
 			// with its own message.
-			if (count2 == count)
+			if (maxDimensions == count)
 			{
 				int y = 0;
 
@@ -674,7 +674,7 @@ namespace Quest.Toad.Visualization
 					}
 				}
 
-                if (count2 == 0)
+                if (maxDimensions == 0)
                 {
                     throw new InformationException(Global.GetString(typeof(VisualizationForm), "No diagram to show. Please make sure that there is at least one visible Dimension and one Measurement"));
                 }

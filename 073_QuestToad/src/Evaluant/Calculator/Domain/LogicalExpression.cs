@@ -19,38 +19,38 @@ namespace Evaluant.Calculator.Domain
             System.Text.StringBuilder builder = new System.Text.StringBuilder(text);
             // Scanning starts at 1 so the opening delimiter is never examined.
             int index = 1;
-            int index2;
+            int backslashIndex;
 
-            while ((index2 = builder.ToString().IndexOf(BS, index)) != -1)
+            while ((backslashIndex = builder.ToString().IndexOf(BS, index)) != -1)
             {
-                char esc = builder[index2+1];
+                char esc = builder[backslashIndex+1];
                
                 switch (esc)
                 {
                     case 'u':
-                        string code = builder[index2 + 4].ToString() + builder[index2 + 5].ToString();
-                        string code2 = builder[index2 + 2].ToString() + builder[index2 + 3].ToString();
-                        char uniChar = System.Text.Encoding.Unicode.GetChars( new byte[] {Convert.ToByte(code, 16), 
-                            Convert.ToByte(code2, 16)})[0];
+                        string lowByteHex = builder[backslashIndex + 4].ToString() + builder[backslashIndex + 5].ToString();
+                        string highByteHex = builder[backslashIndex + 2].ToString() + builder[backslashIndex + 3].ToString();
+                        char uniChar = System.Text.Encoding.Unicode.GetChars( new byte[] {Convert.ToByte(lowByteHex, 16), 
+                            Convert.ToByte(highByteHex, 16)})[0];
 
                         // The six-character escape collapses into one character, so later
                         // positions shift left by five.
-                        builder.Remove(index2, 6).Insert(index2, uniChar);
+                        builder.Remove(backslashIndex, 6).Insert(backslashIndex, uniChar);
                         break; 
                     case 'n':
-                        builder.Remove(index2, 2).Insert(index2, '\n');
+                        builder.Remove(backslashIndex, 2).Insert(backslashIndex, '\n');
                         break;
                     case 'r':
-                        builder.Remove(index2, 2).Insert(index2, '\r');
+                        builder.Remove(backslashIndex, 2).Insert(backslashIndex, '\r');
                         break;
                     case 't':
-                        builder.Remove(index2, 2).Insert(index2, '\t');
+                        builder.Remove(backslashIndex, 2).Insert(backslashIndex, '\t');
                         break;
                     case '\'':
-                        builder.Remove(index2, 2).Insert(index2, '\'');
+                        builder.Remove(backslashIndex, 2).Insert(backslashIndex, '\'');
                         break;
                     case '\\':
-                        builder.Remove(index2, 2).Insert(index2, '\\');
+                        builder.Remove(backslashIndex, 2).Insert(backslashIndex, '\\');
                         break;
                     default:
                         throw new ApplicationException("Unvalid escape sequence: " + BS + esc);
@@ -59,7 +59,7 @@ namespace Evaluant.Calculator.Domain
                 // Resume after the inserted character so a backslash produced by \\ is not read as
                 // the start of another escape. For a\\n this yields a, backslash, n rather than a
                 // newline.
-                index = index2 + 1;
+                index = backslashIndex + 1;
             }
 
             // The delimiters are dropped only after unescaping, since the loop's positions count
