@@ -134,10 +134,10 @@ namespace Quest.Toad.ActionManagement
                 // items with equal order keep their insertion order.
                 if (order > mo)
                 {
-                    BarItemLink link2 = holder.InsertItem(link, item); 
-                    link2.MostRecentlyUsed = false;
-                    CheckGroup(before, link2, link, toolbar, checkGroup);
-                    return link2;
+                    BarItemLink insertedLink = holder.InsertItem(link, item); 
+                    insertedLink.MostRecentlyUsed = false;
+                    CheckGroup(before, insertedLink, link, toolbar, checkGroup);
+                    return insertedLink;
                 }
                 before = link;
             }
@@ -323,8 +323,8 @@ namespace Quest.Toad.ActionManagement
                         // insertion into the extra location, and restored afterwards.
                         int mo = eml.Item.MergeOrder;
 
-                        IUIInvocationPoint dip2 = target.GetUIInvocationPoint(eml.Menu.InvocationPointName);
-                        ActionLocation loc = (dip2 != null ? dip2.TransformLocation(false, eml.Menu.InvocationPointName, eml.Extra.PopupMenuLocation) : eml.Extra.PopupMenuLocation);
+                        IUIInvocationPoint targetInvocationPoint = target.GetUIInvocationPoint(eml.Menu.InvocationPointName);
+                        ActionLocation loc = (targetInvocationPoint != null ? targetInvocationPoint.TransformLocation(false, eml.Menu.InvocationPointName, eml.Extra.PopupMenuLocation) : eml.Extra.PopupMenuLocation);
 
                         RenderedMenu lBSI = (RenderedMenu) ht[loc.Parent ?? ""];
                         BarLinksHolder holder = null;
@@ -335,8 +335,8 @@ namespace Quest.Toad.ActionManagement
                             holder = lBSI.SubMenu;
                             menuMergeOrder = MergeOrder(lBSI.Menu, loc.Section, loc.Order);
                         }
-                        else if (dip2 != null)
-                            holder = dip2.GetPopupMenu(loc, out menuMergeOrder);
+                        else if (targetInvocationPoint != null)
+                            holder = targetInvocationPoint.GetPopupMenu(loc, out menuMergeOrder);
 
                         if (holder != null)
                         {

@@ -456,14 +456,14 @@ namespace Quest.Toad.CodeInsight {
                 }
 
                 if (chunkInsight != null) {
-                    foreach (ObjectInsight objectInsight2 in chunkInsight.StartObjectDefinition) {
-                        TokenInsight tokenInsight = FindTokenInsight(objectInsight2.Start, token);
+                    foreach (ObjectInsight startDefinition in chunkInsight.StartObjectDefinition) {
+                        TokenInsight tokenInsight = FindTokenInsight(startDefinition.Start, token);
                         // A definition limited to certain keywords only opens while one of those
                         // keywords is the active keyword. KeywordInsight instances are compared by
                         // reference.
-                        if (tokenInsight != null && objectInsight2.OnlyKeywords.Count > 0) {
+                        if (tokenInsight != null && startDefinition.OnlyKeywords.Count > 0) {
                             bool ok = false;
-                            foreach (KeywordInsight t in objectInsight2.OnlyKeywords) {
+                            foreach (KeywordInsight t in startDefinition.OnlyKeywords) {
                                 if (t == activeKeyWord) {
                                     ok = true;
                                     break;
@@ -484,9 +484,9 @@ namespace Quest.Toad.CodeInsight {
                             }
 
                             startObject = position + 1;
-                            objectInsight = objectInsight2;
-                            if (objectInsight2.ForceKeyword != null) {
-                                activeKeyWord = objectInsight2.ForceKeyword;
+                            objectInsight = startDefinition;
+                            if (startDefinition.ForceKeyword != null) {
+                                activeKeyWord = startDefinition.ForceKeyword;
                                 break;
                             }
 
@@ -1235,8 +1235,8 @@ namespace Quest.Toad.CodeInsight {
 					bool valid = false;
 					foreach (ChunkTypes tc in hotToken.ValidChunks) {
 						if(insight.ChunkInsight != null) {
-							foreach (ChunkTypes tc2 in insight.ChunkInsight.ChunkTypes) {
-								if (tc2 == tc) {
+							foreach (ChunkTypes chunkType in insight.ChunkInsight.ChunkTypes) {
+								if (chunkType == tc) {
 									valid = true;
 									break;
 								}

@@ -318,11 +318,11 @@ namespace Quest.Toad.CodeInsight
 				if (collection == null) {
 					Quest.Toad.Trl.ITrlList list = trl as Quest.Toad.Trl.ITrlList;
 					if (list != null) {
-						foreach (Quest.Toad.Trl.ITrl trl2 in list.GetTrls()) {
+						foreach (Quest.Toad.Trl.ITrl childTrl in list.GetTrls()) {
 							// Selects the child list whose location ends in "/" + include name,
 							// for example ".../INDEXES". Only the first such child is looked at.
-							if (trl2.Location.EndsWith("/" + include.Name)) {
-								Quest.Toad.Trl.ITrlList l2 = trl2 as Quest.Toad.Trl.ITrlList;
+							if (childTrl.Location.EndsWith("/" + include.Name)) {
+								Quest.Toad.Trl.ITrlList l2 = childTrl as Quest.Toad.Trl.ITrlList;
 								if (l2 == null)
 									break;
 								else {
@@ -2411,10 +2411,10 @@ namespace Quest.Toad.CodeInsight
 			// Common to all read methods
 			if (partialMatch != null)
 				partialMatch = partialMatch.ToUpper();
-			List<string> owners2 = owners;
+			List<string> effectiveOwners = owners;
 			// first empty string owner means any owner
 			if (owners != null && owners.Count == 1 && owners[0].Length == 0)
-				owners2 = defaultOwners;
+				effectiveOwners = defaultOwners;
 			Quest.Toad.Trl.ITrlScheme scheme = QuotingScheme(connection);
 			foreach (Quest.Toad.Trl.ITrl bt in collection)
 			{
@@ -2438,11 +2438,11 @@ namespace Quest.Toad.CodeInsight
 					}
 				}
 				string tmpName = null;
-				if (owners2 != null)
+				if (effectiveOwners != null)
 				{
 					tmpName = GetOwner(bt);
 					bool tmpFound = false;
-					foreach (string n in owners2)
+					foreach (string n in effectiveOwners)
 					{
 						if (String.Compare(n, tmpName, true) == 0 || String.Compare(scheme.Quote(connection, tmpName, true), n, true) == 0)
 						{

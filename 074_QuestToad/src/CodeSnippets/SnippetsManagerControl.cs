@@ -759,13 +759,13 @@ namespace Quest.Toad.CodeSnippets {
                try {
                   DirectoryInfo dirInfo = new DirectoryInfo(Global.Settings.SnippetsShareDirectory);
                   cf = new CodeSnippetFolder(dirInfo.Name, dirInfo.FullName);
-                  TreeListNode parent2 = treeSnippets.AppendNode(new object[] { dirInfo.Name },
+                  TreeListNode sharedParent = treeSnippets.AppendNode(new object[] { dirInfo.Name },
                         null);
-                  parent2.Tag = cf;
-                  parent2.ImageIndex = 463;
-                  parent2.SelectImageIndex = 463;
-                  LoadCodeSnippetFolder(parent2, cf);
-                  parent2.Expanded = true;
+                  sharedParent.Tag = cf;
+                  sharedParent.ImageIndex = 463;
+                  sharedParent.SelectImageIndex = 463;
+                  LoadCodeSnippetFolder(sharedParent, cf);
+                  sharedParent.Expanded = true;
 
                } catch {
                }

@@ -619,8 +619,8 @@ namespace Quest.Toad.ConnectionManager {
 				// IsEqual with false compares including the group path. Remove may refuse a node
 				// whose connection will not close, and the index is still decremented in that
 				// case.
-				for (int index2 = index - 1; index2 >= 0; --index2) {
-					Node otherNode = parentNode.Child(index2);
+				for (int otherIndex = index - 1; otherIndex >= 0; --otherIndex) {
+					Node otherNode = parentNode.Child(otherIndex);
 					if (otherNode.IsGroup) continue;
 
 					if (node.ConnectOptions.IsEqual(otherNode.ConnectOptions, false)) {

@@ -311,9 +311,9 @@ namespace Quest.Toad.DatabaseBrowser
 							DockManager manager = ctlObject.Manager;
 							if (manager != null) {
 								foreach (DocumentWindow window in manager.DocumentWindows) {
-									foreach (Control cx2 in window.Controls)
-										if (cx2 is ICubeDataDov)
-											return cx2 as ICubeDataDov;
+									foreach (Control windowControl in window.Controls)
+										if (windowControl is ICubeDataDov)
+											return windowControl as ICubeDataDov;
 								}
 							}
 						}

@@ -157,11 +157,11 @@ namespace Quest.Toad.DatabaseBrowser
 				{
 					extraTabTrl.Tab.CreateNodes(treeListNode, extraTabTrl.TabType, PaneType, parser.DatabaseObject);
 					SubscribeToTrlUpdate(extraTabTrl);
-					foreach (TreeListNode treeListNode2 in (treeListNode == null) ? leftList.List.Nodes : treeListNode.Nodes)
+					foreach (TreeListNode childNode in (treeListNode == null) ? leftList.List.Nodes : treeListNode.Nodes)
 					{
 						// The root lines are shown once any top-level tab node has children;
 						// they are never hidden here.
-						if (treeListNode2.HasChildren)
+						if (childNode.HasChildren)
 						{
 							leftList.List.OptionsView.ShowRoot = true;
 						}
@@ -269,14 +269,14 @@ namespace Quest.Toad.DatabaseBrowser
 						}
 					}
 				}
-				catch (Exception exception2)
+				catch (Exception exception)
 				{
 					// The node animation is stopped first. A locked connection is reported and
 					// gives an empty list; any other database error becomes a single error child
 					// node; every other exception is rethrown.
 					ResetExpanding(trl);
-					exception2 = NotificationManager.PreProcessException(exception2);
-					DatabaseException ex = exception2 as DatabaseException;
+					exception = NotificationManager.PreProcessException(exception);
+					DatabaseException ex = exception as DatabaseException;
 					if (ex != null)
 					{
 						if (ex.Locked)
@@ -288,7 +288,7 @@ namespace Quest.Toad.DatabaseBrowser
 						{
 							trlCollection = new TrlCollection(new ITrl[]
 							{
-								new ExceptionTrl(exception2)
+								new ExceptionTrl(exception)
 							});
 						}
 					}
@@ -754,9 +754,9 @@ namespace Quest.Toad.DatabaseBrowser
 					bool @checked = false;
 					// Matching uses Caption alone, so two columns with the same caption are
 					// treated as one.
-					foreach (TrlExtraColumn trlExtraColumn2 in extraColumns)
+					foreach (TrlExtraColumn shownColumn in extraColumns)
 					{
-						if (trlExtraColumn2.Caption == trlExtraColumn.Caption)
+						if (shownColumn.Caption == trlExtraColumn.Caption)
 						{
 							@checked = true;
 							break;
@@ -890,11 +890,11 @@ namespace Quest.Toad.DatabaseBrowser
 						return;
 					}
 				}
-				foreach (TrlExtraColumn trlExtraColumn2 in trlExtraColumnsAvailable.ExtraColumnsAvailable)
+				foreach (TrlExtraColumn availableColumn in trlExtraColumnsAvailable.ExtraColumnsAvailable)
 				{
-					if (trlExtraColumn2.Caption == e.Item.Caption)
+					if (availableColumn.Caption == e.Item.Caption)
 					{
-						extraColumns.Add(trlExtraColumn2);
+						extraColumns.Add(availableColumn);
 						BrowserSettings.Instance.SetExtraColumns(trlExtraColumnsAvailable, extraColumns);
 					}
 				}

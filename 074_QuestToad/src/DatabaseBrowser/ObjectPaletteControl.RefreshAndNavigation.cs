@@ -58,13 +58,13 @@ namespace Quest.Toad.DatabaseBrowser
             // The current list's update handlers are detached before caches are invalidated. They
             // are attached again below only when that list is still processing.
             ITrlUpdate update = currentTrl as ITrlUpdate;
-            ITrlUpdateExtended update2;
+            ITrlUpdateExtended updateExtended;
             if (update != null)
             {
                 UnsubscribeFromTrlUpdate(update);
-                update2 = currentTrl as ITrlUpdateExtended;
-                if (update2 != null)
-                    update2.RangeAvailable -= TrlRangeAvailable;
+                updateExtended = currentTrl as ITrlUpdateExtended;
+                if (updateExtended != null)
+                    updateExtended.RangeAvailable -= TrlRangeAvailable;
             }
 
             if (IsTreeView)
@@ -81,9 +81,9 @@ namespace Quest.Toad.DatabaseBrowser
                         if (update.Processing)
                             continue;
                         UnsubscribeFromTrlUpdate(update);
-                        update2 = update as ITrlUpdateExtended;
-                        if (update2 != null)
-                            update2.RangeAvailable -= TrlRangeAvailable;
+                        updateExtended = update as ITrlUpdateExtended;
+                        if (updateExtended != null)
+                            updateExtended.RangeAvailable -= TrlRangeAvailable;
                     }
 
                     ITrl trl = node.Tag as ITrl;
@@ -111,9 +111,9 @@ namespace Quest.Toad.DatabaseBrowser
                 if (update != null && update.Processing)
                 {
                     SubscribeToTrlUpdate(update);
-                    update2 = update as ITrlUpdateExtended;
-                    if (update2 != null)
-                        update2.RangeAvailable += TrlRangeAvailable;
+                    updateExtended = update as ITrlUpdateExtended;
+                    if (updateExtended != null)
+                        updateExtended.RangeAvailable += TrlRangeAvailable;
                 }
 
                 // Without a remembered selection or location, recreation is started here as well.
@@ -164,9 +164,9 @@ namespace Quest.Toad.DatabaseBrowser
                         // detached at its start are attached again, so results still on the way
                         // reach this control.
                         SubscribeToTrlUpdate(update);
-                        update2 = update as ITrlUpdateExtended;
-                        if (update2 != null)
-                            update2.RangeAvailable += TrlRangeAvailable;
+                        updateExtended = update as ITrlUpdateExtended;
+                        if (updateExtended != null)
+                            updateExtended.RangeAvailable += TrlRangeAvailable;
                     }
                 }
             }
@@ -381,8 +381,8 @@ namespace Quest.Toad.DatabaseBrowser
                     UIActionEntry entry = UIActionEntry.GetUIActionEntry(item);
                     if (entry != null)
                     {
-                        ActionEntry action2 = entry.InvocationPoint.Action;
-                        if (action2.ActionID == name && action2.Module.Name == module)
+                        ActionEntry entryAction = entry.InvocationPoint.Action;
+                        if (entryAction.ActionID == name && entryAction.Module.Name == module)
                         {
                             // Status is refreshed before checking Enabled and Visibility, so the
                             // decision uses the current state and not a stale one.

@@ -2255,10 +2255,10 @@ namespace Quest.Toad.Db {
 				try 
                 {
 					ConnectionFacade.NewConnection(connectMediator, false);
-				} catch (Exception exc2) {
+				} catch (Exception reconnectExc) {
 					Global.BeginInvoke(new ConnectionLostAndErrorHandler(this.ConnectionLostAndError), new object[] {
 						this,
-						exc2
+						reconnectExc
 					});
 				}
 			}
@@ -3126,8 +3126,8 @@ namespace Quest.Toad.Db {
 						Exception x = null;
 						try {
 							connRestarted = CheckRestartConnectionException(true, exc, connection);
-						} catch (Exception exc2) {
-							x = exc2;
+						} catch (Exception restartCheckExc) {
+							x = restartCheckExc;
 						}
 						if (!connRestarted) {
 							// A NullReferenceException whose Source starts with the checked driver
@@ -3199,8 +3199,8 @@ namespace Quest.Toad.Db {
 								Exception x = null;
 								try {
 									connRestarted = CheckRestartConnectionException(true, exc, con);
-								} catch (Exception exc2) {
-									x = exc2;
+								} catch (Exception restartCheckExc) {
+									x = restartCheckExc;
 								}
 								if (!connRestarted) {
 									NotificationManager.Exception(this, exc);

@@ -1544,10 +1544,10 @@ namespace Quest.Toad.Db
 				SaveOutputResult(lastCommandResult, adapter.DbDataAdapter.SelectCommand.Parameters);
 				if (exceptToIgnore == null || (lastCommandResult.Exception != exceptToIgnore)) {
 					if (CommandExecuted != null) {
-						ScriptEngineEventArgs args2 = new ScriptEngineEventArgs(lastCommandResult);
+						ScriptEngineEventArgs executedArgs = new ScriptEngineEventArgs(lastCommandResult);
 						lastCommandResult.ExecutionDuration = DateTime.Now - lastCommandResult.ExecutionTime;
-						Global.Invoke(CommandExecuted, this, args2);
-						if (args2.Cancel) {
+						Global.Invoke(CommandExecuted, this, executedArgs);
+						if (executedArgs.Cancel) {
 							backgroundAdapter.Cancel();
 							quit = true;
 						}

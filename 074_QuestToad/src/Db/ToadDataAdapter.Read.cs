@@ -127,10 +127,10 @@ namespace Quest.Toad.Db
 						else
 							throw;
 					}
-					catch(Exception ex2)
+					catch(Exception retryEx)
 					{
 						if(result != null)
-							result.Exception = connection.PreProcessException(NotificationManager.PreProcessException(ex2));
+							result.Exception = connection.PreProcessException(NotificationManager.PreProcessException(retryEx));
 						throw;
 					}
 				}
@@ -219,10 +219,10 @@ namespace Quest.Toad.Db
 						else
 							throw;
 					}
-					catch(Exception ex2)
+					catch(Exception retryEx)
 					{
 						if(result != null)
-							result.Exception = connection.PreProcessException(NotificationManager.PreProcessException(ex2));
+							result.Exception = connection.PreProcessException(NotificationManager.PreProcessException(retryEx));
 						throw;
 					}
 				}

@@ -320,13 +320,13 @@ namespace Quest.Toad.Doe
 								DevExpress.XtraGrid.Views.Grid.GridView gridView = gridToControl.DefaultView as DevExpress.XtraGrid.Views.Grid.GridView;
 								if (gridView != null)
 								{
-									object context2 = args.Context.ExtraContext;
+									object extraContext = args.Context.ExtraContext;
 									// An int context is a data source row index and is converted
 									// to a grid row handle. Any other value is matched against the
 									// visible row objects.
-									if (context2 is int)
+									if (extraContext is int)
 									{
-										int handle = gridView.GetRowHandle((int) context2);
+										int handle = gridView.GetRowHandle((int) extraContext);
 										gridView.SelectRow(handle);
 										gridView.FocusedRowHandle = handle;
 									}
@@ -334,7 +334,7 @@ namespace Quest.Toad.Doe
 									{
 										for (int i = 0; i < gridView.RowCount; i += 1)
 										{
-											if (gridView.GetRow(gridView.GetVisibleRowHandle(i)).Equals(context2))
+											if (gridView.GetRow(gridView.GetVisibleRowHandle(i)).Equals(extraContext))
 											{
 												gridView.SelectRow(gridView.GetVisibleRowHandle(i));
 												gridView.FocusedRowHandle = gridView.GetVisibleRowHandle(i);

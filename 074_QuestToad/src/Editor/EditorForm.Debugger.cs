@@ -698,9 +698,9 @@ namespace Quest.Toad.Editor {
                             // htmlEscapedString() throws an exception if the results from the debug host
                             // cause an invalid XML, so show the value's data type instead.
                             string type = Global.GetString(typeof(EditorForm), "unknown");
-                            IWatchValue val2 = val as IWatchValue;
-                            if (val2 != null) {
-                                type = val2.DatatypeDescription;
+                            IWatchValue watchValue = val as IWatchValue;
+                            if (watchValue != null) {
+                                type = watchValue.DatatypeDescription;
                                 if (string.IsNullOrEmpty(type)) {
                                     type = Global.GetString(typeof(EditorForm), "unknown");
                                 }

@@ -120,9 +120,9 @@ namespace Quest.Toad.Editor {
                 }
                 else if (i == textLine) {
                     // If the template has no %SqlTextNext% row, lines after the first are dropped.
-                    for (int line2 = 1; line2 < sqlLines.Length; line2++) {
-                        line = tempStrAry[i].Substring(0, textChar) + sqlLines[line2] + tempStrAry[i].Substring(textChar + sqlTextNext.Length);
-                        line = ProcessSqlEndLines(line, template, sqlLines.Length == line2 + 1);
+                    for (int sqlLineIndex = 1; sqlLineIndex < sqlLines.Length; sqlLineIndex++) {
+                        line = tempStrAry[i].Substring(0, textChar) + sqlLines[sqlLineIndex] + tempStrAry[i].Substring(textChar + sqlTextNext.Length);
+                        line = ProcessSqlEndLines(line, template, sqlLines.Length == sqlLineIndex + 1);
                         results.AppendLine(line);
                     }
                     continue;

@@ -293,20 +293,20 @@ namespace Quest.Toad.Grid
 					this.ForceBatch = false;
 				}
 			}
-			catch (Exception exc2)
+			catch (Exception saveExc)
 			{
 				bool wasConcurrencyException = false;
 				if (ft == null)
 				{
-					NotificationManager.Exception(this, exc2);
+					NotificationManager.Exception(this, saveExc);
 				}
 				else
 				{
 					// Concurrency errors never offer to keep the edits; the changes are rejected
 					// so the grid can be reloaded with current data.
-					if (allowBack && !(exc2 is DBConcurrencyException))
+					if (allowBack && !(saveExc is DBConcurrencyException))
 					{
-                        Exception exc = NotificationManager.PreProcessException(exc2);
+                        Exception exc = NotificationManager.PreProcessException(saveExc);
                         DialogResult result = ConfirmationForm.Show(
                             Confirmations.GridPostError,
                             ConfirmationButtons.YesNoCancel, SystemIcons.Warning,
@@ -370,17 +370,17 @@ namespace Quest.Toad.Grid
 					else
 					{
 						ft.RejectChanges();
-						if (exc2 is DBConcurrencyException)
+						if (saveExc is DBConcurrencyException)
 						{
 							wasConcurrencyException = true;
 						}
-						else if (exc2 is System.Data.Common.DbException)
+						else if (saveExc is System.Data.Common.DbException)
 						{
-							NotificationManager.Exception(this, exc2);
+							NotificationManager.Exception(this, saveExc);
 						}
 						else
 						{
-                            Exception exc = NotificationManager.PreProcessException(exc2);
+                            Exception exc = NotificationManager.PreProcessException(saveExc);
 							ConfirmationForm.Show(Confirmations.GridPostError, 
 								ConfirmationButtons.OK, SystemIcons.Warning,
 								Global.GetString(typeof(ToadGridControl), "Error posting changes"), 
@@ -397,15 +397,15 @@ namespace Quest.Toad.Grid
 							toadAdapter.Connection.RollbackConnection(toadAdapter.DbDataAdapter.SelectCommand.Connection);
 						}
 					}
-					catch (Exception exc3)
+					catch (Exception rollbackExc)
 					{
 						if (wasConcurrencyException)
 						{
 							// If the rollback also fails after a concurrency error, the first
 							// error is preprocessed as well so both are reported.
-							NotificationManager.PreProcessException(exc2);
+							NotificationManager.PreProcessException(saveExc);
 						}
-						NotificationManager.PreProcessException(exc3);
+						NotificationManager.PreProcessException(rollbackExc);
 					}
 				}
 			}

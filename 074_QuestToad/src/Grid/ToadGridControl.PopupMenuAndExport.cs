@@ -392,9 +392,9 @@ namespace Quest.Toad.Grid
 			{
 				// OriginalSql is preferred over the adapter's command text when it is set.
 				// GetExportQuery reads only the command text.
-				string query2 = !string.IsNullOrEmpty(toadAdapter.OriginalSql) ? toadAdapter.OriginalSql : toadAdapter.DbDataAdapter.SelectCommand.CommandText;
+				string querySql = !string.IsNullOrEmpty(toadAdapter.OriginalSql) ? toadAdapter.OriginalSql : toadAdapter.DbDataAdapter.SelectCommand.CommandText;
 				// we are going to assume that if the dataadapter is used that the datasource is filled in and not check it
-				if (!string.IsNullOrEmpty(query2))
+				if (!string.IsNullOrEmpty(querySql))
 				{
 					// check to see if a reexecute query is appropriate
 					if (toadAdapter != null || myTrl != null)
@@ -424,14 +424,14 @@ namespace Quest.Toad.Grid
 										myTrl.ReadRows = -1;
 										exportAdapter = myTrl.CreateAdapter(myTrl.Connection.Db(ConnectionType.Base));
 									}
-									query2 = exportAdapter.DbDataAdapter.SelectCommand.CommandText;
+									querySql = exportAdapter.DbDataAdapter.SelectCommand.CommandText;
 									if (exportAdapter.DbDataAdapter.SelectCommand.Parameters != null && exportAdapter.DbDataAdapter.SelectCommand.Parameters.Count > 0)
 									{
 										parms = new List<IDataParameter>();
 										foreach (IDataParameter parameter in exportAdapter.DbDataAdapter.SelectCommand.Parameters)
 											parms.Add(connection.CloneParameter(parameter));
 									}
-									query = new QueryTrl(schema, query2, parms, this.connection);
+									query = new QueryTrl(schema, querySql, parms, this.connection);
 									NameQueryForExport(query, myTrl);
 								}
 								finally
@@ -453,7 +453,7 @@ namespace Quest.Toad.Grid
 									foreach (IDataParameter parameter in toadAdapter.DbDataAdapter.SelectCommand.Parameters)
 										parms.Add(connection.CloneParameter(parameter));
 								}
-								query = new QueryTrl(schema, query2, parms, this.connection);
+								query = new QueryTrl(schema, querySql, parms, this.connection);
 								NameQueryForExport(query, null);
 							}
 						}

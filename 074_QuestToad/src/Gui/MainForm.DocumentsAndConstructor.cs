@@ -576,11 +576,11 @@ namespace Quest.Toad.Gui
             else if (openDocumentForm != null)
             {
                 Document activeDoc = null;
-                foreach (Document doc2 in ((TabbedView)mainTabbedView).Documents)
+                foreach (Document tabDocument in ((TabbedView)mainTabbedView).Documents)
                 {
-                    if (doc2.Form == openDocumentForm.Parent as MdiDocumentForm)
+                    if (tabDocument.Form == openDocumentForm.Parent as MdiDocumentForm)
                     {
-                        activeDoc = doc2;
+                        activeDoc = tabDocument;
                         break;
                     }
                 }
@@ -602,11 +602,11 @@ namespace Quest.Toad.Gui
             else if (LaunchPageForm != null)
             {
                 Document activeDoc = null;
-                foreach (Document doc2 in ((TabbedView)mainTabbedView).Documents)
+                foreach (Document tabDocument in ((TabbedView)mainTabbedView).Documents)
                 {
-                    if (doc2.Form == LaunchPageForm.Parent as MdiDocumentForm)
+                    if (tabDocument.Form == LaunchPageForm.Parent as MdiDocumentForm)
                     {
-                        activeDoc = doc2;
+                        activeDoc = tabDocument;
                         break;
                     }
                 }

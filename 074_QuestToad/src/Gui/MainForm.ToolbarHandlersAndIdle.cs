@@ -583,9 +583,9 @@ namespace Quest.Toad.Gui
 			EditControlChanged(ctrl, null);
 			// A document that extends connection hints supplies its own text and skips the
 			// connection's default hint.
-			IConnectionHintExtender ext2 = doc as IConnectionHintExtender;
-			if (ext2 != null) {
-			    this.currentConnectionItem.Hint = ext2.ConnectionHint(doc.Connection);
+			IConnectionHintExtender hintExtender = doc as IConnectionHintExtender;
+			if (hintExtender != null) {
+			    this.currentConnectionItem.Hint = hintExtender.ConnectionHint(doc.Connection);
 			    return;
 			}
 			IConnection conn = doc != null ? doc.Connection : null;

@@ -551,16 +551,16 @@ namespace Quest.Toad.Gui
         {
             foreach (BarItemLink link in subItemLink.Item.ItemLinks.Cast<BarItemLink>().ToArray())
             {
-                BarSubItemLink subItemLink2 = link as BarSubItemLink;
-                if (subItemLink2 != null)
+                BarSubItemLink childSubItemLink = link as BarSubItemLink;
+                if (childSubItemLink != null)
                 {
-                    DisposeSubMenues(subItemLink2);
+                    DisposeSubMenues(childSubItemLink);
 
-                    if (subItemLink2.Item is ActionSubItem)
+                    if (childSubItemLink.Item is ActionSubItem)
                     {
-                        subItemLink2.Item.Visibility = BarItemVisibility.Never;
-                        subItemLink2.Item.Dispose();
-                        subItemLink2.Dispose();
+                        childSubItemLink.Item.Visibility = BarItemVisibility.Never;
+                        childSubItemLink.Item.Dispose();
+                        childSubItemLink.Dispose();
                     }
                 }
             }

@@ -135,9 +135,9 @@ namespace Quest.Toad.Editor.Commands
 		private string GetDefaultDatabase(string sqlText, int offset, LanguageDialect insight) {
 			string database = defaultDatabase;
 			try {
-				string database2 = insight.GetContextDatabase(sqlText, offset, connection);
-				if (!String.IsNullOrEmpty(database2))
-					database = database2;
+				string contextDatabase = insight.GetContextDatabase(sqlText, offset, connection);
+				if (!String.IsNullOrEmpty(contextDatabase))
+					database = contextDatabase;
 			} catch {
 				// ignore exceptions here
 			}
