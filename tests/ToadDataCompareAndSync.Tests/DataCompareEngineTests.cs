@@ -121,6 +121,10 @@ namespace ToadDataCompareAndSync.Tests
 
         public void Dispose()
         {
+            // The connections the wizard and the editor opened are closed here, while the display is up:
+            // left to their finalizers, they post to the closed display and the domain unload times out.
+            foreach (Quest.Toad.Db.Connection connection in System.Linq.Enumerable.ToList(Global.Connections))
+                connection.Dispose();
             Exec("DROP DATABASE IF EXISTS " + Source, "DROP DATABASE IF EXISTS " + Target);
         }
     }
