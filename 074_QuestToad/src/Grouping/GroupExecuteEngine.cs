@@ -110,27 +110,27 @@ namespace Quest.Toad.Grouping
 		{
 			add
 			{
-				EventHandler<GroupExecuteStatusEventArgs> arg;
-				EventHandler<GroupExecuteStatusEventArgs> arg2 = this.statusEventHandler;
+				EventHandler<GroupExecuteStatusEventArgs> expected;
+				EventHandler<GroupExecuteStatusEventArgs> current = this.statusEventHandler;
 				do
 				{
-					arg = arg2;
-					EventHandler<GroupExecuteStatusEventArgs> value2 = (EventHandler<GroupExecuteStatusEventArgs>)Delegate.Combine(arg, value);
-					arg2 = Interlocked.CompareExchange<EventHandler<GroupExecuteStatusEventArgs>>(ref this.statusEventHandler, value2, arg);
+					expected = current;
+					EventHandler<GroupExecuteStatusEventArgs> combined = (EventHandler<GroupExecuteStatusEventArgs>)Delegate.Combine(expected, value);
+					current = Interlocked.CompareExchange<EventHandler<GroupExecuteStatusEventArgs>>(ref this.statusEventHandler, combined, expected);
 				}
-				while (arg2 != arg);
+				while (current != expected);
 			}
 			remove
 			{
-				EventHandler<GroupExecuteStatusEventArgs> arg;
-				EventHandler<GroupExecuteStatusEventArgs> arg2 = this.statusEventHandler;
+				EventHandler<GroupExecuteStatusEventArgs> expected;
+				EventHandler<GroupExecuteStatusEventArgs> current = this.statusEventHandler;
 				do
 				{
-					arg = arg2;
-					EventHandler<GroupExecuteStatusEventArgs> value2 = (EventHandler<GroupExecuteStatusEventArgs>)Delegate.Remove(arg, value);
-					arg2 = Interlocked.CompareExchange<EventHandler<GroupExecuteStatusEventArgs>>(ref this.statusEventHandler, value2, arg);
+					expected = current;
+					EventHandler<GroupExecuteStatusEventArgs> remaining = (EventHandler<GroupExecuteStatusEventArgs>)Delegate.Remove(expected, value);
+					current = Interlocked.CompareExchange<EventHandler<GroupExecuteStatusEventArgs>>(ref this.statusEventHandler, remaining, expected);
 				}
-				while (arg2 != arg);
+				while (current != expected);
 			}
 		}
 
@@ -146,27 +146,27 @@ namespace Quest.Toad.Grouping
 		{
 			add
 			{
-				EventHandler<GroupExecuteFinishedEventArgs> arg;
-				EventHandler<GroupExecuteFinishedEventArgs> arg2 = this.finishedEventHandler;
+				EventHandler<GroupExecuteFinishedEventArgs> expected;
+				EventHandler<GroupExecuteFinishedEventArgs> current = this.finishedEventHandler;
 				do
 				{
-					arg = arg2;
-					EventHandler<GroupExecuteFinishedEventArgs> value2 = (EventHandler<GroupExecuteFinishedEventArgs>)Delegate.Combine(arg, value);
-					arg2 = Interlocked.CompareExchange<EventHandler<GroupExecuteFinishedEventArgs>>(ref this.finishedEventHandler, value2, arg);
+					expected = current;
+					EventHandler<GroupExecuteFinishedEventArgs> combined = (EventHandler<GroupExecuteFinishedEventArgs>)Delegate.Combine(expected, value);
+					current = Interlocked.CompareExchange<EventHandler<GroupExecuteFinishedEventArgs>>(ref this.finishedEventHandler, combined, expected);
 				}
-				while (arg2 != arg);
+				while (current != expected);
 			}
 			remove
 			{
-				EventHandler<GroupExecuteFinishedEventArgs> arg;
-				EventHandler<GroupExecuteFinishedEventArgs> arg2 = this.finishedEventHandler;
+				EventHandler<GroupExecuteFinishedEventArgs> expected;
+				EventHandler<GroupExecuteFinishedEventArgs> current = this.finishedEventHandler;
 				do
 				{
-					arg = arg2;
-					EventHandler<GroupExecuteFinishedEventArgs> value2 = (EventHandler<GroupExecuteFinishedEventArgs>)Delegate.Remove(arg, value);
-					arg2 = Interlocked.CompareExchange<EventHandler<GroupExecuteFinishedEventArgs>>(ref this.finishedEventHandler, value2, arg);
+					expected = current;
+					EventHandler<GroupExecuteFinishedEventArgs> remaining = (EventHandler<GroupExecuteFinishedEventArgs>)Delegate.Remove(expected, value);
+					current = Interlocked.CompareExchange<EventHandler<GroupExecuteFinishedEventArgs>>(ref this.finishedEventHandler, remaining, expected);
 				}
-				while (arg2 != arg);
+				while (current != expected);
 			}
 		}
 

@@ -334,11 +334,11 @@ namespace Quest.Toad.Help
 					{
 						outputhtmreplce = outputhtmreplce.Remove(outputhtmreplce.Length - 1);
 					}
-					string test2 = txt.Replace(test0, string.Format(test0, outputhtmreplce));
+					string rewrittenHtml = txt.Replace(test0, string.Format(test0, outputhtmreplce));
 					// Both placeholder forms are turned into the backslash form.
-					test2 = test2.Replace(test1, string.Format(test0, outputhtmreplce));
+					rewrittenHtml = rewrittenHtml.Replace(test1, string.Format(test0, outputhtmreplce));
 
-					StringToFile(test2, outputhtm);
+					StringToFile(rewrittenHtml, outputhtm);
 				}
 			}
 		}

@@ -290,118 +290,118 @@ namespace Quest.Toad.ImportExport
             string groupCaption = Global.GetString(typeof(ActionOneClickItem), "Existing instance at active cell");
             // The submenu variant groups every target under five sub items. No entry here is
             // disabled for freeware, unlike the flat menu.
-            BarSubItem subItem1 = new BarSubItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Export to Excel"), 467);
-			menu.AddItem(subItem1);
+            BarSubItem fileSubItem = new BarSubItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Export to Excel"), 467);
+			menu.AddItem(fileSubItem);
 
 			BarButtonItem item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel File"), 467);
             item.Tag = FileFormatType.ExcelFile;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to an Excel file");
             item.ItemClick += ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem1.AddItem(item);
+            fileSubItem.AddItem(item);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "CSV File"), 466);
             item.Tag = FileFormatType.CommaSeperatedValues;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to a CSV file");
             item.ItemClick += ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem1.AddItem(item);
+            fileSubItem.AddItem(item);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "HTML File"), 465);
             item.Tag = FileFormatType.HtmlTable;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to an HTML file");
             item.ItemClick += ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem1.AddItem(item);
+            fileSubItem.AddItem(item);
 
-		    BarSubItem subItem2 = new BarSubItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel instance"), 468);
-			menu.AddItem(subItem2);
+		    BarSubItem instanceSubItem = new BarSubItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel instance"), 468);
+			menu.AddItem(instanceSubItem);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel instance"), 468);
             item.Tag = FileFormatType.ExcelInstance;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to a new Excel instance");
             item.ItemClick += ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem2.AddItem(item);
+            instanceSubItem.AddItem(item);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel instance at active cell"), 471);
             item.Tag = FileFormatType.ExcelInstanceActive;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to an existing Excel instance at the active cell");
             item.ItemClick +=ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem2.AddItem(item);
+            instanceSubItem.AddItem(item);
 
                 item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel instance"), 468);
             item.Tag = FileFormatType.ExcelInstanceActiveNewSheet;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to an existing Excel instance in new sheet");
             item.ItemClick +=ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem2.AddItem(item);
+            instanceSubItem.AddItem(item);
 
-		    BarSubItem subItem3 = new BarSubItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Pivot Table"), 469);
-			menu.AddItem(subItem3);
+		    BarSubItem pivotSubItem = new BarSubItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Pivot Table"), 469);
+			menu.AddItem(pivotSubItem);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Pivot Table"), 469);
             item.Tag = FileFormatType.ExcelInstancePivot;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to a new Excel instance and start a pivot table");
             item.ItemClick += ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem3.AddItem(item);
+            pivotSubItem.AddItem(item);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Pivot Table at active cell"), 469);
             item.Tag = FileFormatType.ExcelInstancePivotActive;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to an existing Excel instance at the active cell with a pivot table");
             item.ItemClick +=ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem3.AddItem(item);
+            pivotSubItem.AddItem(item);
 
-		    BarSubItem subItem4 = new BarSubItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Linked Query"), 470);
-			menu.AddItem(subItem4);
+		    BarSubItem linkedQuerySubItem = new BarSubItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Linked Query"), 470);
+			menu.AddItem(linkedQuerySubItem);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Linked Query"), 470);
             item.Tag = FileFormatType.ExcelInstanceQuery;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to a new Excel instance as a query");
             item.ItemClick += ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem4.AddItem(item);
+            linkedQuerySubItem.AddItem(item);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Linked Query at active cell"), 470);
             item.Tag = FileFormatType.ExcelInstanceQueryActive;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to an existing Excel instance as a query");
             item.ItemClick +=ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem4.AddItem(item);
+            linkedQuerySubItem.AddItem(item);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Linked Query with pivot table"), 470);
             item.Tag = FileFormatType.ExcelInstanceQueryPivot;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to a new Excel instance as a query with a pivot table");
             item.ItemClick += ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem4.AddItem(item);
+            linkedQuerySubItem.AddItem(item);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Linked Query at active cell with pivot table"), 470);
             item.Tag = FileFormatType.ExcelInstanceQueryPivotActive;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data to an existing Excel instance as a query at the active cell with a pivot table");
             item.ItemClick +=ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem4.AddItem(item);
+            linkedQuerySubItem.AddItem(item);
 
-		    BarSubItem subItem5 = new BarSubItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Instance Chart"), 753);
-			menu.AddItem(subItem5);
+		    BarSubItem chartSubItem = new BarSubItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Instance Chart"), 753);
+			menu.AddItem(chartSubItem);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Column Chart"), 753);
             item.Tag = FileFormatType.ExcelInstanceColumnChart;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data and column chart to an Excel instance");
             item.ItemClick += ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem5.AddItem(item);
+            chartSubItem.AddItem(item);
 
             item = new BarButtonItem(Manager, Global.GetString(typeof(ActionOneClickItem), "Excel Pie Chart"), 753);
             item.Tag = FileFormatType.ExcelInstancePieChart;
             item.Hint = Global.GetString(typeof(ActionOneClickItem), "Export data and chart to an Excel instance");
             item.ItemClick += ClickedItem;
             item.Visibility = BarItemVisibility.OnlyInRuntime;
-            subItem5.AddItem(item);
+            chartSubItem.AddItem(item);
 
 			//if no items added create static item saying that no more actions are available
 			if (menu.ItemLinks.Count == 0)

@@ -1379,15 +1379,15 @@ namespace Quest.Toad.ImportExport
             items.Add(new SourceItem(cmdResult));
           }
         }
-        ActionEntry entry = ActionManager.GetActionByName("DataCleansing.DataBrowsing");
+        ActionEntry dataBrowsingEntry = ActionManager.GetActionByName("DataCleansing.DataBrowsing");
         Type dbaType = null;
-        if (entry != null)
-          dbaType = entry.Invoker.ActionType;
+        if (dataBrowsingEntry != null)
+          dbaType = dataBrowsingEntry.Invoker.ActionType;
         // The data browsing and data cleansing windows are matched by the action type registered
         // under their action name, and are called by reflection. Table-type exports search their
         // child controls for a focused grid. Any other source type returns their GetQuickExportTrl
         // query at once, skipping the remaining checks.
-        if (entry != null && Global.MainForm != null && Global.MainForm.ActiveDocument != null && Global.MainForm.ActiveDocument.GetType() == dbaType && Global.MainForm.ActiveDocument.ContainsFocus)
+        if (dataBrowsingEntry != null && Global.MainForm != null && Global.MainForm.ActiveDocument != null && Global.MainForm.ActiveDocument.GetType() == dbaType && Global.MainForm.ActiveDocument.ContainsFocus)
         {
           if(sourceType == ExportSourceType.Table || sourceType == ExportSourceType.TablePreferred)
           {
@@ -1401,11 +1401,11 @@ namespace Quest.Toad.ImportExport
              return new SourceItem[] { new SourceItem(queryTrl) };
           }
         }
-      ActionEntry entry2 = ActionManager.GetActionByName("DataCleansing.DataCleansing");
+      ActionEntry dataCleansingEntry = ActionManager.GetActionByName("DataCleansing.DataCleansing");
       Type dcType = null;
-      if(entry2 != null)
-        dcType = entry2.Invoker.ActionType;
-      if (entry2 != null && Global.MainForm != null && Global.MainForm.ActiveDocument != null && Global.MainForm.ActiveDocument.GetType() == dcType && Global.MainForm.ActiveDocument.ContainsFocus)
+      if(dataCleansingEntry != null)
+        dcType = dataCleansingEntry.Invoker.ActionType;
+      if (dataCleansingEntry != null && Global.MainForm != null && Global.MainForm.ActiveDocument != null && Global.MainForm.ActiveDocument.GetType() == dcType && Global.MainForm.ActiveDocument.ContainsFocus)
       {
         if (sourceType == ExportSourceType.Table || sourceType == ExportSourceType.TablePreferred)
         {
@@ -1473,9 +1473,9 @@ namespace Quest.Toad.ImportExport
         }
         else
         {
-          ScriptResultsGridControl scriptResultsGridControl2 = GetScriptResultsGridControl(queryBuilder.ScriptResultsControl, true);
-          if (scriptResultsGridControl2 != null)
-            return scriptResultsGridControl2.GetExportSourceItems(sourceType, isMultipleResultSets);
+          ScriptResultsGridControl queryBuilderResultsGridControl = GetScriptResultsGridControl(queryBuilder.ScriptResultsControl, true);
+          if (queryBuilderResultsGridControl != null)
+            return queryBuilderResultsGridControl.GetExportSourceItems(sourceType, isMultipleResultSets);
         }
       }
       else

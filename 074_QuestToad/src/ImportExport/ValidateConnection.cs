@@ -185,11 +185,11 @@ namespace Quest.Toad.ImportExport
 		{
 			string fixedText = xmlTemplate;
 			string templateConnect = FindConnectionStr(fixedText);
-			string connectionStr2 = FindConnectionStr(connTrl);
+			string currentConnect = FindConnectionStr(connTrl);
 			// Without a connection in the template, the text is left as is.
 			if (!string.IsNullOrEmpty(templateConnect))
 			{
-				fixedText = fixedText.Replace(templateConnect, connectionStr2);
+				fixedText = fixedText.Replace(templateConnect, currentConnect);
 			}
 
 			return fixedText;
@@ -217,8 +217,8 @@ namespace Quest.Toad.ImportExport
 			
 			// The name is expected as user@host; a name without "@" makes the index below throw.
 			string[] stringSeparators = new string[] { "@" };
-			string[] sqlString2 = Connectname.Split(stringSeparators, StringSplitOptions.None);
-			connectMediator.UserName = sqlString2[0];
+			string[] nameParts = Connectname.Split(stringSeparators, StringSplitOptions.None);
+			connectMediator.UserName = nameParts[0];
 			bool normalConn = true;
 
 			switch (connectMediator.ProviderType)
@@ -229,10 +229,10 @@ namespace Quest.Toad.ImportExport
 					normalConn = false;
 					break;
 				case "DB2":
-					connectMediator.Database = sqlString2[1];
+					connectMediator.Database = nameParts[1];
 					break;
 				default:
-					connectMediator.HostName = sqlString2[1];
+					connectMediator.HostName = nameParts[1];
 					break;
 			}
 

@@ -625,13 +625,13 @@ namespace Quest.Toad.LocalStorage
                 for (int i = 0; i < distinctValues.Length; i++)
                     {
                     FastTable dimensionSourceTable;
-                    string identifier2;
+                    string dimensionIdentifier;
                     object opaque;
-                    starAdapter.GetDimensionObject(i, out dimensionSourceTable, out identifier2, out opaque);
+                    starAdapter.GetDimensionObject(i, out dimensionSourceTable, out dimensionIdentifier, out opaque);
                     LocalStorageMeasurementLoader dimensionLoader = (LocalStorageMeasurementLoader)opaque;
                     if (dimensionLoader == null)
                         {
-                        dimensionLoader = new LocalStorageMeasurementLoader(this, dbConnection, identifier2, dimensionSourceTable, sourceTable, null, null);
+                        dimensionLoader = new LocalStorageMeasurementLoader(this, dbConnection, dimensionIdentifier, dimensionSourceTable, sourceTable, null, null);
                         starAdapter.SetDimensionObject(i, dimensionLoader);
                         }
                     dimensionLoader.AddMeasurement(importData);

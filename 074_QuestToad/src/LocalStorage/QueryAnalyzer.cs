@@ -643,11 +643,11 @@ namespace Quest.Toad.LocalStorage
                           // column name. For a.b.col the index starts at 1 (b), and the column
                           // matches only once the index drops below 0.
                           int columnIdent = unquotedIdentifiers.Count -2;
-                          ITrlColumn columnTrl2 = columnTrl as ITrlColumn;
+                          ITrlColumn trlColumn = columnTrl as ITrlColumn;
                           colCategories = null;
-                          if (columnTrl2 != null)
+                          if (trlColumn != null)
                           {
-                            colCategories = columnTrl2.Categories;
+                            colCategories = trlColumn.Categories;
                             // Category names must match the qualifiers that come directly before
                             // the column, working backwards. If any category is left unmatched,
                             // this column does not fit and the next one is tried. SSAS columns are

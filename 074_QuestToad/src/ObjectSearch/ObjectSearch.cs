@@ -231,15 +231,15 @@ namespace Quest.Toad.ObjectSearch
                                 return searchTicks;
                             }
 
-                            ITrlList listTrl2 = TrlScheme.CreateTrl((trl.Location + "/" + TrlParser.Encode(schema)), searchCriteria.Connection) as ITrlList;
-                            ITrlListExtended listTrlExtended = listTrl2 as ITrlListExtended;
+                            ITrlList schemaListTrl = TrlScheme.CreateTrl((trl.Location + "/" + TrlParser.Encode(schema)), searchCriteria.Connection) as ITrlList;
+                            ITrlListExtended listTrlExtended = schemaListTrl as ITrlListExtended;
                             if (listTrlExtended != null)
                             {
                                 searchTicks += listTrlExtended.GetTrlCount();
                             }
-                            else if (listTrl2 != null)
+                            else if (schemaListTrl != null)
                             {
-                                searchTicks += listTrl2.GetTrls().Count;
+                                searchTicks += schemaListTrl.GetTrls().Count;
                             }
                             continue;
                         }

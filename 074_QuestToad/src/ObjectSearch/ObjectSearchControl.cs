@@ -1267,12 +1267,12 @@ namespace Quest.Toad.ObjectSearch
 		{
 			clbSearchSources.DisplayMember = "";
 			clbSearchSources.DataSource = null;
-			List<TrlHolder> holders = new List<TrlHolder>();
+			List<TrlHolder> sourceHolders = new List<TrlHolder>();
 
 			clbSearchColumns.Items.Clear();
 			clbSearchColumns.DisplayMember = "";
 			clbSearchColumns.DataSource = null;
-			List<TrlHolder> holders2 = new List<TrlHolder>();
+			List<TrlHolder> columnHolders = new List<TrlHolder>();
 
 			IConnection connection = Connection;
 			if (connection == null)
@@ -1291,20 +1291,20 @@ namespace Quest.Toad.ObjectSearch
 					if (sourceTrl != null)
 					{
 						if (sourceTrl.Sources)
-							holders.Add(new TrlDisplayHolder(trl, sourceTrl.Caption));
+							sourceHolders.Add(new TrlDisplayHolder(trl, sourceTrl.Caption));
 					}
 
 					// Fill in the data for the source columns
 					ITrlHasColumnList hasColumnList = trl as ITrlHasColumnList;
 					if (hasColumnList != null && hasColumnList.HasColumnList)
-						holders2.Add(new TrlNameHolder(trl));
+						columnHolders.Add(new TrlNameHolder(trl));
 				}
 
-			clbSearchSources.DataSource = holders;
+			clbSearchSources.DataSource = sourceHolders;
 			clbSearchSources.ColumnWidth = 1;
 			clbSearchSources.ColumnWidth = 0;
 
-			clbSearchColumns.DataSource = holders2;
+			clbSearchColumns.DataSource = columnHolders;
 			clbSearchColumns.ColumnWidth = 1;
 			clbSearchColumns.ColumnWidth = 0;
 		}

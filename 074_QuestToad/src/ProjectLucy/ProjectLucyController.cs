@@ -54,9 +54,9 @@ namespace Quest.Toad.ProjectLucy
 		/// <returns>Клиентский или серверный скрипт.</returns>
 		public static string GetCollectAndObtainDataScript(Connection connection, DateTime lastUpload)
 		{
-			string script1 = connection.Scheme.ProjectLucyAdapter.GetVersionScript();
+			string versionScript = connection.Scheme.ProjectLucyAdapter.GetVersionScript();
 			string scriptVersion;
-			using(IDataReader reader = connection.Query(script1))
+			using(IDataReader reader = connection.Query(versionScript))
 			{
 				// The version query must return a row with a script_name column; a DBNull value
 				// there means the server version has no collecting script.
@@ -67,10 +67,10 @@ namespace Quest.Toad.ProjectLucy
 				scriptVersion = obj.ToString();
 			}
 			
-			string script2 = connection.Scheme.ProjectLucyAdapter.GetCollectingScript(scriptVersion, lastUpload);
+			string collectingScript = connection.Scheme.ProjectLucyAdapter.GetCollectingScript(scriptVersion, lastUpload);
 			// With no arguments, string.Format still parses braces in the script, so a lone brace
 			// in it throws FormatException and doubled braces are collapsed.
-			return string.Format(script2);
+			return string.Format(collectingScript);
 		}
 
 		/// <summary>

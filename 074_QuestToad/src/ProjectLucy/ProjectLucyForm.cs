@@ -1113,8 +1113,8 @@ namespace Quest.Toad.ProjectLucy
                         if (ff.Name == "Calibri") fontFamilyName = "Calibri";
                     }
                     if (fontFamilyName == null) fontFamilyName = "Tahoma";
-                    var font1 = new Font(fontFamilyName, fontFamilyName == "Calibri" ? 34 : 30, FontStyle.Bold);
-                    var font2 = new Font(fontFamilyName, fontFamilyName == "Calibri" ? 24 : 20, FontStyle.Bold);
+                    var largeFont = new Font(fontFamilyName, fontFamilyName == "Calibri" ? 34 : 30, FontStyle.Bold);
+                    var hintFont = new Font(fontFamilyName, fontFamilyName == "Calibri" ? 24 : 20, FontStyle.Bold);
                     Color fadedColor = Global.MixColors(treeListConnections.ViewInfo.PaintAppearance.Row.ForeColor, treeListConnections.ViewInfo.PaintAppearance.Row.BackColor, 0.6f);
                     var myBrush = new SolidBrush(fadedColor);
                     var bkColorPen = new Pen(treeListConnections.ViewInfo.PaintAppearance.Row.BackColor, 3.0f);
@@ -1144,21 +1144,21 @@ namespace Quest.Toad.ProjectLucy
 
 
                     yPos = fontFamilyName == "Calibri" ? 27 : 30;
-                    e.Graphics.DrawString(Global.GetString(typeof(ProjectLucyForm), "Click to set up automatic collection"), font2, myBrush, xPos + lineLen + 10, yPos);
-                    e.Graphics.DrawString(Global.GetString(typeof(ProjectLucyForm), "and upload of performance data..."), font2, myBrush, xPos + lineLen + 15, yPos + 42);
+                    e.Graphics.DrawString(Global.GetString(typeof(ProjectLucyForm), "Click to set up automatic collection"), hintFont, myBrush, xPos + lineLen + 10, yPos);
+                    e.Graphics.DrawString(Global.GetString(typeof(ProjectLucyForm), "and upload of performance data..."), hintFont, myBrush, xPos + lineLen + 15, yPos + 42);
 
 
                     // Collect&Upload Now
                     string t1 = Global.GetString(typeof(ProjectLucyForm), "...or click Collect & Upload Now");
                     string t2 = Global.GetString(typeof(ProjectLucyForm), "            to upload data right now");
-                    SizeF t1_w = e.Graphics.MeasureString(t1, font2, treeListConnections.Width, new StringFormat(StringFormatFlags.NoClip));
+                    SizeF t1_w = e.Graphics.MeasureString(t1, hintFont, treeListConnections.Width, new StringFormat(StringFormatFlags.NoClip));
                     // The hint text is right-aligned to the tree's client width and stacked two
                     // text lines above a point 30 pixels from the bottom, near the Collect &
                     // Upload button.
                     xPos = treeListConnections.ClientSize.Width - (int)t1_w.Width;
                     yPos = treeListConnections.ClientSize.Height - 30;
-                    e.Graphics.DrawString(t1, font2, myBrush, xPos, yPos - t1_w.Height * 2);
-                    e.Graphics.DrawString(t2, font2, myBrush, xPos, yPos - t1_w.Height);
+                    e.Graphics.DrawString(t1, hintFont, myBrush, xPos, yPos - t1_w.Height * 2);
+                    e.Graphics.DrawString(t2, hintFont, myBrush, xPos, yPos - t1_w.Height);
 
                     // This arrow points down toward the button area.
                     xPos = treeListConnections.ClientSize.Width - 105;

@@ -2759,8 +2759,8 @@ namespace Quest.Toad.ProjectManager
 
         foreach (ITrl category in trl)
         {
-          ITrlTypeExtended category2 = category as ITrlTypeExtended;
-          bool it = (category2 != null) && category2.SupportsColumnCategories;
+          ITrlTypeExtended extendedCategory = category as ITrlTypeExtended;
+          bool it = (extendedCategory != null) && extendedCategory.SupportsColumnCategories;
           if (it)
           {
             item.Enabled = false;

@@ -233,8 +233,8 @@ namespace Quest.Toad.QueryBuilder
                     {
                         string originalTrl = String.Empty;
                         addedConnectionList.Add(temp);
-                        ConnectMediator connectOptions2, connectOptions = ConnectMediator.CreateInstance(HttpUtility.HtmlDecode(row["Xml"].ToString()));
-                        connectOptions2 = connectOptions;
+                        ConnectMediator originalConnectOptions, connectOptions = ConnectMediator.CreateInstance(HttpUtility.HtmlDecode(row["Xml"].ToString()));
+                        originalConnectOptions = connectOptions;
                         if (connectOptions != null)
                         {
                             // The TRL is taken from the options as stored in the file, before any
@@ -271,7 +271,7 @@ namespace Quest.Toad.QueryBuilder
                                  if (!connectionMap.ContainsKey(addedTrl))
                                 {
                                     connectionMap.Add(addedTrl, Connection);
-                                    connectionSubstitutionMap.Add(originalTrl, new ConnectionMap(originalTrl, addedTrl, connectOptions2, Connection));
+                                    connectionSubstitutionMap.Add(originalTrl, new ConnectionMap(originalTrl, addedTrl, originalConnectOptions, Connection));
                                 }
                             }
                         }

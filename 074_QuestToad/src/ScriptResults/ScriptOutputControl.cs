@@ -923,10 +923,10 @@ namespace Quest.Toad.ScriptResults
 						string message = (string)row["message"];
 						// The link column is measured from the start of this row's text, not from
 						// the builder's start. Example: with prefix "Info:12:00:01: " (15 chars)
-						// and "<link>" at message index 4, position2 becomes 4 + 15 = 19.
-						int position2 = message.IndexOf("<link>");
-						if (position2 >= 0) {
-							position2 += text.Length - position;
+						// and "<link>" at message index 4, linkColumn becomes 4 + 15 = 19.
+						int linkColumn = message.IndexOf("<link>");
+						if (linkColumn >= 0) {
+							linkColumn += text.Length - position;
 							string linkLocation = (string)row["linkLocation"];
 							int length;
 							if (linkLocation != null) {
@@ -938,7 +938,7 @@ namespace Quest.Toad.ScriptResults
 								length = "<link>".Length;
 							}
 							if (links != null) {
-								links.Add(new LinkIndex(lines, position2, length, i));
+								links.Add(new LinkIndex(lines, linkColumn, length, i));
 							}
 						}
 						text.AppendLine(message);
@@ -1210,8 +1210,8 @@ namespace Quest.Toad.ScriptResults
 					// 6 is the length of "<link>". The tail is drawn only when something follows
 					// the placeholder.
 					if (e.DisplayText.Length != ix + 6) {
-						System.Drawing.Rectangle bounds2 = e.Bounds;
-						if (bounds2.Width > 0) {
+						System.Drawing.Rectangle cellBounds = e.Bounds;
+						if (cellBounds.Width > 0) {
 							e.Appearance.DrawString(e.Cache, e.DisplayText.Substring(ix + 6), bounds);
 						}
 					}
@@ -1386,9 +1386,9 @@ namespace Quest.Toad.ScriptResults
 			if (GridShowing) {
 				GridView gridCombinedView = gridControl.DefaultView as GridView;
 				if (gridCombinedView.IsEditorFocused) {
-					DevExpress.XtraEditors.TextEdit trl2 = gridCombinedView.ActiveEditor as DevExpress.XtraEditors.TextEdit;
-					if (trl2 != null) {
-						trl2.SelectAll();
+					DevExpress.XtraEditors.TextEdit activeTextEdit = gridCombinedView.ActiveEditor as DevExpress.XtraEditors.TextEdit;
+					if (activeTextEdit != null) {
+						activeTextEdit.SelectAll();
 					}
 				} else {
 					combinedGrid.SelectAll();
@@ -1403,9 +1403,9 @@ namespace Quest.Toad.ScriptResults
 				
 				GridView gridCombinedView = gridControl.DefaultView as GridView;
 				if (gridCombinedView.IsEditorFocused) {
-					DevExpress.XtraEditors.TextEdit trl2 = gridCombinedView.ActiveEditor as DevExpress.XtraEditors.TextEdit;
-					if (trl2 != null) {
-						txt = trl2.SelectedText;
+					DevExpress.XtraEditors.TextEdit activeTextEdit = gridCombinedView.ActiveEditor as DevExpress.XtraEditors.TextEdit;
+					if (activeTextEdit != null) {
+						txt = activeTextEdit.SelectedText;
 					}
 				}
 				if (String.IsNullOrEmpty(txt)) {

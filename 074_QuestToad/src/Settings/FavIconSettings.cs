@@ -276,12 +276,12 @@ namespace Quest.Toad.Settings
 						MemoryStream icoStream = new MemoryStream(ico, 0, ico.Length);
 						try
 						{
-							Icon ic = new Icon(icoStream, 16, 16);
+							Icon icon = new Icon(icoStream, 16, 16);
 						}
 						catch
 						{
 							icoStream.Seek(0, SeekOrigin.Begin);
-							Image ic2 = Image.FromStream(icoStream);
+							Image image = Image.FromStream(icoStream);
 						}
 
 						lock (Instance.loadedImages)

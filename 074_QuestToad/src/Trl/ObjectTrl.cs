@@ -72,11 +72,11 @@ namespace Quest.Toad.Trl {
 						control.Parent = null;
 						string title = window.Text;
 						window.Dispose();
-						DocumentWindow window2 = new DocumentWindow(parentcontrol.Manager, null, title, null, control);
+						DocumentWindow newWindow = new DocumentWindow(parentcontrol.Manager, null, title, null, control);
 						if (window == selectdocwindow)
-							selectdocwindow = window2;
-						window2.Tag = window.Tag;
-						window = window2;
+							selectdocwindow = newWindow;
+						newWindow.Tag = window.Tag;
+						window = newWindow;
 						((TabbedMdiWindow)window).Activate();
 					}
 					dict[location] = window;
@@ -183,13 +183,13 @@ namespace Quest.Toad.Trl {
 					if (!dc.Visible && dc != manager.SelectedDocument) continue;
 					ITrlShow ts = (ITrlShow)dc.Tag;
 					Control cc;
-					ITrlShowExtended ts2 = dc.Tag as ITrlShowExtended;
+					ITrlShowExtended showExtended = dc.Tag as ITrlShowExtended;
 					// When the document already holds exactly one control, the extended Show
 					// receives it so that the control can be reused and flicker is reduced.
-					if (ts2 != null && dc.Controls.Count == 1) {
+					if (showExtended != null && dc.Controls.Count == 1) {
 						Control c2 = dc.Controls[0];
 						try {
-							cc = ts2.Show(c2);
+							cc = showExtended.Show(c2);
 						} catch(Exception ex) {
 							// Exceptions thrown while showing are displayed inside the tab as an
 							// ExceptionControl, so one failing tab does not stop the others from
@@ -315,21 +315,21 @@ namespace Quest.Toad.Trl {
 			}
 				bool reuse = true;
 				DocumentWindow[] windows = (DocumentWindow[])(prev.Manager.DocumentWindows.ToArray(typeof(DocumentWindow)));
-				DocumentWindow[] windows2 = null;
+				DocumentWindow[] orderedWindows = null;
 				if (prev != null && prev.Tag.GetType() == trl.GetType()) {
 					// A different tab count rules out reuse straight away. A tab name with no
 					// matching window, which leaves i at windows.Length, also rules it out.
 					if (tabs.Count != windows.Length) {
 						reuse = false;
 					} else {
-						windows2 = new DocumentWindow[windows.Length];
+						orderedWindows = new DocumentWindow[windows.Length];
 						int j = 0;
 						foreach (TabInfo info in tabs) {
 							int i = 0;
 							for (; i < windows.Length; i++) {
 								DocumentWindow window = windows[i];
 								if (window != null && window.Text == info.name) {
-									windows2[j] = window;
+									orderedWindows[j] = window;
 									windows[i] = null;
 									break;
 								}
@@ -352,7 +352,7 @@ namespace Quest.Toad.Trl {
 					prev.Tag = prev.Trl = trl;
 					int i = 0;
 					foreach (TabInfo info in tabs) {
-						DocumentWindow dw = windows2[i];
+						DocumentWindow dw = orderedWindows[i];
 						dw.Tag = info.trl;
 						// Documents that are not selected drop their data locks here, since they
 						// will only reload when they are selected.
@@ -364,9 +364,9 @@ namespace Quest.Toad.Trl {
 								}
 							}
 						}
-						ITrlUpdate toUpdate2 = info.trl as ITrlUpdate;
-						if (toUpdate2 != null) {
-							toUpdate2.BackgroundProcessing = bg;
+						ITrlUpdate tabUpdate = info.trl as ITrlUpdate;
+						if (tabUpdate != null) {
+							tabUpdate.BackgroundProcessing = bg;
 						}
 						i++;
 					}

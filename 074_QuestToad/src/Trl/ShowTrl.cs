@@ -131,18 +131,18 @@ namespace Quest.Toad.Trl
 			{
 				text = text + "." + trlParser.Extra[trlParser.Extra.Length - 1].ToUpper();
 			}
-			BaseDovControl baseDovControl2 = oldControl as BaseDovControl;
+			BaseDovControl oldDovControl = oldControl as BaseDovControl;
 			// The old grid host is reused only if it was built for the same key and still holds a
 			// grid; otherwise a new host and grid are made.
-			if (baseDovControl2 != null && baseDovControl2.InvocationPoint == text)
+			if (oldDovControl != null && oldDovControl.InvocationPoint == text)
 			{
-				toadGridControl = (baseDovControl2.MainControl as ToadGridControl);
+				toadGridControl = (oldDovControl.MainControl as ToadGridControl);
 				if (toadGridControl != null)
 				{
-					baseDovControl = baseDovControl2;
+					baseDovControl = oldDovControl;
 				}
 			}
-			if (baseDovControl2 == null || toadGridControl == null)
+			if (oldDovControl == null || toadGridControl == null)
 			{
 				baseDovControl = new BaseDovControl();
 				baseDovControl.InvocationPoint = text;

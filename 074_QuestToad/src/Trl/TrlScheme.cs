@@ -520,11 +520,11 @@ namespace Quest.Toad.Trl
                     // Visibility is set on the stored connect options before they are used to
                     // build the prefix or open the connection.
                     connectOptions.Visible = visible;
-                    string str2 = Provider.ConnectionTrl(connectOptions);
+                    string connectionPrefix = Provider.ConnectionTrl(connectOptions);
                     // Comparison is a case-insensitive prefix match, so the first stored
                     // connection whose address prefixes this one is taken, even if a longer, more
                     // specific prefix appears later.
-                    if (trl.StartsWith(str2, StringComparison.CurrentCultureIgnoreCase))
+                    if (trl.StartsWith(connectionPrefix, StringComparison.CurrentCultureIgnoreCase))
                     {
                         // With allowOpen the matching connection is returned (opened if needed)
                         // immediately; otherwise only an existing connection for these options
@@ -755,10 +755,10 @@ namespace Quest.Toad.Trl
             {
                 if (key != null)
                 {
-                    string str2 = key.GetValue(null) as string;
+                    string openCommand = key.GetValue(null) as string;
                     // Registered means the open command is exactly the quoted executable path
                     // followed by the quoted %1 argument, as written by InternalRegisterScheme.
-                    if ((str2 != null) && (str2 == string.Format("\"{0}\" \"%1\"", Application.ExecutablePath)))
+                    if ((openCommand != null) && (openCommand == string.Format("\"{0}\" \"%1\"", Application.ExecutablePath)))
                     {
                         return true;
                     }
@@ -794,9 +794,9 @@ namespace Quest.Toad.Trl
             // The ",1" suffix selects the icon resource at that index within the executable.
             subkey.SetValue(null, executablePath + ",1");
             subkey.Close();
-            RegistryKey key3 = key.CreateSubKey("shell\\open\\command");
-            key3.SetValue(null, string.Format("\"{0}\" \"%1\"", executablePath));
-            key3.Close();
+            RegistryKey commandKey = key.CreateSubKey("shell\\open\\command");
+            commandKey.SetValue(null, string.Format("\"{0}\" \"%1\"", executablePath));
+            commandKey.Close();
             key.Close();
         }
 

@@ -281,17 +281,17 @@ namespace Quest.Toad.Util
 			FileAssociation result = null;
 			foreach (FileAssociation fileAssociation in FileAssociations.instance)
 			{
-				foreach (string text2 in fileAssociation.Extension.Split(new char[]
+				foreach (string associationExtension in fileAssociation.Extension.Split(new char[]
 				{
 					','
 				}))
 				{
-					if (string.Compare(text2, text, true) == 0)
+					if (string.Compare(associationExtension, text, true) == 0)
 					{
 						result = fileAssociation;
 						return result;
 					}
-					if (text2 == "*")
+					if (associationExtension == "*")
 					{
 						result = fileAssociation;
 					}
@@ -323,10 +323,10 @@ namespace Quest.Toad.Util
 					return documentForm;
 				}
 			}
-			DocumentForm documentForm2 = editControlOpen as DocumentForm;
-			if (documentForm2 != null && documentForm2.Guid == Guid.Empty && actionByType != null)
+			DocumentForm newDocumentForm = editControlOpen as DocumentForm;
+			if (newDocumentForm != null && newDocumentForm.Guid == Guid.Empty && actionByType != null)
 			{
-				documentForm2.Guid = actionByType.Guid;
+				newDocumentForm.Guid = actionByType.Guid;
 			}
 			return editControlOpen;
 		}

@@ -106,17 +106,17 @@ namespace Quest.Toad.Util
 					while (xmlTextReader.Read() && xmlTextReader.NodeType != XmlNodeType.Element);
 					if (xmlTextReader.Name == "Templates")
 					{
-						string attribute = xmlTextReader.GetAttribute("Category");
-						if (attribute != null)
+						string category = xmlTextReader.GetAttribute("Category");
+						if (category != null)
 						{
-							string attribute2 = xmlTextReader.GetAttribute("Exclusive");
+							string exclusive = xmlTextReader.GetAttribute("Exclusive");
 							// Files normally add to a category; an Exclusive="Yes" file drops
 							// every file recorded before it for that category.
-							if (categories.Contains(attribute) == false || (attribute2 != null && attribute2 == "Yes"))
+							if (categories.Contains(category) == false || (exclusive != null && exclusive == "Yes"))
 							{
-								categories[attribute] = new ArrayList();
+								categories[category] = new ArrayList();
 							}
-							(categories[attribute] as ArrayList).Add(info.FullName);
+							(categories[category] as ArrayList).Add(info.FullName);
 						}
 					}
 					result = true;

@@ -712,7 +712,7 @@ namespace Quest.Toad.VersionControl
             RepositoryManager manager;
             GetConnectionAndCheckManager(sender, trls, out connection, out manager);
 
-            string script1, script2, script3, objectName;
+            string createScript, alterScript, dropScript, objectName;
             ITrl objectTrl;
             // Only SqlServer is covered. For other connection types a NotSupportedException is
             // thrown before anything runs.
@@ -720,9 +720,9 @@ namespace Quest.Toad.VersionControl
             {
                 string schemaName = trls[0].Parser.Schema;
                 objectName = "VC" + Guid.NewGuid().ToString().ToUpperInvariant().Replace("-", "");
-                script1 = string.Format("CREATE TABLE dbo.{0} ( id int not null, data varchar(100) )", objectName);
-                script2 = string.Format("ALTER TABLE dbo.{0} ADD comments varchar(255)", objectName);
-                script3 = string.Format("DROP TABLE dbo.{0}", objectName);
+                createScript = string.Format("CREATE TABLE dbo.{0} ( id int not null, data varchar(100) )", objectName);
+                alterScript = string.Format("ALTER TABLE dbo.{0} ADD comments varchar(255)", objectName);
+                dropScript = string.Format("DROP TABLE dbo.{0}", objectName);
                 string path = connection.TypeTrlPath + "TABLE/" + schemaName + "/" + objectName + "//dbo";
                 objectTrl = connection.Scheme.ImplementTrl(path, connection);
             }
@@ -737,7 +737,7 @@ namespace Quest.Toad.VersionControl
             bool isDropExecuted = false;
             try
             {
-                connection.Execute(script1);
+                connection.Execute(createScript);
                 var status = manager.GetTrlStatus(objectTrl);
                 Assert(status == VersionControlStatus.Uninitialized);
                 status = RefreshAndGetStatus(manager, objectTrl);
@@ -749,7 +749,7 @@ namespace Quest.Toad.VersionControl
                 status = RefreshAndGetStatus(manager, objectTrl);
                 Assert(status == VersionControlStatus.UpToDate);
 
-                connection.Execute(script2);
+                connection.Execute(alterScript);
                 status = RefreshAndGetStatus(manager, objectTrl);
                 Assert(status == VersionControlStatus.Modified);
 
@@ -759,7 +759,7 @@ namespace Quest.Toad.VersionControl
                 status = RefreshAndGetStatus(manager, objectTrl);
                 Assert(status == VersionControlStatus.UpToDate);
                 
-                connection.Execute(script3);
+                connection.Execute(dropScript);
                 isDropExecuted = true;
                 status = RefreshAndGetStatus(manager, objectTrl);
                 Assert(status == VersionControlStatus.Deleted);
@@ -778,7 +778,7 @@ namespace Quest.Toad.VersionControl
                 {
                     if (!isDropExecuted)
                     {
-                        connection.Execute(script3);
+                        connection.Execute(dropScript);
                     }
                 }
                 catch

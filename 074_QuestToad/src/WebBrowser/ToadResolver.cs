@@ -272,18 +272,18 @@ namespace Quest.Toad.WebBrowser {
                     if (Global.Settings.FirstStartTime.AddDays(1) < DateTime.Now) {
                         // Now ask for permission to enable anonymous timings
                         string fullMessage = Global.GetString(typeof(ToadResolver), "The information collected is completely anonymous and only contains the following information:\r\n\r\n");
-                        string message1 = Global.GetString(typeof(ToadResolver), "Menu items and toolbar buttons clicked.\r\n");
-                        string message2 = Global.GetString(typeof(ToadResolver), "Type and version of databases accessed (we do not track login information).\r\n");
-                        string message3 = Global.GetString(typeof(ToadResolver), "Application startup time.\r\n");
-                        string message4 = Global.GetString(typeof(ToadResolver), "A timestamp when any of the previous events occur.\r\n");
-                        string message5 = Global.GetString(typeof(ToadResolver), "Version of Toad used.\r\n\r\nThe information is uploaded in the background and should use no discernable resources on the workstation.");
+                        string menuItemsBullet = Global.GetString(typeof(ToadResolver), "Menu items and toolbar buttons clicked.\r\n");
+                        string databasesBullet = Global.GetString(typeof(ToadResolver), "Type and version of databases accessed (we do not track login information).\r\n");
+                        string startupBullet = Global.GetString(typeof(ToadResolver), "Application startup time.\r\n");
+                        string timestampBullet = Global.GetString(typeof(ToadResolver), "A timestamp when any of the previous events occur.\r\n");
+                        string versionBullet = Global.GetString(typeof(ToadResolver), "Version of Toad used.\r\n\r\nThe information is uploaded in the background and should use no discernable resources on the workstation.");
                         if (ConfirmationForm.Show(Confirmations.Generic, ConfirmationButtons.YesNo, SystemIcons.Question, Global.GetString(typeof(ToadResolver), "Help us improve future versions of this product!"),
                                                   Global.GetString(typeof(ToadResolver), "Would you allow LorleFen to collect anonymous usage statistics?\r\n\r\nYou can disable collection of anonymous usage statistics at any time in Tools | Options | General."), null, fullMessage +
-                                                  "• " + message1 +
-                                                  "• " + message2 +
-                                                  "• " + message3 +
-                                                  "• " + message4 +
-                                                  "• " + message5) == DialogResult.Yes)
+                                                  "• " + menuItemsBullet +
+                                                  "• " + databasesBullet +
+                                                  "• " + startupBullet +
+                                                  "• " + timestampBullet +
+                                                  "• " + versionBullet) == DialogResult.Yes)
                             Global.Settings.AllowUsageReporting = true;
                         else
                             Global.Settings.AllowUsageReporting = false;

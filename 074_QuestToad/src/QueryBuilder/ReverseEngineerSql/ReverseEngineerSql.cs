@@ -1986,13 +1986,13 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
         private RelationObject GetRelation(XmlNode parentNode, QueryBuilderControl model, out RelationLineObject line)
         {
             line = null;
-            XmlNode node1 = parentNode.FirstChild.FirstChild; //QNAME or FUNCTION_CALL
+            XmlNode leftFirst = parentNode.FirstChild.FirstChild; //QNAME or FUNCTION_CALL
 
-            XmlNode node2 = parentNode.FirstChild.LastChild; //QNAME or LITERAL
-            XmlNode node3 = parentNode.LastChild.FirstChild; //QNAME or FUNCTION_CALL
-            XmlNode node4 = parentNode.LastChild.LastChild; //QNAME or LITERAL
+            XmlNode leftLast = parentNode.FirstChild.LastChild; //QNAME or LITERAL
+            XmlNode rightFirst = parentNode.LastChild.FirstChild; //QNAME or FUNCTION_CALL
+            XmlNode rightLast = parentNode.LastChild.LastChild; //QNAME or LITERAL
 
-            if (node1 == null)
+            if (leftFirst == null)
             {
                 string text = "";
                 string errText = Global.GetString(typeof(ReverseEngineerSql), "Unsupported syntax in join.");
@@ -2004,7 +2004,7 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
                 MarkupNode(parentNode, text, errText, model, this);
             }
 
-            if (node3 == null)
+            if (rightFirst == null)
             {
                 string text = "";
                 string errText = Global.GetString(typeof(ReverseEngineerSql), "Unsupported syntax in join.");
@@ -2016,33 +2016,33 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
                 MarkupNode(parentNode, text, errText, model, this);
             }
 
-            if (node1 == null || node3 == null)
+            if (leftFirst == null || rightFirst == null)
                 return null;
 
-            List<string> node1Name = BuildTableName(parentNode.FirstChild, model, this);
-            List<string> node3Name = BuildTableName(parentNode.LastChild, model, this);
+            List<string> leftName = BuildTableName(parentNode.FirstChild, model, this);
+            List<string> rightName = BuildTableName(parentNode.LastChild, model, this);
             // Heterogeneous queries allow only "alias.column" or "column". Longer names throw
             // here, before any relation is created.
             if (model.Connection.Capabilities.Heterogeneous)
             {
-                if (node1Name.Count <= 2)
-                    AddColumnName(node1Name[0], ObjectName(node1Name), GetAliasName(parentNode.FirstChild, model), parentNode.FirstChild);
+                if (leftName.Count <= 2)
+                    AddColumnName(leftName[0], ObjectName(leftName), GetAliasName(parentNode.FirstChild, model), parentNode.FirstChild);
                 else
-                    throw new DatabaseException(Global.GetString(typeof(ReverseEngineerSql), "Column {0} is not prefixed with an alias which is required for a heterogeneous query", ObjectName(node1Name)), model.Connection);
+                    throw new DatabaseException(Global.GetString(typeof(ReverseEngineerSql), "Column {0} is not prefixed with an alias which is required for a heterogeneous query", ObjectName(leftName)), model.Connection);
 
-                if (node3Name.Count <= 2)
-                    AddColumnName(node3Name[0], ObjectName(node3Name), GetAliasName(parentNode.LastChild, model), parentNode.LastChild);
+                if (rightName.Count <= 2)
+                    AddColumnName(rightName[0], ObjectName(rightName), GetAliasName(parentNode.LastChild, model), parentNode.LastChild);
                 else
-                    throw new DatabaseException(Global.GetString(typeof(ReverseEngineerSql), "Column {0} is not prefixed with an alias which is required for a heterogeneous query", ObjectName(node3Name)), model.Connection);
+                    throw new DatabaseException(Global.GetString(typeof(ReverseEngineerSql), "Column {0} is not prefixed with an alias which is required for a heterogeneous query", ObjectName(rightName)), model.Connection);
             }
             else
             {
-                AddColumnName(SchemaName(node1Name, model.Connection, false), ObjectName(node1Name), GetAliasName(parentNode.FirstChild, model), parentNode.FirstChild);
-                AddColumnName(SchemaName(node3Name, model.Connection, false), ObjectName(node3Name), GetAliasName(parentNode.LastChild, model), parentNode.LastChild);
+                AddColumnName(SchemaName(leftName, model.Connection, false), ObjectName(leftName), GetAliasName(parentNode.FirstChild, model), parentNode.FirstChild);
+                AddColumnName(SchemaName(rightName, model.Connection, false), ObjectName(rightName), GetAliasName(parentNode.LastChild, model), parentNode.LastChild);
             }
 
-            ColumnObject columnObject1 = FindColumnInModel(node1Name, parentNode.FirstChild, model);
-            ColumnObject columnObject2 = FindColumnInModel(node3Name, parentNode.LastChild, model);
+            ColumnObject columnObject1 = FindColumnInModel(leftName, parentNode.FirstChild, model);
+            ColumnObject columnObject2 = FindColumnInModel(rightName, parentNode.LastChild, model);
 
             TableObject tableObject1 = null;
             TableObject tableObject2 = null;
@@ -2118,24 +2118,24 @@ namespace Quest.Toad.QueryBuilder.ReverseEngineerSql
 
             if (tableObject1 == null)
             {
-                string s = NameListToString(node1Name);
-                MarkupNode(node1, s, Global.GetString(typeof(ReverseEngineerSql), "Unknown table: {0}", s), model, this);
+                string s = NameListToString(leftName);
+                MarkupNode(leftFirst, s, Global.GetString(typeof(ReverseEngineerSql), "Unknown table: {0}", s), model, this);
             }
             else if (columnObject1 == null)
             {
-                string s = NameListToString(node1Name);
-                MarkupNode(node2, s, Global.GetString(typeof(ReverseEngineerSql), "Unknown column: {0}", s), model, this);
+                string s = NameListToString(leftName);
+                MarkupNode(leftLast, s, Global.GetString(typeof(ReverseEngineerSql), "Unknown column: {0}", s), model, this);
             }
 
             if (tableObject2 == null)
             {
-                string s = NameListToString(node3Name);
-                MarkupNode(node3, s, Global.GetString(typeof(ReverseEngineerSql), "Unknown table: {0}", s), model, this);
+                string s = NameListToString(rightName);
+                MarkupNode(rightFirst, s, Global.GetString(typeof(ReverseEngineerSql), "Unknown table: {0}", s), model, this);
             }
             else if (columnObject2 == null)
             {
-                string s = NameListToString(node3Name);
-                MarkupNode(node4, s, Global.GetString(typeof(ReverseEngineerSql), "Unknown column: {0}", s), model, this);
+                string s = NameListToString(rightName);
+                MarkupNode(rightLast, s, Global.GetString(typeof(ReverseEngineerSql), "Unknown column: {0}", s), model, this);
             }
             if (line != null && relationObject != null)
             {
