@@ -689,11 +689,11 @@ namespace Quest.Toad.Diff.Grid
 		{
 			if (this.CanSwapSides)
 			{
-				string tempFileName = this.cbFileA.Text;
-				object tempTable = this.leftGrid.DataSource;
+				string leftFileName = this.cbFileA.Text;
+				object leftDataSource = this.leftGrid.DataSource;
 
-				string tempFileName2 = this.cbFileB.Text;
-				object tempTable2 = this.rightGrid.DataSource;
+				string rightFileName = this.cbFileB.Text;
+				object rightDataSource = this.rightGrid.DataSource;
 
 				var leftStream = new MemoryStream();
 				this.leftGrid.GridView.SaveLayoutToStream(leftStream);
@@ -705,14 +705,14 @@ namespace Quest.Toad.Diff.Grid
 				this.rightGrid.GridView.SaveLayoutToStream(rightStream);
 				rightStream.Seek(0, SeekOrigin.Begin);
 
-				this.selectFile(MasterSide.Left, tempFileName2);
-				this.leftGrid.DataSource = tempTable2;
+				this.selectFile(MasterSide.Left, rightFileName);
+				this.leftGrid.DataSource = rightDataSource;
 				// The right grid's layout moves to the left along with its data, and the reverse
 				// below.
 				this.leftGrid.GridView.RestoreLayoutFromStream(rightStream);
 
-				this.selectFile(MasterSide.Right, tempFileName);
-				this.rightGrid.DataSource = tempTable;
+				this.selectFile(MasterSide.Right, leftFileName);
+				this.rightGrid.DataSource = leftDataSource;
 				this.rightGrid.GridView.RestoreLayoutFromStream(leftStream);
 
 				DataTable tempData = this.leftTable;
