@@ -575,13 +575,13 @@ namespace Quest.Toad.MySQL
 
     private static void Ping(IDbConnection connection, object syncObject)
     {
-      MySql.Data.MySqlClient.MySqlConnection conn1 = connection as MySql.Data.MySqlClient.MySqlConnection;
-      if (conn1 != null)
+      MySql.Data.MySqlClient.MySqlConnection mySqlDataConnection = connection as MySql.Data.MySqlClient.MySqlConnection;
+      if (mySqlDataConnection != null)
       {
         Lock.Acquire(syncObject);
         try
         {
-          conn1.Ping();
+          mySqlDataConnection.Ping();
         }
         finally
         {
@@ -590,13 +590,13 @@ namespace Quest.Toad.MySQL
       }
       else
       {
-        Devart.Data.MySql.MySqlConnection conn2 = connection as Devart.Data.MySql.MySqlConnection;
-        if (conn2 != null)
+        Devart.Data.MySql.MySqlConnection devartConnection = connection as Devart.Data.MySql.MySqlConnection;
+        if (devartConnection != null)
         {
           Lock.Acquire(syncObject);
           try
           {
-            conn2.Ping();
+            devartConnection.Ping();
           }
           finally
           {
@@ -844,9 +844,9 @@ namespace Quest.Toad.MySQL
             }
             foreach (MySqlParameter myParm in paramsToRemove.ToArray())
             {
-              foreach (MySqlParameter myParm2 in cm.Parameters)
+              foreach (MySqlParameter candidateParm in cm.Parameters)
               {
-                if (myParm2.SourceColumn == myParm.SourceColumn && myParm2.SourceVersion == DataRowVersion.Proposed)
+                if (candidateParm.SourceColumn == myParm.SourceColumn && candidateParm.SourceVersion == DataRowVersion.Proposed)
                 {
                   paramsToRemove.Remove(myParm);
                   break;
@@ -1575,8 +1575,8 @@ namespace Quest.Toad.MySQL
       string partCmd = cmd.ToString();
       cmd.Append(") values ");
       int start = cmd.Length;
-      bool first = true;
-      bool first2 = true;
+      bool firstRow = true;
+      bool firstValue = true;
 
       int total = 0;
       foreach (FastRow row in fastTable)
@@ -1586,10 +1586,10 @@ namespace Quest.Toad.MySQL
           // Each batch reuses the builder: truncating to the length just after ") values " keeps
           // the column list and drops the rows already sent.
           cmd.Length = start;
-          first = first2 = true;
+          firstRow = firstValue = true;
         }
 
-        if (first)
+        if (firstRow)
         {
           cmd.Append("(");
         }
@@ -1598,8 +1598,8 @@ namespace Quest.Toad.MySQL
           cmd.Append(", (");
         }
 
-        first = false;
-        first2 = true;
+        firstRow = false;
+        firstValue = true;
         foreach (ColumnInfo colInfo in columnList)
         {
           bool isString;
@@ -1616,12 +1616,12 @@ namespace Quest.Toad.MySQL
             isString = value is string;
           }
 
-          if (!first2)
+          if (!firstValue)
           {
             cmd.Append(",");
           }
 
-          first2 = false;
+          firstValue = false;
           if (valueText == null)
           {
             cmd.Append("null");

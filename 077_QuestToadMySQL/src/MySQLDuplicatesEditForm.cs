@@ -359,8 +359,8 @@ namespace Quest.Toad.MySQL
 
         private void CreateInsertCommand(FastTable resultTable)
         {
-            StringBuilder sb1 = new StringBuilder();
-            StringBuilder sb2 = new StringBuilder();
+            StringBuilder valueList = new StringBuilder();
+            StringBuilder columnList = new StringBuilder();
             int id = 1;
 
             IDbConnection conn = dupsAdapter.DbDataAdapter.SelectCommand.Connection;
@@ -380,37 +380,37 @@ namespace Quest.Toad.MySQL
                     p.SourceColumn = resultTable.Columns[index].ColumnName;
                     p.SourceVersion = DataRowVersion.Current;
 
-                    if (sb1.Length > 0)
+                    if (valueList.Length > 0)
                     {
-                        sb1.Append(", ");
-                        sb2.Append(", ");
+                        valueList.Append(", ");
+                        columnList.Append(", ");
                     }
                     else
                     {
-                        sb1.Append("(");
-                        sb2.Append("(");
+                        valueList.Append("(");
+                        columnList.Append("(");
                     }
 
-                    sb2.Append(scheme.NeedsQuoteInSql(connection, resultTable.Columns[index].ColumnName) ? scheme.Quote(connection, resultTable.Columns[index].ColumnName, true) : resultTable.Columns[index].ColumnName);
+                    columnList.Append(scheme.NeedsQuoteInSql(connection, resultTable.Columns[index].ColumnName) ? scheme.Quote(connection, resultTable.Columns[index].ColumnName, true) : resultTable.Columns[index].ColumnName);
 
                     // The "@" is added only when the name does not already carry it. Names set
                     // above always start with "@".
                     if (!p.ParameterName.StartsWith("@"))
                     {
-                        sb1.Append("@");
+                        valueList.Append("@");
                     }
 
-                    sb1.Append(p.ParameterName);
+                    valueList.Append(p.ParameterName);
 
                     dupsAdapter.DbDataAdapter.InsertCommand.Parameters.Add(p);
                 }
             }
-            sb1.Append(")");
-            sb2.Append(")");
+            valueList.Append(")");
+            columnList.Append(")");
 
             // Set command text
-            dupsAdapter.DbDataAdapter.InsertCommand.CommandText = "INSERT INTO duptable2 " + sb2.ToString() +
-                " VALUES " + sb1.ToString();
+            dupsAdapter.DbDataAdapter.InsertCommand.CommandText = "INSERT INTO duptable2 " + columnList.ToString() +
+                " VALUES " + valueList.ToString();
         }
 
         private void CreateUpdateCommand(FastTable resultTable)

@@ -497,9 +497,9 @@ namespace Quest.Toad.MySQL.Debugger
 
 									for (int i = 0; i < paramsidents.Count - 1; ++i)
 									{
-										foreach (KeyValuePair<string, int> item2 in paramsidents[i])
+										foreach (KeyValuePair<string, int> enclosingItem in paramsidents[i])
 										{
-											if (String.Compare(item2.Key, item.Key, true) == 0)
+											if (String.Compare(enclosingItem.Key, item.Key, true) == 0)
 											{
 												needsremove = false;
 												break;

@@ -44,7 +44,7 @@ namespace Quest.Toad.MySQL.Trl {
 			BaseTrl chartype = new BaseTrl(Location + "/CHARTYPE", Connection);
 			BaseTrl binary = new BaseTrl(Location + "/BINARY", Connection);
 			BaseTrl pkey = new BaseTrl(Location + "/PRIMARY KEY", Connection);
-			BaseTrl chartype2 = new BaseTrl(Location + "/CHARACTERTYPE", Connection);
+			BaseTrl characterType = new BaseTrl(Location + "/CHARACTERTYPE", Connection);
 			BaseTrl ts = new BaseTrl(Location + "/TIMESTAMP", Connection);
 			BaseTrl lngt = new BaseTrl(Location + "/LENGTH", Connection);
 			BaseTrl dec = new BaseTrl(Location + "/DECIMALS", Connection);
@@ -78,8 +78,8 @@ namespace Quest.Toad.MySQL.Trl {
 			// older servers get CHAR and VARCHAR without it and no BIT.
 			if (Connection.Version >= new DatabaseVersion(5, 0)) {
 				res.Add(new ColumnTypeTrl(new TrlCollection(pkey, def, zerofill), Location + "/BIT", conn));
-				res.Add(new ColumnTypeTrl(new TrlCollection(pkey, def, lngt, chartype, quote, chartype2), Location + "/CHAR", conn));
-				res.Add(new ColumnTypeTrl(new TrlCollection(pkey, def, lngt, binary, quote, chartype2), Location + "/VARCHAR", conn));
+				res.Add(new ColumnTypeTrl(new TrlCollection(pkey, def, lngt, chartype, quote, characterType), Location + "/CHAR", conn));
+				res.Add(new ColumnTypeTrl(new TrlCollection(pkey, def, lngt, binary, quote, characterType), Location + "/VARCHAR", conn));
 			} else {
 				res.Add(new ColumnTypeTrl(new TrlCollection(pkey, def, lngt, chartype, quote), Location + "/CHAR", conn));
 				res.Add(new ColumnTypeTrl(new TrlCollection(pkey, def, lngt, binary, quote), Location + "/VARCHAR", conn));
@@ -97,10 +97,10 @@ namespace Quest.Toad.MySQL.Trl {
 				new ColumnTypeTrl(new TrlCollection(), Location + "/MEDIUMBLOB", conn),
 				new ColumnTypeTrl(new TrlCollection(), Location + "/LONGBLOB", conn),
 
-				new ColumnTypeTrl(new TrlCollection(chartype, chartype2), Location + "/TINYTEXT", conn),
-				new ColumnTypeTrl(new TrlCollection(chartype, chartype2), Location + "/TEXT", conn),
-				new ColumnTypeTrl(new TrlCollection(chartype, chartype2), Location + "/MEDIUMTEXT", conn),
-				new ColumnTypeTrl(new TrlCollection(chartype, chartype2), Location + "/LONGTEXT", conn),
+				new ColumnTypeTrl(new TrlCollection(chartype, characterType), Location + "/TINYTEXT", conn),
+				new ColumnTypeTrl(new TrlCollection(chartype, characterType), Location + "/TEXT", conn),
+				new ColumnTypeTrl(new TrlCollection(chartype, characterType), Location + "/MEDIUMTEXT", conn),
+				new ColumnTypeTrl(new TrlCollection(chartype, characterType), Location + "/LONGTEXT", conn),
 
 				new ColumnTypeTrl(new TrlCollection(vals, def), Location + "/ENUM", conn),
 				new ColumnTypeTrl(new TrlCollection(vals, def), Location + "/SET", conn),

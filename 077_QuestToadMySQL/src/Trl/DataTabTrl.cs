@@ -73,10 +73,10 @@ namespace Quest.Toad.MySQL.Trl
 				sqlArgs = new object[] { tableName };
 			}
 
-			ToadDataAdapter tda2 = (ToadDataAdapter)Connection.Adapter(connection, sqlFormat.String(Connection), sqlArgs);
-			tda2.OriginalSql = null;
-			tda2.SpoolResults = true;
-			return tda2;
+			ToadDataAdapter tableAdapter = (ToadDataAdapter)Connection.Adapter(connection, sqlFormat.String(Connection), sqlArgs);
+			tableAdapter.OriginalSql = null;
+			tableAdapter.SpoolResults = true;
+			return tableAdapter;
 		}
 
 		private static readonly Sql tableRowCount = new Sql(typeof(DataTabTrl), "TableRowCount", "Get the row count for a table",
