@@ -2009,10 +2009,10 @@ WHERE `trigger_schema` = '{0}';
 				int nPos = sRun.IndexOf(@"/*");
 				while (nPos >= 0)
 				{
-					int nPos2 = sRun.IndexOf(@"*/", nPos);
-					if (nPos2 >= 0)
+					int nEnd = sRun.IndexOf(@"*/", nPos);
+					if (nEnd >= 0)
 					{
-						sRun = sRun.Remove(nPos, nPos2 - nPos + 2);
+						sRun = sRun.Remove(nPos, nEnd - nPos + 2);
 					}
 					else
 					{
@@ -2028,10 +2028,10 @@ WHERE `trigger_schema` = '{0}';
 				// becomes "a b".
 				while (nPos >= 0)
 				{
-					int nPos2 = sRun.IndexOf("\n", nPos);
-					if (nPos2 >= 0)
+					int nEnd = sRun.IndexOf("\n", nPos);
+					if (nEnd >= 0)
 					{
-						sRun = sRun.Remove(nPos, nPos2 - nPos + 1);
+						sRun = sRun.Remove(nPos, nEnd - nPos + 1);
 					}
 					else
 					{

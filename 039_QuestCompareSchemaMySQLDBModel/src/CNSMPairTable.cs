@@ -939,11 +939,11 @@ namespace Quest.Compare.Schema.MySQL.DBModel
                 for (index = alValuesTarget.Count - 1; index >= 0; index--)
                 {
                     CNSMIndex iTrg = (CNSMIndex)alValuesTarget[index];
-                    ICNSPairNode sPairNode2 = NewPairNode(type, "< " + iTrg.Name, "< " + iTrg.FullName,
+                    ICNSPairNode sAddedPairNode = NewPairNode(type, "< " + iTrg.Name, "< " + iTrg.FullName,
                         null, (ICNSNode)iTrg);
 
-                    ((ICNSCollection)(coll)).Add(sPairNode2);
-                    if (sPairNode2.GetCompareStatus() != CompareStatus.Equal)
+                    ((ICNSCollection)(coll)).Add(sAddedPairNode);
+                    if (sAddedPairNode.GetCompareStatus() != CompareStatus.Equal)
                         coll.SetCompareStatus(CompareStatus.NotEqual);
                 }
             }
@@ -988,10 +988,10 @@ namespace Quest.Compare.Schema.MySQL.DBModel
             for (int index = alValuesTarget.Count - 1; index >= 0; index--)
             {
                 CNSMConstraint iTrg = (CNSMConstraint)alValuesTarget[index];
-                ICNSPairNode sPairNode2 = NewPairNode(type, "< " + iTrg.Name, null, null, iTrg);
+                ICNSPairNode sAddedPairNode = NewPairNode(type, "< " + iTrg.Name, null, null, iTrg);
 
-                ((ICNSCollection)(coll)).Add(sPairNode2);
-                if (sPairNode2.GetCompareStatus() != CompareStatus.Equal)
+                ((ICNSCollection)(coll)).Add(sAddedPairNode);
+                if (sAddedPairNode.GetCompareStatus() != CompareStatus.Equal)
                     coll.SetCompareStatus(CompareStatus.NotEqual);
             }
         }
