@@ -161,26 +161,26 @@ namespace Quest.Compare.General.Sys
 			{
 				OnStateChanging(ilogicalstate);
 				
-				IProgressiveState ipsInstance1 = m_ilogicalstate as IProgressiveState;
-				IProgressiveState ipsInstance2 = ilogicalstate as IProgressiveState;
+				IProgressiveState ipsOldState = m_ilogicalstate as IProgressiveState;
+				IProgressiveState ipsNewState = ilogicalstate as IProgressiveState;
 				
-				if(ipsInstance1 != null && ipsInstance2 != null)
+				if(ipsOldState != null && ipsNewState != null)
 				{
-					ICommandProgress icmdInstance = ipsInstance1.GetProgress();
-					ipsInstance2.SetProgress(icmdInstance);
+					ICommandProgress icmdInstance = ipsOldState.GetProgress();
+					ipsNewState.SetProgress(icmdInstance);
 				}
 
-				ISafeState issInstance1 = m_ilogicalstate as ISafeState;
-				ISafeState issInstance2 = ilogicalstate as ISafeState;
+				ISafeState issOldState = m_ilogicalstate as ISafeState;
+				ISafeState issNewState = ilogicalstate as ISafeState;
 				
 				m_ilogicalstate = ilogicalstate;
 				
-				if(issInstance1 != null && issInstance2 != null)
+				if(issOldState != null && issNewState != null)
 				{
-					Exception xException = issInstance1.GetException();
-					issInstance2.SetException(xException);
-					bool bCanceled = issInstance1.GetCanceled();
-					issInstance2.SetCanceled(bCanceled);
+					Exception xException = issOldState.GetException();
+					issNewState.SetException(xException);
+					bool bCanceled = issOldState.GetCanceled();
+					issNewState.SetCanceled(bCanceled);
 				}
 				
 				m_ilogicalstate = ilogicalstate;

@@ -59,14 +59,14 @@ namespace Quest.Compare.General.Sys
 			{
 				OnStateChanging(ilogicalstate);
 
-				ISafeState issInstance1 = m_ilogicalstate as ISafeState;
-				ISafeState issInstance2 = ilogicalstate as ISafeState;
-				if(issInstance1 != null && issInstance2 != null)
+				ISafeState issOldState = m_ilogicalstate as ISafeState;
+				ISafeState issNewState = ilogicalstate as ISafeState;
+				if(issOldState != null && issNewState != null)
 				{
-					Exception xException = issInstance1.GetException();
-					issInstance2.SetException(xException);
-					bool bCanceled = issInstance1.GetCanceled();
-					issInstance2.SetCanceled(bCanceled);
+					Exception xException = issOldState.GetException();
+					issNewState.SetException(xException);
+					bool bCanceled = issOldState.GetCanceled();
+					issNewState.SetCanceled(bCanceled);
 				}
 
 				m_ilogicalstate = ilogicalstate;
