@@ -125,7 +125,7 @@ namespace Quest.DataCompare.PL {
          }
 
          string tempFileName = null;
-         FileStream stream2 = null;
+         FileStream streamLog = null;
          StreamReader reader = null;
          FileStream stream = null;
          StreamWriter writerTemp = null;
@@ -146,21 +146,21 @@ namespace Quest.DataCompare.PL {
                   return;
                }
 
-               stream2 = System.IO.File.Open(strFullName, FileMode.Open, FileAccess.Read, FileShare.Read);
-               if (stream2.Length <= nRetChars) {
-                  stream2.Close();
+               streamLog = System.IO.File.Open(strFullName, FileMode.Open, FileAccess.Read, FileShare.Read);
+               if (streamLog.Length <= nRetChars) {
+                  streamLog.Close();
                   return;
                }
 
-               stream2.Seek(((long)stream2.Length) - nRetChars, SeekOrigin.Begin);
-               reader = new StreamReader(stream2, Encoding.Unicode);
+               streamLog.Seek(((long)streamLog.Length) - nRetChars, SeekOrigin.Begin);
+               reader = new StreamReader(streamLog, Encoding.Unicode);
                // The first line after the seek is dropped because it is probably partial, and the
                // seek can also land inside a UTF-16 code unit.
                reader.ReadLine();
                writerTemp.Write(reader.ReadToEnd());
                reader.Close();
                writerTemp.Close();
-               stream2.Close();
+               streamLog.Close();
                stream.Close();
                
                // The old log is replaced by the trimmed copy; if Move fails, the finally block
@@ -176,8 +176,8 @@ namespace Quest.DataCompare.PL {
                   writerTemp.Close();
                }
 
-               if (stream2 != null) {
-                  stream2.Close();
+               if (streamLog != null) {
+                  streamLog.Close();
                }
 
                if (stream != null)
