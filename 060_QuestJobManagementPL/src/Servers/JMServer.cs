@@ -344,9 +344,9 @@ namespace Quest.JobManagement.PL.Servers
                 bool isMustUpdate = false;
                 // Works on a snapshot of the collection so it can be enumerated while other
                 // threads change it; the refresh runs only if at least one job is flagged.
-                foreach (IJob job2 in m_jcJobs.ToArray())
+                foreach (IJob job in m_jcJobs.ToArray())
                 {
-                    if (job2.JobStatusMustBeUpdated)
+                    if (job.JobStatusMustBeUpdated)
                     {
                         isMustUpdate = true;
                     }
