@@ -837,10 +837,10 @@ namespace Quest.VersionControl.CommandTemplate
                                         } else {
                                             // none of the current keys are filled, so we set them to be keyIndex or the size of split.Length depeneding on their current status
                                             int foundKeyIndex = newKeyIndex;
-                                            foreach (KeyValuePair<string, Mapping> maps2 in matchMapping) {
+                                            foreach (KeyValuePair<string, Mapping> keyMaps in matchMapping) {
                                                 // breaks at the first key found that exists inside the ret-dictionary
-                                                if (maps2.Value.IsKey && ret.ContainsKey(maps2.Key)) {
-                                                    foundKeyIndex = ret[maps2.Key].Length;
+                                                if (keyMaps.Value.IsKey && ret.ContainsKey(keyMaps.Key)) {
+                                                    foundKeyIndex = ret[keyMaps.Key].Length;
                                                     break;
                                                 }
                                             }
