@@ -295,21 +295,21 @@ namespace Quest.Windows.UI.Wizard.WizardYukonStyle
 		protected override void RefreshLinks()
 		{
 			// The current step is validated before the links are redrawn.
-			WizardLink link = (WizardLink)m_links[m_selectedIndex];
-			if (link!=null)
+			WizardLink selectedLink = (WizardLink)m_links[m_selectedIndex];
+			if (selectedLink!=null)
 			{
-				link.Control.IsValid();
+				selectedLink.Control.IsValid();
 			}
 
 			int i;
 
-			foreach (WizardLink link2 in m_links) 
+			foreach (WizardLink link in m_links) 
 			{ 
 				// Tree node i corresponds to link i, because Add creates the node and the link in
 				// the same order.
-				i = m_links.IndexOf(link2);
+				i = m_links.IndexOf(link);
 
-				if (link2.Enabled) 
+				if (link.Enabled) 
 				{ 
 					// Visible
 					
@@ -318,19 +318,19 @@ namespace Quest.Windows.UI.Wizard.WizardYukonStyle
 						// Current link					
 						
 						treeView.Nodes[i].ForeColor = SystemColors.WindowText;
-						link2.Control.Visible = true;
-						link2.Control.Enabled = true;
+						link.Control.Visible = true;
+						link.Control.Enabled = true;
 						
 						// Fit user control into the panel
 						
-						FitUserControlPanel(link2.Control);
+						FitUserControlPanel(link.Control);
 					} 
 					else 
 					{ 
 						// Not current link 
 						
-						link2.Control.Visible = false;
-						link2.Control.Enabled = true;
+						link.Control.Visible = false;
+						link.Control.Enabled = true;
 
 						// While the wizard is locked, other enabled steps are shown greyed, and
 						// greyed nodes cannot be selected.
@@ -345,8 +345,8 @@ namespace Quest.Windows.UI.Wizard.WizardYukonStyle
 					// Disabled link 
 
 					treeView.Nodes[i].ForeColor = SystemColors.GrayText;
-					link2.Control.Visible = false;
-					link2.Control.Enabled = false;
+					link.Control.Visible = false;
+					link.Control.Enabled = false;
 				} 
 			} 
 
@@ -607,10 +607,10 @@ namespace Quest.Windows.UI.Wizard.WizardYukonStyle
 			if(null == tn)	return;
 			// Hit area: from the left edge to the end of the node label, widened by one pixel.
 			// Clicks beside that area are ignored.
-			Rectangle nodeRect1 = new Rectangle(0, tn.Bounds.Y, tn.Bounds.X, tn.Bounds.Height);
-			Rectangle nodeRect2 = new Rectangle(tn.Bounds.X, tn.Bounds.Y, tn.Bounds.Width + 1, tn.Bounds.Height + 1);
-			nodeRect2 = Rectangle.Union(nodeRect1, nodeRect2);
-			if(!nodeRect2.Contains(e.X, e.Y))
+			Rectangle indentRect = new Rectangle(0, tn.Bounds.Y, tn.Bounds.X, tn.Bounds.Height);
+			Rectangle hitRect = new Rectangle(tn.Bounds.X, tn.Bounds.Y, tn.Bounds.Width + 1, tn.Bounds.Height + 1);
+			hitRect = Rectangle.Union(indentRect, hitRect);
+			if(!hitRect.Contains(e.X, e.Y))
 				return;
 
 			if(tn == treeView.SelectedNode)
