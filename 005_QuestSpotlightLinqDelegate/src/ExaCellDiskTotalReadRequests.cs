@@ -56,7 +56,7 @@ namespace Quest.Spotlight.LinqDelegate
 
             // Column 0 holds the cell host, 1 the metric name, 2 the value and 6 the cell disk;
             // a value that is not a string (such as a database null) reads as null.
-            var sumBy2 = data.Select((rowArray) => new
+            var readSums = data.Select((rowArray) => new
             {
                 rowArray,
                 cellHost = rowArray[0] as string
@@ -75,7 +75,7 @@ namespace Quest.Spotlight.LinqDelegate
                    g.Sum(ra => Convert.ToDouble(ra[2]))
            });
 
-            _data = sumBy2.ToArray();
+            _data = readSums.ToArray();
             return _data;
         }
         // ------------------------------  //

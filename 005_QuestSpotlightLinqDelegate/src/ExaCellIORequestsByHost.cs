@@ -48,7 +48,7 @@ namespace Quest.Spotlight.LinqDelegate
 
             // Read request rates, small plus large, summed per host and disk; the write rates
             // below are summed the same way.
-            var metrics = data.Select((rowArray) => new
+            var readMetrics = data.Select((rowArray) => new
             {
                 rowArray,
                 cellHost = rowArray[0] as string
@@ -69,7 +69,7 @@ namespace Quest.Spotlight.LinqDelegate
             });
 
 
-            var metrics2 = data.Select((rowArray) => new
+            var writeMetrics = data.Select((rowArray) => new
             {
                 rowArray,
                 cellHost = rowArray[0] as string
@@ -91,12 +91,12 @@ namespace Quest.Spotlight.LinqDelegate
 
             // Matching is by host and disk name; a disk with reads but no writes, or the other way
             // round, is dropped before the host totals are taken.
-            var res = metrics.Select(r => new { r, cellDisk = r[1] })
-                .Join(metrics2, a => new { host = a.r[0], disk = a.cellDisk }, w => new { host = w[0], disk = w[1] }, (a, w) => new object[] { a.r[0], a.r[1], a.r[2], w[2] });
+            var res = readMetrics.Select(r => new { r, cellDisk = r[1] })
+                .Join(writeMetrics, a => new { host = a.r[0], disk = a.cellDisk }, w => new { host = w[0], disk = w[1] }, (a, w) => new object[] { a.r[0], a.r[1], a.r[2], w[2] });
 
             // Example: disks with reads 10 and 5 and writes 3 and 2 on one host give {host, 15, 5,
             // 20}.
-            var sumBy22 = res.Select(r => new
+            var hostTotals = res.Select(r => new
                 {
                     r,
                     cellHost = r[0]
@@ -113,7 +113,7 @@ namespace Quest.Spotlight.LinqDelegate
                     g.Sum(ra => Convert.ToDouble(ra[2])) + g.Sum(ra => Convert.ToDouble(ra[3]))
                 });
 
-            _data = sumBy22.ToArray();
+            _data = hostTotals.ToArray();
             return _data;
         }
         // ------------------------------  //
