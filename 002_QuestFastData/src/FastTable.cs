@@ -2252,9 +2252,9 @@ namespace Quest.FastData
                             editingRows = null;
 
                         var add = true;
-                        foreach (var data2 in originalRows)
+                        foreach (var originalRow in originalRows)
                         {
-                            if (data2.Data == data)
+                            if (originalRow.Data == data)
                             {
                                 add = false;
                                 break;
