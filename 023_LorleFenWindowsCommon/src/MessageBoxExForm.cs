@@ -411,10 +411,10 @@ namespace LorleFen.Windows.Common
 				rtbText.Height -= ( height - maxHeight );
 
 			int optimumHeight = Math.Min(height, maxHeight);
-			int optimumWidth2 = Math.Min(optimumWidth, maxWidth);
+			int constrainedWidth = Math.Min(optimumWidth, maxWidth);
 
 			// Resize to the optimum size
-			this.Size = new Size(optimumWidth2, optimumHeight);
+			this.Size = new Size(constrainedWidth, optimumHeight);
 
 			// The computed size becomes the minimum, so the form can never get smaller than its
 			// content.
