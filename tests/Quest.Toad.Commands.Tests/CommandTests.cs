@@ -413,11 +413,11 @@ namespace Quest.Toad.Commands.Tests
 
 					Click("ImportExport.ImportWizard");
 					// the import's summary comes after its rows: answered here, not in a later test's wait
-					Wait(() => Names(connection, database + ".fruit_copy").Count == 3 && said.Any(s => s.Contains("Import data summary")));
+					Wait(() => Names(database + ".fruit_copy").Count == 3 && said.Any(s => s.Contains("Import data summary")));
 				}
 				Assert.Equal(new[] { "Welcome to the Export Wizard", "Exports", "Objects to export", "Format", "Columns", "Output", "Exports", "Finish" }, exportPages);
 				Assert.Equal(new[] { "Import Wizard", "Files", "File Format", "Columns", "Target Table", "Files", "Finish" }, importPages);
-				Assert.Equal(new[] { "apple", "banana", "cherry" }, Names(connection, database + ".fruit_copy"));
+				Assert.Equal(new[] { "apple", "banana", "cherry" }, Names(database + ".fruit_copy"));
 			}
 			finally
 			{
@@ -468,7 +468,7 @@ namespace Quest.Toad.Commands.Tests
 				engine.UseCurrentConnection = false;
 				engine.LoadImportObjects();
 				engine.ImportNotinThread();
-				Assert.Equal(new[] { "date", "fig" }, Names(connection, database + ".fruit_copy"));
+				Assert.Equal(new[] { "date", "fig" }, Names(database + ".fruit_copy"));
 				Assert.Equal(1, File.ReadAllLines(discard).Count(l => l.Contains("elderberry")));
 			}
 			finally
@@ -534,12 +534,18 @@ namespace Quest.Toad.Commands.Tests
 		private delegate void SimpleButtonClick();
 
 		/// <summary>The names in the table, by id.</summary>
-		private static List<string> Names(Connection connection, string table)
+		/// <summary>The table's names, read on a connection of the test's own: the program's connection is the
+		/// import's, on the import's thread.</summary>
+		private static List<string> Names(string table)
 		{
 			List<string> names = new List<string>();
-			using (IDataReader reader = connection.Query("SELECT name FROM " + table + " ORDER BY id"))
-				while (reader.Read())
-					names.Add(reader.GetString(0));
+			using (MySql.Data.MySqlClient.MySqlConnection own = new MySql.Data.MySqlClient.MySqlConnection("Server=127.0.0.1;Port=3306;User ID=toad;Password=toad"))
+			{
+				own.Open();
+				using (IDataReader reader = new MySql.Data.MySqlClient.MySqlCommand("SELECT name FROM " + table + " ORDER BY id", own).ExecuteReader())
+					while (reader.Read())
+						names.Add(reader.GetString(0));
+			}
 			return names;
 		}
 	}
