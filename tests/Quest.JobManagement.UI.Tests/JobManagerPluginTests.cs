@@ -326,10 +326,14 @@ namespace Quest.JobManagement.UI.Tests
 		{
 			ISTServer server = JMFactory.Factory.STServerCreate(Environment.MachineName);
 			server.TestConnection();
+			// At 23:45, today's when that is still ahead, else tomorrow's, with the calendar on that day.
 			DateTime run = DateTime.Today.AddHours(23).AddMinutes(45);
+			if (DateTime.Now.AddMinutes(5) > run)
+				run = run.AddDays(1);
 			server.CreateTask("jmui calendar", run, "echo", "cal", m_folder);
 			PluginForm form = ShowLocalTasks();
 			form.ConcoleToad.ActivateWinTab();
+			form.ConsoleTaskDer.Scheduler.Scheduler.Start = run.Date;
 
 			DevExpress.XtraScheduler.SchedulerStorage storage = form.ConsoleTaskDer.Scheduler.Storage;
 			Assert.Contains(storage.Appointments.Items.Cast<DevExpress.XtraScheduler.Appointment>(), a => a.Subject.Contains("jmui calendar") && a.Start == run);
@@ -337,6 +341,7 @@ namespace Quest.JobManagement.UI.Tests
 			LoadAction("JobManagementPlugin.DayView").Invoker.Invoke();
 			DevExpress.XtraScheduler.SchedulerControl calendar = Descendants(form.ConsoleTaskDer.Scheduler).OfType<DevExpress.XtraScheduler.SchedulerControl>().Single();
 			Assert.Equal(DevExpress.XtraScheduler.SchedulerViewType.Day, calendar.ActiveViewType);
+			calendar.Start = DateTime.Today;
 		}
 
 		[Fact]

@@ -533,9 +533,8 @@ namespace Quest.Toad.Commands.Tests
 
 		private delegate void SimpleButtonClick();
 
-		/// <summary>The names in the table, by id.</summary>
-		/// <summary>The table's names, read on a connection of the test's own: the program's connection is the
-		/// import's, on the import's thread.</summary>
+		/// <summary>The names in the table, by id, read on a connection of the test's own: the program's connection
+		/// is the import's, on the import's thread.</summary>
 		private static List<string> Names(string table)
 		{
 			List<string> names = new List<string>();
