@@ -364,6 +364,7 @@ namespace Quest.FastData
         public static FastSet Load(string filename)
         {
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new FastDataBinder();
             using (FileStream stream = File.OpenRead(filename))
             {
                 try
@@ -389,9 +390,11 @@ namespace Quest.FastData
         public FastSet(SerializationInfo info, StreamingContext context)
             : this()
         {
-            foreach (FastTable t in (FastTable[])info.GetValue("tables", typeof(FastTable[])))
+            // Each table is an entry of its own: the elements of a saved FastTable[] are not yet
+            // set when this constructor runs.
+            for (int i = 0; i < info.GetInt32("tableCount"); i++)
             {
-                tables.Add(t);
+                tables.Add((FastTable)info.GetValue("table" + i, typeof(FastTable)));
             }
 
             foreach (RelationSerialize rel in (RelationSerialize[])info.GetValue("relations", typeof(RelationSerialize[])))
@@ -418,9 +421,11 @@ namespace Quest.FastData
 
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            FastTable[] temp = new FastTable[tables.Count];
-            tables.CopyTo(temp, 0);
-            info.AddValue("tables", temp);
+            info.AddValue("tableCount", tables.Count);
+            for (int i = 0; i < tables.Count; i++)
+            {
+                info.AddValue("table" + i, tables[i]);
+            }
 
             RelationSerialize[] rel = new RelationSerialize[relations.Count];
             for (int i = 0; i < relations.Count; i++)
@@ -762,6 +767,41 @@ namespace Quest.FastData
                 }
                 return table.GetItemProperties(null);
             }
+        }
+    }
+
+    /// <summary>
+    /// Lets a saved set or table bring back only the types such a file holds: the FastData
+    /// classes, column values (primitives, string, decimal, DateTime, TimeSpan, Guid, byte[] and
+    /// other arrays of these, the script messages' icons), DBNull and the columns' types (both written as a
+    /// UnitySerializationHolder) and the collections that hold them.
+    /// </summary>
+    internal sealed class FastDataBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName, false);
+            if (type == null || !IsAllowed(type))
+                throw new SerializationException(typeName);
+            return type;
+        }
+
+        private static bool IsAllowed(Type type)
+        {
+            if (type.IsArray)
+                return IsAllowed(type.GetElementType());
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
+                || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid) || type == typeof(DBNull)
+                || type == typeof(System.Drawing.Bitmap) || type.FullName == "System.UnitySerializationHolder")
+                return true;
+            if (type.IsGenericType)
+            {
+                foreach (Type arg in type.GetGenericArguments())
+                    if (!IsAllowed(arg))
+                        return false;
+            }
+            string ns = type.Namespace ?? "";
+            return ns == "Quest.FastData" || ns == "System.Collections" || ns == "System.Collections.Generic";
         }
     }
 

@@ -636,7 +636,7 @@ namespace Quest.FastData
             // we serialized our data to so we can reconstitute
             // columns are serialized because they're important
             // .NET serialization REALLY slow though and the data doesn't compress.
-            var formatter = new BinaryFormatter();
+            var formatter = new BinaryFormatter { Binder = new FastDataBinder() };
             using (BinaryReader reader = new UnclosedBinaryReader(stream))
             {
                 // read count for column state object
@@ -1885,6 +1885,9 @@ namespace Quest.FastData
 
         protected override void Dispose(bool disposing)
         {
+            // A table left unbuilt by a file that failed to load has nothing to release, nor the lock.
+            if (signalThreadLock == null)
+                return;
             lock (signalThreadLock)
             {
                 listChanged = null;

@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Data.SqlTypes;
 
@@ -63,10 +64,19 @@ namespace Quest.FastData {
 
     [Serializable]
     internal sealed class FastSerializeSerialize : FastSerialize {
-        readonly BinaryFormatter formatter;
+        [NonSerialized]
+        BinaryFormatter formatter;
 
         public FastSerializeSerialize() {
-            formatter = new BinaryFormatter();
+            formatter = new BinaryFormatter { Binder = new FastDataBinder() };
+        }
+
+        /// <summary>
+        /// The formatter is not saved with the serializer, so a loaded one makes its own.
+        /// </summary>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context) {
+            formatter = new BinaryFormatter { Binder = new FastDataBinder() };
         }
      
         /// <summary>

@@ -153,8 +153,17 @@ namespace Quest.FastData {
 						lock(this) {
 							oldrow = List.IndexOf(args.OldRow);
 							// The moved row's new array takes the old array's place, so the row
-							// keeps its view position.
-							List[oldrow] = args.NewRow;
+							// keeps its view position; a row the filter no longer takes leaves the
+							// view, and one it now takes is appended as an added row is.
+							if (!selection.RowIncluded(table, args.NewRow)) {
+								if (oldrow >= 0) {
+									List.RemoveAt(oldrow);
+								}
+							} else if (oldrow >= 0) {
+								List[oldrow] = args.NewRow;
+							} else {
+								List.Add(args.NewRow);
+							}
 						}
 						break;
 				}
