@@ -388,6 +388,33 @@ namespace Quest.Toad.Editor.Tests
 			}
 		}
 
+		/// <summary>
+		/// An editor file with the extra data the editor keeps in it (its group execution targets and
+		/// script messages) opens with them; extra data of a type that no editor file holds is left out.
+		/// </summary>
+		[Fact]
+		public void AnEditorFilesExtraDataOpensAndAnotherTypeIsLeftOut()
+		{
+			string database;
+			using (Connection connection = Connect(out database))
+				connection.Execute("DROP DATABASE " + database);
+			string file = Path.Combine(Global.ApplicationDataDirectory, database + ".tef");
+			FastTable messages = new FastTable();
+			messages.Columns.Add(new FastColumn("icon", typeof(System.Drawing.Image)));
+			messages.Columns.Add(new FastColumn("Message", typeof(string)));
+			messages.AddRowAccepted(new System.Drawing.Bitmap(16, 16), "done");
+			ToadEditorFormat.SaveFile(file, "SELECT 1", null, new List<CommandResult>(), new Dictionary<string, object> {
+				{ "GROUPEXECUTE", new GroupExecuteOptions("orders") }, { "Messages", messages }, { "Other", new FileInfo(file) } });
+			List<CommandResult> results;
+			string text, language;
+			var extraInfo = new Dictionary<string, object>();
+			ToadEditorFormat.OpenFile(null, null, file, out results, out text, out language, extraInfo);
+			Assert.Equal("SELECT 1", text);
+			Assert.Equal(new[] { "GROUPEXECUTE", "Messages" }, extraInfo.Keys.OrderBy(k => k));
+			Assert.Equal("orders", ((GroupExecuteOptions)extraInfo["GROUPEXECUTE"]).SelectedTargets);
+			Assert.Equal("done", ((FastTable)extraInfo["Messages"]).Rows[0][1]);
+		}
+
 		/// <summary>A .sql file opened in the program (project manager, a file dropped on the editor) opens in an editor holding its text.</summary>
 		[Fact]
 		public void ASqlFileOpensInAnEditorHoldingItsText()

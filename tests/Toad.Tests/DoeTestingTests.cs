@@ -129,6 +129,26 @@ namespace Toad.Tests
 			}
 		}
 
+		/// <summary>A test file whose steps hold a value of a type that no dialog property holds is refused.</summary>
+		[Fact]
+		public void ATestWhoseStepsHoldAnotherTypeIsRefused()
+		{
+			var test = (TestChangesDoeTest)new RecordingController().CreateTest();
+			test.Name = "orders";
+			test.Steps = Changes(EnumActionType.Alter, Set("Comment", new FileInfo("orders.txt")));
+			string dir = Path.Combine(Path.GetTempPath(), "DoeTest-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			try
+			{
+				test.Save(new FileInfo(Path.Combine(dir, "orders.txt")));
+				Assert.Throws<FileFormatException>(() => DoeTest.LoadTest(Path.Combine(dir, "orders" + DoeTest.FileExtension)));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
+
 		/// <summary>
 		/// A test opened from its file in the main window (as File > Open does, through the
 		/// file association), saved with Save As to another file, then saved with plain Save: the

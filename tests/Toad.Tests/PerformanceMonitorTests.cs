@@ -106,6 +106,27 @@ namespace Toad.Tests
 			ClickStartStop(monitor);
 		}
 
+		private static readonly MethodInfo LoadSnapshot = typeof(PerformanceControl).Assembly.GetType("Quest.Toad.PerformanceMonitor.PerformanceSnapshotManager")
+			.GetMethod("LoadSnapshot", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(string) }, null);
+
+		/// <summary>A snapshot file whose header holds a type that no snapshot holds is refused.</summary>
+		[Fact]
+		public void ASnapshotFileHoldingAnotherTypeIsRefused()
+		{
+			string file = Path.GetTempFileName();
+			try
+			{
+				using (Stream stream = File.Create(file))
+					new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, new FileInfo(file));
+				var error = Assert.Throws<TargetInvocationException>(() => LoadSnapshot.Invoke(null, new object[] { file }));
+				Assert.IsType<System.Runtime.Serialization.SerializationException>(error.InnerException);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
 		[Fact]
 		public void CapturesAreSavedAsSnapshotsAndTheSecondIsComparedWithTheFirst()
 		{
@@ -127,6 +148,9 @@ namespace Toad.Tests
 					string[] snapshots = Directory.GetFiles(PerformanceMonitorSettings.Instance.PerformanceMonitorSnapshotFolderPath, "*.psnp");
 					Assert.Single(snapshots);
 					Assert.StartsWith("perfhost_", Path.GetFileName(snapshots[0]));
+					// the saved snapshot opens as the snapshot manager opens it
+					object loaded = LoadSnapshot.Invoke(null, new object[] { snapshots[0] });
+					Assert.Equal(2, (int)loaded.GetType().GetProperty("PointsCount", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loaded));
 
 					Capture(monitor, trl.Controller.Data, new DateTime(2024, 1, 1, 11, 0, 0), 50, 70);
 					Assert.Equal(2, Directory.GetFiles(PerformanceMonitorSettings.Instance.PerformanceMonitorSnapshotFolderPath, "*.psnp").Length);

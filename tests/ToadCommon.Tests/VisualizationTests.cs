@@ -1,8 +1,11 @@
 using System;
 using System.Data;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Soap;
 using System.Windows.Forms;
 using Quest.FastData;
 using Quest.Toad.ActionManagement;
@@ -113,6 +116,22 @@ namespace Quest.Toad.Common.Tests
 				ActionManager.GetActionByName("Layout.UnderstandDocumentGroup").Invoker.Invoke((object)Global.MainForm);
 				Assert.Equal(DocumentGroupEnum.Understand, DocumentGroupMonitor.Instance.CurrentGroup);
 				Assert.Same(form, Global.MainForm.DocumentGroupOrder(DocumentGroupEnum.Understand).Last());
+
+				// File > Save and File > Open bring the document back; a file holding another type is refused
+				string file = Path.Combine(Path.GetTempPath(), database + ".tvz");
+				try
+				{
+					form.DoFileSave(file);
+					form.DoFileOpen(file);
+					Assert.Equal("sale", (string)((dynamic)setup.GetType().GetProperty("Document").GetValue(setup)).StarSchema.Name);
+					using (FileStream stream = File.Create(file))
+						new SoapFormatter().Serialize(stream, new Uri("http://localhost/"));
+					Assert.Throws<SerializationException>(() => form.DoFileOpen(file));
+				}
+				finally
+				{
+					File.Delete(file);
+				}
 			}
 			finally
 			{

@@ -300,7 +300,7 @@ namespace Quest.Toad.Visualization
             using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read))
             {
                 IFormatter formatter = new SoapFormatter();
-                formatter.Binder = new LazyTypeBinder();
+                formatter.Binder = new DatabaseBrowser.ObjectPaletteControl.FilterFileBinder(new LazyTypeBinder());
                 VisualizationDocument document;
                 try
                 {
@@ -309,7 +309,7 @@ namespace Quest.Toad.Visualization
                 catch (XmlException)
                 {
                     formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                    formatter.Binder = new LazyTypeBinder();
+                    formatter.Binder = new DatabaseBrowser.ObjectPaletteControl.FilterFileBinder(new LazyTypeBinder());
                     fs.Seek(0, SeekOrigin.Begin);
                     document = (VisualizationDocument)formatter.Deserialize(fs);
                 }

@@ -647,7 +647,7 @@ namespace Quest.Toad.DatabaseBrowser
 			ConfirmationForm.Show(Global.GetString( typeof(ObjectPaletteControl), "Imported filters successfully"));
 		}
 
-		private sealed class FilterFileBinder : SerializationBinder {
+		public sealed class FilterFileBinder : SerializationBinder {
 			private readonly SerializationBinder inner;
 
 			public FilterFileBinder(SerializationBinder inner) {
@@ -667,7 +667,8 @@ namespace Quest.Toad.DatabaseBrowser
 				if (type.IsArray)
 					return IsAllowed(type.GetElementType());
 				if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
-					|| type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid))
+					|| type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid) || type == typeof(Version)
+					|| type.FullName == "System.UnitySerializationHolder")
 					return true;
 				if (type.IsGenericType) {
 					foreach (Type arg in type.GetGenericArguments())
@@ -675,7 +676,7 @@ namespace Quest.Toad.DatabaseBrowser
 							return false;
 				}
 				string ns = type.Namespace ?? "";
-				return ns == "Quest.Toad" || ns.StartsWith("Quest.Toad.", StringComparison.Ordinal)
+				return ns == "Quest.Toad" || ns.StartsWith("Quest.Toad.", StringComparison.Ordinal) || ns == "Quest.FastData"
 					|| ns == "System.Collections" || ns == "System.Collections.Generic" || ns == "System.Collections.Specialized";
 			}
 		}

@@ -115,7 +115,7 @@ if (passwordTest == Global.Settings.MasterPassword && iv == Convert.ToBase64Stri
                         try {
                             BinaryReader encReader = new BinaryReader(cryptoStream);
                             if( formatVersion >= 2) {
-                                BinaryFormatter formatter = new BinaryFormatter() {Binder = new LazyTypeBinder()};
+                                BinaryFormatter formatter = new BinaryFormatter() {Binder = new DatabaseBrowser.ObjectPaletteControl.FilterFileBinder(new LazyTypeBinder())};
                                 // Read rows from from script results pane
                                 for( int i = 0; i < extras; i++) {
                                     string key = encReader.ReadString();

@@ -112,7 +112,7 @@ namespace Quest.Toad.PerformanceMonitor
 
         internal static PerformanceSnapshot LoadSnapshot(Stream stream)
         {
-            BinaryFormatter binaryFormatter = new BinaryFormatter();
+            BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new DatabaseBrowser.ObjectPaletteControl.FilterFileBinder(new Util.LazyTypeBinder()) };
             Version version = (Version)binaryFormatter.Deserialize(stream);
 
             object dataPropertiesObject = binaryFormatter.Deserialize(stream);
@@ -217,7 +217,7 @@ namespace Quest.Toad.PerformanceMonitor
 
         internal static PerformanceSnapshot.SnapshotProperties LoadProperties(Stream stream, out Version version)
         {
-            BinaryFormatter binaryFormatter = new BinaryFormatter();
+            BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new DatabaseBrowser.ObjectPaletteControl.FilterFileBinder(new Util.LazyTypeBinder()) };
             version = (Version)binaryFormatter.Deserialize(stream);
             PerformanceSnapshot.SnapshotProperties properties = PerformanceSnapshot.DeserializeToProperties(version, binaryFormatter.Deserialize(stream));
             return properties;

@@ -10,7 +10,7 @@ namespace Quest.Toad.Serialization
 
         public BinarySerializationFormatter(BinaryFormatter formatter)
         {
-            m_formatter = formatter ?? new BinaryFormatter();
+            m_formatter = formatter ?? new BinaryFormatter { Binder = new DatabaseBrowser.ObjectPaletteControl.FilterFileBinder(new Util.LazyTypeBinder()) };
             m_formatter.AssemblyFormat = FormatterAssemblyStyle.Simple;
         }
 

@@ -711,7 +711,7 @@ namespace Quest.Toad.Debugger.Trace
 					{
 						using (var blobStream = new MemoryStream(reader.ReadBytes(blobSize)))
 						{
-							var formatter = new BinaryFormatter();
+							var formatter = new BinaryFormatter { Binder = new DatabaseBrowser.ObjectPaletteControl.FilterFileBinder(new LazyTypeBinder()) };
 							res.Result = formatter.Deserialize(blobStream);
 						}
 					}

@@ -8,7 +8,7 @@ namespace Quest.Toad.Serialization.Declaration
     {
         #region Fields
         public static readonly ObjectFormatter Instance = new ObjectFormatter();
-        private readonly BinaryFormatter _binaryFormatter = new BinaryFormatter();
+        private readonly BinaryFormatter _binaryFormatter = new BinaryFormatter { Binder = new DatabaseBrowser.ObjectPaletteControl.FilterFileBinder(new Util.LazyTypeBinder()) };
         #endregion
 
         #region Constructors
