@@ -4,6 +4,7 @@ using System.IO;
 using Quest.FastData;
 using Quest.Toad.ConnectionManager;
 using Quest.Toad.Db;
+using Quest.Toad.LocalStorage;
 using Quest.Toad.Map;
 using Quest.Toad.Settings;
 using Quest.Toad.Trl;
@@ -152,6 +153,34 @@ namespace Quest.Toad.MySQL.Tests
 			}
 			finally
 			{
+				connection.Dispose();
+			}
+		}
+
+		[Fact]
+		public void LocalStorageKeepsTheBackslashesAndQuotesOfTheLoadedValues()
+		{
+			ConnectMediator options = Options(MySqlProvider(), Password, null);
+			Facility facility = Array.Find(FacilityFactory.GetFacilities("Module/LocalStorage"), f => ((ILocalStorageFactory)f.Instance).SupportsConnection(options));
+			BaseLocalStorageProvider storage = (BaseLocalStorageProvider)((ILocalStorageFactory)facility.Instance).CreateProvider(options);
+			FastTable table = new FastTable();
+			table.Columns.Add("id", typeof(int));
+			table.Columns.Add("note", typeof(string));
+			table.AddRowAccepted(1, @"a\'b");
+			table.AddRowAccepted(2, @"C:\temp\");
+			Connection connection = Provider.Connect(options);
+			string identifier = storage.CreateObject(connection, table, "backslashes");
+			try
+			{
+				storage.HideScheduledExceptions(table);
+				storage.FillObject(identifier, table);
+				Assert.Null(storage.GetScheduledException(table));
+				FastTable rows = Query(connection, "SELECT note FROM _TOADLS." + identifier + " ORDER BY id");
+				Assert.Equal(new[] { @"a\'b", @"C:\temp\" }, new[] { rows.Rows[0][0].ToString(), rows.Rows[1][0].ToString() });
+			}
+			finally
+			{
+				storage.DropObject(identifier);
 				connection.Dispose();
 			}
 		}

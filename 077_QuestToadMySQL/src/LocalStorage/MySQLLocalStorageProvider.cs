@@ -1004,6 +1004,8 @@ namespace Quest.Toad.MySQL.LocalStorage
                 }
             }
             int insertSQLLength = insertSQL.Length;
+            List<object> values = new List<object>();
+            int valuesLength = 0;
             bool firstValue = true;
             int chunkDataLines = 0;
             int colCount = importTable.Columns.Count;
@@ -1015,6 +1017,8 @@ namespace Quest.Toad.MySQL.LocalStorage
                     // and its ON DUPLICATE KEY tail, leaving just the shared "insert ignore into
                     // ... () values " prefix for the next chunk.
                     insertSQL.Length = insertSQLLength;
+                    values.Clear();
+                    valuesLength = 0;
                     firstValue = true;
                 }
 
@@ -1087,10 +1091,12 @@ namespace Quest.Toad.MySQL.LocalStorage
                         if (quote)
                         {
                             // Every quoted value, not only strings, is cut to 255 characters
-                            // before its quotes are doubled.
+                            // and passed as a parameter.
                             if (sValue.Length > 255)
                                 sValue = sValue.Substring(0, 255); // Mysql send Out of range value for column if the value has more than 255
-                            insertSQL.AppendFormat("'{0}'", sValue.Replace("'", "''"));
+                            insertSQL.Append("@p" + values.Count);
+                            values.Add(sValue);
+                            valuesLength += sValue.Length;
                         }
                         else
                         {
@@ -1102,14 +1108,15 @@ namespace Quest.Toad.MySQL.LocalStorage
 
                 chunkDataLines++;
 
-                // A chunk is sent after 2000 rows or once the statement passes 262144 characters,
-                // whichever comes first; the row that crosses the size limit is still included, so
-                // one statement can run past 262144 by up to a row. The ON DUPLICATE KEY clause is
-                // appended only now, because the row list ends where the clause begins.
-                if (chunkDataLines == 2000 || insertSQL.Length > 262144)
+                // A chunk is sent after 2000 rows, 2000 parameters (the driver adds each parameter
+                // in time that grows with their number) or once the statement with its values
+                // passes 262144 characters, whichever comes first; the row that crosses a limit is
+                // still included, so one statement can run past it by up to a row. The ON DUPLICATE
+                // KEY clause is appended only now, because the row list ends where the clause begins.
+                if (chunkDataLines == 2000 || values.Count >= 2000 || insertSQL.Length + valuesLength > 262144)
                 {
                     insertSQL.Append(primaryKeySQL);
-                    ScheduleChunkSql(dbConnection, insertSQL.ToString(), sourceTable);
+                    ExecuteChunkSql(dbConnection, insertSQL.ToString(), values, sourceTable);
                     chunkDataLines = 0;
                 }
             }
@@ -1117,7 +1124,35 @@ namespace Quest.Toad.MySQL.LocalStorage
             if (chunkDataLines > 0)
             {
                 insertSQL.Append(primaryKeySQL);
-                ScheduleChunkSql(dbConnection, insertSQL.ToString(), sourceTable);
+                ExecuteChunkSql(dbConnection, insertSQL.ToString(), values, sourceTable);
+            }
+        }
+
+        /// <summary>
+        /// Runs one chunk's insert with its values bound to the parameters @p0, @p1, ... in order.
+        /// The base class's SQL queue carries text only, so the insert runs here, on the chunk
+        /// worker; a failure is stored on the table and reported as the queue does, and loading
+        /// goes on with the next insert.
+        /// </summary>
+        private void ExecuteChunkSql(IDbConnection dbConnection, string sql, List<object> values, FastTable sourceTable)
+        {
+            try
+            {
+                using (IDbCommand command = Connection.CreateCommand(dbConnection, sql))
+                {
+                    for (int ix = 0; ix < values.Count; ix++)
+                    {
+                        IDbDataParameter parameter = command.CreateParameter();
+                        parameter.ParameterName = "@p" + ix;
+                        parameter.Value = values[ix];
+                        command.Parameters.Add(parameter);
+                    }
+                    command.ExecuteNonQuery();
+                }
+            }
+            catch (Exception exc)
+            {
+                AddScheduledException(true, sourceTable, exc);
             }
         }
 
