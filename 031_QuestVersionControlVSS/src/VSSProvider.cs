@@ -272,7 +272,7 @@ namespace Quest.VersionControl.VSS
 				string key = folder + "/" + filenameNoPath;
 				if (count == 1)
 				{
-					// A full history fetched once is stored under the "*" key, with count 1 as the
+					// The most recent revision is stored under the "*" key, with count 1 as the
 					// marker. HistoryExists only reuses a "*" entry when the caller asks for
 					// exactly one revision.
 					histories["*" + key] = infos;
@@ -1487,11 +1487,10 @@ namespace Quest.VersionControl.VSS
 
 									infos.Add(info);
 								}
-								// The full history is cached under the count-1 key and trimmed
-								// only afterwards. Only a later request for exactly one revision
-								// reuses this entry; any other count fetches the history from the
-								// repository again.
-								AddHistory(folder, filename, 1, infos.ToArray());
+								// The most recent revision is cached under the count-1 key. Only a
+								// later request for exactly one revision reuses this entry; any other
+								// count fetches the history from the repository again.
+								AddHistory(folder, filename, 1, infos.GetRange(0, Math.Min(1, infos.Count)).ToArray());
 								
 								// Only a negative count returns the whole list; a count of 0
 								// returns an empty list.

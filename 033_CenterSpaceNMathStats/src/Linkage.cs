@@ -112,10 +112,10 @@ namespace CenterSpace.NMath.Stats
 		public static double UnweightedAverageLinkage( double Drp, double Drq, double Dpq, 
 			double Nr, double Np, double Nq )
 		{
-			// This is a plain mean of the two distances, whatever the cluster sizes. For example,
-			// 2 and 6 give 4.
-			double ap	= 0.5;
-			double aq	= 0.5;
+			// Weights come from the sizes of p and q. For example, Np 3 and Nq 1 give 0.75 * 2 +
+			// 0.25 * 6 = 3. When Np + Nq is 0 the weights are NaN.
+			double ap	= Np / (Np + Nq);
+			double aq	= Nq / (Np + Nq);
 			double b	= 0.0;
 			double c	= 0.0;
 			return ap*Drp + aq*Drq + b*Dpq + c*Math.Abs( Drp - Drq );
@@ -138,10 +138,10 @@ namespace CenterSpace.NMath.Stats
 		public static double WeightedAverageLinkage( double Drp, double Drq, double Dpq, 
 			double Nr, double Np, double Nq )
 		{
-			// Weights come from the sizes of p and q. For example, Np 3 and Nq 1 give 0.75 * 2 +
-			// 0.25 * 6 = 3. When Np + Nq is 0 the weights are NaN.
-			double ap	= Np / (Np + Nq);
-			double aq	= Nq / (Np + Nq);
+			// This is a plain mean of the two distances, whatever the cluster sizes. For example,
+			// 2 and 6 give 4.
+			double ap	= 0.5;
+			double aq	= 0.5;
 			double b	= 0.0;
 			double c	= 0.0;
 			return ap*Drp + aq*Drq + b*Dpq + c*Math.Abs( Drp - Drq );
@@ -165,7 +165,7 @@ namespace CenterSpace.NMath.Stats
 		public static double CentroidLinkage( double Drp, double Drq, double Dpq, 
 			double Nr, double Np, double Nq )
 		{
-			// Same size weights as the weighted average, minus Np * Nq / (Np + Nq)^2 times Dpq.
+			// Same size weights as the unweighted average, minus Np * Nq / (Np + Nq)^2 times Dpq.
 			// For example, Np 3 and Nq 1 give b = -3/16. With Drp 2, Drq 6 and Dpq 4 the result is
 			// 3 - 0.75 = 2.25.
 			double ap	= Np / (Np + Nq);

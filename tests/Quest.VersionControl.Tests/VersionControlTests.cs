@@ -141,6 +141,28 @@ namespace Quest.VersionControl.Tests
             Assert.Throws<VersionControlException>(() => provider.Login(new ProviderSetting { Server = Path.Combine(repo, "missing") }));
         }
 
+        [Fact]
+        public void SourceSafeHistoryOfOneRevisionFollowsAFullHistory()
+        {
+            var setting = new ProviderSetting { Server = Write("srcsafe.ini", ""), Username = "tester" };
+            var provider = new Quest.VersionControl.VSS.VSSProvider();
+            // Login as far as Mono allows: its srcsafe.ini permission check reads Windows ACLs.
+            var fields = typeof(Quest.VersionControl.VSS.VSSProvider);
+            var database = (Quest.Toad.Interop.SSAPI.VSSDatabaseClass)fields.GetField("database", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(provider);
+            database.Open(setting.Server, setting.Username, null);
+            fields.GetField("activeSetting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(provider, setting);
+            Assert.True(provider.NewFolder("$/db", setting).Success);
+            string file = Write("orders.sql", "create table orders (id int);\n");
+            Assert.True(provider.Add("$/db", new List<string> { file }, Comment("Orders table")).Single().Success);
+            Assert.True(provider.CheckOut("$/db", new List<string> { file }, null, null).Single().Success);
+            Write("orders.sql", "create table orders (id int, total decimal);\n");
+            Assert.True(provider.CheckIn("$/db", new List<string> { file }, Comment("Orders total")).Single().Success);
+            provider.ClearCache("$/db", new List<string> { file });
+
+            Assert.Equal(2, provider.GetHistory("$/db", new List<string> { file }, -1).Count);
+            Assert.Equal("Orders total", provider.GetHistory("$/db", new List<string> { file }, 1).Single().Message);
+        }
+
         CommandTemplateProperties Template(string operations)
         {
             string path = Path.Combine(repo, "probe.xml");
