@@ -146,14 +146,16 @@ namespace Quest.Compare.Schema.MySQL.UI
 		#region Members interlocale
 		private int IndexToPercents(int nIndex)
 		{						
-			// Adds 0.5 before truncation to round to nearest; with MaxIndexValue 100 an index of
-			// 42 gives 42.
-			return (int)(((double)(nIndex)/(double)MaxIndexValue)*MaxIndexValue+0.5);
+			// The index's place in the index interval, rounded to nearest by adding 0.5 before
+			// truncation: 420 of 0 to 1000 gives 42.
+			Interval interval = GetIndexInterval();
+			return interval.End == interval.Begin ? 0 : (int)(((double)(nIndex - interval.Begin)/(double)(interval.End - interval.Begin))*MaxIndexValue+0.5);
 		}
 
 		private int PercentsToIndex(int nPercents)
 		{			
-			return (int)(((double)MaxIndexValue/(double)MaxIndexValue)*(double)(nPercents)+0.5);
+			Interval interval = GetIndexInterval();
+			return interval.Begin + (int)(((double)(interval.End - interval.Begin)/(double)MaxIndexValue)*(double)(nPercents)+0.5);
 		}
 
 		DevExpress.XtraBars.BarEditItem m_ProgressItem = null;

@@ -21,15 +21,14 @@ namespace Quest.Compare.General.UI.ProgressWithCancel
 		public const int MaxIndexValue = 100;
 		/// <summary>
 		/// Both items are assigned through their setters, which subscribe to their events; the
-		/// parameterless constructor passes null, and the cancel setter then dereferences it, so
-		/// real items must be supplied.
+		/// parameterless constructor makes its own progress bar item and cancel button.
 		/// </summary>
 		public ProgressStatusWCancel(BarEditItem progress, BarButtonItem cancel)
 		{
 			ProgressItem = progress;
 			ProgressCancel = cancel;
 		}
-		public ProgressStatusWCancel() : this(null, null)
+		public ProgressStatusWCancel() : this(new BarEditItem() { Edit = new RepositoryItemProgressBar() }, new BarButtonItem())
 		{
 		}
 		public override void SetIndexInterval(Interval intervalIndex)
@@ -173,14 +172,15 @@ namespace Quest.Compare.General.UI.ProgressWithCancel
 		}
 		private int IndexToPercents(int nIndex)
 		{
-			// Index and percents share a 0 to 100 scale, so this only rounds: 42 gives 42.
-			return (int)((double)nIndex / 100.0 * 100.0 + 0.5);
+			// The index's place in the index interval, rounded: 420 of 0 to 1000 gives 42.
+			Interval interval = base.GetIndexInterval();
+			return interval.End == interval.Begin ? 0 : (int)((double)(nIndex - interval.Begin) / (interval.End - interval.Begin) * MaxIndexValue + 0.5);
 		}
 		private int PercentsToIndex(int nPercents)
 		{
-			// With MaxIndexValue at 100 this maps percents to the same value, for example 75 to
-			// 75.
-			return (int)(0.01 * MaxIndexValue * nPercents + 0.5);
+			// The inverse: 75 percents of 0 to 1000 gives 750.
+			Interval interval = base.GetIndexInterval();
+			return interval.Begin + (int)(0.01 * (interval.End - interval.Begin) * nPercents + 0.5);
 		}
 	}
 }

@@ -187,13 +187,13 @@ namespace LorleFen.Spotlight.Reporting
 
         public void GotoBookmark()
         {
-            // Does nothing if no bookmark exists or the viewer is already on the bookmarked page.
-            // In that case ActiveViewIndex is not restored either.
-            if (viewer.GetCurrentPageNumber() != bookmarkedPage && bookmarkedPage > -1)
+            // Does nothing if no bookmark exists or the viewer is already on the bookmarked page
+            // of the bookmarked view.
+            if ((viewer.GetCurrentPageNumber() != bookmarkedPage || viewer.ActiveViewIndex != bookmarkedViewIndex) && bookmarkedPage > -1)
             {
-                viewer.ShowNthPage(bookmarkedPage);
-                // The page is shown first, then the view index is restored on it.
+                // The view index is restored first, so the page is shown in the bookmarked view.
                 viewer.ActiveViewIndex = bookmarkedViewIndex;
+                viewer.ShowNthPage(bookmarkedPage);
                 // Recomputes FilteredReport for the restored page, by the same rule as
                 // viewer_Navigate.
                 Type generatorType = GetGeneratorType(viewer.GetCurrentPageNumber());
