@@ -173,24 +173,22 @@ namespace Quest.QP5
          * \brief gets formatted offset from input offset
          *
          * \param offset input offset
-         * \return None
+         * \return formatted offset
          */
-        public unsafe void GetOffsetInput2Formatted(int offset)
+        public unsafe int GetOffsetInput2Formatted(int offset)
         {
-            // The native result is discarded, so the caller gets no mapped offset back.
-            Module1.QP5Proc16(5238, m_formatter, offset, 0);
+            return Module1.QP5Proc16(5238, m_formatter, offset, 0);
         }
 
         /**
          * \brief gets input offset from formatted offset
          *
          * \param offset formatted offset
-         * \return None
+         * \return input offset
          */
-        public unsafe void GetOffsetFormatted2Input(int offset)
+        public unsafe int GetOffsetFormatted2Input(int offset)
         {
-            // As in GetOffsetInput2Formatted, the native result is discarded.
-            Module1.QP5Proc16(5239, m_formatter, offset, 0);
+            return Module1.QP5Proc16(5239, m_formatter, offset, 0);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

@@ -74,12 +74,12 @@ namespace Quest.QP5 {
         }
 
 		/// <summary>
-		/// Releases no native memory. It only drops references.
+		/// Releases no native memory. It only drops references; foreach disposes the list, so
+		/// Dispose() keeps the parent and the list can be enumerated again.
 		/// </summary>
 		protected virtual void Dispose(bool s)
 		{
 			if (s) {
-			    m_parent = null;
 			    m_currentPiece = null;
 			    return;
 			}

@@ -23,4 +23,24 @@ public class ShellTests
         Assert.Equal(new[] { "select", "'a;b'", "from", "t" }, pieces);
         Assert.Equal("SELECT 'a;b'\nFROM t", list[0].FormattedText(Shell.GetBuiltinFormatter()));
     }
+
+    [Fact]
+    public void PieceListEnumeratesAgainAfterForeach()
+    {
+        Chunk chunk = new Shell(Language.MySQL).Chunks("select a from t", ParseInfoVersion.v33, ParseInfoFlag.Nil).Cast<Chunk>().First();
+        PieceList pieces = chunk.Pieces;
+        foreach (Piece p in pieces) { }
+        Assert.Equal(4, pieces.Cast<Piece>().Count());
+        Assert.Equal(4, pieces.Count);
+    }
+
+    [Fact]
+    public void FormatterMapsOffsetsBothWays()
+    {
+        Chunk chunk = new Shell(Language.MySQL).Chunks("select  a   from t", ParseInfoVersion.v33, ParseInfoFlag.Nil).Cast<Chunk>().First();
+        Formatter formatter = Shell.GetBuiltinFormatter();
+        chunk.FormattedText(formatter);
+        Assert.Equal(9, formatter.GetOffsetInput2Formatted(12));
+        Assert.Equal(12, formatter.GetOffsetFormatted2Input(9));
+    }
 }
