@@ -198,14 +198,13 @@ namespace Quest.Compare.Schema.MySQL.DBModel
                 sLines_t = (string)((IDictionary)blocks_t)[((TabOpt)n).ToString()];
                 if (sLines_s != null || sLines_t != null)
                 {
-                    // The texts are compared as references, not values, so two different texts
-                    // that are both non-null fall into the final branch and count as equal.
+                    // Texts that differ, or a text on one side only, make the block unequal.
                     if (sLines_s == sLines_t)
                         state = ICNSOffsetBlock_States.blkEqual;
                     else if ((sLines_s == null) ^ (sLines_t == null))
                         state = ICNSOffsetBlock_States.blkNotEqual;
                     else
-                        state = ICNSOffsetBlock_States.blkEqual; // should never get here
+                        state = ICNSOffsetBlock_States.blkNotEqual;
 
                     BlockLevel(ref sLines_s, ref sLines_t);
                     state |= ICNSOffsetBlock_States.blkIdleRequestOptional;

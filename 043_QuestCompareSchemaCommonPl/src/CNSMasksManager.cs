@@ -235,9 +235,7 @@ namespace Quest.Compare.Schema.Common.Pl
                                 // for DB2 should quote the target if required (lower case) and replace source with it
                                 // for others should replace the source to target 
 								result.Remove(m.Groups["match"].Index, m.Groups["match"].Length);
-								// An unquoted name is replaced by the target after passing through
-								// QuoteNameDB2, whatever the database is.
-								result.Insert(m.Groups["match"].Index, QuoteNameDB2(sTarget));
+								result.Insert(m.Groups["match"].Index, dbIdx == PlInterfaces.DBInd.DB2 ? QuoteNameDB2(sTarget) : sTarget);
 							}
 						} // isMatched
 

@@ -184,11 +184,11 @@ namespace Quest.Compare.Schema.Common.Pl
 									break;
 								case TypeCode.DateTime:
 									DateTime dateValue = (DateTime)value;
-									// Dates before 1601 cannot become file times, so 1601 years
-									// are added; the reader does not subtract them, so these come
-									// back shifted.
+									// Dates before 1601 cannot become file times, so their ticks
+									// are written complemented: a negative number, which no file
+									// time is, and which the reader turns back into the date.
 									if (dateValue.Year < 1601)
-										bw.Write(((DateTime)value).AddYears(1601).ToFileTime());
+										bw.Write(~dateValue.Ticks);
 									else
 										bw.Write(((DateTime)value).ToFileTime());
 									break;
@@ -241,7 +241,7 @@ namespace Quest.Compare.Schema.Common.Pl
 											bw.Write((Decimal)value);
 											break;
 										case TypeCode.DateTime:
-											bw.Write(((DateTime)value).ToFileTime());
+											bw.Write(((DateTime)value).Year < 1601 ? ~((DateTime)value).Ticks : ((DateTime)value).ToFileTime());
 											break;
 										case TypeCode.String:
 											bw.Write((String)value);
@@ -429,7 +429,8 @@ namespace Quest.Compare.Schema.Common.Pl
 								dr[x] = br.ReadDecimal();
 								break;
 							case TypeCode.DateTime:
-								dr[x] = DateTime.FromFileTime(br.ReadInt64());
+								long nFileTime = br.ReadInt64();
+								dr[x] = nFileTime < 0 ? new DateTime(~nFileTime) : DateTime.FromFileTime(nFileTime);
 								break;
 							case TypeCode.String:
 								dr[x] = br.ReadString();
@@ -478,7 +479,8 @@ namespace Quest.Compare.Schema.Common.Pl
 										dr[x] = br.ReadDecimal();
 										break;
 									case TypeCode.DateTime:
-										dr[x] = DateTime.FromFileTime(br.ReadInt64());
+										long nValueTime = br.ReadInt64();
+										dr[x] = nValueTime < 0 ? new DateTime(~nValueTime) : DateTime.FromFileTime(nValueTime);
 										break;
 									case TypeCode.String:
 										dr[x] = br.ReadString();

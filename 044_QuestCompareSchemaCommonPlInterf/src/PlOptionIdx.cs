@@ -3,8 +3,8 @@ using System;
 namespace Quest.Compare.Schema.Common.PlInterfaces
 {
   /// <summary>
-  /// The values are stored numerically, so existing numbers must not change. Numbers 0 to 45 are
-  /// all used and 21 is used twice, so a new option should take 46.
+  /// The values are stored numerically, so existing numbers must not change. Numbers 0 to 54 are
+  /// all used, so a new option should take 55.
   /// </summary>
   [Serializable]
   /// <summary>
@@ -230,7 +230,7 @@ namespace Quest.Compare.Schema.Common.PlInterfaces
     /// <summary>
     /// Включить расположение файлов
     /// </summary>
-    IncludeTablespace = 21,
+    IncludeTablespace = 54,
     // Other spellings of the same options, as the MySQL model and the UI name them.
     IgnoreWhitespaces = IgnoreWhiteSpaces, IgnoreColumnPos = IgnoreColumnOrder,
     IgnoreConstraints = IgnoreForeignKeys, WithoutForeignKeys = IgnoreForeignKeys,

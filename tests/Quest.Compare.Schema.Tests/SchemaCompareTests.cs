@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Threading;
 using Quest.Compare.General.SysInterfaces;
@@ -198,6 +199,47 @@ namespace Quest.Compare.Schema.Tests
             Assert.Null(factory.GetCommandManager(CNSCmdManagersAction.GetCurrent, null, null));
             Assert.Null(first.CommandThread);
             factory.Modify(CNSCmdManagersAction.FreeAll);
+        }
+
+        /// <summary>
+        /// Snapshots and projects keep their data sets through DataSerializer; a date before 1601
+        /// comes back as it was written.
+        /// </summary>
+        [Fact]
+        public void DataSetKeepsDatesBefore1601()
+        {
+            DataSet ds = new DataSet("snapshot");
+            DataTable dt = ds.Tables.Add("t");
+            dt.Columns.Add("d", typeof(DateTime));
+            dt.Columns.Add("o", typeof(object));
+            dt.Rows.Add(DateTime.MinValue, DateTime.MinValue);
+            MemoryStream stream = new MemoryStream();
+            DataSerializer.SerializeDataSet(stream, ds);
+            stream.Position = 0;
+            DataRow row = DataSerializer.DeserializeDataSet(stream).Tables[0].Rows[0];
+            Assert.Equal(new object[] { DateTime.MinValue, DateTime.MinValue }, row.ItemArray);
+        }
+
+        /// <summary>
+        /// A schema mask on MySQL puts the target name in as it is written: only DB2 quotes it.
+        /// </summary>
+        [Fact]
+        public void SchemaMaskWritesTheTargetUnquotedOnMySQL()
+        {
+            CNSMasksManager masks = new CNSMasksManager(DBInd.MySQL);
+            masks.Add("cmp_src", "cmp_tgt", SQLObject.Schema);
+            string sText = "SELECT id FROM cmp_src.t_common";
+            masks.ConvertName(ref sText, true, SQLObject.Schema);
+            Assert.Equal("SELECT id FROM cmp_tgt.t_common", sText);
+        }
+
+        [Fact]
+        public void IncludeAndIgnoreTablespaceAreSeparateOptions()
+        {
+            ICNSPlSettings settings = (ICNSPlSettings)Run(Connect(null, null).GetPLSettings)[0];
+            settings.SetOption(PlOptionIdx.IgnoreTablespace, true);
+            settings.SetOption(PlOptionIdx.IncludeTablespace, false);
+            Assert.True(settings.GetBoolean(PlOptionIdx.IgnoreTablespace));
         }
 
         // ---- the program's way of running commands ----
