@@ -162,7 +162,7 @@ namespace Quest.DataCompare.PLExcel
                         {
                             // Key indexes are sheet columns and become positions in the column
                             // list via FirstColumn.
-                            int indx = col - ds.FirstColumn + 1;
+                            int indx = col - ds.FirstColumn;
                             if (indx >= 0 && indx < tbl.Columns.Count)
                                 ((ExcelColumn)tbl.Columns[indx]).IsInPrimaryKey = true;
                         }

@@ -185,8 +185,7 @@ namespace Quest.DataCompare.PLExcel
         #endregion
 
         /// <summary>
-        /// Row 1 takes the column captions. Data row i is written to sheet row i+1, starting from
-        /// i=1, so table row 0 is not written.
+        /// Row 1 takes the column captions. Data row i is written to sheet row i+2.
         /// </summary>
         private void saveTable(System.Data.DataTable sourceTable)
         {
@@ -200,11 +199,11 @@ namespace Quest.DataCompare.PLExcel
                 {
                     xFile.SetCellValue(1, i + 1, sourceTable.Columns[i].Caption);
                 }
-                for (int i = 1; i <= sourceTable.Rows.Count - 1; i++)
+                for (int i = 0; i <= sourceTable.Rows.Count - 1; i++)
                 {
                     for (int j = 0; j <= sourceTable.Columns.Count - 1; j++)
                     {
-                        xFile.SetCellValue(i + 1, j + 1, sourceTable.Rows[i][j].ToString());
+                        xFile.SetCellValue(i + 2, j + 1, sourceTable.Rows[i][j].ToString());
                     }
                 }
             }

@@ -627,6 +627,7 @@ namespace Quest.DataCompare.PLODBC
 									{
 										idx = new OdbcIndex();
 										InitEntity(idx, indexName);
+										tbl.Indexes.Add(idx);
 									}
                                     else
                                     {

@@ -123,10 +123,9 @@ namespace Quest.DataCompare.PLSybaseIQ
                 case "datetime":
                 case "smalldatetime":
                     return CommonDatatype.Timestamp;
-                // Here "timestamp" is a row version, while datetime maps to Timestamp, so
-                // timestamp columns report IsTypeTimestamp.
+                // Here "timestamp" is a date-time like datetime, not a row version.
                 case "timestamp":
-                    return CommonDatatype.RowVersion;
+                    return CommonDatatype.Timestamp;
                 case "time":
                     return CommonDatatype.Time;
                 case "date":

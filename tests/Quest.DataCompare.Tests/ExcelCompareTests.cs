@@ -1,8 +1,11 @@
+using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using ClosedXML.Excel;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.Enumerators;
 using Quest.DataCompare.PL.Progress;
+using Quest.DataCompare.PLExcel.ExcelFlexCell;
 using Xunit;
 
 namespace Quest.DataCompare.Tests
@@ -71,6 +74,41 @@ namespace Quest.DataCompare.Tests
             fasade.RefreshServers(new CommandProgress(), null);
             fasade.CreateObjectPairs();
             Assert.Empty(fasade.ObjectPairsList);
+        }
+
+        [Fact]
+        public void MarksKeyColumnOfSheet()
+        {
+            Server excel = Factory.CreateServer(ServerType.Excel);
+            excel.Connection.SetConnectionOptions(new ConnectParams { ServerType = ServerType.Excel, CurrentSchema = Workbook() });
+            var range = new DataSheet("t", 1, 4, 1, 2, false);
+            range.KeyColumnsIndexes.Add(1);
+            excel.ExtraParameters = new object[] { new List<DataSheet> { range } };
+            var fasade = new PLFasade(MySqlCompareTests.Connect(ServerType.MySQL, db.Source), excel);
+
+            fasade.RefreshServers(new CommandProgress(), null);
+            fasade.CreateObjectPairs();
+            var sheet = fasade.ObjectPairsList[0].Target;
+            Assert.True(((ObjectColumn)sheet.Columns["id"]).IsInPrimaryKey);
+            Assert.False(((ObjectColumn)sheet.Columns["name"]).IsInPrimaryKey);
+        }
+
+        [Fact]
+        public void SavedTableKeepsItsFirstRow()
+        {
+            string file = Workbook("dc_saved.xlsx");
+            var table = new DataTable();
+            table.Columns.Add("id");
+            table.Columns.Add("name");
+            table.Rows.Add("1", "first");
+            table.Rows.Add("2", "second");
+            var provider = new ExcelFlexCellProvider(file, true, true);
+            provider.SaveTable(table, "t");
+            provider.SaveFile(file);
+
+            var saved = new ExcelFlexCellProvider(file, true, false).Sheet["t"];
+            Assert.Equal(new[] { "1", "first" }, saved.GetRow(2, 1, 2));
+            Assert.Equal(new[] { "2", "second" }, saved.GetRow(3, 1, 2));
         }
     }
 }

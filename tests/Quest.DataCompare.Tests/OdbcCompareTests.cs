@@ -1,5 +1,8 @@
+using System.Linq;
 using Quest.DataCompare.PL;
 using Quest.DataCompare.PL.Enumerators;
+using Quest.DataCompare.PL.Progress;
+using Quest.DataCompare.PLODBC;
 using Xunit;
 
 namespace Quest.DataCompare.Tests
@@ -39,6 +42,18 @@ namespace Quest.DataCompare.Tests
             Assert.Contains("DELETE FROM `dc_odbc_tgt`.`t` WHERE `id` = 4", script);
 
             Assert.Equal("equal 3, source only 0, target only 0, different 0", Harness.CompareAll(fasade));
+        }
+
+        [Fact]
+        public void ReadsIndexOfTableOnce()
+        {
+            MariaDbDatabases.Exec("CREATE TABLE " + db.Source + ".indexed (a INT, b INT, INDEX ix_ab (a, b))");
+            Server source = Connect(db.Source);
+            new PLFasade(source, Connect(db.Target)).RefreshServers(new CommandProgress(), null);
+
+            var table = (OdbcObjectWithColumns)source.SelectedDatabase.Schemas.Cast<Database>().SelectMany(s => s.Tables.Values).First(t => t.Name == "indexed");
+            Assert.Equal(new[] { "ix_ab" }, table.Indexes.Keys);
+            Assert.Equal(new[] { "a", "b" }, ((OdbcIndex)table.Indexes["ix_ab"]).Columns.Select(c => c.Name));
         }
     }
 }

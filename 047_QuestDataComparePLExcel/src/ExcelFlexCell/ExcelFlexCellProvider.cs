@@ -271,13 +271,13 @@ namespace Quest.DataCompare.PLExcel.ExcelFlexCell
             {
                 xFile.SetCellValue(1, i + 1, sourceTable.Columns[i].Caption);
             }
-            // Same layout as the base class: captions in row 1, data row i in sheet row i+1, with
-            // table row 0 skipped. Every value is written as text through ToString.
-            for (int i = 1; i <= sourceTable.Rows.Count - 1; i++)
+            // Same layout as the base class: captions in row 1, data row i in sheet row i+2. Every
+            // value is written as text through ToString.
+            for (int i = 0; i <= sourceTable.Rows.Count - 1; i++)
             {
                 for (int j = 0; j <= sourceTable.Columns.Count - 1; j++)
                 {
-                    xFile.SetCellValue(i + 1, j + 1, sourceTable.Rows[i][j].ToString());
+                    xFile.SetCellValue(i + 2, j + 1, sourceTable.Rows[i][j].ToString());
                 }
             }
         }

@@ -23,8 +23,7 @@ namespace Quest.DataCompare.PLExcel.ExcelOleDb
         }
 
         /// <summary>
-        /// A cell built from this constructor has no provider, so getValue throws
-        /// NullReferenceException.
+        /// A cell built from this constructor has no provider, so getValue reads the XlsFile.
         /// </summary>
         public ExcelOleDbProviderCell(FlexCel.XlsAdapter.XlsFile xlsFile)
         {
@@ -56,21 +55,26 @@ namespace Quest.DataCompare.PLExcel.ExcelOleDb
 
         protected override void getValue()
         {
-            DataTable dt = m_provider.ActiveSheetTable;
+            DataTable dt = m_provider != null ? m_provider.ActiveSheetTable : null;
 
             m_value = string.Empty;
             m_type = "string";
 
             if (dt != null)
             {
-                // The indexes are used as 0-based DataTable positions; out-of-range positions
-                // return an empty string rather than throwing.
-                if (m_row < dt.Rows.Count && m_col < dt.Columns.Count)
+                // The indexes are 1-based, as on the sheet; out-of-range positions return an
+                // empty string rather than throwing.
+                if (m_row <= dt.Rows.Count && m_col <= dt.Columns.Count)
                 {
                     // Values are always turned into strings and reported as type "string".
-                    m_value = dt.Rows[m_row][m_col].ToString();
+                    m_value = dt.Rows[m_row - 1][m_col - 1].ToString();
                     m_type = "string";
                 }
+            }
+            else if (xFile != null)
+            {
+                object value = xFile.GetCellValue(m_row, m_col);
+                if (value != null) m_value = value.ToString();
             }
         }
 
