@@ -519,13 +519,13 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.Helper
 				case (Quest.JobManagement.Events.SQLServerObjectAction.Deleted):
 					break;
 				case Quest.JobManagement.Events.SQLServerObjectAction.Created:
-					this.OnObjectCreated(e);
+					this.OnObjectCreated(e1);
 					break;
 				case Quest.JobManagement.Events.SQLServerObjectAction.Altered:
-					this.OnObjectAltered(e);
+					this.OnObjectAltered(e1);
 					break;
 				case Quest.JobManagement.Events.SQLServerObjectAction.Rename:
-					this.OnObjectAltered(e);
+					this.OnObjectAltered(e1);
 					break;
 			}
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Quest.JobManagement;
 using Quest.JobManagement.Factory;
 using Xunit;
@@ -77,6 +78,20 @@ namespace Quest.JobManagement.Tests
                 .Select(a => a.Start).OrderBy(d => d).ToList();
 
             Assert.Equal(Enumerable.Range(0, 6).Select(i => new DateTime(2030, 1, 1, 9, 0, 0).AddMinutes(10 * i)), runs);
+        }
+
+        [Fact]
+        public void RunsAtADayScaleAreGroupedOnePerDay()
+        {
+            FakeMsdb msdb = new FakeMsdb();
+            msdb.AddSchedule(msdb.AddJob("hourly"), "every 4 hours", 4, 1, 8, 4, 0, 0, 20300101, 80000, 99991231, 170000);
+            IServer server = Load(msdb);
+            ISchedule schedule = server.Jobs.Cast<IJob>().Single().Schedules.Cast<ISchedule>().Single();
+
+            Task<IList<IJMAppointment>> runs = Task.Run(() => schedule.GetAppointments(new DateTime(2030, 1, 1), new DateTime(2030, 1, 3), TimeSpan.FromDays(1), false, false));
+
+            Assert.True(runs.Wait(TimeSpan.FromSeconds(10)), "grouping the runs by day did not end");
+            Assert.Equal(new[] { new DateTime(2030, 1, 1, 8, 0, 0), new DateTime(2030, 1, 2, 8, 0, 0) }, runs.Result.Select(a => a.Start).OrderBy(d => d));
         }
 
         [Fact]

@@ -17,17 +17,17 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler.Series
 
         protected virtual DateTime GetStart(DateTime date)
         {
-            return new DateTime(); 
+            return MiscUtils.DayStart(date); 
         }
 
         protected virtual DateTime GetEnd(DateTime date)
         {
-            return new DateTime(); 
+            return MiscUtils.DayEnd(date); 
         }
 
         protected virtual TimeSpan GetTimeScale()
         {
-            return TimeSpan.Zero; 
+            return new TimeSpan(1, 0, 0, 0); 
         }
 
         public override AppList GetAppointments(DateTime startDate, DateTime endDate, bool isUniteAppointments, bool showAllDayAppointments)
@@ -72,8 +72,7 @@ namespace Quest.JobManagement.PL.Jobs.Scheduler.Series
             {
                 DateTime start = startDate;
                 int firstElem = 0;  
-                // Steps through slots of the scale; the base scale is zero, so a subclass must
-                // override it or this never ends.
+                // Steps through slots of the scale; the base slot is one day.
                 for (; start < endDate; start += GetTimeScale())
                 {
                     DateTime tStart = GetStart(start);

@@ -1,7 +1,7 @@
 namespace Quest.JobManagement.PL.Jobs.Scheduler.Series
 {
     /// <summary>
-    /// Adds no slot bounds or scale, so only the day-unite path groups usefully.
+    /// Adds no slot bounds or scale of its own: the base groups by day.
     /// </summary>
     class DaySeries : BaseSeries
     {

@@ -1,7 +1,7 @@
 namespace Quest.JobManagement.PL.Jobs.Scheduler.Series
 {
     /// <summary>
-    /// Keeps no behaviour of its own; the base returns no slot bounds or scale.
+    /// Keeps no behaviour of its own; the base groups by day.
     /// </summary>
     class DefaultSeries : BaseSeries
     {
