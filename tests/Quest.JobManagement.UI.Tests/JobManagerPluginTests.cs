@@ -231,6 +231,42 @@ namespace Quest.JobManagement.UI.Tests
 			Assert.DoesNotContain("jmui old", TaskNames(form));
 		}
 
+		[Fact]
+		public void ItemAddedAfterEditByAMenuSubscriberShowsRightAfterEdit()
+		{
+			ISTServer server = JMFactory.Factory.STServerCreate(Environment.MachineName);
+			server.TestConnection();
+			server.CreateTask("jmui menu", new DateTime(2030, 1, 1, 9, 30, 0), "echo", "menu", m_folder);
+			PluginForm form = ShowLocalTasks();
+			Quest.JobManagement.UI.TaskScheduler.TaskList list = form.ConsoleTaskDer.TaskList;
+			JMShowMenu add = (sender, args, menu) => menu.Items.Add(menu.CreateMenuItem("jmui item", "jmui item"), KeyLvMenu.Edit);
+			list.ShowMenu += add;
+			RightClickRow(list, "jmui menu");
+			list.ShowMenu -= add;
+
+			DevExpress.XtraBars.PopupMenu popup = (DevExpress.XtraBars.PopupMenu)typeof(Quest.JobManagement.UI.Console.ServerJobs).GetField("cmsActions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
+			popup.HidePopup();
+			string[] captions = popup.ItemLinks.Cast<DevExpress.XtraBars.BarItemLink>().Select(l => l.Item.Caption).ToArray();
+			object edit = typeof(Quest.JobManagement.UI.Console.ServerJobs).GetField("tsmiEditJob", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
+			Assert.Equal("jmui item", captions[Array.IndexOf(captions, ((DevExpress.XtraBars.BarItem)edit).Caption) + 1]);
+		}
+
+		[Fact]
+		public void ZoomInAndOutInTheWorkWeekViewGoFinerAndCoarser()
+		{
+			PluginForm form = ShowLocalTasks();
+			form.ConcoleToad.ActivateWinTab();
+			LoadAction("JobManagementPlugin.WorkWeekView").Invoker.Invoke();
+			DevExpress.XtraScheduler.WorkWeekView view = form.ConsoleTaskDer.Scheduler.Scheduler.WorkWeekView;
+			Assert.Equal(TimeSpan.FromMinutes(60), view.TimeScale);
+
+			LoadAction("JobManagementPlugin.SchedulerZoomIn").Invoker.Invoke();
+			Assert.Equal(TimeSpan.FromMinutes(30), view.TimeScale);
+			LoadAction("JobManagementPlugin.SchedulerZoomOut").Invoker.Invoke();
+			Assert.Equal(TimeSpan.FromMinutes(60), view.TimeScale);
+			LoadAction("JobManagementPlugin.DayView").Invoker.Invoke();
+		}
+
 		private static string CrontabLine()
 		{
 			System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo("crontab", "-l") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };

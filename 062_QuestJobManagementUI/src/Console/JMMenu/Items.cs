@@ -78,9 +78,9 @@ namespace Quest.JobManagement.UI.Console.JMMenu
                     int index = base.IndexOf(itmKeyAfter);
                     BarItemLink bil =GetItemLink(itmKeyAfter);
                     if (bil != null)
-                        m_menu.AddItem(workItemForInsert.ToolStripItem);
-                    else
                         m_menu.ItemLinks.Insert(index + 1, workItemForInsert.ToolStripItem);
+                    else
+                        m_menu.AddItem(workItemForInsert.ToolStripItem);
 
                     // The list position is list index + 1 of the anchor, which matches the menu
                     // only while the list and the menu links stay in the same order.

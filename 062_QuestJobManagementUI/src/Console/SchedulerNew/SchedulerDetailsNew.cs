@@ -1371,11 +1371,11 @@ namespace Quest.JobManagement.UI.Console.SchedulerNew
             public override void ZoomIn()
             {
                 int index = getCurrentTimeSlot();
-                // WorkWeek walks the slot list in the opposite direction to Day: zooming in moves
-                // to a lower index.
-                if (index > 0)
+                // WorkWeek walks the slot list in the same direction as Day: zooming in moves
+                // to a higher index.
+                if (index < m_wwv.TimeSlots.Count - 1)
                 {
-                    m_wwv.TimeScale = m_wwv.TimeSlots[index-1].Value;
+                    m_wwv.TimeScale = m_wwv.TimeSlots[index + 1].Value;
                     m_sch.m_sw.Scale = GetTimeScale();
                     m_sch.ShowVisiblePeriod();
                 }
@@ -1384,9 +1384,9 @@ namespace Quest.JobManagement.UI.Console.SchedulerNew
             public override void ZoomOut()
             {
                 int index = getCurrentTimeSlot();
-                if (index < m_wwv.TimeSlots.Count - 1)
+                if (index > 0)
                 {
-                    m_wwv.TimeScale = m_wwv.TimeSlots[index + 1].Value;
+                    m_wwv.TimeScale = m_wwv.TimeSlots[index-1].Value;
                     m_sch.m_sw.Scale = GetTimeScale();
                     m_sch.ShowVisiblePeriod();
                 }
