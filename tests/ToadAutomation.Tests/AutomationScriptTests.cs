@@ -11,6 +11,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Workflow.ComponentModel;
+using System.Workflow.ComponentModel.Compiler;
 using System.Workflow.ComponentModel.Serialization;
 using System.Xml;
 using System.Xml.Serialization;
@@ -858,6 +859,142 @@ namespace Quest.Toad.Automation.Tests
 				entry.ExtractWithPassword(text, "pass");
 				Assert.Equal("secret", Encoding.UTF8.GetString(text.ToArray()));
 			}
+		}
+
+		/// <summary>
+		/// The import and export steps' template lists closed with nothing chosen (Escape, a click
+		/// elsewhere) keep the template and start nothing (the build entry ran: its wizard or, with
+		/// the step's connection not found, the message saying so).
+		/// </summary>
+		[Fact]
+		public void ATemplateListClosedWithNothingChosenKeepsTheTemplateAndStartsNoWizard()
+		{
+			ImportWizardActivity import = new ImportWizardActivity();
+			import.ImportTemplate = "orders.tim";
+			import.UseAutomationConnection = true;
+			import.ConnectionDescription = new ConnectionDescription("Nowhere", "nowhere (nobody)", null);
+			ExportWizardActivity export = new ExportWizardActivity();
+			export.ExportTemplate = "orders.txp";
+			export.UseAutomationConnection = true;
+			export.ConnectionDescription = new ConnectionDescription("Nowhere", "nowhere (nobody)", null);
+
+			Assert.Empty(EditInGrid(import, "ImportTemplate"));
+			Assert.Empty(EditInGrid(export, "ExportTemplate"));
+			Assert.Equal("orders.tim", import.ImportTemplate);
+			Assert.Equal("orders.txp", export.ExportTemplate);
+		}
+
+		/// <summary>
+		/// An FTP step's operation opened before its connection is set says so and keeps the
+		/// operation (a string came back for it, which the property could not take).
+		/// </summary>
+		[Fact]
+		public void AnFtpOperationOpenedWithoutAConnectionKeepsItsSetting()
+		{
+			FtpActivity step = new FtpActivity();
+			FtpOperationOptions operation = new FtpOperationOptions();
+			step.FtpOperationOptions = operation;
+
+			Assert.Single(EditInGrid(step, "FtpOperationOptions"));
+			Assert.Same(operation, step.FtpOperationOptions);
+		}
+
+		/// <summary>
+		/// A Set Variable step's variables, and a Set Variable Value step's values, edited in their
+		/// dialog are set on the step (an untyped list came back, which the property could not take).
+		/// </summary>
+		[Fact]
+		public void VariablesEditedInTheirDialogAreSetOnTheStep()
+		{
+			VariableActivity step = VariableStep("Variable_1", "fruit", "apple");
+			VariableDescription variable = step.Variables.Single();
+
+			VariableValueActivity values = new VariableValueActivity();
+			SetVariableDescription value = values.SetVariableDescriptions.Single();
+
+			EditInGrid(step, "Variables");
+			EditInGrid(values, "SetVariableDescriptions");
+
+			Assert.Same(variable, step.Variables.Single());
+			Assert.Same(value, values.SetVariableDescriptions.Single());
+		}
+
+		/// <summary>
+		/// A report step's snippet saved again from the step it loads keeps one entry per report
+		/// file (each save added the step's files to those it held).
+		/// </summary>
+		[Fact]
+		public void AReportSnippetSavedAgainKeepsOneEntryPerReportFile()
+		{
+			string file = Path.Combine(folder, "report.snippet");
+			ToadReportActivity step = new ToadReportActivity();
+			step.ReportFileNames.Add(new FileDescriptionXml { FileName = "orders.tdr" });
+			ToadReportActivitySnippet snippet = new ToadReportActivitySnippet(file);
+			snippet.Save(step);
+			snippet.Save(snippet.Load());
+
+			using (FileStream stream = File.OpenRead(file))
+				snippet = (ToadReportActivitySnippet)new XmlSerializer(typeof(ToadReportActivitySnippet)).Deserialize(stream);
+			Assert.Equal("orders.tdr", snippet.ReportFileNames.Single().FileName);
+		}
+
+		/// <summary>
+		/// A schema compare step's suffix error is shown at its suffix box in the step's panel (it
+		/// was shown at the detail report file).
+		/// </summary>
+		[Fact]
+		public void ASchemaCompareSuffixErrorIsShownAtTheSuffix()
+		{
+			SchemaCompareActivity step = new SchemaCompareActivity();
+			using (SchemaCompareEntryControl panel = new SchemaCompareEntryControl())
+			{
+				panel.CurrentActivity = step;
+				ValidationErrorCollection errors = new ValidationErrorCollection();
+				errors.Add(new ValidationError("Invalid suffix", (int)SchemaCompareActivityErrors.Suffix));
+				step.Errors = errors;
+
+				Control suffix = Descendants(panel).OfType<ComboBoxSuffix>().Single();
+				Assert.Equal("Invalid suffix", panel.errorProvider.GetError(suffix).Trim());
+			}
+		}
+
+		/// <summary>
+		/// Edits a step's property with its editor as the property grid does and sets what the
+		/// editor gives back; returns the messages shown meanwhile.
+		/// </summary>
+		private static List<string> EditInGrid(Activity step, string property)
+		{
+			PropertyDescriptor descriptor = TypeDescriptor.GetProperties(step)[property];
+			UITypeEditor editor = (UITypeEditor)descriptor.GetEditor(typeof(UITypeEditor));
+			EditorHost host = new EditorHost { Instance = step };
+			List<string> shown = new List<string>();
+			Gui.Confirmations.ConfirmationForm.SetConfirmationBypass(Thread.CurrentThread, (context, text, parameters) => { shown.Add(text); return DialogResult.OK; }, null);
+			try
+			{
+				descriptor.SetValue(step, editor.EditValue(host, host, descriptor.GetValue(step)));
+			}
+			finally
+			{
+				Gui.Confirmations.ConfirmationForm.SetConfirmationBypass(Thread.CurrentThread, null, null);
+			}
+			return shown;
+		}
+
+		/// <summary>
+		/// The property grid's side of an editor: a drop-down closed with nothing chosen, a dialog
+		/// closed with OK.
+		/// </summary>
+		private sealed class EditorHost : ITypeDescriptorContext, System.Windows.Forms.Design.IWindowsFormsEditorService
+		{
+			public object Instance { get; set; }
+			public IContainer Container { get { return null; } }
+			public PropertyDescriptor PropertyDescriptor { get { return null; } }
+			public bool OnComponentChanging() { return true; }
+			public void OnComponentChanged() { }
+			public object GetService(Type serviceType) { return serviceType == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService) ? this : null; }
+			public void DropDownControl(Control control) { }
+			public void CloseDropDown() { }
+			public DialogResult ShowDialog(Form dialog) { return DialogResult.OK; }
 		}
 	}
 }

@@ -57,8 +57,8 @@ SystemIcons.Exclamation,
 Global.ApplicationTitle,
 check_message,
 null);
-// An empty string is returned instead of the old value when no connection exists.
-return string.Empty;
+// The old value is kept when no connection exists.
+return value;
 }
 
 FtpOperationForm _view = new FtpOperationForm();

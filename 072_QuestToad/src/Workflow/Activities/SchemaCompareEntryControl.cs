@@ -295,12 +295,12 @@ namespace Quest.Toad.Workflow.Activities
                     case (int)SchemaCompareActivityErrors.InvalidFileName:
                         reportFileErrors.Add(ve.ErrorText);
                         break;
-                    // Suffix and MacroInDetailFilePathOnly errors are shown on the detail report
-                    // field. InvalidOutputFileType errors go to the suffix box.
-                    case (int)SchemaCompareActivityErrors.Suffix:
+                    // MacroInDetailFilePathOnly errors are shown on the detail report field.
+                    // Suffix and InvalidOutputFileType errors go to the suffix box.
                     case (int)SchemaCompareActivityErrors.MacroInDetailFilePathOnly:
                         detailReportFileErrors.Add(ve.ErrorText);
                         break;
+                    case (int)SchemaCompareActivityErrors.Suffix:
                     case (int)SchemaCompareActivityErrors.InvalidOutputFileType:
                         suffixErrors.Add(ve.ErrorText);
                         break;

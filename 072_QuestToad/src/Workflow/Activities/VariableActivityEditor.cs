@@ -37,9 +37,9 @@ namespace Quest.Toad.Workflow.Activities
 
 				service.ShowDialog(vef);
 
-				// The edited value becomes the form's List<object>, not the activity's original
-				// collection. With no editor service the value is returned unchanged.
-				value = vef.Descriptions;
+				// The edited value becomes a new list of the form's descriptions, not the activity's
+				// original collection. With no editor service the value is returned unchanged.
+				value = vef.Descriptions.ConvertAll(d => (VariableDescription)d);
 			}
 			return value;
 		}

@@ -395,7 +395,7 @@ namespace Quest.Toad.Workflow.Activities
                 AutomationForm.RefreshPropertyGrid(activity);
                 AutomationForm.ValidateCurrentActivity();
                 AutomationForm.FileIsModified = true;
-                value = variableEditForm.Descriptions;
+                value = variableEditForm.Descriptions.ConvertAll(d => (SetVariableDescription)d);
 
             }
 

@@ -63,8 +63,8 @@ namespace Quest.Toad.Workflow.Activities.Database
 
                     fileListControl.Items.Add("Browse...", 5);
 
-                    // The selection is cleared before project files are added, then set to the
-                    // first entry after the list is complete.
+                    // Nothing is preselected, so a drop-down closed without a click leaves the
+                    // value unchanged.
                     fileListControl.SelectedIndex = -1;
 
                     // Project files are appended after the fixed entries. Each one is wrapped in a
@@ -80,10 +80,6 @@ namespace Quest.Toad.Workflow.Activities.Database
                             fileListControl.Items.Add(fd, CompositeImageManager.CompositeImageIndex(new int[] { 30, 206 }));
                         }
                     }
-
-                    // The first entry is preselected. A drop-down closed without a click therefore
-                    // still reports index 0 and starts the build path.
-                    fileListControl.SelectedIndex = 0;
 
                     service.DropDownControl(fileListControl);
 
@@ -132,7 +128,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                             value = !String.IsNullOrEmpty(filename) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(filename) : String.Empty;
                         }
                     }
-                    else if (fileListControl.SelectedItem.ToString() == "Edit selected template...")
+                    else if (fileListControl.SelectedItem?.ToString() == "Edit selected template...")
                     {
                         // Same connection checks as the build branch, so the wizard only opens
                         // when a connection is available.
@@ -172,7 +168,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                             value = !String.IsNullOrEmpty(filename) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(filename) : String.Empty;
                         }
                     }
-                    else if (fileListControl.SelectedItem.ToString() == "Browse...")
+                    else if (fileListControl.SelectedItem?.ToString() == "Browse...")
                     {
                         OpenFileDialog openDialog = new OpenFileDialog();
                         // CheckFileExists is off, so the user can type a template name that does

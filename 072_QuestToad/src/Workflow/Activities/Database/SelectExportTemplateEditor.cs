@@ -59,6 +59,8 @@ namespace Quest.Toad.Workflow.Activities.Database
                         fileListControl.Items.Add("Edit selected template...", CompositeImageManager.CompositeImageIndex(31, 206));
                     }
                     fileListControl.Items.Add("Browse...", 5);
+                    // Nothing is preselected, so a dropdown closed without a click leaves the value
+                    // unchanged.
                     fileListControl.SelectedIndex = -1;
 
                     if (AutomationSettings.Instance.UseProjectManager)
@@ -71,9 +73,6 @@ namespace Quest.Toad.Workflow.Activities.Database
                             fileListControl.Items.Add(fd, CompositeImageManager.CompositeImageIndex(31, 206));
                         }
                     }
-                    // This preselects "Build", so closing the dropdown without clicking still runs
-                    // the build branch.
-                    fileListControl.SelectedIndex = 0;
 
                     service.DropDownControl(fileListControl);
                     // The build branch starts a new template from an empty path, after the same
@@ -135,7 +134,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                             value = !string.IsNullOrEmpty(templateFileName) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(templateFileName) : string.Empty;
                         }
                     }
-                    else if (fileListControl.SelectedItem.ToString() == "Edit selected template...")
+                    else if (fileListControl.SelectedItem?.ToString() == "Edit selected template...")
                     {
                         bool dbContinue = true;
 
@@ -189,7 +188,7 @@ namespace Quest.Toad.Workflow.Activities.Database
                             value = !string.IsNullOrEmpty(templateFileName) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(templateFileName) : string.Empty;
                         }
                     }
-                    else if (fileListControl.SelectedItem.ToString() == "Browse...")
+                    else if (fileListControl.SelectedItem?.ToString() == "Browse...")
                     {
                         OpenFileDialog openFileDialog = new OpenFileDialog();
 

@@ -63,8 +63,8 @@ namespace Quest.Toad.Workflow.Activities.Database
         }
 
         /// <summary>
-        /// Any other activity type leaves the snippet unchanged. Report files are appended, so
-        /// entries already held stay in the list.
+        /// Any other activity type leaves the snippet unchanged. Report files replace the entries
+        /// already held.
         /// </summary>
         public override void PopulateSnippet(Activity activity)
         {
@@ -72,6 +72,7 @@ namespace Quest.Toad.Workflow.Activities.Database
             if (activity is ToadReportActivity)
             {
                 // set up our properties
+                this.ReportFileNames.Clear();
                 foreach (FileDescriptionXml item in ((ToadReportActivity)activity).ReportFileNames)
                 {
                     this.ReportFileNames.Add((FileDescriptionXml)item.Clone());
