@@ -589,7 +589,7 @@ namespace Quest.FastData {
 
 		IList DevExpress.Data.IRelationList.GetDetailList(int index, int relationIndex) 
 		{
-			return ((DevExpress.Data.IRelationList)rows.table).GetDetailList(index, relationIndex);
+			return rows.table.GetDetailList(rows[index], relationIndex);
 		}
 
 		int DevExpress.Data.IRelationList.RelationCount 

@@ -213,6 +213,14 @@ namespace TelroRia.ModelExtensions.Tests
         }
 
         [Fact]
+        public void ShutdownBehaviourOfAnInstanceIsRead()
+        {
+            MachineInstance instance = Launch();
+            InstanceAttribute att = InstanceAttribute.GetInstanceAttribute(acct, ep, instance.InstanceId, InstanceAttributeType.InstanceInitiatedShutdownBehaviour);
+            Assert.Equal("stop", att.InstanceInitiatedShutdownBehavior);
+        }
+
+        [Fact]
         public void ReservedInstanceOfferingsAreListed()
         {
             ReservedInstancesOffering offer = ReservedInstancesOffering.GetReservedInstancesOfferings(acct, ep).First();

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.IO;
+using System.Linq;
 using Quest.FastData;
 using Xunit;
 
@@ -84,6 +86,21 @@ namespace Toad.Tests
 
 				Assert.Equal(1, view.Rows.Count);
 				Assert.Equal("Ann", view.Rows[0]["customer"]);
+			}
+		}
+
+		[Fact]
+		public void AFilteredViewGivesTheDetailRowsOfItsOwnRow()
+		{
+			DataSet ds = Orders();
+			ds.Tables["lines"].Rows.Add(2, "ink");
+			FastTable orders = new FastSet(ds).Tables["orders"];
+			// The grid asks for a master row's details by the row's position in the view.
+			using (FastView view = new FastView(orders, new[] { 0 }, 2))
+			{
+				IList lines = ((DevExpress.Data.IRelationList)view).GetDetailList(0, 0);
+
+				Assert.Equal("ink", Assert.Single(lines.Cast<FastRow>())["item"]);
 			}
 		}
 	}
