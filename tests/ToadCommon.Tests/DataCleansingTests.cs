@@ -230,6 +230,54 @@ namespace Quest.Toad.Common.Tests
 		}
 
 		/// <summary>
+		/// A query that fails in the Data Browsing window gives its connection back once: the
+		/// connection pool keeps only open connections.
+		/// </summary>
+		[Fact]
+		public void AFailedQueryInDataBrowsingLeavesThePoolOpen()
+		{
+			ActionEntry browsing = ToadCommonPluginTests.Action("DataCleansing.DataBrowsing");
+			string database = "dcb_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			ConnectMediator options = ConnectMediator.CreateInstance(Provider.Instance("MySQL").ConnectMediatorType);
+			options.HostName = "127.0.0.1";
+			options.UserName = "toad";
+			options.Password = "toad";
+			Connection connection = Provider.Connect(options);
+			Connection current = Global.CurrentConnection;
+			Exception told = null;
+			Quest.Toad.Notification.ExceptionHandler tell = (s, e) => { told = e.Exception; e.Handled = true; };
+			try
+			{
+				connection.Execute("CREATE DATABASE " + database);
+				connection.Execute("CREATE TABLE " + database + ".sale (id INT PRIMARY KEY)");
+				ITrlList tables = (ITrlList)TrlScheme.CreateTrl(connection.TypeTrl.Location + "TABLE/" + TrlParser.Encode(database), connection);
+				Global.CurrentConnection = connection;
+				Quest.Toad.Plugin.Plugin.UnitTesting = true;
+				browsing.Invoker.Invoke((object)null, new[] { tables.GetTrls().ToArray().Single(t => t.Name == "sale") });
+				DocumentForm browser = Global.MainForm.Documents.Cast<DocumentForm>().Last();
+				for (Stopwatch wait = Stopwatch.StartNew(); browser.GetType().GetProperty("SourceData").GetValue(browser) == null && wait.Elapsed < TimeSpan.FromSeconds(30); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+
+				Quest.Toad.Notification.NotificationManager.OverrideExceptionEvent += tell;
+				((dynamic)Field(browser, "editorControl")).Editor.Text = "SELECT * FROM " + database + ".nothing";
+				browser.GetType().GetMethod("DoExecute").Invoke(browser, null);
+				for (Stopwatch wait = Stopwatch.StartNew(); told == null && wait.Elapsed < TimeSpan.FromSeconds(30); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				Assert.Contains("nothing", told.ToString());
+				System.Collections.Generic.List<IDbConnection> pool = (System.Collections.Generic.List<IDbConnection>)typeof(Connection).GetField("extraConnections", Any).GetValue(connection);
+				Assert.All(pool, c => Assert.Equal(ConnectionState.Open, c.State));
+			}
+			finally
+			{
+				Quest.Toad.Notification.NotificationManager.OverrideExceptionEvent -= tell;
+				Quest.Toad.Plugin.Plugin.UnitTesting = false;
+				Global.CurrentConnection = current;
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>
 		/// The object palette's context menu on a table (the actions' TABLE points): Data Browsing and
 		/// Data Cleansing open their windows on the table's rows.
 		/// </summary>

@@ -98,5 +98,25 @@ namespace Quest.Toad.Common.Tests
 				File.Delete(file);
 			}
 		}
+
+		/// <summary>
+		/// The chart wizard's Y column, validated more than once (each time the editor loses the
+		/// focus), is the series' one value column.
+		/// </summary>
+		[Fact]
+		public void TheChartWizardsValueColumnStaysOneHoweverOftenItIsValidated()
+		{
+			Type wizard = ToadCommonPluginTests.Action("DataReport.DataReport").Invoker.ActionType.Assembly.GetType("Quest.Toad.DataReport.EasyChartWizardForm");
+			// (a chart not bound to data yet: under Mono the stand-in can't read a data source's columns)
+			using (Form form = (Form)Activator.CreateInstance(wizard, new XRChart(), null))
+			{
+				DevExpress.XtraEditors.PopupContainerEdit value = (DevExpress.XtraEditors.PopupContainerEdit)wizard.GetField("cbValue", Instance).GetValue(form);
+				value.EditValue = "amount";
+				for (int i = 0; i < 2; i++)
+					wizard.GetMethod("cbValue_Validated", Instance).Invoke(form, new object[] { value, EventArgs.Empty });
+				DevExpress.XtraCharts.Series series = (DevExpress.XtraCharts.Series)wizard.GetField("series", Instance).GetValue(form);
+				Assert.Equal(new[] { "amount" }, series.ValueDataMembers.ToArray());
+			}
+		}
 	}
 }

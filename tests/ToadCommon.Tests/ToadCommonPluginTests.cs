@@ -162,6 +162,31 @@ namespace Quest.Toad.Common.Tests
 			Assert.All(control.Fields.Cast<PivotGridField>(), f => Assert.StartsWith("PivotFieldName_", f.Name));
 		}
 
+		/// <summary>
+		/// A pivot whose field style is shown on a sub field (an unnamed field of the same column),
+		/// opened as a new document from its menu: the pivot keeps one copy of the style per field.
+		/// </summary>
+		[Fact]
+		public void APivotOpenedAsANewDocumentKeepsOneStylePerSubField()
+		{
+			Type pivot = Action("PivotGrid.PivotGrid").Invoker.ActionType;
+			ToadGridControl grid = new ToadGridControl();
+			grid.DataSource = new FastTable(Sales());
+			pivot.GetMethod("AnalyzeData", Static, null, new[] { typeof(IDataSourceControl) }, null).Invoke(null, new object[] { grid });
+			DocumentForm form = LastDocument<DocumentForm>(pivot);
+			PivotGridControl control = (PivotGridControl)pivot.GetProperty("PivotGrid").GetValue(form, null);
+			PivotGridField amount = control.Fields.Cast<PivotGridField>().First(f => f.FieldName == "amount");
+			control.Fields.Add(new PivotGridField(amount.Name, PivotArea.DataArea));
+			control.FormatConditions.Add(new PivotGridStyleFormatCondition { Field = amount });
+			// as the field appearance dialog's OK does
+			pivot.Assembly.GetType("Quest.Toad.PivotGrid.FieldAppearanceForm").GetMethod("PropagateSubFields", Static).Invoke(null, new object[] { control });
+			Assert.Equal(2, control.FormatConditions.Count);
+
+			object toadPivot = pivot.GetProperty("ToadPivotGrid").GetValue(form, null);
+			toadPivot.GetType().GetMethod("bbiDocument_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(toadPivot, new object[] { null, null });
+			Assert.Equal(2, control.FormatConditions.Count);
+		}
+
 		[Fact]
 		public void AGridWhoseSourceIsNoFastTableOpensNoPivot()
 		{

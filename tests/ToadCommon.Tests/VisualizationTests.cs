@@ -13,6 +13,7 @@ using Quest.Toad.ConnectionManager;
 using Quest.Toad.Db;
 using Quest.Toad.Gui;
 using Quest.Toad.Gui.DocumentGroup;
+using Quest.Toad.LocalStorage;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Xunit;
@@ -187,6 +188,58 @@ namespace Quest.Toad.Common.Tests
 			{
 				Application.ThreadException -= tell;
 				Global.BatchMode = batch;
+				if (form != null)
+					form.Dispose();
+				for (Stopwatch wait = Stopwatch.StartNew(); wait.Elapsed < TimeSpan.FromSeconds(1); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				Global.CurrentConnection = current;
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+				(Provider.GetHeterogeneousConnection() as Connection)?.Close();
+			}
+		}
+
+		/// <summary>
+		/// The document's measurement takes the types its star schema lists for it (a numeric
+		/// column: count and total); asked for the standard deviation, the local storage gives the
+		/// spread of each group's values.
+		/// </summary>
+		[Fact]
+		public void AMeasurementTakesItsSchemasTypesAndItsStandardDeviationIsTheSpread()
+		{
+			ActionEntry visualize = ToadCommonPluginTests.Action("Visualization.CreateStarSchema");
+			string database = "vis_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Connection connection = Connect();
+			Connection current = Global.CurrentConnection;
+			DocumentForm form = null;
+			try
+			{
+				connection.Execute("CREATE DATABASE " + database);
+				connection.Execute("CREATE TABLE " + database + ".spread (region VARCHAR(10), amount INT)");
+				connection.Execute("INSERT INTO " + database + ".spread VALUES ('a', 1), ('a', 3), ('b', 2), ('b', 2)");
+				ITrl[] spread = { Table(connection, database, "spread") };
+				Global.CurrentConnection = connection;
+				int before = Global.MainForm.Documents.Count;
+				visualize.Invoker.Invoke((object)null, spread);
+				for (Stopwatch wait = Stopwatch.StartNew(); Global.MainForm.Documents.Count == before && wait.Elapsed < TimeSpan.FromSeconds(60); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				form = Global.MainForm.Documents.Cast<DocumentForm>().Last();
+				object setup = form.GetType().GetField("visualizationSetup", Any).GetValue(form);
+				dynamic document = setup.GetType().GetProperty("Document").GetValue(setup);
+				dynamic amount = ((System.Collections.IEnumerable)document.Columns).Cast<dynamic>().Single(c => c.ColumnName == "amount");
+				Assert.Equal(MeasurementTypeEnum.Count | MeasurementTypeEnum.Sum, (MeasurementTypeEnum)amount.MeasurementType);
+
+				// the measurement type chosen in the Define panel's property grid
+				amount.MeasurementType = MeasurementTypeEnum.StdDev;
+				setup.GetType().GetMethod("RefreshSchema").Invoke(setup, null);
+				ResultStarSchema schema = document.StarSchema;
+				for (Stopwatch wait = Stopwatch.StartNew(); !schema.Clean && wait.Elapsed < TimeSpan.FromSeconds(60); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				FastTable deviations = Quest.Toad.LocalStorage.LocalStorage.Provider.StarSchemaQuery(schema, schema.Dimensions, schema.DimensionSpecifications, schema.Measurements, new[] { MeasurementTypeEnum.StdDev }).Fill()[0];
+				Assert.Equal(new[] { "a=1", "b=0" }, deviations.Rows.Cast<FastRow>().Select(r => r[0] + "=" + Convert.ToDouble(r[1])).OrderBy(r => r));
+			}
+			finally
+			{
 				if (form != null)
 					form.Dispose();
 				for (Stopwatch wait = Stopwatch.StartNew(); wait.Elapsed < TimeSpan.FromSeconds(1); System.Threading.Thread.Sleep(20))

@@ -701,19 +701,15 @@ namespace Quest.Toad.DataCleansing
         if (!IsDisposed && (!adapter.Cancelled || isPausedForExclusiveReadlock))
         {
 
-          // Any exception at this point, we should log, and release the connection
+          // Any exception at this point, we should log (the finally block releases the connection)
           if (adapter.CommandResult.Exception != null)
           {
-            if (adapter.DbDataAdapter != null)
-              adapter.Connection.Release(adapter.DbDataAdapter.SelectCommand.Connection);
             throw adapter.CommandResult.Exception;
           }
 
           // No data container! Just echo.
           if (adapter.Tag == null)
           {
-            if (adapter.DbDataAdapter != null)
-              adapter.Connection.Release(adapter.DbDataAdapter.SelectCommand.Connection);
             if (!Global.BatchMode)
               ConfirmationForm.Show(Confirmations.NoResultSet, "No result set to show", "Query produced no result set.");
             else

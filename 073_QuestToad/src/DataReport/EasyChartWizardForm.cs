@@ -176,7 +176,7 @@ namespace Quest.Toad.DataReport
                         DevExpress.XtraCharts.ScaleType vs = DevExpress.XtraCharts.Native.WizardScaleTypeHelper.GetScaleType(
                                 xrChart.DataSource, DevExpress.Charts.Native.BindingProcedure.ConvertToActualDataMember(xrChart.DataMember, editValue));
                         series.ValueScaleType = vs;
-                        series.ValueDataMembers.AddRange(new[] { (string)edit.EditValue });
+                        series.ValueDataMembers[index] = (string)edit.EditValue;
 
                     }
                 }

@@ -1049,11 +1049,15 @@ namespace Quest.Toad.PivotGrid
             //reset the existing layout options.
             using (MemoryStream stream = new MemoryStream())
             {
+                // Sub fields are stripped for the layout snapshot and restored right after, as
+                // DoFileSave does; the copy builds its own from the restored layout.
+                FieldAppearanceForm.StripSubFields(this.pivotGridControl);
                 this.pivotGridControl.SaveLayoutToStream(stream, OptionsLayoutBase.FullLayout);
+                FieldAppearanceForm.PropagateSubFields(this.pivotGridControl);
                 // The stream is rewound because saving leaves it at the end.
                 stream.Seek(0, SeekOrigin.Begin);
                 pivit.PivotGrid.RestoreLayoutFromStream(stream, OptionsLayoutBase.FullLayout);
-                FieldAppearanceForm.PropagateSubFields(this.pivotGridControl);
+                FieldAppearanceForm.PropagateSubFields(pivit.PivotGrid);
            }
            Global.MainForm.AddDocument(doc);   
         }

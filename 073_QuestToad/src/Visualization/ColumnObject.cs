@@ -803,9 +803,8 @@ namespace Quest.Toad.Visualization
 				if (String.Compare(starSchema.Measurements[i].ColumnName, name, true) == 0)
 				{
 					this.columnType = ColumnTypeEnum.Measurement;
-					// measurementType is still Sum at this point, so this always breaks and the
-					// schema's measurement type is never copied.
-					if (this.measurementType != MeasurementTypeEnum.Average)
+					// The schema's measurement types are copied when it lists them.
+					if (starSchema.MeasurementTypes == null)
 						break;
 					this.measurementType = starSchema.MeasurementTypes[i];
 					break;

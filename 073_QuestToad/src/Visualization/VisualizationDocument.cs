@@ -490,12 +490,13 @@ namespace Quest.Toad.Visualization
                 }
 
                 // While no DateTime dimension has been placed, the cardinality insertion starts at
-                // 0; after that it starts at 1 to keep the DateTime column first.
+                // 0; after that it starts at 1 to keep the DateTime column first, and the scan
+                // starts there too.
                 int index = first ? 0 : 1;
 
                 if (c.ColumnType == ColumnTypeEnum.Dimension)
                 {
-                    foreach (ColumnObject col in columns)
+                    foreach (ColumnObject col in columns.Skip(index))
                     {
                         // Ties keep insertion order, since the scan moves past equal cardinalities
                         // before inserting.

@@ -651,10 +651,9 @@ namespace Quest.Toad.MySQL.LocalStorage
                         if ((mtype & MeasurementTypeEnum.StdDev) == MeasurementTypeEnum.StdDev)
                         {
                             // This is sqrt(n*Σx² − (Σx)²)/n, built from the count (c), sum of
-                            // squares (s) and total (t) columns. The third term is SUM(t) itself,
-                            // not its square. With n=2, Σx²=10 and Σx=4 it gives sqrt(2*10-4)/2 =
-                            // 2.
-                            sql.AppendFormat(", SQRT(SUM(m.{0}) * SUM(m.{1}) - SUM(m.{2})) / SUM(m.{0}) AS b{3}", Quote("c" + measurement.ColumnName),
+                            // squares (s) and total (t) columns. With n=2, Σx²=10 and Σx=4 it
+                            // gives sqrt(2*10-16)/2 = 1.
+                            sql.AppendFormat(", SQRT(SUM(m.{0}) * SUM(m.{1}) - SUM(m.{2}) * SUM(m.{2})) / SUM(m.{0}) AS b{3}", Quote("c" + measurement.ColumnName),
                                                                                                 Quote("s" + measurement.ColumnName), Quote("t" + measurement.ColumnName), ++aliasIdx);
                         }
                         found = true;

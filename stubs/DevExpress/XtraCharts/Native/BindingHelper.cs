@@ -26,7 +26,7 @@ namespace DevExpress.XtraCharts.Native
             if (dataSource == null || string.IsNullOrEmpty(dataMember)) return null;
             int dot = dataMember.LastIndexOf('.');
             string list = dot < 0 ? "" : dataMember.Substring(0, dot), member = dot < 0 ? dataMember : dataMember.Substring(dot + 1);
-            try { return ListBindingHelper.GetListItemProperties(dataSource, list, null).Find(member, true); }
+            try { return ListBindingHelper.GetListItemProperties(ListBindingHelper.GetList(dataSource, list)).Find(member, true); }
             catch (ArgumentException) { return null; }
         }
     }
