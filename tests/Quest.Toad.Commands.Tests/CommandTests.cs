@@ -428,6 +428,72 @@ namespace Quest.Toad.Commands.Tests
 		}
 
 		/// <summary>
+		/// The export wizard's Output page names a file in a folder that doesn't exist: the wizard
+		/// asks whether to create it, and answered No it stays on the Output page.
+		/// </summary>
+		[Fact]
+		public void TheExportWizardStaysOnTheOutputPageWhenItsFolderIsNotCreated()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				MainWindow(connection);
+				connection.LastSchema = database;
+				List<string> pages = new List<string>(), said = new List<string>();
+				bool added = false, chosen = false, named = false;
+				using (Timer timer = new Timer() { Interval = 100 })
+				{
+					timer.Tick += delegate
+					{
+						Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+						List<Control> controls = form == null ? new List<Control>() : All(form).ToList();
+						if (form is Gui.Confirmations.ConfirmationForm)
+						{
+							said.Add(string.Join(" ", controls.Where(c => c is Label || c.GetType().Name.Contains("Label")).Select(c => c.Text)));
+							form.BeginInvoke((Action)controls.OfType<Button>().First(b => b.DialogResult == DialogResult.No).PerformClick);
+						}
+						if (!(form is ImportExport.ExportWizard))
+							return;
+						Controls.Wizard.Wizard wizard = controls.OfType<Controls.Wizard.Wizard>().First();
+						string page = wizard.Page.PageTitle;
+						if (pages.Count == 0 || pages[pages.Count - 1] != page)
+							pages.Add(page);
+						if (said.Count > 0)
+							form.BeginInvoke((Action)(() => form.DialogResult = DialogResult.Cancel));
+						else if (page == "Exports" && !added)
+							form.BeginInvoke((Action)controls.OfType<DevExpress.XtraEditors.SimpleButton>().First(b => b.Name == "simpleButtonAddFile").PerformClick);
+						else if (page == "Objects to export" && !chosen)
+						{
+							DevExpress.XtraEditors.CheckedListBoxControl objects = (DevExpress.XtraEditors.CheckedListBoxControl)controls.First(c => c.Name == "clbChildren");
+							for (int i = 0; i < objects.Items.Count; i++)
+								if (objects.Items[i].ToString() == "fruit")
+									objects.SetItemChecked(i, chosen = true);
+						}
+						else if (page == "Output" && !named)
+							controls.First(c => c.Name == "beFolderFileName").Text = Path.Combine(Path.Combine(Global.ApplicationDataDirectory, database), "fruit.csv");
+						else if (wizard.NextEnabled)
+							form.BeginInvoke((Action)controls.OfType<DevExpress.XtraEditors.SimpleButton>().First(b => b.Text == "&Next >").PerformClick);
+						added |= page == "Exports";
+						named |= page == "Output";
+					};
+					timer.Start();
+					Cache.LiveCache.InvalidateCache(connection.SchemaTrl.Location, false);
+					Click("ImportExport.ExportWizard");
+					Wait(() => said.Count > 0 && Application.OpenForms.Cast<Form>().All(f => !(f is ImportExport.ExportWizard)));
+				}
+				Assert.Contains("does not exist", Assert.Single(said));
+				Assert.Equal("Output", pages.Last());
+				Assert.False(Directory.Exists(Path.Combine(Global.ApplicationDataDirectory, database)));
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>
 		/// An import template run as a scheduled job runs it (the engine on the template's text, no
 		/// wizard): a CSV file whose middle row is too long for the table's name column goes into the
 		/// table with error rows discarded; that row is written to the discard file once, the others

@@ -592,5 +592,70 @@ namespace Quest.Toad.Editor.Tests
 					connection.Dispose();
 			}
 		}
+
+		/// <summary>
+		/// Code completion takes the word at the cursor only up to the cursor: in "SELECT note" with
+		/// the cursor before the "e" the word being completed is "not".
+		/// </summary>
+		[Fact]
+		public void CodeCompletionTakesTheWordUpToTheCursor()
+		{
+			Assert.Equal(new[] { "not" }, new Dialect().PartialIdentifiers("SELECT", "note", 10));
+		}
+
+		/// <summary>The code insight dialect of the editor, asked for the name at the cursor as its completion asks.</summary>
+		private sealed class Dialect : Quest.Toad.CodeInsight.LanguageDialect
+		{
+			public Dialect() : base(true, new System.Xml.XmlDocument()) { }
+
+			public List<string> PartialIdentifiers(string keyword, string word, int offset)
+			{
+				bool exactly;
+				int start;
+				List<Token> tokens = new List<Token> { new Token(keyword, "keyword", 0), new Token(word, "identifier", keyword.Length + 1) };
+				return FindPartialIdentifiers(tokens, 1, offset, out exactly, out start);
+			}
+		}
+
+		/// <summary>
+		/// A script function registered again (its Init run a second time) is refused, and the one
+		/// registered first stays: PRINT is still found after the refused one is collected.
+		/// </summary>
+		[Fact]
+		public void AScriptFunctionRegisteredAgainKeepsTheFirst()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			try
+			{
+				Quest.Toad.Loading.AssemblyInit.WaitForSql();
+				Assert.Throws<Quest.Toad.Exceptions.BaseException>(() => Quest.Toad.Db.ScriptFunctions.PrintFunction.Init());
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
+				Assert.NotNull(ScriptFunction.Function("PRINT"));
+			}
+			finally
+			{
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// A statement's columns read (as a script reads a statement whose rows aren't wanted) on a
+		/// connection closed meanwhile fails, and leaves the adapter free for the next read.
+		/// </summary>
+		[Fact]
+		public void ASchemaReadOnAClosedConnectionFailsAndLeavesTheAdapterFree()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			connection.Execute("DROP DATABASE " + database);
+			ToadDataAdapter adapter = connection.Adapter(ConnectionType.LongOperation, "SELECT 1");
+			connection.ForceClose();
+			Assert.ThrowsAny<Exception>(() => adapter.FillSchema());
+			Assert.False(adapter.IsAlive);
+			connection.Dispose();
+		}
 	}
 }

@@ -127,6 +127,25 @@ namespace Toad.Tests
 			}
 		}
 
+		/// <summary>
+		/// The counters' settings are written out when the monitor first opens and applied when it
+		/// opens again: a counter hidden in the grid stays hidden.
+		/// </summary>
+		[Fact]
+		public void ACounterHiddenInTheGridStaysHiddenWhenTheMonitorOpensAgain()
+		{
+			ToadSettings settings = new ToadSettings();
+			settings.SetupDefaults();
+			Global.Settings = settings;
+			using (var monitor = new PerformanceControl(new MonitoredTrl()))
+				((DevExpress.XtraGrid.Views.Base.ColumnView)All(monitor).OfType<DevExpress.XtraGrid.GridControl>().Single().MainView).SetRowCellValue(0, "Visible", false);
+			using (var monitor = new PerformanceControl(new MonitoredTrl()))
+			{
+				DataTable counters = (DataTable)All(monitor).OfType<DevExpress.XtraGrid.GridControl>().Single().DataSource;
+				Assert.Equal(false, counters.Rows[0]["Visible"]);
+			}
+		}
+
 		[Fact]
 		public void CapturesAreSavedAsSnapshotsAndTheSecondIsComparedWithTheFirst()
 		{

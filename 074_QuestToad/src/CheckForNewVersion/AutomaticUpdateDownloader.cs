@@ -98,8 +98,8 @@ namespace Quest.Toad.CheckForNewVersion
             HttpWebResponse webResponse;
             webRequest = (HttpWebRequest)WebRequest.Create(this.sourceAddress);
             webResponse = (HttpWebResponse)webRequest.GetResponse();
-            webResponse.Close();
             this.totalBytesToReceive = webResponse.ContentLength;
+            webResponse.Close();
 
             // Make a WebClient and download the file
             using (Stream input = this.webClient.OpenRead(this.sourceAddress))

@@ -620,7 +620,7 @@ namespace Quest.Toad.CodeInsight {
 
             if (startIndex >= str.Length) {
                 return string.Empty;
-            } else if (startIndex + length >= str.Length - 1) {
+            } else if (startIndex + length >= str.Length) {
                 return str.Substring(startIndex);
             } else {
                 return str.Substring(startIndex, length);

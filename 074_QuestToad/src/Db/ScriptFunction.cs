@@ -89,8 +89,8 @@ namespace Quest.Toad.Db
     #region Private functions
     public ScriptFunction(string name)
     {
-      this.name = name;
       RegisterFunction(name);
+      this.name = name;
     }
 
     /// <summary>

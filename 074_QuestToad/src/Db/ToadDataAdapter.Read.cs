@@ -28,14 +28,15 @@ namespace Quest.Toad.Db
 			SetActive();
 			activeTable = null;
 			cancel = false;
-			CheckCancel();
-			
-			CheckConnectionAvailable();
 
 			object synchobj = LockObject;
 			DbDataAdapter oldadapter = adapter;
 			try
 			{
+				CheckCancel();
+
+				CheckConnectionAvailable();
+
 				Lock.Acquire(synchobj);
 
 				List<FastTable> ret = new List<FastTable>();

@@ -203,7 +203,12 @@ namespace Quest.Toad.ImportExport
         {
             if (ceExistingList.Checked)
             {
-                // This throws if no existing list is selected, because SelectedItem is then null.
+                // With no existing list selected, the user stays on this page to choose one.
+                if (this.listBoxSharePointLists.SelectedItem == null)
+                {
+                    e.Page = wizardPageSharePointList;
+                    return;
+                }
                 this.currentExport.SPListName = this.listBoxSharePointLists.SelectedItem.ToString();
                 settings.CreateNewSPList = this.currentExport.Settings.CreateNewSPList = this.ceNewList.Checked;
                 settings.DeleteSPList = this.currentExport.Settings.DeleteSPList = false;

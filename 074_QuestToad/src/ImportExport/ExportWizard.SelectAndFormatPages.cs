@@ -392,15 +392,15 @@ namespace Quest.Toad.ImportExport
       this.settings.FileOverwrite = this.currentExport.Settings.FileOverwrite = this.outputControl.Settings.FileOverwrite;
       this.settings.FileSuffix = this.currentExport.Settings.FileSuffix = this.outputControl.Settings.FileSuffix;
 
+      // Next always leads to the add-export page, unless ValidateFolderAndFile changes e.Page.
+      e.Page = this.wizardPageAddExport;
+
       // Folder and file are validated only for file output (index 0), and not for an Excel
       // instance, which writes no file.
       if (this.radioGroupOutput.SelectedIndex == 0 && GetSelectedFileFormatType() != FileFormatType.ExcelInstance)
       {
         this.ValidateFolderAndFile(e);
       }
-
-      // Next always leads to the add-export page, unless ValidateFolderAndFile has changed e.Page.
-      e.Page = this.wizardPageAddExport;
     }
 
     /// <summary>

@@ -70,6 +70,11 @@ namespace Quest.Toad.PerformanceMonitor
             _trl = trl;
 
             _performanceController.InitUserCharts();
+            foreach (var counter in _performanceController.Counters)
+            {
+                counter.Properties.Name = counter.Name;
+                _counters.Add(counter.Name, counter);
+            }
             foreach (var chart in _performanceController.Charts)
             {
                 chart.VisibleChanged += (s, e) => CountChartSizes();
@@ -118,7 +123,7 @@ namespace Quest.Toad.PerformanceMonitor
             }
 
             SetInfoPosition();
-            SetChartButtonsPositionState();
+            CountChartSizes();
             panelInfo.Visible = true;
         }
 

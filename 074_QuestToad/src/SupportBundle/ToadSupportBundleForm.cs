@@ -977,67 +977,75 @@ namespace Quest.Toad.SupportBundle
 
 		private void HubInfo()
 		{
-			// Is hub installed?
-            string dataDirectory = Path.Combine(ProductIdentity.Instance.InternalDatabaseDataDirectory, "conf");
-			// The hub is treated as installed only when its conf directory exists under the
-			// internal database data directory.
-			if ( Directory.Exists(dataDirectory) )
+			try
 			{
-				// Hub is installed, is it running?
-				Provider provider = Provider.Instance("Local Storage");
-				if (provider != null)
+				// Is hub installed?
+                string dataDirectory = Path.Combine(ProductIdentity.Instance.InternalDatabaseDataDirectory, "conf");
+				// The hub is treated as installed only when its conf directory exists under the
+				// internal database data directory.
+				if ( Directory.Exists(dataDirectory) )
 				{
-					try
+					// Hub is installed, is it running?
+					Provider provider = Provider.Instance("Local Storage");
+					if (provider != null)
 					{
-						// If connecting fails, the code goes on and uses whatever connection
-						// LocalStorage already holds.
-						provider.ConnectToBundledDatabase(true);
-					}
-					catch
-					{
-						// Ignore failures - we might have a client hub
-					}
-				}
-				IConnection conn = Quest.Toad.LocalStorage.LocalStorage.Provider.Connection;
-				IDbConnection dbConn = conn.Db();
-
-				try
-				{
-					// The shared connection is locked so no other thread uses it while the query
-					// runs.
-					lock (dbConn)
-					{
-						IDbCommand cmd = dbConn.CreateCommand();
 						try
 						{
-							cmd.CommandText = "select support_data from hub_information_schema.hub_get_support_data";
-
-							// The hub returns a zip as base64. It is written to the data
-							// directory, where CompressSupportBundle collects it into the bundle.
-							string archiveDataAsBase64String = (string) cmd.ExecuteScalar();
-                            string outputFileName = "DataHubSupportBundle.zip";
-                            string outputFilePath = Path.Combine(Global.ApplicationDataDirectory, outputFileName);
-                            if (File.Exists(outputFilePath))
-                            {
-                                File.Delete(outputFilePath);
-                            }
-                            FileStream FS = new FileStream(outputFilePath, FileMode.Create);
-                            byte[] dataAsByteArray = Convert.FromBase64String(archiveDataAsBase64String);
-                            BinaryWriter BW = new BinaryWriter(FS);
-                            BW.Write(dataAsByteArray);
-                            BW.Close();
-
+							// If connecting fails, the code goes on and uses whatever connection
+							// LocalStorage already holds.
+							provider.ConnectToBundledDatabase(true);
 						}
-						finally
+						catch
 						{
-							cmd.Dispose();
+							// Ignore failures - we might have a client hub
 						}
 					}
+					IConnection conn = Quest.Toad.LocalStorage.LocalStorage.Provider.Connection;
+					IDbConnection dbConn = conn.Db();
+
+					try
+					{
+						// The shared connection is locked so no other thread uses it while the query
+						// runs.
+						lock (dbConn)
+						{
+							IDbCommand cmd = dbConn.CreateCommand();
+							try
+							{
+								cmd.CommandText = "select support_data from hub_information_schema.hub_get_support_data";
+
+								// The hub returns a zip as base64. It is written to the data
+								// directory, where CompressSupportBundle collects it into the bundle.
+								string archiveDataAsBase64String = (string) cmd.ExecuteScalar();
+                                string outputFileName = "DataHubSupportBundle.zip";
+                                string outputFilePath = Path.Combine(Global.ApplicationDataDirectory, outputFileName);
+                                if (File.Exists(outputFilePath))
+                                {
+                                    File.Delete(outputFilePath);
+                                }
+                                byte[] dataAsByteArray = Convert.FromBase64String(archiveDataAsBase64String);
+                                FileStream FS = new FileStream(outputFilePath, FileMode.Create);
+                                BinaryWriter BW = new BinaryWriter(FS);
+                                BW.Write(dataAsByteArray);
+                                BW.Close();
+
+							}
+							finally
+							{
+								cmd.Dispose();
+							}
+						}
+					}
+					finally
+					{
+						conn.Release(dbConn);
+					}
 				}
-				finally
-				{
-					conn.Release(dbConn);
-				}
+			}
+			catch (Exception e)
+			{
+                NotificationManager.PreProcessException(e);
+                DebugLogging.Error(LOGMODULE, "An Error occured while getting hub info (See exception trace for information)");
 			}
 		}
 

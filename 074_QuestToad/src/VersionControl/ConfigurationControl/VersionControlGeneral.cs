@@ -469,7 +469,7 @@ namespace Quest.Toad.VersionControl.ConfigurationControl
 
         private void sbtnLogin_Click(object sender, EventArgs e)
         {
-            if (string.IsNullOrEmpty(Configuration.ActiveSetting.ProviderSetting.WorkingDirectory))
+            if (!string.IsNullOrEmpty(Configuration.ActiveSetting.ProviderSetting.RootFolder) && string.IsNullOrEmpty(Configuration.ActiveSetting.ProviderSetting.WorkingDirectory))
                 throw new VersionControlException(Global.GetString(typeof(VersionControlGeneral), "No working directory specified", new object[0]));
 
             LoginToProvider();
