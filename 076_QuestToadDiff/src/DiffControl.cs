@@ -902,8 +902,8 @@ namespace Quest.Toad.Diff
 
         /// <summary>
         /// Mirrors the editor position into the external scrollbar, then drags the other pane
-        /// along. It does nothing while a sync is in progress, so a scroll caused by SynchScroll is
-        /// not re-propagated.
+        /// along. While a sync is in progress it only stores the position, so a scroll caused by
+        /// SynchScroll is not re-propagated.
         /// </summary>
         private void edFileA_ViewVerticalScroll(object sender, EditorViewEventArgs e)
         {
@@ -920,12 +920,12 @@ namespace Quest.Toad.Diff
                 }
 
                 // The row delta is measured against the index stored on the previous event, so
-                // fileAOldIndex must be updated after every sync. A stale value would make the
-                // other pane jump.
+                // fileAOldIndex must be updated after every scroll, also one made by a sync. A
+                // stale value would make the other pane jump.
                 SynchScroll(MasterSide.Left, edFileA, edFileB, edFileA.SelectedView.FirstVisibleDisplayLineIndex - fileAOldIndex);
-                fileAOldIndex = edFileA.SelectedView.FirstVisibleDisplayLineIndex;
                 pnlCenter.Invalidate();
             }
+            fileAOldIndex = edFileA.SelectedView.FirstVisibleDisplayLineIndex;
         }
 
         private void edFileB_ViewVerticalScroll(object sender, EditorViewEventArgs e)
@@ -943,9 +943,9 @@ namespace Quest.Toad.Diff
                 }
 
                 SynchScroll(MasterSide.Right, edFileB, edFileA, edFileB.SelectedView.FirstVisibleDisplayLineIndex - fileBOldIndex);
-                fileBOldIndex = edFileB.SelectedView.FirstVisibleDisplayLineIndex;
                 pnlCenter.Invalidate();
             }
+            fileBOldIndex = edFileB.SelectedView.FirstVisibleDisplayLineIndex;
         }
 
         /// <summary>
@@ -971,7 +971,7 @@ namespace Quest.Toad.Diff
         private void SynchScroll(MasterSide masterSide, SyntaxEditor master, SyntaxEditor slave, int rows)
         {
             // Must be set before the slave is moved; its ViewVerticalScroll handler checks this
-            // flag and returns early, which breaks the feedback loop.
+            // flag and does not drag the master back, which breaks the feedback loop.
             synchScrolling = true;
 
             try

@@ -220,6 +220,29 @@ namespace Quest.Toad.Diff.Tests
 		}
 
 		[Fact]
+		public void ScrollingTheRightPaneAfterTheLeftDraggedItMovesBothByOneLine()
+		{
+			Control diff = NewDiffControl(LoadAction("Diff.ShowDiffViewer"));
+			string text = string.Join("\n", Array.ConvertAll(new int[200], i => "line"));
+			diff.GetType().GetMethod("CompareStrings", new Type[] { typeof(string), typeof(string) }).Invoke(diff, new object[] { text, text });
+			List<SyntaxEditor> editors = Editors(diff);
+			using (Form form = new Form { Width = 800, Height = 400 })
+			{
+				diff.Dock = DockStyle.Fill;
+				form.Controls.Add(diff);
+				// The caret in line 15 of each pane, so that it stays in view while the panes scroll.
+				foreach (SyntaxEditor editor in editors)
+					editor.SelectedView.Selection.SelectRange(editor.Document.Lines[15].StartOffset, 0);
+				form.Show();
+				// The left pane scrolled drags the right one along; then the right pane is scrolled one line.
+				editors[0].SelectedView.FirstVisibleDisplayLineIndex = 5;
+				Assert.Equal(5, editors[1].SelectedView.FirstVisibleDisplayLineIndex);
+				editors[1].SelectedView.FirstVisibleDisplayLineIndex = 6;
+				Assert.Equal(6, editors[0].SelectedView.FirstVisibleDisplayLineIndex);
+			}
+		}
+
+		[Fact]
 		public void EqualTextsHaveNoDifferencesAndCaseCountsUnlessIgnored()
 		{
 			Control diff = NewDiffControl(LoadAction("Diff.ShowDiffViewer"));

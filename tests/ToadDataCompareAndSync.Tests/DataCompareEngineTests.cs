@@ -1,6 +1,9 @@
 using System;
+using System.ComponentModel;
 using System.IO;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using DataCompareAndSync.Plugin;
 using MySql.Data.MySqlClient;
 using Quest.DataCompare.PL;
@@ -205,6 +208,35 @@ namespace ToadDataCompareAndSync.Tests
                 File.Delete(Path.Combine(Options.UserFolder, "DataCompareOptions.xml"));
                 Options.Cancel();
             }
+        }
+
+        /// <summary>A value changed on the SQL Server page is saved and told to the listeners as a change of
+        /// the sync options, which that page edits.</summary>
+        [Fact]
+        public void SqlServerPageTellsItsChangeAsSyncOptions()
+        {
+            db.LayOutPlugin();
+            var page = (Control)FacilityFactory.GetFacility("SettingCategory:710Data Compare/SettingControl:003SQL Server").CreateInstance();
+            PropertyGrid grid = DataCompareDocumentTests.Find<PropertyGrid>(page);
+            // The user's edit in the grid: the value set, then the grid's change event.
+            PropertyDescriptor header = TypeDescriptor.GetProperties(grid.SelectedObject)["ScriptHeader"];
+            object old = header.GetValue(grid.SelectedObject);
+            header.SetValue(grid.SelectedObject, !(bool)old);
+            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new PropertyValueChangedEventArgs(grid.SelectedGridItem, old) });
+            OptionsType? told = null;
+            EventHandler<OptionsEventArgs> listener = (sender, e) => told = e.TypeOptions;
+            Options.OptionsChanged += listener;
+            try
+            {
+                ((IConfigControl)page).SaveConfig();
+            }
+            finally
+            {
+                Options.OptionsChanged -= listener;
+                File.Delete(Path.Combine(Options.UserFolder, "DataCompareOptions.xml"));
+                Options.Cancel();
+            }
+            Assert.Equal(OptionsType.SynchronizeOptions, told);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             {
                 if ( this.m_optionsMSSQL.Changed )
                 {
-                    OptionsEventArgs e = new OptionsEventArgs { UsedBy = UsedBy.DataCompare, TypeOptions = OptionsType.Oracle };
+                    OptionsEventArgs e = new OptionsEventArgs { UsedBy = UsedBy.DataCompare, TypeOptions = OptionsType.SynchronizeOptions };
                     if ( this.m_optionsMSSQL.Changed )
                     {
                         // The page is saved before listeners are notified, so they see the new
