@@ -826,6 +826,21 @@ namespace ToadMySQL.Tests
 		}
 
 		/// <summary>
+		/// The collations a table's or column's Collation list offers: the character sets of the
+		/// connection (as its CharacterSet list shows them), then the chosen set's collations, the
+		/// default first.
+		/// </summary>
+		[Fact]
+		public void TheCollationsOfACharacterSetAreItsOwnWithTheDefaultFirst()
+		{
+			Quest.Toad.Trl.ITrl sets = fruit.Connection.Scheme.ImplementTrl(fruit.Connection.TypeTrl.Location + "CHARACTERSETS", fruit.Connection);
+			Quest.Toad.Trl.ITrl latin1 = ((Quest.Toad.Trl.ITrlList)sets).GetTrls().Cast<Quest.Toad.Trl.ITrl>().First(t => t.Name == "latin1");
+			List<string> collations = ((Quest.Toad.Trl.ITrlList)latin1).GetTrls().Cast<Quest.Toad.Trl.ITrl>().Select(t => t.Name).ToList();
+			Assert.Equal("latin1_swedish_ci", collations.First());
+			Assert.Contains("latin1_bin", collations);
+		}
+
+		/// <summary>
 		/// Tools > Project Lucy, Collect & Upload Now on the palette's server, as its progress dialog
 		/// starts it: the run's own connection is not listed nor made current, so the palette stays
 		/// on the user's connection after the run closed its own; the run ends in its collecting

@@ -610,9 +610,12 @@ namespace Quest.Toad.MySQL.Debugger
 				}
 			}
 
-			if (canApply)
+			// While a function is on the stack the server steps into each of its lines itself
+			// (DEBUGENTER), so step info, call depth and breakpoints wait until it has returned.
+			canApply = true;
+			foreach (CallStackFrame frame in stackFrames)
 			{
-				foreach (CallStackFrame frame in stackFrames)
+				if (frame.Type == "FUNCTION")
 				{
 					canApply = false;
 					break;

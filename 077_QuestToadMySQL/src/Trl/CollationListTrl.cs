@@ -63,9 +63,9 @@ namespace Quest.Toad.MySQL.Trl
 						string isdefault = row[3] as string;
 						// Move the collation to the first position in case of is default
 						if (isdefault != null && isdefault.Length > 0)
-							ret.Insert(0, new BaseTrl(collation, Connection));
+							ret.Insert(0, new BaseTrl(Location + "/" + TrlParser.Encode(collation), Connection));
 						else
-							ret.Add(new BaseTrl(collation, Connection));
+							ret.Add(new BaseTrl(Location + "/" + TrlParser.Encode(collation), Connection));
 					}
 				}
 				return ret;
