@@ -494,6 +494,48 @@ namespace Quest.Toad.Commands.Tests
 		}
 
 		/// <summary>
+		/// Help > Support Bundle with a hub conf folder whose database can't be queried: the hub
+		/// section is skipped and the bundle goes on to its later sections before the e-mail step.
+		/// </summary>
+		[Fact]
+		public void TheSupportBundleGoesOnPastAHubItCannotQuery()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			bool made = !Directory.Exists("conf");
+			try
+			{
+				MainWindow(connection);
+				Directory.CreateDirectory("conf");
+				bool asked = false;
+				using (Timer timer = new Timer() { Interval = 100 })
+				{
+					timer.Tick += delegate
+					{
+						Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+						Button button = form == null ? null : All(form).OfType<Button>().FirstOrDefault(b => b.DialogResult == DialogResult.OK || b.DialogResult == DialogResult.No);
+						if (button == null)
+							return;
+						asked |= form is Gui.Confirmations.ConfirmationForm;
+						form.BeginInvoke((Action)button.PerformClick);
+					};
+					timer.Start();
+					Click("Help.SupportBundle");
+					Wait(() => asked);
+				}
+				Control bundle = Application.OpenForms.Cast<Form>().SelectMany(All).Last(c => c is SupportBundle.ToadSupportBundleForm);
+				Assert.Contains("Licensing", All(bundle).OfType<DevExpress.XtraEditors.MemoEdit>().Single().Text);
+			}
+			finally
+			{
+				if (made)
+					Directory.Delete("conf");
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>
 		/// An import template run as a scheduled job runs it (the engine on the template's text, no
 		/// wizard): a CSV file whose middle row is too long for the table's name column goes into the
 		/// table with error rows discarded; that row is written to the discard file once, the others
