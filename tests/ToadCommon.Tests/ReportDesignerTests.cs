@@ -107,8 +107,10 @@ namespace Quest.Toad.Common.Tests
 		public void TheChartWizardsValueColumnStaysOneHoweverOftenItIsValidated()
 		{
 			Type wizard = ToadCommonPluginTests.Action("DataReport.DataReport").Invoker.ActionType.Assembly.GetType("Quest.Toad.DataReport.EasyChartWizardForm");
-			// (a chart not bound to data yet: under Mono the stand-in can't read a data source's columns)
-			using (Form form = (Form)Activator.CreateInstance(wizard, new XRChart(), null))
+			DataTable sales = new DataTable("sales");
+			sales.Columns.Add("region", typeof(string));
+			sales.Columns.Add("amount", typeof(int));
+			using (Form form = (Form)Activator.CreateInstance(wizard, new XRChart { DataSource = sales }, null))
 			{
 				DevExpress.XtraEditors.PopupContainerEdit value = (DevExpress.XtraEditors.PopupContainerEdit)wizard.GetField("cbValue", Instance).GetValue(form);
 				value.EditValue = "amount";
