@@ -251,6 +251,53 @@ namespace Quest.Toad.Common.Tests
 			}
 		}
 
+		/// <summary>
+		/// A star schema with a dimension and a distinct measurement: the local storage keeps the
+		/// measurement's distinct values of each dimension value.
+		/// </summary>
+		[Fact]
+		public void ADistinctMeasurementKeepsItsDistinctValuesByDimension()
+		{
+			ActionEntry visualize = ToadCommonPluginTests.Action("Visualization.CreateStarSchema");
+			string database = "vis_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Connection connection = Connect();
+			Connection current = Global.CurrentConnection;
+			DocumentForm form = null;
+			try
+			{
+				connection.Execute("CREATE DATABASE " + database);
+				connection.Execute("CREATE TABLE " + database + ".spread (region VARCHAR(10), amount INT)");
+				connection.Execute("INSERT INTO " + database + ".spread VALUES ('a', 1), ('a', 3), ('b', 2), ('b', 2)");
+				ITrl[] spread = { Table(connection, database, "spread") };
+				Global.CurrentConnection = connection;
+				int before = Global.MainForm.Documents.Count;
+				visualize.Invoker.Invoke((object)null, spread);
+				for (Stopwatch wait = Stopwatch.StartNew(); Global.MainForm.Documents.Count == before && wait.Elapsed < TimeSpan.FromSeconds(60); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				form = Global.MainForm.Documents.Cast<DocumentForm>().Last();
+				object setup = form.GetType().GetField("visualizationSetup", Any).GetValue(form);
+				ResultStarSchema schema = ((dynamic)setup.GetType().GetProperty("Document").GetValue(setup)).StarSchema;
+				schema.DistinctMeasurements = schema.Columns.Where(c => c.ColumnName == "amount").ToArray();
+				setup.GetType().GetMethod("RefreshSchema").Invoke(setup, null);
+				for (Stopwatch wait = Stopwatch.StartNew(); !schema.Clean && wait.Elapsed < TimeSpan.FromSeconds(20); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				Assert.Equal(new[] { "region" }, schema.Dimensions.Select(c => c.ColumnName));
+				FastTable distinct = connection.Adapter("SELECT d.region, x.amount FROM _TOADLS." + schema.DistinctIdentifiers[0] + " x JOIN _TOADLS." + schema.DimensionIdentifiers[0] + " d ON d.id = x.id1").Fill()[0];
+				Assert.Equal(new[] { "a=1", "a=3", "b=2" }, distinct.Rows.Cast<FastRow>().Select(r => r[0] + "=" + r[1]).OrderBy(r => r));
+			}
+			finally
+			{
+				if (form != null)
+					form.Dispose();
+				for (Stopwatch wait = Stopwatch.StartNew(); wait.Elapsed < TimeSpan.FromSeconds(1); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				Global.CurrentConnection = current;
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+				(Provider.GetHeterogeneousConnection() as Connection)?.Close();
+			}
+		}
+
 		private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
 		{
 			foreach (Control c in parent.Controls)

@@ -368,14 +368,14 @@ namespace Quest.Toad.LocalStorage
             }
 
         /// <summary>
-        /// Flushes and disposes every dimension loader and then the measurement loader. Each
-        /// Dispose waits for all queued work. The measurement connection is committed and released
-        /// only after that.
+        /// Flushes and disposes every dimension and distinct loader and then the measurement
+        /// loader. Each Dispose waits for all queued work. The measurement connection, which the
+        /// other loaders share, is committed and released only after that.
         /// </summary>
         public void FinishStarObjectLoad(StarSchemaAdapter adapter)
             {
             LocalStorageMeasurementLoader measurementLoader = (LocalStorageMeasurementLoader) adapter.MeasurementObject;
-            int dimensionCount = adapter.Dimensions.Length;
+            int dimensionCount = adapter.Dimensions.Length + adapter.DistinctIdentifiers.Length;
             for (int dimensionIndex = 0; dimensionIndex < dimensionCount; dimensionIndex++)
                 {
                 Object dimensionOpaque;
@@ -384,7 +384,7 @@ namespace Quest.Toad.LocalStorage
                 adapter.GetDimensionObject(dimensionIndex, out sourceTable, out identifier, out dimensionOpaque);
                 if (dimensionOpaque != null)
                     {
-                    LocalStorageDimensionLoader dimensionLoader = (LocalStorageDimensionLoader) dimensionOpaque;
+                    IDisposable dimensionLoader = (IDisposable) dimensionOpaque;
                     dimensionLoader.Dispose();
                     adapter.SetDimensionObject(dimensionIndex, null);
                     }
@@ -617,8 +617,8 @@ namespace Quest.Toad.LocalStorage
                 }
             measurementLoader.AddMeasurement(importData);
             // The distinct rows reuse importData cut down to dimensions.Length + 1 entries. They
-            // take the dimension ids followed by the first measurement slot that comes right after
-            // them.
+            // take the dimension ids followed by the distinct value. Their loaders follow the
+            // dimension loaders on the adapter.
             if (distinctValues.Length > 0)
                 {
                 Array.Resize(ref importData, dimensions.Length + 1);
@@ -627,13 +627,14 @@ namespace Quest.Toad.LocalStorage
                     FastTable dimensionSourceTable;
                     string dimensionIdentifier;
                     object opaque;
-                    starAdapter.GetDimensionObject(i, out dimensionSourceTable, out dimensionIdentifier, out opaque);
+                    starAdapter.GetDimensionObject(dimensions.Length + i, out dimensionSourceTable, out dimensionIdentifier, out opaque);
                     LocalStorageMeasurementLoader dimensionLoader = (LocalStorageMeasurementLoader)opaque;
                     if (dimensionLoader == null)
                         {
                         dimensionLoader = new LocalStorageMeasurementLoader(this, dbConnection, dimensionIdentifier, dimensionSourceTable, sourceTable, null, null);
-                        starAdapter.SetDimensionObject(i, dimensionLoader);
+                        starAdapter.SetDimensionObject(dimensions.Length + i, dimensionLoader);
                         }
+                    importData[dimensions.Length] = distinctValues[i];
                     dimensionLoader.AddMeasurement(importData);
                     }
                 }

@@ -51,7 +51,7 @@ namespace Quest.Toad.LocalStorage
 			FastColumn[] dimensions = schema.Dimensions ?? new FastColumn[0];
 			FastColumn[] distinct = schema.DistinctMeasurements ?? new FastColumn[0];
 			dimensionIdentifiers = new string[dimensions.Length];
-			dimensionTables = new FastTable[Math.Max(dimensions.Length, distinct.Length)];
+			dimensionTables = new FastTable[dimensions.Length + distinct.Length];
 			dimensionObjects = new object[dimensionTables.Length];
 			for (int i = 0; i < dimensions.Length; i++)
 			{
@@ -62,8 +62,7 @@ namespace Quest.Toad.LocalStorage
 			for (int i = 0; i < distinct.Length; i++)
 			{
 				FastTable distinctTable = provider.CreateStarDistinctTable(dimensions, distinct[i]);
-				if (dimensionTables[i] == null)
-					dimensionTables[i] = distinctTable;
+				dimensionTables[dimensions.Length + i] = distinctTable;
 				distinctIdentifiers[i] = provider.CreateObject(provider.Connection, distinctTable, distinct[i].ColumnName);
 			}
 			measurementTable = provider.CreateStarMeasurementTable(dimensions, Measurements, MeasurementTypes);
@@ -145,11 +144,12 @@ namespace Quest.Toad.LocalStorage
 			}
 		}
 
-		/// <summary>A dimension's table and identifier, and what the provider keeps while it loads it.</summary>
+		/// <summary>A dimension's table and identifier, and what the provider keeps while it loads it;
+		/// the distinct measurements follow the dimensions.</summary>
 		public void GetDimensionObject(int index, out FastTable sourceTable, out string identifier, out object opaque)
 		{
 			sourceTable = dimensionTables[index];
-			identifier = index < dimensionIdentifiers.Length ? dimensionIdentifiers[index] : distinctIdentifiers[index];
+			identifier = index < dimensionIdentifiers.Length ? dimensionIdentifiers[index] : distinctIdentifiers[index - dimensionIdentifiers.Length];
 			opaque = dimensionObjects[index];
 		}
 
