@@ -207,24 +207,13 @@ namespace Quest.Toad.Common.Tests
 		[Fact]
 		public void AMeasurementTakesItsSchemasTypesAndItsStandardDeviationIsTheSpread()
 		{
-			ActionEntry visualize = ToadCommonPluginTests.Action("Visualization.CreateStarSchema");
 			string database = "vis_" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			Connection connection = Connect();
 			Connection current = Global.CurrentConnection;
 			DocumentForm form = null;
 			try
 			{
-				connection.Execute("CREATE DATABASE " + database);
-				connection.Execute("CREATE TABLE " + database + ".spread (region VARCHAR(10), amount INT)");
-				connection.Execute("INSERT INTO " + database + ".spread VALUES ('a', 1), ('a', 3), ('b', 2), ('b', 2)");
-				ITrl[] spread = { Table(connection, database, "spread") };
-				Global.CurrentConnection = connection;
-				int before = Global.MainForm.Documents.Count;
-				visualize.Invoker.Invoke((object)null, spread);
-				for (Stopwatch wait = Stopwatch.StartNew(); Global.MainForm.Documents.Count == before && wait.Elapsed < TimeSpan.FromSeconds(60); System.Threading.Thread.Sleep(20))
-					Application.DoEvents();
-				form = Global.MainForm.Documents.Cast<DocumentForm>().Last();
-				object setup = form.GetType().GetField("visualizationSetup", Any).GetValue(form);
+				object setup = VisualizeSpread(connection, database, out form);
 				dynamic document = setup.GetType().GetProperty("Document").GetValue(setup);
 				dynamic amount = ((System.Collections.IEnumerable)document.Columns).Cast<dynamic>().Single(c => c.ColumnName == "amount");
 				Assert.Equal(MeasurementTypeEnum.Count | MeasurementTypeEnum.Sum, (MeasurementTypeEnum)amount.MeasurementType);
@@ -240,14 +229,7 @@ namespace Quest.Toad.Common.Tests
 			}
 			finally
 			{
-				if (form != null)
-					form.Dispose();
-				for (Stopwatch wait = Stopwatch.StartNew(); wait.Elapsed < TimeSpan.FromSeconds(1); System.Threading.Thread.Sleep(20))
-					Application.DoEvents();
-				Global.CurrentConnection = current;
-				connection.Execute("DROP DATABASE IF EXISTS " + database);
-				connection.Dispose();
-				(Provider.GetHeterogeneousConnection() as Connection)?.Close();
+				CloseSpread(form, current, connection, database);
 			}
 		}
 
@@ -258,24 +240,13 @@ namespace Quest.Toad.Common.Tests
 		[Fact]
 		public void ADistinctMeasurementKeepsItsDistinctValuesByDimension()
 		{
-			ActionEntry visualize = ToadCommonPluginTests.Action("Visualization.CreateStarSchema");
 			string database = "vis_" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			Connection connection = Connect();
 			Connection current = Global.CurrentConnection;
 			DocumentForm form = null;
 			try
 			{
-				connection.Execute("CREATE DATABASE " + database);
-				connection.Execute("CREATE TABLE " + database + ".spread (region VARCHAR(10), amount INT)");
-				connection.Execute("INSERT INTO " + database + ".spread VALUES ('a', 1), ('a', 3), ('b', 2), ('b', 2)");
-				ITrl[] spread = { Table(connection, database, "spread") };
-				Global.CurrentConnection = connection;
-				int before = Global.MainForm.Documents.Count;
-				visualize.Invoker.Invoke((object)null, spread);
-				for (Stopwatch wait = Stopwatch.StartNew(); Global.MainForm.Documents.Count == before && wait.Elapsed < TimeSpan.FromSeconds(60); System.Threading.Thread.Sleep(20))
-					Application.DoEvents();
-				form = Global.MainForm.Documents.Cast<DocumentForm>().Last();
-				object setup = form.GetType().GetField("visualizationSetup", Any).GetValue(form);
+				object setup = VisualizeSpread(connection, database, out form);
 				ResultStarSchema schema = ((dynamic)setup.GetType().GetProperty("Document").GetValue(setup)).StarSchema;
 				schema.DistinctMeasurements = schema.Columns.Where(c => c.ColumnName == "amount").ToArray();
 				setup.GetType().GetMethod("RefreshSchema").Invoke(setup, null);
@@ -287,15 +258,38 @@ namespace Quest.Toad.Common.Tests
 			}
 			finally
 			{
-				if (form != null)
-					form.Dispose();
-				for (Stopwatch wait = Stopwatch.StartNew(); wait.Elapsed < TimeSpan.FromSeconds(1); System.Threading.Thread.Sleep(20))
-					Application.DoEvents();
-				Global.CurrentConnection = current;
-				connection.Execute("DROP DATABASE IF EXISTS " + database);
-				connection.Dispose();
-				(Provider.GetHeterogeneousConnection() as Connection)?.Close();
+				CloseSpread(form, current, connection, database);
 			}
+		}
+
+		/// <summary>Visualize on a table spread (region, amount) of its own database; gives the document's setup control.</summary>
+		private static object VisualizeSpread(Connection connection, string database, out DocumentForm form)
+		{
+			ActionEntry visualize = ToadCommonPluginTests.Action("Visualization.CreateStarSchema");
+			connection.Execute("CREATE DATABASE " + database);
+			connection.Execute("CREATE TABLE " + database + ".spread (region VARCHAR(10), amount INT)");
+			connection.Execute("INSERT INTO " + database + ".spread VALUES ('a', 1), ('a', 3), ('b', 2), ('b', 2)");
+			ITrl[] spread = { Table(connection, database, "spread") };
+			Global.CurrentConnection = connection;
+			int before = Global.MainForm.Documents.Count;
+			visualize.Invoker.Invoke((object)null, spread);
+			for (Stopwatch wait = Stopwatch.StartNew(); Global.MainForm.Documents.Count == before && wait.Elapsed < TimeSpan.FromSeconds(60); System.Threading.Thread.Sleep(20))
+				Application.DoEvents();
+			form = Global.MainForm.Documents.Cast<DocumentForm>().Last();
+			object setup = form.GetType().GetField("visualizationSetup", Any).GetValue(form);
+			return setup;
+		}
+
+		private static void CloseSpread(DocumentForm form, Connection current, Connection connection, string database)
+		{
+			if (form != null)
+				form.Dispose();
+			for (Stopwatch wait = Stopwatch.StartNew(); wait.Elapsed < TimeSpan.FromSeconds(1); System.Threading.Thread.Sleep(20))
+				Application.DoEvents();
+			Global.CurrentConnection = current;
+			connection.Execute("DROP DATABASE IF EXISTS " + database);
+			connection.Dispose();
+			(Provider.GetHeterogeneousConnection() as Connection)?.Close();
 		}
 
 		private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
