@@ -1082,9 +1082,8 @@ namespace Quest.VersionControl.VSS
 						// Force the file to get a fresh list of versions.
 						RemoveHistory(folder, fileToFind);
 
-						// The revisions list is indexed by the count of files processed without an
-						// exception so far, not by the position in files. A file that throws does
-						// not advance the index, so the next file reads the same entry.
+						// The revisions list is indexed by the position in files: a file that throws
+						// still advances the index, so the next file reads its own entry.
 						if (revisions != null && revisions[attempt] != null)
 						{
 							Quest.Toad.Interop.SSAPI.IVSSItem itemVersion = GetVersion(fileItem, revisions[attempt].Revision);
@@ -1147,12 +1146,12 @@ namespace Quest.VersionControl.VSS
 								ret.Add(info);
 							}
 						}
-						attempt++;
 					}
 					catch (Exception ce)
 					{
 						ret.Add(FailureInfo(folder, file, ce));
 					}
+					attempt++;
 				}
 			}
 			catch (Exception ce)

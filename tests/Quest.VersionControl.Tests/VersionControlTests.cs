@@ -163,6 +163,30 @@ namespace Quest.VersionControl.Tests
             Assert.Equal("Orders total", provider.GetHistory("$/db", new List<string> { file }, 1).Single().Message);
         }
 
+        [Fact]
+        public void SourceSafeCheckOutOfRevisionsGivesEachFileItsOwnRevisionAfterAFileFails()
+        {
+            var setting = new ProviderSetting { Server = Write("srcsafe.ini", ""), Username = "tester" };
+            var provider = new Quest.VersionControl.VSS.VSSProvider();
+            var fields = typeof(Quest.VersionControl.VSS.VSSProvider);
+            var database = (Quest.Toad.Interop.SSAPI.VSSDatabaseClass)fields.GetField("database", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(provider);
+            database.Open(setting.Server, setting.Username, null);
+            fields.GetField("activeSetting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(provider, setting);
+            Assert.True(provider.NewFolder("$/db", setting).Success);
+            string file = Write("orders.sql", "create table orders (id int);\n");
+            Assert.True(provider.Add("$/db", new List<string> { file }, Comment("Orders table")).Single().Success);
+            Assert.True(provider.CheckOut("$/db", new List<string> { file }, null, null).Single().Success);
+            Write("orders.sql", "create table orders (id int, total decimal);\n");
+            Assert.True(provider.CheckIn("$/db", new List<string> { file }, Comment("Orders total")).Single().Success);
+
+            List<IRevisionInfo> ret = provider.CheckOut("$/db", new List<string> { Path.Combine(repo, "missing.sql"), file },
+                new List<IRevisionInfo> { new RevisionInfo { Revision = "2" }, new RevisionInfo { Revision = "1" } }, null);
+
+            Assert.False(ret[0].Success);
+            Assert.Equal("1", ret[1].Revision);
+            Assert.Equal("create table orders (id int);\n", File.ReadAllText(file));
+        }
+
         CommandTemplateProperties Template(string operations)
         {
             string path = Path.Combine(repo, "probe.xml");
