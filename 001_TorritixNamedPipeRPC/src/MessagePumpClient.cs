@@ -292,8 +292,10 @@ namespace Torritix.NamedPipeRPC
                     MessageResponse response = ((MessageResponse)bf.Deserialize(memStream));
                     SaveResponse(response);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    // the message id is unreadable too: fail whoever waits on this helper
+                    FailOutstandingRequests(myOtherProcess, e);
                 }
 
                 lock (otherProcessRunning)

@@ -238,7 +238,7 @@ namespace CenterSpace.NMath.Stats
         throw new MismatchedSizeException( "Number of rows in regression matrix does not match" +
           " the length of the observation vector." );
 
-      this.regressionCalculator_ = regressionCalculator;
+      this.regressionCalculator_ = (IRegressionCalculation)regressionCalculator.Clone();
 
       // Extra columns are reserved up front, plus one more when the ones column will be added.
       int colSize = A.Cols + colResizeIncrement_;

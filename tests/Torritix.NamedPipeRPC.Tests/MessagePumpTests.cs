@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -25,6 +26,21 @@ namespace Torritix.NamedPipeRPC.Tests
         {
             Process.GetCurrentProcess().Kill();
             return code;
+        }
+
+        // A result that the helper can write but nobody can read back: it has no constructor
+        // to deserialize it with.
+        [Serializable]
+        public class Unreadable : ISerializable
+        {
+            public Unreadable() { }
+
+            public void GetObjectData(SerializationInfo info, StreamingContext context) { }
+        }
+
+        public static Unreadable MakeUnreadable(int n)
+        {
+            return new Unreadable();
         }
 
         [Fact]
@@ -84,6 +100,16 @@ namespace Torritix.NamedPipeRPC.Tests
 
             Assert.True(Task.WaitAny(new Task[] { call }, 10000) == 0, "Invoke still waits for the dead helper");
             Assert.IsAssignableFrom<IOException>(call.Exception.InnerException);
+        }
+
+        [Fact]
+        public void ACallWhoseResultCannotBeReadFailsInsteadOfWaitingForever()
+        {
+            MessagePumpClient client = new MessagePumpClient(HelperExe) { IdleTimeout = 100 };
+            Task<object> call = Task.Run(() => client.Invoke(new Func<int, Unreadable>(MakeUnreadable), new object[] { 1 }));
+
+            Assert.True(Task.WaitAny(new Task[] { call }, 10000) == 0, "Invoke still waits for a result it could not read");
+            Assert.IsAssignableFrom<SerializationException>(call.Exception.InnerException);
         }
 
         [Fact]

@@ -100,13 +100,14 @@ namespace Shared
 
         /// <summary>
         /// Turns any exception into a Client/ServiceNotReachable result, so public request methods
-        /// never throw for transport failures. The shared result object is returned either way.
+        /// never throw for transport failures. The request's own response is returned, or on failure
+        /// the shared result object.
         /// </summary>
         private DorreNoCommonResult PerformCommon(WorkDelegate work)
         {
             try
             {
-                BlockUntilWorkDone(work);
+                return BlockUntilWorkDone(work);
             }
             catch (Exception ex)
             {
@@ -123,11 +124,14 @@ namespace Shared
 
         /// <summary>
         /// Waits for any earlier request to finish, sends this one, then pumps the message loop
-        /// until the callback clears pendingResponse before closing the channel.
+        /// until the callback clears pendingResponse before closing the channel. Returns this
+        /// request's response and puts back the earlier one, which a request waiting further out
+        /// in the message loop returns.
         /// </summary>
-        private void BlockUntilWorkDone(WorkDelegate work)
+        private DorreNoCommonResult BlockUntilWorkDone(WorkDelegate work)
         {
             BlockDuringOutstandingServiceRequest();
+            DorreNoCommonResult earlier = result;
 
             // Must be set before the call is made, in case the callback fires before work returns.
             pendingResponse = true;
@@ -139,6 +143,9 @@ namespace Shared
             BlockDuringOutstandingServiceRequest();
 
             (oracleService as IDuplexContextChannel).Close();
+            DorreNoCommonResult response = result;
+            result = earlier;
+            return response;
         }
 
         /// <summary>
