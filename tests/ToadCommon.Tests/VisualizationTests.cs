@@ -262,6 +262,41 @@ namespace Quest.Toad.Common.Tests
 			}
 		}
 
+		/// <summary>
+		/// A measurement of its maximum and minimum: the chart's range of it, as the document
+		/// gathers it from its query's rows, runs from the least minimum to the greatest maximum.
+		/// </summary>
+		[Fact]
+		public void AMeasurementOfMaximumAndMinimumRangesFromTheLeastMinimumToTheGreatestMaximum()
+		{
+			ToadCommonPluginTests.Action("Visualization.CreateStarSchema"); // (the program laid out before it connects)
+			string database = "vis_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Connection connection = Connect();
+			Connection current = Global.CurrentConnection;
+			DocumentForm form = null;
+			try
+			{
+				object setup = VisualizeSpread(connection, database, out form);
+				dynamic document = setup.GetType().GetProperty("Document").GetValue(setup);
+				dynamic amount = ((System.Collections.IEnumerable)document.Columns).Cast<dynamic>().Single(c => c.ColumnName == "amount");
+				amount.MeasurementType = MeasurementTypeEnum.Max | MeasurementTypeEnum.Min;
+				setup.GetType().GetMethod("RefreshSchema").Invoke(setup, null);
+				ResultStarSchema schema = document.StarSchema;
+				for (Stopwatch wait = Stopwatch.StartNew(); !schema.Clean && wait.Elapsed < TimeSpan.FromSeconds(60); System.Threading.Thread.Sleep(20))
+					Application.DoEvents();
+				object[] active = { null };
+				FastTable rows = new FastTable();
+				using (ToadDataAdapter adapter = (ToadDataAdapter)((object)document).GetType().GetMethod("CreateDocumentAdapter").Invoke(document, active))
+					adapter.Fill(rows);
+				dynamic range = ((System.Collections.IEnumerable)document.GetVisualizationColumns(rows, (dynamic)active[0])).Cast<dynamic>().Single(c => c.Column.ColumnName == "amount");
+				Assert.Equal(new[] { 1.0, 3.0 }, new[] { (double)range.MinimumValue, (double)range.MaximumValue });
+			}
+			finally
+			{
+				CloseSpread(form, current, connection, database);
+			}
+		}
+
 		/// <summary>Visualize on a table spread (region, amount) of its own database; gives the document's setup control.</summary>
 		private static object VisualizeSpread(Connection connection, string database, out DocumentForm form)
 		{

@@ -433,9 +433,9 @@ namespace Quest.Toad.Visualization
 				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Variance);
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Min) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.Max) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Min);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Max);
 			}
 
 			if ((col.MeasurementType & MeasurementTypeEnum.Sum) != 0)
@@ -448,9 +448,9 @@ namespace Quest.Toad.Visualization
 				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Count);
 			}
 
-			if ((col.MeasurementType & MeasurementTypeEnum.Max) != 0)
+			if ((col.MeasurementType & MeasurementTypeEnum.Min) != 0)
 			{
-				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Max);
+				return index + ColumnTypeIndex(col, MeasurementTypeEnum.Min);
 			}
 
 			return -1;

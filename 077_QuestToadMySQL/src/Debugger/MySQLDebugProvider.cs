@@ -701,8 +701,8 @@ namespace Quest.Toad.MySQL.Debugger
 
 		protected override String TargetExecutionSql(DebugStart debugstart)
 		{
-			// With no user code, the default call script is used, built with no parameter values.
-			return MySQLDebugInstrumentation.ReplaceCall(start.CodeTrl, string.IsNullOrEmpty(start.Code) ? this.DefaultCallback(debugstart, new IDataParameter[0]) : debugstart.Code);
+			// With no user code, the default call script is used, built with the start's parameter values.
+			return MySQLDebugInstrumentation.ReplaceCall(start.CodeTrl, string.IsNullOrEmpty(start.Code) ? this.DefaultCallback(debugstart, (IDataParameter[])debugstart.Parameters) : debugstart.Code);
 		}
 
 		protected override IDataParameter[] TargetExecutionParameters(DebugStart debugstart)
