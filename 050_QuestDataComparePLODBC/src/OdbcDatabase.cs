@@ -393,6 +393,7 @@ namespace Quest.DataCompare.PLODBC
 					stmtHandle = OdbcAPIManager.CreateStatementHandle((Connection as OdbcConnection).ConnectionHandle);
 					try
 					{
+						dt = new DataTable();
 						// The first value goes to the catalog argument of SQLColumns and the
 						// second to the schema argument. With catalog support and an empty Name,
 						// the catalog gets the empty Name and the schema gets null.

@@ -538,8 +538,16 @@ namespace Quest.DBAdmin.MsSql.SqlNsJM.Helper
 
 		public void Dispose()
 		{
-			((IDisposable)m_ctr).Dispose();
-			m_form.Dispose();
+			// A helper whose form was never shown has no form yet, and a schedule helper has no
+			// control.
+			if (m_ctr != null)
+			{
+				((IDisposable)m_ctr).Dispose();
+			}
+			if (m_form != null)
+			{
+				m_form.Dispose();
+			}
 		}
 
 		#endregion

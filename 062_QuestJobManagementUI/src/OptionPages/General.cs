@@ -94,8 +94,8 @@ namespace Quest.JobManagement.UI.OptionPages
             get
             {
                 // Compares the page state against the shared Options.Instance. After
-                // ResetToDefault the instance already holds the defaults, so a reset page reports
-                // no change.
+                // ResetToDefault the page holds the defaults, so a reset page reports a change
+                // wherever the instance differs from them.
                 return
                     Options.Instance.UseDoubleClick != chkDoubleClick.Checked ||
                     Options.Instance.ShowSQLTime != chkShowSQLTime.Checked ||
@@ -146,29 +146,29 @@ namespace Quest.JobManagement.UI.OptionPages
         /// </summary>
         public void ResetToDefault()
         {
-            // load default options
-            Options.Instance.LoadDefault();
+            // load default options into a copy of their own; the shared options take them only
+            // when the page is saved
+            Options defaults = new Options();
+            defaults.LoadDefault();
 
             // show it
-            chkDoubleClick.Checked = Options.Instance.UseDoubleClick;
-            chkShowSQLTime.Checked = Options.Instance.ShowSQLTime;
-            // LoadDefault has already overwritten the shared Options.Instance before Save is
-            // called. These lines only bring the page in line with it.
-            chkUnitAppoint.Checked = Options.Instance.IsUniteAppointments;
-            chkShowAllDay.Checked = Options.Instance.IsShowAllDayApp;
-            chkShowSteps.Checked = Options.Instance.IsShowSteps;
-            chkShowHistory.Checked = Options.Instance.IsShowHistory;
-            rbtBottomView.Checked = Options.Instance.IsBottomOfView;
-            rbtUnderRow.Checked = !Options.Instance.IsBottomOfView;
-            chkDemand.Checked = Options.Instance.IsOnDemand;
+            chkDoubleClick.Checked = defaults.UseDoubleClick;
+            chkShowSQLTime.Checked = defaults.ShowSQLTime;
+            chkUnitAppoint.Checked = defaults.IsUniteAppointments;
+            chkShowAllDay.Checked = defaults.IsShowAllDayApp;
+            chkShowSteps.Checked = defaults.IsShowSteps;
+            chkShowHistory.Checked = defaults.IsShowHistory;
+            rbtBottomView.Checked = defaults.IsBottomOfView;
+            rbtUnderRow.Checked = !defaults.IsBottomOfView;
+            chkDemand.Checked = defaults.IsOnDemand;
             // The buffered advanced values are reset too, so the next advanced dialog and
             // OptionsSave use the defaults.
-            m_showDisabledJobs = Options.Instance.ShowDisabledJobs;
-            m_maxThreads = Options.Instance.MaxCountThreads;
-            m_maxAppointments = Options.Instance.MaxAppointmentsCount;
-            m_IsAutoRefresh = Options.Instance.IsAutoRefresh;
-            m_IntervalRefresh = Options.Instance.IntervalRefresh;
-            refreshRunningJobStatus = Options.Instance.RefreshStartedJobStatues;
+            m_showDisabledJobs = defaults.ShowDisabledJobs;
+            m_maxThreads = defaults.MaxCountThreads;
+            m_maxAppointments = defaults.MaxAppointmentsCount;
+            m_IsAutoRefresh = defaults.IsAutoRefresh;
+            m_IntervalRefresh = defaults.IntervalRefresh;
+            refreshRunningJobStatus = defaults.RefreshStartedJobStatues;
         }
 
         public bool IsShowHistory
