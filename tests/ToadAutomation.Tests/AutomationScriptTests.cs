@@ -959,14 +959,87 @@ namespace Quest.Toad.Automation.Tests
 		}
 
 		/// <summary>
-		/// Edits a step's property with its editor as the property grid does and sets what the
-		/// editor gives back; returns the messages shown meanwhile.
+		/// The import and export steps' templates, chosen for editing and their wizard cancelled,
+		/// stay set (they were cleared).
 		/// </summary>
-		private static List<string> EditInGrid(Activity step, string property)
+		[Fact]
+		public void ATemplateEditedInACancelledWizardIsKept()
+		{
+			Connection connection = Provider.Connect(mariaDb);
+			Connection current = Global.CurrentConnection;
+			// the script's folder, current as when its script is open
+			Workflow.UI.ToadFile.CurrentScriptPath = folder;
+			File.WriteAllText(Path.Combine(folder, "orders.tim"), "<ImportTemplate Connection=\"" + connection.TypeTrlPath + "\" />");
+			ImportWizardActivity import = new ImportWizardActivity();
+			import.UseAutomationConnection = false;
+			import.ImportTemplate = "orders.tim";
+			ExportWizardActivity export = new ExportWizardActivity();
+			export.UseAutomationConnection = false;
+			export.ExportTemplate = "orders.txp";
+			string importTemplate = import.ImportTemplate;
+			string exportTemplate = export.ExportTemplate;
+			List<string> cancelled = new List<string>();
+			EventHandler idle = delegate
+			{
+				foreach (Form wizard in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && (f is ImportExport.ImportWizard || f is ImportExport.ExportWizard)).ToList())
+				{
+					cancelled.Add(wizard.GetType().Name);
+					wizard.DialogResult = DialogResult.Cancel;
+				}
+			};
+			System.Windows.Forms.Application.Idle += idle;
+			try
+			{
+				Global.CurrentConnection = connection;
+				Assert.Empty(EditInGrid(import, "ImportTemplate", "Edit selected template..."));
+				Assert.Empty(EditInGrid(export, "ExportTemplate", "Edit selected template..."));
+			}
+			finally
+			{
+				System.Windows.Forms.Application.Idle -= idle;
+				Global.CurrentConnection = current;
+			}
+
+			Assert.Equal(new[] { "ImportWizard", "ExportWizard" }, cancelled.ToArray());
+			Assert.Equal(importTemplate, import.ImportTemplate);
+			Assert.Equal(exportTemplate, export.ExportTemplate);
+		}
+
+		/// <summary>
+		/// An e-mail step saved as a snippet and loaded from it keeps its Bcc, body file and what it
+		/// includes (the snippet did not store them).
+		/// </summary>
+		[Fact]
+		public void AnEmailSnippetKeepsItsBccBodyFileAndIncludedMessages()
+		{
+			string file = Path.Combine(folder, "email.snippet");
+			SendEmailActivity step = new SendEmailActivity();
+			step.To = "to@example.com";
+			step.Bcc = "bcc@example.com";
+			step.BodyFileName = "body.txt";
+			step.IncludeMessages = Emailinclude.Log;
+			new SendEmailActivitySnippet(file).Save(step);
+
+			SendEmailActivitySnippet snippet;
+			using (FileStream stream = File.OpenRead(file))
+				snippet = (SendEmailActivitySnippet)new XmlSerializer(typeof(SendEmailActivitySnippet)).Deserialize(stream);
+			SendEmailActivity loaded = (SendEmailActivity)snippet.Load();
+			Assert.Equal("to@example.com", loaded.To);
+			Assert.Equal("bcc@example.com", loaded.Bcc);
+			Assert.Equal("body.txt", loaded.BodyFileName);
+			Assert.Equal(Emailinclude.Log, loaded.IncludeMessages);
+		}
+
+		/// <summary>
+		/// Edits a step's property with its editor as the property grid does and sets what the
+		/// editor gives back; returns the messages shown meanwhile. A drop-down closes with the
+		/// entry named choose picked, or with nothing chosen.
+		/// </summary>
+		private static List<string> EditInGrid(Activity step, string property, string choose = null)
 		{
 			PropertyDescriptor descriptor = TypeDescriptor.GetProperties(step)[property];
 			UITypeEditor editor = (UITypeEditor)descriptor.GetEditor(typeof(UITypeEditor));
-			EditorHost host = new EditorHost { Instance = step };
+			EditorHost host = new EditorHost { Instance = step, Choose = choose };
 			List<string> shown = new List<string>();
 			Gui.Confirmations.ConfirmationForm.SetConfirmationBypass(Thread.CurrentThread, (context, text, parameters) => { shown.Add(text); return DialogResult.OK; }, null);
 			try
@@ -981,18 +1054,24 @@ namespace Quest.Toad.Automation.Tests
 		}
 
 		/// <summary>
-		/// The property grid's side of an editor: a drop-down closed with nothing chosen, a dialog
-		/// closed with OK.
+		/// The property grid's side of an editor: a drop-down closed with the entry Choose picked
+		/// (or nothing chosen), a dialog closed with OK.
 		/// </summary>
 		private sealed class EditorHost : ITypeDescriptorContext, System.Windows.Forms.Design.IWindowsFormsEditorService
 		{
 			public object Instance { get; set; }
+			public string Choose { get; set; }
 			public IContainer Container { get { return null; } }
 			public PropertyDescriptor PropertyDescriptor { get { return null; } }
 			public bool OnComponentChanging() { return true; }
 			public void OnComponentChanged() { }
 			public object GetService(Type serviceType) { return serviceType == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService) ? this : null; }
-			public void DropDownControl(Control control) { }
+			public void DropDownControl(Control control)
+			{
+				DevExpress.XtraEditors.BaseListBoxControl list = control as DevExpress.XtraEditors.BaseListBoxControl;
+				if (Choose != null)
+					list.SelectedIndex = Enumerable.Range(0, list.ItemCount).Single(i => list.GetItem(i).ToString() == Choose);
+			}
 			public void CloseDropDown() { }
 			public DialogResult ShowDialog(Form dialog) { return DialogResult.OK; }
 		}

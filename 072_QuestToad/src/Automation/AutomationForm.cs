@@ -717,9 +717,6 @@ namespace Quest.Toad.Automation
             // Automation module's plug-ins (ToadCommon, whose types the steps name), as the action does.
             Type automationType = Quest.Toad.ActionManagement.ActionManager.GetActionByGuid(new Guid("31a9390f-44c7-423d-bd9a-592ee4e440e9")).Invoker.ActionType;
             CreateControl();
-            // Sets loading before CheckForChanges runs. The early return and the missing-file path
-            // both leave loading set to true.
-            loading = true;
             if (!CheckForChanges())
                 return;
 
@@ -753,6 +750,9 @@ namespace Quest.Toad.Automation
                 }
                 if (File.Exists(tempFile))
                 {
+                    // Set only while the script fills the designer, so a cancelled or missing
+                    // open leaves later edits marking the document modified.
+                    loading = true;
                     if (Quest.Toad.Util.Global.BatchMode)
                     {
                         RunInBatchMode(tempFile);

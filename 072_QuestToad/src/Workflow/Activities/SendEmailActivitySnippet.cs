@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Workflow.ComponentModel;
 using System.Xml.Serialization;
+using Quest.Toad.Automation;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.Workflow.Activities
@@ -39,9 +40,12 @@ namespace Quest.Toad.Workflow.Activities
                        From = From,
                        To = To,
                        Cc = Cc,
+                       Bcc = Bcc,
                        Subject = Subject,
                        AttachmentFiles = AttachmentFiles,
-                       Body = Body
+                       Body = Body,
+                       BodyFileName = BodyFileName,
+                       IncludeMessages = IncludeMessages
                    };
         }
 
@@ -55,11 +59,14 @@ namespace Quest.Toad.Workflow.Activities
                 this.From = a.From;
                 this.To = a.To;
                 this.Cc = a.Cc;
+                this.Bcc = a.Bcc;
                 this.Subject = a.Subject;
                 // The array is copied into the internal list through the setter; a null value
                 // would throw in AddRange.
                 this.AttachmentFiles = a.AttachmentFiles;
                 this.Body = a.Body;
+                this.BodyFileName = a.BodyFileName;
+                this.IncludeMessages = a.IncludeMessages;
                 this.AuthenticationMethod = a.Authentication.AuthenticationMethod;
                 this.UserName = a.Authentication.UserName;
                 this.Password = Encryption.Obfuscate(a.Authentication.Password);
@@ -81,6 +88,8 @@ namespace Quest.Toad.Workflow.Activities
         public string UserName { get; set;}
         public string Password { get; set; }
         public string Body { get; set; }
+        public string BodyFileName { get; set; }
+        public Emailinclude IncludeMessages { get; set; }
         public string Subject { get; set; }
         public FileDescription[] AttachmentFiles
         {
@@ -100,5 +109,6 @@ namespace Quest.Toad.Workflow.Activities
         public string From { get; set; }
         public string To { get; set; }
         public string Cc { get; set; }
+        public string Bcc { get; set; }
     }
 }

@@ -121,11 +121,10 @@ namespace Quest.Toad.Workflow.Activities.Database
                         if (ok)
                         {
                             // Starting from an empty template creates a new one. An empty result,
-                            // such as a cancelled wizard, clears the value to an empty string
-                            // instead of keeping the old one.
+                            // such as a cancelled wizard, keeps the old value.
                             string filename = ImportWizard.ImportForAutomation(String.Empty, null);
 
-                            value = !String.IsNullOrEmpty(filename) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(filename) : String.Empty;
+                            value = !String.IsNullOrEmpty(filename) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(filename) : value;
                         }
                     }
                     else if (fileListControl.SelectedItem?.ToString() == "Edit selected template...")
@@ -162,10 +161,10 @@ namespace Quest.Toad.Workflow.Activities.Database
                         if (ok)
                         {
                             // The current relative path is passed in so the existing template is
-                            // opened. Cancelling here also clears the value.
+                            // opened. Cancelling here also keeps the value.
                             string filename = ImportWizard.ImportForAutomation(value as String, null);
 
-                            value = !String.IsNullOrEmpty(filename) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(filename) : String.Empty;
+                            value = !String.IsNullOrEmpty(filename) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(filename) : value;
                         }
                     }
                     else if (fileListControl.SelectedItem?.ToString() == "Browse...")

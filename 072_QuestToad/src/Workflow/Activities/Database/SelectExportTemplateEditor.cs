@@ -129,9 +129,8 @@ namespace Quest.Toad.Workflow.Activities.Database
                         {
                             // Export a supported file type
                             string templateFileName = Quest.Toad.ImportExport.ExportWizard.ExportForAutomation(string.Empty, null);
-                            // A cancelled wizard returns an empty name, which clears the value
-                            // instead of keeping the old path.
-                            value = !string.IsNullOrEmpty(templateFileName) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(templateFileName) : string.Empty;
+                            // A cancelled wizard returns an empty name, which keeps the old path.
+                            value = !string.IsNullOrEmpty(templateFileName) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(templateFileName) : value;
                         }
                     }
                     else if (fileListControl.SelectedItem?.ToString() == "Edit selected template...")
@@ -184,8 +183,8 @@ namespace Quest.Toad.Workflow.Activities.Database
                         {
                             // Edit the current template                            
                             string templateFileName = Quest.Toad.ImportExport.ExportWizard.ExportForAutomation((string)value, null);
-                            // Cancelling the edit also sets the value to empty.
-                            value = !string.IsNullOrEmpty(templateFileName) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(templateFileName) : string.Empty;
+                            // Cancelling the edit also keeps the value.
+                            value = !string.IsNullOrEmpty(templateFileName) ? Quest.Toad.Workflow.UI.ToadFile.GenerateRelativePath(templateFileName) : value;
                         }
                     }
                     else if (fileListControl.SelectedItem?.ToString() == "Browse...")
