@@ -1186,7 +1186,7 @@ namespace Quest.Toad.Diff
             {
                 splitting = true;
                 Cursor = Cursors.SizeWE;
-                xStartPos = e.X;
+                xPos = xStartPos = e.X;
                 splitTimer.Enabled = true;
             }
         }
@@ -1224,9 +1224,10 @@ namespace Quest.Toad.Diff
         /// </summary>
         private void splitTimer_Tick(object sender, EventArgs e)
         {
-            // xStartPos is not reset, so each tick adds the full distance from the press point
-            // again while the timer runs.
+            // The cursor is read relative to the centre panel, which moves with the new width, so
+            // once the distance is applied the cursor stands at the press point again.
             pnlLeft.Width = pnlLeft.Width + (xPos - xStartPos);
+            xPos = xStartPos;
             pnlCenter.Invalidate();
         }
 

@@ -588,6 +588,45 @@ namespace Quest.Toad.Commands.Tests
 		}
 
 		/// <summary>
+		/// A DataTable handed to the export engine (a result kept in memory) is written to a CSV
+		/// file, a line for each of its rows after the header.
+		/// </summary>
+		[Fact]
+		public void AnInMemoryTableIsExportedToACsvFile()
+		{
+			string database;
+			Connection connection = Connect(out database);
+			string folder = Path.Combine(Global.ApplicationDataDirectory, database);
+			try
+			{
+				Directory.CreateDirectory(folder);
+				MainWindow(connection);
+				DataTable table = new DataTable("fruit");
+				table.Columns.Add("id", typeof(int));
+				table.Columns.Add("name", typeof(string));
+				table.Rows.Add(1, "apple");
+				table.Rows.Add(2, "banana");
+				string xml = "<ExportList><Quest.Toad.ImportExport.ExportEngine>" +
+					"<FileConfiguration FileFormatType=\"CommaSeperatedValues\" FileName=\"fruit\" FileOverwrite=\"True\" FileSuffix=\"\" FileDirectory=\"" + folder + Path.DirectorySeparatorChar + "\" FileExtension=\"csv\" Delimiter=\",\" QuoteChar=\"&quot;\" HeaderRow=\"True\" AlwaysQuoteString=\"False\" LineFeed=\"Windows\" Encoding=\"Unicode (UTF-8)\"/>" +
+					"<Tables/><Queries/><Options/></Quest.Toad.ImportExport.ExportEngine></ExportList>";
+				ImportExport.ExportEngine engine = new ImportExport.ExportEngine(xml, new object[] { table }, new int[][] { null });
+				engine.BeginExportNotInThread(ImportExport.EntryPointType.Automation);
+
+				Assert.False(engine.HadError);
+				string[] lines = File.ReadAllLines(Path.Combine(folder, "fruit.csv"));
+				Assert.Equal(3, lines.Length);
+				Assert.Contains("apple", lines[1]);
+				Assert.Contains("banana", lines[2]);
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+				connection.Execute("DROP DATABASE IF EXISTS " + database);
+				connection.Dispose();
+			}
+		}
+
+		/// <summary>
 		/// Debug > Toggle Breakpoint on a line of a routine in the editor: the debugger finds the
 		/// routine and, its tables and routines not being on the server yet, offers to create them
 		/// (the server-side objects' dialog with their script); declined, the breakpoint is kept on

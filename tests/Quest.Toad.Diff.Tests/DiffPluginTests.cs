@@ -242,6 +242,45 @@ namespace Quest.Toad.Diff.Tests
 			}
 		}
 
+		/// <summary>
+		/// The splitter grip dragged 30 pixels to the right, held there while the drag timer ticks
+		/// twice, then released: the left pane is 30 pixels wider, and a later click on the centre
+		/// strip leaves it so.
+		/// </summary>
+		[Fact]
+		public void DraggingTheSplitterWidensTheLeftPaneByTheDragDistance()
+		{
+			Control diff = NewDiffControl(LoadAction("Diff.ShowDiffViewer"));
+			using (Form form = new Form { Width = 800, Height = 400 })
+			{
+				diff.Dock = DockStyle.Fill;
+				form.Controls.Add(diff);
+				form.Show();
+				Control left = diff.Controls.Find("pnlLeft", true)[0];
+				Control centre = diff.Controls.Find("pnlCenter", true)[0];
+				System.Windows.Forms.Timer timer = (System.Windows.Forms.Timer)diff.GetType().GetField("splitTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(diff);
+				MethodInfo mouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+				MethodInfo mouseMove = typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance);
+				MethodInfo mouseUp = typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
+				MethodInfo tick = typeof(System.Windows.Forms.Timer).GetMethod("OnTick", BindingFlags.NonPublic | BindingFlags.Instance);
+				int width = left.Width;
+
+				// Pressed on the grip, moved 30 pixels right; the panes follow at each tick and the
+				// cursor then stands on the grip again.
+				mouseDown.Invoke(centre, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 20, 10, 0) });
+				mouseMove.Invoke(centre, new object[] { new MouseEventArgs(MouseButtons.Left, 0, 50, 10, 0) });
+				tick.Invoke(timer, new object[] { EventArgs.Empty });
+				tick.Invoke(timer, new object[] { EventArgs.Empty });
+				mouseUp.Invoke(centre, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 20, 10, 0) });
+				Assert.Equal(width + 30, left.Width);
+
+				// A click on the centre strip below the grip.
+				mouseDown.Invoke(centre, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, 100, 0) });
+				mouseUp.Invoke(centre, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, 100, 0) });
+				Assert.Equal(width + 30, left.Width);
+			}
+		}
+
 		[Fact]
 		public void EqualTextsHaveNoDifferencesAndCaseCountsUnlessIgnored()
 		{

@@ -901,7 +901,7 @@ namespace Quest.Toad.Grid
                                     if (columnDescriptor == null) break;
 
                                     FastRow focusedRow = CurrentView.GetRow(CurrentView.FocusedRowHandle) as FastRow;
-                                    if (focusedRow.RowState != FastRowState.Added)
+                                    if (focusedRow != null && focusedRow.RowState != FastRowState.Added)
                                     {
                                         isReadOnly &= !columnDescriptor.ReadOnly;
                                     }

@@ -22,6 +22,19 @@ namespace Quest.Toad.Gui
     }
 
     /// <summary>
+    /// The native RECT, which holds the right and bottom edges where a Rectangle holds the width
+    /// and height.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct RECT
+    {
+        public int left;
+        public int top;
+        public int right;
+        public int bottom;
+    }
+
+    /// <summary>
     /// THBF_ENABLED is 0, so HasFlag(THBF_ENABLED) is always true. Test for enabled as the absence
     /// of THBF_DISABLED instead.
     /// </summary>

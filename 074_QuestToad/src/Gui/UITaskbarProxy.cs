@@ -123,7 +123,7 @@ namespace Quest.Toad.Gui
 
 		void SetThumbnailClip(
 			System.IntPtr hwnd,
-			ref System.Drawing.Rectangle prcClip);
+			ref RECT prcClip);
 
 		void SetTabProperties(
 			System.IntPtr hwndTab,
@@ -135,7 +135,7 @@ namespace Quest.Toad.Gui
 			System.IntPtr hwndTab,
 			uint stpFlags,
 			uint sstpFlags,
-			ref System.Drawing.Rectangle prcThumbnailClip,
+			ref RECT prcThumbnailClip,
 			ref System.Drawing.Point pointThumbnailOffset,
 			ulong uDismissDelay,
 			System.IntPtr hwndFavicon,

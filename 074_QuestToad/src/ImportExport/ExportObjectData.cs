@@ -927,10 +927,9 @@ namespace Quest.Toad.ImportExport
             }
 
             // A DataView is written through its underlying Table, so the view's filter and sort do
-            // not apply. A bare DataTable matches neither cast, so only its column options are
-            // updated.
+            // not apply. A bare DataTable is written as it is.
             DataView dataView = tableObject as DataView;
-            DataTable dataTable = dataView != null? dataView.Table : null;
+            DataTable dataTable = dataView != null? dataView.Table : tableObject as DataTable;
             FastTable fastTable = tableObject as FastTable;
                        
             // The clone is stored back into tableObject so that column options are set on the
@@ -1157,7 +1156,7 @@ namespace Quest.Toad.ImportExport
         private void UpdateTableColumnOptions(object table)
         {          
             DataView dataView = table as DataView;
-            DataTable dataTable = dataView != null? dataView.Table : null;
+            DataTable dataTable = dataView != null? dataView.Table : table as DataTable;
             FastTable fastTable = table as FastTable;
 
             if (((dataTable == null && fastTable == null) || 

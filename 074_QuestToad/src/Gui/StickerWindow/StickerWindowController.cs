@@ -266,7 +266,11 @@ namespace Quest.Toad.Gui.StickerWindow
                 // A caller can pre-cancel; the container's Closing handlers may also cancel.
                 if ( cancelArgs.Cancel ) return false;
 
+                // The Closing that OnClosing raises comes back up the containers; the handler is
+                // off meanwhile so that it does not start this close again.
+                m_context.Control.Closing -= clientControl_Closing;
                 m_context.Control.OnClosing( cancelArgs );
+                m_context.Control.Closing += clientControl_Closing;
                 if ( cancelArgs.Cancel ) return false;
             }
 
