@@ -589,7 +589,8 @@ namespace Quest.Toad.Commands.Tests
 
 		/// <summary>
 		/// A DataTable handed to the export engine (a result kept in memory) is written to a CSV
-		/// file, a line for each of its rows after the header.
+		/// file, a line for each of its rows after the header; a grid's view of one, its rows that
+		/// the view shows.
 		/// </summary>
 		[Fact]
 		public void AnInMemoryTableIsExportedToACsvFile()
@@ -617,6 +618,13 @@ namespace Quest.Toad.Commands.Tests
 				Assert.Equal(3, lines.Length);
 				Assert.Contains("apple", lines[1]);
 				Assert.Contains("banana", lines[2]);
+
+				// a grid bound to a table hands on a view of it, with the grid's filter
+				engine = new ImportExport.ExportEngine(xml, new object[] { new DataView(table, "id = 2", null, DataViewRowState.CurrentRows) }, new int[][] { null });
+				engine.BeginExportNotInThread(ImportExport.EntryPointType.Automation);
+				lines = File.ReadAllLines(Path.Combine(folder, "fruit.csv"));
+				Assert.Equal(2, lines.Length);
+				Assert.Contains("banana", lines[1]);
 			}
 			finally
 			{

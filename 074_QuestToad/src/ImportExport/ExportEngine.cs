@@ -638,7 +638,8 @@ namespace Quest.Toad.ImportExport
 
                     Quest.FastData.FastTable ft = tableObjects[i] as Quest.FastData.FastTable;
                     Quest.FastData.FastSet fs = this.tableObjects[i] as Quest.FastData.FastSet;
-                    DataTable dt = this.tableObjects[i] as DataTable;
+                    // A grid bound to a DataTable hands on a DataView: its rows as the view shows them.
+                    DataTable dt = this.tableObjects[i] as DataTable ?? (this.tableObjects[i] as DataView)?.ToTable();
 
                     ExportObjectData exportObjectData = null;
                     if (ft != null)
