@@ -264,6 +264,17 @@ namespace System.Workflow.ComponentModel.Design
             list.SelectedIndexChanged += (s, e) => { if (!filling && list.SelectedIndex >= 0) Selection?.SetSelectedComponents(new object[] { rows[list.SelectedIndex] }, SelectionTypes.Replace); };
             list.MouseDoubleClick += (s, e) => { int row = list.IndexFromPoint(e.Location); if (row >= 0) ((serviceProvider.GetService(typeof(IDesignerHost)) as IDesignerHost)?.GetDesigner(rows[row]) as ActivityDesigner)?.DoubleClick(e); };
             list.KeyDown += (s, e) => { foreach (var filter in filters) if (filter.OnKeyDown(e)) { e.Handled = true; break; } };
+            // A right click selects the row and shows its designer's verbs.
+            list.MouseUp += (s, e) =>
+            {
+                int row = list.IndexFromPoint(e.Location);
+                if (e.Button != MouseButtons.Right || row < 0) return;
+                list.SelectedIndex = row;
+                var menu = new ContextMenuStrip();
+                foreach (DesignerVerb verb in ((serviceProvider.GetService(typeof(IDesignerHost)) as IDesignerHost)?.GetDesigner(rows[row]))?.Verbs ?? new DesignerVerbCollection())
+                    menu.Items.Add(verb.Text, null, (o, a) => verb.Invoke());
+                if (menu.Items.Count > 0) menu.Show(list, e.Location);
+            };
             list.DragOver += (s, e) => e.Effect = ToolboxItemOf(e.Data) != null ? DragDropEffects.Copy : DragDropEffects.None;
             list.DragDrop += (s, e) => { var item = ToolboxItemOf(e.Data); if (item != null) Insert(item, list.IndexFromPoint(list.PointToClient(new Point(e.X, e.Y)))); };
             if (serviceProvider.GetService(typeof(IComponentChangeService)) is IComponentChangeService changes)
